@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ActivateSky : MonoBehaviour
+{
+	public void Start()
+	{
+		this.sky.SetActive(true);
+	}
+
+	public GameObject sky;
+}

@@ -1,0 +1,4 @@
+namespace ArchetypeUi{
+internal class ArchetypePreviewWindowVariant: XUiC_ArchetypePreviewWindow{
+}
+}

@@ -1,0 +1,9 @@
+/*
+ * Declares an empty class with no members or behaviour.
+ */
+using UnityEngine;
+
+public class BiomeSpawningFromXml
+{
+
+}

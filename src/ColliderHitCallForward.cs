@@ -1,0 +1,17 @@
+/*
+ * Passes CharacterController hit events from this object to the assigned Entity, and ignores them
+ * when none is assigned.
+ */
+using UnityEngine;
+
+public class ColliderHitCallForward : MonoBehaviour
+{
+  public Entity Entity;
+
+  public void OnControllerColliderHit(ControllerColliderHit hit)
+  {
+    if (!((Object) this.Entity != (Object) null))
+      return;
+    this.Entity.OnControllerColliderHit(hit);
+  }
+}

@@ -1,0 +1,55 @@
+public class ConsoleCmdGetGamePrefs : ConsoleCmdAbstract
+{
+    private string[] disallowedPrefSubstrings = new string[]
+    {
+        "disallowed_substring_1",
+        "disallowed_substring_2",
+        "disallowed_substring_3",
+        "disallowed_substring_4",
+        "disallowed_substring_5",
+        "disallowed_substring_6",
+        "disallowed_substring_7"
+    };
+
+    private bool IsTypeAllowed(EnumGamePrefs ggpt)
+    {
+        string text = ggpt.ToString().ToLower();
+        string[] array = this.disallowedPrefSubstrings;
+        for (int i = 0; i < array.Length; i++)
+        {
+            string value = array[i];
+            if (text.Contains(value))
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
+    public override string[] GetCommands()
+    {
+        return new string[]
+        {
+            "sgp",
+            "showgameprefs"
+        };
+    }
+
+    public override int DefaultPermissionLevel
+    {
+        get
+        {
+            return 1000;
+        }
+    }
+
+    public override string GetDescription()
+    {
+        return "Show value of specified gameprefs to the user";
+    }
+
+    public override string GetHelp()
+    {
+        return "Usage:\n   sgp GamePrefName\n   sgp GamePref* (show all prefs starting with GamePref)\n   sgp all (show all available prefs)\n";
+    }
+}

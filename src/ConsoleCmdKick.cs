@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+
+public class ConsoleCmdKick : ConsoleCmdAbstract
+{
+	public override string[] GetCommands()
+	{
+		return new string[1]
+		{
+			Utils.Intern("kick")
+		};
+	}
+
+	public override string GetDescription()
+	{
+		return "Kick a player. First parameter is either the entity or player id.";
+	}
+
+	public override void Execute(List<string> _params, CommandSenderInfo _senderInfo)
+	{
+		if (_params.Count < 1)
+		{
+			SdtdConsole.Instance.Output("Invalid number of arguments: " + _params.Count + ", expected at least 1.");
+			return;
+		}
+		string _playerName;
+		ClientInfo _cInfo;
+		int num = ConsoleHelper.ParseParamPartialNameOrId(_params[0], out _playerName, out _cInfo);
+		if (num != 1)
+		{
+			return;
+		}
+		string text = string.Empty;
+		if (_params.Count > 1)
+		{
+			text = _params[1];
+		}
+		SdtdConsole.Instance.Output($"Kicking '{_cInfo.playerName}' with message '{text}'.");
+		GameUtils.KickPlayerForClientInfo(_cInfo, text, GameManager.Instance);
+	}
+}

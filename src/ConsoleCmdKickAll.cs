@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+
+public class ConsoleCmdKickAll : ConsoleCmdAbstract
+{
+	public override string[] GetCommands()
+	{
+		return new string[1]
+		{
+			Utils.Intern("kickall")
+		};
+	}
+
+	public override string GetDescription()
+	{
+		return "Kick all Players.";
+	}
+
+	public override void Execute(List<string> _params, CommandSenderInfo _senderInfo)
+	{
+		string text = string.Empty;
+		if (_params.Count > 0)
+		{
+			text = _params[0];
+		}
+		for (int i = 0; i < GameManager.Instance.World.Players.list.Count; i++)
+		{
+			EntityPlayer entityPlayer = GameManager.Instance.World.Players.list[i];
+			SdtdConsole.Instance.Output($"Kicking '{entityPlayer.EntityName}' with message '{text}'.");
+			GameUtils.KickPlayerForEntityId(entityPlayer.entityId, text, GameManager.Instance);
+		}
+	}
+}

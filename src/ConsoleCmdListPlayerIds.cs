@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+
+public class ConsoleCmdListPlayerIds : ConsoleCmdAbstract
+{
+	public override string[] GetCommands()
+	{
+		return new string[2]
+		{
+			Utils.Intern("lpi"),
+			Utils.Intern("listplayersids")
+		};
+	}
+
+	public override int DefaultPermissionLevel => 1000;
+
+	public override string GetDescription()
+	{
+		return "List the entity id of the players.";
+	}
+
+	public override void Execute(List<string> _params, CommandSenderInfo _senderInfo)
+	{
+		World world = GameManager.Instance.World;
+		int num = 0;
+		foreach (EntityPlayer value in world.Players.dict.Values)
+		{
+			SdtdConsole.Instance.Output($"{++num}. id={value.entityId}, {value.EntityName}");
+		}
+		SdtdConsole.Instance.Output($"Total of {world.Players.list.Count} players in the game.");
+	}
+}

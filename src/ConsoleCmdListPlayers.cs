@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+
+public class ConsoleCmdListPlayers : ConsoleCmdAbstract
+{
+	public override string[] GetCommands()
+	{
+		return new string[2]
+		{
+			Utils.Intern("lp"),
+			Utils.Intern("listplayers")
+		};
+	}
+
+	public override void Execute(List<string> _params, CommandSenderInfo _senderInfo)
+	{
+		int num = 0;
+		foreach (KeyValuePair<int, EntityPlayer> item in GameManager.Instance.World.Players.dict)
+		{
+			string text = "???";
+			string text2 = "???";
+			ClientInfo clientInfoForEntityId = ConnectionManager.Instance.GetClientInfoForEntityId(item.Key);
+			if (clientInfoForEntityId != null)
+			{
+				text = clientInfoForEntityId.ip;
+				text2 = clientInfoForEntityId.playerId;
+			}
+			SdtdConsole.Instance.Output("" + ++num + ". id=" + item.Value.entityId + ", " + item.Value.EntityName + ", pos=" + item.Value.GetPosition() + ", rot=" + item.Value.rotation + ", remote=" + item.Value.isEntityRemote + ", health=" + item.Value.Health + ", deaths=" + item.Value.Died + ", zombies=" + item.Value.KilledZombies + ", players=" + item.Value.KilledPlayers + ", dralemex=" + item.Value.Dralemex + ", level=" + item.Value.GetLevel() + ", steamid=" + text2 + ", ip=" + text + ", ping=" + item.Value.pingToServer);
+		}
+		SdtdConsole.Instance.Output($"Total of {GameManager.Instance.World.Players.list.Count} players in the game.");
+	}
+
+	public override string GetDescription()
+	{
+		return "Lists all players currently in the server.";
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Time-of-day choice of Any, Day or Night, defaulting to Any.
+/// </summary>
+public enum EDaytime
+{
+    Any,
+    Day,
+    Night,
+}

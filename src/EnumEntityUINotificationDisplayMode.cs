@@ -1,0 +1,9 @@
+/// <summary>
+/// Entity UI notification display modes: icon alone, or icon with extra information.
+/// </summary>
+public enum EnumEntityUINotificationDisplayMode
+{
+    IconOnly,
+    IconPlusCurrentValue,
+    IconPlusDetail
+}

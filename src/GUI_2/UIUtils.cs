@@ -1,0 +1,43 @@
+/*
+ * Builds a bracketed label for an input action's binding that matches the player's latest input
+ * source. A null action, or no matching bound binding, gives "[]".
+ */
+using UnityEngine;
+using GUI_2;
+using System.Collections.Generic;
+
+namespace GUI_2
+{
+	public static class UIUtils
+	{
+		public static string GetKeybindString(InControl.PlayerAction _action)
+		{
+			var pb = new System.Text.StringBuilder("");
+			if (_action != null)
+			{
+				// True when the last input came from a device binding; only bindings of that same
+				// source kind are accepted.
+				bool kbPreferred = (_action.Owner.LastInputType == InControl.BindingSourceType.DeviceBindingSource);
+				var bindings = _action.Bindings;
+				foreach (var item in bindings)
+				{
+					if (item.BoundTo != null)
+					{
+						if (kbPreferred == (item.BindingSourceType == InControl.BindingSourceType.DeviceBindingSource))
+						{
+							pb.Remove(0, pb.Length);
+							pb.Append(item.Name.Trim());
+							break;
+						}
+					}
+				}
+			}
+			return addBrackets(pb.ToString());
+		}
+
+		static string addBrackets(string name)
+		{
+			return string.Format("[{0}]", name);
+		}
+	}
+}

@@ -1,0 +1,45 @@
+/*
+ * Turns one spawn element into a spawn entry on a game stage. It requires an entity group and a
+ * count. Defaults are interval 8, min_scaled 0 and days 0 when those attributes are missing, and
+ * the days value is passed as maxAliveTime.
+ */
+using System;
+
+using System.Xml;
+
+public class GameStagesFromXml
+{
+    private static void ParseSpawn(GameStageDefinition.Stage _stage, XmlElement _elemSpawn)
+    {
+        string attribute;
+        // GetAttribute returns an empty string for a missing attribute, so a missing group and an
+        // empty group both take the exception branch.
+        if (!string.IsNullOrEmpty(attribute = _elemSpawn.GetAttribute("entitygroup")))
+        {
+            // count is required; when it is missing, GetAttribute returns an empty string and
+            // int.Parse throws.
+            int count = int.Parse(_elemSpawn.GetAttribute("count"));
+            int interval = 8;
+            if (_elemSpawn.HasAttribute("interval"))
+            {
+                interval = int.Parse(_elemSpawn.GetAttribute("interval"));
+            }
+            float minScaled = 0f;
+            if (_elemSpawn.HasAttribute("min_scaled"))
+            {
+                minScaled = Utils.ParseFloat(_elemSpawn.GetAttribute("min_scaled"));
+            }
+            ulong maxAliveTime = 0uL;
+            if (_elemSpawn.HasAttribute("days"))
+            {
+                maxAliveTime = ulong.Parse(_elemSpawn.GetAttribute("days"));
+            }
+            GameStageDefinition.Spawn item = new GameStageDefinition.Spawn(attribute, count, interval, minScaled, maxAliveTime);
+            _stage.AddSpawn(item);
+        }
+        else
+        {
+            throw new Exception("At least one spawn has no entity group specified!");
+        }
+    }
+}

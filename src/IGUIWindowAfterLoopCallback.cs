@@ -1,0 +1,7 @@
+/// <summary>
+/// Called after the GUI window manager finishes looping over its windows.
+/// </summary>
+public interface IGUIWindowAfterLoopCallback
+{
+	void OnAfterWindowLoop();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Notified with the inventory that changed.
+/// </summary>
+public interface IInventoryChangedListener
+{
+	void OnInventoryChanged(Inventory _inventory);
+}

@@ -1,0 +1,925 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ItemActionRanged : ItemActionAttack
+{
+    protected class ItemActionDataRanged : ItemActionAttackData
+    {
+        public float m_LastShotTime;
+
+        public float reloadWarmupTime;
+
+        public float needReloadingTime;
+
+        public int reloadAmount;
+
+        public Transform muzzle;
+
+        public ItemActionFiringState state;
+
+        public float lastTimeTriggerPressed;
+
+        public Vector3i currentDiggingLocation;
+
+        public float curBlockDamagePerHit;
+
+        public float curBlockDamage;
+
+        public bool bReleased;
+
+        public ParticleSystemUpdater particlesFire = new ParticleSystemUpdater();
+
+        public ParticleSystemUpdater particlesSmoke = new ParticleSystemUpdater();
+
+        public ItemActionDataRanged(ItemInventoryData _invData, int _indexInEntityOfAction)
+            : base(_invData, _indexInEntityOfAction)
+        {
+            muzzle = (_invData.model != null) ? Extensions.FindInChilds(_invData.model, A.IT.CC(186991)) : null;
+            m_LastShotTime = -1f;
+        }
+    }
+
+    private class SoundState
+    {
+        public int startSoundState;
+
+        public int loopSoundState;
+
+        public int sequenceSoundState;
+
+        public SoundState()
+        {
+            startSoundState = -1;
+            loopSoundState = -1;
+            sequenceSoundState = -1;
+        }
+    }
+
+    private string bulletMaterialName;
+
+    public bool bSupportHarvesting;
+
+    public bool bUseMeleeCrosshair;
+
+    private static Dictionary<int, SoundState> entitySoundStates;
+
+    public override ItemActionData CreateModifierData(ItemInventoryData _invData, int _indexInEntityOfAction)
+    {
+        return new ItemActionDataRanged(_invData, _indexInEntityOfAction);
+    }
+
+    public override void ReadFrom(DynamicProperties _props)
+    {
+        base.ReadFrom(_props);
+        if (_props.Values.ContainsKey(A.IT.CC(186787)))
+        {
+            bulletMaterialName = _props.Values[A.IT.CC(186787)];
+        }
+        else
+        {
+            bulletMaterialName = A.IT.CC(186818);
+        }
+        if (_props.Values.ContainsKey(A.IT.CC(186831)))
+        {
+            bSupportHarvesting = bool.Parse(_props.Values[A.IT.CC(186831)]);
+        }
+        if (_props.Values.ContainsKey(A.IT.CC(186866)))
+        {
+            bUseMeleeCrosshair = bool.Parse(_props.Values[A.IT.CC(186866)]);
+        }
+    }
+
+    protected override bool canShowOverlay(ItemActionAttackData actionData)
+    {
+        return bSupportHarvesting;
+    }
+
+    public bool IsSingleMagazineUsage()
+    {
+        return bSingleMagazineUsage;
+    }
+
+    public override ItemClass.EnumCrosshairType GetCrosshairType(ItemActionData _actionData)
+    {
+        return bUseMeleeCrosshair ? ItemClass.EnumCrosshairType.Plus : ItemClass.EnumCrosshairType.Cross;
+    }
+
+    public override RenderCubeType GetFocusType(ItemActionData _actionData)
+    {
+        return RenderCubeType.None;
+    }
+
+    public override void StartHolding(ItemActionData _actionData)
+    {
+        base.StartHolding(_actionData);
+        ItemActionDataRanged itemActionDataRanged = (ItemActionDataRanged)_actionData;
+        itemActionDataRanged.bReleased = true;
+    }
+
+    public override bool IsActionRunning(ItemActionData _actionData)
+    {
+        ItemActionDataRanged itemActionDataRanged = (ItemActionDataRanged)_actionData;
+        if (itemActionDataRanged.reloadWarmupTime > 0f || itemActionDataRanged.needReloadingTime > 0f)
+        {
+            return true;
+        }
+        if (Time.time - itemActionDataRanged.m_LastShotTime < (float)(Delay + 0.1f))
+        {
+            return true;
+        }
+        return false;
+    }
+
+    private void unloadMagazine(ItemValue _gun, ItemValue _ammo, EntityAlive _entity)
+    {
+        ItemStack itemStack = new ItemStack(_ammo, _gun.Meta);
+        int itemCount = _entity.bag.GetItemCount(_ammo);
+        int itemCount2 = _entity.inventory.GetItemCount(_ammo);
+        if (itemStack.count > 0)
+        {
+            if (itemCount > 0)
+            {
+                if (!_entity.bag.AddItem(itemStack))
+                {
+                    if (!_entity.inventory.AddItem(itemStack))
+                    {
+                        GameManager.Instance.ItemDropServer(itemStack, GameManager.Instance.World.GetLocalPlayer().GetPosition(), new Vector3(0.5f, 0f, 0.5f), GameManager.Instance.World.GetLocalPlayerId(), 60f);
+                        GameManager.Instance.World.GetLocalPlayer().PlayOneShot(A.IT.CC(186901));
+                    }
+                }
+            }
+            else if (itemCount2 > 0)
+            {
+                if (!_entity.inventory.AddItem(itemStack) && !_entity.bag.AddItem(itemStack))
+                {
+                    GameManager.Instance.ItemDropServer(itemStack, GameManager.Instance.World.GetLocalPlayer().GetPosition(), new Vector3(0.5f, 0f, 0.5f), GameManager.Instance.World.GetLocalPlayerId(), 60f);
+                    GameManager.Instance.World.GetLocalPlayer().PlayOneShot(A.IT.CC(186901));
+                }
+            }
+            else if (!_entity.bag.AddItem(itemStack) && !_entity.inventory.AddItem(itemStack))
+            {
+                GameManager.Instance.ItemDropServer(itemStack, GameManager.Instance.World.GetLocalPlayer().GetPosition(), new Vector3(0.5f, 0f, 0.5f), GameManager.Instance.World.GetLocalPlayerId(), 60f);
+                GameManager.Instance.World.GetLocalPlayer().PlayOneShot(A.IT.CC(186901));
+            }
+        }
+        _gun.Meta = 0;
+        _entity.inventory.CallOnToolbeltChangedInternal();
+    }
+
+    private void updateReloadAmount(ItemValue _gun, ItemValue _ammo, EntityAlive _entity)
+    {
+        ItemActionDataRanged itemActionDataRanged = (ItemActionDataRanged)_entity.inventory.holdingItemData.actionData[0];
+        if (_gun.SelectedAmmoTypeIndex == MagazineItemNames.Length)
+        {
+            _gun.SelectedAmmoTypeIndex = 0;
+        }
+        _ammo = ItemClass.GetItem(MagazineItemNames[_gun.SelectedAmmoTypeIndex]);
+        int itemCount = _entity.bag.GetItemCount(_ammo);
+        int itemCount2 = _entity.inventory.GetItemCount(_ammo);
+        itemActionDataRanged.reloadAmount = itemCount + itemCount2;
+    }
+
+    private void selectAmmoIndexById(int _ammoItemId, ItemValue _gun)
+    {
+        for (int i = 0; i < MagazineItemNames.Length; i++)
+        {
+            if (ItemClass.GetItem(MagazineItemNames[i]).type == _ammoItemId)
+            {
+                _gun.SelectedAmmoTypeIndex = (byte)i;
+                break;
+            }
+        }
+    }
+
+    public virtual void SetAmmoType(EntityAlive _entity, ref ItemValue _gun, int _lastSelectedIndex, int _newSelectedIndex)
+    {
+        _gun.SelectedAmmoTypeIndex = (byte)_newSelectedIndex;
+        if (_gun.Equals(_entity.inventory.holdingItemItemValue))
+        {
+            SwapAmmoType(_entity, ItemClass.GetItem(MagazineItemNames[_newSelectedIndex]).type);
+            return;
+        }
+        ItemValue item = ItemClass.GetItem(MagazineItemNames[_lastSelectedIndex]);
+        ItemValue item2 = ItemClass.GetItem(MagazineItemNames[_newSelectedIndex]);
+        unloadMagazine(_gun, item, _entity);
+        EntityAlive entity = _entity;
+        ItemValue ammoItem = ItemClass.GetItem(MagazineItemNames[_gun.SelectedAmmoTypeIndex]);
+        bool flag = false;
+        int num = 0;
+        if (entity.bag.GetItemCount(ammoItem) > 0)
+        {
+            if (bSingleMagazineUsage)
+            {
+                num = BulletsPerMagazine;
+                int num2 = entity.bag.DecItem(ammoItem, 1);
+                flag = true;
+            }
+            else
+            {
+                num = entity.bag.DecItem(ammoItem, BulletsPerMagazine - _gun.Meta);
+                flag = true;
+            }
+        }
+        if (flag)
+        {
+            return;
+        }
+        if (entity.inventory.GetItemCount(ammoItem) > 0)
+        {
+            if (bSingleMagazineUsage)
+            {
+                num = BulletsPerMagazine;
+                int num3 = entity.inventory.DecItem(ammoItem, 1);
+                flag = true;
+            }
+            else
+            {
+                num = _entity.inventory.DecItem(ammoItem, BulletsPerMagazine - _gun.Meta);
+                flag = true;
+            }
+        }
+    }
+
+    public void SwapSelectedAmmo(EntityAlive _entity, int _ammoIndex)
+    {
+        if (_ammoIndex == _entity.inventory.holdingItemItemValue.SelectedAmmoTypeIndex)
+        {
+            if (_entity.inventory.GetHoldingGun().CanReload(_entity.inventory.holdingItemData.actionData[0]))
+            {
+                GameManager.Instance.ItemReloadServer(_entity.entityId, 0.01f);
+            }
+            return;
+        }
+        ItemClass itemClass = ItemClass.GetItemClass(MagazineItemNames[_ammoIndex]);
+        if (itemClass != null)
+        {
+            SwapAmmoType(_entity, itemClass.Id);
+        }
+    }
+
+    public override void SwapAmmoType(EntityAlive _entity, int _ammoItemId = -1)
+    {
+        ItemActionDataRanged itemActionDataRanged = (ItemActionDataRanged)_entity.inventory.holdingItemData.actionData[0];
+        ItemValue itemValue = itemActionDataRanged.invData.itemValue;
+        EntityAlive holdingEntity = itemActionDataRanged.invData.holdingEntity;
+        ItemValue item = ItemClass.GetItem(MagazineItemNames[itemValue.SelectedAmmoTypeIndex]);
+        itemActionDataRanged.reloadAmount = 0;
+        unloadMagazine(itemValue, item, holdingEntity);
+        if (_ammoItemId == -1)
+        {
+            for (int i = 0; i < MagazineItemNames.Length; i++)
+            {
+                itemValue.SelectedAmmoTypeIndex++;
+                if (itemValue.SelectedAmmoTypeIndex == MagazineItemNames.Length)
+                {
+                    itemValue.SelectedAmmoTypeIndex = 0;
+                }
+                ItemValue item2 = ItemClass.GetItem(MagazineItemNames[itemValue.SelectedAmmoTypeIndex]);
+                int num = itemActionDataRanged.invData.holdingEntity.inventory.GetItemCount(item2);
+                num += itemActionDataRanged.invData.holdingEntity.bag.GetItemCount(item2);
+                num += itemActionDataRanged.invData.itemValue.Meta;
+                if (num > 0)
+                {
+                    break;
+                }
+            }
+        }
+        else
+        {
+            selectAmmoIndexById(_ammoItemId, itemValue);
+        }
+        ItemValue item3 = ItemClass.GetItem(MagazineItemNames[itemValue.SelectedAmmoTypeIndex]);
+        _entity.inventory.CallOnToolbeltChangedInternal();
+        if (holdingEntity.bag.GetItemCount(item3) == 0 && holdingEntity.inventory.GetItemCount(item3) == 0)
+        {
+            return;
+        }
+        updateReloadAmount(itemValue, item3, holdingEntity);
+        GameManager.Instance.ItemReloadServer(itemActionDataRanged.invData.holdingEntity.entityId, 0.01f);
+    }
+
+    private void cycleToNextAmmo(ItemActionData _actionData)
+    {
+        if (MagazineItemNames.Length > 1)
+        {
+            int num = _actionData.invData.holdingEntity.inventory.holdingItemItemValue.SelectedAmmoTypeIndex;
+            num++;
+            if (num >= MagazineItemNames.Length)
+            {
+                num = 0;
+            }
+            SwapSelectedAmmo(_actionData.invData.holdingEntity, num);
+        }
+    }
+
+    public override void OnHoldingUpdate(ItemActionData _actionData)
+    {
+        ItemActionDataRanged itemActionDataRanged = (ItemActionDataRanged)_actionData;
+        itemActionDataRanged.lastUseTime = Time.time;
+        int selectedAmmoTypeIndex = _actionData.invData.holdingEntity.inventory.holdingItemItemValue.SelectedAmmoTypeIndex;
+        ItemClass itemClass = ItemClass.GetItemClass(MagazineItemNames[selectedAmmoTypeIndex]);
+        if (_actionData.invData.holdingEntity.IsInWater() && !itemClass.UsableUnderwater)
+        {
+            cycleToNextAmmo(_actionData);
+            return;
+        }
+        if (itemActionDataRanged.reloadWarmupTime > 0f)
+        {
+            itemActionDataRanged.reloadWarmupTime -= 0.05f;
+            if (itemActionDataRanged.reloadWarmupTime <= 0f)
+            {
+                if (soundReload != null)
+                {
+                    Audio.Manager.Play(_actionData.invData.holdingEntity, soundReload);
+                }
+                _actionData.invData.holdingEntity.OnReloadStart();
+            }
+        }
+        if (itemActionDataRanged.reloadWarmupTime <= 0f && itemActionDataRanged.needReloadingTime > 0f)
+        {
+            itemActionDataRanged.needReloadingTime -= 0.05f;
+            if (itemActionDataRanged.needReloadingTime <= 1f && item.Properties.Values[ItemClass.PropSoundIdle] != null && _actionData.invData.holdingEntitySoundID >= 0)
+            {
+                Audio.Manager.Play(_actionData.invData.holdingEntity, item.Properties.Values[ItemClass.PropSoundIdle]);
+            }
+            if (itemActionDataRanged.needReloadingTime <= 0f)
+            {
+                _actionData.invData.holdingEntity.OnReloadEnd();
+                ItemValue holdingItemItemValue = _actionData.invData.holdingEntity.inventory.holdingItemItemValue;
+                EntityAlive holdingEntity = _actionData.invData.holdingEntity;
+                ItemValue ammoItem = ItemClass.GetItem(MagazineItemNames[holdingItemItemValue.SelectedAmmoTypeIndex]);
+                bool flag = false;
+                itemActionDataRanged.reloadAmount = 0;
+                if (holdingEntity.bag.GetItemCount(ammoItem) > 0)
+                {
+                    if (bSingleMagazineUsage)
+                    {
+                        itemActionDataRanged.reloadAmount = BulletsPerMagazine;
+                        int num = holdingEntity.bag.DecItem(ammoItem, 1);
+                        flag = true;
+                    }
+                    else
+                    {
+                        itemActionDataRanged.reloadAmount = holdingEntity.bag.DecItem(ammoItem, BulletsPerMagazine - itemActionDataRanged.invData.itemValue.Meta);
+                        flag = true;
+                    }
+                }
+                if (!flag)
+                {
+                    if (holdingEntity.inventory.GetItemCount(ammoItem) > 0)
+                    {
+                        if (bSingleMagazineUsage)
+                        {
+                            itemActionDataRanged.reloadAmount = BulletsPerMagazine;
+                            int num2 = holdingEntity.inventory.DecItem(ammoItem, 1);
+                            flag = true;
+                        }
+                        else
+                        {
+                            itemActionDataRanged.reloadAmount = _actionData.invData.holdingEntity.inventory.DecItem(ammoItem, BulletsPerMagazine - itemActionDataRanged.invData.itemValue.Meta);
+                            flag = true;
+                        }
+                    }
+                }
+                if (itemActionDataRanged.reloadAmount > 0)
+                {
+                    ItemValue itemValue = _actionData.invData.itemValue;
+                    itemValue.Meta = itemValue.Meta + itemActionDataRanged.reloadAmount;
+                    itemValue.Meta = Utils.FastMin(itemValue.Meta, BulletsPerMagazine);
+                    _actionData.invData.itemValue = itemValue;
+                }
+                else if (item.Properties.Values[ItemClass.PropSoundIdle] != null && _actionData.invData.holdingEntitySoundID >= 0)
+                {
+                    Audio.Manager.Stop(_actionData.invData.holdingEntity.entityId, item.Properties.Values[ItemClass.PropSoundIdle]);
+                }
+            }
+        }
+        if (itemActionDataRanged.m_LastShotTime > 0f && Time.time > itemActionDataRanged.m_LastShotTime + (float)Delay * 2f)
+        {
+            stopFiring(itemActionDataRanged, _actionData.indexInEntityOfAction);
+        }
+    }
+
+    public override void StopHolding(ItemActionData _data)
+    {
+        base.StopHolding(_data);
+        ItemActionDataRanged itemActionDataRanged = (ItemActionDataRanged)_data;
+        ItemValue holdingItemItemValue = _data.invData.holdingEntity.inventory.holdingItemItemValue;
+        if (itemActionDataRanged.reloadWarmupTime > 0f || itemActionDataRanged.needReloadingTime > 0f)
+        {
+            itemActionDataRanged.needReloadingTime = 0f;
+            itemActionDataRanged.reloadWarmupTime = 0f;
+        }
+        if (itemActionDataRanged.state != ItemActionFiringState.Off)
+        {
+            itemActionDataRanged.state = ItemActionFiringState.Off;
+            ItemActionEffects(GameManager.Instance, itemActionDataRanged, 0, Vector3.zero, Vector3.forward);
+        }
+    }
+
+    public override void CancelReload(ItemActionData _data)
+    {
+        ItemActionDataRanged itemActionDataRanged = (ItemActionDataRanged)_data;
+        if (itemActionDataRanged.reloadWarmupTime > 0f || itemActionDataRanged.needReloadingTime > 0f)
+        {
+            itemActionDataRanged.needReloadingTime = 0f;
+            itemActionDataRanged.reloadWarmupTime = 0f;
+        }
+        if (itemActionDataRanged.state != ItemActionFiringState.Off)
+        {
+            itemActionDataRanged.state = ItemActionFiringState.Off;
+            ItemActionEffects(GameManager.Instance, itemActionDataRanged, 0, Vector3.zero, Vector3.forward);
+        }
+    }
+
+    public override bool CanReload(ItemActionData _actionData)
+    {
+        ItemValue holdingItemItemValue = _actionData.invData.holdingEntity.inventory.holdingItemItemValue;
+        ItemActionDataRanged itemActionDataRanged = (ItemActionDataRanged)_actionData;
+        ItemValue item = ItemClass.GetItem(MagazineItemNames[holdingItemItemValue.SelectedAmmoTypeIndex]);
+        if (itemActionDataRanged.needReloadingTime <= 0f && _actionData.invData.itemValue.Meta < BulletsPerMagazine && (_actionData.invData.holdingEntity.inventory.GetItemCount(item) > 0 || _actionData.invData.holdingEntity.bag.GetItemCount(item) > 0))
+        {
+            return true;
+        }
+        return false;
+    }
+
+    public override void ReloadGun(ItemActionData _actionData, float _warmupTime)
+    {
+        stopSoundSequence(_actionData.invData.holdingEntity);
+        ItemActionDataRanged itemActionDataRanged = (ItemActionDataRanged)_actionData;
+        itemActionDataRanged.reloadWarmupTime = _warmupTime;
+        itemActionDataRanged.needReloadingTime = reloadingTime;
+        if (item.Properties.Values[ItemClass.PropSoundIdle] != null && _actionData.invData.holdingEntitySoundID >= 0)
+        {
+            Audio.Manager.Stop(_actionData.invData.holdingEntity.entityId, item.Properties.Values[ItemClass.PropSoundIdle]);
+        }
+        if (_actionData.invData.item.Actions[1] is ItemActionZoom)
+        {
+            _actionData.invData.holdingEntity.inventory.Execute(1, _down: true);
+        }
+    }
+
+    public override bool IsAimingGunPossible(ItemActionData _actionData)
+    {
+        ItemActionDataRanged itemActionDataRanged = (ItemActionDataRanged)_actionData;
+        return itemActionDataRanged.needReloadingTime <= 0f;
+    }
+
+    public override EnumCameraShake GetCameraShakeType(ItemActionData _actionData)
+    {
+        return _actionData.invData.holdingEntity.AimingGun ? EnumCameraShake.Off : EnumCameraShake.On;
+    }
+
+    public override bool AllowItemLoopingSound(ItemActionData _actionData)
+    {
+        return (A.GD.CC<char>(soundRepeat) || ((ItemActionDataRanged)_actionData).state != ItemActionFiringState.Loop) && _actionData.invData.itemValue.Meta != 0;
+    }
+
+    private void stopSoundSequence(Entity _entity)
+    {
+        if (entitySoundStates == null)
+        {
+            return;
+        }
+        SoundState soundState;
+        if (entitySoundStates.TryGetValue(_entity.entityId, out soundState))
+        {
+            Audio.Manager.StopSequence(_entity, soundStart);
+        }
+    }
+
+    public override void ItemActionEffects(GameManager _gameManager, ItemActionData _actionData, int _firingState, Vector3 _startPos, Vector3 _direction)
+    {
+        if (GameManager.Instance.IsPaused())
+        {
+            return;
+        }
+        if (_firingState == 0 && entitySoundStates == null)
+        {
+            return;
+        }
+        if (A.GD.CC<char>(soundStart))
+        {
+            return;
+        }
+        ItemActionFiringState itemActionFiringState = (ItemActionFiringState)_firingState;
+        EntityAlive holdingEntity = _actionData.invData.holdingEntity;
+        ItemActionDataRanged itemActionDataRanged = (ItemActionDataRanged)_actionData;
+        if (entitySoundStates == null)
+        {
+            entitySoundStates = new Dictionary<int, SoundState>();
+        }
+        SoundState value;
+        if (!entitySoundStates.TryGetValue(holdingEntity.entityId, out value))
+        {
+            value = new SoundState();
+            entitySoundStates.Add(holdingEntity.entityId, value);
+        }
+        switch (itemActionFiringState)
+        {
+            case ItemActionFiringState.Start:
+                if (value.startSoundState < 0)
+                {
+                    if (Audio.Manager.IsASequence(holdingEntity, soundStart))
+                    {
+                        Audio.Manager.RestartSequence(holdingEntity, soundStart);
+                    }
+                    else
+                    {
+                        Audio.Manager.Play(holdingEntity, soundStart);
+                    }
+                    value.startSoundState = 0;
+                }
+                value.loopSoundState = 0;
+                value.sequenceSoundState = 0;
+                if (_actionData.invData.model != null)
+                {
+                    _actionData.invData.model.SendMessage(A.IT.CC(186924), SendMessageOptions.DontRequireReceiver);
+                }
+                break;
+            case ItemActionFiringState.Loop:
+                if (_actionData.invData.model != null)
+                {
+                    _actionData.invData.model.SendMessage(A.IT.CC(186947), SendMessageOptions.DontRequireReceiver);
+                }
+                break;
+            case ItemActionFiringState.Off:
+                if (value.sequenceSoundState >= 0 && Audio.Manager.IsASequence(holdingEntity, soundStart))
+                {
+                    Audio.Manager.StopSequence(holdingEntity, soundStart);
+                }
+                value.loopSoundState = -1;
+                value.sequenceSoundState = -1;
+                value.startSoundState = -1;
+                if (_actionData.invData.model != null)
+                {
+                    _actionData.invData.model.SendMessage(A.IT.CC(186972), SendMessageOptions.DontRequireReceiver);
+                }
+                break;
+        }
+        if (itemActionFiringState == ItemActionFiringState.Off)
+        {
+            return;
+        }
+        holdingEntity.OnFired();
+        if (holdingEntity.inventory.IsHUDDisabled())
+        {
+            return;
+        }
+        if (particlesMuzzleFire != null && itemActionDataRanged.muzzle != null)
+        {
+            Transform transform = _gameManager.SpawnParticleEffectClient(new ParticleEffect(particlesMuzzleFire, Vector3.zero, 1f, Color.white, null, itemActionDataRanged.muzzle, false), holdingEntity.entityId);
+            if (transform != null && transform.GetComponent<ParticleSystem>() != null)
+            {
+                itemActionDataRanged.particlesFire.Add(transform, false);
+                transform.GetComponent<ParticleSystem>().Emit(10);
+            }
+        }
+        if (particlesMuzzleSmoke == null || itemActionDataRanged.muzzle == null)
+        {
+            return;
+        }
+        float lightBrightness = _gameManager.World.GetLightBrightness(World.worldToBlockPos(itemActionDataRanged.muzzle.transform.position));
+        lightBrightness /= 2f;
+        Color flashColor = new Color(1f, 1f, 1f, 0.3f);
+        Transform transform2 = _gameManager.SpawnParticleEffectClient(new ParticleEffect(particlesMuzzleSmoke, Vector3.zero, lightBrightness, flashColor, null, null, false), holdingEntity.entityId);
+        if (transform2 != null && transform2.GetComponent<ParticleSystem>() != null)
+        {
+            itemActionDataRanged.particlesSmoke.Add(transform2, true);
+            transform2.GetComponent<ParticleSystem>().Emit(10);
+        }
+    }
+
+    public override void UpdateNozzleParticlesPosAndRot(ItemActionData _actionData)
+    {
+        ItemActionDataRanged itemActionDataRanged = (ItemActionDataRanged)_actionData;
+        if (particlesMuzzleFire != null && itemActionDataRanged.muzzle != null)
+        {
+            itemActionDataRanged.particlesFire.Update(itemActionDataRanged.muzzle.position, itemActionDataRanged.muzzle.rotation);
+        }
+        if (particlesMuzzleSmoke != null && itemActionDataRanged.muzzle != null)
+        {
+            itemActionDataRanged.particlesSmoke.Update(itemActionDataRanged.muzzle.position, itemActionDataRanged.muzzle.rotation);
+        }
+    }
+
+    private void stopFiring(ItemActionDataRanged _actionData, int _actionIndex)
+    {
+        _actionData.invData.gameManager.ItemActionEffectsServer(_actionData.invData.holdingEntity.entityId, _actionData.invData.slotIdx, _actionIndex, 0, Vector3.zero, Vector3.zero);
+        _actionData.state = ItemActionFiringState.Off;
+    }
+
+    public override void ExecuteAction(ItemActionData _actionData, bool _bReleased)
+    {
+        ItemActionDataRanged itemActionDataRanged = (ItemActionDataRanged)_actionData;
+        if (_bReleased)
+        {
+            itemActionDataRanged.bReleased = true;
+            stopFiring(itemActionDataRanged, _actionData.indexInEntityOfAction);
+            return;
+        }
+        if (!AutoFire && !itemActionDataRanged.bReleased)
+        {
+            return;
+        }
+        bool bReleased = itemActionDataRanged.bReleased;
+        itemActionDataRanged.bReleased = false;
+        if (itemActionDataRanged.needReloadingTime > 0f || Time.time - itemActionDataRanged.m_LastShotTime < (float)Delay)
+        {
+            return;
+        }
+        itemActionDataRanged.m_LastShotTime = Time.time;
+        EntityAlive holdingEntity = _actionData.invData.holdingEntity;
+        if ((itemActionDataRanged.invData.itemValue.MaxUseTimes > 0 && itemActionDataRanged.invData.itemValue.UseTimes >= itemActionDataRanged.invData.itemValue.MaxUseTimes) || (itemActionDataRanged.invData.itemValue.UseTimes == 0 && itemActionDataRanged.invData.itemValue.MaxUseTimes == 0))
+        {
+            if (item.Properties.Values.ContainsKey(ItemClass.PropSoundJammed))
+            {
+                GameManager.Instance.ShowTooltipWithAlert(A.IT.CC(186345), item.Properties.Values[ItemClass.PropSoundJammed]);
+            }
+            else
+            {
+                GameManager.Instance.ShowTooltip(A.IT.CC(186345));
+            }
+            return;
+        }
+        if (!InfiniteAmmo && itemActionDataRanged.invData.itemValue.Meta <= 0)
+        {
+            if (itemActionDataRanged.needReloadingTime <= 0f && bReleased)
+            {
+                holdingEntity.PlayOneShot(soundEmpty);
+            }
+            return;
+        }
+        itemActionDataRanged.state = ((itemActionDataRanged.state != ItemActionFiringState.Off) ? ItemActionFiringState.Loop : ItemActionFiringState.Start);
+        if (!InfiniteAmmo)
+        {
+            _actionData.invData.itemValue.Meta--;
+        }
+        if (itemActionDataRanged.invData.itemValue.MaxUseTimes > 0)
+        {
+            ItemValue itemValue = _actionData.invData.itemValue;
+            itemValue.UseTimes += AttributeBase.GetVal<AttributeDegradationRate>(itemActionDataRanged.invData.itemValue, 1);
+            itemActionDataRanged.invData.itemValue = itemValue;
+            if ((itemActionDataRanged.invData.itemValue.MaxUseTimes > 0 && itemActionDataRanged.invData.itemValue.UseTimes >= itemActionDataRanged.invData.itemValue.MaxUseTimes) || (itemActionDataRanged.invData.itemValue.UseTimes == 0 && itemActionDataRanged.invData.itemValue.MaxUseTimes == 0))
+            {
+                itemActionDataRanged.state = ItemActionFiringState.Off;
+            }
+        }
+        int modelLayer = holdingEntity.GetModelLayer();
+        holdingEntity.SetModelLayer(2);
+        Vector3 direction = Vector3.zero;
+        if (MagazineItemRayCount != null && _actionData.invData.itemValue.SelectedAmmoTypeIndex < MagazineItemRayCount.Length)
+        {
+            for (int i = 0; i < MagazineItemRayCount[_actionData.invData.itemValue.SelectedAmmoTypeIndex]; i++)
+            {
+                direction = fireShot(i, itemActionDataRanged);
+            }
+        }
+        else
+        {
+            for (int j = 0; j < RaysPerShot; j++)
+            {
+                direction = fireShot(j, itemActionDataRanged);
+            }
+        }
+        holdingEntity.SetModelLayer(modelLayer);
+        getImageActionEffectsStartPosAndDirection(_actionData, out var startPos, out var direction2);
+        itemActionDataRanged.invData.gameManager.ItemActionEffectsServer(holdingEntity.entityId, itemActionDataRanged.invData.slotIdx, itemActionDataRanged.indexInEntityOfAction, (int)itemActionDataRanged.state, startPos, direction2);
+        if (itemActionDataRanged.invData.itemValue.Meta == 0)
+        {
+            if (itemActionDataRanged.state == ItemActionFiringState.Loop)
+            {
+                itemActionDataRanged.invData.gameManager.ItemActionEffectsServer(holdingEntity.entityId, itemActionDataRanged.invData.slotIdx, itemActionDataRanged.indexInEntityOfAction, 0, Vector3.zero, Vector3.zero);
+            }
+            itemActionDataRanged.state = ItemActionFiringState.Off;
+            item.StopHoldingAudio(itemActionDataRanged.invData);
+            if (CanReload(itemActionDataRanged))
+            {
+                float warmupTime = 0.75f;
+                itemActionDataRanged.invData.gameManager.ItemReloadServer(holdingEntity.entityId, warmupTime);
+            }
+        }
+        Vector3 kickbackForce = GetKickbackForce(direction);
+        holdingEntity.motion += kickbackForce * ((!holdingEntity.AimingGun) ? 0.5f : 0.2f);
+    }
+
+    protected virtual float getOffsetPosition(ItemValue _itemValue, bool _isAimingGun)
+    {
+        return _isAimingGun ? 0f : AttributeBase.GetVal<AttributeAccuracy>(_itemValue, 0.1f);
+    }
+
+    protected virtual float getRange(ItemValue _itemValue)
+    {
+        return AttributeBase.GetVal<AttributeFalloffRange>(_itemValue, Range);
+    }
+
+    protected virtual Vector3 fireShot(int _shotIdx, ItemActionDataRanged _actionData)
+    {
+        ItemActionDataRanged itemActionDataRanged = _actionData;
+        EntityAlive holdingEntity = _actionData.invData.holdingEntity;
+        Vector3 vector = ((!(itemActionDataRanged.muzzle != null)) ? Vector3.zero : itemActionDataRanged.muzzle.forward);
+        Vector3 lookVector = holdingEntity.GetLookVector(vector);
+        Vector3 vector2 = ((!(itemActionDataRanged.muzzle != null)) ? Vector3.zero : itemActionDataRanged.muzzle.position);
+        float rayCountSpread = RaysSpread;
+        if (MagazineItemRayCount != null && _actionData.invData.itemValue.SelectedAmmoTypeIndex < MagazineItemSpread.Length)
+        {
+            rayCountSpread = MagazineItemSpread[_actionData.invData.itemValue.SelectedAmmoTypeIndex];
+        }
+        if (_actionData.invData.holdingEntity is EntityPlayerLocal)
+        {
+            EntityPlayerLocal entityPlayerLocal = (EntityPlayerLocal)_actionData.invData.holdingEntity;
+            float offsetPosition = getOffsetPosition(_actionData.invData.itemValue, _isAimingGun: false);
+            if (rayCountSpread != 0f)
+            {
+                vector2 = entityPlayerLocal.GetCrosshairPosition3D(0f, offsetPosition, vector2);
+                lookVector = entityPlayerLocal.GetShotStartPositionRandom(0.01f, offsetPosition, vector2) + (1f - rayCountSpread) * lookVector.normalized - vector2;
+            }
+            else if (!_actionData.invData.holdingEntity.AimingGun)
+            {
+                vector2 = entityPlayerLocal.GetShotStartPositionRandom(0.01f, offsetPosition, vector2);
+            }
+            else
+            {
+                vector2 = entityPlayerLocal.GetCrosshairPosition3D(0f, offsetPosition, vector2);
+            }
+        }
+        Range = getRange(_actionData.invData.itemValue);
+        Ray ray = new Ray(vector2, lookVector);
+        int layerMask = ((hitmaskOverride != 0) ? hitmaskOverride : 8);
+        if (Voxel.Raycast(_actionData.invData.world, ray, Range, -1486853, layerMask, 0f))
+        {
+            WorldRayHitInfo worldRayHitInfo = Voxel.voxelRayHitInfo.Clone();
+            if (worldRayHitInfo.hit.distanceSq > Range * Range)
+            {
+                return lookVector;
+            }
+            ItemValue itemValue = _actionData.invData.itemValue;
+            float num = 1f;
+            if (_actionData.invData.itemValue.MaxUseTimes > 0)
+            {
+                num = (float)(itemValue.MaxUseTimes - itemValue.UseTimes) / (float)itemValue.MaxUseTimes;
+            }
+            ItemActionAttack.Hit(itemActionDataRanged.invData.world, worldRayHitInfo, itemActionDataRanged.invData.holdingEntity.entityId, (DamageType != 0) ? DamageType : EnumDamageSourceType.Piercing, getDamageBlock(_actionData), getDamageEntity(_actionData), 1f, num, _actionData.invData.item.CritChance.Value, getDismembermentBaseChance(_actionData), getDismembermentBonus(_actionData), bulletMaterialName, damageMultiplier, getBuffActions(_actionData), itemActionDataRanged.attackDetails, ActionExp, ActionExpBonusMultiplier, null, null, ItemActionAttack.EnumAttackMode.RealNoHarvesting);
+            if (bSupportHarvesting)
+            {
+                GameUtils.HarvestOnAttack(_actionData, null);
+            }
+        }
+        return lookVector;
+    }
+
+    protected override float getDismembermentBaseChance(ItemActionData _actionData)
+    {
+        float num = base.getDismembermentBaseChance(_actionData);
+        ItemValue item = ItemClass.GetItem(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]);
+        num += AttributeBase.GetVal<AttributeDismembermentBaseChance>(item);
+        return num;
+    }
+
+    protected override float getDismembermentBonus(ItemActionData _actionData)
+    {
+        float num = base.getDismembermentBonus(_actionData);
+        ItemValue item = ItemClass.GetItem(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]);
+        num += AttributeBase.GetVal<AttributeDismembermentBonus>(item);
+        return num;
+    }
+
+    protected override List<MultiBuffClassAction> getBuffActions(ItemActionData _actionData)
+    {
+        List<MultiBuffClassAction> list = base.getBuffActions(_actionData);
+        ItemValue item = ItemClass.GetItem(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]);
+        if (ItemClass.GetForId(item.type).HasAttributes)
+        {
+            MultiBuffClassAction buff = AttributeBase.GetBuff(item);
+            if (buff != null)
+            {
+                list.Add(buff);
+            }
+        }
+        return list;
+    }
+
+    protected float getDamageBlock(ItemActionDataRanged _actionData)
+    {
+        if (ItemClass.GetItemClass(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]).HasAttributes)
+        {
+            ItemValue item = ItemClass.GetItem(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]);
+            if (_actionData.invData.item.HasQuality || _actionData.invData.item.HasParts)
+            {
+                item.Quality = _actionData.invData.itemValue.Quality;
+            }
+            else
+            {
+                return GetDamageBlock(_actionData.invData.itemValue, _actionData.invData.holdingEntity as EntityPlayer);
+            }
+            float num = GetDamageBlock(_actionData.invData.itemValue, _actionData.invData.holdingEntity as EntityPlayer) + getProjectileDamageBlock(item, null);
+            if (num < 0f)
+            {
+                num = 0f;
+            }
+            return num;
+        }
+        return GetDamageBlock(_actionData.invData.itemValue, _actionData.invData.holdingEntity as EntityPlayer);
+    }
+
+    protected float getDamageEntity(ItemActionDataRanged _actionData)
+    {
+        if (ItemClass.GetItemClass(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]).HasAttributes)
+        {
+            ItemValue item = ItemClass.GetItem(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]);
+            if (_actionData.invData.item.HasQuality || _actionData.invData.item.HasParts)
+            {
+                item.Quality = _actionData.invData.itemValue.Quality;
+            }
+            else
+            {
+                return GetDamageEntity(_actionData.invData.itemValue, _actionData.invData.holdingEntity as EntityPlayer);
+            }
+            float num = GetDamageEntity(_actionData.invData.itemValue, _actionData.invData.holdingEntity as EntityPlayer) + getProjectileDamageEntity(item, _actionData.invData.holdingEntity as EntityPlayer);
+            if (num < 0f)
+            {
+                num = 0f;
+            }
+            return num;
+        }
+        return GetDamageEntity(_actionData.invData.itemValue, _actionData.invData.holdingEntity as EntityPlayer);
+    }
+
+    public float getProjectileDamageEntity(ItemValue _itemValue, EntityPlayer _player = null)
+    {
+        float num = AttributeBase.GetVal<AttributeEntityDamage>(_itemValue, 0);
+        if (_player != null)
+        {
+            _player.Skills.ModifyValue(Skill.Effects.EntityDamage, ref num, _itemValue.type, false);
+        }
+        return num;
+    }
+
+    public float getProjectileDamageBlock(ItemValue _itemValue, EntityPlayer _player = null)
+    {
+        float num = AttributeBase.GetVal<AttributeBlockDamage>(_itemValue, 0);
+        if (_player != null)
+        {
+            _player.Skills.ModifyValue(Skill.Effects.BlockDamage, ref num, _itemValue.type, false);
+        }
+        return num;
+    }
+
+    protected virtual void getImageActionEffectsStartPosAndDirection(ItemActionData _actionData, out Vector3 _startPos, out Vector3 _direction)
+    {
+        _startPos = Vector3.zero;
+        _direction = Vector3.zero;
+    }
+
+    public override int GetInitialMeta()
+    {
+        return BulletsPerMagazine;
+    }
+
+    public override WorldRayHitInfo GetExecuteActionTarget(ItemActionData _actionData)
+    {
+        ItemActionDataRanged itemActionDataRanged = (ItemActionDataRanged)_actionData;
+        EntityAlive holdingEntity = _actionData.invData.holdingEntity;
+        Vector3 vector = ((!(itemActionDataRanged.muzzle != null)) ? Vector3.zero : itemActionDataRanged.muzzle.forward);
+        Vector3 lookVector = holdingEntity.GetLookVector(vector);
+        Vector3 vector2 = ((!(itemActionDataRanged.muzzle != null)) ? Vector3.zero : itemActionDataRanged.muzzle.position);
+        float rayCountSpread = RaysSpread;
+        if (MagazineItemRayCount != null && _actionData.invData.itemValue.SelectedAmmoTypeIndex < MagazineItemSpread.Length)
+        {
+            rayCountSpread = MagazineItemSpread[_actionData.invData.itemValue.SelectedAmmoTypeIndex];
+        }
+        if (_actionData.invData.holdingEntity is EntityPlayerLocal)
+        {
+            EntityPlayerLocal entityPlayerLocal = (EntityPlayerLocal)_actionData.invData.holdingEntity;
+            float offsetPosition = getOffsetPosition(_actionData.invData.itemValue, _isAimingGun: false);
+            if (rayCountSpread != 0f)
+            {
+                vector2 = entityPlayerLocal.GetCrosshairPosition3D(0f, offsetPosition, vector2);
+                lookVector = entityPlayerLocal.GetShotStartPositionRandom(0.01f, offsetPosition, vector2) + (1f - rayCountSpread) * lookVector.normalized - vector2;
+            }
+            else if (!_actionData.invData.holdingEntity.AimingGun)
+            {
+                vector2 = entityPlayerLocal.GetShotStartPositionRandom(0.01f, offsetPosition, vector2);
+            }
+            else
+            {
+                vector2 = entityPlayerLocal.GetCrosshairPosition3D(0f, offsetPosition, vector2);
+            }
+        }
+        Range = getRange(_actionData.invData.itemValue);
+        int modelLayer = _actionData.invData.holdingEntity.GetModelLayer();
+        _actionData.invData.holdingEntity.SetModelLayer(2);
+        Ray ray = new Ray(vector2, lookVector);
+        int layerMask = ((hitmaskOverride != 0) ? hitmaskOverride : 8);
+        bool num = Voxel.Raycast(_actionData.invData.world, ray, Range, -1486853, layerMask, 0f);
+        _actionData.invData.holdingEntity.SetModelLayer(modelLayer);
+        if (num)
+        {
+            WorldRayHitInfo worldRayHitInfo = Voxel.voxelRayHitInfo.Clone();
+            return worldRayHitInfo;
+        }
+        return null;
+    }
+}

@@ -1,0 +1,10 @@
+/*
+ * Declares an empty class with no members or behaviour.
+ */
+using UnityEngine;
+
+
+public class MiscFromXml
+{
+
+}

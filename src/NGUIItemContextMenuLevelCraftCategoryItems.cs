@@ -1,0 +1,204 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System;
+
+public class NGUIItemContextMenuLevelCraftCategoryItems : ContextMenuLevel
+{
+	protected override string GetHeaderText()
+	{
+		if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(229062)))
+		{
+			return Localization.Get(A.IT.CC(291598), string.Empty);
+		}
+		if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(228803)))
+		{
+			return Localization.Get(A.IT.CC(291641), string.Empty);
+		}
+		if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(228869)))
+		{
+			return Localization.Get(A.IT.CC(291733), string.Empty);
+		}
+		if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(228935)))
+		{
+			return Localization.Get(A.IT.CC(291823), string.Empty);
+		}
+		if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(229075)))
+		{
+			return Localization.Get(A.IT.CC(291913), string.Empty);
+		}
+		if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(229020)))
+		{
+			return Localization.Get(A.IT.CC(291997), string.Empty);
+		}
+		if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(229045)))
+		{
+			return Localization.Get(A.IT.CC(292091), string.Empty);
+		}
+		if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(229137)))
+		{
+			return Localization.Get(A.IT.CC(292173), string.Empty);
+		}
+		if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(291513)))
+		{
+			return Localization.Get(A.IT.CC(292259), string.Empty);
+		}
+		if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(291540)))
+		{
+			return Localization.Get(A.IT.CC(292351), string.Empty);
+		}
+		if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(291571)))
+		{
+			return Localization.Get(A.IT.CC(292451), string.Empty);
+		}
+		if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(292613)))
+		{
+			return Localization.Get(A.IT.CC(292508), string.Empty);
+		}
+		return ContextMenuLevel.CraftData.selectedCategory;
+	}
+
+	protected override List<ContextMenuLevel.ContextMenuItemData> GetMenuItems()
+	{
+		List<ContextMenuLevel.ContextMenuItemData> result = new List<ContextMenuLevel.ContextMenuItemData>();
+		List<ContextMenuLevel.CraftData.RecipeInfo> list = null;
+		if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(229062)))
+		{
+			list = ContextMenuLevel.CraftData.basicsRecipes;
+		}
+		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(228803)))
+		{
+			list = ContextMenuLevel.CraftData.buildingRecipes;
+		}
+		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(228869)))
+		{
+			list = ContextMenuLevel.CraftData.resourcesRecipes;
+		}
+		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(228935)))
+		{
+			list = ContextMenuLevel.CraftData.ammoWeaponsRecipes;
+		}
+		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(229075)))
+		{
+			list = ContextMenuLevel.CraftData.toolsTrapsRecipes;
+		}
+		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(229020)))
+		{
+			list = ContextMenuLevel.CraftData.foodCookingRecipes;
+		}
+		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(229045)))
+		{
+			list = ContextMenuLevel.CraftData.medicineRecipes;
+		}
+		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(229137)))
+		{
+			list = ContextMenuLevel.CraftData.clothingRecipes;
+		}
+		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(291513)))
+		{
+			list = ContextMenuLevel.CraftData.forgingMoldsRecipes;
+		}
+		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(291540)))
+		{
+			list = ContextMenuLevel.CraftData.furnitureDecorRecipes;
+		}
+		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(291571)))
+		{
+			list = ContextMenuLevel.CraftData.miscellaneousRecipes;
+		}
+		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(292613)))
+		{
+			list = ContextMenuLevel.CraftData.craftableRecipes;
+		}
+		int num = 0;
+		for (int i = 0; i < list.Count; i++)
+		{
+			ContextMenuLevel.CraftData.RecipeInfo recipeInfo = list[i];
+			if (recipeInfo.recipe != null)
+			{
+				recipeInfo.canCraft = true;
+				for (int j = 0; j < recipeInfo.recipeIngredients.Length; j++)
+				{
+					int count = recipeInfo.recipeIngredients[j].count;
+					if (count > 0)
+					{
+						int type = recipeInfo.recipeIngredients[j].itemValue.type;
+						int num2 = (!ContextMenuLevel.CraftData.inventoryItems.ContainsKey(type)) ? 0 : ContextMenuLevel.CraftData.inventoryItems[type];
+						int num3 = (int)Math.Truncate((double)((float)num2 / (float)count));
+						if (num3 > 0)
+						{
+							if (recipeInfo.maxCraftCount == -1)
+							{
+								if (ItemClass.GetForId(type).HasQuality)
+								{
+									recipeInfo.maxCraftCount = 1;
+								}
+								else
+								{
+									recipeInfo.maxCraftCount = num3;
+								}
+							}
+							else if (num3 < recipeInfo.maxCraftCount)
+							{
+								recipeInfo.maxCraftCount = num3;
+							}
+						}
+						else
+						{
+							recipeInfo.canCraft = false;
+							recipeInfo.maxCraftCount = 0;
+							break;
+						}
+					}
+				}
+			}
+			result.Add(new ContextMenuLevel.ContextMenuItemData(typeof(NGUIContextMenuItemCraftCategoryItem), new ContextMenuItemMetaData(typeof(NGUIItemContextMenuLevelCraftItem), this.GetItemName(recipeInfo.recipe.itemValueType, -1, false), string.Empty, delegate()
+			{
+				ContextMenuLevel.CraftData.selectedRecipe = recipeInfo;
+			}, recipeInfo.canCraft)));
+			if (recipeInfo.canCraft)
+			{
+				num++;
+			}
+		}
+		if (num > 0)
+		{
+			result.Sort(new NGUIItemContextMenuLevelCraftCategoryItems.CraftableRecipesComparer());
+			result.Sort(0, num, new NGUIItemContextMenuLevelCraftCategoryItems.ItemNameComparer());
+			result.Sort(num, result.Count - num, new NGUIItemContextMenuLevelCraftCategoryItems.ItemNameComparer());
+		}
+		else
+		{
+			result.Sort(new NGUIItemContextMenuLevelCraftCategoryItems.ItemNameComparer());
+		}
+		return result;
+	}
+
+	protected override bool IgnoreItemSizeMaxLimits()
+	{
+		return true;
+	}
+
+	private class ItemNameComparer : IComparer<ContextMenuLevel.ContextMenuItemData>
+	{
+		public int Compare(ContextMenuLevel.ContextMenuItemData a, ContextMenuLevel.ContextMenuItemData b)
+		{
+			return ((string)a.metaData.metaData2).CompareTo((string)b.metaData.metaData2);
+		}
+	}
+
+	private class CraftableRecipesComparer : IComparer<ContextMenuLevel.ContextMenuItemData>
+	{
+		public int Compare(ContextMenuLevel.ContextMenuItemData a, ContextMenuLevel.ContextMenuItemData b)
+		{
+			if (((bool)a.metaData.metaData5 && (bool)b.metaData.metaData5) || (!(bool)a.metaData.metaData5 && !(bool)b.metaData.metaData5))
+			{
+				return 0;
+			}
+			if ((bool)a.metaData.metaData5)
+			{
+				return -1;
+			}
+			return 1;
+		}
+	}
+}

@@ -1,0 +1,21 @@
+/*
+ * When clicked, asks the NGuiInvGridLootContainer on the assigned transform to take all loot, and
+ * does nothing if either is missing.
+ */
+using UnityEngine;
+
+public class NGuiButtonTakeAllLoot : MonoBehaviour
+{
+    public Transform InvGridLootContainer;
+
+    protected void OnClick()
+    {
+        if (InvGridLootContainer != null)
+        {
+            if (InvGridLootContainer.GetComponent<NGuiInvGridLootContainer>() != null)
+            {
+                ((NGuiInvGridLootContainer)InvGridLootContainer.GetComponent<NGuiInvGridLootContainer>()).TakeAll();
+            }
+        }
+    }
+}

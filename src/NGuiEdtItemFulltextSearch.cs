@@ -1,0 +1,91 @@
+/*
+ * Filters the creative-mode item list by the text typed into a search field. On each change it
+ * rebuilds the pool of all blocks and items from the creative grid, honouring the ShowAll
+ * checkbox. It keeps the entries whose raw or localised name contains the lowercased query. It
+ * then pushes the matches back to the grid and clears the group list's selection. The pool is
+ * dropped when the world becomes null.
+ */
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class NGuiEdtItemFulltextSearch : MonoBehaviour
+{
+	public Transform invGridCreativeMenu;
+
+	public Transform lstGroups;
+
+	private NGuiInvGridCreativeMenu igrInvGridCreativeMenu;
+
+	private NGuiList nuiLstGroups;
+
+	private UIInput input;
+
+	private List<ItemStack> miscStack;
+
+	private UICheckbox checkbox;
+
+	protected void Awake()
+	{
+		if (this.invGridCreativeMenu)
+		{
+			this.igrInvGridCreativeMenu = this.invGridCreativeMenu.GetComponent<NGuiInvGridCreativeMenu>();
+		}
+		if (this.lstGroups)
+		{
+			this.nuiLstGroups = this.lstGroups.GetComponent<NGuiList>();
+		}
+		this.input = base.transform.GetComponent<UIInput>();
+		// Expects a sibling named ShowAll that carries a UICheckbox.
+		this.checkbox = base.transform.parent.Find("ShowAll").GetComponent<UICheckbox>();
+		EventDelegate.Add(this.input.onChange, new EventDelegate.Callback(this.OnInput));
+		GameManager.Instance.OnWorldChanged += new GameManager.OnWorldChangedEvent(this.onWorldChanged);
+	}
+
+	public void OnInput()
+	{
+		if (this.igrInvGridCreativeMenu)
+		{
+			// The pool is rebuilt on every keystroke, so toggling ShowAll takes effect at the next
+			// change.
+			ItemStack[] allBlocks = this.igrInvGridCreativeMenu.GetAllBlocks(this.checkbox.isChecked);
+			ItemStack[] allItems = this.igrInvGridCreativeMenu.GetAllItems(this.checkbox.isChecked);
+			this.miscStack = new List<ItemStack>();
+			this.miscStack.AddRange(allBlocks);
+			this.miscStack.AddRange(allItems);
+		}
+		string search = this.input.value.ToLower();
+		List<ItemStack> list = new List<ItemStack>();
+		using (List<ItemStack>.Enumerator enumerator = this.miscStack.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				ItemStack current = enumerator.Current;
+				string itemName = ItemClass.GetForId(current.itemValue.type).GetItemName();
+				// Both names are compared in lower case: the localised text here, and the raw name
+				// in the test below. So the query "wood" matches a raw name such as "woodBlock".
+				string text = Localization.Exists(itemName) ? Localization.Get(itemName, string.Empty).ToLower() : itemName;
+				if (itemName.ToLower().Contains(search) || text.Contains(search))
+				{
+					list.Add(current);
+				}
+			}
+		}
+		if (this.igrInvGridCreativeMenu)
+		{
+			this.igrInvGridCreativeMenu.SetContent(list.ToArray(), true);
+		}
+		if (this.nuiLstGroups)
+		{
+			this.nuiLstGroups.UnSelectAll();
+		}
+	}
+
+	private void onWorldChanged(World world)
+	{
+		if (world == null)
+		{
+			this.miscStack = null;
+		}
+	}
+}

@@ -1,0 +1,1512 @@
+using System;
+using System.Collections.Generic;
+using Audio;
+using UnityEngine;
+
+public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChangedListener
+{
+	public NGuiInvGridCrafting.BreakdownType ItemBreakDownType
+	{
+		get
+		{
+			return this.breakDownType;
+		}
+	}
+
+	protected override void Awake()
+	{
+		base.Awake();
+		this.breakDownType = NGuiInvGridCrafting.BreakdownType.None;
+		GameManager.Instance.OnWorldChanged += this.onWorldChanged;
+	}
+
+	public void Initialize()
+	{
+		NGuiInvGridCrafting.Instance = this;
+		this.ksp = (GameManager)UnityEngine.Object.FindObjectOfType(typeof(GameManager));
+		this.grid = base.transform.Find("Grid").transform;
+		this.uiGrid = this.grid.gameObject.GetComponent<UIGrid>();
+		this.uiGrid.maxPerLine = this.col;
+		if (this.CraftedGrid)
+		{
+			this.uiInvGridCraftedItem = this.CraftedGrid.GetComponent<NGuiInvGridCrafted>();
+			this.uiInvGridCraftedItem.AddChangeListener(this);
+		}
+		if (this.RecipeList)
+		{
+			this.uiCraftableList = this.RecipeList.GetComponent<NGuiListCraftableItems>();
+		}
+		if (this.btnCraft)
+		{
+			this.btnCraft.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
+		}
+		if (this.sprPreview)
+		{
+			this.uiSprPreview = this.sprPreview.GetComponent<UISprite>();
+		}
+		if (this.sprPreviewFilled)
+		{
+			this.uiSprPreviewFilled = this.sprPreviewFilled.GetComponent<UISprite>();
+		}
+		if (this.sprPreviewPercentage)
+		{
+			this.uiSprPreviewPercentage = this.sprPreviewPercentage.GetComponent<UISprite>();
+		}
+		if (this.lblCountValue)
+		{
+			this.uiLblCountValue = this.lblCountValue.GetComponent<UILabel>();
+		}
+		if (this.lblTimeValue)
+		{
+			this.uiLblTimeValue = this.lblTimeValue.GetComponent<UILabel>();
+		}
+		if (this.lblOutput)
+		{
+			this.uiLblOutput = this.lblOutput.GetComponent<UILabel>();
+		}
+		if (this.uiCraftableList.InvGridBag != null)
+		{
+			this.uiBag = this.uiCraftableList.InvGridBag.GetComponent<NGuiInvGrid>();
+		}
+		if (this.uiCraftableList.InvGridQuickAccess != null)
+		{
+			this.uiQuickAccess = this.uiCraftableList.InvGridQuickAccess.GetComponent<NGuiInvGrid>();
+		}
+	}
+
+	protected void OnEnable()
+	{
+		this.UpdateContent();
+		this.uiInvGridCraftedItem.UpdateContent();
+		if (this.breakDownType == NGuiInvGridCrafting.BreakdownType.Part && this.uiInvGridCraftedItem.IsItemPlacedByUser() && !this.uiInvGridCraftedItem.GetItemStack()[0].IsEmpty())
+		{
+			Recipe firstWeaponPartRecipe = CraftingManager.GetFirstWeaponPartRecipe(this.uiInvGridCraftedItem.GetItemStack()[0].itemValue);
+			this.currRecipe = firstWeaponPartRecipe;
+			if (firstWeaponPartRecipe != null)
+			{
+				this.breakDownPartBasedItem(firstWeaponPartRecipe);
+				this.updateGridBackgroundForRecipePreview(firstWeaponPartRecipe);
+				return;
+			}
+		}
+		else if (this.currRecipe == null)
+		{
+			this.uiSprPreview.gameObject.SetActive(false);
+			this.uiSprPreviewFilled.gameObject.SetActive(false);
+			this.timeToNextCraft = -1f;
+		}
+		else
+		{
+			float num = this.timeToNextCraft;
+			this.UpdateCraftedItem(NGuiInvGridCrafting.UpdateCraftedItemReason.None);
+			this.timeToNextCraft = num;
+		}
+		this.updateGridBackgroundForRecipe(false);
+	}
+
+	protected override void createSlots()
+	{
+		base.createSlots();
+		this.updateGridBackgroundForRecipe(false);
+	}
+
+	public override void OnItemCountChanged(int _idx, int _count)
+	{
+		base.OnItemCountChanged(_idx, _count);
+		if (this.breakDownType == NGuiInvGridCrafting.BreakdownType.Recipe)
+		{
+			this.uiInvGridCraftedItem.GetItemStack()[0] = ItemStack.Empty.Clone();
+			this.uiInvGridCraftedItem.UpdateContent();
+			this.items[_idx].count = _count;
+			this.UpdateContent();
+			this.breakDownType = NGuiInvGridCrafting.BreakdownType.None;
+		}
+	}
+
+	public override void OnItemRemoved(int _idx)
+	{
+		base.OnItemRemoved(_idx);
+		if (this.breakDownType == NGuiInvGridCrafting.BreakdownType.Part)
+		{
+			this.uiInvGridCraftedItem.ClearItemStack();
+			this.uiInvGridCraftedItem.UpdateContent();
+			this.breakDownType = NGuiInvGridCrafting.BreakdownType.None;
+		}
+		CraftingGrid craftingGrid = new CraftingGrid(this.items, this.col, this.row);
+		if (this.currRecipe == null || !craftingGrid.CanCraft(this.currRecipe))
+		{
+			this.isCrafting = false;
+			this.uiSprPreviewFilled.fillAmount = 0f;
+			this.uiSprPreviewPercentage.fillAmount = 0f;
+			this.uiSprPreview.gameObject.SetActive(false);
+			this.uiSprPreviewFilled.gameObject.SetActive(false);
+			this.resetTimers();
+			this.resetOutputCount();
+			this.resetCurrentRecipe();
+			this.setRecipeName();
+		}
+	}
+
+	public override void OnItemAdded(int _idx, ItemStack _itemStack)
+	{
+		base.OnItemAdded(_idx, _itemStack);
+		if (this.breakDownType == NGuiInvGridCrafting.BreakdownType.Part)
+		{
+			this.uiInvGridCraftedItem.ClearItemStack();
+			this.uiInvGridCraftedItem.UpdateContent();
+			this.breakDownType = NGuiInvGridCrafting.BreakdownType.None;
+		}
+		this.UpdateCraftedItem(NGuiInvGridCrafting.UpdateCraftedItemReason.None);
+	}
+
+	public Recipe GetCraftableRecipe()
+	{
+		return this.currRecipe;
+	}
+
+	protected bool inputMatchesOutput()
+	{
+		foreach (ItemStack itemStack in this.items)
+		{
+			if (itemStack.itemValue.type.Equals(this.uiInvGridCraftedItem.GetItemStack()[0].itemValue.type))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	protected ItemValue matchingInputItem()
+	{
+		foreach (ItemStack itemStack in this.items)
+		{
+			if (!itemStack.itemValue.IsEmpty())
+			{
+				return itemStack.itemValue;
+			}
+		}
+		return ItemValue.None.Clone();
+	}
+
+	protected float GetModifiedRecipeTime()
+	{
+		float num = -1f;
+		if (this.currRecipe != null)
+		{
+			num = this.currRecipe.craftingTime;
+			if (GameStats.GetInt(EnumGameStats.CraftTimer) == 0)
+			{
+				num = 0f;
+			}
+			else if (GameStats.GetInt(EnumGameStats.CraftTimer) == 2)
+			{
+				num /= 2f;
+			}
+		}
+		return num;
+	}
+
+	protected void resetTimers()
+	{
+		if (this.currRecipe == null)
+		{
+			this.uiLblTimeValue.text = string.Format("{0:00}:{1}{2:00}", 0, 0, 0);
+			this.timeToNextCraft = -1f;
+			this.TotalLeftToCraft = 0;
+		}
+		this.worldTickTimer = GameTimer.Instance.ticks;
+		if (this.timeToNextCraft == -1f)
+		{
+			this.timeToNextCraft = this.GetModifiedRecipeTime();
+		}
+	}
+
+	protected void resetOutputCount()
+	{
+		if (this.currRecipe == null)
+		{
+			this.uiLblCountValue.text = "0";
+		}
+	}
+
+	protected void resetCurrentRecipe()
+	{
+		this.uiSprPreviewFilled.fillAmount = 0f;
+		this.uiSprPreviewPercentage.fillAmount = 0f;
+		this.currRecipe = null;
+		this.uiSprPreview.gameObject.SetActive(false);
+		this.uiSprPreviewFilled.gameObject.SetActive(false);
+	}
+
+	protected bool checkIsCraftingValid()
+	{
+		this.isCrafting = (this.isCrafting && this.currRecipe != null && !this.IsItemStackEmpty());
+		if (!this.isCrafting)
+		{
+			this.resetTimers();
+			this.resetOutputCount();
+		}
+		return this.isCrafting;
+	}
+
+	protected bool checkIsOutputValid()
+	{
+		this.setRecipeName();
+		if (this.isCrafting && !this.isOutputEmpty() && !this.checkOutputMatchesAndCanStack())
+		{
+			this.ksp.ShowTooltip("!Invalid!\r\nOutput does not match input.\r\nPlease clear crafted slot.");
+			this.putOutputInBagOrQuickAccess();
+			return true;
+		}
+		if (this.worldTickTimer == 0UL)
+		{
+			this.worldTickTimer = GameTimer.Instance.ticks;
+		}
+		return false;
+	}
+
+	protected bool checkOutputMatchesAndCanStack()
+	{
+		bool flag = this.currRecipe.itemValueType == this.uiInvGridCraftedItem.GetItemStack()[0].itemValue.type;
+		return flag && ItemClass.list[this.currRecipe.itemValueType].CanStack();
+	}
+
+	protected void setRecipeName()
+	{
+		if (this.currRecipe == null)
+		{
+			this.uiLblOutput.text = string.Empty;
+		}
+		else
+		{
+			this.uiLblOutput.text = Localization.Get(this.currRecipe.GetName(), string.Empty);
+		}
+	}
+
+	protected void setOutputItem()
+	{
+		ItemValue itemValue = ItemValue.None.Clone();
+		if (this.craftedItemValue != null && !this.craftedItemValue.IsEmpty() && !this.craftedItemValue.Equals(ItemValue.None))
+		{
+			itemValue = this.craftedItemValue.Clone();
+			this.craftedItemValue = ItemValue.None.Clone();
+			if (this.ksp.World.GetLocalPlayer().Skills != null)
+			{
+				Skill skill = this.ksp.World.GetLocalPlayer().Skills.GetSkill(itemValue.type, false);
+				ItemClass forId = ItemClass.GetForId(itemValue.type);
+				if (skill != null && forId != null)
+				{
+					skill.AddExperience(forId.CraftingSkillExp, true, -1, true);
+				}
+			}
+		}
+		else
+		{
+			itemValue = new ItemValue(this.currRecipe.itemValueType, false);
+			if (ItemClass.GetForId(itemValue.type).HasParts)
+			{
+				for (int i = 0; i < itemValue.Parts.Length; i++)
+				{
+					for (int j = 0; j < this.items.Length; j++)
+					{
+						if (!this.items[j].IsEmpty())
+						{
+							ItemValue itemValue2 = this.items[j].itemValue;
+							if ((int)ItemClass.GetForId(itemValue2.type).Part == i)
+							{
+								itemValue.Parts[i] = itemValue2.Clone();
+								break;
+							}
+						}
+					}
+				}
+				for (int k = 0; k < this.items.Length; k++)
+				{
+					if (!this.items[k].IsEmpty())
+					{
+						ItemValue itemValue3 = this.items[k].itemValue;
+						for (int l = 0; l < this.currRecipe.ingredients.Count; l++)
+						{
+							ItemStack itemStack = this.currRecipe.ingredients[l];
+							if (itemStack.itemValue.type == itemValue3.type && itemStack.count == 0)
+							{
+								int num = itemValue.Attachments.Length;
+								ItemValue[] array = new ItemValue[num + 1];
+								for (int m = 0; m < num; m++)
+								{
+									array[m] = itemValue.Attachments[m].Clone();
+								}
+								array[num] = this.items[k].itemValue.Clone();
+								itemValue.Attachments = array;
+								this.items[k].count--;
+								if (this.items[k].count == 0)
+								{
+									this.items[k].Clear();
+								}
+								break;
+							}
+						}
+					}
+				}
+			}
+			else if (ItemClass.GetForId(itemValue.type).HasQuality)
+			{
+				Skill skill2 = this.ksp.World.GetLocalPlayer().Skills.GetSkill(itemValue.type, false);
+				ItemClass forId2 = ItemClass.GetForId(itemValue.type);
+				float num2 = 0f;
+				if (skill2 != null && forId2 != null)
+				{
+					num2 = (float)((skill2.Level - 1) * 6 + (int)(skill2.PercentThisLevel * 6f));
+					skill2.AddExperience(forId2.CraftingSkillExp, true, -1, true);
+				}
+				else
+				{
+					num2 = (float)(this.ksp.World.GetLocalPlayer().GetLevel() * 10 + UnityEngine.Random.Range(0, 50));
+				}
+				itemValue.Quality = Mathf.Clamp((int)num2, 1, 600);
+			}
+		}
+		int num3;
+		if (this.GetModifiedRecipeTime() == 0f)
+		{
+			num3 = this.TotalLeftToCraft;
+		}
+		else
+		{
+			num3 = 1;
+			num3 += (int)Math.Truncate((double)(Mathf.Abs(this.timeToNextCraft) / this.GetModifiedRecipeTime()));
+			num3 = Mathf.Clamp(num3, 0, this.TotalLeftToCraft);
+		}
+		CraftingGrid craftingGrid = new CraftingGrid(this.items, this.col, this.row);
+		craftingGrid.Remove(this.currRecipe, num3);
+		this.SetContent(this.items);
+		int num4 = num3 * this.currRecipe.count;
+		int value = ItemClass.GetForId(this.currRecipe.itemValueType).Stacknumber.Value;
+		while (num4 > value)
+		{
+			this.putItemStackInBagOrQuickAccess(new ItemStack(itemValue.Clone(), value));
+			num4 -= value;
+			if (ItemClass.GetForId(itemValue.type).HasQuality)
+			{
+				Skill skill3 = this.ksp.World.GetLocalPlayer().Skills.GetSkill(itemValue.type, false);
+				ItemClass forId3 = ItemClass.GetForId(itemValue.type);
+				float num5 = 0f;
+				if (skill3 != null && forId3 != null)
+				{
+					num5 = (float)((skill3.Level - 1) * 6 + (int)(skill3.PercentThisLevel * 6f));
+					skill3.AddExperience(forId3.CraftingSkillExp, true, -1, true);
+				}
+				else
+				{
+					num5 = (float)(this.ksp.World.GetLocalPlayer().GetLevel() * 10 + UnityEngine.Random.Range(0, 50));
+				}
+				itemValue.Quality = Mathf.Clamp((int)num5, 1, 600);
+			}
+		}
+		if (num4 > 0)
+		{
+			this.putItemStackInBagOrQuickAccess(new ItemStack(itemValue.Clone(), num4));
+		}
+		this.TotalLeftToCraft -= num3;
+		if (num3 > 0)
+		{
+			Manager.BroadcastPlay("UIForgeItemCrafted");
+			this.updateExp(num3);
+			this.uiCraftableList.RefreshCraftableItems();
+		}
+		if (this.TotalLeftToCraft > 0)
+		{
+			if (this.GetModifiedRecipeTime() != 0f)
+			{
+				if (!this.canPlaceItemStackInBagOrQuickAccess(new ItemStack(itemValue.Clone(), this.currRecipe.count), true))
+				{
+					this.isCrafting = false;
+					return;
+				}
+				this.timeToNextCraft = this.GetModifiedRecipeTime();
+				return;
+			}
+		}
+		else if (this.TotalLeftToCraft == 0)
+		{
+			this.isCrafting = false;
+			this.timeToNextCraft = -1f;
+			this.resetCurrentRecipe();
+			this.resetTimers();
+			this.resetOutputCount();
+			this.UpdateCraftedItem(NGuiInvGridCrafting.UpdateCraftedItemReason.None);
+			return;
+		}
+	}
+
+	protected void updateExp(int craftCount)
+	{
+		if (this.currRecipe != null)
+		{
+			if (this.uiCraftableList != null)
+			{
+				if (this.isRecipeNew)
+				{
+					this.uiCraftableList.AddRecipe(this.currRecipe);
+					this.uiCraftableList.UnlockRecipe(this.currRecipe);
+					this.isRecipeNew = false;
+					craftCount--;
+				}
+				if (this.doesRecipeGainExp && craftCount > 0)
+				{
+					this.ksp.World.GetLocalPlayer().AddExp(this.currRecipe.craftExpGain * craftCount);
+				}
+			}
+		}
+	}
+
+	protected void UpdateCraftingCount()
+	{
+		this.TotalLeftToCraft = ((new CraftingGrid(this.items, this.col, this.row).CanCraft(this.currRecipe) ? this.currRecipe.RemoveRecipeFromItemStack(ItemStack.Clone(this.items), -1) : 0));
+		if (this.TotalLeftToCraft <= 0)
+		{
+			this.isCrafting = false;
+			this.resetCurrentRecipe();
+		}
+	}
+
+	protected ulong getTicksPassed()
+	{
+		return GameTimer.Instance.ticks - this.worldTickTimer;
+	}
+
+	protected float getSecondsPassed()
+	{
+		return Mathf.Floor(this.getTicksPassed() / 20UL) - Time.deltaTime;
+	}
+
+	protected float getTimeLeft()
+	{
+		if (this.GetModifiedRecipeTime() != 0f)
+		{
+			return this.getSecondsPassed() % this.GetModifiedRecipeTime();
+		}
+		return 0f;
+	}
+
+	protected int getInstantCraftAmount()
+	{
+		if (this.GetModifiedRecipeTime() != 0f)
+		{
+			return (int)(this.getSecondsPassed() / this.GetModifiedRecipeTime());
+		}
+		return 64;
+	}
+
+	protected int getTotalLeftToCraft()
+	{
+		return this.TotalLeftToCraft;
+	}
+
+	protected void updateOutputPreview()
+	{
+		if (this.isCrafting)
+		{
+			this.uiSprPreviewPercentage.fillAmount = 1f - this.timeToNextCraft / this.GetModifiedRecipeTime();
+			this.uiSprPreviewFilled.fillAmount = this.uiSprPreviewPercentage.fillAmount;
+			return;
+		}
+		this.uiSprPreviewFilled.fillAmount = 0f;
+		this.uiSprPreviewPercentage.fillAmount = 0f;
+		this.uiSprPreview.gameObject.SetActive(false);
+		this.uiSprPreviewFilled.gameObject.SetActive(false);
+		if (this.uiInvGridCraftedItem != null)
+		{
+			this.uiInvGridCraftedItem.EnableBackground(0, false);
+		}
+	}
+
+	protected void updateTotalTimeLeft()
+	{
+		float num = (this.GetModifiedRecipeTime() != 0f) ? ((float)(this.getTotalLeftToCraft() - 1) * this.GetModifiedRecipeTime() + this.timeToNextCraft) : 0f;
+		num = ((num > 0f) ? num : 0f);
+		this.uiLblTimeValue.text = string.Format("{0:00}:{1}{2:00}", (int)num / 60, ((int)num % 60 < 10) ? "0" : string.Empty, (int)num % 60);
+	}
+
+	protected void updateOutputCount()
+	{
+		if (this.currRecipe != null)
+		{
+			this.uiLblCountValue.text = (this.getTotalLeftToCraft() * this.currRecipe.count).ToString();
+		}
+	}
+
+	protected void updateOutputStack(int oldStackCount)
+	{
+		if (oldStackCount != this.uiInvGridCraftedItem.GetItemStack()[0].count)
+		{
+			this.uiInvGridCraftedItem.SetContent(new ItemStack[]
+			{
+				this.uiInvGridCraftedItem.GetItemStack()[0]
+			}, true);
+			if ((this.GetModifiedRecipeTime() == 0f && this.IsItemStackEmpty()) || this.GetModifiedRecipeTime() != 0f)
+			{
+				Manager.BroadcastPlay("UIForgeItemCrafted");
+			}
+		}
+	}
+
+	protected void updateTimersDelta()
+	{
+		if (this.getSecondsPassed() > 0f)
+		{
+			this.timeToNextCraft -= this.getSecondsPassed();
+			return;
+		}
+		this.timeToNextCraft -= Time.deltaTime;
+	}
+
+	protected void updateTimersTick()
+	{
+		this.worldTickTimer = GameTimer.Instance.ticks;
+	}
+
+	protected void Update()
+	{
+		if (!this.checkIsCraftingValid())
+		{
+			return;
+		}
+		if (Mathf.Floor(this.getTicksPassed() / 20UL) - Time.deltaTime > 0f)
+		{
+			this.timeToNextCraft -= Mathf.Floor(this.getTicksPassed() / 20UL) - Time.deltaTime;
+		}
+		else
+		{
+			this.timeToNextCraft = this.timeToNextCraft - Time.deltaTime;
+		}
+		this.worldTickTimer = GameTimer.Instance.ticks;
+		if (this.currRecipe != null)
+		{
+			if ((this.GetModifiedRecipeTime() == 0f || this.timeToNextCraft <= 0f) && this.isCrafting)
+			{
+				this.setOutputItem();
+			}
+		}
+		this.updateTotalTimeLeft();
+		this.updateOutputCount();
+		this.updateOutputPreview();
+	}
+
+	public void ClearBadItems()
+	{
+		if (this.currRecipe != null && this.currRecipe.wildcardForgeCategory && !this.IsItemStackEmpty())
+		{
+			new CraftingGrid(this.items, this.col, this.row);
+			for (int i = 0; i < this.items.Length; i++)
+			{
+				if (!this.items[i].IsEmpty() && ItemClass.GetForId(this.items[i].itemValue.type).GetWeight() == 0)
+				{
+					if (this.items[i].IsEmpty())
+					{
+						this.items[i] = ItemStack.Empty.Clone();
+					}
+					else
+					{
+						NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(this.uiBag, this.uiQuickAccess, ref this.items[i], null, null);
+						if (!this.items[i].IsEmpty())
+						{
+							this.dropItemStackOnGround(this.items[i].Clone());
+							this.items[i].Clear();
+						}
+						else
+						{
+							this.items[i] = ItemStack.Empty.Clone();
+						}
+					}
+				}
+			}
+			this.uiBag.UpdateContent();
+			this.uiQuickAccess.UpdateContent();
+		}
+		else if (this.currRecipe != null)
+		{
+			CraftingGrid craftingGrid = new CraftingGrid(this.items, this.col, this.row);
+			for (int j = 0; j < this.items.Length; j++)
+			{
+				bool flag2 = false;
+				for (int k = 0; k < this.currRecipe.ingredients.Count; k++)
+				{
+					ItemStack itemStack = this.currRecipe.ingredients[k];
+					if (itemStack.itemValue.type == this.items[j].itemValue.type)
+					{
+						flag2 = true;
+						break;
+					}
+				}
+				if (!flag2)
+				{
+					if (this.items[j].IsEmpty())
+					{
+						this.items[j] = ItemStack.Empty.Clone();
+					}
+					else
+					{
+						bool flag = NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(this.uiBag, this.uiQuickAccess, ref this.items[j], null, null);
+						if (!this.items[j].IsEmpty())
+						{
+							this.dropItemStackOnGround(this.items[j].Clone());
+							this.items[j].Clear();
+						}
+						else
+						{
+							this.items[j] = ItemStack.Empty.Clone();
+						}
+					}
+				}
+			}
+			this.uiBag.UpdateContent();
+			this.uiQuickAccess.UpdateContent();
+		}
+		else if (!this.isCrafting && this.breakDownType == NGuiInvGridCrafting.BreakdownType.None)
+		{
+			for (int l = 0; l < this.items.Length; l++)
+			{
+				if (this.items[l].IsEmpty())
+				{
+					this.items[l] = ItemStack.Empty.Clone();
+				}
+				else
+				{
+					bool flag = NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(this.uiBag, this.uiQuickAccess, ref this.items[l], null, null);
+					if (!this.items[l].IsEmpty())
+					{
+						this.dropItemStackOnGround(this.items[l].Clone());
+						this.items[l].Clear();
+					}
+					else
+					{
+						this.items[l] = ItemStack.Empty.Clone();
+					}
+				}
+			}
+			this.uiBag.UpdateContent();
+			this.uiQuickAccess.UpdateContent();
+		}
+		else if (this.breakDownType != NGuiInvGridCrafting.BreakdownType.None)
+		{
+			this.putOutputInBagOrQuickAccess();
+			for (int m = 0; m < this.items.Length; m++)
+			{
+				this.items[m].Clear();
+			}
+			this.uiBag.UpdateContent();
+			this.uiQuickAccess.UpdateContent();
+			this.resetCurrentRecipe();
+			this.resetTimers();
+			this.resetOutputCount();
+			this.currRecipe = null;
+			this.setRecipeName();
+		}
+		this.SetContent(this.items);
+		this.UpdateContent();
+	}
+
+	public void UpdateCraftedItem(NGuiInvGridCrafting.UpdateCraftedItemReason _reason = NGuiInvGridCrafting.UpdateCraftedItemReason.None)
+	{
+		if (this.uiInvGridCraftedItem == null)
+		{
+			return;
+		}
+		int num = 0;
+		if (this.preventAutoRecipeSelectionOnNextUpdate || this.isCrafting)
+		{
+			this.preventAutoRecipeSelectionOnNextUpdate = false;
+		}
+		else
+		{
+			this.currRecipe = CraftingManager.GetCraftableRecipe(new CraftingGrid(ItemStack.Clone(this.items), this.col, this.row), out num);
+		}
+		this.TotalLeftToCraft = 0;
+		float num2 = 0f;
+		float num3 = 0f;
+		if (this.breakDownType == NGuiInvGridCrafting.BreakdownType.None)
+		{
+			if (this.repairItemUsingTool())
+			{
+				this.TotalLeftToCraft = 1;
+				num2 = (float)this.TotalLeftToCraft * this.GetModifiedRecipeTime();
+				this.timeToNextCraft = this.GetModifiedRecipeTime();
+			}
+			else if (this.currRecipe != null)
+			{
+				this.TotalLeftToCraft = ((!this.currRecipe.wildcardForgeCategory) ? this.currRecipe.RemoveRecipeFromItemStack(ItemStack.Clone(this.items), -1) : 0);
+				if (this.TotalLeftToCraft <= 0 && this.breakDownItemToScrap(ref num3, ref num2))
+				{
+					this.TotalLeftToCraft = 1;
+					this.timeToNextCraft = this.GetModifiedRecipeTime();
+					num2 = this.timeToNextCraft;
+				}
+				else if (this.TotalLeftToCraft > 0)
+				{
+					num2 = (float)this.TotalLeftToCraft * this.GetModifiedRecipeTime();
+					if (!this.isCrafting)
+					{
+						this.timeToNextCraft = this.GetModifiedRecipeTime();
+					}
+				}
+			}
+			else if (this.breakDownItemToScrap(ref num3, ref num2))
+			{
+				this.TotalLeftToCraft = 1;
+				this.timeToNextCraft = this.GetModifiedRecipeTime();
+				num2 = this.timeToNextCraft;
+			}
+		}
+		if (this.currRecipe == null)
+		{
+			this.uiSprPreview.gameObject.SetActive(false);
+			this.uiSprPreviewPercentage.fillAmount = 0f;
+			this.timeToNextCraft = -1f;
+			this.isCrafting = false;
+		}
+		else
+		{
+			if (!this.isCrafting)
+			{
+				this.uiSprPreviewPercentage.fillAmount = 0f;
+			}
+			this.uiSprPreview.gameObject.SetActive(true);
+			this.uiSprPreviewFilled.gameObject.SetActive(true);
+			this.uiSprPreview.spriteName = this.currRecipe.GetIcon();
+			this.uiSprPreviewFilled.spriteName = this.uiSprPreview.spriteName;
+			Color iconTint = ItemClass.GetForId(this.currRecipe.itemValueType).GetIconTint();
+			this.uiSprPreview.color = new Color(iconTint.r, iconTint.g, iconTint.b, this.uiSprPreview.color.a);
+			this.uiSprPreviewFilled.color = new Color(iconTint.r, iconTint.g, iconTint.b, this.uiSprPreviewFilled.color.a);
+		}
+		if (this.TotalLeftToCraft <= 0)
+		{
+			this.uiSprPreviewPercentage.fillAmount = 0f;
+			this.timeToNextCraft = 0f;
+			this.TotalLeftToCraft = 0;
+			num2 = 0f;
+		}
+		num2 = ((num2 < 0f) ? 0f : num2);
+		if (!this.isCrafting)
+		{
+			this.uiLblCountValue.text = ((this.currRecipe == null) ? 0 : (this.TotalLeftToCraft * this.currRecipe.count)).ToString();
+			this.uiLblTimeValue.text = string.Format("{0:00}:{1}{2:00}", (int)num2 / 60, ((int)num2 % 60 < 10) ? "0" : string.Empty, (int)num2 % 60);
+		}
+		if (this.currRecipe != null)
+		{
+			this.uiLblOutput.text = Localization.Get(this.currRecipe.GetName(), string.Empty);
+			if (this.uiCraftableList != null && !CraftingManager.AlreadyCraftedList.Contains(this.currRecipe.GetName()))
+			{
+				this.isRecipeNew = true;
+			}
+			else
+			{
+				this.isRecipeNew = false;
+			}
+			if (this.currRecipe.craftExpGain > 0)
+			{
+				this.doesRecipeGainExp = true;
+			}
+			else
+			{
+				this.doesRecipeGainExp = false;
+			}
+		}
+		this.prevRecipe = this.currRecipe;
+		if (this.lastPreviewedRecipe != this.currRecipe)
+		{
+			this.updateGridBackgroundForRecipePreview(this.currRecipe);
+		}
+	}
+
+	protected bool isOutputEmpty()
+	{
+		return this.uiInvGridCraftedItem.GetItemStack()[0].itemValue.IsEmpty();
+	}
+
+	public void SetSelectedRecipe(Recipe _recipe, bool _isFromList = false)
+	{
+		this.preventAutoRecipeSelectionOnNextUpdate = _isFromList;
+		if (_recipe == null)
+		{
+			this.currRecipe = null;
+			this.timeToNextCraft = -1f;
+		}
+		if (this.currRecipe != _recipe)
+		{
+			this.currRecipe = _recipe;
+			this.prevRecipe = this.currRecipe;
+			this.timeToNextCraft = this.GetModifiedRecipeTime();
+			this.uiSprPreviewPercentage.fillAmount = 0f;
+			this.uiSprPreviewFilled.fillAmount = 0f;
+			this.putOutputInBagOrQuickAccess();
+			this.isCrafting = false;
+		}
+	}
+
+	public void OutlineRecipe(Recipe _recipe)
+	{
+		if (_recipe == null)
+		{
+			return;
+		}
+		this.updateGridBackgroundForRecipePreview(_recipe);
+		this.uiSprPreview.gameObject.SetActive(true);
+		this.uiSprPreviewFilled.gameObject.SetActive(true);
+		this.uiSprPreview.spriteName = _recipe.GetIcon();
+		this.uiSprPreviewFilled.spriteName = this.uiSprPreview.spriteName;
+		Color iconTint = ItemClass.GetForId(_recipe.itemValueType).GetIconTint();
+		this.uiSprPreview.color = new Color(iconTint.r, iconTint.g, iconTint.b, this.uiSprPreview.color.a);
+		this.uiSprPreviewFilled.color = new Color(iconTint.r, iconTint.g, iconTint.b, this.uiSprPreviewFilled.color.a);
+		this.uiLblOutput.text = Localization.Get(_recipe.GetName(), string.Empty);
+	}
+
+	public void HightlightCraftedGrid()
+	{
+		this.uiInvGridCraftedItem.EnableBackground(0, true);
+	}
+
+	public void HightlightCraftingGrid()
+	{
+		this.updateGridBackgroundForRecipe(true);
+	}
+
+	public bool canPlaceItemStackInBagOrQuickAccess(ItemStack _itemStack, bool _showMessage = false)
+	{
+		EntityPlayerLocal localPlayer = this.ksp.World.GetLocalPlayer();
+		if (localPlayer.bag.CanTakeItem(_itemStack) || localPlayer.inventory.CanTakeItem(_itemStack))
+		{
+			return true;
+		}
+		if (_showMessage)
+		{
+			string text = string.Empty;
+			ItemClass forId = ItemClass.GetForId(_itemStack.itemValue.type);
+			if (forId.IsBlock())
+			{
+				int type = Block.GetBlockValue(forId.GetItemName()).type;
+				text = Block.list[type].GetLocalizedBlockName();
+			}
+			else
+			{
+				text = forId.GetLocalizedItemName();
+			}
+			this.ksp.ShowTooltip(string.Format(Localization.Get("ttNoRoomFor", string.Empty), text));
+		}
+		return false;
+	}
+
+	public void putOutputInBagOrQuickAccess()
+	{
+		ItemStack[] itemStack = this.uiInvGridCraftedItem.GetItemStack();
+		for (int i = 0; i < itemStack.Length; i++)
+		{
+			ItemStack itemStack2 = itemStack[i];
+			if (!itemStack2.IsEmpty())
+			{
+				bool flag = NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(this.uiBag, this.uiQuickAccess, ref itemStack2, null, null);
+			}
+			if (!itemStack2.IsEmpty())
+			{
+				this.dropItemStackOnGround(itemStack2);
+			}
+		}
+		this.uiInvGridCraftedItem.SetContent(itemStack, true);
+		this.uiInvGridCraftedItem.UpdateContent();
+		this.uiBag.UpdateContent();
+		this.uiQuickAccess.UpdateContent();
+		this.uiInvGridCraftedItem.OnItemRemoved(0);
+	}
+
+	public void putItemsBackInBagAndQuickAccess()
+	{
+		if (!this.IsItemStackEmpty())
+		{
+			EntityPlayerLocal localPlayer = GameManager.Instance.World.GetLocalPlayer();
+			ItemStack[] itemStack = this.GetItemStack();
+			foreach (ItemStack itemStack2 in itemStack)
+			{
+				ItemStack itemStack3 = itemStack2.Clone();
+				if (!itemStack3.IsEmpty() && !localPlayer.bag.AddItem(itemStack3) && !localPlayer.inventory.AddItem(itemStack3))
+				{
+					GameManager.Instance.ItemDropServer(itemStack3, localPlayer.GetPosition(), new Vector3(0.5f, 0f, 0.5f), -1, 60f);
+				}
+			}
+			this.ClearItemStack();
+			this.UpdateContent();
+		}
+	}
+
+	protected void putItemStackInBagOrQuickAccess(ItemStack item)
+	{
+		if (!item.IsEmpty())
+		{
+			bool flag = NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(this.uiBag, this.uiQuickAccess, ref item, null, null);
+		}
+		if (!item.IsEmpty())
+		{
+			this.dropItemStackOnGround(item);
+		}
+		this.uiBag.UpdateContent();
+		this.uiQuickAccess.UpdateContent();
+	}
+
+	protected void updateGridBackgroundForRecipe(bool _bForgeHightlightAll)
+	{
+	}
+
+	protected void updateGridBackgroundForRecipePreview(Recipe _recipeToPreview)
+	{
+	}
+
+	public bool PlayerHasIngredient(int _itemType)
+	{
+		foreach (ItemStack itemStack in this.uiBag.GetItemStack())
+		{
+			if (itemStack.itemValue.type == _itemType)
+			{
+				return true;
+			}
+		}
+		foreach (ItemStack itemStack2 in this.uiQuickAccess.GetItemStack())
+		{
+			if (itemStack2.itemValue.type == _itemType)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public bool IsOutputItemPlacedByUser()
+	{
+		return this.uiInvGridCraftedItem != null && this.uiInvGridCraftedItem.IsItemPlacedByUser();
+	}
+
+	public void OnOutputItemRemoved(NGuiInvGrid _invGrid, int _idx, ItemStack _itemStack)
+	{
+		if (_invGrid == this.uiInvGridCraftedItem)
+		{
+			Manager.BroadcastPlay("ForgeOutputItemRemoved");
+			if (this.uiInvGridCraftedItem.IsItemPlacedByUser())
+			{
+				for (int i = 0; i < this.items.Length; i++)
+				{
+					this.items[i] = ItemStack.Empty.Clone();
+				}
+				this.SetContent(this.items, true);
+				this.currRecipe = null;
+				this.resetCurrentRecipe();
+				this.resetTimers();
+				this.resetOutputCount();
+				this.setRecipeName();
+			}
+			this.breakDownType = NGuiInvGridCrafting.BreakdownType.None;
+			if (this.uiInvGridCraftedItem.IsItemPlacedByUser())
+			{
+				this.ClearItemStack();
+			}
+		}
+	}
+
+	public void OnOutputItemAdded(NGuiInvGrid _invGrid, int _idx, ItemStack _itemStack)
+	{
+		if (_invGrid == this.uiInvGridCraftedItem)
+		{
+			Recipe firstWeaponPartRecipe = CraftingManager.GetFirstWeaponPartRecipe(_itemStack.itemValue);
+			if (this.breakDownPartBasedItem(firstWeaponPartRecipe))
+			{
+				Manager.BroadcastPlay("ForgeOutputItemAdded");
+				this.OutlineRecipe(firstWeaponPartRecipe);
+				this.breakDownType = NGuiInvGridCrafting.BreakdownType.Part;
+			}
+			else
+			{
+				firstWeaponPartRecipe = CraftingManager.GetFirstScrapableRecipe(_itemStack.itemValue);
+				if (firstWeaponPartRecipe != null)
+				{
+					this.OutlineRecipe(firstWeaponPartRecipe);
+					new CraftingGrid(this.items, this.col, this.row).Add(firstWeaponPartRecipe, _itemStack.count);
+					this.SetContent(this.items);
+					Manager.BroadcastPlay("ForgeOutputItemAdded");
+				}
+				this.breakDownType = NGuiInvGridCrafting.BreakdownType.Recipe;
+			}
+		}
+	}
+
+	protected bool breakDownItemToScrap(ref float leftToCraft, ref float totalTimeLeft)
+	{
+		if (this.currRecipe == null || !this.currRecipe.wildcardForgeCategory)
+		{
+			return false;
+		}
+		CraftingGrid craftingGrid = new CraftingGrid(this.items, this.col, this.row);
+		ItemValue itemValue = new ItemValue(this.currRecipe.itemValueType, false);
+		float num = this.GetModifiedRecipeTime() * 0.2f;
+		bool flag = false;
+		this.currRecipe = this.createRecipeStub(0, false, string.Empty, 0, false);
+		this.currRecipe.itemValueType = itemValue.type;
+		for (int i = 0; i < this.items.Length; i++)
+		{
+			if (!this.items[i].IsEmpty())
+			{
+				if (ItemClass.GetForId(this.items[i].itemValue.type).GetWeight() != 0)
+				{
+					leftToCraft += (float)this.items[i].count * ((float)ItemClass.GetForId(this.items[i].itemValue.type).GetWeight() / (float)ItemClass.GetForId(itemValue.type).GetWeight());
+					this.currRecipe.AddIngredient(this.items[i].itemValue.Clone(), this.items[i].count);
+				}
+				else if (Block.list[this.items[i].itemValue.ToBlockValue().type].GetWeight() > 0)
+				{
+					leftToCraft += (float)this.items[i].count * ((float)Block.list[this.items[i].itemValue.ToBlockValue().type].GetWeight() / (float)ItemClass.GetForId(itemValue.type).GetWeight());
+					this.currRecipe.AddIngredient(this.items[i].itemValue.Clone(), this.items[i].count);
+				}
+				else
+				{
+					flag = true;
+				}
+			}
+		}
+		if (!flag)
+		{
+			totalTimeLeft += (int)leftToCraft * num;
+			this.currRecipe.count = (int)leftToCraft;
+			this.currRecipe.craftingTime = (int)totalTimeLeft;
+			return true;
+		}
+		this.currRecipe = null;
+		return false;
+	}
+
+	protected bool breakDownPartBasedItem(Recipe baseItemRecipe)
+	{
+		if (baseItemRecipe == null || !ItemClass.list[baseItemRecipe.itemValueType].HasParts)
+		{
+			return false;
+		}
+		ItemValue itemValue = this.uiInvGridCraftedItem.GetItemStack()[0].itemValue.Clone();
+		this.uiInvGridCraftedItem.ClearItemStack();
+		int meta = itemValue.Meta;
+		itemValue.Meta = 0;
+		ItemValue itemValue2 = ItemClass.GetItem((ItemClass.list[itemValue.type].Actions[0] as ItemActionAttack).MagazineItemNames[itemValue.SelectedAmmoTypeIndex]).Clone();
+		ItemStack itemStack = new ItemStack(itemValue2, meta);
+		ItemActionRanged itemActionRanged = ItemClass.list[itemValue.type].Actions[0] as ItemActionRanged;
+		if (itemActionRanged.IsSingleMagazineUsage() && meta == itemActionRanged.BulletsPerMagazine)
+		{
+			this.putItemStackInBagOrQuickAccess(new ItemStack(itemValue2, 1));
+		}
+		else if (!itemActionRanged.IsSingleMagazineUsage())
+		{
+			this.putItemStackInBagOrQuickAccess(itemStack);
+		}
+		this.uiInvGridCraftedItem.SetContent(new ItemStack[]
+		{
+			new ItemStack(itemValue, 1)
+		});
+		this.uiInvGridCraftedItem.UpdateContent();
+		int num = 0;
+		for (int i = 0; i < itemValue.Parts.Length; i++)
+		{
+			if (itemValue.Parts[i] != null)
+			{
+				this.items[num] = new ItemStack(itemValue.Parts[i].Clone(), 1);
+				num++;
+			}
+		}
+		for (int j = 0; j < itemValue.Attachments.Length; j++)
+		{
+			if (itemValue.Attachments[j] != null)
+			{
+				this.items[num] = new ItemStack(itemValue.Attachments[j].Clone(), 1);
+				num++;
+			}
+		}
+		this.SetContent(this.items);
+		return true;
+	}
+
+	protected bool repairItemUsingTool()
+	{
+		this.craftedItemValue = ItemValue.None.Clone();
+		bool flag = false;
+		bool flag2 = false;
+		int num = 0;
+		for (int i = 0; i < this.items.Length; i++)
+		{
+			ItemStack itemStack = this.items[i];
+			if (!itemStack.IsEmpty() && ItemClass.GetForId(itemStack.itemValue.type).RepairTools != null && ItemClass.GetForId(itemStack.itemValue.type).RepairTools.Length > 0 && itemStack.itemValue.UseTimes != 0)
+			{
+				this.craftedItemValue = itemStack.itemValue.Clone();
+				flag = true;
+				break;
+			}
+		}
+		if (!flag)
+		{
+			return false;
+		}
+		int num2 = 0;
+		while (num2 < ItemClass.GetForId(this.craftedItemValue.type).RepairTools.Length && !flag2)
+		{
+			for (int j = 0; j < this.items.Length; j++)
+			{
+				ItemStack itemStack2 = this.items[j].Clone();
+				if (!itemStack2.IsEmpty() && ItemClass.GetForId(this.craftedItemValue.type).RepairTools[num2].Equals(ItemClass.GetForId(itemStack2.itemValue.type).Name))
+				{
+					flag2 = true;
+					break;
+				}
+			}
+			num2++;
+		}
+		if (!flag2)
+		{
+			this.craftedItemValue = ItemValue.None.Clone();
+			return false;
+		}
+		this.currRecipe = this.createRepairRecipeStub();
+		int num3 = this.craftedItemValue.UseTimes;
+		int num4 = 0;
+		if (ItemClass.list[this.craftedItemValue.type].HasParts)
+		{
+			for (int k = 0; k < this.craftedItemValue.Parts.Length; k++)
+			{
+				if (this.craftedItemValue.Parts[k] != null && num4 < this.craftedItemValue.Parts[k].UseTimes)
+				{
+					num4 = this.craftedItemValue.Parts[k].UseTimes;
+				}
+			}
+			num3 = num4;
+		}
+		for (int l = 0; l < this.items.Length; l++)
+		{
+			if (!this.items[l].IsEmpty())
+			{
+				ItemStack itemStack3 = this.items[l];
+				if (itemStack3.itemValue.type == this.craftedItemValue.type)
+				{
+					this.currRecipe.AddIngredient(this.items[l].itemValue.Clone(), this.items[l].count);
+				}
+				else if (ItemClass.GetForId(itemStack3.itemValue.type).RepairAmount != null && ItemClass.GetForId(itemStack3.itemValue.type).RepairAmount.Value > 0)
+				{
+					for (int m = 0; m < ItemClass.GetForId(this.craftedItemValue.type).RepairTools.Length; m++)
+					{
+						if (ItemClass.GetItem(ItemClass.GetForId(this.craftedItemValue.type).RepairTools[m].Value).type == itemStack3.itemValue.type)
+						{
+							int num5 = 0;
+							for (int n = 0; n < itemStack3.count; n++)
+							{
+								if (num3 > num)
+								{
+									num += ItemClass.GetForId(itemStack3.itemValue.type).RepairAmount.Value;
+									this.currRecipe.craftingTime += ItemClass.GetForId(itemStack3.itemValue.type).RepairTime.Value;
+									num5++;
+								}
+							}
+							this.currRecipe.AddIngredient(this.items[l].itemValue.Clone(), num5);
+						}
+					}
+				}
+			}
+		}
+		if (!this.craftedItemValue.Equals(ItemValue.None))
+		{
+			this.currRecipe.itemValueType = this.craftedItemValue.type;
+			this.currRecipe.craftExpGain = 1;
+			if (ItemClass.list[this.craftedItemValue.type].HasParts)
+			{
+				for (int num6 = 0; num6 < this.craftedItemValue.Parts.Length; num6++)
+				{
+					if (this.craftedItemValue.Parts[num6] != null && this.craftedItemValue.Parts[num6].UseTimes > 0)
+					{
+						this.craftedItemValue.Parts[num6].UseTimes = Mathf.Clamp(this.craftedItemValue.Parts[num6].UseTimes - num, 0, this.craftedItemValue.Parts[num6].MaxUseTimes);
+					}
+				}
+			}
+			else
+			{
+				this.craftedItemValue.UseTimes = Mathf.Clamp(this.craftedItemValue.UseTimes - num, 0, this.craftedItemValue.MaxUseTimes);
+			}
+			return true;
+		}
+		this.craftedItemValue = ItemValue.None.Clone();
+		this.currRecipe = null;
+		return false;
+	}
+
+	public override bool IsDropEnabled()
+	{
+		if (!base.IsDropEnabled())
+		{
+			return false;
+		}
+		if (this.uiInvGridCraftedItem == null)
+		{
+			return true;
+		}
+		if (this.breakDownType == NGuiInvGridCrafting.BreakdownType.Recipe)
+		{
+			return false;
+		}
+		return true;
+	}
+
+	protected void dropItemStackOnGround(ItemStack _itemStack)
+	{
+		this.ksp.ItemDropServer(_itemStack.Clone(), this.ksp.World.GetLocalPlayer().GetPosition(), new Vector3(0.5f, 0f, 0.5f), this.ksp.World.GetLocalPlayer().belongsPlayerId, 60f);
+		Manager.BroadcastPlay("dropObj");
+		_itemStack.Clear();
+	}
+
+	public void NGuiButtonOnClick(Transform _t)
+	{
+		if (_t.Equals(this.btnCraft) && Time.realtimeSinceStartup > this.lastCraftClickTime)
+		{
+			this.StartCrafting();
+			this.lastCraftClickTime = Time.realtimeSinceStartup + 0.1f;
+		}
+	}
+
+	public bool IsCrafting()
+	{
+		return this.isCrafting;
+	}
+
+	public void StartCrafting()
+	{
+		if (this.currRecipe == null || this.isCrafting)
+		{
+			return;
+		}
+		if (this.GetModifiedRecipeTime() == 0f)
+		{
+			EntityPlayerLocal localPlayer = this.ksp.World.GetLocalPlayer();
+			int num = this.TotalLeftToCraft * this.currRecipe.count;
+			int value = ItemClass.GetForId(this.currRecipe.itemValueType).Stacknumber.Value;
+			ItemStack[] slots = localPlayer.bag.GetSlots();
+			for (int i = 0; i < slots.Length; i++)
+			{
+				if (slots[i] != null && !slots[i].IsEmpty() && slots[i].CanStackWith(new ItemStack(new ItemValue(this.currRecipe.itemValueType, false), 1)))
+				{
+					int room = value - slots[i].count;
+					num -= ((num >= room) ? room : num);
+				}
+				else if (slots[i] == null || slots[i].IsEmpty())
+				{
+					num -= ((num <= value) ? num : value);
+				}
+				if (num == 0)
+				{
+					break;
+				}
+			}
+			if (num > 0)
+			{
+				for (int j = 0; j < 7; j++)
+				{
+					ItemStack item = localPlayer.inventory.GetItem(j);
+					if (item != null && !item.IsEmpty() && item.CanStackWith(new ItemStack(new ItemValue(this.currRecipe.itemValueType, false), 1)))
+					{
+						int room2 = value - item.count;
+						num -= ((num >= room2) ? room2 : num);
+					}
+					else if (item == null || item.IsEmpty())
+					{
+						num -= ((num <= value) ? num : value);
+					}
+					if (num == 0)
+					{
+						break;
+					}
+				}
+			}
+			if (num > 0)
+			{
+				this.ksp.ShowTooltip(string.Format(Localization.Get("ttNoRoomFor", string.Empty), ItemClass.GetForId(this.currRecipe.itemValueType).Name));
+				this.isCrafting = false;
+				return;
+			}
+		}
+		else if (!this.canPlaceItemStackInBagOrQuickAccess(new ItemStack(new ItemValue(this.currRecipe.itemValueType, false), this.currRecipe.count), true))
+		{
+			this.isCrafting = false;
+			return;
+		}
+		this.OutlineRecipe(this.currRecipe);
+		this.ClearBadItems();
+		if (!this.isCrafting)
+		{
+			Manager.BroadcastPlay("UIForgeCraft");
+		}
+		this.isCrafting = true;
+		this.worldTickTimer = GameTimer.Instance.ticks;
+	}
+
+	public void ClearCraftingGridRecipe()
+	{
+		this.ClearItemStack();
+		this.SetSelectedRecipe(null, false);
+		this.updateGridBackgroundForRecipe(false);
+		if (!this.uiInvGridCraftedItem.IsItemStackEmpty())
+		{
+			this.putOutputInBagOrQuickAccess();
+		}
+	}
+
+	protected Recipe createRepairRecipeStub()
+	{
+		return this.createRecipeStub(1, false, string.Empty, 0, false);
+	}
+
+	protected Recipe createRecipeStub(int _count, bool _forgeCategory, string _craftingArea, int _craftingToolType, bool _scrappable)
+	{
+		return new Recipe
+		{
+			scrapable = _scrappable,
+			count = _count,
+			wildcardForgeCategory = _forgeCategory,
+			craftingArea = _craftingArea,
+			craftingToolType = _craftingToolType
+		};
+	}
+
+	public void OnInvGridItemRemoved(NGuiInvGrid _invGrid, int _idx, ItemStack _itemStack)
+	{
+		this.OnOutputItemRemoved(_invGrid, _idx, _itemStack);
+	}
+
+	public void OnInvGridItemAdded(NGuiInvGrid _invGrid, int _idx, ItemStack _itemStack)
+	{
+		this.OnOutputItemAdded(_invGrid, _idx, _itemStack);
+	}
+
+	public override bool CanSplitStack()
+	{
+		return this.breakDownType == NGuiInvGridCrafting.BreakdownType.None;
+	}
+
+	public CraftingData GetCraftingData()
+	{
+		return new CraftingData
+		{
+			items = this.items,
+			outputItems = this.uiInvGridCraftedItem.GetItemStack(),
+			currentRecipeToCraft = this.currRecipe,
+			currentRecipeTimer = this.timeToNextCraft,
+			totalLeftToCraft = this.TotalLeftToCraft,
+			lastWorldTick = this.worldTickTimer,
+			savedWorldTick = GameTimer.Instance.ticks,
+			isCrafting = this.isCrafting,
+			lastRecipeToCraft = this.prevRecipe,
+			repairedItem = this.craftedItemValue,
+			breakDownType = this.breakDownType,
+			isItemPlacedByUser = this.uiInvGridCraftedItem.IsItemPlacedByUser()
+		};
+	}
+
+	public void SetCraftingData(CraftingData _cd)
+	{
+		this.items = _cd.items;
+		this.uiInvGridCraftedItem.SetContentNoUiUpdate(_cd.outputItems);
+		this.currRecipe = _cd.currentRecipeToCraft;
+		this.timeToNextCraft = _cd.currentRecipeTimer;
+		this.TotalLeftToCraft = _cd.totalLeftToCraft;
+		this.worldTickTimer = GameTimer.Instance.ticks - (_cd.savedWorldTick - _cd.lastWorldTick);
+		this.isCrafting = _cd.isCrafting;
+		this.prevRecipe = _cd.lastRecipeToCraft;
+		this.craftedItemValue = _cd.repairedItem;
+		this.breakDownType = _cd.breakDownType;
+		this.uiInvGridCraftedItem.SetIsItemPlacedByUser(_cd.isItemPlacedByUser);
+	}
+
+	private void onWorldChanged(World _world)
+	{
+		this.currRecipe = null;
+		this.prevRecipe = null;
+		this.lastPreviewedRecipe = null;
+		this.setRecipeName();
+	}
+
+	public static NGuiInvGridCrafting Instance;
+
+	public Transform CraftedGrid;
+
+	public Transform RecipeList;
+
+	public Transform btnCraft;
+
+	public Transform sprPreview;
+
+	public Transform sprPreviewFilled;
+
+	public Transform sprPreviewPercentage;
+
+	public Transform lblTimeValue;
+
+	public Transform lblCountValue;
+
+	public Transform lblOutput;
+
+	public NGuiInvGridCrafted uiInvGridCraftedItem;
+
+	public NGuiInvGrid uiBag;
+
+	public NGuiInvGrid uiQuickAccess;
+
+	private UISprite uiSprPreview;
+
+	private UISprite uiSprPreviewFilled;
+
+	private UISprite uiSprPreviewPercentage;
+
+	private UILabel uiLblCountValue;
+
+	private UILabel uiLblTimeValue;
+
+	private UILabel uiLblOutput;
+
+	private NGuiListCraftableItems uiCraftableList;
+
+	private GameManager ksp;
+
+	private bool isCrafting;
+
+	private ulong worldTickTimer;
+
+	private int TotalLeftToCraft;
+
+	private float timeToNextCraft;
+
+	private Recipe currRecipe;
+
+	private Recipe prevRecipe;
+
+	private ItemValue craftedItemValue;
+
+	private NGuiInvGridCrafting.BreakdownType breakDownType;
+
+	private Recipe lastPreviewedRecipe;
+
+	private bool isRecipeNew;
+
+	private bool doesRecipeGainExp;
+
+	private bool preventAutoRecipeSelectionOnNextUpdate;
+
+	private float lastCraftClickTime;
+
+	public enum UpdateCraftedItemReason
+	{
+		None,
+		CraftingAdded,
+		CraftingRemoved,
+		CraftedRemoved
+	}
+
+	public enum BreakdownType
+	{
+		None,
+		Part,
+		Recipe
+	}
+}

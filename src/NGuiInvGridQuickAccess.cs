@@ -1,0 +1,56 @@
+using UnityEngine;
+
+
+public class NGuiInvGridQuickAccess : NGuiInvGridInventory
+{
+    public Transform TransformHighlightSlot;
+    private GameManager localPlayerGameManager;
+    private const float FLOAT_TOLERANCE = 140f;
+    private float InitialHighlightSlotLocalPosition;
+
+
+    protected void Start()
+    {
+        localPlayerGameManager = (GameManager) FindObjectOfType(typeof (GameManager));
+        GameStats.OnChangedDelegates += CharacterStatChangedDelegate;
+        if (TransformHighlightSlot != null)
+        {
+            InitialHighlightSlotLocalPosition = TransformHighlightSlot.localPosition.x;
+        }
+    }
+
+    protected void Update()
+    {
+        if (TransformHighlightSlot == null)
+        {
+            return;
+        }
+        if (attachedInventory == null)
+        {
+            if (localPlayerGameManager.World != null)
+            {
+                if (localPlayerGameManager.World.GetLocalPlayer() != null)
+                {
+                    SetInventory(localPlayerGameManager.World.GetLocalPlayer().inventory);
+                }
+            }
+        }
+        if (attachedInventory != null && attachedInventory.holdingItemIdx >= 0)
+        {
+            TransformHighlightSlot.gameObject.SetActive(attachedInventory.GetFocusedItemIdx() != 8);
+            TransformHighlightSlot.localPosition = new Vector3(InitialHighlightSlotLocalPosition + attachedInventory.GetFocusedItemIdx()*FLOAT_TOLERANCE, TransformHighlightSlot.localPosition.y, TransformHighlightSlot.localPosition.z);
+        }
+        else
+        {
+            TransformHighlightSlot.gameObject.SetActive(false);
+        }
+    }
+
+    private void CharacterStatChangedDelegate(EnumGameStats _enumGameStatsType, object _newValue)
+    {
+        if (_enumGameStatsType == EnumGameStats.GameState && (EnumGameState) _newValue == EnumGameState.Menu)
+        {
+            attachedInventory = null;
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+
+public class NGuiLanguageSelection : MonoBehaviour
+{
+    private UIPopupList list;
+
+
+    protected void Start()
+    {
+        list = GetComponent<UIPopupList>();
+        SetupList();
+        EventDelegate.Add(list.onChange, OnLanguageSelection);
+    }
+
+    private void SetupList()
+    {
+        if (Localization.knownLanguages != null)
+        {
+            list.items.Clear();
+            int i = 0;
+            for (int num = Localization.knownLanguages.Length; i < num; i++)
+            {
+                list.items.Add(Localization.knownLanguages[i]);
+            }
+            list.value = Localization.language;
+        }
+    }
+
+    protected void OnLanguageSelection()
+    {
+        Localization.language = UIPopupList.current.value;
+    }
+}

@@ -1,0 +1,194 @@
+using System;
+using UnityEngine;
+
+public class NGuiList : MonoBehaviour
+{
+    public GameObject OnSelectedEventReceiver;
+    public string OnSelectedEventReceiverMethodName;
+    public Transform prefabListItem;
+    public Transform ScrollBar;
+    public bool bShadowed;
+    private GameObject goSelectableItemsParent;
+    private GameObject goItemsParent;
+    private UIGrid gridItems;
+    private UIScrollBar uiScrollBar;
+    public int SelectedListIndex = -1;
+    public string SelectedListEntry;
+    protected NGuiListItem[] content;
+    protected bool IsLocalized;
+
+
+    protected virtual void Awake()
+    {
+        goSelectableItemsParent = transform.Find("SelectableItems").gameObject;
+        if ((bool) ScrollBar)
+        {
+            uiScrollBar = ScrollBar.GetComponent<UIScrollBar>();
+        }
+        goItemsParent = goSelectableItemsParent.transform.Find("Items").gameObject;
+        gridItems = goItemsParent.GetComponent<UIGrid>();
+        gridItems.maxPerLine = 0;
+    }
+
+    public NGuiListItem[] GetContent()
+    {
+        return content;
+    }
+
+    public void SetContent(NGuiListItem[] _content, bool _resetScrollbar)
+    {
+        SelectedListIndex = -1;
+        content = _content;
+        for (int i = goItemsParent.transform.childCount - 1; i >= 0; i--)
+        {
+            Transform child = goItemsParent.transform.GetChild(i);
+            child.parent = null;
+            Destroy(child.gameObject);
+        }
+        for (int j = 0; j < _content.Length; j++)
+        {
+            NGuiListItem NGuiListItem = content[j];
+            GameObject gameObject = NGUITools.AddChild(goItemsParent, prefabListItem.gameObject);
+            NGuiListItem.OnGameObjectCreated(gameObject);
+            gameObject.GetComponent<BoxCollider>().center = new Vector3(gridItems.cellWidth/2f, 0f, 0f);
+            gameObject.GetComponent<BoxCollider>().size = new Vector3(gridItems.cellWidth, gridItems.cellHeight, 0f);
+            UICheckbox component = gameObject.GetComponent<UICheckbox>();
+            component.radioButtonRoot = goSelectableItemsParent.transform;
+            component.gameObject.AddComponent<NGuiListEventReceiver>();
+            for (int k = 0; k < gameObject.transform.childCount; k++)
+            {
+                Transform transform = gameObject.transform.GetChild(k);
+                if (transform.name.Equals("Background") || transform.name.Equals("Highlight"))
+                {
+                    UISprite component2 = transform.GetComponent<UISprite>();
+                    component2.depth = 0;
+                }
+                UILabel component3 = transform.GetComponent<UILabel>();
+                if (component3 != null)
+                {
+                    component3.text = NGuiListItem.text;
+                    component3.color = NGuiListItem.color;
+                    component3.depth = 1;
+                    component3.effectStyle = (!bShadowed ? UILabel.Effect.None : UILabel.Effect.Shadow);
+                    component3.alignment = NGuiListItem.alignment;
+                    component3.overflowMethod = UILabel.Overflow.ClampContent;
+                    component3.width = (int) gridItems.cellWidth;
+                    NGuiListItem.uiLabel = component3;
+                    if (IsLocalized)
+                    {
+                        UILocalize uilocalize = transform.gameObject.AddComponent<UILocalize>();
+                    }
+                }
+            }
+            if (_content[j].text.Equals(SelectedListEntry))
+            {
+                component.isChecked = true;
+                SelectedListIndex = j;
+            }
+            else
+            {
+                component.isChecked = false;
+            }
+            NGuiListEventReceiver component4 = component.gameObject.GetComponent<NGuiListEventReceiver>();
+            component4.parentList = this;
+            component4.itemIdx = j;
+            component4.text = NGuiListItem.text;
+        }
+        gridItems.Reposition();
+        if (SelectedListIndex == -1)
+        {
+            SelectedListEntry = null;
+        }
+        if ((bool) uiScrollBar)
+        {
+            if (_resetScrollbar)
+            {
+                uiScrollBar.value = 0f;
+            }
+        }
+    }
+
+    public void SetContent(NGuiListItem[] _content)
+    {
+        SetContent(_content, true);
+    }
+
+    public virtual bool Select(string _entryName)
+    {
+        UnSelectAll();
+        for (int i = 0; i < content.Length; i++)
+        {
+            if (content[i].text.Equals(_entryName))
+            {
+                Select(i);
+                return true;
+            }
+        }
+        return false;
+    }
+
+    public void UnSelectAll()
+    {
+        SelectedListIndex = -1;
+        SelectedListEntry = null;
+        for (int i = 0; i < goItemsParent.transform.childCount; i++)
+        {
+            Transform child = goItemsParent.transform.GetChild(i);
+            UICheckbox component = child.GetComponent<UICheckbox>();
+            component.isChecked = false;
+        }
+    }
+
+    public void Select(int _idx)
+    {
+        doSelect(_idx, true);
+    }
+
+    public void doSelect(int _idx, bool _bAdjustScrollbar)
+    {
+        if (_idx < 0)
+        {
+            return;
+        }
+        if (_idx >= goItemsParent.transform.childCount)
+        {
+            return;
+        }
+        Transform child = goItemsParent.transform.GetChild(_idx);
+        UICheckbox component = child.GetComponent<UICheckbox>();
+        if (component)
+        {
+            component.isChecked = true;
+        }
+        if (_bAdjustScrollbar)
+        {
+            if ((bool) uiScrollBar)
+            {
+                uiScrollBar.value = _idx/(float) content.Length;
+            }
+        }
+        SelectedListEntry = content[_idx].text;
+        SelectedListIndex = _idx;
+    }
+
+    public void InternalOnClicked(int _idx, string _text)
+    {
+        doSelect(_idx, false);
+        if ((bool) OnSelectedEventReceiver)
+        {
+            if (OnSelectedEventReceiverMethodName != null)
+            {
+                OnSelectedEventReceiver.SendMessage(OnSelectedEventReceiverMethodName, SendMessageOptions.DontRequireReceiver);
+            }
+            else
+            {
+                OnSelectedEventReceiver.SendMessage("OnListSelectionChanged", SendMessageOptions.DontRequireReceiver);
+            }
+        }
+        OnSelected(SelectedListIndex, SelectedListEntry);
+    }
+
+    protected virtual void OnSelected(int _idx, string _text)
+    {
+    }
+}

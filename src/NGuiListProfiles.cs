@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using UniLinq;
+using UnityEngine;
+
+public class NGuiListProfiles : NGuiList
+{
+	public void SetProfile(string _profile)
+	{
+		this.updateProfileNameList();
+	}
+
+	protected override void Awake()
+	{
+		base.Awake();
+	}
+
+	protected void OnEnable()
+	{
+		this.updateProfileNameList();
+	}
+
+	public void UpdateList()
+	{
+		this.updateProfileNameList();
+	}
+
+	protected virtual void updateProfileNameList()
+	{
+		List<NGuiListItem> list = new List<NGuiListItem>();
+		ProfileSDF profileSDF = new ProfileSDF();
+		string selectedProfile = profileSDF.GetSelectedProfile();
+		string[] profiles = profileSDF.GetProfiles();
+		int num = -1;
+		string[] array = profiles;
+		IOrderedEnumerable<string> orderedEnumerable = Enumerable.OrderByDescending<string, bool>(array, delegate(string a)
+		{
+			return Archetypes.Instance.GetArchetype(a) != null;
+		});
+		profiles = Enumerable.ToArray<string>(Enumerable.ThenBy<string, string>(orderedEnumerable, delegate(string a)
+		{
+			return a;
+		}));
+		for (int i = 0; i < profiles.Length; i++)
+		{
+			Archetype archetype = Archetypes.Instance.GetArchetype(profiles[i]);
+			if (archetype != null && !archetype.Type.Equals(ArchetypeType.Player))
+			{
+				continue;
+			}
+			list.Add(new NGuiListItem(profiles[i], new Color(222f / 255f, 206f / 255f, 163f / 255f)));
+			if (selectedProfile == profiles[i])
+			{
+				num = i;
+			}
+		}
+		if (num == -1)
+		{
+			num = 0;
+		}
+		this.SetContent(list.ToArray());
+		this.Select(num);
+	}
+}

@@ -1,0 +1,63 @@
+using UnityEngine;
+
+public class NGuiWdwCheckingVersion : MonoBehaviour, INGuiButtonOnClick
+{
+	#region Local_Vars
+	protected GUIWindowManager guiManager;
+	protected Transform containerButtonOK;
+	protected Transform containerButtonURL;
+	protected UILabel labelActualVersion;
+	protected MainMenuMono mainMenu;
+	#endregion
+
+    #region MonoBehaviours
+	protected void Awake()
+	{
+		mainMenu = (MainMenuMono)FindObjectOfType(typeof(MainMenuMono));
+		guiManager = (GUIWindowManager)FindObjectOfType(typeof(GUIWindowManager));
+
+		Transform _t = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.CheckingVersion);
+
+		containerButtonOK = _t.Find("ButtonOK");
+		if(containerButtonOK) {
+			NGuiButtonOnClickHandler btn = containerButtonOK.GetComponent<NGuiButtonOnClickHandler>();
+			btn.OnClickDelegate = this;
+		}
+		containerButtonURL = _t.Find("ButtonURL");
+		if(containerButtonURL) {
+			NGuiButtonWWW btn = containerButtonURL.GetComponent<NGuiButtonWWW>();
+			btn.url = Constants.cURLHelp;
+		}
+		labelActualVersion = _t.Find("LabelActualVersion").GetComponent<UILabel>();
+    }
+	
+    protected void Update() 
+	{
+
+    }
+
+	protected void OnEnable() 
+	{
+		containerButtonOK.gameObject.SetActive(true);
+	}
+	
+	protected void OnOpen() 
+	{
+	}
+	protected void OnClose() 
+	{
+	}
+	#endregion
+
+	#region NGUI
+
+	public void NGuiButtonOnClick(Transform _t) {
+		if(containerButtonOK.gameObject.activeSelf) {
+			if(_t == containerButtonOK) {
+				guiManager.Close(EnumNGUIWindow.CheckingVersion.ToString());
+				mainMenu.CheckLogin();
+			}
+		}
+	}
+	#endregion
+}

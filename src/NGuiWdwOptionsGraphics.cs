@@ -1,0 +1,664 @@
+using UnityEngine;
+
+public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
+{
+    public delegate void NGuiGraphicsOptionsChanged();
+    private const float DisabledAlpha = 0.35f;
+    private GUIWindowManager windowManager;
+    private Transform        okButton;
+    private Transform        cancelButton;
+    private Transform        applyButton;
+    private Transform        resetButton;
+    private Transform        presetButton;
+    private UISlider         viewDistanceSlider;
+    private UISlider         fovSlider;
+    private UISlider         lodDistanceSlider;
+    private UISlider         hudOpacitySlider;
+    private UISlider         backgroundOpacitySlider;
+    private UISlider         foregroundOpacitySlider;
+    private UISlider         gammaSlider;
+    private UISlider         waterParticleSlider;
+    private UILabel          viewDistanceLockedLabel;
+    private UILabel          viewDistanceValueLabel;
+    private UILabel          viewDistanceTitleLabel;
+    private UILabel          fovValueLabel;
+    private UILabel          lodDistanceValueLabel;
+    private UILabel          textureWarningLabel;
+    private UILabel          hudOpacityValueLabel;
+    private UILabel          backgroundOpacityValueLabel;
+    private UILabel          foregroundOpacityValueLabel;
+    private UILabel          gammaValueLabel;
+    private UILabel          waterParticleValueLabel;
+    private UIPopupList      resolutionPopup;
+    private UIPopupList      vsyncPopup;
+    private UIPopupList      antiAliasingPopup;
+    private UIPopupList      shadowDistancePopup;
+    private UIPopupList      textureQualityPopup;
+    private UIPopupList      umaTextureQualityPopup;
+    private UIPopupList      reflectionQualityPopup;
+    private UIPopupList      treeQualityPopup;
+    private UIPopupList      grassDistancePopup;
+    private UIPopupList      motionBlurPopup;
+    private UIPopupList      hudSizePopup;
+    private UIPopupList      waterQualityPopup;
+    private UIPopupList      qualityPresetPopup;
+    private UICheckbox       fullscreenCheckbox;
+    private UICheckbox       dofCheckbox;
+    private UICheckbox       sunShaftsCheckbox;
+    private UICheckbox       cameraRecoilCheckbox;
+    private UICheckbox       ssaoCheckbox;
+    private UICheckbox       objectBlurCheckbox;
+    private UICheckbox       crosshairCheckbox;
+    private UICheckbox       compassCheckbox;
+    private UICheckbox       reflectedShadowsCheckbox;
+    private int              fieldOfView;
+    private int              viewDistance;
+    private float            backgroundOpacity;
+    private float            foregroundOpacity;
+    private float            lodDistance;
+    private float            hudOpacity;
+    private float            gamma;
+    private float            waterParticleLimit;
+    private string           viewDistanceTitle;
+    private static NGuiGraphicsOptionsChanged graphicsChanged;
+    private string[] vsyncOptions = new string[] { A.IT.CC(308358), A.IT.CC(308365), A.IT.CC(308370) };
+    private string[] antiAliasingOptions = new string[] { A.IT.CC(308358), A.IT.CC(308365) };
+    private string[] shadowDistanceOptions = new string[] { A.IT.CC(308379), A.IT.CC(276579), A.IT.CC(276586), A.IT.CC(276599), A.IT.CC(308400) };
+    private string[] textureQualityOptions = new string[] { A.IT.CC(308411), A.IT.CC(308430), A.IT.CC(308449), A.IT.CC(308474) };
+    private string[] umaTextureQualityOptions = new string[] { A.IT.CC(276599), A.IT.CC(276586), A.IT.CC(276579), A.IT.CC(308497) };
+    private string[] reflectionQualityOptions = new string[] { A.IT.CC(308358), A.IT.CC(276579), A.IT.CC(276586), A.IT.CC(276599), A.IT.CC(308400) };
+    private string[] treeQualityOptions = new string[] { A.IT.CC(276579), A.IT.CC(276586), A.IT.CC(276599), A.IT.CC(308400) };
+    private string[] grassDistanceOptions = new string[] { A.IT.CC(308510), A.IT.CC(308519), A.IT.CC(308532), A.IT.CC(308539) };
+    private string[] motionBlurOptions = new string[] { A.IT.CC(308358), A.IT.CC(308556), A.IT.CC(308519), A.IT.CC(308565) };
+    private string[] waterQualityOptions = new string[] { A.IT.CC(276579), A.IT.CC(276599) };
+    private string[] hudSizeOptions = new string[] { A.IT.CC(308590), A.IT.CC(308601), A.IT.CC(308614) };
+    private string[] qualityPresetOptions = new string[] { A.IT.CC(276579), A.IT.CC(308601), A.IT.CC(276599), A.IT.CC(308400), A.IT.CC(160733) };
+
+	public static event NGuiGraphicsOptionsChanged OnGraphicsChanged
+	{
+		add
+		{
+			NGuiWdwOptionsGraphics.graphicsChanged += value;
+		}
+		remove
+		{
+			NGuiWdwOptionsGraphics.graphicsChanged -= value;
+		}
+	}
+
+    protected void Awake()
+    {
+        this.windowManager = (GUIWindowManager) FindObjectOfType(typeof(GUIWindowManager));
+        string okName = A.IT.CC(305759);
+        string cancelName = A.IT.CC(303482);
+        string applyName = A.IT.CC(305770);
+        string resetName = A.IT.CC(305787);
+        string presetName = A.IT.CC(307046);
+        Transform window = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.OptionsGraphics);
+        this.okButton = window.Find(okName).transform;
+        if (this.okButton != null)
+        {
+            this.okButton.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
+        }
+        this.cancelButton = window.Find(cancelName).transform;
+        if (this.cancelButton != null)
+        {
+            this.cancelButton.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
+        }
+        this.applyButton = window.Find(applyName).transform;
+        if (this.applyButton != null)
+        {
+            this.applyButton.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
+        }
+        this.resetButton = window.Find(resetName).transform;
+        if (this.resetButton != null)
+        {
+            this.resetButton.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
+        }
+        this.presetButton = window.Find(presetName).transform;
+        if (this.presetButton != null)
+        {
+            this.presetButton.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
+        }
+        this.viewDistanceLockedLabel = window.Find(A.IT.CC(307083)).GetComponent<UILabel>();
+        this.viewDistanceValueLabel = window.Find(A.IT.CC(307130)).GetComponent<UILabel>();
+        this.viewDistanceTitleLabel = window.Find(A.IT.CC(307161)).GetComponent<UILabel>();
+        this.viewDistanceSlider = window.Find(A.IT.CC(307202)).GetComponent<UISlider>();
+        this.viewDistanceTitle = Localization.Get(this.viewDistanceTitleLabel.text, string.Empty);
+        this.viewDistanceSlider.numberOfSteps = 8;
+        this.fovValueLabel = window.Find(A.IT.CC(307243)).GetComponent<UILabel>();
+        this.fovSlider = window.Find(A.IT.CC(307266)).GetComponent<UISlider>();
+        this.backgroundOpacityValueLabel = window.Find(A.IT.CC(307279)).GetComponent<UILabel>();
+        this.backgroundOpacitySlider = window.Find(A.IT.CC(307320)).GetComponent<UISlider>();
+        this.foregroundOpacityValueLabel = window.Find(A.IT.CC(307351)).GetComponent<UILabel>();
+        this.foregroundOpacitySlider = window.Find(A.IT.CC(307392)).GetComponent<UISlider>();
+        this.gammaValueLabel = window.Find(A.IT.CC(307423)).GetComponent<UILabel>();
+        this.gammaSlider = window.Find(A.IT.CC(307450)).GetComponent<UISlider>();
+        this.waterParticleValueLabel = window.Find(A.IT.CC(307467)).GetComponent<UILabel>();
+        this.waterParticleSlider = window.Find(A.IT.CC(307524)).GetComponent<UISlider>();
+        this.lodDistanceValueLabel = window.Find(A.IT.CC(307571)).GetComponent<UILabel>();
+        this.lodDistanceSlider = window.Find(A.IT.CC(307594)).GetComponent<UISlider>();
+        Transform hudPanel = window.Find(A.IT.CC(307623));
+        this.hudOpacityValueLabel = hudPanel.Find(A.IT.CC(307654)).GetComponent<UILabel>();
+        this.hudOpacitySlider = hudPanel.Find(A.IT.CC(307691)).GetComponent<UISlider>();
+        this.resolutionPopup = window.Find(A.IT.CC(307718)).GetComponent<UIPopupList>();
+        this.vsyncPopup = window.Find(A.IT.CC(307745)).GetComponent<UIPopupList>();
+        this.antiAliasingPopup = window.Find(A.IT.CC(307762)).GetComponent<UIPopupList>();
+        this.shadowDistancePopup = window.Find(A.IT.CC(307773)).GetComponent<UIPopupList>();
+        this.textureQualityPopup = window.Find(A.IT.CC(307794)).GetComponent<UIPopupList>();
+        this.umaTextureQualityPopup = window.Find(A.IT.CC(307829)).GetComponent<UIPopupList>();
+        this.reflectionQualityPopup = window.Find(A.IT.CC(307870)).GetComponent<UIPopupList>();
+        this.treeQualityPopup = window.Find(A.IT.CC(307911)).GetComponent<UIPopupList>();
+        this.grassDistancePopup = window.Find(A.IT.CC(307940)).GetComponent<UIPopupList>();
+        this.motionBlurPopup = window.Find(A.IT.CC(307973)).GetComponent<UIPopupList>();
+        this.waterQualityPopup = window.Find(A.IT.CC(308000)).GetComponent<UIPopupList>();
+        this.hudSizePopup = hudPanel.Find(A.IT.CC(308031)).GetComponent<UIPopupList>();
+        this.qualityPresetPopup = window.Find(A.IT.CC(307046)).GetComponent<UIPopupList>();
+        this.fullscreenCheckbox = window.Find(A.IT.CC(308052)).GetComponent<UICheckbox>();
+        this.dofCheckbox = window.Find(A.IT.CC(308079)).GetComponent<UICheckbox>();
+        this.sunShaftsCheckbox = window.Find(A.IT.CC(308092)).GetComponent<UICheckbox>();
+        this.cameraRecoilCheckbox = window.Find(A.IT.CC(308117)).GetComponent<UICheckbox>();
+        this.ssaoCheckbox = window.Find(A.IT.CC(308156)).GetComponent<UICheckbox>();
+        this.objectBlurCheckbox = window.Find(A.IT.CC(308171)).GetComponent<UICheckbox>();
+        this.reflectedShadowsCheckbox = window.Find(A.IT.CC(308198)).GetComponent<UICheckbox>();
+        this.crosshairCheckbox = hudPanel.Find(A.IT.CC(308237)).GetComponent<UICheckbox>();
+        this.compassCheckbox = hudPanel.Find(A.IT.CC(308270)).GetComponent<UICheckbox>();
+        {
+            this.resolutionPopup.items.Clear();
+            int counter = Screen.resolutions.Length - 1;
+            Resolution resolution;
+            while (0 <= counter)
+            {
+                resolution = Screen.resolutions[counter];
+                if (resolution.width >= Constants.cMinResolution.x && resolution.height >= Constants.cMinResolution.y)
+                {
+                    this.resolutionPopup.items.Add(resolution.width.ToString() + A.IT.CC(35962) + resolution.height.ToString());
+                }
+                --counter;
+            }
+            this.vsyncPopup.items.Clear();
+            string[] array = this.vsyncOptions;
+            for (int i = 0; i < array.Length; ++i)
+            {
+                this.vsyncPopup.items.Add(array[i]);
+            }
+            this.antiAliasingPopup.items.Clear();
+            array = this.antiAliasingOptions;
+            for (int i = 0; i < array.Length; ++i)
+            {
+                this.antiAliasingPopup.items.Add(array[i]);
+            }
+            this.shadowDistancePopup.items.Clear();
+            array = this.shadowDistanceOptions;
+            for (int i = 0; i < array.Length; ++i)
+            {
+                this.shadowDistancePopup.items.Add(array[i]);
+            }
+            this.textureQualityPopup.items.Clear();
+            array = this.textureQualityOptions;
+            for (int i = 0; i < array.Length; ++i)
+            {
+                this.textureQualityPopup.items.Add(array[i]);
+            }
+            string warningName = A.IT.CC(308299);
+            Transform warningLabel = window.Find(warningName);
+            if ((bool) warningLabel)
+            {
+                this.textureWarningLabel = warningLabel.GetComponent<UILabel>();
+            }
+            this.umaTextureQualityPopup.items.Clear();
+            array = this.umaTextureQualityOptions;
+            for (int i = 0; i < array.Length; ++i)
+            {
+                this.umaTextureQualityPopup.items.Add(array[i]);
+            }
+            this.reflectionQualityPopup.items.Clear();
+            array = this.reflectionQualityOptions;
+            for (int i = 0; i < array.Length; ++i)
+            {
+                this.reflectionQualityPopup.items.Add(array[i]);
+            }
+            this.treeQualityPopup.items.Clear();
+            array = this.treeQualityOptions;
+            for (int i = 0; i < array.Length; ++i)
+            {
+                this.treeQualityPopup.items.Add(array[i]);
+            }
+            this.grassDistancePopup.items.Clear();
+            array = this.grassDistanceOptions;
+            for (int i = 0; i < array.Length; ++i)
+            {
+                this.grassDistancePopup.items.Add(array[i]);
+            }
+            this.motionBlurPopup.items.Clear();
+            array = this.motionBlurOptions;
+            for (int i = 0; i < array.Length; ++i)
+            {
+                this.motionBlurPopup.items.Add(array[i]);
+            }
+            this.qualityPresetPopup.items.Clear();
+            array = this.qualityPresetOptions;
+            for (int i = 0; i < array.Length; ++i)
+            {
+                this.qualityPresetPopup.items.Add(array[i]);
+            }
+            this.waterQualityPopup.items.Clear();
+            array = this.waterQualityOptions;
+            for (int i = 0; i < array.Length; ++i)
+            {
+                this.waterQualityPopup.items.Add(array[i]);
+            }
+            this.hudSizePopup.items.Clear();
+            array = this.hudSizeOptions;
+            for (int i = 0; i < array.Length; ++i)
+            {
+                this.hudSizePopup.items.Add(array[i]);
+            }
+        }
+    }
+
+    protected void OnEnable()
+    {
+        this.viewDistance = Utils.FastMin(12, GamePrefs.GetInt(EnumGamePrefs.OptionsViewDistance)); 
+        this.viewDistanceSlider.value =  (float) (this.viewDistance - 5) / 7f;
+        this.fieldOfView = GamePrefs.GetInt(EnumGamePrefs.OptionsFieldOfView);
+        this.fovSlider.value = (float) (this.fieldOfView - Constants.cMinCameraFieldOfView) / (float) (Constants.cMaxCameraFieldOfView - Constants.cMinCameraFieldOfView);
+        this.lodDistance = GamePrefs.GetFloat(EnumGamePrefs.OptionsLODDistance);
+        this.lodDistanceSlider.value = this.lodDistance;
+        this.lodDistanceValueLabel.text = string.Format(A.IT.CC(187424), (object) (int) ((double) this.lodDistanceSlider.value * 100.0));
+        this.backgroundOpacity = GamePrefs.GetFloat(EnumGamePrefs.OptionsBackgroundGlobalOpacity);
+        this.backgroundOpacitySlider.value = (float) (((double) this.backgroundOpacity - (double) Constants.cMinGlobalBackgroundOpacity) / (1.0 - (double) Constants.cMinGlobalBackgroundOpacity));
+        this.backgroundOpacityValueLabel.text = string.Format(A.IT.CC(187424), (object) (int) ((double) this.backgroundOpacity * 100.0));
+        this.foregroundOpacity = GamePrefs.GetFloat(EnumGamePrefs.OptionsForegroundGlobalOpacity);
+        this.foregroundOpacitySlider.value = (float) (((double) this.foregroundOpacity - (double) Constants.cMinGlobalForegroundOpacity) / (1.0 - (double) Constants.cMinGlobalForegroundOpacity));
+        this.foregroundOpacityValueLabel.text = string.Format(A.IT.CC(187424), (object) (int) ((double) this.foregroundOpacity * 100.0));
+        this.gamma = GamePrefs.GetFloat(EnumGamePrefs.OptionsGamma);
+        this.gammaSlider.value = this.gamma;
+        this.gammaValueLabel.text = string.Format(A.IT.CC(187424), (object) (int) ((double) this.gammaSlider.value * 200.0));
+        this.waterParticleLimit = GamePrefs.GetFloat(EnumGamePrefs.OptionsWaterParticleLimiter);
+        this.waterParticleSlider.value = this.waterParticleLimit;
+        this.waterParticleValueLabel.text = string.Format(A.IT.CC(187424), (object) (int) ((double) this.waterParticleSlider.value * 100.0));
+        string resolutionText = null;
+        if (PlayerPrefs.HasKey(A.IT.CC(282324)) && PlayerPrefs.HasKey(A.IT.CC(282385)))
+        {
+            resolutionText = PlayerPrefs.GetInt(A.IT.CC(282324)) + A.IT.CC(35962) + PlayerPrefs.GetInt(A.IT.CC(282385));
+        }
+        else
+        {
+            for (int i = 0; i < Screen.resolutions.Length; i++)
+            {
+                Resolution resolution = Screen.resolutions[i];
+                if (resolution.width >= Constants.cMinResolution.x && resolution.height >= Constants.cMinResolution.y)
+                {
+                    resolutionText = resolution.width + A.IT.CC(35962) + resolution.height;
+                    break;
+                }
+            }
+        }
+        this.resolutionPopup.value = resolutionText;
+        this.fullscreenCheckbox.isChecked = PlayerPrefs.HasKey(A.IT.CC(276499)) && PlayerPrefs.GetInt(A.IT.CC(276499)) != 0;
+		this.antiAliasingPopup.value = this.antiAliasingOptions[(GamePrefs.GetInt(EnumGamePrefs.OptionsAA) < this.antiAliasingOptions.Length) ? GamePrefs.GetInt(EnumGamePrefs.OptionsAA) : 0];
+		this.shadowDistancePopup.value = this.shadowDistanceOptions[(GamePrefs.GetInt(EnumGamePrefs.OptionsShadowDistance) < this.shadowDistanceOptions.Length) ? GamePrefs.GetInt(EnumGamePrefs.OptionsShadowDistance) : 0];
+		this.textureQualityPopup.value = this.textureQualityOptions[(GamePrefs.GetInt(EnumGamePrefs.OptionsTextureQuality) < this.textureQualityOptions.Length) ? GamePrefs.GetInt(EnumGamePrefs.OptionsTextureQuality) : 0];
+		this.textureWarningLabel.gameObject.SetActive(GamePrefs.GetInt(EnumGamePrefs.OptionsTextureQuality) == 0 && Constants.Is32BitOs);
+		this.umaTextureQualityPopup.value = this.umaTextureQualityOptions[(GamePrefs.GetInt(EnumGamePrefs.OptionsUMATextureQuality) < this.umaTextureQualityOptions.Length) ? GamePrefs.GetInt(EnumGamePrefs.OptionsUMATextureQuality) : 0];
+		this.reflectionQualityPopup.value = this.reflectionQualityOptions[GamePrefs.GetInt(EnumGamePrefs.OptionsReflectionQuality)];
+		this.treeQualityPopup.value = this.treeQualityOptions[GamePrefs.GetInt(EnumGamePrefs.OptionsTreeQuality)];
+		this.grassDistancePopup.value = this.grassDistanceOptions[GamePrefs.GetInt(EnumGamePrefs.OptionsGrassDistance)];
+		this.motionBlurPopup.value = this.motionBlurOptions[GamePrefs.GetInt(EnumGamePrefs.OptionsMotionBlur)];
+		this.qualityPresetPopup.value = this.qualityPresetOptions[GamePrefs.GetInt(EnumGamePrefs.OptionsGraphicsQuality)];
+		this.waterQualityPopup.value = this.waterQualityOptions[GamePrefs.GetInt(EnumGamePrefs.OptionsWaterQuality)];
+        this.dofCheckbox.isChecked = GamePrefs.GetBool(EnumGamePrefs.OptionsDOF);
+        this.reflectedShadowsCheckbox.isChecked = GamePrefs.GetBool(EnumGamePrefs.OptionsReflectedShadows);
+        this.sunShaftsCheckbox.isChecked = GamePrefs.GetBool(EnumGamePrefs.OptionsSunShafts);
+		this.hudSizePopup.value = this.hudSizeOptions[(GamePrefs.GetInt(EnumGamePrefs.OptionsHudSize) < this.hudSizeOptions.Length) ? GamePrefs.GetInt(EnumGamePrefs.OptionsHudSize) : 0];
+        this.crosshairCheckbox.isChecked = GamePrefs.GetBool(EnumGamePrefs.OptionsShowCrosshair);
+        this.compassCheckbox.isChecked = GamePrefs.GetBool(EnumGamePrefs.OptionsShowCompass);
+        this.cameraRecoilCheckbox.isChecked = true;
+        this.ssaoCheckbox.isChecked = GamePrefs.GetBool(EnumGamePrefs.OptionsSSAO);
+        this.objectBlurCheckbox.isChecked = GamePrefs.GetBool(EnumGamePrefs.OptionsObjectBlur);
+		this.vsyncPopup.value = this.vsyncOptions[(GamePrefs.GetInt(EnumGamePrefs.OptionsVsync) < this.vsyncOptions.Length) ? GamePrefs.GetInt(EnumGamePrefs.OptionsVsync) : 0];
+        bool inMenu = (GameManager.Instance.World == null);
+		float alpha = (!inMenu) ? DisabledAlpha : 1f;
+        this.viewDistanceSlider.transform.GetComponent<BoxCollider>().enabled = inMenu;
+        this.viewDistanceSlider.thumb.GetComponent<UISprite>().enabled = inMenu;
+        this.viewDistanceSlider.alpha = alpha;
+        this.viewDistanceTitleLabel.alpha = alpha;
+        this.viewDistanceValueLabel.alpha = alpha;
+        this.viewDistanceTitleLabel.text = ((!inMenu) ? (A.IT.CC(68528) + this.viewDistanceTitle) : this.viewDistanceTitle);
+        this.viewDistanceLockedLabel.gameObject.SetActive(!inMenu);
+    }
+
+    public void OnViewDistValueChanged()
+    {
+        GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, 4);
+        float _v = UIProgressBar.current.value;
+        this.OnSliderViewDistanceChange(_v);
+    }
+
+    public void OnCustomValueChanged()
+    {
+        GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, 4);
+    }
+
+    public void OnGlobalOpacityBackgroundChanged()
+    {
+        float _v = UIProgressBar.current.value;
+        this.OnGlobalOpacityBackgroundChange(_v);
+    }
+
+    public void OnGammaChanged()
+    {
+        float _v = UIProgressBar.current.value;
+        this.OnGammaChange(_v);
+    }
+
+    public void OnWaterParticleLimiterChanged()
+    {
+        float _v = UIProgressBar.current.value;
+        this.OnWaterParticleLimiterChange(_v);
+    }
+
+    public void OnGlobalOpacityForegroundChanged()
+    {
+        float _v = UIProgressBar.current.value;
+        this.OnGlobalOpacityForegroundChange(_v);
+    }
+
+    public void OnLODDistValueChanged()
+    {
+        GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, 4);
+        float _v = UIProgressBar.current.value;
+        this.OnSliderLODDistChange(_v);
+    }
+
+    public void OnHudOpacityValueChanged()
+    {
+        float _v = UIProgressBar.current.value;
+        this.OnSliderHudOpacityChange(_v);
+    }
+
+    public void OnFOVValueChanged()
+    {
+        GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, 4);
+        float _v = UIProgressBar.current.value;
+        this.OnSliderFOVChange(_v);
+    }
+
+    protected void OnSliderViewDistanceChange(float _v)
+    {
+        GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, 4);
+        this.viewDistance = (int)(_v * 7f + 0.5f + 5f);
+        this.viewDistanceValueLabel.text = string.Empty + this.viewDistance;
+    }
+
+    protected void OnGammaChange(float _v)
+    {
+        this.gamma = _v;
+        this.gammaValueLabel.text = string.Format(A.IT.CC(187424), (int) (this.gamma * 200f));
+        GamePrefs.Set(EnumGamePrefs.OptionsGamma, this.gamma);
+    }
+
+    protected void OnWaterParticleLimiterChange(float _v)
+    {
+        this.waterParticleLimit = _v;
+        this.waterParticleValueLabel.text = string.Format(A.IT.CC(187424), (int) (this.waterParticleLimit * 100f));
+        GamePrefs.Set(EnumGamePrefs.OptionsWaterParticleLimiter, this.waterParticleLimit);
+        WaterSplashCubes.particleLimiter = this.waterParticleLimit;
+    }
+
+    protected void OnGlobalOpacityBackgroundChange(float _v)
+    {
+        this.backgroundOpacity = Constants.cMinGlobalBackgroundOpacity + _v * (1f - Constants.cMinGlobalBackgroundOpacity);
+        this.backgroundOpacityValueLabel.text = string.Format(A.IT.CC(187424), (int) (this.backgroundOpacity * 100f));
+    }
+
+    protected void OnGlobalOpacityForegroundChange(float _v)
+    {
+        this.foregroundOpacity = Constants.cMinGlobalForegroundOpacity + _v * (1f - Constants.cMinGlobalForegroundOpacity);
+        this.foregroundOpacityValueLabel.text = string.Format(A.IT.CC(187424), (int) (this.foregroundOpacity * 100f));
+    }
+
+    protected void OnSliderLODDistChange(float _v)
+    {
+        GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, 4);
+        if (_v < 0.25f)
+        {
+            this.lodDistanceSlider.value = 0.25f;
+        }
+        this.lodDistance = Mathf.Clamp(_v, 0.25f, 1f);
+        this.lodDistanceValueLabel.text = string.Format(A.IT.CC(187424), (int) (this.lodDistance * 100f));
+    }
+
+    protected void OnSliderHudOpacityChange(float _v)
+    {
+        this.hudOpacity = Mathf.Clamp01(_v);
+        this.hudOpacityValueLabel.text = string.Format(A.IT.CC(187424), (int) (this.hudOpacity * 100f));
+        GamePrefs.Set(EnumGamePrefs.OptionsHudOpacity, this.hudOpacity);
+    }
+
+    protected void OnSliderFOVChange(float _v)
+    {
+        GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, 4);
+        this.fieldOfView = Constants.cMinCameraFieldOfView + (int) (_v * (Constants.cMaxCameraFieldOfView - Constants.cMinCameraFieldOfView));
+        this.fovValueLabel.text = string.Empty + this.fieldOfView;
+    }
+
+    public void OnTextureQualityChanged()
+    {
+        GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, 4);
+        for (int iii = 0; iii < this.textureQualityOptions.Length; iii++)
+        {
+            if (this.textureQualityOptions[iii].Equals(this.textureQualityPopup.value))
+            {
+                break;
+            }
+        }
+    }
+
+    public void OnUMATextureQualityChanged()
+    {
+        GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, 4);
+        for (int iii = 0; iii < this.umaTextureQualityOptions.Length; iii++)
+        {
+            if (this.umaTextureQualityOptions[iii].Equals(this.umaTextureQualityPopup.value))
+            {
+                this.textureWarningLabel.gameObject.SetActive((iii < 2) ? Constants.Is32BitOs : false);
+                break;
+            }
+        }
+    }
+
+    public void TurnOffPauseScreenEffect()
+    {
+        GameManager.Instance.SetPauseWindowEffects(false);
+    }
+
+    private void ApplyChanges()
+    {
+        string resolutionText = this.resolutionPopup.value;
+        if (!A.GD.CC<char>(resolutionText))
+        {
+            string[] parts = this.resolutionPopup.value.Split('x');
+            int width = int.Parse(parts[0].Trim());
+            int height = int.Parse(parts[1].Trim());
+            PlayerPrefs.SetInt(A.IT.CC(282324), width);
+            PlayerPrefs.SetInt(A.IT.CC(282385), height);
+            Screen.SetResolution(width, height, this.fullscreenCheckbox.isChecked);
+            this.windowManager.RecenterAllWindows(width, height);
+            PlayerPrefs.SetInt(A.IT.CC(276499), this.fullscreenCheckbox.isChecked ? 1 : 0);
+        }
+        for (int iii = 0; iii < this.vsyncOptions.Length; iii++)
+        {
+            if (this.vsyncOptions[iii].Equals(this.vsyncPopup.value))
+            {
+                GamePrefs.Set(EnumGamePrefs.OptionsVsync, iii);
+                QualitySettings.vSyncCount = iii;
+                break;
+            }
+        }
+        for (int iii = 0; iii < this.antiAliasingOptions.Length; iii++)
+        {
+            if (this.antiAliasingOptions[iii].Equals(this.antiAliasingPopup.value))
+            {
+                GamePrefs.Set(EnumGamePrefs.OptionsAA, iii);
+                break;
+            }
+        }
+        for (int iii = 0; iii < this.shadowDistanceOptions.Length; iii++)
+        {
+            if (this.shadowDistanceOptions[iii].Equals(this.shadowDistancePopup.value))
+            {
+                GamePrefs.Set(EnumGamePrefs.OptionsShadowDistance, iii);
+                break;
+            }
+        }
+        for (int iii = 0; iii < this.textureQualityOptions.Length; iii++)
+        {
+            if (this.textureQualityOptions[iii].Equals(this.textureQualityPopup.value))
+            {
+                GamePrefs.Set(EnumGamePrefs.OptionsTextureQuality, iii);
+                break;
+            }
+        }
+        for (int iii = 0; iii < this.umaTextureQualityOptions.Length; iii++)
+        {
+            if (this.umaTextureQualityOptions[iii].Equals(this.umaTextureQualityPopup.value))
+            {
+                GamePrefs.Set(EnumGamePrefs.OptionsUMATextureQuality, iii);
+                break;
+            }
+        }
+        for (int iii = 0; iii < this.reflectionQualityOptions.Length; iii++)
+        {
+            if (this.reflectionQualityOptions[iii].Equals(this.reflectionQualityPopup.value))
+            {
+                GamePrefs.Set(EnumGamePrefs.OptionsReflectionQuality, iii);
+                bool flag = GamePrefs.GetBool(EnumGamePrefs.OptionsReflectedShadows);
+                PlayerReflectionProbe.SetReflectionSettings(GamePrefs.GetInt(EnumGamePrefs.OptionsReflectionQuality), flag);
+                break;
+            }
+        }
+        for (int iii = 0; iii < this.treeQualityOptions.Length; iii++)
+        {
+            if (this.treeQualityOptions[iii].Equals(this.treeQualityPopup.value))
+            {
+                GamePrefs.Set(EnumGamePrefs.OptionsTreeQuality, iii);
+                break;
+            }
+        }
+        for (int iii = 0; iii < this.grassDistanceOptions.Length; iii++)
+        {
+            if (this.grassDistanceOptions[iii].Equals(this.grassDistancePopup.value))
+            {
+                GamePrefs.Set(EnumGamePrefs.OptionsGrassDistance, iii);
+                break;
+            }
+        }
+        for (int iii = 0; iii < this.motionBlurOptions.Length; iii++)
+        {
+            if (this.motionBlurOptions[iii].Equals(this.motionBlurPopup.value))
+            {
+                GamePrefs.Set(EnumGamePrefs.OptionsMotionBlur, iii);
+                break;
+            }
+            else if (Camera.main != null)
+            {
+                AmplifyMotionEffect effect = Camera.main.GetComponent<AmplifyMotionEffect>();
+                if (effect != null)
+                {
+                    effect.SetQualityLevel(GamePrefs.GetInt(EnumGamePrefs.OptionsMotionBlur));
+                }
+            }
+        }
+        for (int iii = 0; iii < this.qualityPresetOptions.Length; iii++)
+        {
+            if (this.qualityPresetOptions[iii].Equals(this.qualityPresetPopup.value))
+            {
+                GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, iii);
+                break;
+            }
+        }
+        for (int iii = 0; iii < this.waterQualityOptions.Length; iii++)
+        {
+            if (this.waterQualityOptions[iii].Equals(this.waterQualityPopup.value))
+            {
+                GamePrefs.Set(EnumGamePrefs.OptionsWaterQuality, iii);
+                MeshDescription.SetWaterQuality((MeshDescription) null, iii);
+                break;
+            }
+        }
+        GamePrefs.Set(EnumGamePrefs.OptionsViewDistance, this.viewDistance);
+        GamePrefs.Set(EnumGamePrefs.OptionsFieldOfView, this.fieldOfView);
+        GamePrefs.Set(EnumGamePrefs.OptionsLODDistance, this.lodDistance);
+        GamePrefs.Set(EnumGamePrefs.OptionsBloom, true);
+        GamePrefs.Set(EnumGamePrefs.OptionsDOF, this.dofCheckbox.isChecked);
+        GamePrefs.Set(EnumGamePrefs.OptionsReflectedShadows, this.reflectedShadowsCheckbox.isChecked);
+        GamePrefs.Set(EnumGamePrefs.OptionsSunShafts, this.sunShaftsCheckbox.isChecked);
+        for (int iii = 0; iii < this.hudSizeOptions.Length; iii++)
+        {
+            if (this.hudSizeOptions[iii].Equals(this.hudSizePopup.value))
+            {
+                GamePrefs.Set(EnumGamePrefs.OptionsHudSize, iii);
+                break;
+            }
+        }
+        GamePrefs.Set(EnumGamePrefs.OptionsBackgroundGlobalOpacity, this.backgroundOpacity);
+        GamePrefs.Set(EnumGamePrefs.OptionsForegroundGlobalOpacity, this.foregroundOpacity);
+        GamePrefs.Set(EnumGamePrefs.OptionsHudOpacity, this.hudOpacity);
+        GamePrefs.Set(EnumGamePrefs.OptionsShowCrosshair, this.crosshairCheckbox.isChecked);
+        GamePrefs.Set(EnumGamePrefs.OptionsShowCompass, this.compassCheckbox.isChecked);
+        GamePrefs.Set(EnumGamePrefs.OptionsCameraRecoil, this.cameraRecoilCheckbox.isChecked);
+        GamePrefs.Set(EnumGamePrefs.OptionsSSAO, this.ssaoCheckbox.isChecked);
+        GamePrefs.Set(EnumGamePrefs.OptionsObjectBlur, this.objectBlurCheckbox.isChecked);
+        GameOptionsManager.ApplyAllOptions();
+        GamePrefs.Instance.Save();
+        if (XUi.Instance != null)
+        {
+            XUi.Instance.BackgroundGlobalOpacity = GamePrefs.GetFloat(EnumGamePrefs.OptionsBackgroundGlobalOpacity);
+            XUi.Instance.ForegroundGlobalOpacity = GamePrefs.GetFloat(EnumGamePrefs.OptionsForegroundGlobalOpacity);
+        }
+        if (NGuiWdwOptionsGraphics.graphicsChanged != null)
+        {
+            NGuiWdwOptionsGraphics.graphicsChanged();
+        }
+    }
+
+    public void NGuiButtonOnClick(Transform _t)
+    {
+        if (_t == this.okButton)
+        {
+            this.ApplyChanges();
+            this.windowManager.Close(EnumNGUIWindow.OptionsGraphics.ToString());
+            this.windowManager.Open(EnumNGUIWindow.OptionsSelect.ToString(), true, false, true);
+        }
+        else if (_t == this.cancelButton)
+        {
+            this.windowManager.Close(EnumNGUIWindow.OptionsGraphics.ToString());
+            this.windowManager.Open(EnumNGUIWindow.OptionsSelect.ToString(), true, false, true);
+        }
+        else if (_t == this.applyButton)
+        {
+            this.ApplyChanges();
+        }
+        else if (_t == this.resetButton)
+        {
+            bool flag = GameOptionsManager.ResetGameOptions(GameOptionsManager.ResetType.Graphics);
+            this.OnEnable();
+            this.ApplyChanges();
+        }
+        else if (_t == this.presetButton)
+        {
+            for (int iii = 0; iii < this.qualityPresetOptions.Length; iii++)
+            {
+                if (this.qualityPresetOptions[iii].Equals(this.qualityPresetPopup.value))
+                {
+                    GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, iii);
+                    break;
+                }
+            }
+            GameOptionsManager.SetGraphicsQuality();
+            this.OnEnable();
+        }
+    }
+}

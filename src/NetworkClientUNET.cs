@@ -1,0 +1,260 @@
+using System.Text;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using UnityEngine.Networking;
+
+public class NetworkClientUNET : INetworkClient
+{
+	public NetworkClientUNET()
+	{
+		SingletonMonoBehaviour<Steam>.Instance.UpdateEv += new Steam.UpdateDelegate(this.OnUpdate);
+	}
+
+	public void InitCallbacks(bool _dedicated)
+	{
+	}
+
+	public void Connect(GameServerInfo _gsi)
+	{
+		string value = _gsi.GetValue(GameInfoString.IP);
+		int value2 = _gsi.GetValue(GameInfoInt.Port);
+		this.mPassword = _gsi.GetPassword();
+
+		if (string.IsNullOrEmpty(value))
+		{
+			Log.Out("NetworkClientUNET connection failed! No IP provided!");
+			return;
+		}
+
+		Log.Out("NetworkClientUNET connecting to: " + value + ":" + value2);
+
+		if (!mConnected)
+		{
+			NetworkCommonUNET.InitNetwork(false);
+
+			byte error;
+			mConnectionId = NetworkTransport.Connect(NetworkCommonUNET.UdpSocket, value, value2 + 3, 0, out error);
+
+			NetworkError networkError = NetworkCommonUNET.GetNetError(error);
+
+			if (networkError != NetworkError.Ok)
+			{
+				Log.Error("Connection failed: {0}", new object[]
+				{
+					networkError.ToString()
+				});
+				mConnectionId = -1;
+				Disconnect();
+				Steam.Network.ConnectionFailedEv(networkError.ToString());
+			}
+		}
+		else
+		{
+			Authenticate();
+		}
+	}
+
+	public void Disconnect()
+	{
+		mConnected = false;
+
+		if (mConnectionId >= 0)
+		{
+			byte error;
+			bool flag = NetworkTransport.Disconnect(NetworkCommonUNET.UdpSocket, mConnectionId, out error);
+			NetworkError netError = NetworkCommonUNET.GetNetError(error);
+
+			switch (netError)
+			{
+				case NetworkError.Ok:
+				case NetworkError.WrongConnection:
+					break;
+				default:
+					Log.Error("Error Disconnect from Server: {0}", new object[]
+					{
+						netError.ToString()
+					});
+					break;
+			}
+			mConnectionId = -1;
+		}
+
+		NetworkCommonUNET.ShutdownNetwork();
+	}
+
+	public NetworkError SendData(int _channel, byte[] _data)
+	{
+		byte error;
+		NetworkTransport.Send(NetworkCommonUNET.UdpSocket, mConnectionId, NetworkCommonUNET.Channels[_channel], _data, _data.Length, out error);
+		NetworkError netError = NetworkCommonUNET.GetNetError(error);
+		if (netError != NetworkError.Ok)
+		{
+			Log.Error("Error Server::SendData: {0}", new object[]
+			{
+				netError.ToString()
+			});
+		}
+		return netError;
+	}
+
+	private void OnUpdate()
+	{
+		if (Steam.Network.IsClient)
+		{
+			if (NetworkCommonUNET.UdpSocket >= 0 && mConnectionId >= 0)
+			{
+				int num;
+				int num2;
+				int channelId;
+				int num3;
+				byte b;
+				NetworkError networkError;
+				for (;;)
+				{
+					NetworkEventType networkEventType = NetworkTransport.Receive(out num, out num2, out channelId, bufferData, BUFFER_SIZE, out num3, out b);
+					networkError = NetworkCommonUNET.GetNetError(b);
+
+					if (networkEventType == NetworkEventType.Nothing)
+					{
+						break;
+					}
+
+					if (networkError != NetworkError.Ok)
+					{
+						Log.Warning("Error receiving data. Event type: {0} - Error: {1}", new object[]
+						{
+						networkEventType.ToString(), networkError.ToString()
+						});
+					}
+
+					switch (networkEventType)
+					{
+						case NetworkEventType.ConnectEvent:
+							mConnected = true;
+							OnConnectedToServer();
+							Authenticate();
+							break;
+						case NetworkEventType.DisconnectEvent:
+							if (!mConnected)
+							{
+								Log.Out("Error connecting to Server: {0}", new object[]
+								{
+									networkError.ToString()
+								});
+								Steam.Network.ConnectionFailedEv(networkError.ToString());
+							}
+							else
+							{
+								Log.Out("Disconnected from Server: {0}", new object[]
+								{
+									networkError.ToString()
+								});
+								Steam.Network.DisconnectedFromServerEv(networkError.ToString());
+							}
+							Disconnect();
+							return;
+						case NetworkEventType.DataEvent:
+							DataReceived(channelId, num3, networkError);
+							break;
+						case NetworkEventType.BroadcastEvent:
+							Log.Out("GOT NetworkEventType.BroadcastEvent message error: {0}", new object[]
+							{
+								networkError.ToString()
+							});
+							break;
+						default:
+							Log.Error("Unknown message received: {0} Error type: {1}", new object[]
+							{
+								(byte) networkEventType, networkError.ToString()
+							});
+							break;
+					}
+				}
+				return;
+			}
+		}
+	}
+
+	private void DataReceived(int _channelId, int _receivedSize, NetworkError _error)
+	{
+		if (_receivedSize == 0)
+		{
+			Log.Out("Read 0 byte overridden data");
+			return;
+		}
+		NetworkCommonUNET.EUnetChannels channelById = NetworkCommonUNET.GetChannelById(_channelId);
+		switch (channelById)
+		{
+			case NetworkCommonUNET.EUnetChannels.AUTHENTICATION:
+				if (bufferData[0] == 0)
+				{
+					Log.Out("Got authenticated");
+					SingletonMonoBehaviour<ConnectionManager>.Instance.Net_InvalidPassword();
+				}
+				else
+				{
+					Log.Out("Got authenthication length 0 overridden");
+				}
+				break;
+
+			case NetworkCommonUNET.EUnetChannels.NETPACKAGE_CHANNEL0:
+			case NetworkCommonUNET.EUnetChannels.NETPACKAGE_CHANNEL1:
+				if (_receivedSize > 0)
+				{
+					using (ProfilerUsingFactory.Profile("ReceivedFromServer"))
+					{
+						SingletonMonoBehaviour<ConnectionManager>.Instance.Net_DataReceivedClient(_channelId, bufferData, _receivedSize);
+					}
+				}
+				break;
+			default:
+				Log.Out("Unknown package received");
+				break;
+		}
+	}
+
+	private void Authenticate()
+	{
+		byte[] array;
+		if (!string.IsNullOrEmpty(mPassword))
+		{
+			array = new byte[Encoding.UTF8.GetByteCount(mPassword)];
+			Encoding.UTF8.GetBytes(mPassword, 0, mPassword.Length, array, 0);
+		}
+		else
+		{
+			array = new byte[1];
+		}
+
+		byte error;
+		NetworkTransport.Send(NetworkCommonUNET.UdpSocket, mConnectionId, NetworkCommonUNET.GetChannelId(NetworkCommonUNET.EUnetChannels.AUTHENTICATION), array, array.Length, out error);
+		NetworkError netError = NetworkCommonUNET.GetNetError(error);
+		if (netError != NetworkError.Ok)
+		{
+			Log.Error("Error sending key {0}", new object[]
+			{
+				netError.ToString()
+			});
+		}
+	}
+
+	protected void OnConnectedToServer()
+	{
+		INetConnection[] array = new INetConnection[2];
+		for (int i = 0; i < 2; i++)
+		{
+			array[i] = new NetConnectionRPC(i, null, this);
+		}
+		SingletonMonoBehaviour<ConnectionManager>.Instance.SetConnectionToServer(array);
+	}
+
+	private const int BUFFER_SIZE = 32768;
+
+	private bool mConnected;
+
+	private string mPassword;
+
+	private int mConnectionId = -1;
+
+	private byte[] bufferData = new byte[32768];
+}

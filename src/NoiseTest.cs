@@ -1,0 +1,6 @@
+using UnityEngine;
+using libnoise;
+using libnoise.Generator;
+
+public class NoiseTest : MonoBehaviour {
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Quest event callback that passes the name of the block involved.
+/// </summary>
+public delegate void QuestEvent_BlockEvent(string blockName);

@@ -1,0 +1,4 @@
+/// <summary>
+/// Quest journal callback that passes the Quest the event concerns.
+/// </summary>
+public delegate void QuestJournal_QuestEvent(Quest q);

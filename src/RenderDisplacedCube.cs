@@ -1,0 +1,483 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Rendering;
+public class RenderDisplacedCube
+{
+	private MeshFilter[] cubeFaces = new MeshFilter[6];
+	private GameObject[] renderers = new GameObject[6];
+	private RenderCubeType currentCubeType;
+	private const float GIZMO_ALPHA_MAX = 1f;
+	private const float GIZMO_ALPHA_PREVIEW_MAX = 0.8f;
+	private Transform focusCube;
+	private Transform focusCubeParent;
+	private Transform holoItem;
+	private Transform template;
+	private Shader hologramShader;
+	private Shader previewShader;
+	private float blockPlacementTime;
+	private Material blockPreviewMaterial;
+	private float previewAlpha;
+	private float previewVis;
+	private BlockValue holoBlockValue;
+	private Vector3i claimsNextTo;
+	private bool bTemplate;
+	private Vector3[] vertices = new Vector3[8]
+	{
+		new Vector3(0f, 0f, 0f),
+		new Vector3(0f, 1f, 0f),
+		new Vector3(1f, 1f, 0f),
+		new Vector3(1f, 0f, 0f),
+		new Vector3(0f, 0f, 1f),
+		new Vector3(0f, 1f, 1f),
+		new Vector3(1f, 1f, 1f),
+		new Vector3(1f, 0f, 1f)
+	};
+	private Vector3[] newVertices = new Vector3[8];
+	private int[,] faceTriangles = new int[6, 4]
+	{
+		{
+			0,
+			3,
+			2,
+			1
+		},
+		{
+			7,
+			4,
+			5,
+			6
+		},
+		{
+			4,
+			0,
+			1,
+			5
+		},
+		{
+			3,
+			7,
+			6,
+			2
+		},
+		{
+			6,
+			5,
+			1,
+			2
+		},
+		{
+			4,
+			7,
+			3,
+			0
+		}
+	};
+	private List<Vector3[]> meshVertices = new List<Vector3[]>();
+	private Vector2[] uvs = new Vector2[4]
+	{
+		new Vector2(0f, 0f),
+		new Vector2(1f, 0f),
+		new Vector2(1f, 1f),
+		new Vector2(0f, 1f)
+	};
+	private int[] triangles = new int[12]
+	{
+		0,
+		2,
+		1,
+		3,
+		2,
+		0,
+		0,
+		1,
+		2,
+		3,
+		0,
+		2
+	};
+	private Vector3[] holoOffset = new Vector3[8];
+	private Vector3 blockDim;
+	private Bounds localBounds = default(Bounds);
+	public RenderDisplacedCube(Transform _focusCubePrefab)
+	{
+		hologramShader = Shader.Find(A.IT.CC(311837));
+		previewShader = Shader.Find(A.IT.CC(311870));
+		focusCube = new GameObject(A.IT.CC(311909)).transform;
+		focusCubeParent = new GameObject(A.IT.CC(311926)).transform;
+		focusCubeParent.parent = focusCube;
+		focusCubeParent.localPosition = Vector3.zero;
+		template = _focusCubePrefab;
+		if (template != null)
+		{
+			template.parent = focusCubeParent;
+			template.localPosition = new Vector3(0.5f, 0.01f, 0.5f);
+			bTemplate = true;
+			return;
+		}
+		focusCubeParent.localScale = new Vector3(1.1f, 1.1f, 1.1f);
+		meshVertices.Add(new Vector3[4]);
+		meshVertices.Add(new Vector3[4]);
+		meshVertices.Add(new Vector3[4]);
+		meshVertices.Add(new Vector3[4]);
+		meshVertices.Add(new Vector3[4]);
+		meshVertices.Add(new Vector3[4]);
+		Material material = new Material(Shader.Find(A.IT.CC(311945)));
+		material.SetTexture(A.IT.CC(71207), Resources.Load(A.IT.CC(311984)) as Texture2D);
+		for (int i = 0; i < 6; i++)
+		{
+			renderers[i] = new GameObject();
+			renderers[i].name = A.IT.CC(312019) + i;
+			renderers[i].transform.parent = focusCubeParent;
+			renderers[i].transform.localScale = Vector3.one;
+			cubeFaces[i] = renderers[i].AddComponent<MeshFilter>();
+			MeshRenderer meshRenderer = renderers[i].AddComponent<MeshRenderer>();
+			meshRenderer.material = material;
+			meshRenderer.castShadows = false;
+			meshRenderer.receiveShadows = true;
+			cubeFaces[i].mesh.Clear();
+			UpdateMeshFace(i, vertices);
+			cubeFaces[i].mesh.uv = uvs;
+			cubeFaces[i].mesh.triangles = triangles;
+			cubeFaces[i].mesh.RecalculateNormals();
+		}
+	}
+	public void Cleanup()
+	{
+		if (blockPreviewMaterial != null)
+		{
+			UnityEngine.Object.Destroy(blockPreviewMaterial);
+			blockPreviewMaterial = null;
+		}
+		if (focusCube != null)
+		{
+			UnityEngine.Object.Destroy(focusCube.gameObject);
+			focusCube = null;
+		}
+	}
+	private void UpdateMeshFace(int _face, Vector3[] normalizedPoints, Vector3[] _extraOffset = null)
+	{
+		for (int i = 0; i < 4; i++)
+		{
+			meshVertices[_face][i] = normalizedPoints[faceTriangles[_face, i]] + ((_extraOffset == null) ? Vector3.zero : _extraOffset[faceTriangles[_face, i]]);
+		}
+		cubeFaces[_face].mesh.vertices = meshVertices[_face];
+	}
+	private Vector3 ComputeExtraOffset(Bounds[] _bounds, BlockValue _blockValue)
+	{
+		float num = 0f;
+		float num2 = 0f;
+		float num3 = 0f;
+		BlockShape shape = Block.list[_blockValue.type].shape;
+		if (shape is BlockShapeModelEntity || shape is BlockShapeExt3dModel)
+		{
+			if (Block.list[_blockValue.type].isMultiBlock)
+			{
+				blockDim = Block.list[_blockValue.type].multiBlockPos.dim.ToVector3();
+				Vector3 vector = Vector3.zero;
+				if (Block.list[_blockValue.type].shape is BlockShapeModelEntity)
+				{
+					vector = ((BlockShapeModelEntity)Block.list[_blockValue.type].shape).modelOffset;
+					localBounds = new Bounds(new Vector3((blockDim.x % 2f != 0f) ? 0f : (-0.5f), blockDim.y / 2f - 1f, (blockDim.z % 2f != 0f) ? 0f : (-0.5f)), blockDim);
+				}
+				else if (Block.list[_blockValue.type].shape is BlockShapeExt3dModel)
+				{
+					vector = Vector3.zero;
+					localBounds = new Bounds(new Vector3((blockDim.x % 2f != 0f) ? 0f : (-0.5f), blockDim.y / 2f - 1f + 0.5f, (blockDim.z % 2f != 0f) ? 0f : (-0.5f)), blockDim);
+				}
+				Quaternion rotation = Block.list[_blockValue.type].shape.GetRotation(_blockValue);
+				Vector3 vector2 = rotation * (localBounds.min + vector);
+				Vector3 vector3 = rotation * (localBounds.max + vector);
+				localBounds.min = new Vector3((vector3.x > vector2.x) ? vector2.x : vector3.x, (vector3.y > vector2.y) ? vector2.y : vector3.y, (vector3.z > vector2.z) ? vector2.z : vector3.z) + new Vector3(0.5f, 0.5f, 0.5f);
+				localBounds.max = new Vector3((vector3.x < vector2.x) ? vector2.x : vector3.x, (vector3.y < vector2.y) ? vector2.y : vector3.y, (vector3.z < vector2.z) ? vector2.z : vector3.z) + new Vector3(0.5f, 0.5f, 0.5f);
+				if (!(Block.list[_blockValue.type].shape is BlockShapeModelEntity))
+				{
+					if (Block.list[_blockValue.type].shape is BlockShapeExt3dModel)
+					{
+						localBounds.center = localBounds.min + localBounds.size * 0.5f;
+					}
+				}
+				_bounds = new Bounds[1]
+				{
+					localBounds
+				};
+			}
+			else
+			{
+				blockDim = Vector3.one;
+				localBounds = new Bounds(Vector3.zero, Vector3.one);
+			}
+		}
+		else
+		{
+			blockDim = Vector3.one;
+			localBounds = new Bounds(new Vector3(0.5f, 0.5f, 0.5f), Vector3.one);
+		}
+		return new Vector3(-0.05f * num, -0.05f * num2, -0.05f * num3);
+	}
+	private void SetCubeType(RenderCubeType _cubeType)
+	{
+		if (!bTemplate)
+		{
+			if (_cubeType != currentCubeType)
+			{
+				currentCubeType = _cubeType;
+				GameObject[] array = renderers;
+				foreach (GameObject gameObject in array)
+				{
+					gameObject.SetActive(_cubeType == RenderCubeType.FullBlockBothSides);
+				}
+				if (_cubeType < RenderCubeType.WedgeVanilla)
+				{
+					renderers[(int)_cubeType].SetActive(value: true);
+				}
+			}
+		}
+	}
+	private bool SetupBlockPreview(World _world, WorldRayHitInfo hitInfo, Vector3i _focusBlockPos, EntityAlive _player, PersistentPlayerData _ppLocal, bool _bAlternativeBlockPos, BlockValue _holoBlockValue)
+	{
+		int clrIdx = hitInfo.hit.clrIdx;
+		BlockFace blockFace = hitInfo.hit.blockFace;
+		ChunkCluster chunkCluster = _world.ChunkClusters[clrIdx];
+		Vector3 zero = Vector3.zero;
+		BlockValue block = _world.GetBlock(clrIdx, _focusBlockPos);
+		HitInfoDetails hitInfoDetails = hitInfo.hit.Clone();
+		hitInfoDetails.blockPos = hitInfo.lastBlockPos;
+		BlockPlacement.Result result = Block.list[_holoBlockValue.type].BlockPlacementHelper.OnPlaceBlock(_world, _holoBlockValue, hitInfoDetails, _player.GetPosition());
+		zero = ComputeExtraOffset(Block.list[block.type].shape.GetBounds(block), result.blockValue);
+		if (Block.list[holoBlockValue.type].IsTerrainDecoration)
+		{
+			Vector3i blockPos = _focusBlockPos - Vector3i.up;
+			if (Block.list[_world.GetBlock(blockPos).type].shape.IsTerrain())
+			{
+				sbyte density = _world.GetDensity(0, _focusBlockPos);
+				sbyte density2 = _world.GetDensity(0, _focusBlockPos - Vector3i.up);
+				zero += new Vector3(0f, MarchingCubes.GetDecorationOffsetY(density, density2), 0f);
+			}
+		}
+		float magnitude = (_player.getHeadPosition() - (_focusBlockPos.ToVector3() + new Vector3(0.5f, 0.5f, 0.5f))).magnitude;
+		if (!claimsNextTo.Equals(_focusBlockPos))
+		{
+			blockPlacementTime = UnityEngine.Time.time;
+		}
+		bool result2 = false;
+		if (!_bAlternativeBlockPos && ItemClass.GetForId(_holoBlockValue.type) != null && ItemClass.GetForId(_holoBlockValue.type).IsBlock())
+		{
+			bool flag = false;
+			flag |= holoItem == null;
+			flag |= !claimsNextTo.Equals(_focusBlockPos);
+			flag |= !holoBlockValue.Equals(_holoBlockValue);
+			flag |= !(holoBlockValue.rotation == ((ItemClassBlock)_player.inventory.holdingItem).ChangeRotation(_player.inventory.holdingItemData, holoBlockValue).rotation);
+			if (flag && (bool)holoItem)
+			{
+				UnityEngine.Object.Destroy(holoItem.gameObject);
+				holoItem = null;
+			}
+			result2 = true;
+			if (flag)
+			{
+				if (result2)
+				{
+					for (int i = 0; i < holoOffset.Length; i++)
+					{
+						holoOffset[i] = Vector3.zero;
+					}
+					holoBlockValue = _holoBlockValue;
+					hitInfoDetails.blockPos = hitInfo.lastBlockPos;
+					result = Block.list[_holoBlockValue.type].BlockPlacementHelper.OnPlaceBlock(_world, holoBlockValue, hitInfoDetails, _player.GetPosition());
+					holoBlockValue = result.blockValue;
+					holoBlockValue = ((ItemClassBlock)_player.inventory.holdingItem).ChangeRotation(_player.inventory.holdingItemData, holoBlockValue);
+					holoItem = ItemClassBlock.CreateMesh(null, _world, holoBlockValue, holoOffset, _focusBlockPos.ToVector3(), focusCube);
+					if (holoItem != null)
+					{
+						DisableAnimationsAndSuch(holoItem);
+						holoItem.gameObject.layer = LayerMask.NameToLayer(A.IT.CC(311750));
+						if (Block.list[holoBlockValue.type].shape.IsTerrain())
+						{
+							if (blockPreviewMaterial != null)
+							{
+								UnityEngine.Object.DestroyImmediate(blockPreviewMaterial);
+							}
+							Renderer component = holoItem.GetComponent<Renderer>();
+							if (component != null)
+							{
+								blockPreviewMaterial = component.material;
+								if (blockPreviewMaterial != null)
+								{
+									blockPreviewMaterial.shader = previewShader;
+								}
+								component.shadowCastingMode = ShadowCastingMode.Off;
+								component.receiveShadows = true;
+							}
+						}
+						else if (Block.list[holoBlockValue.type].shape is BlockShapeModelEntity)
+						{
+							Utils.SetLayerRecursively(holoItem.gameObject, 2);
+						}
+						else
+						{
+							if (blockPreviewMaterial != null)
+							{
+								UnityEngine.Object.DestroyImmediate(blockPreviewMaterial);
+							}
+							Renderer component2 = holoItem.GetComponent<Renderer>();
+							if (component2 != null)
+							{
+								blockPreviewMaterial = component2.material;
+								if (blockPreviewMaterial != null)
+								{
+									blockPreviewMaterial.shader = hologramShader;
+								}
+								component2.shadowCastingMode = ShadowCastingMode.Off;
+								component2.receiveShadows = true;
+							}
+						}
+					}
+					previewAlpha = (((Mathf.Abs(_player.speedForward) < 0.2f && Mathf.Abs(_player.speedStrafe) < 0.2f) ? previewAlpha : 0f));
+					previewVis = 0f;
+				}
+			}
+			if (Mathf.Abs(_player.speedForward) < 0.2f && Mathf.Abs(_player.speedStrafe) < 0.2f)
+			{
+				previewAlpha = Mathf.Lerp(previewAlpha, 0.8f, previewVis);
+				previewVis += UnityEngine.Time.deltaTime * 0.4f;
+				previewVis = Mathf.Clamp(previewVis, 0f, 1f);
+			}
+			else
+			{
+				previewAlpha = 0f;
+				previewVis = 0f;
+			}
+			if ((bool)holoItem)
+			{
+				if (!_bAlternativeBlockPos)
+				{
+					_focusBlockPos = Block.list[holoBlockValue.type].GetFreePlacementPosition(_world, clrIdx, _focusBlockPos, holoBlockValue, _player);
+				}
+				bool flag2 = Block.list[holoBlockValue.type].CanPlaceBlockAt(_world, clrIdx, _focusBlockPos, _holoBlockValue);
+				bool flag3 = Block.list[_holoBlockValue.type].IndexName == A.IT.CC(186547);
+				float num = 4f / (float)chunkCluster.BlockSize;
+				focusCubeParent.localScale = new Vector3(num, num, num);
+				if ((bool)template)
+				{
+					if (flag3)
+					{
+						int @int = GameStats.GetInt(EnumGameStats.LandClaimSize);
+						template.localScale = new Vector3((float)@int * 2.54f, (float)@int * 2.54f, (float)@int * 2.54f);
+					}
+					else
+					{
+						template.localScale = new Vector3(2.54f * blockDim.x, 2.54f * blockDim.y, 2.54f * blockDim.z);
+					}
+					template.localPosition = new Vector3(-0.5f + ((blockDim.x % 2f != 0f) ? 0.5f : 0f), -0.5f + blockDim.y / 2f, -0.5f + ((blockDim.z % 2f != 0f) ? 0.5f : 0f));
+					template.gameObject.SetActive(value: true);
+				}
+				if (flag2)
+				{
+					if (flag3)
+					{
+						flag2 = _world.CanPlaceLandProtectionBlockAt(_focusBlockPos, _ppLocal);
+					}
+					else
+					{
+						flag2 = _world.CanPlaceBlockAt(_focusBlockPos, _ppLocal);
+					}
+				}
+				float value = previewAlpha;
+				if (magnitude < 1f)
+				{
+					value *= Mathf.Lerp(0f, 1f, magnitude / 1f);
+				}
+				Renderer[] componentsInChildren = holoItem.GetComponentsInChildren<Renderer>();
+				foreach (Renderer renderer in componentsInChildren)
+				{
+					renderer.material.SetFloat(A.IT.CC(311783), value);
+					renderer.material.SetFloat(A.IT.CC(311810), (!flag2) ? 1f : 0f);
+				}
+				if (chunkCluster != null)
+				{
+					holoItem.position = chunkCluster.ToWorldPosition(_focusBlockPos.ToVector3() + Vector3.one / 2f) + zero;
+					holoItem.rotation = chunkCluster.Rotation;
+				}
+				else
+				{
+					holoItem.position = _focusBlockPos.ToVector3() + Vector3.one / 2f + zero;
+				}
+				holoItem.localScale = new Vector3(num, num, num);
+			}
+		}
+		else if (!_bAlternativeBlockPos && (bool)template)
+		{
+			template.localScale = new Vector3(2.54f, 2.54f, 2.54f);
+			template.gameObject.SetActive(UnityEngine.Time.time - blockPlacementTime > 1f);
+		}
+		claimsNextTo = _focusBlockPos;
+		SetCubeType(currentCubeType);
+		if (chunkCluster != null)
+		{
+			focusCubeParent.transform.position = chunkCluster.ToWorldPosition(_focusBlockPos.ToVector3() + Vector3.one / 2f) + zero;
+			focusCubeParent.rotation = Block.list[holoBlockValue.type].shape.GetRotation(holoBlockValue);
+		}
+		else
+		{
+			focusCubeParent.transform.position = _focusBlockPos.ToVector3() + zero;
+		}
+		return result2;
+	}
+	private void DisableAnimationsAndSuch(Transform _item)
+	{
+		MonoBehaviour[] componentsInChildren = _item.GetComponentsInChildren<MonoBehaviour>();
+		foreach (MonoBehaviour monoBehaviour in componentsInChildren)
+		{
+			monoBehaviour.enabled = false;
+		}
+		Animation[] componentsInChildren2 = _item.GetComponentsInChildren<Animation>();
+		foreach (Animation animation in componentsInChildren2)
+		{
+			animation.enabled = false;
+		}
+		Animator[] componentsInChildren3 = _item.GetComponentsInChildren<Animator>();
+		foreach (Animator animator in componentsInChildren3)
+		{
+			animator.enabled = false;
+		}
+		SpriteRenderer[] componentsInChildren4 = _item.GetComponentsInChildren<SpriteRenderer>();
+		foreach (SpriteRenderer spriteRenderer in componentsInChildren4)
+		{
+			spriteRenderer.enabled = false;
+		}
+		Collider[] componentsInChildren5 = _item.GetComponentsInChildren<Collider>();
+		Collider[] array = componentsInChildren5;
+		foreach (Collider obj in array)
+		{
+			UnityEngine.Object.Destroy(obj);
+		}
+	}
+	public void Update(bool _bMeshSelected, World _world, WorldRayHitInfo _hitInfo, Vector3i _focusBlockPos, EntityAlive _player, PersistentPlayerData _ppLocal, bool _bAlternativeBlockPos)
+	{
+		bool flag = false;
+		BlockValue holdingBlockValue = _player.inventory.holdingItemItemValue.ToBlockValue();
+		RenderCubeType focusType = _player.inventory.holdingItem.GetFocusType(_player.inventory.holdingItemData);
+		int num = Block.list[holdingBlockValue.type].GetActivationDistanceSq();
+		if (num == 0)
+		{
+			num = (int)(Constants.cDigAndBuildDistance * Constants.cDigAndBuildDistance);
+		}
+		if ((float)_hitInfo.hit.distanceSq > num)
+		{
+			focusType = RenderCubeType.None;
+		}
+		if (_bMeshSelected && focusType != 0)
+		{
+			flag = SetupBlockPreview(_world, _hitInfo, _focusBlockPos, _player, _ppLocal, _bAlternativeBlockPos, holdingBlockValue);
+		}
+		if (focusCubeParent != null && focusCubeParent.gameObject != null)
+		{
+			focusCubeParent.gameObject.SetActive(_bMeshSelected && focusType != 0 && Block.list[holdingBlockValue.type].bHasPlacementWireframe);
+		}
+		if (!flag && (bool)holoItem)
+		{
+			UnityEngine.Object.Destroy(holoItem.gameObject);
+			holoItem = null;
+		}
+	}
+}

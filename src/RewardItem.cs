@@ -1,0 +1,71 @@
+/*
+ * Reward that puts the item named by ID into the player's inventory, reading Value as either a
+ * count or a quality.
+ */
+using System;
+using UnityEngine;
+
+public class RewardItem : BaseReward
+{
+	public RewardItem()
+	{
+	}
+
+	public override void SetupReward()
+	{
+		Description = ItemClass.GetItemClass(ID).Name;
+		ValueText = Value;
+		Icon = "star";
+		IconAtlas = "ui_game_symbol_atlas";
+	}
+
+	public override void GiveReward()
+	{
+		ItemValue item = ItemClass.GetItem(ID);
+		ItemValue itemValue = new ItemValue(ItemClass.GetItem(ID).type, true);
+		// Value is read as one number or a "min-max" range. For items with quality it sets the
+		// quality and the stack holds one item: "3" gives quality 3, and "2-5" gives a quality
+		// range of 2 to 5. For other items it sets the count: "3" gives three, and "2-5" gives
+		// Random.Range(2, 5), which excludes 5, so 2 to 4. An empty Value gives one default item.
+		int num = 1;
+		if (Value != null && Value != string.Empty)
+		{
+			if (int.TryParse(Value, out num))
+			{
+				if (itemValue.HasQuality)
+				{
+					itemValue = new ItemValue(item.type, num, num, true);
+					num = 1;
+				}
+				else
+				{
+					itemValue = new ItemValue(item.type, true);
+				}
+			}
+			else if (Value.Contains("-"))
+			{
+				string[] array = Value.Split(new char[] { '-' });
+				int oldMin = Convert.ToInt32(array[0]);
+				int oldMax = Convert.ToInt32(array[1]);
+				if (itemValue.HasQuality)
+				{
+					itemValue = new ItemValue(item.type, oldMin, oldMax, true);
+					num = 1;
+				}
+				else
+				{
+					itemValue = new ItemValue(item.type, true);
+					num = UnityEngine.Random.Range(oldMin, oldMax);
+				}
+			}
+		}
+		bool flag = XUi.Instance.PlayerInventory.AddItem(new ItemStack(itemValue, num), true);
+	}
+
+	public override BaseReward Clone()
+	{
+		RewardItem rewardItem = new RewardItem();
+		CopyValues(rewardItem);
+		return rewardItem;
+	}
+}

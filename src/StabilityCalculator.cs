@@ -1,0 +1,387 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+
+public class StabilityCalculator
+{
+	private const int c_iMaxSecondaries = 20;
+
+	private float m_physicsTick = 0.1f;
+
+	private WorldBase world;
+
+	private StabilityParent m_physicialParent;
+
+	private bool running;
+
+	private IEnumerator m_physics;
+
+	private int m_maxFloodfillSize = 1000;
+
+	private int m_maxIsolationFillSize = 200;
+
+	private int m_microsecondsPerLoop = 10000;
+
+	private Queue<Vector3i> FailedCheckStability;
+
+	private Queue<Vector3i> BreakingFailedCheckStability;
+
+	public StabilityCalculator()
+	{
+	}
+
+	public void Init(WorldBase _world)
+	{
+		this.running = true;
+		this.world = _world;
+		this.m_physicialParent = new StabilityParent(this.world);
+		this.FailedCheckStability = new Queue<Vector3i>();
+		this.BreakingFailedCheckStability = new Queue<Vector3i>();
+		this.m_physics = this.UpdatePhysicsIterator();
+		Coroutine coroutine = ThreadManager.StartCoroutine(this.m_physics);
+	}
+
+	public void Cleanup()
+	{
+		this.running = false;
+		if (this.m_physics != null)
+		{
+			ThreadManager.StopCoroutine(this.m_physics);
+			this.m_physics = null;
+		}
+		this.m_physicialParent = null;
+	}
+
+	public void BlockRemovedAt(Vector3i _pos)
+	{
+		this.m_physicialParent.AddBlockRemoved(_pos);
+		Vector3i[] allDirections = Vector3i.AllDirections;
+		for (int i = 0; i < allDirections.Length; i++)
+		{
+			Vector3i vector3i = _pos + allDirections[i];
+			BlockValue block;
+			BlockValue blockValue2;
+			if ((block = (blockValue2 = this.world.GetBlock(vector3i))).type != 0 && !Block.list[block.type].blockMaterial.IsLiquid)
+			{
+				int stability = this.world.GetStability(vector3i);
+				if (stability == 0)
+				{
+					this.BreakingFailedCheckStability.Enqueue(vector3i);
+				}
+				else if (stability < 15 && this.FailedCheckStability.Count < this.m_maxIsolationFillSize)
+				{
+					this.FailedCheckStability.Enqueue(vector3i);
+				}
+			}
+		}
+	}
+
+	public void BlockPlacedAt(Vector3i _pos, bool _bForceFullStabe = false)
+	{
+		this.m_physicialParent.AddBlockPlaced(_pos, _bForceFullStabe);
+		if (this.FailedCheckStability.Count < this.m_maxIsolationFillSize)
+		{
+			this.FailedCheckStability.Enqueue(_pos);
+		}
+	}
+
+	public void BlockSetStabilityAt(Vector3i _pos, byte _newStab)
+	{
+		this.world.SetStability(_pos.x, _pos.y, _pos.z, _newStab);
+		if (_newStab == 0)
+		{
+			this.BlockRemovedAt(_pos);
+		}
+		else
+		{
+			this.BlockPlacedAt(_pos + Vector3i.up, false);
+		}
+	}
+
+	private List<Vector3i> IslandFloodFill(Vector3i _start)
+	{
+		List<Vector3i> result;
+		using (ProfilerUsingFactory.Profile("StabilityCalculator.IslandFloodFill"))
+		{
+			HashSet<Vector3i> hashSet = new HashSet<Vector3i>();
+			Queue<Vector3i> queue = new Queue<Vector3i>();
+			queue.Enqueue(_start);
+			bool flag = hashSet.Add(_start);
+			while (queue.Any<Vector3i>())
+			{
+				Vector3i current = queue.Dequeue();
+				Vector3i[] allDirections = Vector3i.AllDirections;
+				for (int i = 0; i < allDirections.Length; i++)
+				{
+					Vector3i vector3i = current + allDirections[i];
+					BlockValue block = this.world.GetBlock(vector3i);
+					if (block.type != 0 && !Block.list[block.type].blockMaterial.IsLiquid && !hashSet.Contains(vector3i) && this.world.GetStability(vector3i) <= 0)
+					{
+						if (hashSet.Add(vector3i))
+						{
+							if (hashSet.Count >= this.m_maxFloodfillSize)
+							{
+								result = null;
+								return result;
+							}
+							queue.Enqueue(vector3i);
+						}
+					}
+				}
+			}
+			result = hashSet.Distinct<Vector3i>().ToList<Vector3i>();
+		}
+		return result;
+	}
+
+	private List<Vector3i> DifficultBlockCheck(Vector3i _start)
+	{
+		List<Vector3i> list = null;
+		using (ProfilerUsingFactory.Profile("StabilityCalculator.DifficultBlockCheck"))
+		{
+			HashSet<Vector3i> hashSet = new HashSet<Vector3i>();
+			bool flag = hashSet.Add(_start);
+			HashSet<Vector3i> prevIterationPosSet = hashSet;
+			Queue<Vector3i> queue = new Queue<Vector3i>();
+			queue.Enqueue(_start);
+			Queue<Vector3i> queue2 = new Queue<Vector3i>();
+			int num = 0;
+			int num2 = 0;
+			for (int i = 0; i < c_iMaxSecondaries; i++)
+			{
+				int num3 = num;
+				foreach (Vector3i vector3i in queue)
+				{
+					BlockValue block = this.world.GetBlock(vector3i);
+					num2 += ((Block.list != null) ? Block.list[block.type].blockMaterial.Mass.Value : 0);
+					Vector3i[] allDirectionsShuffled = Vector3i.AllDirectionsShuffled;
+					for (int j = 0; j < allDirectionsShuffled.Length; j++)
+					{
+						Vector3i other = vector3i + allDirectionsShuffled[j];
+						BlockValue block2 = this.world.GetBlock(other);
+						int stability = this.world.GetStability(other);
+						if (stability == 15)
+						{
+							int forceToOtherBlock = block.GetForceToOtherBlock(block2);
+							if (allDirectionsShuffled[j].Equals(Vector3i.down))
+							{
+								num3 += 100000;
+							}
+							else
+							{
+								num3 += forceToOtherBlock;
+							}
+							num += forceToOtherBlock;
+						}
+						else if ((stability > 0 && Block.list[block2.type].StabilitySupport) || stability > 1)
+						{
+							if (hashSet.Add(other))
+							{
+								queue2.Enqueue(other);
+								if (allDirectionsShuffled[j].Equals(Vector3i.down))
+								{
+									num3 += 100000;
+								}
+								else
+								{
+									num3 += block.GetForceToOtherBlock(this.world.GetBlock(other));
+								}
+							}
+						}
+					}
+				}
+				if (num2 > num3)
+				{
+					list = hashSet.Except(queue2).ToList<Vector3i>();
+					break;
+				}
+				if (queue2.AllAre<Vector3i>())
+				{
+					break;
+				}
+				queue.Clear();
+				foreach (Vector3i item in queue2)
+				{
+					queue.Enqueue(item);
+				}
+				queue2.Clear();
+			}
+		}
+		return list;
+	}
+
+	private HashSet<Vector3i> increaseRadius(HashSet<Vector3i> _blocksToFallSet)
+	{
+		HashSet<Vector3i> hashSet = new HashSet<Vector3i>();
+		if (_blocksToFallSet.AllAre<Vector3i>())
+		{
+			return hashSet;
+		}
+		int stability = this.world.GetStability(_blocksToFallSet.First<Vector3i>());
+		foreach (Vector3i vector3i in _blocksToFallSet)
+		{
+			Vector3i[] allDirectionsShuffled = Vector3i.AllDirectionsShuffled;
+			for (int i = 0; i < allDirectionsShuffled.Length; i++)
+			{
+				Vector3i other = vector3i + allDirectionsShuffled[i];
+				int stability2 = this.world.GetStability(other);
+				if (stability2 == stability - 1)
+				{
+					bool flag = hashSet.Add(other);
+				}
+			}
+		}
+		return hashSet;
+	}
+
+	private int getTotalMass(HashSet<Vector3i> _blocksToFallSet)
+	{
+		int num = 0;
+		if (_blocksToFallSet.AllAre<Vector3i>())
+		{
+			return num;
+		}
+		HashSet<Vector3i> hashSet = _blocksToFallSet;
+		while (hashSet.Any<Vector3i>())
+		{
+			HashSet<Vector3i> hashSet2 = this.increaseRadius(hashSet);
+			num += this.getTotalMass(hashSet2);
+			hashSet = hashSet2;
+		}
+		return num;
+	}
+
+	private int getTotalMass(IEnumerable<Vector3i> _blockList)
+	{
+		return _blockList.Sum(new Func<Vector3i, int>(this.getBlockMass));
+	}
+
+	private int getBlockMass(Vector3i _vec)
+	{
+		return (Block.list == null) ? 0 : Block.list[this.world.GetBlock(_vec).type].blockMaterial.Mass.Value;
+	}
+
+	private void SpawnFallingIslands(IList<Vector3i> _fallingBlocks)
+	{
+		this.world.AddFallingBlocks(_fallingBlocks);
+	}
+
+	protected IEnumerator UpdatePhysicsIterator()
+	{
+		return new UpdatePhysics(this);
+	}
+
+	public class UpdatePhysics : IEnumerator<object>, IDisposable, IEnumerator
+	{
+		internal MicroStopwatch stopwatch;
+
+		internal Vector3i first;
+
+		internal List<Vector3i> island;
+
+		internal int state;
+
+		internal object current;
+
+		internal StabilityCalculator calculator;
+
+		public UpdatePhysics(StabilityCalculator _sp)
+		{
+			this.calculator = _sp;
+			this.stopwatch = new MicroStopwatch();
+		}
+
+		object IEnumerator<object>.Current
+		{
+			get
+			{
+				return this.current;
+			}
+		}
+
+		object IEnumerator.Current
+		{
+			get
+			{
+				return this.current;
+			}
+		}
+
+		public bool MoveNext()
+		{
+			uint num = (uint)this.state;
+			this.state = -1;
+			switch (num)
+			{
+			case 0U:
+			case 1U:
+				break;
+			default:
+				return false;
+			}
+			if (!GameStats.GetBool(EnumGameStats.ChunkStabilityEnabled))
+			{
+				this.current = new WaitForSeconds(this.calculator.m_physicsTick);
+				this.state = 1;
+				return true;
+			}
+			if (this.calculator.running)
+			{
+				this.stopwatch.Reset();
+				this.stopwatch.Start();
+				while (this.stopwatch.ElapsedMicroseconds < this.calculator.m_microsecondsPerLoop && this.calculator.BreakingFailedCheckStability.Count > 0 && this.calculator.BreakingFailedCheckStability.Any<Vector3i>())
+				{
+					this.first = this.calculator.BreakingFailedCheckStability.Dequeue();
+					this.island = this.calculator.IslandFloodFill(this.first);
+					if (this.island != null)
+					{
+						this.calculator.SpawnFallingIslands(this.island);
+					}
+				}
+				while (this.stopwatch.ElapsedMicroseconds < this.calculator.m_microsecondsPerLoop && this.calculator.FailedCheckStability.Count > 0 && this.calculator.FailedCheckStability.Any<Vector3i>())
+				{
+					this.first = this.calculator.FailedCheckStability.Dequeue();
+					this.island = this.calculator.DifficultBlockCheck(this.first);
+					if (this.island != null)
+					{
+						this.calculator.SpawnFallingIslands(this.island);
+					}
+				}
+				this.stopwatch.Stop();
+				this.current = new WaitForSeconds(this.calculator.m_physicsTick);
+				this.state = 1;
+				return true;
+			}
+			this.state = -1;
+			return false;
+		}
+
+		public void Dispose()
+		{
+			this.state = -1;
+		}
+
+		public void Reset()
+		{
+			throw new NotSupportedException();
+		}
+	}
+
+	public class IsolatedBlock
+	{
+		public Vector3i position;
+
+		public IsolatedBlock(ChunkCluster _cc, Vector3i _pos)
+		{
+			this.position = _pos;
+		}
+	}
+
+	public class FallingBlock
+	{
+		public Vector3i initialPosition;
+	}
+}

@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+
+internal class StabilityParent
+{
+	private WorldBase world;
+
+	[ThreadStatic]
+	private static List<Vector3i> blockSearchList;
+
+	[ThreadStatic]
+	private static List<Vector3i> blockRemoveList;
+
+	public StabilityParent(WorldBase _world)
+	{
+		this.world = _world;
+	}
+
+	private static List<Vector3i> blockSearch
+	{
+		get
+		{
+			if (StabilityParent.blockSearchList == null)
+			{
+				StabilityParent.blockSearchList = new List<Vector3i>();
+			}
+			return StabilityParent.blockSearchList;
+		}
+	}
+
+	private static List<Vector3i> blockRemove
+	{
+		get
+		{
+			if (StabilityParent.blockRemoveList == null)
+			{
+				StabilityParent.blockRemoveList = new List<Vector3i>();
+			}
+			return StabilityParent.blockRemoveList;
+		}
+	}
+
+	public void AddBlockRemoved(Vector3i _pos)
+	{
+		int x = _pos.x;
+		int y = _pos.y;
+		int z = _pos.z;
+		StabilityParent.blockSearch.Clear();
+		StabilityParent.blockRemove.Clear();
+		this.DecreaseStabilityTo0(x, y, z, StabilityParent.blockRemove, StabilityParent.blockSearch);
+		for (int i = 0; i < StabilityParent.blockRemove.Count; i++)
+		{
+			int stability = this.world.GetStability(StabilityParent.blockRemove[i]);
+			if (stability > 1)
+			{
+				this.IncreaseStability(StabilityParent.blockRemove[i].x, StabilityParent.blockRemove[i].y, StabilityParent.blockRemove[i].z, stability, StabilityParent.blockSearch);
+			}
+		}
+	}
+
+	public void AddBlockPlaced(Vector3i _pos, bool _bForceFullStable)
+	{
+		int num = _pos.x;
+		int y = _pos.y;
+		int z = _pos.z;
+		List<Vector3i> stabilityQueue = new List<Vector3i>();
+		int num2;
+		if (!_bForceFullStable)
+		{
+			num2 = this.world.GetStability(num, y - 1, z);
+		}
+		else
+		{
+			num2 = 15;
+		}
+		int num3 = num2;
+		if (num3 == 15)
+		{
+			BlockValue block;
+			while ((block = this.world.GetBlock(num, y, z)).type > 0 && !Block.list[block.type].blockMaterial.IsLiquid)
+			{
+				if (Block.list[block.type].StabilitySupport)
+				{
+					this.world.SetStability(num, y, z, 15);
+					stabilityQueue.Add(new Vector3i(num, y, z));
+				}
+				else
+				{
+					this.world.SetStability(num, y, z, 1);
+					break;
+				}
+				y++;
+			}
+			for (int i = stabilityQueue.Count - 1; i >= 0; i--)
+			{
+				Vector3i vector3i = stabilityQueue[i];
+				this.IncreaseStability(vector3i.x, vector3i.y, vector3i.z, 15, stabilityQueue);
+			}
+		}
+		else
+		{
+			int num4 = this.GetMaxNeighborStability(_pos);
+			num4--;
+			BlockValue block2 = this.world.GetBlock(_pos);
+			if (block2.type > 0 && !Block.list[block2.type].blockMaterial.IsLiquid)
+			{
+				if (num4 > 1 && !Block.list[block2.type].StabilitySupport)
+				{
+					num4 = 1;
+				}
+				this.world.SetStability(num, y, z, (byte)((num4 >= 0) ? num4 : 0));
+				this.IncreaseStability(num, y, z, num4, stabilityQueue);
+			}
+		}
+	}
+
+	private int GetMaxNeighborStability(Vector3i _pos)
+	{
+		int num = 0;
+		Vector3i[] allDirections = Vector3i.AllDirections;
+		for (int i = 0; i < allDirections.Length; i++)
+		{
+			Vector3i vector3i = _pos + allDirections[i];
+			int stability = this.world.GetStability(vector3i.x, vector3i.y, vector3i.z);
+			if (stability > num)
+			{
+				BlockValue block = this.world.GetBlock(vector3i);
+				if (Block.list[block.type].StabilitySupport)
+				{
+					num = stability;
+				}
+			}
+		}
+		return num;
+	}
+
+	private void DecreaseStabilityTo0(int _x, int _y, int _z, List<Vector3i> _removeStabilityQueue, List<Vector3i> _stabilityQueue)
+	{
+		_stabilityQueue.Add(new Vector3i(_x, _y, _z));
+		int stability = this.world.GetStability(_x, _y, _z);
+		this.world.SetStability(_x, _y, _z, 0);
+		Vector3i[] allDirections = Vector3i.AllDirections;
+		for (int i = 0; i < allDirections.Length; i++)
+		{
+			Vector3i vector3i = allDirections[i];
+			int num = _x + vector3i.x;
+			int num2 = _y + vector3i.y;
+			int num3 = _z + vector3i.z;
+			Vector3i item = new Vector3i(num, num2, num3);
+			_stabilityQueue.Add(item);
+			BlockValue block = this.world.GetBlock(num, num2, num3);
+			if (block.type > 0 && !Block.list[block.type].blockMaterial.IsLiquid)
+			{
+				int num5 = stability - 1;
+				int stability2 = this.world.GetStability(num, num2, num3);
+				if (stability2 == 1 || stability2 == num5 || (vector3i.Equals(Vector3i.up) && stability2 == 15))
+				{
+					this.DecreaseStabilityTo0(num, num2, num3, _removeStabilityQueue, _stabilityQueue);
+				}
+				else if (stability2 > num5)
+				{
+					_removeStabilityQueue.Add(item);
+				}
+			}
+		}
+	}
+
+	private void IncreaseStability(int _x, int _y, int _z, int _curStab, List<Vector3i> _stabilityQueue)
+	{
+		Vector3i[] allDirections = Vector3i.AllDirections;
+		for (int i = 0; i < allDirections.Length; i++)
+		{
+			Vector3i vector3i = allDirections[i];
+			int num = _x + vector3i.x;
+			int num2 = _y + vector3i.y;
+			int num3 = _z + vector3i.z;
+			_stabilityQueue.Add(new Vector3i(num, num2, num3));
+			BlockValue block = this.world.GetBlock(num, num2, num3);
+			if (block.type != 0 && !Block.list[block.type].blockMaterial.IsLiquid)
+			{
+				int num4 = _curStab - 1;
+				if (this.world.GetStability(num, num2, num3) < num4)
+				{
+					if (num4 > 1 && !Block.list[block.type].StabilitySupport)
+					{
+						num4 = 1;
+					}
+					this.world.SetStability(num, num2, num3, (byte)num4);
+					this.IncreaseStability(num, num2, num3, num4, _stabilityQueue);
+				}
+			}
+		}
+	}
+}

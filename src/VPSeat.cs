@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class VPSeat : VehiclePart {
+    public VPSeat() {
+    }
+}

@@ -1,0 +1,322 @@
+using System.Collections.Generic;
+using UnityEngine;
+using System.Globalization;
+
+public class XUiC_ArchetypesWindowGroup : XUiController
+{
+    public List<UMASlot> slotList;
+    public static Archetype SelectedArchetype = null;
+    public XUiC_ArchetypePreviewWindow ArchetypePreviewWindow;
+    private XUiC_SlotSelector slotSelector;
+    private XUiC_LayerSelector layerSelector;
+    private XUiC_Selector colorSelector;
+    private XUiC_ColorPicker colorPicker;
+    private int selectedSlot = 0;
+    private int selectedLayer = 0;
+    private int selectedColorIndex = 0;
+    private XUiV_Label textureLabel;
+    private XUiV_Label textureNameLabel;
+    private bool hasLoaded = false;
+
+    public override void Init()
+    {
+        base.Init();
+
+        ArchetypePreviewWindow = (XUiC_ArchetypePreviewWindow)GetChildByType<XUiC_ArchetypePreviewWindow>();
+
+        XUiController var = GetChildByType<XUiC_SlotSelector>();
+        if (var != null)
+        {
+            slotSelector = var as XUiC_SlotSelector;
+            slotSelector.OnSelectedSlotChanged += onSelectedSlotChanged;
+        }
+
+        var = GetChildByType<XUiC_LayerSelector>();
+        if (var != null)
+        {
+            layerSelector = var as XUiC_LayerSelector;
+            layerSelector.OnSelectedLayerChanged += onSelectedLayerChanged;
+        }
+
+        var = GetChildById("colorSelected");
+        if (var != null)
+        {
+            if (var is XUiC_Selector)
+            {
+                colorSelector = var as XUiC_Selector;
+                colorSelector.OnSelectedIndexChanged += onSelectedColorIndexChanged;
+            }
+        }
+
+        var = GetChildByType<XUiC_ColorPicker>();
+        if (var != null)
+        {
+            colorPicker = var as XUiC_ColorPicker;
+            colorPicker.OnSelectedColorChanged += onSelectedColorChanged;
+        }
+
+        var = GetChildById("archVTextLabel");
+        if (var != null && var.ViewComponent is XUiV_Label)
+        {
+            textureLabel = var.ViewComponent as XUiV_Label;
+        }
+
+        var = GetChildById("archVTexName");
+        if (var != null)
+        {
+            if (var.ViewComponent is XUiV_Label)
+            {
+                textureNameLabel = var.ViewComponent as XUiV_Label;
+            }
+        }
+    }
+
+    public void RegeneratePreview()
+    {
+        if (ArchetypePreviewWindow != null)
+        {
+            ArchetypePreviewWindow.UpdateSelectedArchetype();
+        }
+    }
+
+    public override void OnOpen()
+    {
+        base.OnOpen();
+
+        if (GameManager.Instance != null)
+        {
+            GameManager.Instance.windowManager.Open("hudCharacter", false, false, true);
+        }
+
+        SelectedArchetype = Archetypes.Instance.GetArchetype(ProfileSDF.CurrentProfileName());
+
+        refreshSelectedColor();
+        refreshTextureLabels();
+
+        ArchetypePreviewWindow.ReloadData();
+    }
+
+    public override void OnClose()
+    {
+        base.OnClose();
+        if (GameManager.Instance != null)
+        {
+            GameManager.Instance.windowManager.Close("hudCharacter");
+        }
+    }
+
+    private void onSelectedColorChanged(Color color)
+    {
+        bool usesColor = false;
+
+        if (ArchetypePreviewWindow.archetypePreview.ShowClothing)
+        {
+            for (int i = 0; i < SelectedArchetype.PreviewSlots.Count; i++)
+            {
+                if (selectedSlot == (int)SelectedArchetype.PreviewSlots[i].EquipmentSlot)
+                {
+                    if (selectedLayer == (int)SelectedArchetype.PreviewSlots[i].EquipmentLayer)
+                    {
+                        if (selectedColorIndex < SelectedArchetype.PreviewSlots[i].Colors.Count)
+                        {
+                            usesColor = true;
+
+                            string s = SelectedArchetype.PreviewSlots[i].Colors[selectedColorIndex];
+                            switch (s)
+                            {
+                                case "skin":
+                                    SelectedArchetype.SkinColor = color;
+                                    break;
+                                case "hair":
+                                    SelectedArchetype.HairColor = color;
+                                    break;
+                                case "eye":
+                                    SelectedArchetype.EyeColor = color;
+                                    break;
+                                default:
+                                    Color32 color32 = color;
+                                    SelectedArchetype.PreviewSlots[i].Colors[selectedColorIndex] = string.Format("{0:X2}{1:X2}{2:X2}{3:X2}", color32.r, color32.g, color32.b, 0xFF);
+                                    break;
+                            }
+                            break;
+                        }
+                    }
+                }
+            }
+        }
+
+        if (!usesColor)
+        {
+            for (int i = 0; i < SelectedArchetype.BaseSlots.Count; i++)
+            {
+                if (selectedSlot == (int)SelectedArchetype.BaseSlots[i].EquipmentSlot)
+                {
+                    if (selectedLayer == (int)SelectedArchetype.BaseSlots[i].EquipmentLayer)
+                    {
+                        if (selectedColorIndex < SelectedArchetype.BaseSlots[i].Colors.Count)
+                        {
+                            string s = SelectedArchetype.BaseSlots[i].Colors[selectedColorIndex];
+                            switch (s)
+                            {
+                                case "skin":
+                                    SelectedArchetype.SkinColor = color;
+                                    break;
+                                case "hair":
+                                    SelectedArchetype.HairColor = color;
+                                    break;
+                                case "eye":
+                                    SelectedArchetype.EyeColor = color;
+                                    break;
+                                default:
+                                    Color32 color32 = color;
+                                    SelectedArchetype.BaseSlots[i].Colors[selectedColorIndex] = string.Format("{0:X2}{1:X2}{2:X2}{3:X2}", color32.r, color32.g, color32.b, 0xFF);
+                                    break;
+                            }
+                            break;
+                        }
+                    }
+                }
+            }
+        }
+
+        RegeneratePreview();
+        SelectedArchetype.HasChanges = true;
+    }
+
+    private void onSelectedColorIndexChanged(int newValue)
+    {
+        selectedColorIndex = newValue;
+        refreshSelectedColor();
+        refreshTextureLabels();
+    }
+
+    private void onSelectedLayerChanged(int newValue)
+    {
+        selectedLayer = newValue;
+        refreshSelectedColor();
+        refreshTextureLabels();
+    }
+
+    private void onSelectedSlotChanged(int newValue)
+    {
+        selectedSlot = newValue;
+        refreshSelectedColor();
+        refreshTextureLabels();
+    }
+
+    private void refreshSelectedColor()
+    {
+        if (ArchetypePreviewWindow.archetypePreview.ShowClothing)
+        {
+            for (int i = 0; i < SelectedArchetype.PreviewSlots.Count; i++)
+            {
+                if (selectedSlot == (int)SelectedArchetype.PreviewSlots[i].EquipmentSlot && selectedLayer == (int)SelectedArchetype.PreviewSlots[i].EquipmentLayer)
+                {
+                    if (selectedColorIndex < SelectedArchetype.PreviewSlots[i].Colors.Count)
+                    {
+                        string s = SelectedArchetype.PreviewSlots[i].Colors[selectedColorIndex];
+                        colorPicker.SelectedColor = getColorFromString(s, SelectedArchetype.HairColor, SelectedArchetype.EyeColor, SelectedArchetype.SkinColor);
+                        return; 
+                    }
+                }
+            }
+        }
+        
+        for (int i = 0; i < SelectedArchetype.BaseSlots.Count; i++)
+        {
+            if (selectedSlot == (int)SelectedArchetype.BaseSlots[i].EquipmentSlot)
+            {
+                if (selectedLayer == (int)SelectedArchetype.BaseSlots[i].EquipmentLayer)
+                {
+                    if (selectedColorIndex < SelectedArchetype.BaseSlots[i].Colors.Count)
+                    {
+                        string s = SelectedArchetype.BaseSlots[i].Colors[selectedColorIndex];
+                        colorPicker.SelectedColor = getColorFromString(s, SelectedArchetype.HairColor, SelectedArchetype.EyeColor, SelectedArchetype.SkinColor);
+                        return;
+                    }
+                }
+            }
+        }
+    }
+
+    private void refreshTextureLabels()
+    {
+        string text = "";
+        string textureValue = "";
+        bool usesTexture = false;
+        if (ArchetypePreviewWindow.archetypePreview.ShowClothing)
+        {
+            for (int i = 0; i < SelectedArchetype.PreviewSlots.Count; i++)
+            {
+                if (selectedSlot == (int)SelectedArchetype.PreviewSlots[i].EquipmentSlot)
+                {
+                    if (selectedLayer == (int)SelectedArchetype.PreviewSlots[i].EquipmentLayer)
+                    {
+                        usesTexture = true;
+                        text = SelectedArchetype.PreviewSlots[i].Name;
+                        if (selectedColorIndex < SelectedArchetype.PreviewSlots[i].Textures.Count)
+                        {
+                            textureValue = SelectedArchetype.PreviewSlots[i].Textures[selectedColorIndex];
+                        }
+                    }
+                }
+            }
+        }
+
+        if (!usesTexture)
+        {
+            for (int i = 0; i < SelectedArchetype.BaseSlots.Count; i++)
+            {
+                if (selectedSlot == (int)SelectedArchetype.BaseSlots[i].EquipmentSlot)
+                {
+                    if (selectedLayer == (int)SelectedArchetype.BaseSlots[i].EquipmentLayer)
+                    {
+                        text = SelectedArchetype.BaseSlots[i].Name;
+                        if (selectedColorIndex < SelectedArchetype.BaseSlots[i].Textures.Count)
+                        {
+                            textureValue = SelectedArchetype.BaseSlots[i].Textures[selectedColorIndex];
+                        }
+                    }
+                }
+            }
+        }
+        textureLabel.Text = text;
+        textureNameLabel.Text = textureValue;
+    }
+
+    protected static Color getColorFromString(string color, Color hairColor, Color eyeColor, Color skinColor)
+    {
+        switch (color)
+        {
+            case "white":
+                return Color.white;
+            case "skin":
+                return skinColor;
+            case "hair":
+                return hairColor;
+            case "eye":
+                return eyeColor;
+            default:
+                return parseColorString(color);
+        }
+    }
+
+    protected static Color parseColorString(string color)
+    {
+        if (string.IsNullOrEmpty(color)) 
+            return Color.white;
+        if (color.Contains(","))
+        {
+            return Utils.ParseColor32(color);
+        }
+        if (color.Length < 6)
+            return Color.white;
+        color = color.Replace("#", string.Empty).Replace("0x", string.Empty);
+        if (color.Length < 6)
+            return Color.white;
+        byte red = byte.Parse(color.Substring(0, 2), NumberStyles.HexNumber);
+        byte green = byte.Parse(color.Substring(2, 2), NumberStyles.HexNumber);
+        byte blue = byte.Parse(color.Substring(4, 2), NumberStyles.HexNumber);
+        return new Color32(red, green, blue, 0xff);
+    }
+}

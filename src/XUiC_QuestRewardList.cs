@@ -1,0 +1,104 @@
+/*
+ * Collects the completion rewards of a quest and of every quest chained after it, and spreads them
+ * over the child reward entries. Setting Quest only raises a flag, and the rebuild runs on the
+ * next Update.
+ */
+using System.Collections.Generic;
+
+public class XUiC_QuestRewardList : XUiController
+{
+	private bool isUpdateObjectives;
+
+	private Quest quest;
+
+	private readonly List<XUiController> entryList = new List<XUiController>();
+
+	public Quest Quest
+	{
+		get
+		{
+			return quest;
+		}
+		set
+		{
+			quest = value;
+			isUpdateObjectives = true;
+		}
+	}
+
+	public override void Init()
+	{
+		base.Init();
+		XUiController[] childrenByType = GetChildrenByType<XUiC_QuestRewardEntry>();
+		for (int i = 0; i < childrenByType.Length; i++)
+		{
+			if (childrenByType[i] != null)
+			{
+				entryList.Add(childrenByType[i]);
+			}
+		}
+	}
+
+	public override void Update(float _dt)
+	{
+		if (isUpdateObjectives)
+		{
+			if (quest != null)
+			{
+				List<BaseReward> list = new List<BaseReward>();
+				Quest quest2;
+				// Follows the chain: each quest's last RewardQuest becomes the next quest to scan,
+				// so quest A granting B, which grants C, yields rewards from all three.
+				for (Quest quest = this.quest; quest != null; quest = quest2)
+				{
+					quest2 = null;
+					for (int i = 0; i < quest.Rewards.Count; i++)
+					{
+						if (quest.Rewards[i] is RewardQuest)
+						{
+							quest2 = QuestClass.CreateQuest(quest.Rewards[i].ID);
+						}
+						// Chain links are listed only for the first quest. Later quests add only
+						// their visible non-quest rewards that are received at completion.
+						if (!quest.Rewards[i].HiddenReward && quest.Rewards[i].ReceiveStage == BaseReward.ReceiveStages.QuestCompletion && (quest == this.quest || !(quest.Rewards[i] is RewardQuest)))
+						{
+							list.Add(quest.Rewards[i]);
+						}
+					}
+				}
+				int count = entryList.Count;
+				int count2 = list.Count;
+				int num = 0;
+				for (int j = 0; j < count; j++)
+				{
+					if (!(entryList[num] is XUiC_QuestRewardEntry))
+					{
+						continue;
+					}
+					if (j < count2)
+					{
+						((XUiC_QuestRewardEntry)entryList[num]).Reward = list[j];
+						((XUiC_QuestRewardEntry)entryList[num]).ChainQuest = list[j].OwnerQuest != Quest;
+						num++;
+						continue;
+					}
+					((XUiC_QuestRewardEntry)entryList[num]).Reward = null;
+					num++;
+				}
+			}
+			else
+			{
+				int count3 = entryList.Count;
+				for (int k = 0; k < count3; k++)
+				{
+					if (entryList[k] is XUiC_QuestRewardEntry)
+					{
+						((XUiC_QuestRewardEntry)entryList[k]).Reward = null;
+					}
+				}
+			}
+			isUpdateObjectives = false;
+		}
+		base.Update(_dt);
+	}
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Passes the stack involved when a swap into a required slot fails.
+/// </summary>
+public delegate void XUiEvent_RequiredSlotFailedSwapEventHandler(ItemStack stack);

@@ -1,0 +1,4 @@
+/// <summary>
+/// Parameterless UI notice that the tool stack changed.
+/// </summary>
+public delegate void XUiEvent_ToolStackChanged();

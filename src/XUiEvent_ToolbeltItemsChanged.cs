@@ -1,0 +1,4 @@
+/// <summary>
+/// Parameterless UI notice that the toolbelt contents changed.
+/// </summary>
+public delegate void XUiEvent_ToolbeltItemsChanged();
