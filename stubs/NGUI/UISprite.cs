@@ -1,0 +1,5 @@
+// Stands in for the NGUI library: UISprite, which keeps the name of its atlas sprite.
+public class UISprite : UIBasicSprite
+{
+	public string spriteName;
+}

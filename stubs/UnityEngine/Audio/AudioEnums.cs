@@ -1,0 +1,37 @@
+// Stands in for the engine (UnityEngine): the audio enums.
+namespace UnityEngine
+{
+	public enum AudioRolloffMode
+	{
+		Logarithmic,
+		Linear,
+		Custom
+	}
+
+	public enum FFTWindow
+	{
+		Rectangular,
+		Triangle,
+		Hamming,
+		Hanning,
+		Blackman,
+		BlackmanHarris
+	}
+
+	public enum AudioType
+	{
+		UNKNOWN = 0,
+		ACC = 1,
+		AIFF = 2,
+		IT = 10,
+		MOD = 12,
+		MPEG = 13,
+		OGGVORBIS = 14,
+		S3M = 17,
+		WAV = 20,
+		XM = 21,
+		XMA = 22,
+		VAG = 23,
+		AUDIOQUEUE = 24
+	}
+}

@@ -1,0 +1,144 @@
+// Stands in for the engine (UnityEngine): assets read from <game folder>/Data/Resources; text files load as TextAssets, the rest as null.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		private static readonly string[] textExtensions = { ".txt", ".xml", ".html", ".htm", ".json", ".bytes", ".csv", ".yaml", ".fnt" };
+
+		private static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+
+		private static string Root => Application.dataPath + "/Resources";
+
+		public static Object Load(string _path)
+		{
+			return Load(_path, typeof(Object));
+		}
+
+		public static T Load<T>(string _path) where T : Object
+		{
+			return Load(_path, typeof(T)) as T;
+		}
+
+		public static Object Load(string _path, Type _type)
+		{
+			string path = Root + "/" + _path;
+			string dir = Path.GetDirectoryName(path);
+			if (Directory.Exists(dir))
+			{
+				string[] files = Directory.GetFiles(dir);
+				Array.Sort(files, StringComparer.Ordinal);
+				foreach (string file in files)
+				{
+					// Resource names are matched without their extension, in any case.
+					if (string.Equals(Path.GetFileNameWithoutExtension(file), Path.GetFileName(path), StringComparison.OrdinalIgnoreCase))
+					{
+						Object asset = LoadFile(file);
+						if (asset != null && _type.IsInstanceOfType(asset))
+						{
+							return asset;
+						}
+					}
+				}
+			}
+			return null;
+		}
+
+		public static Object[] LoadAll(string _path, Type _type)
+		{
+			List<Object> found = new List<Object>();
+			string dir = Root + "/" + _path;
+			if (Directory.Exists(dir))
+			{
+				foreach (string file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
+				{
+					Object asset = LoadFile(file);
+					if (asset != null && _type.IsInstanceOfType(asset))
+					{
+						found.Add(asset);
+					}
+				}
+			}
+			return found.ToArray();
+		}
+
+		public static ResourceRequest LoadAsync(string _path)
+		{
+			return new ResourceRequest { asset = Load(_path) };
+		}
+
+		public static void UnloadAsset(Object _asset)
+		{
+			lock (loaded)
+			{
+				foreach (KeyValuePair<string, Object> pair in loaded)
+				{
+					if (ReferenceEquals(pair.Value, _asset))
+					{
+						loaded.Remove(pair.Key);
+						break;
+					}
+				}
+			}
+		}
+
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			return new AsyncOperation();
+		}
+
+		internal static void Clear()
+		{
+			lock (loaded)
+			{
+				loaded.Clear();
+			}
+		}
+
+		// The same file gives the same asset until it is unloaded.
+		private static Object LoadFile(string _file)
+		{
+			if (Array.IndexOf(textExtensions, Path.GetExtension(_file).ToLowerInvariant()) < 0)
+			{
+				return null;
+			}
+			lock (loaded)
+			{
+				if (!loaded.TryGetValue(_file, out Object asset))
+				{
+					asset = new TextAsset(File.ReadAllBytes(_file)) { name = Path.GetFileNameWithoutExtension(_file) };
+					loaded[_file] = asset;
+				}
+				return asset;
+			}
+		}
+	}
+
+	public class TextAsset : Object
+	{
+		private readonly byte[] data;
+
+		public TextAsset()
+		{
+			data = new byte[0];
+		}
+
+		internal TextAsset(byte[] _data)
+		{
+			data = _data;
+		}
+
+		public byte[] bytes => data;
+
+		public string text => new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF');
+
+		public override string ToString()
+		{
+			return text;
+		}
+	}
+}
