@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Networking;
 
 public class NetworkClientUnity : INetworkClient
 {

@@ -2,12 +2,18 @@ using Xunit;
 
 public class UfpsEventTests
 {
+	private int received;
+
+	private void OnHit(int _amount)
+	{
+		received += _amount;
+	}
+
 	[Fact]
 	public void TargetEventReachesItsRegisteredCallbackUntilUnregistered()
 	{
 		object target = new object();
-		int received = 0;
-		vp_TargetEvent<int>.Register(target, "Hit", (int _v) => received += _v);
+		vp_TargetEvent<int>.Register(target, "Hit", OnHit);
 		vp_TargetEvent<int>.Send(target, "Hit", 5);
 		vp_TargetEvent<int>.Unregister(target);
 		vp_TargetEvent<int>.Send(target, "Hit", 7);
