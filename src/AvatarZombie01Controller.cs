@@ -7,7 +7,6 @@
  * methods only set animator parameters and triggers.
  */
 using System;
-using Platform;
 using UnityEngine;
 
 public class AvatarZombie01Controller : AvatarZombieController

@@ -52,4 +52,30 @@ public class ConsoleCmdGetGamePrefs : ConsoleCmdAbstract
     {
         return "Usage:\n   sgp GamePrefName\n   sgp GamePref* (show all prefs starting with GamePref)\n   sgp all (show all available prefs)\n";
     }
+
+    public override void Execute(System.Collections.Generic.List<string> _params, CommandSenderInfo _senderInfo)
+    {
+        if (_params.Count != 1)
+        {
+            SingletonMonoBehaviour<SdtdConsole>.Instance.Output(GetHelp());
+            return;
+        }
+        string filter = _params[0].TrimEnd('*');
+        bool all = _params[0].ToLower() == "all";
+        bool prefix = _params[0].EndsWith("*");
+        int count = 0;
+        foreach (EnumGamePrefs pref in System.Enum.GetValues(typeof(EnumGamePrefs)))
+        {
+            string name = pref.ToString();
+            if (IsTypeAllowed(pref) && (all || (prefix ? name.StartsWith(filter, System.StringComparison.OrdinalIgnoreCase) : name.Equals(filter, System.StringComparison.OrdinalIgnoreCase))))
+            {
+                SingletonMonoBehaviour<SdtdConsole>.Instance.Output(string.Format("GamePref.{0} = {1}", name, GamePrefs.GetObject(pref)));
+                count++;
+            }
+        }
+        if (count == 0)
+        {
+            SingletonMonoBehaviour<SdtdConsole>.Instance.Output("No game pref matches '" + _params[0] + "'.");
+        }
+    }
 }

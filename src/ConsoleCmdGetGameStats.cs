@@ -46,4 +46,30 @@ public class ConsoleCmdGetGameStats : ConsoleCmdAbstract
     {
         return "Usage:\n   sgs GameStatName\n   sgs GameStat* (show all stats starting with GameStat)\n   sgs all (show all game stats)\n";
     }
+
+    public override void Execute(System.Collections.Generic.List<string> _params, CommandSenderInfo _senderInfo)
+    {
+        if (_params.Count != 1)
+        {
+            SingletonMonoBehaviour<SdtdConsole>.Instance.Output(GetHelp());
+            return;
+        }
+        string filter = _params[0].TrimEnd('*');
+        bool all = _params[0].ToLower() == "all";
+        bool prefix = _params[0].EndsWith("*");
+        int count = 0;
+        foreach (EnumGameStats stat in System.Enum.GetValues(typeof(EnumGameStats)))
+        {
+            string name = stat.ToString();
+            if (IsTypeAllowed(stat) && (all || (prefix ? name.StartsWith(filter, System.StringComparison.OrdinalIgnoreCase) : name.Equals(filter, System.StringComparison.OrdinalIgnoreCase))))
+            {
+                SingletonMonoBehaviour<SdtdConsole>.Instance.Output(string.Format("GameStat.{0} = {1}", name, GameStats.GetObject(stat)));
+                count++;
+            }
+        }
+        if (count == 0)
+        {
+            SingletonMonoBehaviour<SdtdConsole>.Instance.Output("No game stat matches '" + _params[0] + "'.");
+        }
+    }
 }

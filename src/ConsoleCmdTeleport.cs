@@ -44,12 +44,12 @@ public class ConsoleCmdTeleport : ConsoleCmdAbstract
 				switch (_params.Count)
 				{
 				case 1:
-					SingletonMonoBehaviour<SdtdConsole>.Instance.ExecuteSync("tele " + entityPlayer.entityId + " " + _params[0], _senderInfo.RemoteClientInfo);
+					SingletonMonoBehaviour<SdtdConsole>.Instance.ExecuteSync("setpos " + entityPlayer.entityId + " " + _params[0], _senderInfo.RemoteClientInfo);
 					return;
 				case 2:
 					SingletonMonoBehaviour<SdtdConsole>.Instance.ExecuteSync(string.Concat(new object[]
 					{
-						"tele ",
+						"setpos ",
 						entityPlayer.entityId,
 						" ",
 						_params[0],
@@ -58,7 +58,7 @@ public class ConsoleCmdTeleport : ConsoleCmdAbstract
 					}), _senderInfo.RemoteClientInfo);
 					return;
 				case 3:
-					SingletonMonoBehaviour<SdtdConsole>.Instance.ExecuteSync("tele " + entityPlayer.entityId + " " + string.Join(" ", _params.ToArray()), _senderInfo.RemoteClientInfo);
+					SingletonMonoBehaviour<SdtdConsole>.Instance.ExecuteSync("setpos " + entityPlayer.entityId + " " + string.Join(" ", _params.ToArray()), _senderInfo.RemoteClientInfo);
 					return;
 				case 4:
 				{
@@ -88,7 +88,7 @@ public class ConsoleCmdTeleport : ConsoleCmdAbstract
 								num3 += (int)entityPlayer.position.z;
 								SingletonMonoBehaviour<SdtdConsole>.Instance.ExecuteSync(string.Concat(new object[]
 								{
-									"tele ",
+									"setpos ",
 									entityPlayer.entityId,
 									" ",
 									num,

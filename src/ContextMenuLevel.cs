@@ -278,7 +278,7 @@ public abstract class ContextMenuLevel : MonoBehaviour
             public RecipeInfo(Recipe _recipe)
             {
                 this.recipe = _recipe;
-                this.recipeIngredients = _recipe.GetIngredientsSummedUp();
+                this.recipeIngredients = _recipe.GetIngredientsSummedUp().ToArray();
             }
         }
     }

@@ -69,7 +69,7 @@ public class ControlPanel : ConsoleConnectionAbstract, IConsoleServer // online 
 
     private string OnRequested(HttpListenerRequest request)
     {
-        int hash = request.RemoteEndPoint.ToString().GetHashCode();
+        int hash = request.RemoteEndPoint.Address.ToString().GetHashCode();
 
         string rawResponse = string.Empty;
 

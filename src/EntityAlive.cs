@@ -2646,7 +2646,7 @@ public abstract class EntityAlive : Entity
 
 		if (_damageSource.IsIgnoreConsecutiveDamages())
 		{
-			if (_damageType != EnumDamageSourceType.Unknown)
+			if (_damageType != EnumDamageSourceType.Undef)
 			{
 				if (damageSourceTimeouts.ContainsKey(_damageType))
 				{
@@ -2930,7 +2930,7 @@ public abstract class EntityAlive : Entity
 		if (AttachedToEntity != null && !_dmResponse.Source.bIsDamageTransfer)
 		{
 			//these damagesources should stay local
-			if (_dmResponse.Source.GetName() != EnumDamageSourceType.Unknown && _dmResponse.Source.GetName() != EnumDamageSourceType.Sickness && _dmResponse.Source.GetName() != EnumDamageSourceType.Starve)
+			if (_dmResponse.Source.GetName() != EnumDamageSourceType.Undef && _dmResponse.Source.GetName() != EnumDamageSourceType.Sickness && _dmResponse.Source.GetName() != EnumDamageSourceType.Starve)
 			{
 				_dmResponse.Source.bIsDamageTransfer = true;
 				AttachedToEntity.DamageEntity(_dmResponse.Source, _dmResponse.Strength, _dmResponse.Critical, _dmResponse.ImpulseScale);

@@ -44,6 +44,16 @@ public class EntityBedrollPositionList
   /// </summary>
   public void Clear() => this.bedrollPositions.Clear();
 
+  /// <summary>
+  /// Takes over the positions another end sent (null for none); map markers are left as they are.
+  /// </summary>
+  public void Set(Vector3i[] _positions)
+  {
+    this.bedrollPositions.Clear();
+    if (_positions != null)
+      this.bedrollPositions.AddRange(_positions);
+  }
+
   public int Count => this.bedrollPositions.Count;
 
   public Vector3i this[int _idx] => this.bedrollPositions[_idx];

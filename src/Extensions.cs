@@ -16,6 +16,15 @@ public static class Extensions {
         }
         return null;
     }
+    // As FindInChilds, by tag.
+    public static Transform FindTagInChilds(this Transform target, string tag) {
+        if (target.tag == tag) return target;
+        for (int i = 0; i < target.childCount; ++i) {
+            Transform result = target.GetChild(i).FindTagInChilds(tag);
+            if (result != null) { return result; }
+        }
+        return null;
+    }
     public static T GetComponentInChildren<T>(this GameObject o, bool searchInactive, bool avoidGC = false) where T : Component {
         return o.transform.GetComponentInChildren<T>(searchInactive, avoidGC);
     }
@@ -36,5 +45,16 @@ public static class Extensions {
             }
         }
         return tracked;
+    }
+    // A search text that searches for nothing: empty or blanks only.
+    public static bool IsCancel(this string s) {
+        return s.Trim().Length == 0;
+    }
+    // True for a collection with no elements.
+    public static bool CaseInsensitiveEmpty<T>(this System.Collections.Generic.ICollection<T> c) {
+        return c.Count == 0;
+    }
+    public static bool IsEmpty<T>(this System.Collections.Generic.ICollection<T> c) {
+        return c.Count == 0;
     }
 }

@@ -6,7 +6,6 @@
  * when the end time passes or spawning is done and A.GD.CC holds for the enemy list. Enemies that
  * die, fight, follow a marker or get a new goal leave the list and are counted.
  */
-using Platform;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -42,6 +42,7 @@ public class GUIWindowOptions : GUIWindow
 			}
 		}
 		resolutions = resolutionList.ToArray();
+		lightingQualityList = new GUICompList(new Rect(0f, 0f, 200f, 60f));
 	}
 
 	public override void OnGUI(bool _inputActive)

@@ -28,7 +28,7 @@ public class GUIWindowProgress : GUIWindow
 	}
 
 	public GUIWindowProgress(string _id)
-		: base(_id, 500, 60, _bOpenSounds: true)
+		: base(_id, 500, 60, _showTitle: true)
 	{
 		Texture2D texture2D = new Texture2D(1, 1);
 		texture2D.SetPixel(0, 0, new Color(0.34f, 0.56f, 0.53f));

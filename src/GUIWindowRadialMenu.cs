@@ -4,7 +4,7 @@ public class GUIWindowRadialMenu : GUIWindow
 
 	public static string ID = typeof(GUIWindowRadialMenu).Name;
 
-	public GUIWindowRadialMenu(GameManager _gm) : base(ID, 0, 0, _bOpenSounds: false)
+	public GUIWindowRadialMenu(GameManager _gm) : base(ID, 0, 0, _showTitle: false)
 	{
 		gameManager = _gm;
 	}

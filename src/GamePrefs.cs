@@ -308,6 +308,11 @@ public class GamePrefs
 		return Instance.infos[(int)_eProperty].defaultValue;
 	}
 
+	public static object GetObject(EnumGamePrefs _eProperty)
+	{
+		return Instance.values[(int)_eProperty];
+	}
+
 	public static string GetString(EnumGamePrefs _eProperty)
 	{
 		try

@@ -9,6 +9,51 @@ using System.Xml;
 
 public class GameStagesFromXml
 {
+    /// <summary>
+    /// Reads GameStage.xml: <gamestages> <spawner name=".."> <gamestage stage="1">
+    /// <spawn entitygroup=".." count="5" interval="8" min_scaled="0" days="0"/> </gamestage>
+    /// </spawner> </gamestages>.
+    /// </summary>
+    public static bool Load(XmlFile _xmlFile)
+    {
+        try
+        {
+            GameStageDefinition.Clear();
+            foreach (XmlNode node in _xmlFile.XmlDoc.DocumentElement.ChildNodes)
+            {
+                if (node.NodeType != XmlNodeType.Element || node.Name != "spawner")
+                {
+                    continue;
+                }
+                GameStageDefinition definition = new GameStageDefinition(((XmlElement)node).GetAttribute("name"));
+                foreach (XmlNode stageNode in node.ChildNodes)
+                {
+                    if (stageNode.NodeType != XmlNodeType.Element || stageNode.Name != "gamestage")
+                    {
+                        continue;
+                    }
+                    GameStageDefinition.Stage stage = new GameStageDefinition.Stage(int.Parse(((XmlElement)stageNode).GetAttribute("stage")));
+                    foreach (XmlNode spawnNode in stageNode.ChildNodes)
+                    {
+                        if (spawnNode.NodeType == XmlNodeType.Element && spawnNode.Name == "spawn")
+                        {
+                            GameStagesFromXml.ParseSpawn(stage, (XmlElement)spawnNode);
+                        }
+                    }
+                    definition.AddStage(stage);
+                }
+                GameStageDefinition.AddGameStage(definition);
+            }
+        }
+        catch (Exception ex)
+        {
+            Log.Error("Cannot load XML for game stages: XML " + _xmlFile.Filename + " parsing failed: " + ex.Message + ".");
+            Log.Error(ex.StackTrace);
+            return false;
+        }
+        return true;
+    }
+
     private static void ParseSpawn(GameStageDefinition.Stage _stage, XmlElement _elemSpawn)
     {
         string attribute;

@@ -126,6 +126,7 @@ public partial class GameStartupHelper
                 else if (args[i].StartsWith("-gamename="))
                 {
                     GamePrefs.Set( EnumGamePrefs.GameName, args[i].Substring(args[i].IndexOf('=') + 1).Trim() );
+                    bCommandLineValid = CheckValidGameName();
                 }
                 else if (args[i].StartsWith("-world="))
                 {
@@ -215,14 +216,14 @@ public partial class GameStartupHelper
     private bool CheckValidGameName()
     {
         string game_name = GamePrefs.GetString(EnumGamePrefs.GameName);
-        var regex = new System.Text.RegularExpressions.Regex(@"[a-zA-Z0-9][a-zA-Z0-9 \s_\-]+");
+        var regex = new System.Text.RegularExpressions.Regex(@"^[a-zA-Z0-9][a-zA-Z0-9 \s_\-]+$");
         if (String.IsNullOrEmpty(game_name.Trim()))
         {
             return false;
         }
         else
         {
-            if (regex.IsMatch(game_name))
+            if (!regex.IsMatch(game_name))
                 return false;
         }
 

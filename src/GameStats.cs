@@ -165,7 +165,9 @@ public class GameStats
 		new StatInfo(EnumGameStats.AirDropMarker, true,
                                             EnumGSType.eBoolean, false),
 		new StatInfo(EnumGameStats.ChunkStabilityEnabled, false,
-                                            EnumGSType.eBoolean, true)
+                                            EnumGSType.eBoolean, true),
+		new StatInfo(EnumGameStats.CraftTimer, true, EnumGSType.eInteger, 1),
+		new StatInfo(EnumGameStats.LootTimer, true, EnumGSType.eInteger, 1)
 		};
 	}
 

@@ -469,7 +469,7 @@ public class ItemActionRanged : ItemActionAttack
 
     public override EnumCameraShake GetCameraShakeType(ItemActionData _actionData)
     {
-        return _actionData.invData.holdingEntity.AimingGun ? EnumCameraShake.Off : EnumCameraShake.On;
+        return _actionData.invData.holdingEntity.AimingGun ? EnumCameraShake.None : EnumCameraShake.Small;
     }
 
     public override bool AllowItemLoopingSound(ItemActionData _actionData)
@@ -761,7 +761,7 @@ public class ItemActionRanged : ItemActionAttack
             {
                 num = (float)(itemValue.MaxUseTimes - itemValue.UseTimes) / (float)itemValue.MaxUseTimes;
             }
-            ItemActionAttack.Hit(itemActionDataRanged.invData.world, worldRayHitInfo, itemActionDataRanged.invData.holdingEntity.entityId, (DamageType != 0) ? DamageType : EnumDamageSourceType.Piercing, getDamageBlock(_actionData), getDamageEntity(_actionData), 1f, num, _actionData.invData.item.CritChance.Value, getDismembermentBaseChance(_actionData), getDismembermentBonus(_actionData), bulletMaterialName, damageMultiplier, getBuffActions(_actionData), itemActionDataRanged.attackDetails, ActionExp, ActionExpBonusMultiplier, null, null, ItemActionAttack.EnumAttackMode.RealNoHarvesting);
+            ItemActionAttack.Hit(itemActionDataRanged.invData.world, worldRayHitInfo, itemActionDataRanged.invData.holdingEntity.entityId, (DamageType != 0) ? DamageType : EnumDamageSourceType.Bullet, getDamageBlock(_actionData), getDamageEntity(_actionData), 1f, num, _actionData.invData.item.CritChance.Value, getDismembermentBaseChance(_actionData), getDismembermentBonus(_actionData), bulletMaterialName, damageMultiplier, getBuffActions(_actionData), itemActionDataRanged.attackDetails, ActionExp, ActionExpBonusMultiplier, null, null, ItemActionAttack.EnumAttackMode.RealNoHarvesting);
             if (bSupportHarvesting)
             {
                 GameUtils.HarvestOnAttack(_actionData, null);

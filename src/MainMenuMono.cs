@@ -7,7 +7,7 @@
  * to open the title menu once.
  */
 using System;
-using Steam;
+using static Steam;
 using UnityEngine;
 
 public class MainMenuMono : MonoBehaviour, IGUIWindowMessageBoxCallback

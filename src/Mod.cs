@@ -118,7 +118,10 @@ public class Mod
 
         if( files.Length == 1)
         {
-            Log.Warning( $"hook harmony" );
+            Assembly = Assembly.LoadFrom(files[0]);
+            var apiType = Assembly.GetTypes().FirstOrDefault(t => typeof(IModApi).IsAssignableFrom(t) && !t.IsAbstract);
+            if (apiType != null)
+                ApiInstance = (IModApi)Activator.CreateInstance(apiType);
             return true;
         }
 		return true;

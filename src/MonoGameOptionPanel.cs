@@ -517,7 +517,7 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
 
   public void SetUpSaveGameList() {
     DirectoryInfo directoryInfo = new DirectoryInfo(Utils.GetGameDir("Saves"));
-    DirectoryInfo[] directories = directoryInfo.GetDirectories();
+    DirectoryInfo[] directories = directoryInfo.Exists ? directoryInfo.GetDirectories() : new DirectoryInfo[0];
     for (int i = 0; i < this.SaveGameList.childCount; i++) {
       Destroy(SaveGameList.GetChild(i).gameObject);
     }

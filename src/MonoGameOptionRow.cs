@@ -100,7 +100,7 @@ public class MonoGameOptionRow : MonoBehaviour
 				}
 			}
 			//DropList
-			else if (InputType == GOInputType.Droplist)
+			else if (InputType == GOInputType.Dropdown)
 			{
 				dropdownList.transform.parent.gameObject.SetActive(true);
 				if (textBox != null)

@@ -55,7 +55,7 @@ public sealed class MultiBuff : Buff
 
         // Check for duration timer
 
-        if (m_buffClass.DurationMode == MultiBuffClass.EnumBuffDurationMode.Separate)
+        if (m_buffClass.DurationMode == MultiBuffClass.EnumDurationMode.Automatic)
         {
             // Duration mode is Separate. Use total duration of all modifiers
 
@@ -223,7 +223,7 @@ public sealed class MultiBuff : Buff
         NetDirty = true;
 
         // Duration timer
-        if (m_buffClass.DurationMode == MultiBuffClass.EnumBuffDurationMode.Separate)
+        if (m_buffClass.DurationMode == MultiBuffClass.EnumDurationMode.Automatic)
         {
             // Duration mode is Separate. Use total duration of all modifiers
 
@@ -426,7 +426,7 @@ public sealed class MultiBuff : Buff
 
             if (expiryClass != null)
             {
-                MultiBuffClassAction.Execute(Entity.entityId, expiryClass, Entity, m_buffClass.ExpiryBuffChance);
+                MultiBuffClassAction.Execute(Entity.entityId, expiryClass, Entity, m_buffClass.ExpiryBuffChance, false, false, EnumBodyPartHit.None, null);
             }
         }
     }
@@ -669,7 +669,7 @@ public sealed class MultiBuff : Buff
 
             if (debuffClass != null)
             {
-                var result = MultiBuffClassAction.Execute(Entity.entityId, debuffClass, Entity, m_buffClass.DebuffBuffChance);
+                var result = MultiBuffClassAction.Execute(Entity.entityId, debuffClass, Entity, m_buffClass.DebuffBuffChance, false, false, EnumBodyPartHit.None, null);
             }
         }
         if (Name != null && Name.Equals("bleedout"))

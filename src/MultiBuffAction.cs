@@ -361,6 +361,7 @@ public class MultiBuffAction {
     }
 
     void Parse_StatValue(string text) {
+        text = text.Substring(MultiBuffConst.kCmdSetStatValue.Length, text.Length - MultiBuffConst.kCmdSetStatValue.Length - 1);
         string[] parts = text.Split(new char[] {
             ','
         });
@@ -373,7 +374,7 @@ public class MultiBuffAction {
     }
 
     void Parse_ResetStat(string text) {
-        m_actionBuffRef = text;
+        m_actionBuffRef = text.Substring(MultiBuffConst.kCmdResetStat.Length, text.Length - MultiBuffConst.kCmdResetStat.Length - 1);
     }
 
     EnumBuffCategoryFlags Parse_Immunity(string text) {

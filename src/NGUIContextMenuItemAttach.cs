@@ -59,7 +59,7 @@ public class NGUIContextMenuItemAttach : ContextMenuItem
 				{
 					if (!localPlayer.inventory.AddItem (detachedItem))
 					{
-						GameManager.Instance.ItemDropServer (detachedItem, localPlayer.GetPosition (), new Vector3 (0.5f, 0f, 0.5f), -1, 60f, false);
+						GameManager.Instance.ItemDropServer (detachedItem, localPlayer.GetPosition (), new Vector3 (0.5f, 0f, 0.5f), -1, 60f);
 					}
 				}
 				source.itemValue.Attachments [i] = controledItem;

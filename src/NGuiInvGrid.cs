@@ -521,7 +521,7 @@ public class NGuiInvGrid : MonoBehaviour
 		return idx;
 	}
 
-	public static bool TransferItemStackToBagAndBeltNoUpdate(NGuiInvGrid _bag, NGuiInvGrid _belt, ref ItemStack _itemStack, HashSet<int> _modifiedBagSlots, HashSet<int> _modifiedBeltSlots)
+	public static bool TransferItemStackToBagAndBeltNoUpdate(NGuiInvGrid _bag, NGuiInvGrid _belt, ref ItemStack _itemStack, HashSet<int> _modifiedBagSlots = null, HashSet<int> _modifiedBeltSlots = null)
 	{
 		if (_itemStack.IsEmpty())
 			return false;

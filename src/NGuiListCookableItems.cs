@@ -8,6 +8,7 @@ public class NGuiListCookableItems : NGuiList, IInvGridChangedListener
   public Transform InvGridBag;
   public Transform InvGridQuickAccess;
   public Transform InvGridUtensil;
+  public string CraftingArea = "campfire";
 	// audio
 	public AudioClip ClickItemSound;
 

@@ -13,6 +13,7 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
   public Transform OutputLabel;
   public Transform edtCraftTime;
   public Transform BtnSave;
+  public string CraftingArea = "campfire";
 
   NGuiInvGrid CraftingGridRef = null;
   NGuiInvGrid CraftedItemGridRef = null;

@@ -732,7 +732,7 @@ public partial class NGuiListCraftableItems : NGuiList, INGuiButtonOnClick, INGu
             i++;
         }
 		
-        _myNGuiInvGridCrafting.SetContent(_myNGuiInvGridCrafting.GetItemStack(), updateCraftedItem: true);
+        _myNGuiInvGridCrafting.SetContent(_myNGuiInvGridCrafting.GetItemStack());
         _myNGuiInvGridCrafting.SetSelectedRecipe(craftableRecipe);
 		_myNGuiInvGridCrafting.UpdateCraftedItem(NGuiInvGridCrafting.UpdateCraftedItemReason.None);
     }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using Steam.Masterserver;
+using static Steam.Masterserver;
 using UnityEngine;
 
 public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick

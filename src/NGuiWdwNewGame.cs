@@ -1,5 +1,5 @@
 using System;
-using Steam;
+using static Steam;
 using UnityEngine;
 
 public class NGuiWdwNewGame : MonoBehaviour, IGamePrefsChangedListener, INGuiButtonOnClick

@@ -1,5 +1,5 @@
 using UnityEngine;
 
-public class NGuiWdwOptionsAudio : MonoBehaviour
+public partial class NGuiWdwOptionsAudio : MonoBehaviour
 {
 }

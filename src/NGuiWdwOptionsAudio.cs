@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public class NGuiWdwOptionsAudio : MonoBehaviour, INGuiButtonOnClick
+public partial class NGuiWdwOptionsAudio : MonoBehaviour, INGuiButtonOnClick
 {
 	protected void Awake()
 	{
@@ -180,13 +180,13 @@ public class NGuiWdwOptionsAudio : MonoBehaviour, INGuiButtonOnClick
 			windowManager.Close(EnumNGUIWindow.OptionsAudio.ToString());
 			windowManager.Open(EnumNGUIWindow.OptionsSelect.ToString(), true, false, true);
 		}
-		else if (_t == btnApply)
+		else if (_t == btnCancel)
 		{
 			RestoreOriginalSettings();
 			windowManager.Close(EnumNGUIWindow.OptionsAudio.ToString());
 			windowManager.Open(EnumNGUIWindow.OptionsSelect.ToString(), true, false, true);
 		}
-		else if (_t == btnCancel)
+		else if (_t == btnApply)
 		{
 			SaveCurrentSettings();
 		}

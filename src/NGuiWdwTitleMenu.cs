@@ -72,6 +72,7 @@ public class NGuiWdwTitleMenu : MonoBehaviour, INGuiButtonOnClick
         if (s != null && s.Length > 0)
         {
             GUIWindowMessageBox messageBox = (GUIWindowMessageBox)this.windowManager.GetWindow(GUIWindowMessageBox.ID);
+            messageBox.message = s;
             this.windowManager.Open(messageBox, true, false, true);
         }
         this.Logo.SetActive(true);

@@ -128,7 +128,7 @@ public class NetworkClientSteam : INetworkClient
 
     protected void OnUpdate()
     {
-        if (Steam.ApiStatus == EApiStatus.OK && serverId != CSteamID.Nil)
+        if (Steam.ApiStatus == Steam.EInitResult.Ok && serverId != CSteamID.Nil)
         {
             if (Steam.Network.IsClient || isConnecting)
             {
@@ -261,7 +261,7 @@ public class NetworkClientSteam : INetworkClient
     {
         using (ProfilerUsingFactory.Profile("SteamSocket.late"))
         {
-            if (Steam.ApiStatus == EApiStatus.OK)
+            if (Steam.ApiStatus == Steam.EInitResult.Ok)
             {
                 if (Steam.Network.IsClient || isConnecting)
                 {

@@ -188,12 +188,12 @@ public class NetworkClientUNET : INetworkClient
 			case NetworkCommonUNET.EUnetChannels.AUTHENTICATION:
 				if (bufferData[0] == 0)
 				{
-					Log.Out("Got authenticated");
+					Log.Out("Authentication refused");
 					SingletonMonoBehaviour<ConnectionManager>.Instance.Net_InvalidPassword();
 				}
 				else
 				{
-					Log.Out("Got authenthication length 0 overridden");
+					Log.Out("Got authenticated");
 				}
 				break;
 

@@ -108,7 +108,7 @@ public partial class QuestsFromXml
             throw new Exception("Quest reward has no type");
         }
         BaseReward baseReward = null;
-        string typeName = string.Format("Quests.QuestReward{0}", _elemReward.GetAttribute("type"));
+        string typeName = string.Format("Reward{0}", _elemReward.GetAttribute("type"));
         try
         {
             Type type = Type.GetType(typeName);

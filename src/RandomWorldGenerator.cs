@@ -4,6 +4,9 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using DalviRix.Mathematics;
+using RWG2;
+using RWG2.MathUtils;
+using RWG = RWG2.Rules;
 
 public class RandomWorldGenerator
 {
@@ -214,7 +217,7 @@ public class RandomWorldGenerator
             for (var y = -(int)offset.y; y < (int)offset.y; y++)
             {
                 var n = GetBiomeCellByGridPos(new Vector2i(x, y), false);
-                BiomeCache.Add(n.Center.Point, n);
+                BiomeCache.Add(n.Center, n);
             }
     }
 
@@ -248,7 +251,7 @@ public class RandomWorldGenerator
                 }
             }
             if (!active)
-                BiomeCache.Remove(biomes[i].Center.Point);
+                BiomeCache.Remove(biomes[i].Center);
         }
     }
 
@@ -459,7 +462,7 @@ public class RandomWorldGenerator
             _lastOffsets = BiomeOffsetCache[d];
         else
         {
-            var h = currentPosition.ToString().GetHashCode();
+            var h = currentPosition.ToString().GetStableHashCode();
             var _X = d.x == 0 && d.y == 0 ? 0 : d.x + (float)(new System.Random(currentSeed + h).NextDouble() * RWG.RWGRules.Instance.CurrentRuleset.CellOffset);
             var _Y = d.x == 0 && d.y == 0 ? 0 : d.y + (float)(new System.Random(currentSeed + h + 1).NextDouble() * RWG.RWGRules.Instance.CurrentRuleset.CellOffset);
 
@@ -476,7 +479,7 @@ public class RandomWorldGenerator
 
     private float DistSqr(UnityEngine.Vector2 pointA, UnityEngine.Vector2 pointB)
     {
-        var h = pointA.ToString().GetHashCode();
+        var h = pointA.ToString().GetStableHashCode();
         var _X = pointA.x + (float)(new System.Random(Seed + h).NextDouble() * RWG.RWGRules.Instance.CurrentRuleset.CellOffset);
         var _Y = pointA.y + (float)(new System.Random(Seed + h + 1).NextDouble() * RWG.RWGRules.Instance.CurrentRuleset.CellOffset);
 
@@ -507,7 +510,7 @@ public class RandomWorldGenerator
             return _c;
         }
         
-        var h = new UnityEngine.Vector2(gridPos.x, gridPos.y).ToString().GetHashCode();
+        var h = new UnityEngine.Vector2(gridPos.x, gridPos.y).ToString().GetStableHashCode();
         float _X = 0, _Y = 0;
         if (!gridPos.Equals(Vector2i.zero))
         {

@@ -1,5 +1,5 @@
 /*
- * Which cube faces to draw: none, a single side, or full-block inner, outer or both sides.
+ * Which cube faces to draw: none, a single side, a wedge, or full-block inner, outer or both sides.
  */
 using UnityEngine;
 
@@ -12,6 +12,7 @@ public enum RenderCubeType
   FaceW,
   FaceTop,
   FaceBottom,
+  WedgeVanilla,
   FullBlockInnerSides,
   FullBlockOuterSides,
   FullBlockBothSides

@@ -28,7 +28,7 @@ public class RequirementWearing : BaseRequirement
 		{
 			return true;
 		}
-		return XUi.Instance.PlayerEquipment.IsWearingItemType(itemValue);
+		return XUi.Instance.PlayerEquipment.IsItemInEquipmentSlot(itemValue);
 	}
 
 	public override BaseRequirement Clone()

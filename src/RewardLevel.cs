@@ -12,7 +12,7 @@ public class RewardLevel : BaseReward
 
 	public override void SetupReward()
 	{
-		Description = string.Format("{0} {1}", Localization.Get("ttRewardLevels", Localization.QuestPrefix));
+		Description = string.Format("{0} {1}", Localization.Get("ttRewardLevels", Localization.QuestPrefix), Value);
 		ValueText = Value;
 		Icon = "ui_game_symbol_learning";
 	}

@@ -2,7 +2,7 @@
  * Server browser contract that registers a callback for found servers, refreshes the list, stops
  * refreshing and disconnects.
  */
-using Steam;
+using static Steam;
 
 public interface ServerListsInterface
 {

@@ -39,10 +39,10 @@ public class SpawnManagerBiomes : SpawnManagerAbstract
 
 	private void OnEntityUnloaded (Entity entity, EnumRemoveEntityReason _reason)
 	{
-		// Only biome-spawned entities removed as Despawned or Killed change area data; Default and
+		// Only biome-spawned entities removed as Despawned or Killed change area data; Undef and
 		// Unloaded removals leave counts and locks untouched.
 		if (entity.GetSpawnerSource () != EnumSpawnerSource.Biome
-		    || _reason == EnumRemoveEntityReason.Default
+		    || _reason == EnumRemoveEntityReason.Undef
 		    || _reason == EnumRemoveEntityReason.Unloaded)
 			return;
 

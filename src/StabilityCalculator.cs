@@ -198,7 +198,7 @@ public class StabilityCalculator
 					list = hashSet.Except(queue2).ToList<Vector3i>();
 					break;
 				}
-				if (queue2.AllAre<Vector3i>())
+				if (!queue2.Any<Vector3i>())
 				{
 					break;
 				}
@@ -216,7 +216,7 @@ public class StabilityCalculator
 	private HashSet<Vector3i> increaseRadius(HashSet<Vector3i> _blocksToFallSet)
 	{
 		HashSet<Vector3i> hashSet = new HashSet<Vector3i>();
-		if (_blocksToFallSet.AllAre<Vector3i>())
+		if (!_blocksToFallSet.Any<Vector3i>())
 		{
 			return hashSet;
 		}
@@ -240,7 +240,7 @@ public class StabilityCalculator
 	private int getTotalMass(HashSet<Vector3i> _blocksToFallSet)
 	{
 		int num = 0;
-		if (_blocksToFallSet.AllAre<Vector3i>())
+		if (!_blocksToFallSet.Any<Vector3i>())
 		{
 			return num;
 		}

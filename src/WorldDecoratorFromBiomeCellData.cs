@@ -10,6 +10,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using RWG2;
+using RWG2.PathGenerators;
 
 public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 {
@@ -160,7 +162,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 							continue;
 						}
 						Prefab prefab = prefabDecorator.GetPrefab(biomePrefabDecoration.m_sPrefabName);
-						prefab.CopyBlocksIntoChunk(w, _chunk, new Vector3i(blockWorldPosX, caveY, blockWorldPosZ), cRand, _bReplaceBlocks: true);
+						prefab.CopyBlocksIntoChunk(w, _chunk, new Vector3i(blockWorldPosX, caveY, blockWorldPosZ), cRand, _bOverwriteExistingBlocks: true);
 						if (prefab.StaticSpawnerTrigger > 0)
 						{
 							// The spawner sits one block above the prop's base cell and is flagged
@@ -546,7 +548,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 					}
 				}
 				// OnBlockPlaced is skipped only at the terrain base height.
-				if (placePos.y != TerrainFromBiomeCellData.BaseHeight)
+				if (placePos.y != RWGTerrainGenerator.BaseHeight)
 				{
 					placedValue = Block.list[placedValue.type].OnBlockPlaced(_w, 0, placePos, placedValue, cRand);
 				}

@@ -139,14 +139,14 @@ public partial class XUiC_CharacterFrameWindow : XUiController
     }
 
     /// <summary>
-    /// Acts only while a stack is being dragged. TryEquipItem returns a stack, and that stack
+    /// Acts only while a stack is being dragged. SetItemInEquipmentSlot returns a stack, and that stack
     /// replaces the dragged one only when it differs from it.
     /// </summary>
     private void BtnFigurine_OnPress(XUiController _sender, EventArgs _e)
     {
         if (XUiC_DragAndDropWindow.CurrentStack != ItemStack.Empty)
         {
-            ItemStack itemStack2 = XUi.Instance.PlayerEquipment.TryEquipItem(XUiC_DragAndDropWindow.CurrentStack);
+            ItemStack itemStack2 = XUi.Instance.PlayerEquipment.SetItemInEquipmentSlot(XUiC_DragAndDropWindow.CurrentStack);
             if (XUiC_DragAndDropWindow.CurrentStack != itemStack2)
             {
                 XUiC_DragAndDropWindow.CurrentStack = itemStack2;

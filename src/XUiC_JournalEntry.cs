@@ -112,7 +112,7 @@ public class XUiC_JournalEntry : XUiController
 		this.IsDirty = true;
 	}
 
-	protected override void OnHovered(XUiController.OnHoverEventArgs _e)
+	protected override void OnHovered(OnHoverEventArgs _e)
 	{
 		base.OnHovered(_e);
 		// An empty slot never counts as hovered, so it plays no sound and shows no hover sprite.
@@ -145,7 +145,7 @@ public class XUiC_JournalEntry : XUiController
 		// the hover state.
 		if (this.IsHovered && UICamera.hoveredObject != this.ViewComponent.UiTransform.gameObject)
 		{
-			this.OnHovered(new XUiController.OnHoverEventArgs(false));
+			this.OnHovered(new OnHoverEventArgs(false));
 		}
 	}
 

@@ -7,7 +7,7 @@ public class XUiC_MapEnterWaypoint : XUiController
 	public override void Init()
 	{
 		base.Init();
-		this.myTextInput = (XUiC_TextInput)this.windowGroup.Controller.GetChildById("input");
+		this.myTextInput = (XUiC_TextInput)this.windowGroup.Controller.GetChildById("waypointName");
 		if (this.myTextInput != null)
 		{
 			this.myTextInput.Text = string.Empty;
@@ -20,7 +20,7 @@ public class XUiC_MapEnterWaypoint : XUiController
 	}
 	private void OnSubmit(XUiController _sender, string _text)
 	{
-		((XUiC_MapArea)XUi.Instance.GetWindow("mapArea").Controller).OnWaypointCreated(_text);
+		((XUiC_MapArea)XUi.Instance.GetWindow("windowMap").Controller).OnWaypointCreated(_text);
 	}
 	private void OnChange(XUiController _sender, string _text)
 	{

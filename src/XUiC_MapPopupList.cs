@@ -25,7 +25,7 @@ public class XUiC_MapPopupList : XUiController
 	{
 		if (_sender is XUiC_MapPopupEntry)
 		{
-			XUiV_Window window = XUi.Instance.GetWindow("windowMapPopupList");
+			XUiV_Window window = XUi.Instance.GetWindow("mapContextMenu");
 			float pixelRatioFactor = NGuiDragAndDropItemRoot.GetPixelRatioFactor(NGuiDragAndDropItemRoot.uiRoot);
 			XUiV_Window window2 = XUi.Instance.GetWindow("windowMapSubPopupList");
 			int value = 46;

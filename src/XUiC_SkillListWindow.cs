@@ -3,7 +3,7 @@
 /// display name and the category bar colour. Init links the child skill list and category list and
 /// registers itself with the list. The skill list child is required, since Init dereferences it. A
 /// category change stores the display name and colour and re-reads the point count. availSkillText
-/// asks the list for its count again on every binding refresh, so it stays current even without a
+/// reads the player's skill points again on every binding refresh, so it stays current even without a
 /// category change.
 /// </summary>
 public class XUiC_SkillListWindow : XUiController
@@ -37,7 +37,7 @@ public class XUiC_SkillListWindow : XUiController
     {
         currCategory = _displayName;
         barBackColor = _categoryColor;
-        availSkillPoints = this.skillList.GetSkillPointCount();
+        availSkillPoints = XUiM_Player.GetPlayer().SkillPoints;
     }
 
     public override bool GetBindingValue(ref string value, BindingItem binding)
@@ -48,7 +48,7 @@ public class XUiC_SkillListWindow : XUiController
                 value = string.Empty;
                 if (this.skillList != null)
                 {
-                    value = string.Format(availSkillPointsFormatString, skillList.GetSkillPointCount());
+                    value = string.Format(availSkillPointsFormatString, XUiM_Player.GetPlayer().SkillPoints);
                 }
                 return true;
             case "headerTitle":

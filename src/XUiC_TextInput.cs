@@ -60,7 +60,7 @@ public class XUiC_TextInput : XUiController
         // UIInput.current.
         EventDelegate.Add(input.onSubmit, OnSubmit);
         EventDelegate.Add(input.onChange, OnChange);
-        input.label = label.ViewComponent.Label;
+        input.label = ((XUiV_Label)label.ViewComponent).Label;
         if (text != null)
         {
             input.value = text;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using RWG2;
 using RWG2.Enumerations;
+using RWG2.MathUtils;
 using RWG2.PathGenerators;
 using RWG2.PathGenerators.ControlPoints;
 using RWG2.Rules;
@@ -123,14 +124,14 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
 	// A new sge has ben typed or a hidden submit has been called
 	private void sizeInput_OnSubmitHandler(XUiController _sender, string _text)
 	{
-		this.SetSeed(this.SeedInput.Text.GetHashCode());
+		this.SetSeed(this.SeedInput.Text.GetStableHashCode());
 		GenerateMap();
 	}
 
 	 // A new sge has ben typed or a hidden submit has been called
 	 void seedInput_OnSubmitHandler(XUiController _sender, string _text)
 	{
-		this.SetSeed(this.SeedInput.Text.GetHashCode());
+		this.SetSeed(this.SeedInput.Text.GetStableHashCode());
 		GenerateMap();
 	}
 
@@ -142,7 +143,7 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
 
 	private void btnGeneratePreview_OnPress(XUiController _sender, OnPressEventArgs _e)
 	{
-		this.SetSeed(this.SeedInput.Text.GetHashCode());
+		this.SetSeed(this.SeedInput.Text.GetStableHashCode());
 		GenerateMap();
 	}
 
@@ -163,7 +164,7 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
 		}
 		this.SizeInput.Text = "3";
 		this.SeedInput.Text = GamePrefs.GetString(EnumGamePrefs.GameName);
-		SetSeed(SeedInput.Text.GetHashCode());
+		SetSeed(SeedInput.Text.GetStableHashCode());
 	}
 
 	public void SetSeed(int seed)
@@ -228,10 +229,10 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
   {
     if(previewGameObject != null)
     {
-      SurfaceCreator surfaceCreater = previewGameObject.GetComponent<SurfaceCreator> ();
+      RWGSurfaceCreator surfaceCreater = previewGameObject.GetComponent<RWGSurfaceCreator> ();
       if (surfaceCreater == null)
       {
-        surfaceCreater = previewGameObject.AddComponent<SurfaceCreator> ();
+        surfaceCreater = previewGameObject.AddComponent<RWGSurfaceCreator> ();
       }
       if (surfaceCreater != null)
       {

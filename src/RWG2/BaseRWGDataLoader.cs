@@ -175,7 +175,7 @@ namespace RWG2
 
         private Vector2 GetCellOffset(Vector2i gridPosition)
         {
-            int hash = gridPosition.ToString().GetHashCode();
+            int hash = gridPosition.ToString().GetStableHashCode();
 
             if (gridPosition.x == 0 && gridPosition.y == 0)
                 return Vector2.zero;

@@ -161,7 +161,7 @@ namespace RWG2
         {
             GridPos = _gridPos;
             Center = RWGCore.Instance.GetHubCellCenterOffset(GridPos);
-            seed += seed + new Vector2(GridPos.x, GridPos.y).ToString().GetHashCode();
+            seed += seed + new Vector2(GridPos.x, GridPos.y).ToString().GetStableHashCode();
             rng = new RNG(seed);
 
             var ruleset = RWGRules.Instance.CurrentRuleset;
@@ -804,7 +804,7 @@ namespace RWG2
             if (rule != null)
             {
                 float height = 0;
-                RNG eRNG = new RNG(seed + Center.ToString().GetHashCode());
+                RNG eRNG = new RNG(seed + Center.ToString().GetStableHashCode());
 
                 int skip = structuresInCell * 10;
                 while (structuresInCell > 0 && skip > 0)
@@ -1537,10 +1537,10 @@ namespace RWG2
                 for (int y = worldMinY; y < worldMaxY; y += dis)
                 {
                     Vector2 val = CenterInWorld * x * y;
-                    RNG rnd = new RNG(val.ToString().GetHashCode());
+                    RNG rnd = new RNG(val.ToString().GetStableHashCode());
 
                     float offsetx = ((float)rnd.NextDouble()) * 0.8f * dis;
-                    RNG rnd2 = new RNG((CenterInWorld * x * y * 2.5f).ToString().GetHashCode());
+                    RNG rnd2 = new RNG((CenterInWorld * x * y * 2.5f).ToString().GetStableHashCode());
                     float offsety = ((float)rnd2.NextDouble()) * 0.8f * dis;
 
                     Vector2 b = new Vector2(x + offsetx, y + offsety);
@@ -1592,7 +1592,7 @@ namespace RWG2
 
             if (cellSpawnPoints.Count > 0)
             {
-                XUtils.Shuffle(seed + Center.ToString().GetHashCode(), ref cellSpawnPoints);
+                XUtils.Shuffle(seed + Center.ToString().GetStableHashCode(), ref cellSpawnPoints);
             }
         }
 
@@ -2018,7 +2018,7 @@ namespace RWG2
             float minA = Vector2.Dot(normal, a);
             float minB = Vector2.Dot(normal, b);
             float val = Vector2.Dot(normal, p);
-            pointOnLine = b + normal * (val - minA);
+            pointOnLine = a + normal * (val - minA);
             float lowest = 1000000;
 
             if (val < minA || val > minB)
@@ -2152,7 +2152,7 @@ namespace RWG2
 
         public float GetUniqueFloat()
         {
-            int intY = Center.ToString().GetHashCode();
+            int intY = Center.ToString().GetStableHashCode();
             RNG rng = new RNG(seed + intY);
             return (float)rng.NextDouble();
         }
@@ -2164,21 +2164,21 @@ namespace RWG2
 
         public int GetUniqueIntInRange(int min, int max, int modifier)
         {
-            int intY = Center.ToString().GetHashCode();
+            int intY = Center.ToString().GetStableHashCode();
             RNG rng = new RNG(seed + intY + min + max);
             return rng.NextInt(min, max);
         }
 
         public int GetRandomInt(int min, int max, int modifier)
         {
-            int intY = Center.ToString().GetHashCode();
+            int intY = Center.ToString().GetStableHashCode();
             RNG rng = new RNG(seed + intY + modifier);
             return rng.NextInt(min, max);
         }
 
         public float GetUniqueFloat(int offset)
         {
-            int intY = Center.ToString().GetHashCode();
+            int intY = Center.ToString().GetStableHashCode();
             RNG rng = new RNG(seed + intY + offset);
             return (float)rng.NextDouble();
         }
@@ -2248,11 +2248,11 @@ namespace RWG2
                 {
                     if (!Township.Equals(TownshipType.Wilderness))
                     {
-                        terrainHeight = hubCell.HubGenerator.Height - TerrainFromBiomeCellData.BaseHeight - 0.5f;
+                        terrainHeight = hubCell.HubGenerator.Height - RWGTerrainGenerator.BaseHeight - 0.5f;
                     }
                     else
                     {
-                        terrainHeight = Height - TerrainFromBiomeCellData.BaseHeight - 0.5f;
+                        terrainHeight = Height - RWGTerrainGenerator.BaseHeight - 0.5f;
                     }
                     trimAmount = 1;
                     heightAdditive = 0f;
@@ -2265,7 +2265,7 @@ namespace RWG2
                         float dA = Mathf.Clamp(dist / (HalfSqDist * 2 * (HalfSqDist * 2)), 0f, 1f);
                         trimAmount = dA;
                         trimAmount *= trimAmount;
-                        float asde = ((int)Height - TerrainFromBiomeCellData.BaseHeight);
+                        float asde = ((int)Height - RWGTerrainGenerator.BaseHeight);
                         float bv = terrainHeight - asde;
                         bv *= trimAmount;
                         terrainHeight = asde + bv;

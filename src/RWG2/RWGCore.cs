@@ -155,7 +155,7 @@ namespace RWG2
 
                 if (currentPosition != Vector2i.zero)
                 {
-                    int result = currentPosition.ToString().GetHashCode();
+                    int result = currentPosition.ToString().GetStableHashCode();
                     output.x = ((float)currentPosition.x) + (float)(new RNG(seed + result).NextDouble() * RWGRules.Instance.CurrentRuleset.CellOffset);
                     output.y = ((float)currentPosition.y) + (float)(new RNG(seed + result + 1).NextDouble() * RWGRules.Instance.CurrentRuleset.CellOffset);
                 }

@@ -7,8 +7,14 @@ public class UIEventListener : MonoBehaviour
 
 	public delegate void BoolDelegate(GameObject go, bool state);
 
+	public delegate void FloatDelegate(GameObject go, float delta);
+
+	public delegate void VectorDelegate(GameObject go, Vector2 delta);
+
 	public VoidDelegate onClick;
 	public BoolDelegate onHover;
+	public FloatDelegate onScroll;
+	public VectorDelegate onDrag;
 
 	protected void OnClick()
 	{
@@ -23,6 +29,22 @@ public class UIEventListener : MonoBehaviour
 		if (this.onHover != null)
 		{
 			this.onHover(base.gameObject, _isOver);
+		}
+	}
+
+	protected void OnScroll(float _delta)
+	{
+		if (this.onScroll != null)
+		{
+			this.onScroll(base.gameObject, _delta);
+		}
+	}
+
+	protected void OnDrag(Vector2 _delta)
+	{
+		if (this.onDrag != null)
+		{
+			this.onDrag(base.gameObject, _delta);
 		}
 	}
 

@@ -54,4 +54,15 @@ public class UIWidget : UIRect
 			};
 		}
 	}
+
+	public void SetDimensions(int _width, int _height)
+	{
+		this.width = _width;
+		this.height = _height;
+	}
+
+	// The widget's per-frame refresh (geometry, fill); nothing is drawn here.
+	public virtual void Update()
+	{
+	}
 }

@@ -1,11 +1,41 @@
-// Plays the engine's part: builds the scene that the engine would load and runs frames until Application.Quit().
+// Plays the engine's part: loads the first scene, runs frames (about 30 a second) until Application.Quit().
 using System;
+using System.Diagnostics;
+using System.Threading;
+using UnityEngine;
 
 public static class Program
 {
+	private const int cFrameMs = 33;
+
 	public static int Main(string[] _args)
 	{
-		Console.WriteLine("Player: no scene can be built yet");
+		// The game reads the command line itself (Environment.GetCommandLineArgs), as under the engine.
+		bool dedicated = Array.IndexOf(_args, "-dedicated") >= 0;
+		bool interrupted = false;
+		Console.CancelKeyPress += delegate(object _sender, ConsoleCancelEventArgs _e)
+		{
+			_e.Cancel = true;
+			interrupted = true;
+		};
+		EngineLoop.LoadLevelHandler = Scenes.Build;
+		Application.LoadLevel(dedicated ? Scenes.Dedicated : Scenes.Splash);
+		Stopwatch frame = new Stopwatch();
+		while (!EngineLoop.QuitRequested)
+		{
+			if (interrupted)
+			{
+				Application.Quit();
+				break;
+			}
+			frame.Restart();
+			EngineLoop.RunFrame();
+			int left = cFrameMs - (int)frame.ElapsedMilliseconds;
+			if (left > 0)
+			{
+				Thread.Sleep(left);
+			}
+		}
 		return 0;
 	}
 }

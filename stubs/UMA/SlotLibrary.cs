@@ -1,5 +1,6 @@
 // Stands in for UMA's SlotLibrary: the slot assets known to the scene, instantiated by name.
 using System.Collections.Generic;
+using System.Xml;
 using UnityEngine;
 
 namespace UMA
@@ -7,6 +8,33 @@ namespace UMA
 	public class SlotLibrary : MonoBehaviour
 	{
 		readonly Dictionary<string, SlotDataAsset> slots = new Dictionary<string, SlotDataAsset>();
+
+		/// <summary>
+		/// Takes the scene's slot assets from Resources/UMA/Slots: &lt;slot name=".."&gt; elements
+		/// with the &lt;bone name=".." parent=".."/&gt; elements of their mesh.
+		/// </summary>
+		void Awake()
+		{
+			TextAsset text = Resources.Load("UMA/Slots") as TextAsset;
+			if (text == null)
+			{
+				return;
+			}
+			XmlDocument doc = new XmlDocument();
+			doc.LoadXml(text.text);
+			foreach (XmlElement slot in doc.DocumentElement.GetElementsByTagName("slot"))
+			{
+				XmlNodeList bones = slot.GetElementsByTagName("bone");
+				SlotDataAsset asset = new SlotDataAsset(slot.GetAttribute("name"));
+				asset.umaBones = new UMATransform[bones.Count];
+				for (int i = 0; i < bones.Count; i++)
+				{
+					XmlElement bone = (XmlElement)bones[i];
+					asset.umaBones[i] = new UMATransform(bone.GetAttribute("name"), bone.GetAttribute("parent"));
+				}
+				AddSlotAsset(asset);
+			}
+		}
 
 		public void AddSlotAsset(SlotDataAsset _slot)
 		{

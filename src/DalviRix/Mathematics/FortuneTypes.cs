@@ -552,7 +552,7 @@ namespace DalviRix.Mathematics.Sweep
 
 namespace DalviRix.Mathematics
 {
-    public abstract class Fortune
+    public abstract partial class Fortune
     {
         #region Protected Ctors
 

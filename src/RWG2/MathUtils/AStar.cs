@@ -92,12 +92,12 @@ namespace RWG2.MathUtils
             int index;
             for (index = 0; index < dataset.HubPathNodes.Length; index++)
             {
-                if (dataset.HubPathNodes[index].Area.Contains(start, true))
+                if (!startFound && dataset.HubPathNodes[index].Area.Contains(start, true))
                 {
                     start = new Vector2(dataset.HubPathNodes[index].IndexX, dataset.HubPathNodes[index].IndexY);
                     startFound = true;
                 }
-                if (dataset.HubPathNodes[index].Area.Contains(end, true))
+                if (!endFound && dataset.HubPathNodes[index].Area.Contains(end, true))
                 {
                     end = new Vector2(dataset.HubPathNodes[index].IndexX, dataset.HubPathNodes[index].IndexY);
                     endFound = true;

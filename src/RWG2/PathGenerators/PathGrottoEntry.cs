@@ -12,7 +12,7 @@ namespace RWG2.PathGenerators
         public PathGrottoEntry(Vector3 _startPoint, HubCell _parent, int _depth)
             : base(_startPoint, _parent)
         {
-            startRng = new RNG(_startPoint.ToString().GetHashCode());
+            startRng = new RNG(_startPoint.ToString().GetStableHashCode());
             subdivisions = 10;
             depth = _depth;
             SetupDefaults(BlockValue.Air, 12, 3);
@@ -40,7 +40,7 @@ namespace RWG2.PathGenerators
             PathPoint3D pathPoint;
 
             PathPoint3D first = Points[0];
-            RNG = new RNG(first.Point.ToString().GetHashCode() + pathMaterial.type.GetHashCode());
+            RNG = new RNG(first.Point.ToString().GetStableHashCode() + pathMaterial.type.GetHashCode());
 
             for (i = 1; i < subdivisions; i++)
             {

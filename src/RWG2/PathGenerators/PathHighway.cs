@@ -174,7 +174,7 @@ namespace RWG2.PathGenerators
             PathPoint pathPoint2;
 
             PathPoint first = Points[0];
-            RNG = new RNG(first.Point.ToString().GetHashCode());
+            RNG = new RNG(first.Point.ToString().GetStableHashCode());
 
             skewedOffset = offsetDist * 2;
             for (i = 2; i < Points.Count - 2; i++)

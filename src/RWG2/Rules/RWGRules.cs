@@ -154,7 +154,7 @@ namespace RWG2.Rules
 
         public CellRule GetRandomCellRule(Vector2i _gridPos)
         {
-            RNG rng = new RNG(RWGCore.Instance.Seed + _gridPos.ToString().GetHashCode());
+            RNG rng = new RNG(RWGCore.Instance.Seed + _gridPos.ToString().GetStableHashCode());
             Vector2 vGridPos = new Vector2(_gridPos.x, _gridPos.y);
             float f_probTemp = 0;
 

@@ -22,7 +22,7 @@ namespace RWG2.Rules {
 		}
 
 		public HubRule GetRandomHubRule(Vector2 _pos) {
-			RNG rand = new RNG (RWGCore.Instance.Seed + _pos.ToString().GetHashCode ());
+			RNG rand = new RNG (RWGCore.Instance.Seed + _pos.ToString().GetStableHashCode ());
 			
 			float probSum = 0;
 			foreach (string ruleName in HubRules.Keys) {
@@ -47,7 +47,7 @@ namespace RWG2.Rules {
 		}
 
 		public WildernessRule GetRandomWildernessRule(Vector2 _pos) {
-			RNG rand = new RNG (RWGCore.Instance.Seed + _pos.ToString().GetHashCode ());
+			RNG rand = new RNG (RWGCore.Instance.Seed + _pos.ToString().GetStableHashCode ());
 
 			float probSum = 0;
 			foreach (string ruleName in WildernessRules.Keys) {
@@ -92,7 +92,7 @@ namespace RWG2.Rules {
 		}
 
 		public PrefabSpawnRule GetRandomPrefabSpawnRule(Vector2 _pos){
-			RNG rand = new RNG (RWGCore.Instance.Seed + _pos.ToString ().GetHashCode ());
+			RNG rand = new RNG (RWGCore.Instance.Seed + _pos.ToString ().GetStableHashCode ());
 
 			float probSum = 0;
 			foreach (string ruleName in PrefabSpawnRules.Keys) {
@@ -129,7 +129,7 @@ namespace RWG2.Rules {
 		}
 		
 		public PrefabSpawnRule GetRandomPrefabSpawnRule(Vector2 _pos){
-			RNG rand = new RNG (RWGCore.Instance.Seed + _pos.ToString ().GetHashCode ());
+			RNG rand = new RNG (RWGCore.Instance.Seed + _pos.ToString ().GetStableHashCode ());
 
 			float probSum = 0;
 			foreach (string ruleName in PrefabSpawnRules.Keys) {
@@ -169,7 +169,7 @@ namespace RWG2.Rules {
 		}
 
 		public PrefabInfo GetRandomPrefab(Vector2 pos, HubCell.TownshipType township = HubCell.TownshipType.Any, HubCell.LotType lotType = HubCell.LotType.Any, string biomeName = "", Vector2 lotSize = new Vector2()){
-			RNG rand = new RNG (RWGCore.Instance.Seed + pos.ToString ().GetHashCode ());
+			RNG rand = new RNG (RWGCore.Instance.Seed + pos.ToString ().GetStableHashCode ());
 
 			List<PrefabInfo> tempPrefabs = prefabs.Where(a => a.SpawnedCount < a.MaxCount
 			                                             && (a.FilteredList ? true
@@ -182,7 +182,7 @@ namespace RWG2.Rules {
 
 			float pSum = 0;
 
-			XUtils.Shuffle (RWGCore.Instance.Seed + pos.ToString ().GetHashCode (), ref tempPrefabs);
+			XUtils.Shuffle (RWGCore.Instance.Seed + pos.ToString ().GetStableHashCode (), ref tempPrefabs);
 
 			float p = (float)rand.NextDouble ();
 			for (int i = 0; i < tempPrefabs.Count; i++) {
@@ -261,7 +261,7 @@ namespace RWG2.Rules {
 		}
 
 		public PrefabInfo GetRandomPrefab(Vector2 pos, HubCell.TownshipType township = HubCell.TownshipType.Any, HubCell.LotType lotType = HubCell.LotType.Any, string biomeName = "", Vector2 lotSize = new Vector2()){
-			RNG rand = new RNG (RWGCore.Instance.Seed + pos.ToString ().GetHashCode ());
+			RNG rand = new RNG (RWGCore.Instance.Seed + pos.ToString ().GetStableHashCode ());
 
 			if (!FilteredList)
 				return this;
@@ -284,7 +284,7 @@ namespace RWG2.Rules {
 			
 			float pSum = 0;
 
-			XUtils.Shuffle (RWGCore.Instance.Seed + pos.ToString ().GetHashCode (), ref tempPrefabs);
+			XUtils.Shuffle (RWGCore.Instance.Seed + pos.ToString ().GetStableHashCode (), ref tempPrefabs);
 
 			for (int i = 0; i < tempPrefabs.Count; i++) {
 				pSum += tempPrefabs [i].Prob;

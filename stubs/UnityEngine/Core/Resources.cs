@@ -1,4 +1,4 @@
-// Stands in for the engine (UnityEngine): assets read from <game folder>/Data/Resources; text files load as TextAssets, the rest as null.
+// Stands in for the engine (UnityEngine): assets read from <game folder>/Data/Resources; text files load as TextAssets, PNG images as Texture2D, the rest as null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -102,7 +102,8 @@ namespace UnityEngine
 		// The same file gives the same asset until it is unloaded.
 		private static Object LoadFile(string _file)
 		{
-			if (Array.IndexOf(textExtensions, Path.GetExtension(_file).ToLowerInvariant()) < 0)
+			string extension = Path.GetExtension(_file).ToLowerInvariant();
+			if (extension != ".png" && Array.IndexOf(textExtensions, extension) < 0)
 			{
 				return null;
 			}
@@ -110,7 +111,17 @@ namespace UnityEngine
 			{
 				if (!loaded.TryGetValue(_file, out Object asset))
 				{
-					asset = new TextAsset(File.ReadAllBytes(_file)) { name = Path.GetFileNameWithoutExtension(_file) };
+					if (extension == ".png")
+					{
+						Texture2D texture = new Texture2D(1, 1);
+						texture.LoadImage(File.ReadAllBytes(_file));
+						asset = texture;
+					}
+					else
+					{
+						asset = new TextAsset(File.ReadAllBytes(_file));
+					}
+					asset.name = Path.GetFileNameWithoutExtension(_file);
 					loaded[_file] = asset;
 				}
 				return asset;

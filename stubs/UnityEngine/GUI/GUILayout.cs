@@ -50,6 +50,11 @@ namespace UnityEngine
 			return _text;
 		}
 
+		public static bool Button(string _text, params GUILayoutOption[] _options)
+		{
+			return false;
+		}
+
 		public static bool Toggle(bool _value, string _text, params GUILayoutOption[] _options)
 		{
 			return _value;

@@ -73,6 +73,12 @@ namespace UnityEngine
 			return _point.x >= xMin && _point.x < xMax && _point.y >= yMin && _point.y < yMax;
 		}
 
+		// With _allowInverse a rectangle of negative width or height is first turned the right way round.
+		public bool Contains(Vector3 _point, bool _allowInverse)
+		{
+			return (_allowInverse ? Ordered(this) : this).Contains(new Vector2(_point.x, _point.y));
+		}
+
 		public bool Overlaps(Rect _other)
 		{
 			return _other.xMax > xMin && _other.xMin < xMax && _other.yMax > yMin && _other.yMin < yMax;

@@ -4,6 +4,7 @@ namespace UnityEngine
 	public static class QualitySettings
 	{
 		public static int vSyncCount = 1;
+		public static int masterTextureLimit;
 		public static BlendWeights blendWeights = BlendWeights.FourBones;
 	}
 

@@ -190,6 +190,12 @@ namespace UnityEngine
 			this.height = _height;
 		}
 
+		// Nothing is drawn, so there is no buffer to make; it always succeeds.
+		public bool Create()
+		{
+			return true;
+		}
+
 		public static RenderTexture GetTemporary(int _width, int _height)
 		{
 			return new RenderTexture(_width, _height, 0);

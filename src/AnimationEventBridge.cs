@@ -1,0 +1,9 @@
+/*
+ * Sits on a character's model, where the animator raises its animation events, so that the events
+ * reach the model's scripts; the stand-in animator raises none.
+ */
+using UnityEngine;
+
+public class AnimationEventBridge : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// An item attribute scaling with quality: light intensity.
+/// </summary>
+public class AttributeLightIntensity : AttributeBase
+{
+}

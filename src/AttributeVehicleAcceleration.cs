@@ -1,0 +1,6 @@
+/// <summary>
+/// An item attribute scaling with quality: vehicle acceleration.
+/// </summary>
+public class AttributeVehicleAcceleration : AttributeBase
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// An item attribute scaling with quality: vehicle braking.
+/// </summary>
+public class AttributeVehicleBraking : AttributeBase
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// An item attribute scaling with quality: vehicle drag.
+/// </summary>
+public class AttributeVehicleDrag : AttributeBase
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// An item attribute scaling with quality: vehicle idle seconds per liter.
+/// </summary>
+public class AttributeVehicleIdleSecondsPerLiter : AttributeBase
+{
+}

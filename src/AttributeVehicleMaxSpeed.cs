@@ -1,0 +1,6 @@
+/// <summary>
+/// An item attribute scaling with quality: vehicle max speed.
+/// </summary>
+public class AttributeVehicleMaxSpeed : AttributeBase
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// An item attribute scaling with quality: vehicle meters per liter.
+/// </summary>
+public class AttributeVehicleMetersPerLiter : AttributeBase
+{
+}

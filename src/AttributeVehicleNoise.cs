@@ -1,0 +1,6 @@
+/// <summary>
+/// An item attribute scaling with quality: vehicle noise.
+/// </summary>
+public class AttributeVehicleNoise : AttributeBase
+{
+}

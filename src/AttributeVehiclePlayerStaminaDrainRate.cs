@@ -1,0 +1,6 @@
+/// <summary>
+/// An item attribute scaling with quality: vehicle player stamina drain rate.
+/// </summary>
+public class AttributeVehiclePlayerStaminaDrainRate : AttributeBase
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// An item attribute scaling with quality: vehicle start chance.
+/// </summary>
+public class AttributeVehicleStartChance : AttributeBase
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// An item attribute scaling with quality: vehicle start delay in seconds.
+/// </summary>
+public class AttributeVehicleStartDelayInSeconds : AttributeBase
+{
+}

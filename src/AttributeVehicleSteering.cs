@@ -1,0 +1,6 @@
+/// <summary>
+/// An item attribute scaling with quality: vehicle steering.
+/// </summary>
+public class AttributeVehicleSteering : AttributeBase
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// An item attribute scaling with quality: vehicle traction.
+/// </summary>
+public class AttributeVehicleTraction : AttributeBase
+{
+}

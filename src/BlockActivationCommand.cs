@@ -1,0 +1,18 @@
+/// <summary>
+/// One entry of a block's activation menu: its text, its icon and whether it is offered now.
+/// </summary>
+public struct BlockActivationCommand
+{
+	public string text;
+
+	public string icon;
+
+	public bool enabled;
+
+	public BlockActivationCommand(string _text, string _icon, bool _enabled)
+	{
+		this.text = _text;
+		this.icon = _icon;
+		this.enabled = _enabled;
+	}
+}

@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The player this game instance is played by: its controls and user, first or third person view,
+/// the friends it tracks on the map, how hidden it is from enemies, where its shots
+/// start, and the spawn-in screen effect and death screen settings.
+/// </summary>
+public class EntityPlayerLocal : EntityPlayer
+{
+	public static bool deathScreenLocked;
+
+	public static bool bPlayingSpawnIn;
+
+	public static float spawnInTime;
+
+	public static float spawnInEffectDuration = 3f;
+
+	public static float spawnInEffectSpeed = 1f;
+
+	public PlayerActionsLocal playerInput;
+
+	public UserProfile user;
+
+	public List<int> trackedFriendEntityIds = new List<int>();
+
+	public bool bFirstPersonView = true;
+
+	public AIDirector.StealthState StealthState = AIDirector.StealthState.Hidden;
+
+	public AIDirector.StealthReason StealthReason;
+
+	protected override void Awake()
+	{
+		base.Awake();
+		if (PlayerInputManager.Instance != null)
+		{
+			playerInput = PlayerInputManager.Instance.PlayerList[0];
+		}
+	}
+
+	public void SwitchFirstPersonView(bool _bFirstPerson)
+	{
+		bFirstPersonView = _bFirstPerson;
+		SwitchModelView(_bFirstPerson ? EnumEntityModelView.FirstPerson : EnumEntityModelView.ThirdPerson);
+	}
+
+	public void TurnOffLightFlares()
+	{
+		inventory.TurnOffLightFlares();
+	}
+
+	/// <summary>
+	/// The point at the crosshair where shots start: the eyes, spread by _spread.
+	/// </summary>
+	public Vector3 GetCrosshairPosition3D(float _spread, float _offset, Vector3 _muzzlePos)
+	{
+		return getHeadPosition() + Random.insideUnitSphere * _spread;
+	}
+
+	/// <summary>
+	/// A shot's start near the eyes, scattered by _spread plus the weapon's _offset.
+	/// </summary>
+	public Vector3 GetShotStartPositionRandom(float _spread, float _offset, Vector3 _muzzlePos)
+	{
+		return getHeadPosition() + Random.insideUnitSphere * (_spread + _offset);
+	}
+
+	public void NotifySneakDamage()
+	{
+		GameManager.Instance.ShowTooltip(Localization.Get("ttSneakDamage", string.Empty));
+	}
+
+	public void NotifyDamageMultiplier(int _multiplier)
+	{
+		GameManager.Instance.ShowTooltip("ttDamageMultiplier", _multiplier.ToString());
+	}
+}

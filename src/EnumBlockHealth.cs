@@ -1,0 +1,7 @@
+/// <summary>
+/// Block durability factor as the BlockDurabilityModifier stat holds it.
+/// </summary>
+public enum EnumBlockHealth
+{
+	Normal = 1
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Owns the shared chunk observers handed out for chunk positions.
+/// </summary>
+public class SharedChunkObserverCache
+{
+}

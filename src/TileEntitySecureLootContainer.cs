@@ -1,0 +1,9 @@
+/// <summary>
+/// Storage that players own and lock.
+/// </summary>
+public class TileEntitySecureLootContainer : TileEntitySecure
+{
+	public TileEntitySecureLootContainer(Chunk _chunk) : base(_chunk)
+	{
+	}
+}
