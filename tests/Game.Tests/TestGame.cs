@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using UnityEngine;
+using UnityEngine.Networking;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -13,6 +17,12 @@ using Xunit;
 public static class TestGame
 {
 	private static bool bDataLoaded;
+
+	private static GameManager server;
+
+	private static bool bServerTried;
+
+	private static int players;
 
 	[ModuleInitializer]
 	internal static void SetFolders()
@@ -32,11 +42,141 @@ public static class TestGame
 		}
 	}
 
+	// The dedicated server, started in this process as the Player starts it (once a run, on free
+	// ports); returns when it has logged its ready line. The game parses the command line once a
+	// process, so this parses the server's before the scene would parse the test host's.
+	public static GameManager Server()
+	{
+		if (server == null)
+		{
+			Assert.False(bServerTried, "the dedicated server did not start (see the first test that asked for it)");
+			bServerTried = true;
+			bool ready = false;
+			Application.LogCallback onLog = delegate(string _text, string _stack, LogType _type)
+			{
+				ready |= _text.Contains("Dedicated server ready");
+			};
+			Application.logMessageReceived += onLog;
+			GameManager.IsDedicatedServer = true;
+			GamePrefs.Set(EnumGamePrefs.ControlPanelPort, FreePort());
+			new GameStartupHelper().ParseCommandLine(new string[] { "-dedicated", "-gamename=Tests", "-port=" + FreePort() });
+			EngineLoop.LoadLevelHandler = Scenes.Build;
+			Application.LoadLevel(Scenes.Dedicated);
+			for (int i = 0; i < 1000 && !ready; i++)
+			{
+				Frames(1);
+			}
+			Application.logMessageReceived -= onLog;
+			Assert.True(ready, "the dedicated server did not reach its ready line");
+			server = GameManager.Instance;
+			bDataLoaded = true;
+		}
+		return server;
+	}
+
+	// A player spawned on the server as a joining client's player is once the client is in (tests
+	// begin behind its sign-in, which Steam refuses here). The client's end is a TestClient.
+	public static EntityPlayer SpawnPlayer(string _name = "Tester")
+	{
+		GameManager gameManager = Server();
+		TestClient client = new TestClient();
+		ClientInfo cInfo = new ClientInfo();
+		cInfo.network = client;
+		cInfo.netConnection = new INetConnection[] { client, client };
+		cInfo.playerId = "7656119800000" + (++players).ToString("0000");
+		cInfo.playerName = _name;
+		ConnectionManager.Instance.AddClient(cInfo);
+		gameManager.RequestToEnterGame(cInfo);
+		gameManager.RequestToSpawnPlayer(cInfo, 2, new PlayerProfile());
+		return (EntityPlayer)gameManager.World.GetEntity(cInfo.entityId);
+	}
+
+	public static int FreePort()
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return port;
+	}
+
 	public static void Frames(int _count, float _deltaTime = 0.05f)
 	{
 		for (int i = 0; i < _count; i++)
 		{
 			EngineLoop.RunFrame(_deltaTime);
 		}
+	}
+}
+
+/// <summary>
+/// A test client's end of its connection to the server: keeps the packages the server sends it;
+/// nothing comes back, and dropping it just lets it go.
+/// </summary>
+public class TestClient : INetConnection, INetworkServer
+{
+	public readonly List<NetPackage> Packages = new List<NetPackage>();
+
+	private bool bDisconnected;
+
+	public void AddToSendQueue(NetPackage _package)
+	{
+		Packages.Add(_package);
+	}
+
+	public void FlushSendQueue()
+	{
+	}
+
+	public List<NetPackage> GetPackages()
+	{
+		return new List<NetPackage>();
+	}
+
+	public void AppendToReaderStream(byte[] _data, int _size)
+	{
+	}
+
+	public void Disconnect()
+	{
+		bDisconnected = true;
+	}
+
+	public bool IsDisconnected()
+	{
+		return bDisconnected;
+	}
+
+	public void InitCallbacks(bool _dedicated)
+	{
+	}
+
+	public NetworkConnectionError StartServer(string _password)
+	{
+		return NetworkConnectionError.NoError;
+	}
+
+	public void StopServer()
+	{
+	}
+
+	public void DropClient(ClientInfo _clientInfo)
+	{
+		Disconnect();
+	}
+
+	public NetworkError SendData(ClientInfo _clientInfo, int _channel, byte[] _data)
+	{
+		return NetworkError.Ok;
+	}
+
+	public string GetIP(ClientInfo _cInfo)
+	{
+		return string.Empty;
+	}
+
+	public int GetPing(ClientInfo _cInfo)
+	{
+		return 0;
 	}
 }
