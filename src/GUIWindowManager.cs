@@ -93,6 +93,7 @@ public class GUIWindowManager : MonoBehaviour
 		open.bModal = _bModal;
 		open.bIsNotEscClosable = _bIsNotEscClosable;
 		openWindows.Add(open);
+		Log.Out("Window " + _window.id + " opened");
 		_window.OnOpen();
 		updateMouse();
 	}

@@ -114,7 +114,7 @@ public partial class GameStartupHelper
                 {
                     int mode = 0;
                     bool parseSuccess = int.TryParse(args[i].Substring(args[i].IndexOf('=') + 1), out mode);
-                    GamePrefs.Set(EnumGamePrefs.GameMode, mode);
+                    GamePrefs.Set(EnumGamePrefs.GameMode, GameMode.GetGameModeForId(mode)?.GetType().Name ?? GamePrefs.GetString(EnumGamePrefs.GameMode));
                 }
                 else if (args[i].StartsWith("-difficulty="))
                 {

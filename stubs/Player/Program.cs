@@ -1,6 +1,7 @@
 // Plays the engine's part: loads the first scene, runs frames (about 30 a second) until Application.Quit().
 using System;
 using System.Diagnostics;
+using System.Runtime.InteropServices;
 using System.Threading;
 using UnityEngine;
 
@@ -18,6 +19,12 @@ public static class Program
 			_e.Cancel = true;
 			interrupted = true;
 		};
+		// A service manager's stop (SIGTERM) quits the game as Ctrl-C does.
+		using PosixSignalRegistration term = PosixSignalRegistration.Create(PosixSignal.SIGTERM, delegate(PosixSignalContext _context)
+		{
+			_context.Cancel = true;
+			interrupted = true;
+		});
 		EngineLoop.LoadLevelHandler = Scenes.Build;
 		Application.LoadLevel(dedicated ? Scenes.Dedicated : Scenes.Splash);
 		Stopwatch frame = new Stopwatch();

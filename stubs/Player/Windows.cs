@@ -426,7 +426,13 @@ Prefabs/InvItem/spriteIcon | UISprite
 Prefabs/InvItem/spriteIcon/spriteBookKnown | UISprite
 Prefabs/InvItem/spriteHealth | UISprite
 Prefabs/InvItem/spriteHealthBackground | UISprite
-NGUI/WdwCrafting/InvGridCrafting | NGuiInvGridCrafting
+NGUI/WdwCrafting/InvGridCrafting | NGuiInvGridCrafting{prefabItem=@Prefabs/InvItem;prefabSlot=@Prefabs/InvSlot;row=3;col=3;CraftedGrid=@NGUI/WdwCrafting/CraftedGrid;RecipeList=@NGUI/WdwCrafting/WindowContainer/ListCraftables;btnCraft=@NGUI/WdwCrafting/ButtonCraft;InvGridQuickDrop=@NGUI/WdwBag/BagGrid}
+NGUI/WdwCrafting/InvGridCrafting/Grid | UIGrid
+NGUI/WdwCrafting/CraftedGrid | NGuiInvGridCrafted{prefabItem=@Prefabs/InvItem;prefabSlot=@Prefabs/InvSlot;row=1;col=1;InvGridQuickDrop=@NGUI/WdwBag/BagGrid}
+NGUI/WdwCrafting/CraftedGrid/Grid | UIGrid
+NGUI/WdwCrafting/WindowContainer/ListCraftables | NGuiListCraftableItems{prefabListItem=@Prefabs/ListItem;InvGridCraftingGrid=@NGUI/WdwCrafting/InvGridCrafting;InvGridBag=@NGUI/WdwBag/BagGrid;InvGridQuickAccess=@NGUI/WdwQuickAccess/QuickGrid}
+NGUI/WdwCrafting/WindowContainer/ListCraftables/SelectableItems/Items | UIGrid
+NGUI/WdwCrafting/ButtonCraft | UIButton NGuiButtonOnClickHandler
 NGUI/WdwCraftingEditor
 NGUI/WdwEditSpawnerBlock
 NGUI/WdwZombieCounter
