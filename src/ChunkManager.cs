@@ -97,6 +97,7 @@ public class ChunkManager
 					if (chunk != null)
 					{
 						observer.mapDatabase.Add(chunk);
+						ModManager.CalcChunkColorsDone(chunk);
 					}
 				}
 			}

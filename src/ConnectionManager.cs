@@ -51,11 +51,11 @@ public class ConnectionManager : SingletonMonoBehaviour<ConnectionManager>
 			disconnect(connectionToServer);
 			connectionToServer = null;
 		}
-		foreach (ClientInfo cInfo in clients.List)
+		// Each client leaves the game as it would on its own (its player is saved and unloaded).
+		foreach (ClientInfo cInfo in clients.List.ToArray())
 		{
-			disconnect(cInfo.netConnection);
+			Net_PlayerDisconnected(cInfo);
 		}
-		clients.Clear();
 		clientId = -1;
 		Steam.Network.Disconnect();
 	}

@@ -37,6 +37,7 @@ public partial class GameManager : INetConnectionCallbacks
 		}
 		else
 		{
+			ModManager.PlayerLogin(_cInfo, _compatibilityVersion);
 			// Steam checks every client's ticket; its refusal kicks the client.
 			if (authServer == null)
 			{
@@ -96,10 +97,12 @@ public partial class GameManager : INetConnectionCallbacks
 		clientObservers[_cInfo] = AddChunkObserver(pos, false, _chunkViewDim, player.entityId);
 		_cInfo.SendPackage(new NetPackagePlayerId(player.entityId, 0));
 		Log.Out("Player " + _cInfo.playerName + " spawned as entity " + player.entityId + " at " + pos);
+		ModManager.PlayerSpawning(_cInfo, _chunkViewDim, _playerProfile);
 	}
 
 	public void SavePlayerData(ClientInfo _cInfo, PlayerDataFile _playerDataFile)
 	{
+		ModManager.SavePlayerData(_cInfo, _playerDataFile);
 		_playerDataFile.Save(playerDataDir(), _cInfo.playerId);
 	}
 
@@ -123,9 +126,10 @@ public partial class GameManager : INetConnectionCallbacks
 		{
 			PlayerDataFile playerData = new PlayerDataFile();
 			playerData.FromPlayer(player);
-			playerData.Save(playerDataDir(), _cInfo.playerId);
+			SavePlayerData(_cInfo, playerData);
 			World.RemoveEntity(player.entityId, EnumRemoveEntityReason.Unloaded);
 		}
+		ModManager.PlayerDisconnected(_cInfo, bQuitting);
 		Log.Out("Player " + _cInfo.playerName + " left the game");
 	}
 

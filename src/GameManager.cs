@@ -80,6 +80,9 @@ public partial class GameManager : MonoBehaviour
 
 	private float sendPlayerDataFileIn = -1f;
 
+	// Set once the application quits: the clients then leave because the server stops.
+	private bool bQuitting;
+
 	// Who holds each opened container (a tile entity, or an entity's id for an entity's storage).
 	private readonly Dictionary<object, int> lockedContainers = new Dictionary<object, int>();
 
@@ -214,6 +217,7 @@ public partial class GameManager : MonoBehaviour
 	// The shutdown command quits: the running game is saved and stopped.
 	protected void OnApplicationQuit()
 	{
+		bQuitting = true;
 		if (gameStateManager != null && gameStateManager.IsGameStarted())
 		{
 			SaveLocalPlayerData();
