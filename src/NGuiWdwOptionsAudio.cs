@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public partial class NGuiWdwOptionsAudio : MonoBehaviour, INGuiButtonOnClick
+public class NGuiWdwOptionsAudio : MonoBehaviour, INGuiButtonOnClick
 {
 	protected void Awake()
 	{
