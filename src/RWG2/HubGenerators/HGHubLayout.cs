@@ -1,7 +1,7 @@
 /*
  * A hub laid out by a hub layout of the rules: its streets and lots, placed relative to the hub's
- * position, on ground flattened to the hub's height. A lot without a prefab of its own takes one
- * from the hub rule's prefab spawn rule by its zoning.
+ * position, on ground flattened to the hub's height. A lot without a prefab of its own (or whose
+ * prefab does not load) takes one from the hub rule's prefab spawn rule by its zoning.
  */
 using RWG2.MathUtils;
 using RWG2.PathGenerators;
@@ -68,8 +68,9 @@ namespace RWG2.HubGenerators
 				lot.Township = township;
 				lot.Height = Height;
 				lot.FlattenGround = true;
-				lot.PrefabName = info.PrefabName;
-				if (string.IsNullOrEmpty(lot.PrefabName) && prefabSpawnRule != null)
+				// a prefab that does not load is passed over, as the rules' own picks pass it over
+				lot.PrefabName = string.IsNullOrEmpty(info.PrefabName) || RWGRules.Instance.GetPrefab(info.PrefabName) == null ? string.Empty : info.PrefabName;
+				if (lot.PrefabName.Length == 0 && prefabSpawnRule != null)
 				{
 					PrefabInfo prefab = prefabSpawnRule.GetRandomPrefab(lot.Area.center, township, info.Zoning, string.Empty, info.Size);
 					lot.PrefabName = prefab == null ? string.Empty : prefab.Name;
