@@ -22,6 +22,19 @@ namespace RWG2.Rules
 	{
 		public static void Load(XmlFile _xmlFile)
 		{
+			try
+			{
+				RulesFromXml.load(_xmlFile);
+			}
+			catch (Exception ex)
+			{
+				Log.Error("Cannot load XML for rules: XML " + _xmlFile.Filename + " parsing failed: " + ex.Message + ".");
+				Log.Error(ex.StackTrace);
+			}
+		}
+
+		private static void load(XmlFile _xmlFile)
+		{
 			RWGRules rules = new RWGRules();
 			XmlElement root = _xmlFile.XmlDoc.DocumentElement;
 			if (root.HasAttribute("ruleset"))
