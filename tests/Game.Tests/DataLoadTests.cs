@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -76,6 +77,29 @@ public class DataLoadTests : DataTest
 		Assert.Contains(LootContainer.lootList[2].itemsToSpawn, (LootContainer.LootEntry _e) => _e.item.type == ItemClass.GetItem("canBeans").type);
 		Assert.Equal(EntityClass.FromString("zombieMale"), EntityGroups.list["ZombiesAll"][0].entityClassId);
 		Assert.Equal("ZombiesAll", EntitySpawnerClass.list["ZombiesWasteland"].Day(0).entityGroupName);
+	}
+
+	[Fact]
+	public void MissingFileStopsTheLoadNamingIt()
+	{
+		string config = Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "game/Data/Config")).FullName;
+		foreach (string file in Directory.GetFiles(Utils.GetGameDir("Data/Config")))
+		{
+			if (Path.GetFileName(file) != "loot.xml")
+			{
+				File.Copy(file, Path.Combine(config, Path.GetFileName(file)), true);
+			}
+		}
+		string gameDir = Environment.GetEnvironmentVariable("GAME_DIR");
+		Environment.SetEnvironmentVariable("GAME_DIR", Path.Combine(Application.persistentDataPath, "game"));
+		try
+		{
+			Assert.EndsWith("loot.xml", Assert.Throws<FileNotFoundException>(() => ReloadGameData()).FileName);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_DIR", gameDir);
+		}
 	}
 
 	[Theory]
