@@ -19,13 +19,6 @@ public class StartTests
 	[DllImport("libc")]
 	private static extern int kill(int _pid, int _signal);
 
-	[Fact]
-	public void DedicatedServerStartsAndStopsWhenTheServiceStopsIt()
-	{
-		string log = player(null, cReady, "-dedicated", "-gamename=MyGame", "-port=" + TestGame.FreePort());
-		assertInOrder(log, "Version:", "System Information", "Commandline arguments:", "Loaded data", cReady, "World saved", "exit code 0");
-	}
-
 	[Theory]
 	[InlineData("-gamename=#1 bad")]
 	[InlineData("-maxPlayers=4")]
@@ -51,8 +44,9 @@ public class StartTests
 		Assert.DoesNotContain("Window TitleMenu opened", log);
 	}
 
+	// The README's start, with a mod in the game folder's Mods.
 	[Fact]
-	public void ModInTheModsFolderIsCalledAtEachMomentOfTheGame()
+	public void DedicatedServerStartsWithItsModsAndStopsWhenTheServiceStopsIt()
 	{
 		string gameDir = Directory.CreateTempSubdirectory("game-mods-").FullName;
 		Directory.CreateDirectory(gameDir + "/Data");
@@ -64,7 +58,8 @@ public class StartTests
 		File.WriteAllText(mod + "/XML/ModInfo.xml", "<xml><ModInfo><Name value=\"TestMod\"/></ModInfo></xml>");
 		File.Copy(typeof(TestMod).Assembly.Location, mod + "/TestMod.dll");
 		string log = player(gameDir, cReady, "-dedicated", "-gamename=MyGame", "-port=" + TestGame.FreePort());
-		assertInOrder(log, "TestMod: GameAwake", "TestMod: GameUpdate", "Loaded data", "TestMod: GameStartDone", cReady, "TestMod: GameShutdown");
+		assertInOrder(log, "Version:", "System Information", "Commandline arguments:", "TestMod: GameAwake", "TestMod: GameUpdate", "Loaded data",
+			"TestMod: GameStartDone", cReady, "World saved", "TestMod: GameShutdown", "exit code 0");
 	}
 
 	[Fact]
@@ -139,6 +134,7 @@ public class StartTests
 				process.Kill(true);
 			}
 			process.WaitForExit();
+			Directory.Delete(userDir, true);
 			lock (output)
 			{
 				return output.Append("exit code " + process.ExitCode).ToString();
