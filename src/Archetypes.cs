@@ -61,7 +61,8 @@ public class Archetypes
 			_skinColor = _archetype.SkinColor;
 		}
 		UMAData.UMARecipe recipe = _umaData.umaRecipe;
-		recipe.slotDataList = new SlotData[0];
+		// A place for each equipment slot on each of the four layers (index: slot + layer * 8).
+		recipe.slotDataList = new SlotData[32];
 		List<UMASlot> slots = new List<UMASlot>(_archetype.BaseSlots);
 		if (_showClothing)
 		{

@@ -67,7 +67,7 @@ public class SaveGameRowMono : MonoBehaviour
 	{
 		// Parents receive four strings: name, level, the stored mode value and the old-save flag
 		// as text.
-		this.SendMessageUpwards("SaveGameSelected", new string[] { myGameName, myGameLevel, myGameTime, oldSave.ToString() }, SendMessageOptions.DontRequireReceiver);
+		this.transform.parent.SendMessageUpwards("SelectedSaveGameChanged", new string[] { myGameName, myGameLevel, myGameTime, oldSave.ToString() }, SendMessageOptions.DontRequireReceiver);
 		this.selected = true;
 	}
 

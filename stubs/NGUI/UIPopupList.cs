@@ -1,5 +1,6 @@
-// Stands in for the NGUI library: UIPopupList, a drop-down list that keeps its items and selected value and runs onChange when it changes.
+// Stands in for the NGUI library: UIPopupList, a drop-down list that keeps its items and selected value; setting it runs onChange and sends functionName with the value to eventReceiver.
 using System.Collections.Generic;
+using UnityEngine;
 
 public class UIPopupList : UIWidgetContainer
 {
@@ -7,6 +8,10 @@ public class UIPopupList : UIWidgetContainer
 
 	public List<string> items = new List<string>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
+
+	// The receiver of the selection by message, as the scene sets it.
+	public GameObject eventReceiver;
+	public string functionName = "OnSelectionChange";
 
 	private string mSelectedItem;
 
@@ -18,14 +23,14 @@ public class UIPopupList : UIWidgetContainer
 		}
 		set
 		{
-			if (this.mSelectedItem == value)
-			{
-				return;
-			}
 			this.mSelectedItem = value;
 			UIPopupList previous = current;
 			current = this;
 			EventDelegate.Execute(this.onChange);
+			if (this.eventReceiver != null && !string.IsNullOrEmpty(this.functionName))
+			{
+				this.eventReceiver.SendMessage(this.functionName, value, SendMessageOptions.DontRequireReceiver);
+			}
 			current = previous;
 		}
 	}

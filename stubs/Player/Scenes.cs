@@ -63,12 +63,12 @@ public static class Scenes
 		}
 	}
 
-	// The camera, the character generator's libraries, the NGUI windows, the window managers, the
-	// editor's selection boxes and the console.
+	// The camera, the character generator's libraries (the UMA base that the profile creator finds
+	// by name), the NGUI windows, the window managers, the editor's selection boxes and the console.
 	private static void buildCommon()
 	{
 		camera();
-		new GameObject("UMA", typeof(UMAGenerator), typeof(SlotLibrary), typeof(OverlayLibrary), typeof(RaceLibrary));
+		new GameObject("KinaGirlBase", typeof(UMAGenerator), typeof(SlotLibrary), typeof(OverlayLibrary), typeof(RaceLibrary));
 		Dictionary<string, GameObject> objects = Load(Windows.Text);
 		GameObject ngui = objects["NGUI"];
 		List<Transform> wdws = new List<Transform>();
@@ -189,7 +189,7 @@ public static class Scenes
 	/// Builds the objects a scene text describes, one a line: "path | Component Component{field=value;...}".
 	/// A path's objects are made as needed; a "-" before a name makes that object start inactive.
 	/// A value is a number, true/false, text, or @path: that object as the field's type needs it
-	/// (GameObject, Transform or one of its components; several @paths joined by "," for an array).
+	/// (GameObject, Transform or one of its components; an array joins its values by ",", none for an empty one).
 	/// Components of types not in the build are left out. Every root is returned by name.
 	/// </summary>
 	public static Dictionary<string, GameObject> Load(string _text)
@@ -306,7 +306,7 @@ public static class Scenes
 	{
 		if (_type.IsArray)
 		{
-			string[] items = _text.Split(',');
+			string[] items = _text.Length == 0 ? new string[0] : _text.Split(',');
 			Array array = Array.CreateInstance(_type.GetElementType(), items.Length);
 			for (int i = 0; i < items.Length; i++)
 			{

@@ -160,8 +160,18 @@ NGUI/WdwOptionsPlayer/buttonEditProfileMain | UIButton NGuiButtonOnClickHandler
 NGUI/WdwOptionsPlayer/ProfileList | NGuiListProfiles{prefabListItem=@Prefabs/ListItem;OnSelectedEventReceiver=@NGUI/WdwOptionsPlayer;OnSelectedEventReceiverMethodName=OnListSelected}
 NGUI/WdwOptionsPlayer/ProfileList/SelectableItems/Items | UIGrid
 
-NGUI/WdwProfileCreator | NGuiWdwProfileCreator{customization=@NGUI/WdwProfileCreator/Customization;uiInputProfileName=@NGUI/WdwProfileCreator/CharacterCreation/InputName}
-NGUI/WdwProfileCreator/-Customization | UMACustomization
+NGUI/WdwProfileCreator | NGuiWdwProfileCreator{customization=@NGUI/WdwProfileCreator/Customization;uiInputProfileName=@NGUI/WdwProfileCreator/CharacterCreation/InputName;HideMenuItems=@NGUI/UI_Main/MainMenu_LOGO}
+NGUI/WdwProfileCreator/-Customization | UMACustomization{btnHead=@NGUI/WdwProfileCreator/Tabs/Head;btnBody=@NGUI/WdwProfileCreator/Tabs/Body;cameraTrack=@NGUI/WdwProfileCreator/Preview;sliderPrefab=@Prefabs/UmaSlider;colorPickerPrefab=@Prefabs/UmaColorPicker;extrasPickerPrefab=@Prefabs/UmaExtrasPicker}
+NGUI/WdwProfileCreator/Tabs/Head | UISprite BoxCollider UIButton NGuiButtonOnClickHandler
+NGUI/WdwProfileCreator/Tabs/Body | UISprite BoxCollider UIButton NGuiButtonOnClickHandler
+NGUI/WdwProfileCreator/Preview | Camera CameraTrack
+Prefabs/UmaSlider | UISlider BoxCollider
+Prefabs/UmaSlider/3D Text | UILabel
+Prefabs/UmaSlider/UMACustomization.sliderLabel | UILabel
+Prefabs/UmaColorPicker | UISprite BoxCollider NGuiColorPicker
+Prefabs/UmaColorPicker/3D Text | UILabel
+Prefabs/UmaExtrasPicker | BoxCollider NGuiExtrasSelector
+Prefabs/UmaExtrasPicker/3D Text | UILabel
 NGUI/WdwProfileCreator/CharacterCreation/buttonSave | UIButton NGuiButtonOnClickHandler
 NGUI/WdwProfileCreator/CharacterCreation/buttonReturn_playerOptions | UIButton NGuiButtonOnClickHandler
 NGUI/WdwProfileCreator/CharacterCreation/buttonRandomize | UIButton NGuiButtonOnClickHandler
@@ -191,7 +201,7 @@ NGUI/WdwNewGame/Primary_Panel/pnl_Game_Options/LevelTitle | UILabel
 NGUI/WdwNewGame/Primary_Panel/pnl_Game_Options/LevelName | UILabel
 NGUI/WdwNewGame/Primary_Panel/pnl_Game_Options/LevelDescription | UILabel
 NGUI/WdwNewGame/Primary_Panel/pnl_Game_Options/LevelPreview | UITexture
-NGUI/WdwNewGame/Primary_Panel/pnl_Game_Options/GameModeList | UIPopupList
+NGUI/WdwNewGame/Primary_Panel/pnl_Game_Options/GameModeList | UIPopupList{eventReceiver=@NGUI/WdwNewGame/Primary_Panel/pnl_Game_Options;functionName=GameModeChanged}
 NGUI/WdwNewGame/Primary_Panel/pnl_Game_Options/Description/Title | UILabel
 NGUI/WdwNewGame/Primary_Panel/pnl_Game_Options/Description/Content | UILabel
 NGUI/WdwNewGame/Primary_Panel/pnl_Game_Options/NewSection
@@ -216,7 +226,7 @@ Prefabs/OptionCategory/Name | UILabel
 Prefabs/OptionCategory/Grid | UIGrid
 Prefabs/OptionRow | MonoGameOptionRow{dropdownList=@Prefabs/OptionRow/Popup/List;textBox=@Prefabs/OptionRow/Input/Field;title=@Prefabs/OptionRow/Title}
 Prefabs/OptionRow/Title | UILabel
-Prefabs/OptionRow/Popup/List | UIPopupList
+Prefabs/OptionRow/Popup/List | UIPopupList{eventReceiver=@Prefabs/OptionRow;functionName=OnSelectionChanged}
 Prefabs/OptionRow/Popup/List/Label | UILabel
 Prefabs/OptionRow/Input/Field | UIInput
 Prefabs/OptionRow/Input/Field/Label | UILabel
@@ -224,7 +234,12 @@ Prefabs/LevelListItem | UILabel BoxCollider UIButtonMessage{target=@NGUI/WdwNewG
 Prefabs/LevelListItem/SelectionGlow | UISprite
 Prefabs/LevelListItemContinue | UILabel BoxCollider UIButtonMessage{target=@NGUI/WdwContinueGame/OptionPanel;functionName=LevelChanged}
 Prefabs/LevelListItemContinue/SelectionGlow | UISprite
-Prefabs/SaveGameRow | SaveGameRowMono BoxCollider
+Prefabs/SaveGameRow | BoxCollider UIButtonMessage{target=@Prefabs/SaveGameRow;functionName=SaveGameSelected} SaveGameRowMono{GameName=@Prefabs/SaveGameRow/GameName;GameDate=@Prefabs/SaveGameRow/GameDate;GameLevel=@Prefabs/SaveGameRow/GameLevel;GameTime=@Prefabs/SaveGameRow/GameTime}
+Prefabs/SaveGameRow/Background | UISprite BoxCollider UIButtonMessage
+Prefabs/SaveGameRow/GameName | UILabel
+Prefabs/SaveGameRow/GameDate | UILabel
+Prefabs/SaveGameRow/GameLevel | UILabel
+Prefabs/SaveGameRow/GameTime | UILabel
 
 NGUI/WdwContinueGame | NGuiWdwContinueGame
 NGUI/WdwContinueGame/ButtonHost | UIButton NGuiButtonOnClickHandler
@@ -253,7 +268,7 @@ NGUI/WdwContinueGame/OptionPanel/LevelTitle | UILabel
 NGUI/WdwContinueGame/OptionPanel/LevelName | UILabel
 NGUI/WdwContinueGame/OptionPanel/LevelDescription | UILabel
 NGUI/WdwContinueGame/OptionPanel/LevelPreview | UITexture
-NGUI/WdwContinueGame/OptionPanel/GameModeList | UIPopupList
+NGUI/WdwContinueGame/OptionPanel/GameModeList | UIPopupList{eventReceiver=@NGUI/WdwContinueGame/OptionPanel;functionName=GameModeChanged}
 NGUI/WdwContinueGame/OptionPanel/Description/Title | UILabel
 NGUI/WdwContinueGame/OptionPanel/Description/Content | UILabel
 NGUI/WdwContinueGame/OptionPanel/NewSection
@@ -309,7 +324,7 @@ NGUI/WdwConnectToServer/SearchButton | UIButton NGuiButtonOnClickHandler
 NGUI/WdwConnectToServer/LabelWindowTypeName | UILabel
 NGUI/WdwConnectToServer/ServerFilteringResults
 NGUI/WdwConnectToServer/CustomServerList
-NGUI/WdwConnectToServer/InputServerIP | UIInput
+NGUI/WdwConnectToServer/InputServerIP | UIInput NGuiEdtGamePref{gamePrefEnumStr=ConnectToServerIP;btnStart=@NGUI/WdwConnectToServer/Connect_Button}
 NGUI/WdwConnectToServer/InputServerPort | UIInput
 NGUI/WdwConnectToServer/InputServerName | UIInput
 

@@ -24,6 +24,8 @@ public static class TestGame
 
 	private static int players;
 
+	private static GameManager client;
+
 	[ModuleInitializer]
 	internal static void SetFolders()
 	{
@@ -91,6 +93,31 @@ public static class TestGame
 		gameManager.RequestToEnterGame(cInfo);
 		gameManager.RequestToSpawnPlayer(cInfo, 2, new PlayerProfile());
 		return (EntityPlayer)gameManager.World.GetEntity(cInfo.entityId);
+	}
+
+	// The client as the Player starts it, up to the account window where Steam's refusal stops it;
+	// the title menu then opens as a sign-in opens it (a game the client runs is left first).
+	public static GUIWindowManager Menu()
+	{
+		GameManager.IsDedicatedServer = false;
+		if (client == null || GameManager.Instance != client)
+		{
+			EngineLoop.LoadLevelHandler = Scenes.Build;
+			Application.LoadLevel(Scenes.MainMenu);
+			client = GameManager.Instance;
+			for (int i = 0; i < 1000 && !client.windowManager.IsWindowOpen(EnumNGUIWindow.AccountSteam.ToString()); i++)
+			{
+				Frames(1);
+			}
+		}
+		if (client.gameStateManager.IsGameStarted())
+		{
+			client.Disconnect();
+		}
+		client.windowManager.CloseAllOpenWindows();
+		client.windowManager.Open(EnumNGUIWindow.TitleMenu.ToString(), true, false, true);
+		Frames(1);
+		return client.windowManager;
 	}
 
 	public static int FreePort()

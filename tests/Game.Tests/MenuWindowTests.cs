@@ -1,0 +1,138 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The client's menu windows, opened from the title menu as after a sign-in, their buttons
+/// clicked as NGUI clicks them (the OnClick message).
+/// </summary>
+public class MenuWindowTests
+{
+	[Fact]
+	public void NewGameShowsTheModesOptionsAndItsStartHostsTheNamedGame()
+	{
+		GUIWindowManager windows = TestGame.Menu();
+		new ProfileSDF().SaveProfile("Tester", Color.white, Color.white, Color.white, string.Empty, string.Empty, null, true, string.Empty);
+		click(EnumNGUIWindow.TitleMenu, "BTN_NewGame");
+		Transform panel = window(EnumNGUIWindow.NewGame).Find("Primary_Panel/pnl_Game_Options");
+		Assert.Equal(3, panel.Find("Options/GameOptionPanel").childCount);
+		type(panel.Find("GameNameOption/Input/Field"), "NewGameTest");
+		click(EnumNGUIWindow.NewGame, "btn_Start");
+		Assert.False(windows.IsWindowOpen(EnumNGUIWindow.NewGame.ToString()));
+		Assert.True(GameManager.Instance.gameStateManager.IsGameStarted());
+		Assert.EndsWith("/NewGameTest", GameUtils.GetSaveGameDir());
+		Assert.True(File.Exists(GameUtils.GetSaveGameDir() + "/serverconfig.xml"));
+	}
+
+	[Fact]
+	public void ContinueGameListsTheSavedGamesAndHostsTheOneClicked()
+	{
+		TestGame.Menu();
+		new ProfileSDF().SaveProfile("Tester", Color.white, Color.white, Color.white, string.Empty, string.Empty, null, true, string.Empty);
+		foreach (string name in new string[] { "SavedOne", "SavedTwo" })
+		{
+			GamePrefs.Set(EnumGamePrefs.GameName, name);
+			GameManager.Instance.windowManager.Open(EnumNGUIWindow.NewGame.ToString(), true, false, true);
+			click(EnumNGUIWindow.NewGame, "btn_Start");
+			TestGame.Menu();
+		}
+		click(EnumNGUIWindow.TitleMenu, "BTN_ContinueGame");
+		Transform saves = window(EnumNGUIWindow.ContinueGame).Find("OptionPanel/SaveGames/SaveGameList");
+		Transform one = null;
+		foreach (Transform row in saves)
+		{
+			if (row.Find("GameName").GetComponent<UILabel>().text == "SavedOne")
+			{
+				one = row;
+			}
+		}
+		Assert.NotNull(one);
+		one.gameObject.SendMessage("OnClick");
+		click(EnumNGUIWindow.ContinueGame, "ButtonHost");
+		Assert.True(GameManager.Instance.gameStateManager.IsGameStarted());
+		Assert.EndsWith("/SavedOne", GameUtils.GetSaveGameDir());
+	}
+
+	[Fact]
+	public void TitleMenuAsksForAProfileFirstAndGoesOnToTheNewGameOnceOneIsMade()
+	{
+		GUIWindowManager windows = TestGame.Menu();
+		File.Delete(Application.persistentDataPath + "/Profiles.sdf");
+		click(EnumNGUIWindow.TitleMenu, "BTN_NewGame");
+		Assert.True(windows.IsWindowOpen(EnumNGUIWindow.OptionsPlayer.ToString()));
+		click(EnumNGUIWindow.OptionsPlayer, "buttonCreateProfile");
+		type(window(EnumNGUIWindow.ProfileCreator).Find("CharacterCreation/InputName"), "Maker");
+		click(EnumNGUIWindow.ProfileCreator, "CharacterCreation/buttonSave");
+		Assert.Equal("Maker", new ProfileSDF().GetSelectedProfile());
+		click(EnumNGUIWindow.OptionsPlayer, "buttonReturn_mainMenu");
+		Assert.True(windows.IsWindowOpen(EnumNGUIWindow.NewGame.ToString()));
+	}
+
+	[Fact]
+	public void CreateWorldLeadsToTheSavedGames()
+	{
+		GUIWindowManager windows = TestGame.Menu();
+		click(EnumNGUIWindow.TitleMenu, "BTN_CreateWorld");
+		Assert.False(windows.IsWindowOpen(EnumNGUIWindow.CreateWorld.ToString()));
+		Assert.True(windows.IsWindowOpen(EnumNGUIWindow.ContinueGame.ToString()));
+	}
+
+	[Fact]
+	public void CreditsListTheCreditsFileAndGoBackToTheTitleMenu()
+	{
+		GUIWindowManager windows = TestGame.Menu();
+		click(EnumNGUIWindow.TitleMenu, "BTN_Credits");
+		Transform table = window(EnumNGUIWindow.Credits).Find("Table");
+		Assert.Equal(new string[] { "Programming", "Thanks" }, new string[] { table.GetChild(0).GetComponent<UILabel>().text, table.GetChild(2).GetComponent<UILabel>().text });
+		Assert.Equal("Everyone who played", table.GetChild(3).Find("CenterText").GetComponent<UILabel>().text);
+		click(EnumNGUIWindow.Credits, "ButtonBack");
+		Assert.True(windows.IsWindowOpen(EnumNGUIWindow.TitleMenu.ToString()));
+	}
+
+	[Fact]
+	public void AccountWindowShowsWhySignInFailedAndARetryIsRefusedAgain()
+	{
+		GUIWindowManager windows = TestGame.Menu();
+		windows.Open(EnumNGUIWindow.CheckingVersion.ToString(), true, false, true);
+		click(EnumNGUIWindow.CheckingVersion, "ButtonOK");
+		Assert.True(windows.IsWindowOpen(EnumNGUIWindow.AccountSteam.ToString()));
+		UILabel result = window(EnumNGUIWindow.AccountSteam).Find("lbl_Result").GetComponent<UILabel>();
+		result.text = string.Empty;
+		click(EnumNGUIWindow.AccountSteam, "btn_Retry");
+		Assert.NotEqual(string.Empty, result.text);
+		Assert.True(windows.IsWindowOpen(EnumNGUIWindow.AccountSteam.ToString()));
+	}
+
+	[Fact]
+	public void ConnectToServerConnectsToTheAddressTyped()
+	{
+		GUIWindowManager windows = TestGame.Menu();
+		windows.Open(EnumNGUIWindow.ConnectToServer.ToString(), true, false, true);
+		TestGame.Frames(1);
+		int port = TestGame.FreePort();
+		type(window(EnumNGUIWindow.ConnectToServer).Find("InputServerIP"), "127.0.0.1");
+		type(window(EnumNGUIWindow.ConnectToServer).Find("InputServerPort"), port.ToString());
+		click(EnumNGUIWindow.ConnectToServer, "Connect_Button");
+		GameServerInfo server = ConnectionManager.Instance.LastGameServerInfo;
+		ConnectionManager.Instance.Disconnect();
+		Assert.False(windows.IsWindowOpen(EnumNGUIWindow.ConnectToServer.ToString()));
+		Assert.Equal("127.0.0.1:" + port, server.GetValue(GameInfoString.IP) + ":" + server.GetValue(GameInfoInt.Port));
+	}
+
+	private static Transform window(EnumNGUIWindow _window)
+	{
+		return NGUIWindowManager.Instance.GetWindow(_window);
+	}
+
+	private static void click(EnumNGUIWindow _window, string _button)
+	{
+		window(_window).Find(_button).gameObject.SendMessage("OnClick");
+		TestGame.Frames(2);
+	}
+
+	private static void type(Transform _field, string _text)
+	{
+		_field.GetComponent<UIInput>().value = _text;
+		TestGame.Frames(1);
+	}
+}
