@@ -12,6 +12,9 @@ public class Bag
 
 	private ItemStack[] items = ItemStack.CreateArray(cSlotCount);
 
+	// Raised when the bag's items are set, added or taken out.
+	public event XUiEvent_BackpackItemsChangedInternal OnBackpackItemsChangedInternal;
+
 	// Every entity has a bag; only the local player's is shown and filled by hand.
 	public Bag(bool _isLocalPlayer)
 	{
@@ -25,16 +28,29 @@ public class Bag
 	public void SetSlots(ItemStack[] _items)
 	{
 		items = _items;
+		onChanged();
 	}
 
 	public bool AddItem(ItemStack _stack)
 	{
-		return AddToSlots(items, items.Length, _stack);
+		bool added = AddToSlots(items, items.Length, _stack);
+		onChanged();
+		return added;
 	}
 
 	public int DecItem(ItemValue _itemValue, int _count)
 	{
-		return DecFromSlots(items, items.Length, _itemValue, _count);
+		int taken = DecFromSlots(items, items.Length, _itemValue, _count);
+		onChanged();
+		return taken;
+	}
+
+	private void onChanged()
+	{
+		if (OnBackpackItemsChangedInternal != null)
+		{
+			OnBackpackItemsChangedInternal();
+		}
 	}
 
 	public int GetItemCount(ItemValue _itemValue, bool _bConsiderTexture = false, bool _bOnlyThisQuality = false)

@@ -25,14 +25,15 @@ public static class EntityFactory
 		return CreateEntity(ecd);
 	}
 
-	public static Entity CreateEntity(EntityCreationData _ecd)
+	// The player this game instance is played by (_bLocalPlayer) is made as its local player.
+	public static Entity CreateEntity(EntityCreationData _ecd, bool _bLocalPlayer = false)
 	{
 		EntityClass ec = EntityClass.list[_ecd.entityClass];
 		GameObject go = new GameObject(ec.entityClassName);
 		go.SetActive(false);
 		new GameObject("Model").transform.SetParent(go.transform);
 		go.transform.position = _ecd.pos;
-		Entity entity = (Entity)go.AddComponent(ec.classname);
+		Entity entity = (Entity)go.AddComponent(_bLocalPlayer ? typeof(EntityPlayerLocal) : ec.classname);
 		int id = _ecd.id;
 		if (id == -1)
 		{

@@ -156,11 +156,33 @@ public partial class GameManager : MonoBehaviour
 			World.worldTime = worldState.worldTime;
 		}
 		gameStateManager.StartGame(true);
+		if (!IsDedicatedServer)
+		{
+			spawnLocalPlayer();
+		}
 		if (OnWorldChanged != null)
 		{
 			OnWorldChanged(World);
 		}
 		ModManager.GameStartDone();
+	}
+
+	// A game hosted on a client is played by its own player: back where it left (its saved data),
+	// else above the world's centre.
+	private void spawnLocalPlayer()
+	{
+		PlayerProfile profile = PlayerProfile.LoadLocalProfile();
+		PlayerDataFile playerData = new PlayerDataFile();
+		Vector3 pos = playerData.Load(GameUtils.GetSaveGameDir() + "/Player", GamePrefs.GetString(EnumGamePrefs.PlayerId)) ? playerData.position : new Vector3(0f, World.GetHeight(0, 0) + 1, 0f);
+		EntityCreationData ecd = new EntityCreationData();
+		ecd.entityClass = EntityClass.FromString(profile.IsMale ? "playerMale" : "playerFemale");
+		ecd.pos = pos;
+		ecd.playerProfile = profile;
+		EntityPlayer player = (EntityPlayer)EntityFactory.CreateEntity(ecd, true);
+		player.SetEntityName(GamePrefs.GetString(EnumGamePrefs.PlayerName));
+		World.SpawnEntityInWorld(player);
+		player.ChunkObserver = AddChunkObserver(pos, true, GamePrefs.GetInt(EnumGamePrefs.OptionsViewDistance), player.entityId);
+		Log.Out("Local player spawned as entity " + player.entityId + " at " + pos);
 	}
 
 	private static string worldStateFile()

@@ -30,6 +30,9 @@ public class Inventory
 
 	public int holdingItemIdx;
 
+	// Raised with the change listeners' call: a toolbelt slot was set, added to or taken from.
+	public event XUiEvent_ToolbeltItemsChangedInternal OnToolbeltItemsChangedInternal;
+
 	public Inventory(GameManager _gameManager, EntityAlive _entity)
 	{
 		gameManager = _gameManager;
@@ -324,6 +327,10 @@ public class Inventory
 		for (int i = 0; i < listeners.Count; i++)
 		{
 			listeners[i].OnInventoryChanged(this);
+		}
+		if (OnToolbeltItemsChangedInternal != null)
+		{
+			OnToolbeltItemsChangedInternal();
 		}
 	}
 

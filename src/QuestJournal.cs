@@ -1,6 +1,7 @@
 /*
- * The quests of a player and the one it tracks. Adding a quest starts it; removing one unhooks its
- * objectives. Listeners hear of quests accepted, removed and changed.
+ * The quests of a player and the one it tracks. Adding a quest starts it (and tracks it when no
+ * running quest is tracked); removing one unhooks its objectives. Listeners hear of quests
+ * accepted, removed and changed.
  */
 using System;
 using System.Collections.Generic;
@@ -33,6 +34,7 @@ public class QuestJournal
 			QuestAccepted(_quest);
 		}
 		_quest.StartQuest();
+		UpdateBasedOnReadStatus();
 	}
 
 	public void RemoveQuest(Quest _quest)

@@ -192,7 +192,8 @@ public class Skill
 	}
 
 	/// <summary>
-	/// Adds experience and raises the level for every ExpToNextLevel gathered, up to MaxLevel.
+	/// Adds experience and raises the level for every ExpToNextLevel gathered, up to MaxLevel; the
+	/// skill windows hear of it.
 	/// </summary>
 	public void AddExperience(int _exp, bool _notify, int _instigatorId, bool _levelUp)
 	{
@@ -215,6 +216,7 @@ public class Skill
 			experience = 0;
 		}
 		RefreshRecipes();
+		XUiEventManager.Instance.SkillExperienceAdded(this, _exp);
 	}
 
 	public int GetSkillPointCost()

@@ -175,11 +175,23 @@ public class XUiController
 		bindings.Add(_binding);
 	}
 
+	/// <summary>
+	/// A child whose Init fails (a window whose code looks for an id its layout cannot have) is
+	/// logged, and its siblings still initialise.
+	/// </summary>
 	public virtual void Init()
 	{
 		for (int i = 0; i < children.Count; i++)
 		{
-			children[i].Init();
+			try
+			{
+				children[i].Init();
+			}
+			catch (Exception e)
+			{
+				Log.Error("[XUi] " + children[i].viewComponent.ID + " failed to initialise");
+				Log.Exception(e);
+			}
 		}
 	}
 

@@ -1,7 +1,8 @@
 /*
  * The local player's backpack (bag) and toolbelt (the first inventory slots) as the windows see
- * them. Changes made through this model raise OnBackpackItemsChanged or OnToolbeltItemsChanged so
- * that open grids show them; the currency is the count of the traders' currency item.
+ * them. Every change to that bag or toolbelt, made through this model or not, raises
+ * OnBackpackItemsChanged or OnToolbeltItemsChanged so that open grids show it; the currency is
+ * the count of the traders' currency item.
  */
 using System.Collections.Generic;
 using UniLinq;
@@ -17,11 +18,29 @@ public class XUiM_PlayerInventory : XUiModel
 
 	public event XUiEvent_CurrencyChanged OnCurrencyChanged;
 
+	// The player whose bag and toolbelt changes are passed on.
+	private EntityPlayer watched;
+
 	private EntityPlayer player
 	{
 		get
 		{
-			return XUiM_Player.GetPlayer();
+			EntityPlayer current = XUiM_Player.GetPlayer();
+			if (current != watched)
+			{
+				if (watched != null)
+				{
+					watched.bag.OnBackpackItemsChangedInternal -= onBackpackChanged;
+					watched.inventory.OnToolbeltItemsChangedInternal -= onToolbeltChanged;
+				}
+				if (current != null)
+				{
+					current.bag.OnBackpackItemsChangedInternal += onBackpackChanged;
+					current.inventory.OnToolbeltItemsChangedInternal += onToolbeltChanged;
+				}
+				watched = current;
+			}
+			return current;
 		}
 	}
 
@@ -49,7 +68,6 @@ public class XUiM_PlayerInventory : XUiModel
 	public void SetBackpackItemStacks(ItemStack[] _stacks)
 	{
 		player.bag.SetSlots(_stacks);
-		onBackpackChanged();
 	}
 
 	public ItemStack[] GetToolbeltItemStacks(int _count)
@@ -68,10 +86,6 @@ public class XUiM_PlayerInventory : XUiModel
 		{
 			Toolbelt.SetItem(i, _stacks[i]);
 		}
-		if (OnToolbeltItemsChanged != null)
-		{
-			OnToolbeltItemsChanged();
-		}
 	}
 
 	/// <summary>
@@ -83,11 +97,6 @@ public class XUiM_PlayerInventory : XUiModel
 		if (added && _playCollectSound)
 		{
 			Audio.Manager.PlayInsidePlayerHead("item_pickup");
-		}
-		onBackpackChanged();
-		if (OnToolbeltItemsChanged != null)
-		{
-			OnToolbeltItemsChanged();
 		}
 		return added;
 	}
@@ -120,11 +129,6 @@ public class XUiM_PlayerInventory : XUiModel
 			{
 				player.inventory.DecItem(_itemStacks[i].itemValue, count);
 			}
-		}
-		onBackpackChanged();
-		if (OnToolbeltItemsChanged != null)
-		{
-			OnToolbeltItemsChanged();
 		}
 	}
 
@@ -180,6 +184,14 @@ public class XUiM_PlayerInventory : XUiModel
 		if (OnBackpackItemsChanged != null)
 		{
 			OnBackpackItemsChanged();
+		}
+	}
+
+	private void onToolbeltChanged()
+	{
+		if (OnToolbeltItemsChanged != null)
+		{
+			OnToolbeltItemsChanged();
 		}
 	}
 }

@@ -24,8 +24,11 @@ public static class Scenes
 
 	private static readonly Assembly engine = typeof(GameObject).Assembly;
 
+	private static Transform resources;
+
 	public static void Build(string _name)
 	{
+		EngineLoop.ResourceHandler = Resource;
 		switch (_name)
 		{
 		case Dedicated:
@@ -149,6 +152,20 @@ public static class Scenes
 				Debug.LogWarning("Scenes: window " + type.Name + " could not be made: " + e.InnerException.Message);
 			}
 		}
+	}
+
+	// A prefab of the engine's Resources folder (Windows.Resources): made once and kept, as assets
+	// outlive the scenes; a path without one has none.
+	public static UnityEngine.Object Resource(string _path, Type _type)
+	{
+		if (resources == null)
+		{
+			GameObject root = Load(Windows.Resources)["Resources"];
+			UnityEngine.Object.DontDestroyOnLoad(root);
+			resources = root.transform;
+		}
+		Transform prefab = resources.Find(_path);
+		return prefab != null ? prefab.gameObject : null;
 	}
 
 	// Adds the game's component of that name; null when it is not in the build.

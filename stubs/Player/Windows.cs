@@ -9,6 +9,7 @@ public static class Windows
 {
 	public const string Text = @"
 NGUI | UIRoot NGUIWindowManager{NGuiInvGridLootContainer=@NGUI/WdwLootContainer/LootGrid;NGuiUpperBackpack=@NGUI/WdwBag/BagGrid}
+NGUI/DragAndDropItemRoot | NGuiDragAndDropItemRoot{UIRootTransform=@NGUI}
 NGUI/Tooltip | UILabel NGuiTooltip
 NGUI/UI_Main/MainMenu_LOGO
 NGUI/InfoPopup | UIPanel TweenAlpha NGuiWdwInfoPopup{uiHeader=@NGUI/InfoPopup/Header;uiContent=@NGUI/InfoPopup/Content;uiBackground=@NGUI/InfoPopup/Background;uiDivider=@NGUI/InfoPopup/Divider;uiRoot=@NGUI}
@@ -454,5 +455,12 @@ NGUI/WdwAlertHeader | UILabel
 NGUI/WdwVACWarning
 NGUI/WdwCollectedItemList
 NGUI/WdwFocusHealthState
+";
+
+	// The prefabs that the game loads from the engine's Resources folder, by their path there.
+	public const string Resources = @"
+Resources/UI/Prefabs/MapIcon
+Resources/UI/Prefabs/MapIcon/Sprite | UISprite TweenAlpha
+Resources/UI/Prefabs/MapIcon/-Label | UILabel
 ";
 }

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
@@ -13,6 +15,8 @@ using Xunit;
 public static class TestGame
 {
 	private static bool bDataLoaded;
+
+	private static GameManager client;
 
 	[ModuleInitializer]
 	internal static void SetFolders()
@@ -32,6 +36,36 @@ public static class TestGame
 			WorldStaticData.Init(false, meshes, true);
 			bDataLoaded = true;
 		}
+	}
+
+	// The client as the Player starts it (its MainMenu scene loads the data and the XUi windows),
+	// hosting a game as the new game window starts one; returns the player it is played by.
+	public static EntityPlayerLocal Client()
+	{
+		GameManager.IsDedicatedServer = false;
+		if (client == null || GameManager.Instance != client)
+		{
+			EngineLoop.LoadLevelHandler = Scenes.Build;
+			Application.LoadLevel(Scenes.MainMenu);
+			for (int i = 0; i < 100 && !GameManager.Instance.bStaticDataLoaded; i++)
+			{
+				Frames(1);
+			}
+			GamePrefs.Set(EnumGamePrefs.ServerPort, freePort());
+			Assert.Equal(NetworkConnectionError.NoError, Steam.Network.StartServers(string.Empty));
+			Frames(1);
+			client = GameManager.Instance;
+		}
+		return client.World.GetLocalPlayer();
+	}
+
+	private static int freePort()
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return port;
 	}
 
 	public static void Frames(int _count, float _deltaTime = 0.05f)

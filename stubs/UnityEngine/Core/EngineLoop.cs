@@ -10,6 +10,9 @@ namespace UnityEngine
 		// Called by Application.LoadLevel after the old level's objects are gone; builds the named scene.
 		public static Action<string> LoadLevelHandler;
 
+		// Asked by Resources.Load for a path that has no file: the prefabs the Player makes.
+		public static Func<string, Type, Object> ResourceHandler;
+
 		public static bool QuitRequested;
 
 		internal static readonly List<GameObject> gameObjects = new List<GameObject>();

@@ -1,4 +1,4 @@
-// Stands in for the engine (UnityEngine): assets read from <game folder>/Data/Resources; text files load as TextAssets, PNG images as Texture2D, the rest as null.
+// Stands in for the engine (UnityEngine): assets read from <game folder>/Data/Resources; text files load as TextAssets, PNG images as Texture2D, the rest as null; a path without a file is asked of EngineLoop.ResourceHandler (prefabs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,7 +45,8 @@ namespace UnityEngine
 					}
 				}
 			}
-			return null;
+			Object prefab = EngineLoop.ResourceHandler?.Invoke(_path, _type);
+			return prefab != null && _type.IsInstanceOfType(prefab) ? prefab : null;
 		}
 
 		public static Object[] LoadAll(string _path, Type _type)
