@@ -288,7 +288,10 @@ public class ItemClass
 		}
 		if (p.Values["EquipSlot"] != null)
 		{
-			this.EquipSlot = (EnumEquipmentSlot)Enum.Parse(typeof(EnumEquipmentSlot), p.Values["EquipSlot"]);
+			// "STRING:shirt,INT:3": the slot the windows show it in, and the body part it covers.
+			string[] slot = p.Values["EquipSlot"].Split(',');
+			string part = Array.Find(slot, (string _s) => _s.StartsWith("INT:"));
+			this.EquipSlot = (part != null) ? (EnumEquipmentSlot)int.Parse(part.Substring(4)) : (EnumEquipmentSlot)Enum.Parse(typeof(EnumEquipmentSlot), slot[0]);
 		}
 		if (p.Values["Material"] != null)
 		{

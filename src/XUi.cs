@@ -74,7 +74,8 @@ public class XUi : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Runs Init on every controller, then registers the groups with the window manager.
+	/// Runs Init on every controller, then registers the groups with the window manager; a
+	/// group's windows show once it is opened.
 	/// </summary>
 	public static void LateInitialize()
 	{
@@ -82,6 +83,10 @@ public class XUi : MonoBehaviour
 		for (int i = 0; i < groups.Count; i++)
 		{
 			groups[i].Controller.Init();
+			foreach (XUiController window in groups[i].Controller.Children)
+			{
+				window.ViewComponent.UiTransform.gameObject.SetActive(false);
+			}
 		}
 		Instance.CollectedItemList = Instance.GetChildByType<XUiC_CollectedItemList>();
 		for (int i = 0; i < groups.Count; i++)

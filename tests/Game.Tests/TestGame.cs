@@ -42,9 +42,19 @@ public static class TestGame
 	// hosting a game as the new game window starts one; returns the player it is played by.
 	public static EntityPlayerLocal Client()
 	{
-		GameManager.IsDedicatedServer = false;
 		if (client == null || GameManager.Instance != client)
 		{
+			// A game that another start of this run left running is left first, and data loaded
+			// the server's way are dropped, so that the client's start loads its own.
+			if (GameManager.Instance != null && GameManager.Instance.World != null)
+			{
+				GameManager.Instance.Disconnect();
+			}
+			if (bDataLoaded)
+			{
+				WorldStaticData.Cleanup();
+			}
+			GameManager.IsDedicatedServer = false;
 			EngineLoop.LoadLevelHandler = Scenes.Build;
 			Application.LoadLevel(Scenes.MainMenu);
 			for (int i = 0; i < 100 && !GameManager.Instance.bStaticDataLoaded; i++)
@@ -55,6 +65,7 @@ public static class TestGame
 			Assert.Equal(NetworkConnectionError.NoError, Steam.Network.StartServers(string.Empty));
 			Frames(1);
 			client = GameManager.Instance;
+			bDataLoaded = true;
 		}
 		return client.World.GetLocalPlayer();
 	}
