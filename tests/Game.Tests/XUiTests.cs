@@ -98,6 +98,45 @@ public class XUiTests
 		Assert.Equal("2", text(slots[0], "itemCount"));
 	}
 
+	// 300 wood carried onto a taken slot: another item swaps, the same item fills the slot up to
+	// its stack size (500) and the rest stays carried.
+	[Theory]
+	[InlineData("terrStone", 10, 300, 10)]
+	[InlineData("resourceWood", 10, 310, 0)]
+	[InlineData("resourceWood", 300, 500, 100)]
+	public void PuttingACarriedStackOnATakenSlotSwapsOrMerges(string _slotItem, int _slotCount, int _slotAfter, int _carriedAfter)
+	{
+		windows.Open("backpack", false, false, true);
+		ItemStack[] bag = player.bag.GetSlots();
+		bag[0] = new ItemStack(item("resourceWood"), 300);
+		bag[1] = new ItemStack(item(_slotItem), _slotCount);
+		player.bag.SetSlots(bag);
+		XUiC_ItemStack[] slots = XUi.Instance.GetChildByType<XUiC_Backpack>().GetChildrenByType<XUiC_ItemStack>();
+		click(slots[0]);
+		click(slots[1]);
+		Assert.Equal(_slotAfter, player.bag.GetSlots()[1].count);
+		Assert.Equal(_carriedAfter, XUiC_DragAndDropWindow.CurrentStack.count);
+	}
+
+	// The craft count, stepped up by its button, multiplies what is taken and made.
+	[Fact]
+	public void CraftCountMultipliesTheIngredientsTakenAndTheItemsMade()
+	{
+		player.bag.AddItem(new ItemStack(item("resourceWood"), 9));
+		click(selectorTab("crafting"));
+		TestGame.Frames(1);
+		click(recipe("woodBlock"));
+		XUiController count = window("windowCraftingInfo").GetChildById("recipeCraftCount");
+		click(count.GetChildById("countUp"));
+		click(count.GetChildById("countUp"));
+		Assert.Equal(2, ((XUiC_RecipeCraftCount)count).Count);
+		TestGame.Frames(1);
+		click(craftButton());
+		Assert.Equal(1, player.bag.GetItemCount(item("resourceWood")));
+		TestGame.Frames(20, 1f);
+		Assert.Equal(2, XUi.Instance.PlayerInventory.GetItemCount(item("woodBlock")));
+	}
+
 	[Fact]
 	public void CraftingCraftsTheChosenRecipeFromTheInventorysItems()
 	{
