@@ -212,7 +212,7 @@ namespace RWG2
                         {
                             num2 = biomeDefinition.m_Layers[0].m_FillUpTo;
                         }
-                        if (biomeDefinition.m_Layers.Count > 0 && num2 > 0)
+                        if (biomeDefinition.m_Layers.Count > 0 && num2 > 0 && num <= num2)
                         {
                             BlockValue blockValue = biomeDefinition.m_Layers[0].m_Block.m_BlockValue;
                             sbyte b = (!Block.list[blockValue.type].shape.IsTerrain()) ? MarchingCubes.DensityAir : ((sbyte)(-1));
