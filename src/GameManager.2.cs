@@ -84,6 +84,7 @@ public partial class GameManager : INetConnectionCallbacks
 			return;
 		}
 		PlayerDataFile playerData = new PlayerDataFile();
+		World.ChunkCache.ChunkProvider.RequestChunk(0, 0); // the centre's ground height needs its chunk
 		Vector3 pos = playerData.Load(playerDataDir(), _cInfo.playerId) ? playerData.position : new Vector3(0f, World.GetHeight(0, 0) + 1, 0f);
 		EntityCreationData ecd = new EntityCreationData();
 		ecd.entityClass = EntityClass.FromString(_playerProfile.IsMale ? "playerMale" : "playerFemale");
