@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using RWG2;
+using RWG2.MathUtils;
+using RWG2.Rules;
+using UnityEngine;
+using Xunit;
+
+public class WorldGenerationTests
+{
+	// The preview window's generator for a seed text, read by _read. It takes the place of the running
+	// world's generator and rules (one of each at a time), which are put back after.
+	private static string Preview(string _seed, Func<RWGCore, string> _read)
+	{
+		TestGame.Data();
+		RWGCore core = RWGCore.Instance;
+		RWGRules rules = RWGRules.Instance;
+		try
+		{
+			new XUiC_WorldGenerationPreviewWindow().SetSeed(_seed.GetStableHashCode());
+			return _read(RWGCore.Instance);
+		}
+		finally
+		{
+			RWGCore.Instance = core;
+			RWGRules.Instance = rules;
+		}
+	}
+
+	private static string Cells(RWGCore _core, Func<HubCell, string> _read)
+	{
+		StringBuilder sb = new StringBuilder();
+		for (int x = -1; x <= 1; x++)
+		{
+			sb.Append(_read(_core.GetBiomeCellByGridPos(new Vector2i(x, 0)))).Append('|');
+		}
+		return sb.ToString();
+	}
+
+	private static string Hubs(HubCell _cell)
+	{
+		return _cell.HubRule?.Name + _cell.HubGenerator?.BoundingBox + string.Join(",", _cell.lots.Select(l => l.PrefabName + l.Area));
+	}
+
+	private static string Paths(HubCell _cell)
+	{
+		return string.Join(",", _cell.Paths.Select(p => p.GetType().Name + string.Join(";", p.Points.Select(q => q.Point.x + " " + q.Point.y + " " + q.Height))));
+	}
+
+	[Theory]
+	[InlineData("biomes")]
+	[InlineData("hubs")]
+	[InlineData("paths")]
+	public void ASeedGivesItsWorldAgainAndAnotherSeedAnotherWorld(string _aspect)
+	{
+		Func<RWGCore, string> read = _aspect == "biomes"
+			? core => string.Concat(Enumerable.Range(0, 400).Select(i => (char)('a' + core.biomeProvider.GetBiomeId(i % 20 * 300 - 3000, i / 20 * 300 - 3000))))
+			: core => Cells(core, _aspect == "hubs" ? Hubs : Paths);
+		string world = Preview("Seed1", read);
+		Assert.Equal(world, Preview("Seed1", read));
+		Assert.NotEqual(world, Preview("Seed2", read));
+	}
+
+	[Fact]
+	public void ALayoutLotWhosePrefabDoesNotLoadIsStoredWithoutOne()
+	{
+		TestGame.Data();
+		RWGCore core = RWGCore.Instance;
+		RWGRules rules = RWGRules.Instance;
+		try
+		{
+			RulesFromXml.Load(new XmlFile(Encoding.UTF8.GetBytes(
+				"<rules ruleset='r'><ruleset name='r' terrain_generator='t' biome_generator='t'><cell_rule name='c' grid='0,0'/></ruleset>" +
+				"<cell_rule name='c'><hub_rule name='h'/></cell_rule><hub_rule name='h' type='town' layout='l'/>" +
+				"<hub_layout name='l' township='town'><street name='s' start='-20,0' end='20,0'/><lot name='a' position='2,2' size='10,10' prefab='no_such_prefab'/></hub_layout>" +
+				"<terrain_generator name='t' output='n'><module name='n' type='FastNoise'/></terrain_generator>" +
+				"<biome_generator name='t' output='n'><module name='n' type='FastNoise'/></biome_generator></rules>")));
+			new RWGBiomeGenerator(1, new RWGPrefabDecorator(null), true);
+			HubCell cell = RWGCore.Instance.GetBiomeCellByGridPos(Vector2i.zero);
+			MemoryStream stream = new MemoryStream();
+			cell.Write(new BinaryWriter(stream));
+			stream.Position = 0;
+			HubCell read = new HubCell(Vector2i.zero);
+			read.Read(new BinaryReader(stream));
+			Assert.Equal(string.Empty, read.lots.Single().PrefabName);
+		}
+		finally
+		{
+			RWGCore.Instance = core;
+			RWGRules.Instance = rules;
+		}
+	}
+}
