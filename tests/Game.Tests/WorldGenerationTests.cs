@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using RWG2;
 using RWG2.MathUtils;
+using RWG2.PathGenerators;
 using RWG2.Rules;
 using UnityEngine;
 using Xunit;
@@ -47,6 +48,36 @@ public class WorldGenerationTests
 	private static string Paths(HubCell _cell)
 	{
 		return string.Join(",", _cell.Paths.Select(p => p.GetType().Name + string.Join(";", p.Points.Select(q => q.Point.x + " " + q.Point.y + " " + q.Height))));
+	}
+
+	[Fact]
+	public void TheServerGeneratesTheWorldOfItsSeedAndPlaysOnIt()
+	{
+		EntityPlayer player = TestGame.SpawnPlayer();
+		World world = GameManager.Instance.World;
+		Assert.IsType<ChunkProviderGenerateWorld>(world.ChunkCache.ChunkProvider);
+		Vector3i feet = World.worldToBlockPos(player.position);
+		Assert.NotEqual(0, world.GetBlock(feet.x, feet.y - 1, feet.z).type);
+		Assert.Equal(0, world.GetBlock(feet.x, feet.y, feet.z).type);
+
+		// the start town's first street, its chunk generated for an observer, lies on the ground
+		PathAbstract street = RWGCore.Instance.GetBiomeCellByGridPos(Vector2i.zero).Paths.First(p => p is PathStreet);
+		Vector2 at = street.Points[street.Points.Count / 2].Point;
+		GameManager.Instance.AddChunkObserver(new Vector3(at.x, 0f, at.y), false, 0, -1);
+		int x = Mathf.FloorToInt(at.x), z = Mathf.FloorToInt(at.y);
+		Chunk chunk = world.ChunkCache.GetChunkSync(World.toChunkXZ(x), World.toChunkXZ(z));
+		int ground = chunk.GetTerrainHeight(World.toBlockXZ(x), World.toBlockXZ(z));
+		Assert.Equal(street.PathMaterial.type, world.GetBlock(x, ground, z).type);
+		Assert.Equal(0, world.GetBlock(x, ground + 1, z).type);
+	}
+
+	[Fact]
+	public void ThePreviewOfTheGameNameShowsTheWorldTheServerGenerated()
+	{
+		TestGame.Server();
+		HubCell served = RWGCore.Instance.GetBiomeCellByGridPos(Vector2i.zero);
+		string shown = Preview(GamePrefs.GetString(EnumGamePrefs.GameName), core => Hubs(core.GetBiomeCellByGridPos(Vector2i.zero)) + Paths(core.GetBiomeCellByGridPos(Vector2i.zero)));
+		Assert.Equal(Hubs(served) + Paths(served), shown);
 	}
 
 	[Theory]
