@@ -1,6 +1,6 @@
 /*
- * The stats and buffs of a living entity. Tick runs the buffs (their actions and timers), ends the
- * expired ones and then applies every stat modifier to its stat. Named variables (IsUnderwater,
+ * The stats and buffs of a living entity. Tick applies every stat modifier to its stat, then runs
+ * the buffs (their actions and timers) and ends the expired ones. Named variables (IsUnderwater,
  * IsRadiated...) are counters that buff classes watch: setting one may start a buff whose buff
  * conditions it meets and end one whose debuff conditions it meets.
  */
@@ -66,8 +66,14 @@ public class EntityStats
 		}
 	}
 
+	// The stats take their modifiers' effect first, so a modifier that ends with its buff still
+	// acts on that last tick.
 	public void Tick(float _dt, ulong _worldTime)
 	{
+		for (int i = 0; i < stats.Length; i++)
+		{
+			stats[i].Tick(_dt, _worldTime, immunityFlags);
+		}
 		for (int i = 0; i < Buffs.Count; )
 		{
 			Buff buff = Buffs[i];
@@ -82,10 +88,6 @@ public class EntityStats
 			{
 				i++;
 			}
-		}
-		for (int i = 0; i < stats.Length; i++)
-		{
-			stats[i].Tick(_dt, _worldTime, immunityFlags);
 		}
 	}
 

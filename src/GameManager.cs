@@ -493,6 +493,19 @@ public partial class GameManager : MonoBehaviour
 			return;
 		}
 		lockedContainers[key] = _entityIdThatOpened;
+		TileEntityVendingMachine trader = te as TileEntityVendingMachine;
+		if (trader != null)
+		{
+			// A trader restocks from its TraderInfo as it opens; the local player deals with it.
+			new TraderManager(World).TraderInventoryRequested(trader.TraderData, _entityIdThatOpened);
+			if (_entityIdThatOpened == World.GetLocalPlayerId())
+			{
+				XUiM_Trader.Trader = trader.TraderData;
+				XUiM_Trader.TraderTileEntity = trader;
+				windowManager.Open("trader", true, false, true);
+			}
+			return;
+		}
 		if (te != null)
 		{
 			new LootManager(World).LootContainerOpened(te, _entityIdThatOpened);

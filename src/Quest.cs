@@ -74,8 +74,8 @@ public class Quest
 	}
 
 	/// <summary>
-	/// Sets up the requirements, rewards and objectives (which then hook to the quest events) and
-	/// gives the rewards received at the start.
+	/// Sets up the requirements and objectives (which then hook to the quest events) and gives the
+	/// rewards received at the start.
 	/// </summary>
 	public void StartQuest()
 	{
@@ -85,11 +85,6 @@ public class Quest
 		{
 			Requirements[i].OwnerQuest = this;
 			Requirements[i].SetupRequirement();
-		}
-		for (int i = 0; i < Rewards.Count; i++)
-		{
-			Rewards[i].OwnerQuest = this;
-			Rewards[i].SetupReward();
 		}
 		giveRewards(BaseReward.ReceiveStages.QuestStart);
 		for (int i = 0; i < Objectives.Count; i++)

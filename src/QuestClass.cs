@@ -53,8 +53,8 @@ public class QuestClass
 	}
 
 	/// <summary>
-	/// A new quest of the class with copies of its objectives and rewards, or null if there is no
-	/// such quest.
+	/// A new quest of the class with copies of its objectives and rewards (set up for the quest
+	/// windows), or null if there is no such quest.
 	/// </summary>
 	public static Quest CreateQuest(string _id)
 	{
@@ -74,6 +74,7 @@ public class QuestClass
 		{
 			BaseReward copy = reward.Clone();
 			copy.OwnerQuest = quest;
+			copy.SetupReward();
 			quest.Rewards.Add(copy);
 		}
 		return quest;

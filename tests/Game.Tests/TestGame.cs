@@ -27,7 +27,7 @@ public static class TestGame
 	{
 		if (!bDataLoaded)
 		{
-			WorldStaticData.Init(false, null, true);
+			WorldStaticData.Init(false, new GameObject("MeshDescriptionCollection").AddComponent<MeshDescriptionCollection>(), true);
 			bDataLoaded = true;
 		}
 	}
