@@ -102,6 +102,7 @@ public partial class GameManager : MonoBehaviour
 			GameOptionsManager.LoadControls();
 			m_GUIConsole = new GUIWindowConsole(this);
 			windowManager.Add(m_GUIConsole);
+			windowManager.Add(new GUIWindowChest(this));
 		}
 		ModManager.LoadMods();
 		ModManager.GameAwake();
