@@ -1,40 +1,73 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
+// The player's buffs, items, quests and the console commands named here run where the player is
+// the local one: a server sends a client's player's buffs to its client (MultiBuffClassAction
+// .Execute) and its console commands back to it (IsExecuteOnClient), and quest rewards go to the
+// local player. No client gets past the sign-in here, so those tests make the server's process the
+// game's host (not dedicated) with a local player of the players' entity class; containers and
+// traders are opened on the server by a joining client's player.
 public class ItemsTests : IDisposable
 {
-	private readonly EntityPlayer player;
-
 	private readonly World world;
+
+	private EntityPlayerLocal local;
+
+	private ChunkManager.ChunkObserver observer;
 
 	public ItemsTests()
 	{
-		player = Interim.SpawnPlayer();
-		world = GameManager.Instance.World;
+		world = TestGame.Server().World;
 	}
 
 	public void Dispose()
 	{
-		EngineLoop.Reset();
+		if (local != null)
+		{
+			world.RemoveEntity(local.entityId, EnumRemoveEntityReason.Unloaded);
+			world.GetGameManager().RemoveChunkObserver(observer);
+			GameManager.IsDedicatedServer = true;
+		}
 	}
 
-	private void ticks(int _count)
+	private EntityPlayerLocal localPlayer()
 	{
-		for (int i = 0; i < _count; i++)
+		GameManager.IsDedicatedServer = false;
+		if (XUi.Instance == null)
 		{
-			player.OnUpdateEntity();
+			XUi.Initialize();
 		}
+		observer = world.GetGameManager().AddChunkObserver(Vector3.zero, false, 2, -1);
+		TestGame.Frames(1);
+		EntityCreationData ecd = new EntityCreationData();
+		ecd.entityClass = EntityClass.FromString("playerMale");
+		ecd.pos = new Vector3(0f, world.GetHeight(0, 0) + 1, 0f);
+		ecd.playerProfile = new PlayerProfile();
+		EntityClass ec = EntityClass.list[ecd.entityClass];
+		Type type = ec.classname;
+		ec.classname = typeof(EntityPlayerLocal);
+		local = (EntityPlayerLocal)EntityFactory.CreateEntity(ecd);
+		ec.classname = type;
+		world.SpawnEntityInWorld(local);
+		// Its character is made in the next frame.
+		TestGame.Frames(1);
+		return local;
+	}
+
+	private static void run(string _command)
+	{
+		SdtdConsole.Instance.ExecuteSync(_command, null);
 	}
 
 	[Fact]
 	public void BuffTicksOnItsEntityChangesItsStatAndEnds()
 	{
+		EntityPlayerLocal player = localPlayer();
 		float health = player.Stats.Health.Value;
 		Assert.True(MultiBuffClassAction.NewAction("burning").Execute(player.entityId, player, false, EnumBodyPartHit.None, null));
-		ticks(20 * 6);
+		TestGame.Frames(20 * 5);
 		Assert.Equal(health - 10f, player.Stats.Health.Value);
 		Assert.False(player.Stats.FindBuff("burning"));
 	}
@@ -42,6 +75,7 @@ public class ItemsTests : IDisposable
 	[Fact]
 	public void ConsumableActionAppliesItsBuffsAndIsUsedUp()
 	{
+		EntityPlayerLocal player = localPlayer();
 		player.Stats.Food.Value = 20f;
 		player.inventory.SetItem(0, new ItemStack(ItemClass.GetItem("canBeans"), 2));
 		player.inventory.SetHoldingItemIdx(0);
@@ -54,6 +88,7 @@ public class ItemsTests : IDisposable
 	[Fact]
 	public void RangedItemFiresUsesAmmunitionAndReloads()
 	{
+		EntityPlayerLocal player = localPlayer();
 		ItemValue gun = new ItemValue(ItemClass.GetItem("gunPistol").type, true);
 		gun.Meta = 1;
 		ItemValue ammo = ItemClass.GetItem("ammo9mmBulletBall");
@@ -62,7 +97,7 @@ public class ItemsTests : IDisposable
 		player.bag.AddItem(new ItemStack(ammo, 30));
 		player.inventory.Execute(0, false);
 		Assert.Equal(0, player.inventory.holdingItemItemValue.Meta);
-		ticks(20 * 3);
+		TestGame.Frames(20 * 3);
 		Assert.Equal(12, player.inventory.holdingItemItemValue.Meta);
 		Assert.Equal(18, player.bag.GetItemCount(ammo));
 	}
@@ -70,6 +105,7 @@ public class ItemsTests : IDisposable
 	[Fact]
 	public void QuestObjectivesAdvanceFromQuestEventsAndItsRewardsAreGiven()
 	{
+		EntityPlayerLocal player = localPlayer();
 		player.QuestJournal.AddQuest(QuestClass.CreateQuest("quest_FirstSteps"));
 		Quest quest = player.QuestJournal.FindActiveQuest("quest_FirstSteps");
 		int expToNext = player.ExpToNextLevel;
@@ -79,14 +115,63 @@ public class ItemsTests : IDisposable
 		}
 		Assert.Equal(Quest.QuestState.Completed, quest.CurrentState);
 		Assert.Equal(expToNext - 100, player.ExpToNextLevel);
-		Assert.Equal(2, player.bag.GetItemCount(ItemClass.GetItem("canBeans")) + player.inventory.GetItemCount(ItemClass.GetItem("canBeans")));
+		Assert.Equal(2, XUi.Instance.PlayerInventory.GetItemCount(ItemClass.GetItem("canBeans")));
 		Assert.NotNull(player.QuestJournal.FindActiveQuest("quest_Scavenge"));
+		// A quest offered but not taken shows its rewards.
+		Assert.Equal("250", QuestClass.CreateQuest("quest_Scavenge").Rewards[0].ValueText);
+	}
+
+	[Fact]
+	public void BuffAndStatCommandsChangeThePlayer()
+	{
+		EntityPlayerLocal player = localPlayer();
+		run("buffc burning");
+		Assert.True(player.Stats.FindBuff("burning"));
+		run("debuff burning");
+		Assert.False(player.Stats.FindBuff("burning"));
+		run("starve 50");
+		run("thirsty 25");
+		run("exhausted 0.25");
+		Assert.Equal(50f, player.Stats.Food.Value);
+		Assert.Equal(25f, player.Stats.Water.Value);
+		Assert.Equal(player.Stats.Stamina.Max / 4f, player.Stats.Stamina.Value);
+	}
+
+	[Fact]
+	public void SkillExperienceCommandRaisesTheSkill()
+	{
+		Skill mining = localPlayer().Skills.GetSkillByName("skillMining");
+		int level = mining.Level;
+		run("skillexp skillMining 10000");
+		Assert.True(mining.Level > level);
+	}
+
+	[Fact]
+	public void QuestCommandsGiveAndRemoveAQuest()
+	{
+		EntityPlayerLocal player = localPlayer();
+		run("gq quest_FirstSteps");
+		Assert.True(player.QuestJournal.FindActiveQuest("quest_FirstSteps").Active);
+		run("rq quest_FirstSteps");
+		Assert.Empty(player.QuestJournal.quests);
+	}
+
+	[Fact]
+	public void GiveQualityItemDropsItAtThePlayer()
+	{
+		EntityPlayerLocal player = localPlayer();
+		run("ggqi gunPistol 300");
+		EntityItem item = (EntityItem)world.Entities.list.FindLast((Entity _e) => _e is EntityItem);
+		Assert.Equal(ItemClass.GetItem("gunPistol").type, item.itemStack.itemValue.type);
+		Assert.Equal(300, item.itemStack.itemValue.Quality);
+		Assert.True((item.position - player.position).magnitude < 1f);
 	}
 
 	[Fact]
 	public void LootContainerRollsItsItemsFromTheLootGroups()
 	{
-		Vector3i pos = new Vector3i(4, 4, 4);
+		EntityPlayer player = TestGame.SpawnPlayer();
+		Vector3i pos = World.worldToBlockPos(player.position) + new Vector3i(2, 0, 0);
 		world.SetBlockRPC(pos, Block.GetBlockValue("cntCrate"));
 		Block.GetBlockByName("cntCrate").OnBlockActivated(world, 0, pos, world.GetBlock(pos), player);
 		TileEntityLootContainer te = (TileEntityLootContainer)world.GetTileEntity(0, pos);
@@ -98,58 +183,15 @@ public class ItemsTests : IDisposable
 	[Fact]
 	public void TraderSellsFromItsTraderInfo()
 	{
-		Vector3i pos = new Vector3i(6, 4, 6);
+		EntityPlayer player = TestGame.SpawnPlayer();
+		Vector3i pos = World.worldToBlockPos(player.position) + new Vector3i(0, 0, 2);
 		world.SetBlockRPC(pos, Block.GetBlockValue("cntVendingMachine"));
 		Block.GetBlockByName("cntVendingMachine").OnBlockActivated(world, 0, pos, world.GetBlock(pos), player);
 		TraderData trader = ((TileEntityVendingMachine)world.GetTileEntity(0, pos)).TraderData;
-		Assert.InRange(trader.PrimaryInventory.Count, 4, 10);
-		Assert.Single(trader.TierItemGroups[0]);
-	}
-}
-
-// Until TestGame.SpawnPlayer lands: a world on a flat disc world and the player spawned as the
-// server spawns a joining client's.
-public static class Interim
-{
-	public static EntityPlayer SpawnPlayer()
-	{
-		EngineLoop.Reset();
-		GameObject go = new GameObject("GameManager");
-		go.SetActive(false);
-		GameManager gm = go.AddComponent<GameManager>();
-		GameManager.Instance = gm;
-		GameManager.IsDedicatedServer = true;
-		new GameObject("UMA", typeof(UMA.UMAGenerator), typeof(UMA.SlotLibrary), typeof(UMA.OverlayLibrary), typeof(UMA.RaceLibrary));
-		gm.gameStateManager = new GameStateManager(gm);
-		TestGame.Data();
-		gm.windowManager = go.AddComponent<GUIWindowManager>();
-		XUi.Initialize();
-		World world = new World(gm);
-		gm.World = world;
-		world.Biomes = new WorldBiomes(new XmlFile(Utils.GetGameDir("Data/Config"), "biomes.xml").XmlDoc, true);
-		ChunkCluster cluster = new ChunkCluster(0, "Flat", new GameObject("ChunkCluster_0").transform);
-		world.ChunkClusters.Add(cluster);
-		string dir = Path.Combine(Path.GetTempPath(), "items-" + Environment.ProcessId + "-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir + "/world");
-		File.WriteAllText(dir + "/world/flat.txt", "256");
-		cluster.ChunkProvider = new ChunkProviderDisc(world, cluster, dir + "/save", dir + "/world");
-		for (int x = -2; x <= 2; x++)
-		{
-			for (int z = -2; z <= 2; z++)
-			{
-				cluster.ChunkProvider.RequestChunk(x, z);
-			}
-		}
-		EntityCreationData ecd = new EntityCreationData();
-		ecd.entityClass = EntityClass.FromString("playerMale");
-		ecd.pos = new Vector3(0f, world.GetHeight(0, 0) + 1, 0f);
-		ecd.playerProfile = new PlayerProfile();
-		EntityClass ec = EntityClass.list[ecd.entityClass];
-		Type type = ec.classname;
-		ec.classname = typeof(EntityPlayerLocal);
-		Entity player = EntityFactory.CreateEntity(ecd);
-		ec.classname = type;
-		world.SpawnEntityInWorld(player);
-		return (EntityPlayer)player;
+		List<string> sold = new List<string> { "canBeans", "drinkJarBoiledWater", "meleeToolStoneAxe", "cookingPot", "ammo9mmBulletBall", "medicalBandage" };
+		Assert.NotEmpty(trader.PrimaryInventory);
+		Assert.All(trader.PrimaryInventory, (ItemStack _s) => Assert.Contains(ItemClass.GetForId(_s.itemValue.type).Name, sold));
+		ItemValue tierGun = Assert.Single(trader.TierItemGroups[0]).itemValue;
+		Assert.InRange(tierGun.Quality, 100, 250);
 	}
 }
