@@ -26,6 +26,8 @@ public class ItemsTests : IDisposable
 	{
 		if (local != null)
 		{
+			// Its quests stop listening to the quest events.
+			new List<Quest>(local.QuestJournal.quests).ForEach(local.QuestJournal.RemoveQuest);
 			world.RemoveEntity(local.entityId, EnumRemoveEntityReason.Unloaded);
 			world.GetGameManager().RemoveChunkObserver(observer);
 			GameManager.IsDedicatedServer = true;
