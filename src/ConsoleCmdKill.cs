@@ -4,8 +4,9 @@ public class ConsoleCmdKill : ConsoleCmdAbstract
 {
 	public override string[] GetCommands()
 	{
-		return new string[1]
+		return new string[2]
 		{
+			Utils.Intern("kill"),
 			Utils.Intern("k")
 		};
 	}

@@ -4,8 +4,9 @@ public class ConsoleCmdKillAll : ConsoleCmdAbstract
 {
 	public override string[] GetCommands()
 	{
-		return new string[1]
+		return new string[2]
 		{
+			Utils.Intern("killall"),
 			Utils.Intern("ka")
 		};
 	}

@@ -553,6 +553,7 @@ public abstract class Entity : MonoBehaviour
 		Vector3 min = Vector3.Min(box.min, box.min + _motion) - Vector3.one;
 		Vector3 max = Vector3.Max(box.max, box.max + _motion) + new Vector3(1f, 1f + stepHeight, 1f);
 		collectBlockBoxes(min, max);
+		collectEntityBoxes(new Bounds((min + max) * 0.5f, max - min));
 		Vector3 moved = moveBox(ref box, _motion);
 		if (stepHeight > 0f && (onGround || _motion.y < 0f) && (moved.x != _motion.x || moved.z != _motion.z))
 		{
@@ -623,6 +624,20 @@ public abstract class Entity : MonoBehaviour
 						collisionBoxes.Add(new Bounds(new Vector3(x + 0.5f, y + 0.5f, z + 0.5f), Vector3.one));
 					}
 				}
+			}
+		}
+	}
+
+	// The other living entities block as the engine's character controllers block each other.
+	private void collectEntityBoxes(Bounds _area)
+	{
+		List<Entity> entities = world.Entities.list;
+		for (int i = 0; i < entities.Count; i++)
+		{
+			Entity e = entities[i];
+			if (e != this && e is EntityAlive && !e.IsDead() && e.AttachedToEntity == null && AttachedToEntity == null && e.boundingBox.Intersects(_area))
+			{
+				collisionBoxes.Add(e.boundingBox);
 			}
 		}
 	}

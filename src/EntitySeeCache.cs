@@ -31,7 +31,7 @@ public class EntitySeeCache
 		{
 			return true;
 		}
-		if (!isInSight(_other.getHeadPosition()))
+		if (!isInSight(_other))
 		{
 			return false;
 		}
@@ -40,19 +40,21 @@ public class EntitySeeCache
 	}
 
 	/// <summary>
-	/// Within seeing distance, in the view cone and no block between the eyes and the point.
+	/// Within seeing distance, in the view cone and nothing but the other between the eyes and its
+	/// head.
 	/// </summary>
-	private bool isInSight(Vector3 _pos)
+	private bool isInSight(EntityAlive _other)
 	{
+		Vector3 pos = _other.getHeadPosition();
 		Vector3 eyes = theEntity.getHeadPosition();
-		Vector3 dir = _pos - eyes;
+		Vector3 dir = pos - eyes;
 		float distance = dir.magnitude;
-		if (distance > theEntity.GetSeeDistance() || !theEntity.IsInViewCone(_pos))
+		if (distance > theEntity.GetSeeDistance() || !theEntity.IsInViewCone(pos))
 		{
 			return false;
 		}
 		Ray ray = new Ray(eyes + dir.normalized * 0.2f, dir);
-		return distance <= 0.2f || !Voxel.Raycast(theEntity.world, ray, distance - 0.2f, false, false);
+		return distance <= 0.2f || !Voxel.Raycast(theEntity.world, ray, distance - 0.2f, false, false) || Voxel.voxelRayHitInfo.transform == _other.transform;
 	}
 
 	public void SetCanSee(EntityAlive _other)

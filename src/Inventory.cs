@@ -154,11 +154,14 @@ public class Inventory
 	}
 
 	/// <summary>
-	/// Ticks the held item's actions (reloading, firing pauses...).
+	/// Aims the held item at the first block or entity on the holder's look ray within reach, then
+	/// ticks its actions (reloading, firing pauses...).
 	/// </summary>
 	public void OnUpdate()
 	{
-		runActions(holdingItemData, (ItemAction _action, ItemActionData _data) => _action.OnHoldingUpdate(_data));
+		ItemInventoryData data = holdingItemData;
+		data.hitInfo = Voxel.Raycast(entity.world, entity.GetLookRay(), Constants.cDigAndBuildDistance, false, false) ? Voxel.voxelRayHitInfo.Clone() : new WorldRayHitInfo();
+		runActions(data, (ItemAction _action, ItemActionData _data) => _action.OnHoldingUpdate(_data));
 	}
 
 	/// <summary>

@@ -1,6 +1,8 @@
 /*
- * Casts rays through the blocks of the world, block by block; the result of the last cast is in
- * voxelRayHitInfo. A block hit is tagged "Terrain" for terrain blocks and "T_Block" otherwise.
+ * Casts rays through the blocks of the world, block by block, and through the entities' boxes (the
+ * engine's colliders); the result of the last cast is in voxelRayHitInfo. A block hit is tagged
+ * "Terrain" for terrain blocks and "T_Block" otherwise, an entity hit "E_BP_Body" with the entity's
+ * transform.
  */
 using UnityEngine;
 
@@ -19,8 +21,9 @@ public static class Voxel
 	}
 
 	/// <summary>
-	/// True when a block lies on the ray within _distance; the layer and hit masks and the radius
-	/// concern engine colliders, which the block grid does not have.
+	/// True when a block or a living entity lies on the ray within _distance. As with the engine's
+	/// colliders, an entity whose model is on the layer rays ignore (2) or that the ray starts in
+	/// is passed through; the masks and the radius are not looked at.
 	/// </summary>
 	public static bool Raycast(World _world, Ray _ray, float _distance, int _layerMask, int _hitMask, float _radius)
 	{
@@ -42,9 +45,20 @@ public static class Voxel
 			float boundary = (step[i] > 0) ? (cell[i] + 1) : cell[i];
 			tMax[i] = (d[i] == 0f) ? float.MaxValue : ((boundary - origin[i]) / d[i]);
 		}
+		Entity entityHit = null;
+		float entityT = _distance;
+		foreach (Entity e in _world.Entities.list)
+		{
+			float te;
+			if (e is EntityAlive && ((EntityAlive)e).GetModelLayer() != 2 && Voxel.intersect(e.boundingBox, _ray.origin, dir, out te) && te <= entityT)
+			{
+				entityHit = e;
+				entityT = te;
+			}
+		}
 		float t = 0f;
 		BlockFace face = BlockFace.None;
-		while (t <= _distance)
+		while (t <= entityT)
 		{
 			Vector3i pos = new Vector3i(cell[0], cell[1], cell[2]);
 			BlockValue bv = _world.GetBlock(pos);
@@ -68,6 +82,42 @@ public static class Voxel
 			cell[axis] += step[axis];
 			face = (axis == 0) ? ((step[0] > 0) ? BlockFace.West : BlockFace.East) : ((axis == 1) ? ((step[1] > 0) ? BlockFace.Bottom : BlockFace.Top) : ((step[2] > 0) ? BlockFace.South : BlockFace.North));
 		}
-		return false;
+		if (entityHit == null)
+		{
+			return false;
+		}
+		info.bHitValid = true;
+		info.tag = "E_BP_Body";
+		info.transform = entityHit.transform;
+		info.hit.pos = _ray.origin + dir * entityT;
+		info.hit.blockPos = World.worldToBlockPos(info.hit.pos);
+		info.hit.distanceSq = entityT * entityT;
+		info.fmcHit = info.hit.Clone();
+		return true;
+	}
+
+	// Where the ray (from a point outside the box) enters the box.
+	private static bool intersect(Bounds _box, Vector3 _origin, Vector3 _dir, out float _t)
+	{
+		float tMin = 0f;
+		float tMax = float.MaxValue;
+		for (int i = 0; i < 3; i++)
+		{
+			if (_dir[i] == 0f)
+			{
+				if (_origin[i] < _box.min[i] || _origin[i] > _box.max[i])
+				{
+					_t = 0f;
+					return false;
+				}
+				continue;
+			}
+			float t1 = (_box.min[i] - _origin[i]) / _dir[i];
+			float t2 = (_box.max[i] - _origin[i]) / _dir[i];
+			tMin = Mathf.Max(tMin, Mathf.Min(t1, t2));
+			tMax = Mathf.Min(tMax, Mathf.Max(t1, t2));
+		}
+		_t = tMin;
+		return tMin <= tMax && !_box.Contains(_origin);
 	}
 }

@@ -44,6 +44,11 @@ namespace UnityEngine
 			return _point.x >= lo.x && _point.x <= hi.x && _point.y >= lo.y && _point.y <= hi.y && _point.z >= lo.z && _point.z <= hi.z;
 		}
 
+		public bool Intersects(Bounds _bounds)
+		{
+			return min.x <= _bounds.max.x && max.x >= _bounds.min.x && min.y <= _bounds.max.y && max.y >= _bounds.min.y && min.z <= _bounds.max.z && max.z >= _bounds.min.z;
+		}
+
 		public static bool operator ==(Bounds _a, Bounds _b) { return _a.centerValue == _b.centerValue && _a.extentsValue == _b.extentsValue; }
 		public static bool operator !=(Bounds _a, Bounds _b) { return !(_a == _b); }
 
