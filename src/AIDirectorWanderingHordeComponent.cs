@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// Sends wandering hordes past the players: about once a day (and every third day a feral,
 /// aggressive one) a horde spawns 80 blocks from a random player, walks near it (a feral horde
-/// stops there a while) and on to the other side. Each horde lasts at most two game hours.
+/// stops there a while) and on to the other side. Each horde lasts at most two game hours; its
+/// start is kept loaded (as an air drop's landing spots are) while it is under way.
 /// </summary>
 public class AIDirectorWanderingHordeComponent : AIDirectorComponent
 {
@@ -19,6 +20,8 @@ public class AIDirectorWanderingHordeComponent : AIDirectorComponent
 	private ulong nextHordeTime;
 
 	private List<AIWanderingHordeSpawner> hordes = new List<AIWanderingHordeSpawner>();
+
+	private List<ChunkManager.ChunkObserver> startObservers = new List<ChunkManager.ChunkObserver>();
 
 	public override void Tick(double _dt)
 	{
@@ -35,6 +38,8 @@ public class AIDirectorWanderingHordeComponent : AIDirectorComponent
 			{
 				hordes[i].Cleanup();
 				hordes.RemoveAt(i);
+				world.GetGameManager().RemoveChunkObserver(startObservers[i]);
+				startObservers.RemoveAt(i);
 			}
 		}
 		if (world.worldTime >= NextFeralHordeTime)
@@ -67,6 +72,7 @@ public class AIDirectorWanderingHordeComponent : AIDirectorComponent
 		EntitySpawner spawner = new EntitySpawner(cSpawnerClass, Vector3i.zero, Vector3i.zero, 0);
 		int day = GameUtils.WorldTimeToDays(world.worldTime);
 		hordes.Add(new AIWanderingHordeSpawner(null, spawner, day, world.worldTime + cHordeDuration, start, pitStop, end, players.Count, _feral));
+		startObservers.Add(world.GetGameManager().AddChunkObserver(start, false, 1, -1));
 		if (AIDirectorConstants.DebugOutput)
 		{
 			Log.Out("AIDirector: wandering horde" + (_feral ? " (feral)" : string.Empty) + " from " + start + " over " + pitStop + " to " + end);
@@ -85,9 +91,13 @@ public class AIDirectorWanderingHordeComponent : AIDirectorComponent
 		return (ulong)Random.Range(18000, 30000);
 	}
 
+	// The ground's height there, with its chunk loaded for it.
 	private static Vector3 groundAt(World _world, Vector3 _pos)
 	{
-		_pos.y = _world.GetHeight(Utils.Fastfloor(_pos.x), Utils.Fastfloor(_pos.z)) + 1;
+		int x = Utils.Fastfloor(_pos.x);
+		int z = Utils.Fastfloor(_pos.z);
+		_world.ChunkCache.ChunkProvider.RequestChunk(World.toChunkXZ(x), World.toChunkXZ(z));
+		_pos.y = _world.GetHeight(x, z) + 1;
 		return _pos;
 	}
 }

@@ -84,12 +84,15 @@ public partial class GameManager : INetConnectionCallbacks
 			return;
 		}
 		PlayerDataFile playerData = new PlayerDataFile();
+		// The centre's chunk first, so that its height is known.
+		World.ChunkCache.ChunkProvider.RequestChunk(0, 0);
 		Vector3 pos = playerData.Load(playerDataDir(), _cInfo.playerId) ? playerData.position : new Vector3(0f, World.GetHeight(0, 0) + 1, 0f);
 		EntityCreationData ecd = new EntityCreationData();
 		ecd.entityClass = EntityClass.FromString(_playerProfile.IsMale ? "playerMale" : "playerFemale");
 		ecd.pos = pos;
 		ecd.playerProfile = _playerProfile;
 		Entity player = EntityFactory.CreateEntity(ecd);
+		player.SetEntityName(_cInfo.playerName);
 		player.isEntityRemote = true;
 		World.SpawnEntityInWorld(player);
 		_cInfo.entityId = player.entityId;
