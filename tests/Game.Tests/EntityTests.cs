@@ -42,7 +42,7 @@ public class EntityTests
 	[Fact]
 	public void SpawnEntityMakesAnEnemyThatListentsListsAndWhoseAITicks()
 	{
-		EntityPlayer player = TestGame.SpawnPlayer("Spawner");
+		TestGame.SpawnPlayer("Spawner");
 		clearCreatures();
 		Assert.Contains("Spawned entity zombieMale", run("spawnentity Spawner zombieMale"));
 		EntityAlive zombie = (EntityAlive)GameManager.Instance.World.Entities.list.Find(e => e is EntityZombie);
