@@ -444,8 +444,24 @@ public class Chunk : IChunk, IMemoryPoolableObject
 		return this.entitySpawners;
 	}
 
+	/// <summary>
+	/// The biome spawning of this chunk's area, made on first use for the biome most of its
+	/// columns have.
+	/// </summary>
 	public ChunkAreaBiomeSpawnData GetChunkBiomeSpawnData()
 	{
+		if (this.biomeSpawnData == null)
+		{
+			int[] counts = new int[256];
+			for (int i = 0; i < this.biomeIds.Length; i++)
+			{
+				if (++counts[this.biomeIds[i]] > counts[this.DominantBiome])
+				{
+					this.DominantBiome = this.biomeIds[i];
+				}
+			}
+			this.biomeSpawnData = new ChunkAreaBiomeSpawnData(this, this.DominantBiome, new Rect(this.x << 4, this.z << 4, cSizeXZ, cSizeXZ));
+		}
 		return this.biomeSpawnData;
 	}
 

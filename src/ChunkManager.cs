@@ -1,7 +1,9 @@
 /*
  * Keeps the chunks around every chunk observer loaded: each update it asks the chunk provider for
  * the missing chunks within an observer's view distance and unloads (saving first) the chunks no
- * observer sees any more. An observer that belongs to an entity follows it.
+ * observer sees any more. An observer that belongs to an entity follows it; when that entity is a
+ * client's player, the server sends that client the chunks in view and tells it which to drop.
+ * A client's world gets its chunks from its server only.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -21,6 +23,9 @@ public class ChunkManager
 		public int entityIdToSendChunksTo;
 
 		public MapChunkDatabase mapDatabase = new MapChunkDatabase();
+
+		// The chunks the observer's client holds.
+		public HashSet<long> chunksSent = new HashSet<long>();
 	}
 
 	public List<ChunkObserver> m_ObservedEntities = new List<ChunkObserver>();
@@ -70,7 +75,7 @@ public class ChunkManager
 
 	public void Update()
 	{
-		if (this.world.ChunkClusters.Count == 0)
+		if (this.world.ChunkClusters.Count == 0 || this.world.IsRemote())
 		{
 			return;
 		}
@@ -84,6 +89,8 @@ public class ChunkManager
 			{
 				observer.position = entity.position;
 			}
+			ClientInfo client = (observer.entityIdToSendChunksTo != -1) ? ConnectionManager.Instance.GetClientInfoForEntityId(observer.entityIdToSendChunksTo) : null;
+			HashSet<long> inView = new HashSet<long>();
 			int cx = World.toChunkXZ(Utils.Fastfloor(observer.position.x));
 			int cz = World.toChunkXZ(Utils.Fastfloor(observer.position.z));
 			for (int x = cx - observer.viewDim; x <= cx + observer.viewDim; x++)
@@ -92,11 +99,27 @@ public class ChunkManager
 				{
 					long key = WorldChunkCache.MakeChunkKey(x, z);
 					observed.Add(key);
+					inView.Add(key);
 					cluster.ChunkProvider.RequestChunk(x, z);
-					Chunk chunk = observer.bBuildVisualMeshAround && !observer.mapDatabase.Contains(key) ? cluster.GetChunkSync(key) : null;
-					if (chunk != null)
+					Chunk chunk = cluster.GetChunkSync(key);
+					if (chunk != null && observer.bBuildVisualMeshAround && !observer.mapDatabase.Contains(key))
 					{
 						observer.mapDatabase.Add(chunk);
+					}
+					if (chunk != null && client != null && observer.chunksSent.Add(key))
+					{
+						client.SendPackage(new NetPackageChunk(chunk));
+					}
+				}
+			}
+			foreach (long key in new List<long>(observer.chunksSent))
+			{
+				if (!inView.Contains(key))
+				{
+					observer.chunksSent.Remove(key);
+					if (client != null)
+					{
+						client.SendPackage(new NetPackageChunkRemove(key));
 					}
 				}
 			}

@@ -1,6 +1,7 @@
 /*
  * A dictionary whose entries can be marked for removal while it is being enumerated and removed
- * together later; RemoveAllMarked calls back for each removed key.
+ * together later; RemoveAllMarked calls back for each removed key. A key it does not hold reads as
+ * the default value (callers compare list[key] with null).
  */
 using System.Collections.Generic;
 
@@ -9,6 +10,20 @@ public class DictionarySave<TKey, TValue> : Dictionary<TKey, TValue>
 	public delegate void DictionaryRemoveCallback(TKey _key);
 
 	private List<TKey> markedForRemove = new List<TKey>();
+
+	public new TValue this[TKey _key]
+	{
+		get
+		{
+			TValue value;
+			this.TryGetValue(_key, out value);
+			return value;
+		}
+		set
+		{
+			base[_key] = value;
+		}
+	}
 
 	public void MarkToRemove(TKey _key)
 	{

@@ -4,7 +4,8 @@
  * observers loaded, the entities and players, trader areas, map objects and the clock. worldTime
  * counts 24000 ticks a day and 1000 an hour; OnUpdateTick, called by the game manager for every
  * game tick (20 a second), advances it by one day per DayNightLength real minutes and updates the
- * entities and chunks. Save writes every changed chunk.
+ * entities and chunks; a server also runs its spawn managers once a second. Save writes every
+ * changed chunk.
  */
 using System;
 using System.Collections.Generic;
@@ -16,6 +17,9 @@ public class World : WorldBase
 	public delegate void OnEntityUnloadedDelegate(Entity _entity, EnumRemoveEntityReason _reason);
 
 	private const int cAutoSaveTicks = 20 * 60 * 5;
+
+	// Spawning follows the enemy and animal counts, which the game state refreshes once a second.
+	private const int cSpawnTicks = 20;
 
 	public ulong worldTime;
 
@@ -67,6 +71,12 @@ public class World : WorldBase
 	private double partialWorldTime;
 
 	private int ticksSinceSave;
+
+	private int ticksSinceSpawn;
+
+	private SpawnManagerBiomes biomeSpawnManager;
+
+	private SpawnManagerDynamic dynamicSpawnManager;
 
 	public World(GameManager _gameManager, bool _bRemote = false)
 	{
@@ -137,6 +147,8 @@ public class World : WorldBase
 			this.stabilityCalculator = new StabilityCalculator();
 			this.stabilityCalculator.Init(this);
 			this.aiDirector = new AIDirector(this);
+			this.biomeSpawnManager = new SpawnManagerBiomes(this);
+			this.dynamicSpawnManager = new SpawnManagerDynamic(this, null);
 		}
 		Log.Out("World '" + _worldName + "' of game '" + _gameName + "' loaded, seed " + this.Seed);
 	}
@@ -166,6 +178,11 @@ public class World : WorldBase
 	public void Cleanup()
 	{
 		this.UnloadEntities(this.Entities.list);
+		if (this.biomeSpawnManager != null)
+		{
+			this.biomeSpawnManager.Cleanup();
+			this.biomeSpawnManager = null;
+		}
 		if (this.stabilityCalculator != null)
 		{
 			this.stabilityCalculator.Cleanup();
@@ -173,15 +190,22 @@ public class World : WorldBase
 		}
 		for (int i = 0; i < this.ChunkClusters.Count; i++)
 		{
-			this.ChunkClusters[i].ChunkProvider.Cleanup();
+			if (this.ChunkClusters[i] == null)
+			{
+				continue;
+			}
+			if (this.ChunkClusters[i].ChunkProvider != null)
+			{
+				this.ChunkClusters[i].ChunkProvider.Cleanup();
+			}
 			UnityEngine.Object.Destroy(this.ChunkClusters[i].ParentTransform.gameObject);
 		}
 		this.ChunkClusters.Clear();
 	}
 
 	/// <summary>
-	/// One game tick: the clock, the entities, the chunks around the observers, the AI director
-	/// and every five minutes a save of the changed chunks.
+	/// One game tick: the clock, the entities, the chunks around the observers, the AI director,
+	/// every second the spawning and every five minutes a save of the changed chunks.
 	/// </summary>
 	public void OnUpdateTick()
 	{
@@ -204,9 +228,31 @@ public class World : WorldBase
 		{
 			this.aiDirector.Tick(1.0 / GameTimer.cTicksPerSecond);
 		}
+		if (this.biomeSpawnManager != null && ++this.ticksSinceSpawn >= cSpawnTicks)
+		{
+			this.ticksSinceSpawn = 0;
+			this.UpdateSpawning();
+		}
 		if (!this.remote && ++this.ticksSinceSave >= cAutoSaveTicks)
 		{
 			this.Save();
+		}
+	}
+
+	/// <summary>
+	/// Biome creatures in every loaded chunk's area; by night, when enemies spawn, the default
+	/// spawner's enemies around the players.
+	/// </summary>
+	private void UpdateSpawning()
+	{
+		bool enemies = GameStats.GetBool(EnumGameStats.IsSpawnEnemies);
+		foreach (Chunk chunk in this.ChunkCache.GetChunkArrayCopySync())
+		{
+			this.biomeSpawnManager.Update(null, enemies, chunk.GetChunkBiomeSpawnData());
+		}
+		if (enemies && EntitySpawnerClass.DefaultClassName != null)
+		{
+			this.dynamicSpawnManager.Update(EntitySpawnerClass.DefaultClassName.name, true, null);
 		}
 	}
 
@@ -512,6 +558,7 @@ public class World : WorldBase
 		{
 			chunk.AddEntityToChunk(_entity);
 		}
+		_entity.OnAddedToWorld();
 	}
 
 	/// <summary>

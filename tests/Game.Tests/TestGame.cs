@@ -22,12 +22,14 @@ public static class TestGame
 		Environment.SetEnvironmentVariable("GAME_USER_DIR", userDir);
 	}
 
-	// The game's data from Data/Config, loaded as the game loads it at start.
+	// The game's data from Data/Config, loaded as the dedicated server loads it at start.
 	public static void Data()
 	{
 		if (!bDataLoaded)
 		{
-			WorldStaticData.Init(false, null, true);
+			GameManager.IsDedicatedServer = true;
+			MeshDescriptionCollection meshes = new GameObject("MeshDescriptionCollection").AddComponent<MeshDescriptionCollection>();
+			WorldStaticData.Init(false, meshes, true);
 			bDataLoaded = true;
 		}
 	}

@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class ChunkTests
+{
+	// A world whose chunks come from, and are saved to, a fresh folder (no world folder: empty chunks).
+	private static World DiscWorld(string _saveDir)
+	{
+		TestGame.Data();
+		World world = new World(null);
+		ChunkCluster cluster = new ChunkCluster(0, "Test", new GameObject("ChunkCluster_0").transform);
+		world.ChunkClusters.Add(cluster);
+		cluster.ChunkProvider = new ChunkProviderDisc(world, cluster, _saveDir);
+		return world;
+	}
+
+	[Fact]
+	public void ChunkLeavingEveryObserverIsSavedAndReadBackWithItsContainer()
+	{
+		string saveDir = Path.Combine(Path.GetTempPath(), "chunk-tests-" + System.Guid.NewGuid());
+		World world = DiscWorld(saveDir);
+		ChunkManager.ChunkObserver observer = world.m_ChunkManager.AddChunkObserver(new Vector3(8f, 0f, 8f), false, 0, -1);
+		Vector3i pos = new Vector3i(3, 10, 4);
+		Assert.True(world.SetBlock(0, pos, Block.GetBlockValue("cntStorageChest"), true, false));
+		((TileEntityLootContainer)world.GetTileEntity(0, pos)).UpdateSlot(0, new ItemStack(ItemClass.GetItem("resourceWood"), 7));
+		observer.position = new Vector3(1000f, 0f, 8f);
+		world.m_ChunkManager.Update();
+		Assert.Null(world.ChunkCache.GetChunkSync(0, 0));
+		observer.position = new Vector3(8f, 0f, 8f);
+		world.m_ChunkManager.Update();
+		Assert.Equal("cntStorageChest", Block.list[world.GetBlock(pos).type].GetBlockName());
+		ItemStack stack = ((TileEntityLootContainer)world.GetTileEntity(0, pos)).GetItems()[0];
+		Assert.Equal(ItemClass.GetItem("resourceWood").type, stack.itemValue.type);
+		Assert.Equal(7, stack.count);
+		world.Cleanup();
+	}
+
+	// A client's channel that keeps what the server queues for it.
+	private class Channel : INetConnection
+	{
+		public List<NetPackage> sent = new List<NetPackage>();
+
+		public void AddToSendQueue(NetPackage _package) { sent.Add(_package); }
+
+		public void FlushSendQueue() { }
+
+		public List<NetPackage> GetPackages() { return new List<NetPackage>(); }
+
+		public void AppendToReaderStream(byte[] _data, int _size) { }
+
+		public void Disconnect() { }
+
+		public bool IsDisconnected() { return false; }
+	}
+
+	[Fact]
+	public void ClientOfAnObserversEntityGetsTheChunksInViewAndDropsThoseLeft()
+	{
+		World world = DiscWorld(Path.Combine(Path.GetTempPath(), "chunk-tests-" + System.Guid.NewGuid()));
+		Channel channel = new Channel();
+		ClientInfo client = new ClientInfo();
+		client.entityId = 4711;
+		client.netConnection = new INetConnection[] { channel, channel };
+		ConnectionManager.Instance.AddClient(client);
+		ChunkManager.ChunkObserver observer = world.m_ChunkManager.AddChunkObserver(new Vector3(8f, 0f, 8f), false, 1, client.entityId);
+		world.m_ChunkManager.Update();
+		Assert.Equal(9, channel.sent.FindAll(p => p is NetPackageChunk).Count);
+		observer.position = new Vector3(24f, 0f, 8f);
+		world.m_ChunkManager.Update();
+		Assert.Equal(12, channel.sent.FindAll(p => p is NetPackageChunk).Count);
+		Assert.Equal(3, channel.sent.FindAll(p => p is NetPackageChunkRemove).Count);
+		ConnectionManager.Instance.Disconnect();
+		world.Cleanup();
+	}
+}
