@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -73,5 +74,36 @@ public class ChunkTests
 		Assert.Equal(3, channel.sent.FindAll(p => p is NetPackageChunkRemove).Count);
 		ConnectionManager.Instance.Disconnect();
 		world.Cleanup();
+	}
+
+	private static void WriteRegionChunk(RegionFileAccessAbstract _regions, string _dir, int _x, int _fill, int _length)
+	{
+		using (Stream stream = _regions.GetOutputStream(_dir, _x, -1))
+		{
+			stream.Write(Enumerable.Repeat((byte)_fill, _length).ToArray(), 0, _length);
+		}
+	}
+
+	[Fact]
+	public void RegionChunkThatOutgrowsItsSectorsMovesWithoutOverwritingItsNeighbour()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "region-tests-" + System.Guid.NewGuid());
+		RegionFileAccessAbstract regions = new RegionFileAccessMultipleChunks();
+		regions.ReadDirectory(dir, new HashSet<long>());
+		WriteRegionChunk(regions, dir, -1, 1, 100);
+		WriteRegionChunk(regions, dir, -2, 2, 100);
+		WriteRegionChunk(regions, dir, -1, 3, 10000);
+		regions.Close();
+		HashSet<long> saved = new HashSet<long>();
+		regions = new RegionFileAccessMultipleChunks();
+		regions.ReadDirectory(dir, saved);
+		Assert.Equal(new HashSet<long> { WorldChunkCache.MakeChunkKey(-1, -1), WorldChunkCache.MakeChunkKey(-2, -1) }, saved);
+		MemoryStream grown = new MemoryStream();
+		regions.GetInputStream(dir, -1, -1).CopyTo(grown);
+		Assert.Equal(Enumerable.Repeat((byte)3, 10000), grown.ToArray());
+		MemoryStream neighbour = new MemoryStream();
+		regions.GetInputStream(dir, -2, -1).CopyTo(neighbour);
+		Assert.Equal(Enumerable.Repeat((byte)2, 100), neighbour.ToArray());
+		regions.Close();
 	}
 }
