@@ -76,7 +76,8 @@ public partial class GameManager : INetConnectionCallbacks
 		}
 	}
 
-	// The player comes back where it left (its saved data), else above the world's centre.
+	// The player comes back where it left (its saved data), else above the world's centre (its
+	// chunk loaded for its height).
 	public void RequestToSpawnPlayer(ClientInfo _cInfo, int _chunkViewDim, PlayerProfile _playerProfile)
 	{
 		if (World == null || _cInfo.playerId == null || _cInfo.entityId != -1)
@@ -84,6 +85,7 @@ public partial class GameManager : INetConnectionCallbacks
 			return;
 		}
 		PlayerDataFile playerData = new PlayerDataFile();
+		World.ChunkCache.ChunkProvider.RequestChunk(0, 0);
 		Vector3 pos = playerData.Load(playerDataDir(), _cInfo.playerId) ? playerData.position : new Vector3(0f, World.GetHeight(0, 0) + 1, 0f);
 		EntityCreationData ecd = new EntityCreationData();
 		ecd.entityClass = EntityClass.FromString(_playerProfile.IsMale ? "playerMale" : "playerFemale");

@@ -496,6 +496,7 @@ public partial class GameManager : MonoBehaviour
 		if (te != null)
 		{
 			new LootManager(World).LootContainerOpened(te, _entityIdThatOpened);
+			te.SetModified();
 			QuestEventManager.Current.OpenedContainer(_entityIdThatOpened, _pos);
 		}
 		if (te != null && _entityIdThatOpened == World.GetLocalPlayerId())
