@@ -105,6 +105,7 @@ public class ChunkManager
 					if (chunk != null && observer.bBuildVisualMeshAround && !observer.mapDatabase.Contains(key))
 					{
 						observer.mapDatabase.Add(chunk);
+						ModManager.CalcChunkColorsDone(chunk);
 					}
 					if (chunk != null && client != null && observer.chunksSent.Add(key))
 					{
