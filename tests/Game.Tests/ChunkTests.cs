@@ -38,42 +38,24 @@ public class ChunkTests
 		world.Cleanup();
 	}
 
-	// A client's channel that keeps what the server queues for it.
-	private class Channel : INetConnection
-	{
-		public List<NetPackage> sent = new List<NetPackage>();
-
-		public void AddToSendQueue(NetPackage _package) { sent.Add(_package); }
-
-		public void FlushSendQueue() { }
-
-		public List<NetPackage> GetPackages() { return new List<NetPackage>(); }
-
-		public void AppendToReaderStream(byte[] _data, int _size) { }
-
-		public void Disconnect() { }
-
-		public bool IsDisconnected() { return false; }
-	}
-
 	[Fact]
-	public void ClientOfAnObserversEntityGetsTheChunksInViewAndDropsThoseLeft()
+	public void JoiningClientGetsTheChunksAroundItsPlayerAndDropsThoseItLeaves()
 	{
-		World world = DiscWorld(Path.Combine(Path.GetTempPath(), "chunk-tests-" + System.Guid.NewGuid()));
-		Channel channel = new Channel();
-		ClientInfo client = new ClientInfo();
-		client.entityId = 4711;
-		client.netConnection = new INetConnection[] { channel, channel };
-		ConnectionManager.Instance.AddClient(client);
-		ChunkManager.ChunkObserver observer = world.m_ChunkManager.AddChunkObserver(new Vector3(8f, 0f, 8f), false, 1, client.entityId);
-		world.m_ChunkManager.Update();
-		Assert.Equal(9, channel.sent.FindAll(p => p is NetPackageChunk).Count);
-		observer.position = new Vector3(24f, 0f, 8f);
-		world.m_ChunkManager.Update();
-		Assert.Equal(12, channel.sent.FindAll(p => p is NetPackageChunk).Count);
-		Assert.Equal(3, channel.sent.FindAll(p => p is NetPackageChunkRemove).Count);
-		ConnectionManager.Instance.Disconnect();
-		world.Cleanup();
+		EntityPlayer player = TestGame.SpawnPlayer();
+		TestClient client = (TestClient)ConnectionManager.Instance.GetClientInfoForEntityId(player.entityId).network;
+		Assert.Equal(25, client.Packages.Count(_p => _p is NetPackageChunk));
+		MemoryStream sent = new MemoryStream();
+		client.Packages.First(_p => _p is NetPackageChunk).write(new BinaryWriter(sent));
+		World clientWorld = new World(null, true);
+		clientWorld.ChunkClusters.Add(new ChunkCluster(0, "Client", new GameObject("ChunkCluster_0").transform));
+		NetPackage.Parse(new BinaryReader(new MemoryStream(sent.ToArray())), null).ProcessPackage(clientWorld, null);
+		Chunk chunk = clientWorld.ChunkCache.GetChunkArray()[0];
+		Vector3i column = chunk.GetWorldPos() + new Vector3i(5, 0, 5);
+		Assert.Equal(TestGame.Server().World.GetHeight(column.x, column.z), clientWorld.GetHeight(column.x, column.z));
+		player.SetPosition(player.position + new Vector3(16f, 0f, 0f));
+		TestGame.Frames(1);
+		Assert.Equal(30, client.Packages.Count(_p => _p is NetPackageChunk));
+		Assert.Equal(5, client.Packages.Count(_p => _p is NetPackageChunkRemove));
 	}
 
 	private static void WriteRegionChunk(RegionFileAccessAbstract _regions, string _dir, int _x, int _fill, int _length)
