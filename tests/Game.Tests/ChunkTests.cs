@@ -20,7 +20,7 @@ public class ChunkTests
 	[Fact]
 	public void ChunkLeavingEveryObserverIsSavedAndReadBackWithItsContainer()
 	{
-		string saveDir = Path.Combine(Path.GetTempPath(), "chunk-tests-" + System.Guid.NewGuid());
+		string saveDir = Path.Combine(Application.persistentDataPath, "chunk-tests-" + System.Guid.NewGuid());
 		World world = DiscWorld(saveDir);
 		ChunkManager.ChunkObserver observer = world.m_ChunkManager.AddChunkObserver(new Vector3(8f, 0f, 8f), false, 0, -1);
 		Vector3i pos = new Vector3i(3, 10, 4);
@@ -69,7 +69,7 @@ public class ChunkTests
 	[Fact]
 	public void RegionChunkThatOutgrowsItsSectorsMovesWithoutOverwritingItsNeighbour()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "region-tests-" + System.Guid.NewGuid());
+		string dir = Path.Combine(Application.persistentDataPath, "region-tests-" + System.Guid.NewGuid());
 		RegionFileAccessAbstract regions = new RegionFileAccessMultipleChunks();
 		regions.ReadDirectory(dir, new HashSet<long>());
 		WriteRegionChunk(regions, dir, -1, 1, 100);
