@@ -37,6 +37,7 @@ public partial class GameManager : INetConnectionCallbacks
 		}
 		else
 		{
+			ModManager.PlayerLogin(_cInfo, _compatibilityVersion);
 			// Steam checks every client's ticket; its refusal kicks the client.
 			if (authServer == null)
 			{
@@ -84,22 +85,26 @@ public partial class GameManager : INetConnectionCallbacks
 			return;
 		}
 		PlayerDataFile playerData = new PlayerDataFile();
+		World.ChunkCache.ChunkProvider.RequestChunk(0, 0); // the centre's ground height needs its chunk
 		Vector3 pos = playerData.Load(playerDataDir(), _cInfo.playerId) ? playerData.position : new Vector3(0f, World.GetHeight(0, 0) + 1, 0f);
 		EntityCreationData ecd = new EntityCreationData();
 		ecd.entityClass = EntityClass.FromString(_playerProfile.IsMale ? "playerMale" : "playerFemale");
 		ecd.pos = pos;
 		ecd.playerProfile = _playerProfile;
 		Entity player = EntityFactory.CreateEntity(ecd);
+		player.SetEntityName(_cInfo.playerName);
 		player.isEntityRemote = true;
 		World.SpawnEntityInWorld(player);
 		_cInfo.entityId = player.entityId;
 		clientObservers[_cInfo] = AddChunkObserver(pos, false, _chunkViewDim, player.entityId);
 		_cInfo.SendPackage(new NetPackagePlayerId(player.entityId, 0));
 		Log.Out("Player " + _cInfo.playerName + " spawned as entity " + player.entityId + " at " + pos);
+		ModManager.PlayerSpawning(_cInfo, _chunkViewDim, _playerProfile);
 	}
 
 	public void SavePlayerData(ClientInfo _cInfo, PlayerDataFile _playerDataFile)
 	{
+		ModManager.SavePlayerData(_cInfo, _playerDataFile);
 		_playerDataFile.Save(playerDataDir(), _cInfo.playerId);
 	}
 
@@ -123,9 +128,10 @@ public partial class GameManager : INetConnectionCallbacks
 		{
 			PlayerDataFile playerData = new PlayerDataFile();
 			playerData.FromPlayer(player);
-			playerData.Save(playerDataDir(), _cInfo.playerId);
+			SavePlayerData(_cInfo, playerData);
 			World.RemoveEntity(player.entityId, EnumRemoveEntityReason.Unloaded);
 		}
+		ModManager.PlayerDisconnected(_cInfo, bQuitting);
 		Log.Out("Player " + _cInfo.playerName + " left the game");
 	}
 
