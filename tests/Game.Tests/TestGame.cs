@@ -20,7 +20,7 @@ public static class TestGame
 
 	private static GameManager server;
 
-	private static bool bServerTried;
+	private static bool bServerFailed;
 
 	private static int players;
 
@@ -46,15 +46,16 @@ public static class TestGame
 		}
 	}
 
-	// The dedicated server, started in this process as the Player starts it (once a run, on free
-	// ports); returns when it has logged its ready line. The game parses the command line once a
+	// The dedicated server, started in this process as the Player starts it (once a run, again
+	// after the client took the process over; on free ports); returns when it has logged its
+	// ready line. The game parses the command line once a
 	// process, so this parses the server's before the scene would parse the test host's.
 	public static GameManager Server()
 	{
 		if (server == null || GameManager.Instance != server)
 		{
-			Assert.False(bServerTried && server == null, "the dedicated server did not start (see the first test that asked for it)");
-			bServerTried = true;
+			Assert.False(bServerFailed, "the dedicated server did not start (see the first test that asked for it)");
+			bServerFailed = true;
 			leaveGame();
 			bool ready = false;
 			Application.LogCallback onLog = delegate(string _text, string _stack, LogType _type)
@@ -74,6 +75,7 @@ public static class TestGame
 			Application.logMessageReceived -= onLog;
 			Assert.True(ready, "the dedicated server did not reach its ready line");
 			server = GameManager.Instance;
+			bServerFailed = false;
 			bDataLoaded = true;
 		}
 		return server;
