@@ -98,6 +98,18 @@ public class XUiTests
 		Assert.Equal("2", text(slots[0], "itemCount"));
 	}
 
+	[Fact]
+	public void AStackPutDownIsShownInTheItemInfoWindow()
+	{
+		windows.Open("backpack", false, false, true);
+		player.bag.AddItem(new ItemStack(item("terrStone"), 2));
+		XUiC_ItemStack[] slots = XUi.Instance.GetChildByType<XUiC_Backpack>().GetChildrenByType<XUiC_ItemStack>();
+		click(slots[0]);
+		click(slots[3]);
+		Assert.True(XUi.Instance.GetWindow("windowItemInfo").IsVisible);
+		Assert.Equal(ItemClass.GetForId(item("terrStone").type).localizedName.ToUpper(), text(window("windowItemInfo"), "itemName"));
+	}
+
 	// 300 wood carried onto a taken slot: another item swaps, the same item fills the slot up to
 	// its stack size (500) and the rest stays carried.
 	[Theory]
