@@ -34,6 +34,7 @@ public partial class NGuiWdwOptionsControls
 				row.transform.parent = parentArea;
 				row.transform.localPosition = Vector3.zero;
 				row.transform.localScale = Vector3.one;
+				row.SetActive(true);
 				row.transform.FindChild("LabelBindingName").GetComponent<UILabel>().text = entry.Value.Name;
 				List<string> bindings = new List<string>();
 				foreach (BindingSource binding in action.Bindings)
@@ -47,7 +48,6 @@ public partial class NGuiWdwOptionsControls
 				button.GetComponentInChildren<UILabel>().text = string.Join(", ", bindings.ToArray());
 				button.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
 				actionsToGameObjects[row] = action;
-				row.SetActive(true);
 			}
 		}
 		parentArea.GetComponent<UIGrid>().Reposition();
@@ -63,10 +63,16 @@ public partial class NGuiWdwOptionsControls
 		}
 	}
 
-	// The clicked binding button waits for the next key or button of the action being bound.
+	// The clicked binding button waits for the next key or button of the action being bound: keys
+	// and mouse buttons on the keyboard tab, controller buttons on the other (an action set listens
+	// to none until asked, PlayerActionsBase).
 	private void getNewBinding(Transform _button)
 	{
 		_button.GetComponentInChildren<UILabel>().text = "...";
+		BindingListenOptions options = currentlyBindedAction.Owner.ListenOptions;
+		options.IncludeKeys = keyboardTab;
+		options.IncludeMouseButtons = keyboardTab;
+		options.IncludeControllers = !keyboardTab;
 		currentlyBindedAction.ListenForBinding();
 	}
 }

@@ -306,18 +306,12 @@ public class ProfilerTFP
 
     public static List<ProfilerEntry> GetProfilesReset()
     {
-		lock(dict)
-		{
-			return new List<ProfilerEntry>(dict.Values);
-		}
+		return new List<ProfilerEntry>();
     }
 
     public static List<ProfilerEntry> GetProfilesTotal()
     {
-		lock(dict)
-		{
-			return new List<ProfilerEntry>(dictTotals.Values);
-		}
+		return new List<ProfilerEntry>();
     }
 
 }

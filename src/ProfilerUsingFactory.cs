@@ -1,8 +1,7 @@
-#define PROFILE
 /*
  * Times a block of code under a name in ProfilerTFP: Profile starts the timer and disposing the
- * result (the end of a using block) stops it. PROFILE is defined here so the timer calls are made,
- * and ProfilerResultsWriter reports what they measured.
+ * result (the end of a using block) stops it. The timer calls are made only in a build that
+ * defines PROFILE, as ProfilerTFP's are.
  */
 using System;
 

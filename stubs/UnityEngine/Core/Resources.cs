@@ -1,4 +1,4 @@
-// Stands in for the engine (UnityEngine): assets read from <game folder>/Data/Resources; text files load as TextAssets, PNG images as Texture2D, the rest as null.
+// Stands in for the engine (UnityEngine): assets read from <game folder>/Data/Resources; text files load as TextAssets, PNG images as Texture2D, WAV sounds as AudioClips (their sizes only), the rest as null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -103,7 +103,7 @@ namespace UnityEngine
 		private static Object LoadFile(string _file)
 		{
 			string extension = Path.GetExtension(_file).ToLowerInvariant();
-			if (extension != ".png" && Array.IndexOf(textExtensions, extension) < 0)
+			if (extension != ".png" && extension != ".wav" && Array.IndexOf(textExtensions, extension) < 0)
 			{
 				return null;
 			}
@@ -117,6 +117,10 @@ namespace UnityEngine
 						texture.LoadImage(File.ReadAllBytes(_file));
 						asset = texture;
 					}
+					else if (extension == ".wav")
+					{
+						asset = LoadWav(File.ReadAllBytes(_file));
+					}
 					else
 					{
 						asset = new TextAsset(File.ReadAllBytes(_file));
@@ -126,6 +130,27 @@ namespace UnityEngine
 				}
 				return asset;
 			}
+		}
+
+		// A PCM WAV file's sizes from its "fmt " and "data" chunks.
+		private static AudioClip LoadWav(byte[] _data)
+		{
+			int channels = 1, frequency = 0, bytesPerFrame = 1, samples = 0;
+			for (int at = 12; at + 8 <= _data.Length; at += 8 + BitConverter.ToInt32(_data, at + 4))
+			{
+				string chunk = Encoding.ASCII.GetString(_data, at, 4);
+				if (chunk == "fmt ")
+				{
+					channels = BitConverter.ToInt16(_data, at + 10);
+					frequency = BitConverter.ToInt32(_data, at + 12);
+					bytesPerFrame = Math.Max(1, (int)BitConverter.ToInt16(_data, at + 20));
+				}
+				else if (chunk == "data")
+				{
+					samples = BitConverter.ToInt32(_data, at + 4) / bytesPerFrame;
+				}
+			}
+			return AudioClip.Create(string.Empty, samples, channels, frequency, false);
 		}
 	}
 
