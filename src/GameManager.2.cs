@@ -92,6 +92,7 @@ public partial class GameManager : INetConnectionCallbacks
 		ecd.pos = pos;
 		ecd.playerProfile = _playerProfile;
 		Entity player = EntityFactory.CreateEntity(ecd);
+		player.SetEntityName(_cInfo.playerName);
 		player.isEntityRemote = true;
 		World.SpawnEntityInWorld(player);
 		_cInfo.entityId = player.entityId;
