@@ -20,7 +20,7 @@ public static class TestGame
 
 	private static GameManager server;
 
-	private static bool bServerTried;
+	private static bool bServerFailed;
 
 	private static int players;
 
@@ -46,15 +46,17 @@ public static class TestGame
 		}
 	}
 
-	// The dedicated server, started in this process as the Player starts it (once a run, on free
-	// ports); returns when it has logged its ready line. The game parses the command line once a
+	// The dedicated server, started in this process as the Player starts it (once a run, again
+	// after the client took the process over; on free ports); returns when it has logged its
+	// ready line. The game parses the command line once a
 	// process, so this parses the server's before the scene would parse the test host's.
 	public static GameManager Server()
 	{
-		if (server == null)
+		if (server == null || GameManager.Instance != server)
 		{
-			Assert.False(bServerTried, "the dedicated server did not start (see the first test that asked for it)");
-			bServerTried = true;
+			Assert.False(bServerFailed, "the dedicated server did not start (see the first test that asked for it)");
+			bServerFailed = true;
+			leaveGame();
 			bool ready = false;
 			Application.LogCallback onLog = delegate(string _text, string _stack, LogType _type)
 			{
@@ -73,6 +75,7 @@ public static class TestGame
 			Application.logMessageReceived -= onLog;
 			Assert.True(ready, "the dedicated server did not reach its ready line");
 			server = GameManager.Instance;
+			bServerFailed = false;
 			bDataLoaded = true;
 		}
 		return server;
@@ -95,13 +98,19 @@ public static class TestGame
 		return (EntityPlayer)gameManager.World.GetEntity(cInfo.entityId);
 	}
 
-	// The client as the Player starts it, up to the account window where Steam's refusal stops it;
-	// the title menu then opens as a sign-in opens it (a game the client runs is left first).
-	public static GUIWindowManager Menu()
+	// The client as the Player starts it (its MainMenu scene loads the data and the XUi windows),
+	// up to the account window where Steam's refusal stops it. Data loaded the server's way are
+	// dropped, so that the client's start loads its own.
+	private static GameManager startClient()
 	{
-		GameManager.IsDedicatedServer = false;
 		if (client == null || GameManager.Instance != client)
 		{
+			leaveGame();
+			if (bDataLoaded)
+			{
+				WorldStaticData.Cleanup();
+			}
+			GameManager.IsDedicatedServer = false;
 			EngineLoop.LoadLevelHandler = Scenes.Build;
 			Application.LoadLevel(Scenes.MainMenu);
 			client = GameManager.Instance;
@@ -109,15 +118,42 @@ public static class TestGame
 			{
 				Frames(1);
 			}
+			bDataLoaded = true;
 		}
-		if (client.gameStateManager.IsGameStarted())
-		{
-			client.Disconnect();
-		}
-		client.windowManager.CloseAllOpenWindows();
-		client.windowManager.Open(EnumNGUIWindow.TitleMenu.ToString(), true, false, true);
+		return client;
+	}
+
+	// The client's title menu, opened as a sign-in opens it (a game the client runs is left first).
+	public static GUIWindowManager Menu()
+	{
+		GUIWindowManager windows = startClient().windowManager;
+		leaveGame();
+		windows.CloseAllOpenWindows();
+		windows.Open(EnumNGUIWindow.TitleMenu.ToString(), true, false, true);
 		Frames(1);
-		return client.windowManager;
+		return windows;
+	}
+
+	// The client hosting a game as the new game window starts one; returns the player it is
+	// played by.
+	public static EntityPlayerLocal Client()
+	{
+		if (startClient().World == null)
+		{
+			GamePrefs.Set(EnumGamePrefs.ServerPort, FreePort());
+			Assert.Equal(NetworkConnectionError.NoError, Steam.Network.StartServers(string.Empty));
+		}
+		return client.World.GetLocalPlayer();
+	}
+
+	// The game that the other start (server or client) runs in this process is left first, as
+	// quitting to the title menu leaves it.
+	private static void leaveGame()
+	{
+		if (GameManager.Instance != null && GameManager.Instance.World != null)
+		{
+			GameManager.Instance.Disconnect();
+		}
 	}
 
 	public static int FreePort()
