@@ -273,6 +273,7 @@ public partial class GameManager : MonoBehaviour
 			World.Cleanup();
 			World = null;
 		}
+		QuestEventManager.Current.Cleanup();
 		persistentPlayers = null;
 		if (OnWorldChanged != null)
 		{
