@@ -2,8 +2,7 @@
 /// <summary>
 /// The scene text (read by Scenes.Load) of the NGUI root and its windows "Wdw" + EnumNGUIWindow
 /// name, with the children and widgets the windows' scripts look up, and of the prefabs that the
-/// scripts copy (under the inactive root "Prefabs"). Names like 307083 are the names the game's
-/// hidden strings give.
+/// scripts copy (under the inactive root "Prefabs").
 /// </summary>
 public static class Windows
 {
@@ -82,51 +81,6 @@ NGUI/WdwOptionsAudio/pnl_Body/pnl_Settings/pnl_Volume/sld_Voice/Thumb | UISprite
 NGUI/WdwOptionsAudio/pnl_Body/pnl_Settings/pnl_Misc/sld_Voice | UICheckbox BoxCollider UIButton
 
 NGUI/WdwOptionsGraphics | NGuiWdwOptionsGraphics
-NGUI/WdwOptionsGraphics/305759 | UIButton NGuiButtonOnClickHandler
-NGUI/WdwOptionsGraphics/303482 | UIButton NGuiButtonOnClickHandler
-NGUI/WdwOptionsGraphics/305770 | UIButton NGuiButtonOnClickHandler
-NGUI/WdwOptionsGraphics/305787 | UIButton NGuiButtonOnClickHandler
-NGUI/WdwOptionsGraphics/307046 | UIPopupList NGuiButtonOnClickHandler
-NGUI/WdwOptionsGraphics/307083 | UILabel
-NGUI/WdwOptionsGraphics/307130 | UILabel
-NGUI/WdwOptionsGraphics/307161 | UILabel
-NGUI/WdwOptionsGraphics/307202 | UISlider
-NGUI/WdwOptionsGraphics/307243 | UILabel
-NGUI/WdwOptionsGraphics/307266 | UISlider
-NGUI/WdwOptionsGraphics/307279 | UILabel
-NGUI/WdwOptionsGraphics/307320 | UISlider
-NGUI/WdwOptionsGraphics/307351 | UILabel
-NGUI/WdwOptionsGraphics/307392 | UISlider
-NGUI/WdwOptionsGraphics/307423 | UILabel
-NGUI/WdwOptionsGraphics/307450 | UISlider
-NGUI/WdwOptionsGraphics/307467 | UILabel
-NGUI/WdwOptionsGraphics/307524 | UISlider
-NGUI/WdwOptionsGraphics/307571 | UILabel
-NGUI/WdwOptionsGraphics/307594 | UISlider
-NGUI/WdwOptionsGraphics/307623/307654 | UILabel
-NGUI/WdwOptionsGraphics/307623/307691 | UISlider
-NGUI/WdwOptionsGraphics/307623/308031 | UIPopupList
-NGUI/WdwOptionsGraphics/307623/308237 | UICheckbox
-NGUI/WdwOptionsGraphics/307623/308270 | UICheckbox
-NGUI/WdwOptionsGraphics/307718 | UIPopupList
-NGUI/WdwOptionsGraphics/307745 | UIPopupList
-NGUI/WdwOptionsGraphics/307762 | UIPopupList
-NGUI/WdwOptionsGraphics/307773 | UIPopupList
-NGUI/WdwOptionsGraphics/307794 | UIPopupList
-NGUI/WdwOptionsGraphics/307829 | UIPopupList
-NGUI/WdwOptionsGraphics/307870 | UIPopupList
-NGUI/WdwOptionsGraphics/307911 | UIPopupList
-NGUI/WdwOptionsGraphics/307940 | UIPopupList
-NGUI/WdwOptionsGraphics/307973 | UIPopupList
-NGUI/WdwOptionsGraphics/308000 | UIPopupList
-NGUI/WdwOptionsGraphics/308052 | UICheckbox
-NGUI/WdwOptionsGraphics/308079 | UICheckbox
-NGUI/WdwOptionsGraphics/308092 | UICheckbox
-NGUI/WdwOptionsGraphics/308117 | UICheckbox
-NGUI/WdwOptionsGraphics/308156 | UICheckbox
-NGUI/WdwOptionsGraphics/308171 | UICheckbox
-NGUI/WdwOptionsGraphics/308198 | UICheckbox
-NGUI/WdwOptionsGraphics/308299 | UILabel
 
 NGUI/WdwOptionsControls | NGuiWdwOptionsControls
 NGUI/WdwOptionsControls/LabelRebindPrimary | UILabel UIButton NGuiButtonOnClickHandler
@@ -330,41 +284,6 @@ NGUI/WdwConnectToServer/InputServerPort | UIInput
 NGUI/WdwConnectToServer/InputServerName | UIInput
 
 NGUI/WdwConnectToServerV2 | NGuiWdwConnectToServerV2
-NGUI/WdwConnectToServerV2/298453 | UILabel
-NGUI/WdwConnectToServerV2/298518 | UILabel
-NGUI/WdwConnectToServerV2/298585 | UILabel
-NGUI/WdwConnectToServerV2/298666 | UILabel NGuiButtonWWW
-NGUI/WdwConnectToServerV2/298733 | NGuiActionList{PrefabButton=@Prefabs/ActionButton}
-NGUI/WdwConnectToServerV2/298733/_ScrollPanel/ClipArea/SpriteContainer/UIGrid | UIGrid
-NGUI/WdwConnectToServerV2/298780 | NGuiActionList{PrefabButton=@Prefabs/ActionButton}
-NGUI/WdwConnectToServerV2/298780/_ScrollPanel/ClipArea/SpriteContainer/UIGrid | UIGrid
-NGUI/WdwConnectToServerV2/298835 | NGuiActionList{PrefabButton=@Prefabs/ActionButton}
-NGUI/WdwConnectToServerV2/298835/_ScrollPanel/ClipArea/SpriteContainer/UIGrid | UIGrid
-NGUI/WdwConnectToServerV2/299732 | NGuiActionList{PrefabButton=@Prefabs/ActionButton}
-NGUI/WdwConnectToServerV2/299732/_ScrollPanel/ClipArea/SpriteContainer/UIGrid | UIGrid
-NGUI/WdwConnectToServerV2/299362 | UILabel
-NGUI/WdwConnectToServerV2/299423 | UILabel
-NGUI/WdwConnectToServerV2/299486 | UILabel
-NGUI/WdwConnectToServerV2/299545 | UILabel
-NGUI/WdwConnectToServerV2/299610 | UILabel
-NGUI/WdwConnectToServerV2/299675 | UILabel
-NGUI/WdwConnectToServerV2/299802 | UIButton
-NGUI/WdwConnectToServerV2/299861 | UIButton
-NGUI/WdwConnectToServerV2/299926 | UIButton
-NGUI/WdwConnectToServerV2/299991 | UIButton
-NGUI/WdwConnectToServerV2/300062 | UIToggle UIButton
-NGUI/WdwConnectToServerV2/300141 | UIToggle UIButton
-NGUI/WdwConnectToServerV2/300218 | UIToggle UIButton
-NGUI/WdwConnectToServerV2/300289 | UIToggle UIButton
-NGUI/WdwConnectToServerV2/300354 | UIToggle UIButton
-NGUI/WdwConnectToServerV2/300427 | UIToggle UIButton
-NGUI/WdwConnectToServerV2/300506 | UIToggle UIButton
-NGUI/WdwConnectToServerV2/300575 | UIToggle UIButton
-NGUI/WdwConnectToServerV2/300648 | UIToggle UIButton
-NGUI/WdwConnectToServerV2/300715 | UIInput
-NGUI/WdwConnectToServerV2/300770 | UIInput
-NGUI/WdwConnectToServerV2/300829 | UIInput
-NGUI/WdwConnectToServerV2/-300906/297904 | UIButton NGuiButtonOnClickHandler
 Prefabs/ActionButton | UIButton UIToggle{activeSprite=@Prefabs/ActionButton/Check}
 Prefabs/ActionButton/Check | UISprite
 Prefabs/ActionButton/Icon | UISprite
@@ -394,13 +313,6 @@ NGUI/WdwInGameMenu/Buttons/_ScrollPanel/ClipArea/SpriteContainer/UIGrid | UIGrid
 NGUI/WdwInGameMenu/Info_List | NGuiActionList{PrefabButton=@Prefabs/ActionButton}
 NGUI/WdwInGameMenu/Info_List/_ScrollPanel/ClipArea/SpriteContainer/UIGrid | UIGrid
 NGUI/WdwEditEntity
-NGUI/WdwEditEntity/274879 | UILabel
-NGUI/WdwEditEntity/274906 | UISlider
-NGUI/WdwEditEntity/274919 | UILabel
-NGUI/WdwEditEntity/274944 | UISlider
-NGUI/WdwEditEntity/274963 | UILabel
-NGUI/WdwEditEntity/274992 | UIButton NGuiButtonOnClickHandler
-NGUI/WdwEditEntity/275023 | UIButton NGuiButtonOnClickHandler
 NGUI/WdwRespawn
 NGUI/WdwRespawn/Menu/Texts/Heading | UILabel
 NGUI/WdwRespawn/Message/LabelZombies | UILabel
