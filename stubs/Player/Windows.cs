@@ -343,6 +343,7 @@ NGUI/WdwQuickAccess/QuickGrid | NGuiInvGridQuickAccess{prefabItem=@Prefabs/InvIt
 NGUI/WdwQuickAccess/QuickGrid/Grid | UIGrid
 NGUI/WdwLootContainer/LootGrid | NGuiInvGridLootContainer{prefabItem=@Prefabs/InvItem;prefabSlot=@Prefabs/InvSlot;row=4;col=8;InvGridQuickDrop=@NGUI/WdwBag/BagGrid}
 NGUI/WdwLootContainer/LootGrid/Grid | UIGrid
+NGUI/WdwLootContainer/BtnTakeAll | UILabel
 Prefabs/InvSlot | NGuiDragAndDropContainer BoxCollider
 Prefabs/InvSlot/SlotBackground | UISprite
 Prefabs/InvSlot/Background Container | UISprite
@@ -354,13 +355,19 @@ Prefabs/InvItem/spriteIcon | UISprite
 Prefabs/InvItem/spriteIcon/spriteBookKnown | UISprite
 Prefabs/InvItem/spriteHealth | UISprite
 Prefabs/InvItem/spriteHealthBackground | UISprite
-NGUI/WdwCrafting/InvGridCrafting | NGuiInvGridCrafting{prefabItem=@Prefabs/InvItem;prefabSlot=@Prefabs/InvSlot;row=3;col=3;CraftedGrid=@NGUI/WdwCrafting/CraftedGrid;RecipeList=@NGUI/WdwCrafting/WindowContainer/ListCraftables;btnCraft=@NGUI/WdwCrafting/ButtonCraft;InvGridQuickDrop=@NGUI/WdwBag/BagGrid}
+NGUI/WdwCrafting/InvGridCrafting | NGuiInvGridCrafting{prefabItem=@Prefabs/InvItem;prefabSlot=@Prefabs/InvSlot;row=3;col=3;CraftedGrid=@NGUI/WdwCrafting/CraftedGrid;RecipeList=@NGUI/WdwCrafting/WindowContainer/ListCraftables;btnCraft=@NGUI/WdwCrafting/ButtonCraft;sprPreview=@NGUI/WdwCrafting/Preview;sprPreviewFilled=@NGUI/WdwCrafting/PreviewFilled;sprPreviewPercentage=@NGUI/WdwCrafting/PreviewPercentage;lblTimeValue=@NGUI/WdwCrafting/TimeValue;lblCountValue=@NGUI/WdwCrafting/CountValue;lblOutput=@NGUI/WdwCrafting/Output;InvGridQuickDrop=@NGUI/WdwBag/BagGrid}
 NGUI/WdwCrafting/InvGridCrafting/Grid | UIGrid
 NGUI/WdwCrafting/CraftedGrid | NGuiInvGridCrafted{prefabItem=@Prefabs/InvItem;prefabSlot=@Prefabs/InvSlot;row=1;col=1;InvGridQuickDrop=@NGUI/WdwBag/BagGrid}
 NGUI/WdwCrafting/CraftedGrid/Grid | UIGrid
 NGUI/WdwCrafting/WindowContainer/ListCraftables | NGuiListCraftableItems{prefabListItem=@Prefabs/ListItem;InvGridCraftingGrid=@NGUI/WdwCrafting/InvGridCrafting;InvGridBag=@NGUI/WdwBag/BagGrid;InvGridQuickAccess=@NGUI/WdwQuickAccess/QuickGrid}
 NGUI/WdwCrafting/WindowContainer/ListCraftables/SelectableItems/Items | UIGrid
 NGUI/WdwCrafting/ButtonCraft | UIButton NGuiButtonOnClickHandler
+NGUI/WdwCrafting/Preview | UISprite
+NGUI/WdwCrafting/PreviewFilled | UISprite
+NGUI/WdwCrafting/PreviewPercentage | UISprite
+NGUI/WdwCrafting/TimeValue | UILabel
+NGUI/WdwCrafting/CountValue | UILabel
+NGUI/WdwCrafting/Output | UILabel
 NGUI/WdwCraftingEditor
 NGUI/WdwEditSpawnerBlock
 NGUI/WdwZombieCounter
@@ -371,6 +378,9 @@ NGUI/WdwCampfire
 NGUI/WdwCampfireEditor
 NGUI/WdwTerrainTools
 NGUI/WdwTimer
+NGUI/WdwTimer/LootTimerProgress | UISprite
+NGUI/WdwTimer/Name | UILabel
+NGUI/WdwTimer/Number | UILabel
 NGUI/WdwActiveItemInfo
 NGUI/WdwActivateInGame | UILabel
 NGUI/WdwActiveItemInHand | UILabel

@@ -119,6 +119,58 @@ public class MenuWindowTests
 		Assert.Equal("127.0.0.1:" + port, server.GetValue(GameInfoString.IP) + ":" + server.GetValue(GameInfoInt.Port));
 	}
 
+	[Fact]
+	public void EveryWindowOpensByItsName()
+	{
+		GUIWindowManager windows = TestGame.Menu();
+		foreach (EnumNGUIWindow name in System.Enum.GetValues(typeof(EnumNGUIWindow)))
+		{
+			// Creating a world hands on to the saved games at once; the vehicle window closes on the
+			// vehicle it was opened for.
+			if (name != EnumNGUIWindow.CreateWorld && name != EnumNGUIWindow.Vehicle)
+			{
+				windows.Open(name.ToString(), false, true, true);
+				Assert.True(windows.IsWindowOpen(name.ToString()) && NGUIWindowManager.Instance.IsShowing(name), name.ToString());
+				windows.Close(name.ToString());
+			}
+		}
+	}
+
+	[Theory]
+	[InlineData("btn_Back", 0.25f)]
+	[InlineData("btn_Cancel", 0.75f)]
+	public void AudioOptionsKeepTheMovedSliderUnlessCancelled(string _button, float _kept)
+	{
+		GUIWindowManager windows = TestGame.Menu();
+		GamePrefs.Set(EnumGamePrefs.OptionsMusicVolumeLevel, 0.75f);
+		click(EnumNGUIWindow.TitleMenu, "BTN_Options");
+		click(EnumNGUIWindow.OptionsSelect, "buttonSound_optionsMenu");
+		window(EnumNGUIWindow.OptionsAudio).Find("pnl_Body/pnl_Settings/pnl_Volume/sld_Music").GetComponent<UISlider>().value = 0.25f;
+		click(EnumNGUIWindow.OptionsAudio, "pnl_Bottom_Middle/" + _button);
+		Assert.True(windows.IsWindowOpen(EnumNGUIWindow.OptionsSelect.ToString()));
+		Assert.Contains("\tOptionsMusicVolumeLevel\t" + _kept.ToString(System.Globalization.CultureInfo.InvariantCulture), File.ReadAllText(Application.persistentDataPath + "/PlayerPrefs.txt"));
+	}
+
+	[Fact]
+	public void ChestOpensItsGridBesideTheBagAndAnItemDraggedOverLeavesTheChest()
+	{
+		EntityPlayerLocal player = TestGame.Client();
+		World world = player.world;
+		Vector3i pos = World.worldToBlockPos(player.position) + new Vector3i(2, 0, 0);
+		world.SetBlockRPC(pos, Block.GetBlockValue("cntStorageChest"));
+		TileEntityLootContainer chest = (TileEntityLootContainer)world.GetTileEntity(0, pos);
+		chest.UpdateSlot(0, new ItemStack(ItemClass.GetItem("canBeans"), 3));
+		Block.GetBlockByName("cntStorageChest").OnBlockActivated(world, 0, pos, world.GetBlock(pos), player);
+		TestGame.Frames(100);
+		Transform loot = window(EnumNGUIWindow.LootContainer).Find("LootGrid/Grid");
+		Transform bag = window(EnumNGUIWindow.Bag).Find("BagGrid/Grid");
+		NGuiDragAndDropContainer.GetDragAndDropItem(loot.GetChild(0)).gameObject.SendMessage("OnPress", true);
+		bag.GetChild(3).gameObject.SendMessage("OnClick");
+		GameManager.Instance.windowManager.Close(GUIWindowChest.ID);
+		Assert.True(chest.items[0].IsEmpty());
+		Assert.Equal(3, bag.parent.GetComponent<NGuiInvGrid>().GetItemStack()[3].count);
+	}
+
 	private static Transform window(EnumNGUIWindow _window)
 	{
 		return NGUIWindowManager.Instance.GetWindow(_window);
