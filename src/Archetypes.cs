@@ -49,16 +49,21 @@ public class Archetypes
 	/// <summary>
 	/// Fills the UMA recipe with the archetype's slots (and its clothes if _showClothing), their
 	/// overlays coloured by "hair", "eyes", "skin" or "r,g,b", and its DNA (a customizable
-	/// archetype takes the profile's). _useColors uses the given colours instead of the
-	/// archetype's.
+	/// archetype takes the profile's, a player's own when none is given). _useColors uses the
+	/// given colours instead of the archetype's (or that profile's).
 	/// </summary>
 	public static void BuildUMA(Archetype _archetype, UMAData _umaData, SlotLibrary _slotLibrary, OverlayLibrary _overlayLibrary, Entity _entity, string _profileName = "", bool _showClothing = true, bool _useColors = false, Color _hairColor = default(Color), Color _eyeColor = default(Color), Color _skinColor = default(Color), PlayerProfile _profile = null)
 	{
+		if (_profile == null && _archetype.CanCustomize && _entity is EntityPlayer)
+		{
+			_profile = ((EntityPlayer)_entity).playerProfile;
+		}
 		if (!_useColors)
 		{
-			_hairColor = _archetype.HairColor;
-			_eyeColor = _archetype.EyeColor;
-			_skinColor = _archetype.SkinColor;
+			bool own = _archetype.CanCustomize && _profile != null;
+			_hairColor = own ? _profile.HairColor : _archetype.HairColor;
+			_eyeColor = own ? _profile.EyeColor : _archetype.EyeColor;
+			_skinColor = own ? _profile.SkinColor : _archetype.SkinColor;
 		}
 		UMAData.UMARecipe recipe = _umaData.umaRecipe;
 		recipe.slotDataList = new SlotData[0];

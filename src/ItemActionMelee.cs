@@ -13,6 +13,8 @@ public class ItemActionMelee : ItemActionAttack
 		}
 		_actionData.lastUseTime = Time.time;
 		ItemInventoryData invData = _actionData.invData;
+		// The swing plays whether or not it reaches anything.
+		invData.holdingEntity.RightArmAnimationAttack = true;
 		WorldRayHitInfo hitInfo = invData.hitInfo;
 		if (hitInfo == null || !hitInfo.bHitValid || hitInfo.hit.distanceSq > this.Range * this.Range)
 		{

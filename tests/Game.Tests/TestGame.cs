@@ -77,8 +77,9 @@ public static class TestGame
 	}
 
 	// A player spawned on the server as a joining client's player is once the client is in (tests
-	// begin behind its sign-in, which Steam refuses here). The client's end is a TestClient.
-	public static EntityPlayer SpawnPlayer(string _name = "Tester")
+	// begin behind its sign-in, which Steam refuses here), with the client's profile (a new one by
+	// default). The client's end is a TestClient.
+	public static EntityPlayer SpawnPlayer(string _name = "Tester", PlayerProfile _profile = null)
 	{
 		GameManager gameManager = Server();
 		TestClient client = new TestClient();
@@ -89,7 +90,7 @@ public static class TestGame
 		cInfo.playerName = _name;
 		ConnectionManager.Instance.AddClient(cInfo);
 		gameManager.RequestToEnterGame(cInfo);
-		gameManager.RequestToSpawnPlayer(cInfo, 2, new PlayerProfile());
+		gameManager.RequestToSpawnPlayer(cInfo, 2, _profile ?? new PlayerProfile());
 		return (EntityPlayer)gameManager.World.GetEntity(cInfo.entityId);
 	}
 

@@ -1,8 +1,9 @@
-// Stands in for the engine (UnityEngine): assets read from <game folder>/Data/Resources; text files load as TextAssets, PNG images as Texture2D, the rest as null.
+// Stands in for the engine (UnityEngine): assets read from <game folder>/Data/Resources; text files load as TextAssets, PNG images as Texture2D, .asset files (JSON) as the serialized object of the type asked for, the rest as null.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -37,7 +38,7 @@ namespace UnityEngine
 					// Resource names are matched without their extension, in any case.
 					if (string.Equals(Path.GetFileNameWithoutExtension(file), Path.GetFileName(path), StringComparison.OrdinalIgnoreCase))
 					{
-						Object asset = LoadFile(file);
+						Object asset = LoadFile(file, _type);
 						if (asset != null && _type.IsInstanceOfType(asset))
 						{
 							return asset;
@@ -56,7 +57,7 @@ namespace UnityEngine
 			{
 				foreach (string file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
 				{
-					Object asset = LoadFile(file);
+					Object asset = LoadFile(file, _type);
 					if (asset != null && _type.IsInstanceOfType(asset))
 					{
 						found.Add(asset);
@@ -100,10 +101,11 @@ namespace UnityEngine
 		}
 
 		// The same file gives the same asset until it is unloaded.
-		private static Object LoadFile(string _file)
+		private static Object LoadFile(string _file, Type _type)
 		{
 			string extension = Path.GetExtension(_file).ToLowerInvariant();
-			if (extension != ".png" && Array.IndexOf(textExtensions, extension) < 0)
+			bool serialized = extension == ".asset" && _type != typeof(Object) && !_type.IsAbstract;
+			if (extension != ".png" && !serialized && Array.IndexOf(textExtensions, extension) < 0)
 			{
 				return null;
 			}
@@ -111,7 +113,11 @@ namespace UnityEngine
 			{
 				if (!loaded.TryGetValue(_file, out Object asset))
 				{
-					if (extension == ".png")
+					if (serialized)
+					{
+						asset = (Object)JsonSerializer.Deserialize(File.ReadAllText(_file), _type, new JsonSerializerOptions { IncludeFields = true });
+					}
+					else if (extension == ".png")
 					{
 						Texture2D texture = new Texture2D(1, 1);
 						texture.LoadImage(File.ReadAllBytes(_file));
