@@ -30,6 +30,9 @@ public class Inventory
 
 	public int holdingItemIdx;
 
+	// Raised with the change listeners' call: a toolbelt slot was set, added to or taken from.
+	public event XUiEvent_ToolbeltItemsChangedInternal OnToolbeltItemsChangedInternal;
+
 	public Inventory(GameManager _gameManager, EntityAlive _entity)
 	{
 		gameManager = _gameManager;
@@ -154,11 +157,14 @@ public class Inventory
 	}
 
 	/// <summary>
-	/// Ticks the held item's actions (reloading, firing pauses...).
+	/// Aims the held item at the first block or entity on the holder's look ray within reach, then
+	/// ticks its actions (reloading, firing pauses...).
 	/// </summary>
 	public void OnUpdate()
 	{
-		runActions(holdingItemData, (ItemAction _action, ItemActionData _data) => _action.OnHoldingUpdate(_data));
+		ItemInventoryData data = holdingItemData;
+		data.hitInfo = Voxel.Raycast(entity.world, entity.GetLookRay(), Constants.cDigAndBuildDistance, false, false) ? Voxel.voxelRayHitInfo.Clone() : new WorldRayHitInfo();
+		runActions(data, (ItemAction _action, ItemActionData _data) => _action.OnHoldingUpdate(_data));
 	}
 
 	/// <summary>
@@ -324,6 +330,10 @@ public class Inventory
 		for (int i = 0; i < listeners.Count; i++)
 		{
 			listeners[i].OnInventoryChanged(this);
+		}
+		if (OnToolbeltItemsChangedInternal != null)
+		{
+			OnToolbeltItemsChangedInternal();
 		}
 	}
 

@@ -1,4 +1,4 @@
-// Stands in for the engine (UnityEngine): assets read from <game folder>/Data/Resources; text files load as TextAssets, PNG images as Texture2D, .asset files (JSON) as the serialized object of the type asked for, the rest as null.
+// Stands in for the engine (UnityEngine): assets read from <game folder>/Data/Resources; text files load as TextAssets, PNG images as Texture2D, WAV sounds as AudioClips (their sizes only), .asset files (JSON) as the serialized object of the type asked for, the rest as null; a path without a file is asked of EngineLoop.ResourceHandler (prefabs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,7 +46,8 @@ namespace UnityEngine
 					}
 				}
 			}
-			return null;
+			Object prefab = EngineLoop.ResourceHandler?.Invoke(_path, _type);
+			return prefab != null && _type.IsInstanceOfType(prefab) ? prefab : null;
 		}
 
 		public static Object[] LoadAll(string _path, Type _type)
@@ -105,7 +106,7 @@ namespace UnityEngine
 		{
 			string extension = Path.GetExtension(_file).ToLowerInvariant();
 			bool serialized = extension == ".asset" && _type != typeof(Object) && !_type.IsAbstract;
-			if (extension != ".png" && !serialized && Array.IndexOf(textExtensions, extension) < 0)
+			if (extension != ".png" && extension != ".wav" && !serialized && Array.IndexOf(textExtensions, extension) < 0)
 			{
 				return null;
 			}
@@ -123,6 +124,10 @@ namespace UnityEngine
 						texture.LoadImage(File.ReadAllBytes(_file));
 						asset = texture;
 					}
+					else if (extension == ".wav")
+					{
+						asset = LoadWav(File.ReadAllBytes(_file));
+					}
 					else
 					{
 						asset = new TextAsset(File.ReadAllBytes(_file));
@@ -132,6 +137,27 @@ namespace UnityEngine
 				}
 				return asset;
 			}
+		}
+
+		// A PCM WAV file's sizes from its "fmt " and "data" chunks.
+		private static AudioClip LoadWav(byte[] _data)
+		{
+			int channels = 1, frequency = 0, bytesPerFrame = 1, samples = 0;
+			for (int at = 12; at + 8 <= _data.Length; at += 8 + BitConverter.ToInt32(_data, at + 4))
+			{
+				string chunk = Encoding.ASCII.GetString(_data, at, 4);
+				if (chunk == "fmt ")
+				{
+					channels = BitConverter.ToInt16(_data, at + 10);
+					frequency = BitConverter.ToInt32(_data, at + 12);
+					bytesPerFrame = Math.Max(1, (int)BitConverter.ToInt16(_data, at + 20));
+				}
+				else if (chunk == "data")
+				{
+					samples = BitConverter.ToInt32(_data, at + 4) / bytesPerFrame;
+				}
+			}
+			return AudioClip.Create(string.Empty, samples, channels, frequency, false);
 		}
 	}
 
