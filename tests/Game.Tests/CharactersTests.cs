@@ -9,20 +9,19 @@ using Xunit;
 // walk away. The UMA generator builds their characters in the next frame.
 public class CharactersTests : IDisposable
 {
-	private readonly World world = TestGame.Server().World;
-
-	private readonly EntityPlayer player = TestGame.SpawnPlayer();
+	private EntityPlayer player;
 
 	private readonly List<Entity> spawned = new List<Entity>();
 
 	public void Dispose()
 	{
-		spawned.ForEach(_e => world.RemoveEntity(_e.entityId, EnumRemoveEntityReason.Despawned));
-		GameManager.IsDedicatedServer = true;
+		spawned.ForEach(_e => _e.world.RemoveEntity(_e.entityId, EnumRemoveEntityReason.Despawned));
 	}
 
 	private EntityAlive spawn(string _class)
 	{
+		World world = TestGame.Server().World;
+		player = player ?? TestGame.SpawnPlayer();
 		int x = Utils.Fastfloor(player.position.x) + 8, z = Utils.Fastfloor(player.position.z);
 		EntityAlive entity = (EntityAlive)EntityFactory.CreateEntity(EntityClass.FromString(_class), new Vector3(x, world.GetHeight(x, z) + 1, z));
 		world.SpawnEntityInWorld(entity);
@@ -37,23 +36,39 @@ public class CharactersTests : IDisposable
 	}
 
 	// A dedicated server animates no model but a zombie's, whose animator comes after the entity's
-	// set-up for the server; players and bears get the dummy controller there.
+	// set-up for the server; players and bears get the dummy controller there. A client's own
+	// game animates its player with the class's controller.
 	[Theory]
-	[InlineData("zombieMale", true, typeof(EModelZombieUMA), typeof(AvatarZombie01Controller), true)]
-	[InlineData("animalRabbit", true, typeof(EModelStandard), typeof(AvatarZombieDogController), false)]
-	[InlineData("animalBear", true, typeof(EModelBearUMA), typeof(AvatarControllerDummy), false)]
-	[InlineData("playerMale", true, typeof(EModelUMA), typeof(AvatarControllerDummy), false)]
-	[InlineData("playerMale", false, typeof(EModelUMA), typeof(AvatarCharacterController), true)]
-	public void EachKindOfEntityIsBuiltWithItsModelAndAvatarController(string _class, bool _dedicated, Type _model, Type _controller, bool _animated)
+	[InlineData("zombieMale", typeof(EModelZombieUMA), typeof(AvatarZombie01Controller), true)]
+	[InlineData("animalRabbit", typeof(EModelStandard), typeof(AvatarZombieDogController), false)]
+	[InlineData("animalBear", typeof(EModelBearUMA), typeof(AvatarControllerDummy), false)]
+	[InlineData("playerMale", typeof(EModelUMA), typeof(AvatarControllerDummy), false)]
+	[InlineData("client", typeof(EModelUMA), typeof(AvatarCharacterController), true)]
+	public void EachKindOfEntityIsBuiltWithItsModelAndAvatarController(string _class, Type _model, Type _controller, bool _animated)
 	{
-		GameManager.IsDedicatedServer = _dedicated;
-		Entity entity = _class.StartsWith("player") ? TestGame.SpawnPlayer("Other") : spawn(_class);
+		Entity entity = _class == "client" ? TestGame.Client() : _class == "playerMale" ? TestGame.SpawnPlayer("Other") : spawn(_class);
 		TestGame.Frames(1);
 
 		Assert.IsType(_model, entity.emodel);
 		Assert.IsType(_controller, entity.emodel.avatarController);
 		Assert.Same(entity.transform.Find("Model"), entity.emodel.GetModelTransform().parent);
 		Assert.Equal(_animated, animator(entity).enabled);
+	}
+
+	[Fact]
+	public void AClassNamingAnUnknownAvatarControllerFailsToSpawn()
+	{
+		DynamicProperties properties = EntityClass.list[EntityClass.FromString("animalRabbit")].Properties;
+		properties.Values["AvatarController"] = "AvatarNoSuchController";
+		try
+		{
+			Exception e = Record.Exception(() => spawn("animalRabbit"));
+			Assert.Contains("unknown avatar controller AvatarNoSuchController", e?.Message);
+		}
+		finally
+		{
+			properties.Values["AvatarController"] = "AvatarZombieDogController";
+		}
 	}
 
 	[Fact]
