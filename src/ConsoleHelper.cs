@@ -20,21 +20,8 @@ public static class ConsoleHelper
 		{
 			cInfo = connectionManager.GetClientInfoForPlayerId(_param);
 		}
-		if (cInfo == null)
-		{
-			foreach (EntityPlayer player in GameManager.Instance.World.Players.list)
-			{
-				if (nameMatches(player.EntityName, _param, _ignoreCase, _partialName))
-				{
-					cInfo = connectionManager.GetClientInfoForEntityId(player.entityId);
-					if (cInfo != null)
-					{
-						break;
-					}
-				}
-			}
-		}
-		return cInfo;
+		List<ClientInfo> named = (cInfo == null) ? clientsNamed(_param, _ignoreCase, _partialName) : null;
+		return (named == null) ? cInfo : (named.Count > 0 ? named[0] : null);
 	}
 
 	/// <summary>
@@ -57,15 +44,7 @@ public static class ConsoleHelper
 		_cInfo = ParseParamIdOrName(_param, true, false);
 		if (_cInfo == null)
 		{
-			List<ClientInfo> matches = new List<ClientInfo>();
-			foreach (EntityPlayer player in GameManager.Instance.World.Players.list)
-			{
-				ClientInfo match = nameMatches(player.EntityName, _param, true, true) ? SingletonMonoBehaviour<ConnectionManager>.Instance.GetClientInfoForEntityId(player.entityId) : null;
-				if (match != null)
-				{
-					matches.Add(match);
-				}
-			}
+			List<ClientInfo> matches = clientsNamed(_param, true, true);
 			if (matches.Count > 1)
 			{
 				if (_sendError)
@@ -129,6 +108,21 @@ public static class ConsoleHelper
 		default:
 			throw new ArgumentException("Not a boolean: " + _param);
 		}
+	}
+
+	// The connected clients whose player has the name, on its entity or as its client's name.
+	private static List<ClientInfo> clientsNamed(string _param, bool _ignoreCase, bool _partialName)
+	{
+		List<ClientInfo> found = new List<ClientInfo>();
+		foreach (EntityPlayer player in GameManager.Instance.World.Players.list)
+		{
+			ClientInfo cInfo = SingletonMonoBehaviour<ConnectionManager>.Instance.GetClientInfoForEntityId(player.entityId);
+			if (cInfo != null && (nameMatches(player.EntityName, _param, _ignoreCase, _partialName) || nameMatches(cInfo.playerName, _param, _ignoreCase, _partialName)))
+			{
+				found.Add(cInfo);
+			}
+		}
+		return found;
 	}
 
 	private static bool nameMatches(string _name, string _param, bool _ignoreCase, bool _partialName)

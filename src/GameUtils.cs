@@ -138,7 +138,12 @@ public static class GameUtils
 	public static void KickPlayerForClientInfo(ClientInfo _cInfo, string _reason, GameManager _gm)
 	{
 		Log.Out("Kicking player " + _cInfo.playerName + ": " + _reason);
-		SingletonMonoBehaviour<ConnectionManager>.Instance.DisconnectClient(_cInfo);
+		// The connection closes now and the connection manager drops the client on its next frame,
+		// so a command walking the players (kickall) keeps its list while it runs.
+		foreach (INetConnection connection in _cInfo.netConnection)
+		{
+			connection.Disconnect();
+		}
 	}
 
 	public static void KickPlayerForEntityId(int _entityId, string _reason, GameManager _gm)

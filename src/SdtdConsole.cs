@@ -96,8 +96,10 @@ public class SdtdConsole : SingletonMonoBehaviour<SdtdConsole>
 		return commands;
 	}
 
-	// Done on first use, once the mods are loaded. Types are taken in name order, so a name two
-	// commands give stays with the first.
+	// Done on first use, once the mods are loaded. A name that several commands give goes to one
+	// that has no other name (ConsoleCmdSelfExp has only "se", which saveworld and spawnentity also
+	// list), else to the first by type name (showgameprefs and showgamestats, whose usage texts
+	// spell "sgp" and "sgs", before setgamepref and setgamestat).
 	private void registerCommands()
 	{
 		if (commands != null)
@@ -114,22 +116,25 @@ public class SdtdConsole : SingletonMonoBehaviour<SdtdConsole>
 			Array.Sort(types, (_a, _b) => string.CompareOrdinal(_a.FullName, _b.FullName));
 			foreach (Type type in types)
 			{
-				if (!typeof(IConsoleCommand).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || type.GetConstructor(Type.EmptyTypes) == null)
+				if (typeof(IConsoleCommand).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && type.GetConstructor(Type.EmptyTypes) != null)
 				{
+					commands.Add((IConsoleCommand)Activator.CreateInstance(type));
+				}
+			}
+		}
+		List<IConsoleCommand> byNameCount = new List<IConsoleCommand>(commands);
+		byNameCount.Sort((_a, _b) => (_a.GetCommands().Length == _b.GetCommands().Length) ? commands.IndexOf(_a) - commands.IndexOf(_b) : _a.GetCommands().Length - _b.GetCommands().Length);
+		foreach (IConsoleCommand command in byNameCount)
+		{
+			foreach (string name in command.GetCommands())
+			{
+				IConsoleCommand other;
+				if (commandsByName.TryGetValue(name.ToLowerInvariant(), out other))
+				{
+					Log.Warning("Console command name '{0}' of {1} is already taken by {2}", name, command.GetType().Name, other.GetType().Name);
 					continue;
 				}
-				IConsoleCommand command = (IConsoleCommand)Activator.CreateInstance(type);
-				commands.Add(command);
-				foreach (string name in command.GetCommands())
-				{
-					IConsoleCommand other;
-					if (commandsByName.TryGetValue(name.ToLowerInvariant(), out other))
-					{
-						Log.Warning("Console command name '{0}' of {1} is already taken by {2}", name, type.Name, other.GetType().Name);
-						continue;
-					}
-					commandsByName.Add(name.ToLowerInvariant(), command);
-				}
+				commandsByName.Add(name.ToLowerInvariant(), command);
 			}
 		}
 		commands.Sort((_a, _b) => string.Compare(_a.GetCommands()[0], _b.GetCommands()[0], StringComparison.OrdinalIgnoreCase));
