@@ -35,6 +35,10 @@ public partial class GameManager : INetConnectionCallbacks
 		{
 			kickPlayer(_cInfo, "banned until " + bannedUntil + ": " + banReason);
 		}
+		else if (adminTools != null && adminTools.IsWhiteListEnabled() && !adminTools.IsWhitelisted(_playerId))
+		{
+			kickPlayer(_cInfo, "not on the whitelist");
+		}
 		else
 		{
 			// Steam checks every client's ticket; its refusal kicks the client.
