@@ -32,46 +32,50 @@ public partial class AdminTools
 					doc = null;
 				}
 			}
-			adminList = new Dictionary<String, AdminToolsClientInfo>();
-			whiteList = new Dictionary<String, AdminToolsClientInfo>();
-			banList = new Dictionary<String, AdminToolsClientInfo>();
+			// The lists are read whole, then put in place together: a reload while the server runs
+			// never shows half a list.
+			Dictionary<String, AdminToolsClientInfo> admins = new Dictionary<String, AdminToolsClientInfo>();
+			Dictionary<String, AdminToolsClientInfo> whitelisted = new Dictionary<String, AdminToolsClientInfo>();
+			Dictionary<String, AdminToolsClientInfo> banned = new Dictionary<String, AdminToolsClientInfo>();
 			// Command names are matched in any case, as the console matches them.
-			commands = new Dictionary<String, AdminToolsCommandPermissions>(StringComparer.OrdinalIgnoreCase);
-			if (doc == null)
-			{
-				if (!File.Exists(GetXMLPath()))
-				{
-					Save();
-				}
-				return;
-			}
-			foreach (XmlElement element in doc.SelectNodes("/adminTools/admins/admin"))
+			Dictionary<String, AdminToolsCommandPermissions> permissions = new Dictionary<String, AdminToolsCommandPermissions>(StringComparer.OrdinalIgnoreCase);
+			if (doc != null)
 			{
 				int level;
-				if (int.TryParse(element.GetAttribute("permission_level"), out level))
+				foreach (XmlElement element in doc.SelectNodes("/adminTools/admins/admin"))
 				{
-					AddAdmin(element.GetAttribute("steamID"), level, false);
+					if (int.TryParse(element.GetAttribute("permission_level"), out level))
+					{
+						admins[element.GetAttribute("steamID")] = new AdminToolsClientInfo(element.GetAttribute("steamID"), level);
+					}
+				}
+				foreach (XmlElement element in doc.SelectNodes("/adminTools/command_permissions/command_permission"))
+				{
+					if (int.TryParse(element.GetAttribute("permission_level"), out level))
+					{
+						permissions[element.GetAttribute("command")] = new AdminToolsCommandPermissions(element.GetAttribute("command"), level);
+					}
+				}
+				foreach (XmlElement element in doc.SelectNodes("/adminTools/whitelist/whitelist"))
+				{
+					whitelisted[element.GetAttribute("steamID")] = new AdminToolsClientInfo(element.GetAttribute("steamID"), 0);
+				}
+				foreach (XmlElement element in doc.SelectNodes("/adminTools/blacklist/blacklist"))
+				{
+					DateTime unbanDate;
+					if (DateTime.TryParse(element.GetAttribute("unbandate"), Utils.StandardCulture, System.Globalization.DateTimeStyles.None, out unbanDate))
+					{
+						banned[element.GetAttribute("steamID")] = new AdminToolsClientInfo(element.GetAttribute("steamID"), unbanDate, element.GetAttribute("reason"));
+					}
 				}
 			}
-			foreach (XmlElement element in doc.SelectNodes("/adminTools/command_permissions/command_permission"))
+			adminList = admins;
+			whiteList = whitelisted;
+			banList = banned;
+			commands = permissions;
+			if (doc == null && !File.Exists(GetXMLPath()))
 			{
-				int level;
-				if (int.TryParse(element.GetAttribute("permission_level"), out level))
-				{
-					AddCommandPermission(element.GetAttribute("command"), level, false);
-				}
-			}
-			foreach (XmlElement element in doc.SelectNodes("/adminTools/whitelist/whitelist"))
-			{
-				AddWhitelist(element.GetAttribute("steamID"), false);
-			}
-			foreach (XmlElement element in doc.SelectNodes("/adminTools/blacklist/blacklist"))
-			{
-				DateTime unbanDate;
-				if (DateTime.TryParse(element.GetAttribute("unbandate"), Utils.StandardCulture, System.Globalization.DateTimeStyles.None, out unbanDate))
-				{
-					banList[element.GetAttribute("steamID")] = new AdminToolsClientInfo(element.GetAttribute("steamID"), unbanDate, element.GetAttribute("reason"));
-				}
+				Save();
 			}
 		}
 	}

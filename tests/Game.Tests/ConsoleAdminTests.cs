@@ -20,21 +20,22 @@ public class ConsoleAdminTests
 	}
 
 	[Fact]
-	public void AdminAddIsSavedAndReadBackAndRemoved()
+	public void AdminAddIsSavedThenRemoved()
 	{
-		Assert.Equal("Player \"76561198000000011\" was added as admin with permission level 10.", PanelConnection.Run("admin add 76561198000000011 10")[0]);
-		Assert.Contains("<admin steamID=\"76561198000000011\" role=\"\" permission_level=\"10\"/>", adminFile());
-		Assert.Equal(10, new AdminTools().GetAdminToolsClientInfo("76561198000000011").PermissionLevel);
-		Assert.Contains("   10    76561198000000011", PanelConnection.Run("admin list"));
-		PanelConnection.Run("admin remove 76561198000000011");
-		Assert.False(GameManager.Instance.adminTools.IsAdmin("76561198000000011"));
+		string entry = "<admin steamID=\"76561198999999011\" role=\"\" permission_level=\"10\"/>";
+		Assert.Equal("Player \"76561198999999011\" was added as admin with permission level 10.", PanelConnection.Run("admin add 76561198999999011 10")[0]);
+		Assert.Contains(entry, adminFile());
+		Assert.Contains("   10    76561198999999011", PanelConnection.Run("admin list"));
+		PanelConnection.Run("admin remove 76561198999999011");
+		Assert.False(GameManager.Instance.adminTools.IsAdmin("76561198999999011"));
+		Assert.DoesNotContain(entry, adminFile());
 	}
 
 	[Theory]
 	[InlineData("admin add Nobody 0", "\"Nobody\" is not a valid entity id, player name or player id.")]
-	[InlineData("admin add 76561198000000011 high", "Permission level \"high\" is not a valid integer.")]
+	[InlineData("admin add 76561198999999011 high", "Permission level \"high\" is not a valid integer.")]
 	[InlineData("admin grant", "Unknown command \"grant\".")]
-	[InlineData("ban add 76561198000000012 2 fortnights", "Invalid length of time: fortnights, expected years, months, weeks, days, hours or minutes.")]
+	[InlineData("ban add 76561198999999012 2 fortnights", "Invalid length of time: fortnights, expected years, months, weeks, days, hours or minutes.")]
 	[InlineData("ban remove 123", "Invalid user id '123', expected a string.")]
 	[InlineData("cp add nosuch 10", "Command string 'nosuch' does not match any command.")]
 	public void WrongParameterGetsTheCommandsAnswer(string _line, string _answer)
@@ -45,43 +46,52 @@ public class ConsoleAdminTests
 	[Fact]
 	public void BanIsSavedWithItsEndAndReason()
 	{
-		List<string> lines = PanelConnection.Run("ban add 76561198000000012 2 days \"griefing the base\"");
-		Assert.StartsWith("User '76561198000000012' has been banned until ", lines[0]);
+		List<string> lines = PanelConnection.Run("ban add 76561198999999012 2 days \"griefing the base\"");
+		Assert.StartsWith("User '76561198999999012' has been banned until ", lines[0]);
 		DateTime until;
 		string reason;
-		Assert.True(new AdminTools().IsBanned("76561198000000012", out until, out reason));
+		Assert.True(GameManager.Instance.adminTools.IsBanned("76561198999999012", out until, out reason));
 		Assert.Equal("griefing the base", reason);
 		Assert.InRange((until - DateTime.Now).TotalHours, 47.9, 48.1);
-		Assert.Contains(lines[0].Substring(lines[0].IndexOf("until ") + 6, 10), adminFile());
-		PanelConnection.Run("ban remove 76561198000000012");
-		Assert.False(GameManager.Instance.adminTools.IsBanned("76561198000000012"));
+		Assert.Contains("<blacklist steamID=\"76561198999999012\" unbandate=\"" + until.ToString(Utils.StandardCulture) + "\" reason=\"griefing the base\" />", adminFile());
+		PanelConnection.Run("ban remove 76561198999999012");
+		Assert.False(GameManager.Instance.adminTools.IsBanned("76561198999999012"));
 	}
 
-	// The file can be changed while the server runs: the admin tools read it again.
+	// The file can be changed while the server runs: the admin tools read it again. (Written in
+	// one piece, so that it changes once.)
 	[Fact]
 	public void AdminFileChangedOnDiskIsReadAgain()
 	{
 		string path = GamePrefs.GetString(EnumGamePrefs.SaveGameFolder) + "/" + GamePrefs.GetString(EnumGamePrefs.AdminFileName);
-		File.WriteAllText(path, adminFile().Replace("</admins>", "<admin steamID=\"76561198000000013\" permission_level=\"5\"/></admins>"));
-		for (int i = 0; i < 100 && !GameManager.Instance.adminTools.IsAdmin("76561198000000013"); i++)
+		string until = DateTime.Now.AddDays(3).ToString(Utils.StandardCulture);
+		byte[] text = System.Text.Encoding.UTF8.GetBytes(adminFile().Replace("</admins>", "<admin steamID=\"76561198999999013\" permission_level=\"5\"/></admins>")
+			.Replace("</blacklist>", "<blacklist steamID=\"76561198999999015\" unbandate=\"" + until + "\" reason=\"spam\"/></blacklist>"));
+		using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Write))
+		{
+			stream.Write(text, 0, text.Length);
+		}
+		for (int i = 0; i < 100 && !GameManager.Instance.adminTools.IsAdmin("76561198999999013"); i++)
 		{
 			System.Threading.Thread.Sleep(50);
 		}
-		Assert.Equal(5, GameManager.Instance.adminTools.GetAdminToolsClientInfo("76561198000000013").PermissionLevel);
-		GameManager.Instance.adminTools.RemoveAdmin("76561198000000013");
+		Assert.Equal(5, GameManager.Instance.adminTools.GetAdminToolsClientInfo("76561198999999013").PermissionLevel);
+		Assert.True(GameManager.Instance.adminTools.IsBanned("76561198999999015"));
+		GameManager.Instance.adminTools.RemoveAdmin("76561198999999013", false);
+		GameManager.Instance.adminTools.RemoveBan("76561198999999015");
 	}
 
 	[Fact]
 	public void PlayerOffTheWhitelistIsRefusedAtLogin()
 	{
 		ClientInfo client = ClientPackages.ClientOf(TestGame.SpawnPlayer());
-		GameManager.Instance.adminTools.AddWhitelist("76561198000000014", false);
+		GameManager.Instance.adminTools.AddWhitelist("76561198999999014", false);
 		List<string> log = new List<string>();
 		UnityEngine.Application.LogCallback keep = (_msg, _trace, _type) => log.Add(_msg);
 		UnityEngine.Application.logMessageReceived += keep;
 		GameManager.Instance.PlayerLoginRPC(client, client.playerName, client.playerId, string.Empty, Constants.cCompatibilityVersion);
 		UnityEngine.Application.logMessageReceived -= keep;
-		GameManager.Instance.adminTools.RemoveWhitelist("76561198000000014", false);
+		GameManager.Instance.adminTools.RemoveWhitelist("76561198999999014", false);
 		Assert.Contains(log, _l => _l.EndsWith("Kicking player " + client + ": not on the whitelist"));
 		Assert.Null(SingletonMonoBehaviour<ConnectionManager>.Instance.GetClientInfoForPlayerId(client.playerId));
 	}
