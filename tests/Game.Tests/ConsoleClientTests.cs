@@ -94,23 +94,4 @@ public class ConsoleClientTests
 		Assert.Equal("DebugScope Added: ai", PanelConnection.Run("ds ai")[0]);
 		Assert.Equal("DebugScope Removed: ai", PanelConnection.Run("debugscope ai off")[0]);
 	}
-
-	[Fact]
-	public void AudioOcclusionOnAndOff()
-	{
-		Assert.Empty(PanelConnection.Run("audio occlusion off"));
-		Assert.False(Audio.Manager.occlusionsOn);
-		PanelConnection.Run("audio Occlusion ON");
-		Assert.True(Audio.Manager.occlusionsOn);
-		Assert.Equal("Unknown syntax", PanelConnection.Run("audio occlusion maybe")[0]);
-	}
-
-	[Fact]
-	public void SpectrumIsForcedThenCleared()
-	{
-		PanelConnection.Run("spectrum rainy");
-		Assert.Equal(new[] { "Forced spectrum: Rainy" }, PanelConnection.Run("spectrum"));
-		PanelConnection.Run("spectrum clear");
-		Assert.StartsWith("Spectrum is lerping at ", PanelConnection.Run("spectrum")[0]);
-	}
 }

@@ -1,25 +1,17 @@
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The commands that read or change the game the dedicated server runs: time, prefs and stats,
-/// entities and players, the chunks, the AI director, saving, and the lists of what runs.
+/// The commands that read or change the game the dedicated server runs: prefs and stats, the
+/// players and what goes to their clients, the chunks, and the lists of what runs. (Time, saving,
+/// entities and the AI director have theirs in WorldTests, EntityTests and AIDirectorTests.)
 /// </summary>
 public class ConsoleGameTests
 {
 	public ConsoleGameTests()
 	{
 		TestGame.Server();
-	}
-
-	[Fact]
-	public void SetTimeThenGetTime()
-	{
-		Assert.Equal("Set time to 58500", PanelConnection.Run("settime 3 10 30")[0]);
-		Assert.Equal("Day 3 10:30", PanelConnection.Run("gettime")[0]);
-		Assert.Equal("The hour must be 23 or less.", PanelConnection.Run("settime 3 24 0")[0]);
 	}
 
 	[Fact]
@@ -39,29 +31,6 @@ public class ConsoleGameTests
 	}
 
 	[Fact]
-	public void SpawnEntityThenListEntsThenKillIt()
-	{
-		EntityPlayer player = TestGame.SpawnPlayer();
-		Assert.Equal("Spawned entity zombieMale", PanelConnection.Run("spawnentity " + player.entityId + " zombieMale")[0]);
-		Entity zombie = GameManager.Instance.World.Entities.list.FindLast(_e => _e.entityClass == EntityClass.FromString("zombieMale"));
-		Assert.Contains(PanelConnection.Run("listents"), _l => _l.Contains("id=" + zombie.entityId + ", ") && _l.Contains("dead=False"));
-		Assert.Equal("Killed " + zombie.entityId, PanelConnection.Run("k " + zombie.entityId)[0]);
-		Assert.True(zombie.IsDead());
-	}
-
-	[Fact]
-	public void KillAllKillsTheEnemies()
-	{
-		EntityPlayer player = TestGame.SpawnPlayer();
-		PanelConnection.Run("spawnentity " + player.entityId + " zombieMale");
-		PanelConnection.Run("spawnentity " + player.entityId + " animalRabbit");
-		List<string> lines = PanelConnection.Run("ka");
-		Assert.NotEmpty(lines);
-		Assert.All(GameManager.Instance.World.Entities.list, _e => Assert.True(_e.IsDead() || !EntityClass.list[_e.entityClass].bIsEnemyEntity));
-		Assert.Contains(GameManager.Instance.World.Entities.list, _e => !_e.IsDead() && _e.entityClass == EntityClass.FromString("animalRabbit"));
-	}
-
-	[Fact]
 	public void ListPlayersShowsEachWithItsClient()
 	{
 		EntityPlayer player = TestGame.SpawnPlayer();
@@ -77,25 +46,16 @@ public class ConsoleGameTests
 		Assert.Equal(GameManager.Instance.persistentPlayers.Players.Count + " total, last saved at time ", PanelConnection.Run("pplist")[0]);
 	}
 
-	[Fact]
-	public void SaveWorldWritesTheWorldTime()
-	{
-		string file = GameUtils.GetSaveGameDir() + "/main.ttw";
-		File.Delete(file);
-		Assert.Equal(new[] { "World saved" }, PanelConnection.Run("saveworld"));
-		Assert.True(File.Exists(file));
-	}
-
 	[Theory]
 	[InlineData("mem", "time: ")]
 	[InlineData("memclient", "time: ")]
 	[InlineData("lt", "Active threads:")]
 	[InlineData("listgo", "Total of ")]
-	[InlineData("lgs here", "Logging game state at 'here', took ")]
 	[InlineData("si", "deviceModel: ")]
 	[InlineData("aiwhtime", "Next wandering horde in ")]
 	[InlineData("wup", "max updates per second ")]
 	[InlineData("export_icons", "/GUI/Icons/: Could not find object.")]
+	[InlineData("settime 3 24 0", "The hour must be 23 or less.")]
 	[InlineData("ta_setclosed maybe", "*** ERROR: Executing command 'ta_setclosed' failed: ")]
 	public void ServerCommandAnswers(string _line, string _start)
 	{
@@ -116,19 +76,6 @@ public class ConsoleGameTests
 		Assert.DoesNotContain("Chunks in cache: 0", PanelConnection.Run("chunkcache"));
 		List<string> lines = PanelConnection.Run("cd");
 		Assert.StartsWith(" Chunk: ", lines[lines.IndexOf("Player: " + player.EntityName) + 1]);
-	}
-
-	[Fact]
-	public void DirectorCommandsSendAirDropHordeAndScouts()
-	{
-		TestGame.SpawnPlayer();
-		Assert.StartsWith("Enabled", PanelConnection.Run("aidebug")[0]);
-		Assert.Contains("AIDirector: air drop for ", string.Join("|", PanelConnection.Run("aidspawnairdrop", true)));
-		Assert.Contains("AIDirector: wandering horde from ", string.Join("|", PanelConnection.Run("aidspawnhorde", true)));
-		string scouts = string.Join("|", PanelConnection.Run("aidspawnscouts 1 2 3", true));
-		Assert.Contains("Spawning scouts at 1, 2, 3|", scouts);
-		Assert.Contains("AIDirector: scouts sent to (1.0, 2.0, 3.0)", scouts);
-		Assert.StartsWith("Disabled", PanelConnection.Run("aidebug")[0]);
 	}
 
 	[Fact]

@@ -63,7 +63,7 @@ public static class ClientPackages
 	// Whether a package with the same content was sent to the client.
 	public static bool Holds(ClientInfo _client, NetPackage _expected)
 	{
-		return ((TestClient)_client.network).Packages.Exists(_p => bytes(_p).SequenceEqual(bytes(_expected)));
+		return ((TestClient)_client.network).Packages.Exists(_p => _p.GetType() == _expected.GetType() && bytes(_p).SequenceEqual(bytes(_expected)));
 	}
 
 	private static byte[] bytes(NetPackage _package)
