@@ -20,9 +20,11 @@ public static class TestGame
 
 	private static GameManager server;
 
-	private static bool bServerTried;
+	private static bool bServerFailed;
 
 	private static int players;
+
+	private static GameManager client;
 
 	[ModuleInitializer]
 	internal static void SetFolders()
@@ -44,15 +46,17 @@ public static class TestGame
 		}
 	}
 
-	// The dedicated server, started in this process as the Player starts it (once a run, on free
-	// ports); returns when it has logged its ready line. The game parses the command line once a
+	// The dedicated server, started in this process as the Player starts it (once a run, again
+	// after the client took the process over; on free ports); returns when it has logged its
+	// ready line. The game parses the command line once a
 	// process, so this parses the server's before the scene would parse the test host's.
 	public static GameManager Server()
 	{
-		if (server == null)
+		if (server == null || GameManager.Instance != server)
 		{
-			Assert.False(bServerTried, "the dedicated server did not start (see the first test that asked for it)");
-			bServerTried = true;
+			Assert.False(bServerFailed, "the dedicated server did not start (see the first test that asked for it)");
+			bServerFailed = true;
+			leaveGame();
 			bool ready = false;
 			Application.LogCallback onLog = delegate(string _text, string _stack, LogType _type)
 			{
@@ -71,6 +75,7 @@ public static class TestGame
 			Application.logMessageReceived -= onLog;
 			Assert.True(ready, "the dedicated server did not reach its ready line");
 			server = GameManager.Instance;
+			bServerFailed = false;
 			bDataLoaded = true;
 		}
 		return server;
@@ -91,6 +96,43 @@ public static class TestGame
 		gameManager.RequestToEnterGame(cInfo);
 		gameManager.RequestToSpawnPlayer(cInfo, 2, new PlayerProfile());
 		return (EntityPlayer)gameManager.World.GetEntity(cInfo.entityId);
+	}
+
+	// The client as the Player starts it (its MainMenu scene loads the data and the XUi windows),
+	// hosting a game as the new game window starts one; returns the player it is played by. Data
+	// loaded the server's way are dropped, so that the client's start loads its own.
+	public static EntityPlayerLocal Client()
+	{
+		if (client == null || GameManager.Instance != client)
+		{
+			leaveGame();
+			if (bDataLoaded)
+			{
+				WorldStaticData.Cleanup();
+			}
+			GameManager.IsDedicatedServer = false;
+			EngineLoop.LoadLevelHandler = Scenes.Build;
+			Application.LoadLevel(Scenes.MainMenu);
+			for (int i = 0; i < 100 && !GameManager.Instance.bStaticDataLoaded; i++)
+			{
+				Frames(1);
+			}
+			GamePrefs.Set(EnumGamePrefs.ServerPort, FreePort());
+			Assert.Equal(NetworkConnectionError.NoError, Steam.Network.StartServers(string.Empty));
+			client = GameManager.Instance;
+			bDataLoaded = true;
+		}
+		return client.World.GetLocalPlayer();
+	}
+
+	// The game that the other start (server or client) runs in this process is left first, as
+	// quitting to the title menu leaves it.
+	private static void leaveGame()
+	{
+		if (GameManager.Instance != null && GameManager.Instance.World != null)
+		{
+			GameManager.Instance.Disconnect();
+		}
 	}
 
 	public static int FreePort()
