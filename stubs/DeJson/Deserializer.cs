@@ -1,13 +1,7 @@
-// Stands in for DeJson's Deserializer: JSON text back to objects with public fields, through System.Text.Json.
-using System.Text.Json;
-
+// Stands in for the DeJson library: src/ imports its namespace (RuleSetData, RWGSurfaceCreator) and calls none of its members.
 namespace DeJson
 {
 	public class Deserializer
 	{
-		public T Deserialize<T>(string _json)
-		{
-			return JsonSerializer.Deserialize<T>(_json, Serializer.Options);
-		}
 	}
 }

@@ -38,18 +38,6 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	public float tweenFactor
-	{
-		get
-		{
-			return this.mFactor;
-		}
-		set
-		{
-			this.mFactor = Mathf.Clamp01(value);
-		}
-	}
-
 	protected void Start()
 	{
 		this.Update();
@@ -114,16 +102,6 @@ public abstract class UITweener : MonoBehaviour
 		}
 		base.enabled = true;
 		this.Update();
-	}
-
-	public void PlayForward()
-	{
-		this.Play(true);
-	}
-
-	public void PlayReverse()
-	{
-		this.Play(false);
 	}
 
 	public void ResetToBeginning()

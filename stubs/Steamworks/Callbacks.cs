@@ -114,8 +114,6 @@ namespace Steamworks
 		public byte m_eP2PSessionError;
 
 		public uint m_nRemoteIP;
-
-		public ushort m_nRemotePort;
 	}
 
 	public struct ValidateAuthTicketResponse_t
@@ -130,8 +128,6 @@ namespace Steamworks
 	public struct LobbyDataUpdate_t
 	{
 		public ulong m_ulSteamIDLobby;
-
-		public ulong m_ulSteamIDMember;
 
 		public byte m_bSuccess;
 	}
@@ -149,8 +145,6 @@ namespace Steamworks
 	public struct GamepadTextInputDismissed_t
 	{
 		public bool m_bSubmitted;
-
-		public uint m_unSubmittedText;
 	}
 
 	public struct UserStatsReceived_t
@@ -158,8 +152,6 @@ namespace Steamworks
 		public ulong m_nGameID;
 
 		public EResult m_eResult;
-
-		public CSteamID m_steamIDUser;
 	}
 
 	public struct UserStatsStored_t

@@ -94,13 +94,6 @@ namespace Steamworks
 		}
 	}
 
-	// The project's own Steam wrapper reports whether the service could be reached.
-	public enum EApiStatus
-	{
-		NotRunning,
-		OK
-	}
-
 	public enum EResult
 	{
 		k_EResultOK = 1,

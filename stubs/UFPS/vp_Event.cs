@@ -36,11 +36,6 @@ public abstract class vp_Event
 		}
 	}
 
-	public string EventName
-	{
-		get { return m_Name; }
-	}
-
 	protected abstract void InitFields();
 
 	public abstract void Register(object _target, string _method, int _variant);

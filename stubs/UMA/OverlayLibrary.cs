@@ -8,11 +8,6 @@ namespace UMA
 	{
 		readonly Dictionary<string, OverlayDataAsset> overlays = new Dictionary<string, OverlayDataAsset>();
 
-		public void AddOverlayAsset(OverlayDataAsset _overlay)
-		{
-			overlays[_overlay.overlayName] = _overlay;
-		}
-
 		public bool ContainsOverlay(string _name)
 		{
 			return _name != null && overlays.ContainsKey(_name);

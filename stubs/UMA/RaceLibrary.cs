@@ -8,11 +8,6 @@ namespace UMA
 	{
 		readonly Dictionary<string, RaceData> races = new Dictionary<string, RaceData>();
 
-		public void AddRace(RaceData _race)
-		{
-			races[_race.raceName] = _race;
-		}
-
 		/// <summary>
 		/// The race of that name; one the library does not hold is made and kept, so the same name
 		/// always gives the same race.

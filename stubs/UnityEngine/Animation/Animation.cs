@@ -28,8 +28,6 @@ namespace UnityEngine
 
 		public bool isPlaying => states.Exists(_s => _s.enabled);
 
-		public bool IsPlaying(string _name) => Find(_name)?.enabled == true;
-
 		public bool Play() => clip != null && Play(clip.name);
 
 		public bool Play(string _name, PlayMode _mode = PlayMode.StopSameLayer)
@@ -71,10 +69,6 @@ namespace UnityEngine
 		{
 		}
 
-		public void AddClip(AnimationClip _clip, string _newName) => this[_newName].clip = _clip;
-
-		public AnimationClip GetClip(string _name) => Find(_name)?.clip;
-
 		public IEnumerator GetEnumerator() => states.GetEnumerator();
 
 		private AnimationState Find(string _name) => states.Find(_s => _s.name == _name);
@@ -95,7 +89,6 @@ namespace UnityEngine
 		public float weight { get; set; }
 		public int layer { get; set; }
 		public WrapMode wrapMode { get; set; }
-		public AnimationBlendMode blendMode { get; set; }
 		public float length => clip != null ? clip.length : 0f;
 
 		public float normalizedTime
@@ -118,13 +111,8 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length { get; set; }
-		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
 		public bool legacy { get; set; }
-
-		public void SampleAnimation(GameObject _go, float _time)
-		{
-		}
 	}
 
 	public enum WrapMode
@@ -147,11 +135,5 @@ namespace UnityEngine
 	{
 		Blend,
 		Additive
-	}
-
-	public enum QueueMode
-	{
-		CompleteOthers = 0,
-		PlayNow = 2
 	}
 }

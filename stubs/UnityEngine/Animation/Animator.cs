@@ -1,4 +1,4 @@
-// Stands in for the engine (UnityEngine): the Mecanim animator; it keeps parameters, layer weights, IK goals and played states, and animates nothing.
+// Stands in for the engine (UnityEngine): the Mecanim animator; it keeps parameters and played states, and animates nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,12 +8,7 @@ namespace UnityEngine
 		private readonly Dictionary<int, float> floats = new Dictionary<int, float>();
 		private readonly Dictionary<int, int> ints = new Dictionary<int, int>();
 		private readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
-		private readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
 		private readonly Dictionary<int, AnimatorStateInfo> states = new Dictionary<int, AnimatorStateInfo>();
-		private readonly Vector3[] ikPositions = new Vector3[4];
-		private readonly Quaternion[] ikRotations = new Quaternion[4];
-		private readonly float[] ikPositionWeights = new float[4];
-		private readonly float[] ikRotationWeights = new float[4];
 		private float lookAtWeight;
 		private Vector3 lookAtPosition;
 
@@ -21,29 +16,7 @@ namespace UnityEngine
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public Avatar avatar { get; set; }
 		public bool applyRootMotion { get; set; }
-		public AnimatorCullingMode cullingMode { get; set; }
-		public bool fireEvents { get; set; } = true;
-		public bool logWarnings { get; set; } = true;
 		public Vector3 deltaPosition => Vector3.zero;
-		public Quaternion deltaRotation => Quaternion.identity;
-
-		// Layers are the ones given a weight or a state so far.
-		public int layerCount
-		{
-			get
-			{
-				int count = 0;
-				foreach (int layer in layerWeights.Keys)
-				{
-					count = System.Math.Max(count, layer + 1);
-				}
-				foreach (int layer in states.Keys)
-				{
-					count = System.Math.Max(count, layer + 1);
-				}
-				return count;
-			}
-		}
 
 		// FNV-1a over the name's characters: stable across runs.
 		public static int StringToHash(string _name)
@@ -77,20 +50,12 @@ namespace UnityEngine
 		public void ResetTrigger(string _name) => bools[StringToHash(_name)] = false;
 		public void ResetTrigger(int _id) => bools[_id] = false;
 
-		public void SetLayerWeight(int _layer, float _weight) => layerWeights[_layer] = _weight;
-
-		public float GetLayerWeight(int _layer)
-		{
-			return layerWeights.TryGetValue(_layer, out float weight) ? weight : (_layer == 0 ? 1f : 0f);
-		}
+		public void SetLayerWeight(int _layer, float _weight) { }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int _layer)
 		{
 			return states.TryGetValue(_layer, out AnimatorStateInfo info) ? info : default(AnimatorStateInfo);
 		}
-
-		// Nothing is ever in transition, so there is no next state.
-		public AnimatorStateInfo GetNextAnimatorStateInfo(int _layer) => default(AnimatorStateInfo);
 
 		public bool IsInTransition(int _layer) => false;
 
@@ -115,16 +80,10 @@ namespace UnityEngine
 			Play(_stateNameHash, _layer, _normalizedTime);
 		}
 
-		public Transform GetBoneTransform(HumanBodyBones _bone) => null;
-
-		public void SetIKPosition(AvatarIKGoal _goal, Vector3 _position) => ikPositions[(int)_goal] = _position;
-		public Vector3 GetIKPosition(AvatarIKGoal _goal) => ikPositions[(int)_goal];
-		public void SetIKPositionWeight(AvatarIKGoal _goal, float _weight) => ikPositionWeights[(int)_goal] = _weight;
-		public float GetIKPositionWeight(AvatarIKGoal _goal) => ikPositionWeights[(int)_goal];
-		public void SetIKRotation(AvatarIKGoal _goal, Quaternion _rotation) => ikRotations[(int)_goal] = _rotation;
-		public Quaternion GetIKRotation(AvatarIKGoal _goal) => ikRotations[(int)_goal];
-		public void SetIKRotationWeight(AvatarIKGoal _goal, float _weight) => ikRotationWeights[(int)_goal] = _weight;
-		public float GetIKRotationWeight(AvatarIKGoal _goal) => ikRotationWeights[(int)_goal];
+		public void SetIKPosition(AvatarIKGoal _goal, Vector3 _position) { }
+		public void SetIKPositionWeight(AvatarIKGoal _goal, float _weight) { }
+		public void SetIKRotation(AvatarIKGoal _goal, Quaternion _rotation) { }
+		public void SetIKRotationWeight(AvatarIKGoal _goal, float _weight) { }
 
 		public void SetLookAtWeight(float _weight, float _bodyWeight = 0f, float _headWeight = 1f, float _eyesWeight = 0f, float _clampWeight = 0.5f) => lookAtWeight = _weight;
 

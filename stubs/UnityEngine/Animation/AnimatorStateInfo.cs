@@ -14,13 +14,7 @@ namespace UnityEngine
 
 		public int nameHash => hash;
 		public int fullPathHash => hash;
-		public int shortNameHash => hash;
-		public int tagHash => 0;
 		public float normalizedTime => time;
 		public float length => 0f;
-
-		public bool IsName(string _name) => hash != 0 && Animator.StringToHash(_name) == hash;
-
-		public bool IsTag(string _tag) => false;
 	}
 }

@@ -24,14 +24,6 @@ namespace UnityEngine
 		RightHand
 	}
 
-	public enum AvatarIKHint
-	{
-		LeftKnee,
-		RightKnee,
-		LeftElbow,
-		RightElbow
-	}
-
 	public enum HumanBodyBones
 	{
 		Hips, LeftUpperLeg, RightUpperLeg, LeftLowerLeg, RightLowerLeg, LeftFoot, RightFoot, Spine, Chest, Neck, Head,

@@ -18,7 +18,6 @@ namespace UnityEngine
 		public float spatialBlend { get; set; }
 		public float minDistance { get; set; } = 1f;
 		public float maxDistance { get; set; } = 500f;
-		public AudioRolloffMode rolloffMode { get; set; }
 		public int priority { get; set; } = 128;
 
 		public float volume
@@ -77,15 +76,6 @@ namespace UnityEngine
 			{
 				pausedAt = Time.time;
 				paused = true;
-			}
-		}
-
-		public void UnPause()
-		{
-			if (paused)
-			{
-				startTime += Time.time - pausedAt;
-				paused = false;
 			}
 		}
 

@@ -5,10 +5,6 @@ namespace UnityEngine
 {
 	public class AssetBundle : Object
 	{
-		public static AssetBundle LoadFromFile(string _path)
-		{
-			return File.Exists(_path) ? new AssetBundle { name = Path.GetFileNameWithoutExtension(_path) } : null;
-		}
 
 		public Object LoadAsset(string _name)
 		{
@@ -18,11 +14,6 @@ namespace UnityEngine
 		public AssetBundleRequest LoadAssetAsync(string _name)
 		{
 			return new AssetBundleRequest { asset = LoadAsset(_name) };
-		}
-
-		public void Unload(bool _unloadAllLoadedObjects)
-		{
-			destroyed = true;
 		}
 	}
 }

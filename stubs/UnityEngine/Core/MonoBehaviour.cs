@@ -32,10 +32,5 @@ namespace UnityEngine
 		{
 			EngineLoop.StopCoroutines(this, null, _routine);
 		}
-
-		public void StopAllCoroutines()
-		{
-			EngineLoop.StopCoroutines(this, null, null);
-		}
 	}
 }

@@ -14,8 +14,6 @@ namespace UnityEngine
 
 		internal bool destroyed;
 
-		public HideFlags hideFlags { get; set; }
-
 		public string name
 		{
 			get { return GetName(); }
@@ -30,11 +28,6 @@ namespace UnityEngine
 		internal virtual void SetName(string _value)
 		{
 			objectName = _value;
-		}
-
-		public int GetInstanceID()
-		{
-			return instanceId;
 		}
 
 		public override bool Equals(object _other)

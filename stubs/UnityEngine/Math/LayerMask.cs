@@ -22,11 +22,6 @@ namespace UnityEngine
 			return System.Array.IndexOf(names, _name);
 		}
 
-		public static string LayerToName(int _layer)
-		{
-			return _layer >= 0 && _layer < names.Length ? names[_layer] : "";
-		}
-
 		public static int GetMask(params string[] _layerNames)
 		{
 			int result = 0;

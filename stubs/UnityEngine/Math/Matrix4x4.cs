@@ -62,15 +62,6 @@ namespace UnityEngine
 			return m;
 		}
 
-		public Vector3 MultiplyPoint(Vector3 _p)
-		{
-			float x = m00 * _p.x + m01 * _p.y + m02 * _p.z + m03;
-			float y = m10 * _p.x + m11 * _p.y + m12 * _p.z + m13;
-			float z = m20 * _p.x + m21 * _p.y + m22 * _p.z + m23;
-			float w = 1f / (m30 * _p.x + m31 * _p.y + m32 * _p.z + m33);
-			return new Vector3(x * w, y * w, z * w);
-		}
-
 		public Vector3 MultiplyPoint3x4(Vector3 _p)
 		{
 			return new Vector3(m00 * _p.x + m01 * _p.y + m02 * _p.z + m03, m10 * _p.x + m11 * _p.y + m12 * _p.z + m13, m20 * _p.x + m21 * _p.y + m22 * _p.z + m23);
@@ -79,22 +70,6 @@ namespace UnityEngine
 		public Vector3 MultiplyVector(Vector3 _v)
 		{
 			return new Vector3(m00 * _v.x + m01 * _v.y + m02 * _v.z, m10 * _v.x + m11 * _v.y + m12 * _v.z, m20 * _v.x + m21 * _v.y + m22 * _v.z);
-		}
-
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 t = default(Matrix4x4);
-				for (int i = 0; i < 4; i++)
-				{
-					for (int j = 0; j < 4; j++)
-					{
-						t[i, j] = this[j, i];
-					}
-				}
-				return t;
-			}
 		}
 
 		public Matrix4x4 inverse { get { return Inverse(this); } }

@@ -200,12 +200,6 @@ namespace UnityEngine
 			return Normalize(new Quaternion(wa * _a.x + wb * _b.x, wa * _a.y + wb * _b.y, wa * _a.z + wb * _b.z, wa * _a.w + wb * _b.w));
 		}
 
-		public static Quaternion RotateTowards(Quaternion _from, Quaternion _to, float _maxDegreesDelta)
-		{
-			float angle = Angle(_from, _to);
-			return angle == 0f ? _to : Slerp(_from, _to, Math.Min(1f, _maxDegreesDelta / angle));
-		}
-
 		public static Quaternion operator *(Quaternion _a, Quaternion _b)
 		{
 			return new Quaternion(

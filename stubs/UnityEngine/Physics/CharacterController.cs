@@ -10,8 +10,6 @@ namespace UnityEngine
 		public float radius { get; set; } = 0.5f;
 		public Vector3 center { get; set; }
 		public float stepOffset { get; set; } = 0.3f;
-		public float slopeLimit { get; set; } = 45f;
-		public bool detectCollisions { get; set; } = true;
 		protected override Vector3 LocalCenter => center;
 		protected override Vector3 LocalSize => new Vector3(radius * 2f, System.Math.Max(height, radius * 2f), radius * 2f);
 

@@ -40,14 +40,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3 ClosestPointOnBounds(Vector3 _position)
-		{
-			Bounds b = bounds;
-			Vector3 min = b.min;
-			Vector3 max = b.max;
-			return new Vector3(Math.Clamp(_position.x, min.x, max.x), Math.Clamp(_position.y, min.y, max.y), Math.Clamp(_position.z, min.z, max.z));
-		}
-
 		public bool Raycast(Ray _ray, out RaycastHit _hitInfo, float _maxDistance)
 		{
 			_hitInfo = default(RaycastHit);
@@ -94,7 +86,6 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh { get; set; }
-		public bool convex { get; set; }
 		protected override Vector3 LocalCenter => sharedMesh != null ? sharedMesh.bounds.center : Vector3.zero;
 		protected override Vector3 LocalSize => sharedMesh != null ? sharedMesh.bounds.size : Vector3.zero;
 	}

@@ -7,8 +7,6 @@ namespace UnityEngine
 		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; set; }
-		public int triangleIndex { get; set; }
-		public Vector2 textureCoord { get; set; }
 		public Transform transform => collider != null ? collider.transform : null;
 		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
 	}
@@ -20,7 +18,6 @@ namespace UnityEngine
 		public Vector3 point { get; set; }
 		public Vector3 normal { get; set; }
 		public Vector3 moveDirection { get; set; }
-		public float moveLength { get; set; }
 		public GameObject gameObject => collider != null ? collider.gameObject : null;
 		public Transform transform => collider != null ? collider.transform : null;
 		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
@@ -29,7 +26,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Collider collider { get; set; }
-		public Vector3 relativeVelocity { get; set; }
 		public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
 		public GameObject gameObject => collider != null ? collider.gameObject : null;
 		public Transform transform => collider != null ? collider.transform : null;
@@ -40,8 +36,5 @@ namespace UnityEngine
 	{
 		public Vector3 point { get; set; }
 		public Vector3 normal { get; set; }
-		public Collider thisCollider { get; set; }
-		public Collider otherCollider { get; set; }
-		public float separation { get; set; }
 	}
 }

@@ -11,12 +11,8 @@ namespace UnityEngine
 		public Vector3 angularVelocity { get; set; }
 		public float mass { get; set; } = 1f;
 		public float drag { get; set; }
-		public float angularDrag { get; set; } = 0.05f;
 		public bool isKinematic { get; set; }
-		public bool useGravity { get; set; } = true;
 		public RigidbodyInterpolation interpolation { get; set; }
-		public RigidbodyConstraints constraints { get; set; }
-		public Vector3 centerOfMass { get; set; }
 
 		public Vector3 position
 		{
@@ -30,40 +26,13 @@ namespace UnityEngine
 			set => transform.rotation = value;
 		}
 
-		public void MovePosition(Vector3 _position) => transform.position = _position;
-
-		public void MoveRotation(Quaternion _rotation) => transform.rotation = _rotation;
-
 		public void AddForce(Vector3 _force, ForceMode _mode = ForceMode.Force)
 		{
 			velocity = velocity + Change(_force, _mode);
 			sleeping = false;
 		}
 
-		public void AddTorque(Vector3 _torque, ForceMode _mode = ForceMode.Force)
-		{
-			angularVelocity = angularVelocity + Change(_torque, _mode);
-			sleeping = false;
-		}
-
-		// The push falls off linearly to nothing at the radius; the upwards modifier lowers the centre.
-		public void AddExplosionForce(float _explosionForce, Vector3 _explosionPosition, float _explosionRadius, float _upwardsModifier = 0f, ForceMode _mode = ForceMode.Force)
-		{
-			Vector3 dir = position - (_explosionPosition - Vector3.up * _upwardsModifier);
-			float distance = dir.magnitude;
-			if (_explosionRadius > 0f && distance > _explosionRadius)
-			{
-				return;
-			}
-			float scale = _explosionRadius > 0f ? 1f - distance / _explosionRadius : 1f;
-			AddForce(dir.normalized * (_explosionForce * scale), _mode);
-		}
-
 		public void Sleep() => sleeping = true;
-
-		public void WakeUp() => sleeping = false;
-
-		public bool IsSleeping() => sleeping;
 
 		private Vector3 Change(Vector3 _amount, ForceMode _mode)
 		{
