@@ -86,6 +86,7 @@ public static class Scenes
 		Type nguiManager = game.GetType("NGUIWindowManager");
 		Set(nguiManager != null ? ngui.GetComponent(nguiManager) : null, "Windows", wdws.ToArray());
 		ngui.SetActive(true);
+		objects["GUI"].SetActive(true);
 		Add(new GameObject("GUIWindowManager"), "GUIWindowManager");
 		Add(new GameObject("SelectionBoxManager"), "SelectionBoxManager");
 		Add(new GameObject("SdtdConsole"), "SdtdConsole");

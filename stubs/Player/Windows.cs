@@ -368,6 +368,7 @@ NGUI/WdwCrafting/PreviewPercentage | UISprite
 NGUI/WdwCrafting/TimeValue | UILabel
 NGUI/WdwCrafting/CountValue | UILabel
 NGUI/WdwCrafting/Output | UILabel
+NGUI/WdwCrafting/-WindowPaging/Grid | NGuiInvGridCrafting
 NGUI/WdwCraftingEditor
 NGUI/WdwEditSpawnerBlock
 NGUI/WdwZombieCounter
@@ -398,6 +399,10 @@ NGUI/WdwAlertHeader | UILabel
 NGUI/WdwVACWarning
 NGUI/WdwCollectedItemList
 NGUI/WdwFocusHealthState
+
+# The item context menu, opened over the grids.
+GUI/2D | UIRoot
+GUI/2D/Camera/ContextMenu | BoxCollider UIContextMenuManager
 ";
 
 	// The prefabs that the game loads from the engine's Resources folder, by their path there.
@@ -405,5 +410,18 @@ NGUI/WdwFocusHealthState
 Resources/UI/Prefabs/MapIcon
 Resources/UI/Prefabs/MapIcon/Sprite | UISprite TweenAlpha
 Resources/UI/Prefabs/MapIcon/-Label | UILabel
+Resources/GUI/NGUI/UI_Prefabs/ContextMenu_MenuLevel | UIPanel
+Resources/GUI/NGUI/UI_Prefabs/ContextMenu_MenuLevel/Background | UISprite
+Resources/GUI/NGUI/UI_Prefabs/ContextMenu_MenuLevel/Header | UILabel
+Resources/GUI/NGUI/UI_Prefabs/ContextMenu_MenuLevel/Divider | UISprite
+Resources/GUI/NGUI/UI_Prefabs/ContextMenu_MenuLevel/ItemTable | UITable UIPanel
+Resources/GUI/NGUI/UI_Prefabs/ContextMenu_MenuLevel/LevelColliderParent | UIPanel
+Resources/GUI/NGUI/UI_Prefabs/ContextMenu_MenuLevel/LevelColliderParent/LevelCollider | BoxCollider
+Resources/GUI/NGUI/UI_Prefabs/ContextMenu_Root
+Resources/GUI/NGUI/UI_Prefabs/ContextMenu_Root/Background | BoxCollider UISprite UIButton
+Resources/GUI/NGUI/UI_Prefabs/ContextMenu_Root/Icon | UISprite
+Resources/GUI/NGUI/UI_Prefabs/ContextMenu_Root/Text_Left | UILabel
+Resources/GUI/NGUI/UI_Prefabs/ContextMenu_Root/Text_Right | UILabel
+Resources/GUI/NGUI/UI_Prefabs/ContextMenu_Root/Arrow | UISprite
 ";
 }

@@ -154,6 +154,35 @@ public class MenuWindowTests
 	[Fact]
 	public void ChestOpensItsGridBesideTheBagAndAnItemDraggedOverLeavesTheChest()
 	{
+		TileEntityLootContainer chest = openChest();
+		Transform bag = window(EnumNGUIWindow.Bag).Find("BagGrid/Grid");
+		NGuiDragAndDropContainer.GetDragAndDropItem(window(EnumNGUIWindow.LootContainer).Find("LootGrid/Grid").GetChild(0)).gameObject.SendMessage("OnPress", true);
+		bag.GetChild(3).gameObject.SendMessage("OnClick");
+		GameManager.Instance.windowManager.Close(GUIWindowChest.ID);
+		Assert.True(chest.items[0].IsEmpty());
+		Assert.Equal(3, bag.parent.GetComponent<NGuiInvGrid>().GetItemStack()[3].count);
+	}
+
+	[Fact]
+	public void ItemContextMenuListsTheStacksActionsAndItsDropPutsItInTheWorld()
+	{
+		TileEntityLootContainer chest = openChest();
+		Transform slot = window(EnumNGUIWindow.LootContainer).Find("LootGrid/Grid").GetChild(0);
+		// As the item's right-click release opens it.
+		UIContextMenuManager.ShowItemContextMenu(NGuiDragAndDropContainer.GetDragAndDropItem(slot), slot.GetComponent<NGuiDragAndDropContainer>(), Vector3.zero);
+		Transform entries = GameObject.Find("GUI/2D/Camera/ContextMenu").transform.GetChild(0).Find("ItemTable");
+		Assert.Equal("xuiContextmenuEat", entries.GetChild(0).Find("Text_Right").GetComponent<UILabel>().text);
+		int entities = GameManager.Instance.World.Entities.list.Count;
+		entries.Find("NGUIContextMenuItemDrop_03").gameObject.SendMessage("OnPress", false);
+		GameManager.Instance.windowManager.Close(GUIWindowChest.ID);
+		Assert.False(UIContextMenuManager.IsContextMenuOpen());
+		Assert.True(chest.items[0].IsEmpty());
+		Assert.Equal(entities + 1, GameManager.Instance.World.Entities.list.Count);
+	}
+
+	// A chest beside the client's player, holding three cans, opened as the player opens it.
+	private static TileEntityLootContainer openChest()
+	{
 		EntityPlayerLocal player = TestGame.Client();
 		World world = player.world;
 		Vector3i pos = World.worldToBlockPos(player.position) + new Vector3i(2, 0, 0);
@@ -162,13 +191,7 @@ public class MenuWindowTests
 		chest.UpdateSlot(0, new ItemStack(ItemClass.GetItem("canBeans"), 3));
 		Block.GetBlockByName("cntStorageChest").OnBlockActivated(world, 0, pos, world.GetBlock(pos), player);
 		TestGame.Frames(100);
-		Transform loot = window(EnumNGUIWindow.LootContainer).Find("LootGrid/Grid");
-		Transform bag = window(EnumNGUIWindow.Bag).Find("BagGrid/Grid");
-		NGuiDragAndDropContainer.GetDragAndDropItem(loot.GetChild(0)).gameObject.SendMessage("OnPress", true);
-		bag.GetChild(3).gameObject.SendMessage("OnClick");
-		GameManager.Instance.windowManager.Close(GUIWindowChest.ID);
-		Assert.True(chest.items[0].IsEmpty());
-		Assert.Equal(3, bag.parent.GetComponent<NGuiInvGrid>().GetItemStack()[3].count);
+		return chest;
 	}
 
 	private static Transform window(EnumNGUIWindow _window)
