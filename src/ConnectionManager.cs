@@ -84,7 +84,7 @@ public class ConnectionManager : SingletonMonoBehaviour<ConnectionManager>
 	{
 		if (IsServer)
 		{
-			_package.ProcessPackage(GameManager.Instance.World, GameManager.Instance as INetConnectionCallbacks);
+			_package.ProcessPackage(GameManager.Instance != null ? GameManager.Instance.World : null, GameManager.Instance as INetConnectionCallbacks);
 		}
 		else if (connectionToServer != null)
 		{
@@ -224,7 +224,7 @@ public class ConnectionManager : SingletonMonoBehaviour<ConnectionManager>
 					DisconnectClient(cInfo);
 					continue;
 				}
-				process(cInfo.netConnection, NetPackageDirection.ToClient, world);
+				process(cInfo.netConnection, NetPackageDirection.ToClient);
 			}
 			clientInfoTimer -= Time.deltaTime;
 			if (clientInfoTimer <= 0f && world != null && clients.Count > 0)
@@ -248,7 +248,7 @@ public class ConnectionManager : SingletonMonoBehaviour<ConnectionManager>
 				Steam.Network.DisconnectedFromServerEv("connection closed");
 				return;
 			}
-			process(connectionToServer, NetPackageDirection.ToServer, world);
+			process(connectionToServer, NetPackageDirection.ToServer);
 			if (connectionToServer != null)
 			{
 				flush(connectionToServer);
@@ -256,13 +256,19 @@ public class ConnectionManager : SingletonMonoBehaviour<ConnectionManager>
 		}
 	}
 
-	// Hands the packages that arrived to the game, leaving out those not meant for this end.
-	private void process(INetConnection[] _connections, NetPackageDirection _notHere, World _world)
+	// Hands the packages that arrived to the game, leaving out those not meant for this end. Each
+	// gets the world as the packages before it left it (a client's world comes with a package).
+	private void process(INetConnection[] _connections, NetPackageDirection _notHere)
 	{
 		foreach (INetConnection connection in _connections)
 		{
 			foreach (NetPackage package in connection.GetPackages())
 			{
+				// A client dropped by one of its packages (kicked) is not heard any further.
+				if (connection.IsDisconnected())
+				{
+					break;
+				}
 				if (package.GetPackageDirection() == _notHere)
 				{
 					Log.Warning("NET: ignored package " + package.GetPackageId() + " sent the wrong way");
@@ -270,7 +276,7 @@ public class ConnectionManager : SingletonMonoBehaviour<ConnectionManager>
 				}
 				try
 				{
-					package.ProcessPackage(_world, GameManager.Instance as INetConnectionCallbacks);
+					package.ProcessPackage(GameManager.Instance != null ? GameManager.Instance.World : null, GameManager.Instance as INetConnectionCallbacks);
 				}
 				catch (Exception e)
 				{

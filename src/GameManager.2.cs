@@ -84,6 +84,8 @@ public partial class GameManager : INetConnectionCallbacks
 			return;
 		}
 		PlayerDataFile playerData = new PlayerDataFile();
+		// The centre's chunk is loaded first, so its ground is known.
+		World.ChunkCache.ChunkProvider.RequestChunk(0, 0);
 		Vector3 pos = playerData.Load(playerDataDir(), _cInfo.playerId) ? playerData.position : new Vector3(0f, World.GetHeight(0, 0) + 1, 0f);
 		EntityCreationData ecd = new EntityCreationData();
 		ecd.entityClass = EntityClass.FromString(_playerProfile.IsMale ? "playerMale" : "playerFemale");

@@ -167,6 +167,8 @@ public class Steam : SingletonMonoBehaviour<Steam>
 				_callback(string.Empty, EInitResult.OFFLINE, "Steam is not running or not logged on");
 				return;
 			}
+			// The signed-in account is the player's id on every server.
+			GamePrefs.Set(EnumGamePrefs.PlayerId, SteamUser.GetSteamID().ToString());
 			_callback(GamePrefs.GetString(EnumGamePrefs.PlayerName), EInitResult.Ok, string.Empty);
 			foreach (Action handler in loggedInHandlers)
 			{
