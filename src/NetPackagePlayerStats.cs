@@ -303,7 +303,7 @@ public class NetPackagePlayerStats : NetPackage
 		_writer.Write(this.entityName);
 		_writer.Write(this.ExpToNextLvl);
 		_writer.Write(this.CLevel);
-		byte[] buffer = this.m_stream.GetBuffer();
+		byte[] buffer = this.m_stream.ToArray();
 		_writer.Write((uint)buffer.Length);
 		_writer.Write(buffer);
 		_writer.Write(this.totalItemsCrafted);
