@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using Xunit;
 
@@ -48,6 +49,19 @@ public class ConnectionTests
 		public void Disconnect() => connection.Disconnect();
 
 		public bool IsDisconnected() => connection.IsDisconnected();
+	}
+
+	// A client's end that sends the server the given packages once.
+	private class Sending : TestClient, INetConnection
+	{
+		public readonly List<NetPackage> ToSend = new List<NetPackage>();
+
+		public new List<NetPackage> GetPackages()
+		{
+			List<NetPackage> packages = new List<NetPackage>(ToSend);
+			ToSend.Clear();
+			return packages;
+		}
 	}
 
 	// The client connected to the server now (at most one is at a time here).
@@ -160,5 +174,23 @@ public class ConnectionTests
 		}
 		Assert.Equal(2, exitCode);
 		Assert.Equal(_letIn, connected);
+	}
+
+	// The server runs a client's console command and sends it the lines; a package meant for
+	// clients (here one that runs a command where it is processed) is not processed from a client.
+	[Fact]
+	public void ServerAnswersAClientsConsoleCommandAndIgnoresPackagesMeantForClients()
+	{
+		EntityPlayer player = TestGame.SpawnPlayer();
+		ClientInfo cInfo = ConnectionManager.Instance.GetClientInfoForEntityId(player.entityId);
+		Sending client = new Sending();
+		cInfo.netConnection = new INetConnection[] { client, client };
+		client.ToSend.Add(new NetPackageConsoleCmdServer(player.entityId, "gt") { Sender = cInfo });
+		client.ToSend.Add(new NetPackageConsoleCmdClient("t 9000000", true) { Sender = cInfo });
+		TestGame.Frames(1);
+		MemoryStream answer = new MemoryStream();
+		client.Packages.OfType<NetPackageConsoleCmdClient>().Single().write(new BinaryWriter(answer));
+		Assert.Contains("Day ", Encoding.UTF8.GetString(answer.ToArray()));
+		Assert.True(player.world.worldTime < 9000000);
 	}
 }
