@@ -24,6 +24,11 @@ namespace Steamworks
 			return false;
 		}
 
+		public static CSteamID GetSteamID()
+		{
+			return CSteamID.Nil;
+		}
+
 		public static HAuthTicket GetAuthSessionTicket(byte[] _ticket, int _maxTicket, out uint _ticketSize)
 		{
 			_ticketSize = 0u;

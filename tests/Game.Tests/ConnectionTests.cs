@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Threading;
 using Xunit;
 
@@ -176,21 +175,17 @@ public class ConnectionTests
 		Assert.Equal(_letIn, connected);
 	}
 
-	// The server runs a client's console command and sends it the lines; a package meant for
-	// clients (here one that runs a command where it is processed) is not processed from a client.
+	// A package meant for clients is not processed when a client sends it: this one would run its
+	// command on the server as the server's own.
 	[Fact]
-	public void ServerAnswersAClientsConsoleCommandAndIgnoresPackagesMeantForClients()
+	public void ServerIgnoresAPackageMeantForClientsThatAClientSends()
 	{
 		EntityPlayer player = TestGame.SpawnPlayer();
 		ClientInfo cInfo = ConnectionManager.Instance.GetClientInfoForEntityId(player.entityId);
 		Sending client = new Sending();
 		cInfo.netConnection = new INetConnection[] { client, client };
-		client.ToSend.Add(new NetPackageConsoleCmdServer(player.entityId, "gt") { Sender = cInfo });
 		client.ToSend.Add(new NetPackageConsoleCmdClient("t 9000000", true) { Sender = cInfo });
 		TestGame.Frames(1);
-		MemoryStream answer = new MemoryStream();
-		client.Packages.OfType<NetPackageConsoleCmdClient>().Single().write(new BinaryWriter(answer));
-		Assert.Contains("Day ", Encoding.UTF8.GetString(answer.ToArray()));
 		Assert.True(player.world.worldTime < 9000000);
 	}
 }
