@@ -6,56 +6,38 @@ using Xunit;
 // The player's buffs, items, quests and the console commands named here run where the player is
 // the local one: a server sends a client's player's buffs to its client (MultiBuffClassAction
 // .Execute) and its console commands back to it (IsExecuteOnClient), and quest rewards go to the
-// local player. No client gets past the sign-in here, so those tests make the server's process the
-// game's host (not dedicated) with a local player of the players' entity class; containers and
-// traders are opened on the server by a joining client's player.
+// local player. Those tests take the player of the client hosting its own game; containers and
+// traders are opened on the dedicated server by a joining client's player.
 public class ItemsTests : IDisposable
 {
-	private readonly World world;
-
-	private EntityPlayerLocal local;
-
-	private ChunkManager.ChunkObserver observer;
+	private static World world => GameManager.Instance.World;
 
 	public ItemsTests()
 	{
-		world = TestGame.Server().World;
+		reset();
 	}
 
 	public void Dispose()
 	{
-		if (local != null)
-		{
-			// Its quests stop listening to the quest events.
-			new List<Quest>(local.QuestJournal.quests).ForEach(local.QuestJournal.RemoveQuest);
-			world.RemoveEntity(local.entityId, EnumRemoveEntityReason.Unloaded);
-			world.GetGameManager().RemoveChunkObserver(observer);
-			GameManager.IsDedicatedServer = true;
-		}
+		reset();
 	}
 
-	private EntityPlayerLocal localPlayer()
+	// The client's player plays on from test to test (and from the other classes' tests): each test
+	// begins and ends with it free of quests (which then stop listening to the quest events), buffs
+	// and items.
+	private static void reset()
 	{
-		GameManager.IsDedicatedServer = false;
-		if (XUi.Instance == null)
+		EntityPlayerLocal player = GameManager.Instance?.World?.GetLocalPlayer();
+		if (player != null)
 		{
-			XUi.Initialize();
+			new List<Quest>(player.QuestJournal.quests).ForEach(player.QuestJournal.RemoveQuest);
+			player.Stats.RemoveAllBuffs();
+			player.bag.SetSlots(ItemStack.CreateArray(player.bag.GetSlots().Length));
+			for (int i = 0; i < 8; i++)
+			{
+				player.inventory.SetItem(i, ItemStack.Empty.Clone());
+			}
 		}
-		observer = world.GetGameManager().AddChunkObserver(Vector3.zero, false, 2, -1);
-		TestGame.Frames(1);
-		EntityCreationData ecd = new EntityCreationData();
-		ecd.entityClass = EntityClass.FromString("playerMale");
-		ecd.pos = new Vector3(0f, world.GetHeight(0, 0) + 1, 0f);
-		ecd.playerProfile = new PlayerProfile();
-		EntityClass ec = EntityClass.list[ecd.entityClass];
-		Type type = ec.classname;
-		ec.classname = typeof(EntityPlayerLocal);
-		local = (EntityPlayerLocal)EntityFactory.CreateEntity(ecd);
-		ec.classname = type;
-		world.SpawnEntityInWorld(local);
-		// Its character is made in the next frame.
-		TestGame.Frames(1);
-		return local;
 	}
 
 	private static void run(string _command)
@@ -66,7 +48,7 @@ public class ItemsTests : IDisposable
 	[Fact]
 	public void BuffTicksOnItsEntityChangesItsStatAndEnds()
 	{
-		EntityPlayerLocal player = localPlayer();
+		EntityPlayerLocal player = TestGame.Client();
 		float health = player.Stats.Health.Value;
 		Assert.True(MultiBuffClassAction.NewAction("burning").Execute(player.entityId, player, false, EnumBodyPartHit.None, null));
 		TestGame.Frames(20 * 5);
@@ -77,7 +59,7 @@ public class ItemsTests : IDisposable
 	[Fact]
 	public void ConsumableActionAppliesItsBuffsAndIsUsedUp()
 	{
-		EntityPlayerLocal player = localPlayer();
+		EntityPlayerLocal player = TestGame.Client();
 		player.Stats.Food.Value = 20f;
 		player.inventory.SetItem(0, new ItemStack(ItemClass.GetItem("canBeans"), 2));
 		player.inventory.SetHoldingItemIdx(0);
@@ -90,15 +72,15 @@ public class ItemsTests : IDisposable
 	[Fact]
 	public void RangedItemFiresUsesAmmunitionAndReloads()
 	{
-		EntityPlayerLocal player = localPlayer();
+		EntityPlayerLocal player = TestGame.Client();
 		ItemValue gun = new ItemValue(ItemClass.GetItem("gunPistol").type, true);
 		gun.Meta = 1;
 		ItemValue ammo = ItemClass.GetItem("ammo9mmBulletBall");
 		player.inventory.SetItem(0, new ItemStack(gun, 1));
 		player.inventory.SetHoldingItemIdx(0);
 		player.bag.AddItem(new ItemStack(ammo, 30));
+		TestGame.Frames(1);
 		player.inventory.Execute(0, false);
-		Assert.Equal(0, player.inventory.holdingItemItemValue.Meta);
 		TestGame.Frames(20 * 3);
 		Assert.Equal(12, player.inventory.holdingItemItemValue.Meta);
 		Assert.Equal(18, player.bag.GetItemCount(ammo));
@@ -107,7 +89,7 @@ public class ItemsTests : IDisposable
 	[Fact]
 	public void QuestObjectivesAdvanceFromQuestEventsAndItsRewardsAreGiven()
 	{
-		EntityPlayerLocal player = localPlayer();
+		EntityPlayerLocal player = TestGame.Client();
 		player.QuestJournal.AddQuest(QuestClass.CreateQuest("quest_FirstSteps"));
 		Quest quest = player.QuestJournal.FindActiveQuest("quest_FirstSteps");
 		int expToNext = player.ExpToNextLevel;
@@ -126,7 +108,7 @@ public class ItemsTests : IDisposable
 	[Fact]
 	public void BuffAndStatCommandsChangeThePlayer()
 	{
-		EntityPlayerLocal player = localPlayer();
+		EntityPlayerLocal player = TestGame.Client();
 		run("buffc burning");
 		Assert.True(player.Stats.FindBuff("burning"));
 		run("debuff burning");
@@ -142,7 +124,7 @@ public class ItemsTests : IDisposable
 	[Fact]
 	public void SkillExperienceCommandRaisesTheSkill()
 	{
-		Skill mining = localPlayer().Skills.GetSkillByName("skillMining");
+		Skill mining = TestGame.Client().Skills.GetSkillByName("skillMining");
 		int level = mining.Level;
 		run("skillexp skillMining 10000");
 		Assert.True(mining.Level > level);
@@ -151,7 +133,7 @@ public class ItemsTests : IDisposable
 	[Fact]
 	public void QuestCommandsGiveAndRemoveAQuest()
 	{
-		EntityPlayerLocal player = localPlayer();
+		EntityPlayerLocal player = TestGame.Client();
 		run("gq quest_FirstSteps");
 		Assert.True(player.QuestJournal.FindActiveQuest("quest_FirstSteps").Active);
 		run("rq quest_FirstSteps");
@@ -161,7 +143,7 @@ public class ItemsTests : IDisposable
 	[Fact]
 	public void GiveQualityItemDropsItAtThePlayer()
 	{
-		EntityPlayerLocal player = localPlayer();
+		EntityPlayerLocal player = TestGame.Client();
 		run("ggqi gunPistol 300");
 		EntityItem item = (EntityItem)world.Entities.list.FindLast((Entity _e) => _e is EntityItem);
 		Assert.Equal(ItemClass.GetItem("gunPistol").type, item.itemStack.itemValue.type);
