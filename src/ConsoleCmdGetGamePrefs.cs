@@ -60,16 +60,12 @@ public class ConsoleCmdGetGamePrefs : ConsoleCmdAbstract
             SingletonMonoBehaviour<SdtdConsole>.Instance.Output(GetHelp());
             return;
         }
-        string filter = _params[0].TrimEnd('*');
-        bool all = _params[0].ToLower() == "all";
-        bool prefix = _params[0].EndsWith("*");
         int count = 0;
         foreach (EnumGamePrefs pref in System.Enum.GetValues(typeof(EnumGamePrefs)))
         {
-            string name = pref.ToString();
-            if (IsTypeAllowed(pref) && (all || (prefix ? name.StartsWith(filter, System.StringComparison.OrdinalIgnoreCase) : name.Equals(filter, System.StringComparison.OrdinalIgnoreCase))))
+            if (IsTypeAllowed(pref) && ConsoleHelper.NameFilterMatches(pref.ToString(), _params[0]))
             {
-                SingletonMonoBehaviour<SdtdConsole>.Instance.Output(string.Format("GamePref.{0} = {1}", name, GamePrefs.GetObject(pref)));
+                SingletonMonoBehaviour<SdtdConsole>.Instance.Output(string.Format("GamePref.{0} = {1}", pref, GamePrefs.GetObject(pref)));
                 count++;
             }
         }

@@ -54,16 +54,12 @@ public class ConsoleCmdGetGameStats : ConsoleCmdAbstract
             SingletonMonoBehaviour<SdtdConsole>.Instance.Output(GetHelp());
             return;
         }
-        string filter = _params[0].TrimEnd('*');
-        bool all = _params[0].ToLower() == "all";
-        bool prefix = _params[0].EndsWith("*");
         int count = 0;
         foreach (EnumGameStats stat in System.Enum.GetValues(typeof(EnumGameStats)))
         {
-            string name = stat.ToString();
-            if (IsTypeAllowed(stat) && (all || (prefix ? name.StartsWith(filter, System.StringComparison.OrdinalIgnoreCase) : name.Equals(filter, System.StringComparison.OrdinalIgnoreCase))))
+            if (IsTypeAllowed(stat) && ConsoleHelper.NameFilterMatches(stat.ToString(), _params[0]))
             {
-                SingletonMonoBehaviour<SdtdConsole>.Instance.Output(string.Format("GameStat.{0} = {1}", name, GameStats.GetObject(stat)));
+                SingletonMonoBehaviour<SdtdConsole>.Instance.Output(string.Format("GameStat.{0} = {1}", stat, GameStats.GetObject(stat)));
                 count++;
             }
         }

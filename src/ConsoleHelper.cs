@@ -125,6 +125,19 @@ public static class ConsoleHelper
 		return found;
 	}
 
+	/// <summary>
+	/// Whether a show command's parameter names _name: "all", the name itself, or the start of
+	/// names followed by "*" (in any case).
+	/// </summary>
+	public static bool NameFilterMatches(string _name, string _filter)
+	{
+		if (_filter.Equals("all", StringComparison.OrdinalIgnoreCase))
+		{
+			return true;
+		}
+		return _filter.EndsWith("*") ? _name.StartsWith(_filter.TrimEnd('*'), StringComparison.OrdinalIgnoreCase) : _name.Equals(_filter, StringComparison.OrdinalIgnoreCase);
+	}
+
 	private static bool nameMatches(string _name, string _param, bool _ignoreCase, bool _partialName)
 	{
 		if (_name == null)
