@@ -1,10 +1,13 @@
 /*
- * A count between 0 and MaxCount that "countDown" and "countUp" change by Step and "countMax" sets
- * to the largest multiple of Step; the label binding is "count".
+ * A count between MinCount (0 unless a subclass sets it) and MaxCount that "countDown" and
+ * "countUp" change by Step and "countMax" sets to the largest multiple of Step; the label binding
+ * is "count".
  */
 public class XUiC_Counter : XUiController
 {
-	private int count;
+	protected int count;
+
+	protected int MinCount;
 
 	public int MaxCount;
 
@@ -37,7 +40,7 @@ public class XUiC_Counter : XUiController
 		base.Init();
 		GetChildById("countDown").OnPress += delegate
 		{
-			if (count - Step >= 0)
+			if (count - Step >= MinCount)
 			{
 				Count = count - Step;
 			}

@@ -1,37 +1,18 @@
 /*
- * How many of the chosen recipe to craft: "countDown" and "countUp" step it between 1 and what the
- * player's ingredients allow, "countMax" jumps to that; the label binding is "count".
+ * How many of the chosen recipe to craft: a counter from 1 up to what the player's ingredients
+ * allow, which "countMax" jumps to.
  */
 using UnityEngine;
 
-public class XUiC_RecipeCraftCount : XUiController
+public class XUiC_RecipeCraftCount : XUiC_Counter
 {
-	private int count = 1;
-
-	private int maxCount = 1;
-
 	private Recipe recipe;
 
-	public event XUiEvent_OnCountChanged OnCountChanged;
-
-	public int Count
+	public XUiC_RecipeCraftCount()
 	{
-		get
-		{
-			return count;
-		}
-		set
-		{
-			count = value;
-			RefreshBindings(false);
-			if (OnCountChanged != null)
-			{
-				OnCountChanged(this, new OnCountChangedEventArgs
-				{
-					Count = count
-				});
-			}
-		}
+		count = 1;
+		MinCount = 1;
+		MaxCount = 1;
 	}
 
 	public override void Init()
@@ -46,24 +27,6 @@ public class XUiC_RecipeCraftCount : XUiController
 				CalculateMaxCount();
 			};
 		}
-		GetChildById("countDown").OnPress += delegate
-		{
-			if (count > 1)
-			{
-				Count = count - 1;
-			}
-		};
-		GetChildById("countUp").OnPress += delegate
-		{
-			if (count < maxCount)
-			{
-				Count = count + 1;
-			}
-		};
-		GetChildById("countMax").OnPress += delegate
-		{
-			Count = maxCount;
-		};
 	}
 
 	/// <summary>
@@ -71,7 +34,7 @@ public class XUiC_RecipeCraftCount : XUiController
 	/// </summary>
 	public void CalculateMaxCount()
 	{
-		maxCount = int.MaxValue;
+		int maxCount = int.MaxValue;
 		if (recipe != null)
 		{
 			for (int i = 0; i < recipe.ingredients.Count; i++)
@@ -80,20 +43,10 @@ public class XUiC_RecipeCraftCount : XUiController
 				maxCount = Mathf.Min(maxCount, XUi.Instance.PlayerInventory.GetItemCount(ingredient.itemValue) / ingredient.count);
 			}
 		}
-		maxCount = Mathf.Max(1, (maxCount == int.MaxValue) ? 1 : maxCount);
-		if (count > maxCount)
+		MaxCount = Mathf.Max(1, (maxCount == int.MaxValue) ? 1 : maxCount);
+		if (count > MaxCount)
 		{
-			Count = maxCount;
+			Count = MaxCount;
 		}
-	}
-
-	public override bool GetBindingValue(ref string _value, BindingItem _binding)
-	{
-		if (_binding.FieldName == "count")
-		{
-			_value = count.ToString();
-			return true;
-		}
-		return false;
 	}
 }
