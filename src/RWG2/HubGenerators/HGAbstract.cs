@@ -84,6 +84,24 @@ namespace RWG2.HubGenerators
 		}
 
 		/// <summary>
+		/// The hub's ground height: halfway between the lowest and highest ground at the bounding
+		/// box's centre and corners, never below the base height.
+		/// </summary>
+		protected int boundingBoxHeight()
+		{
+			float minHeight = 255f;
+			float maxHeight = -255f;
+			Vector2[] corners = { BoundingBox.center, BoundingBox.min, BoundingBox.max, new Vector2(BoundingBox.xMin, BoundingBox.yMax), new Vector2(BoundingBox.xMax, BoundingBox.yMin) };
+			for (int i = 0; i < corners.Length; i++)
+			{
+				float h = getFullHeightAt((int)corners[i].x, (int)corners[i].y);
+				minHeight = Mathf.Min(minHeight, h);
+				maxHeight = Mathf.Max(maxHeight, h);
+			}
+			return Mathf.Max((int)((minHeight + maxHeight) * 0.5f), (int)RWGTerrainGenerator.BaseHeight);
+		}
+
+		/// <summary>
 		/// Marks the cell's path nodes under the hub: inside it as hub, across its border as hub
 		/// edge and under its streets as road, all at the hub's ground height, so that roads from
 		/// the cell's exits stop at its edge or join its streets.

@@ -35,16 +35,7 @@ namespace RWG2.HubGenerators
 				grow(new Rect(position + layout.Lots[i].Position, layout.Lots[i].Size));
 			}
 
-			float minHeight = 255f;
-			float maxHeight = -255f;
-			Vector2[] corners = { BoundingBox.center, BoundingBox.min, BoundingBox.max, new Vector2(BoundingBox.xMin, BoundingBox.yMax), new Vector2(BoundingBox.xMax, BoundingBox.yMin) };
-			for (int i = 0; i < corners.Length; i++)
-			{
-				float h = getFullHeightAt((int)corners[i].x, (int)corners[i].y);
-				minHeight = Mathf.Min(minHeight, h);
-				maxHeight = Mathf.Max(maxHeight, h);
-			}
-			Height = Mathf.Max((int)((minHeight + maxHeight) * 0.5f), (int)RWGTerrainGenerator.BaseHeight);
+			Height = boundingBoxHeight();
 			int streetHeight = Height - ((int)RWGTerrainGenerator.BaseHeight - 1);
 
 			for (int i = 0; i < layout.Streets.Count; i++)
