@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 
@@ -122,9 +123,8 @@ public class SdtdConsole : SingletonMonoBehaviour<SdtdConsole>
 				}
 			}
 		}
-		List<IConsoleCommand> byNameCount = new List<IConsoleCommand>(commands);
-		byNameCount.Sort((_a, _b) => (_a.GetCommands().Length == _b.GetCommands().Length) ? commands.IndexOf(_a) - commands.IndexOf(_b) : _a.GetCommands().Length - _b.GetCommands().Length);
-		foreach (IConsoleCommand command in byNameCount)
+		// OrderBy keeps the type name order among commands with as many names.
+		foreach (IConsoleCommand command in commands.OrderBy(_command => _command.GetCommands().Length))
 		{
 			foreach (string name in command.GetCommands())
 			{
