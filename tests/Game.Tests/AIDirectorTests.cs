@@ -13,18 +13,6 @@ public class AIDirectorTests
 		return SdtdConsole.Instance.ExecuteSync(_command, null);
 	}
 
-	private static void clearCreatures()
-	{
-		World world = GameManager.Instance.World;
-		foreach (Entity entity in new List<Entity>(world.Entities.list))
-		{
-			if (!(entity is EntityPlayer))
-			{
-				world.RemoveEntity(entity.entityId, EnumRemoveEntityReason.Unloaded);
-			}
-		}
-	}
-
 	// Runs frames until an enemy of a horde on its way somewhere turns up.
 	private static EntityEnemy awaitHordeEnemy()
 	{
@@ -55,7 +43,7 @@ public class AIDirectorTests
 	public void AWanderingHordeSpawnsAndWalksPastThePlayers()
 	{
 		EntityPlayer player = TestGame.SpawnPlayer();
-		clearCreatures();
+		TestGame.ClearCreatures();
 		run("aidspawnhorde");
 		EntityEnemy enemy = awaitHordeEnemy();
 		Assert.NotNull(enemy);
@@ -63,20 +51,20 @@ public class AIDirectorTests
 		// It starts 80 blocks from a player and heads past it to the other side.
 		Assert.True(enemy.GetDistance(player) > 60f);
 		Assert.True((enemy.InvestigatePosition - enemy.position).magnitude > enemy.GetDistance(player));
-		clearCreatures();
+		TestGame.ClearCreatures();
 	}
 
 	[Fact]
 	public void ScoutsAreSentToThePlayerNamed()
 	{
 		EntityPlayer player = TestGame.SpawnPlayer("Scouted");
-		clearCreatures();
+		TestGame.ClearCreatures();
 		Assert.Contains("Spawning scouts at " + player.position.x + ", " + player.position.y + ", " + player.position.z, run("aidspawnscouts Scouted"));
 		EntityEnemy enemy = awaitHordeEnemy();
 		Assert.NotNull(enemy);
 		// They look around a spot 3 blocks from the player.
 		Assert.True((enemy.InvestigatePosition - player.position).magnitude < 3.5f);
-		clearCreatures();
+		TestGame.ClearCreatures();
 	}
 
 	[Theory]

@@ -14,19 +14,6 @@ public class EntityTests
 		return SdtdConsole.Instance.ExecuteSync(_command, null);
 	}
 
-	// Only the players stay, so that one test's creatures do not meddle with the next.
-	private static void clearCreatures()
-	{
-		World world = GameManager.Instance.World;
-		foreach (Entity entity in new List<Entity>(world.Entities.list))
-		{
-			if (!(entity is EntityPlayer))
-			{
-				world.RemoveEntity(entity.entityId, EnumRemoveEntityReason.Unloaded);
-			}
-		}
-	}
-
 	// A zombie on the ground _distance blocks east of the player, looking at it.
 	private static EntityAlive zombieBeside(EntityPlayer _player, int _distance)
 	{
@@ -43,7 +30,7 @@ public class EntityTests
 	public void SpawnEntityMakesAnEnemyThatListentsListsAndWhoseAITicks()
 	{
 		TestGame.SpawnPlayer("Spawner");
-		clearCreatures();
+		TestGame.ClearCreatures();
 		Assert.Contains("Spawned entity zombieMale", run("spawnentity Spawner zombieMale"));
 		EntityAlive zombie = (EntityAlive)GameManager.Instance.World.Entities.list.Find(e => e is EntityZombie);
 		Assert.Contains(run("listents"), line => line.Contains("id=" + zombie.entityId + ", EntityZombie[zombieMale]"));
@@ -55,14 +42,14 @@ public class EntityTests
 		// Only its tasks (wandering, or going for the player) move it.
 		Assert.True((zombie.position - start).sqrMagnitude >= 1f);
 		Assert.Contains("Entity 'nothing' not found.", run("spawnentity Spawner nothing"));
-		clearCreatures();
+		TestGame.ClearCreatures();
 	}
 
 	[Fact]
 	public void KillAndKillAllRemoveEntities()
 	{
 		EntityPlayer player = TestGame.SpawnPlayer();
-		clearCreatures();
+		TestGame.ClearCreatures();
 		EntityAlive first = zombieBeside(player, 6);
 		EntityAlive second = zombieBeside(player, -6);
 		Assert.Contains("Killed " + first.entityId, run("kill " + first.entityId));
@@ -82,7 +69,7 @@ public class EntityTests
 	public void AnEnemyBesideAPlayerTargetsItGoesToItAndHitsIt()
 	{
 		EntityPlayer player = TestGame.SpawnPlayer();
-		clearCreatures();
+		TestGame.ClearCreatures();
 		EntityAlive zombie = zombieBeside(player, 4);
 		for (int i = 0; i < 40 && zombie.GetAttackTarget() == null; i++)
 		{
@@ -96,14 +83,14 @@ public class EntityTests
 		TestGame.Frames(100);
 		Assert.True(zombie.GetDistance(target) < distance - 1f);
 		Assert.True(target.Health < health);
-		clearCreatures();
+		TestGame.ClearCreatures();
 	}
 
 	[Fact]
 	public void AnEnemyBreaksTheBlockInItsWay()
 	{
 		EntityPlayer player = TestGame.SpawnPlayer();
-		clearCreatures();
+		TestGame.ClearCreatures();
 		World world = GameManager.Instance.World;
 		EntityAlive zombie = zombieBeside(player, 4);
 		// A ring of wood around the player, three blocks high.
@@ -128,7 +115,7 @@ public class EntityTests
 			broken = ring.Exists(pos => world.GetBlock(pos).type == 0);
 		}
 		ring.ForEach(pos => world.SetBlock(0, pos, BlockValue.Air, true, false));
-		clearCreatures();
+		TestGame.ClearCreatures();
 		Assert.True(broken);
 	}
 
@@ -136,7 +123,7 @@ public class EntityTests
 	public void RaysMeetTheFirstBlockOrEntityButNotTheOneTheyStartIn()
 	{
 		EntityPlayer player = TestGame.SpawnPlayer();
-		clearCreatures();
+		TestGame.ClearCreatures();
 		World world = GameManager.Instance.World;
 		EntityAlive target = zombieBeside(player, 3);
 		EntityAlive caster = zombieBeside(player, 6);
@@ -155,7 +142,7 @@ public class EntityTests
 		Assert.True(Voxel.Raycast(world, ray, 5f, false, false));
 		Assert.Equal(between, Voxel.voxelRayHitInfo.hit.blockPos);
 		world.SetBlock(0, between, BlockValue.Air, true, false);
-		clearCreatures();
+		TestGame.ClearCreatures();
 	}
 
 	[Fact]

@@ -166,6 +166,19 @@ public static class TestGame
 		return port;
 	}
 
+	// Only the players stay, so that one test's creatures do not meddle with the next.
+	public static void ClearCreatures()
+	{
+		World world = GameManager.Instance.World;
+		foreach (Entity entity in new List<Entity>(world.Entities.list))
+		{
+			if (!(entity is EntityPlayer))
+			{
+				world.RemoveEntity(entity.entityId, EnumRemoveEntityReason.Unloaded);
+			}
+		}
+	}
+
 	public static void Frames(int _count, float _deltaTime = 0.05f)
 	{
 		for (int i = 0; i < _count; i++)
