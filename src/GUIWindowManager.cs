@@ -225,6 +225,7 @@ public class GUIWindowManager : MonoBehaviour
 
 	protected void OnGUI()
 	{
+		ProfilerDisplay.DebugOnGUI();
 		OpenWindow[] open = openWindows.ToArray();
 		int inputWindow = -1;
 		for (int i = open.Length - 1; i >= 0 && inputWindow < 0; i--)

@@ -243,6 +243,10 @@ public partial class GameManager : MonoBehaviour
 		bQuitting = true;
 		if (gameStateManager != null && gameStateManager.IsGameStarted())
 		{
+			// A build with PROFILE writes the last period's and the whole game's measurements.
+			ProfilerResultsWriter.SaveProfilerCurrentResults();
+			ProfilerTFP.Reset();
+			ProfilerResultsWriter.SaveProfilerOverallResults();
 			SaveLocalPlayerData();
 			SaveWorld();
 			stopGame();

@@ -306,12 +306,18 @@ public class ProfilerTFP
 
     public static List<ProfilerEntry> GetProfilesReset()
     {
-		return new List<ProfilerEntry>();
+		lock(dict)
+		{
+			return new List<ProfilerEntry>(dict.Values);
+		}
     }
 
     public static List<ProfilerEntry> GetProfilesTotal()
     {
-		return new List<ProfilerEntry>();
+		lock(dict)
+		{
+			return new List<ProfilerEntry>(dictTotals.Values);
+		}
     }
 
 }
