@@ -856,12 +856,8 @@ public abstract class Entity : MonoBehaviour
 
 	public virtual void Write(BinaryWriter _bw)
 	{
-		_bw.Write(position.x);
-		_bw.Write(position.y);
-		_bw.Write(position.z);
-		_bw.Write(rotation.x);
-		_bw.Write(rotation.y);
-		_bw.Write(rotation.z);
+		NetworkUtils.Write(_bw, position);
+		NetworkUtils.Write(_bw, rotation);
 		_bw.Write(lifetime);
 		_bw.Write((byte)spawnerSource);
 		_bw.Write(spawnerSourceChunkKey);
@@ -870,8 +866,8 @@ public abstract class Entity : MonoBehaviour
 
 	public virtual void Read(byte _version, BinaryReader _br)
 	{
-		SetPosition(new Vector3(_br.ReadSingle(), _br.ReadSingle(), _br.ReadSingle()));
-		rotation = new Vector3(_br.ReadSingle(), _br.ReadSingle(), _br.ReadSingle());
+		SetPosition(NetworkUtils.ReadVector3(_br));
+		rotation = NetworkUtils.ReadVector3(_br);
 		lifetime = _br.ReadSingle();
 		spawnerSource = (EnumSpawnerSource)_br.ReadByte();
 		spawnerSourceChunkKey = _br.ReadInt64();

@@ -28,12 +28,8 @@ public class EntityCreationData
 	{
 		_bw.Write(entityClass);
 		_bw.Write(id);
-		_bw.Write(pos.x);
-		_bw.Write(pos.y);
-		_bw.Write(pos.z);
-		_bw.Write(rot.x);
-		_bw.Write(rot.y);
-		_bw.Write(rot.z);
+		NetworkUtils.Write(_bw, pos);
+		NetworkUtils.Write(_bw, rot);
 		_bw.Write(lifetime);
 		_bw.Write(belongsPlayerId);
 		_bw.Write(itemStack != null);
@@ -52,8 +48,8 @@ public class EntityCreationData
 	{
 		entityClass = _br.ReadInt32();
 		id = _br.ReadInt32();
-		pos = new Vector3(_br.ReadSingle(), _br.ReadSingle(), _br.ReadSingle());
-		rot = new Vector3(_br.ReadSingle(), _br.ReadSingle(), _br.ReadSingle());
+		pos = NetworkUtils.ReadVector3(_br);
+		rot = NetworkUtils.ReadVector3(_br);
 		lifetime = _br.ReadSingle();
 		belongsPlayerId = _br.ReadInt32();
 		if (_br.ReadBoolean())

@@ -170,9 +170,7 @@ namespace RWG2.PathGenerators
 			_bw.Write(Points.Count);
 			for (int i = 0; i < Points.Count; i++)
 			{
-				_bw.Write(Points[i].Point.x);
-				_bw.Write(Points[i].Point.y);
-				_bw.Write(Points[i].Point.z);
+				NetworkUtils.Write(_bw, Points[i].Point);
 			}
 			_bw.Write(children.Count);
 			for (int i = 0; i < children.Count; i++)
@@ -192,7 +190,7 @@ namespace RWG2.PathGenerators
 			Points = new List<PathPoint3D>(count);
 			for (int i = 0; i < count; i++)
 			{
-				Points.Add(new PathPoint3D { Point = new Vector3(_br.ReadSingle(), _br.ReadSingle(), _br.ReadSingle()), Parent = this });
+				Points.Add(new PathPoint3D { Point = NetworkUtils.ReadVector3(_br), Parent = this });
 			}
 			int childCount = _br.ReadInt32();
 			children = new List<CaveAbstract>(childCount);
