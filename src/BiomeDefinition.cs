@@ -29,7 +29,8 @@ public class BiomeDefinition
 	}
 
 	/// <summary>
-	/// The depth of all layers with a fixed depth; the layer with depth -1 fills the rest.
+	/// The depth of all layers, the -1 of the layer that fills the rest counted as well, so that it
+	/// reaches the bottom of the world.
 	/// </summary>
 	public int TotalLayerDepth
 	{
@@ -38,10 +39,7 @@ public class BiomeDefinition
 			int depth = 0;
 			for (int i = 0; i < m_Layers.Count; i++)
 			{
-				if (m_Layers[i].m_Depth > 0)
-				{
-					depth += m_Layers[i].m_Depth;
-				}
+				depth += m_Layers[i].m_Depth;
 			}
 			return depth;
 		}

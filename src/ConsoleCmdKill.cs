@@ -4,9 +4,8 @@ public class ConsoleCmdKill : ConsoleCmdAbstract
 {
 	public override string[] GetCommands()
 	{
-		return new string[2]
+		return new string[1]
 		{
-			Utils.Intern("kill"),
 			Utils.Intern("k")
 		};
 	}

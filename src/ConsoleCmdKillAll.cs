@@ -4,9 +4,8 @@ public class ConsoleCmdKillAll : ConsoleCmdAbstract
 {
 	public override string[] GetCommands()
 	{
-		return new string[2]
+		return new string[1]
 		{
-			Utils.Intern("killall"),
 			Utils.Intern("ka")
 		};
 	}

@@ -177,6 +177,7 @@ public partial class GameManager : MonoBehaviour
 	{
 		PlayerProfile profile = PlayerProfile.LoadLocalProfile();
 		PlayerDataFile playerData = new PlayerDataFile();
+		World.ChunkCache.ChunkProvider.RequestChunk(0, 0); // the centre's ground height needs its chunk
 		Vector3 pos = playerData.Load(GameUtils.GetSaveGameDir() + "/Player", GamePrefs.GetString(EnumGamePrefs.PlayerId)) ? playerData.position : new Vector3(0f, World.GetHeight(0, 0) + 1, 0f);
 		EntityCreationData ecd = new EntityCreationData();
 		ecd.entityClass = EntityClass.FromString(profile.IsMale ? "playerMale" : "playerFemale");

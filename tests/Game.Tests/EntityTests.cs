@@ -52,17 +52,17 @@ public class EntityTests
 		TestGame.ClearCreatures();
 		EntityAlive first = zombieBeside(player, 6);
 		EntityAlive second = zombieBeside(player, -6);
-		Assert.Contains("Killed " + first.entityId, run("kill " + first.entityId));
+		Assert.Contains("Killed " + first.entityId, run("k " + first.entityId));
 		Assert.True(first.IsDead());
 		Assert.False(second.IsDead());
-		run("killall");
+		run("ka");
 		Assert.True(second.IsDead());
 		Assert.False(player.IsDead());
 		TestGame.Frames(120);
 		Assert.Null(GameManager.Instance.World.GetEntity(first.entityId));
 		Assert.Null(GameManager.Instance.World.GetEntity(second.entityId));
 		Assert.NotNull(GameManager.Instance.World.GetEntity(player.entityId));
-		Assert.Contains("No entity found with that player name or id.", run("kill 999999"));
+		Assert.Contains("No entity found with that player name or id.", run("k 999999"));
 	}
 
 	[Fact]

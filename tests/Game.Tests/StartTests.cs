@@ -71,6 +71,16 @@ public class StartTests
 		Assert.Contains(((TestClient)cInfo.network).Packages, _p => _p is NetPackagePlayerId);
 	}
 
+	[Fact]
+	public void HostedGamesPlayerStandsOnTheGroundAfterFrames()
+	{
+		EntityPlayerLocal player = TestGame.Client();
+		TestGame.Frames(100);
+		Vector3i feet = player.GetBlockPosition();
+		Assert.True(player.onGround, "at " + player.position);
+		Assert.Equal(player.world.GetHeight(feet.x, feet.z) + 1, feet.y);
+	}
+
 	private static void assertInOrder(string _log, params string[] _lines)
 	{
 		int at = 0;

@@ -59,6 +59,7 @@ public class WorldTests
 		EntityPlayer player = TestGame.SpawnPlayer();
 		Vector3i pos = player.GetBlockPosition() + new Vector3i(2, 0, 1);
 		TestGame.Server().World.SetBlockRPC(pos, Block.GetBlockValue("woodBlock"));
+		TestGame.Frames(5);
 		Run("saveworld");
 		World world = Restart(pos);
 		Assert.Equal("woodBlock", Block.list[world.GetBlock(pos).type].GetBlockName());
