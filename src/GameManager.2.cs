@@ -81,20 +81,26 @@ public partial class GameManager : INetConnectionCallbacks
 		}
 	}
 
-	// The player comes back where it left (its saved data), else above the world's centre.
+	// A player comes back where it left (its saved data), else above the world's centre.
+	private EntityCreationData playerCreationData(string _playerId, PlayerProfile _playerProfile)
+	{
+		PlayerDataFile playerData = new PlayerDataFile();
+		World.ChunkCache.ChunkProvider.RequestChunk(0, 0); // the centre's ground height needs its chunk
+		EntityCreationData ecd = new EntityCreationData();
+		ecd.entityClass = EntityClass.FromString(_playerProfile.IsMale ? "playerMale" : "playerFemale");
+		ecd.pos = playerData.Load(playerDataDir(), _playerId) ? playerData.position : new Vector3(0f, World.GetHeight(0, 0) + 1, 0f);
+		ecd.playerProfile = _playerProfile;
+		return ecd;
+	}
+
 	public void RequestToSpawnPlayer(ClientInfo _cInfo, int _chunkViewDim, PlayerProfile _playerProfile)
 	{
 		if (World == null || _cInfo.playerId == null || _cInfo.entityId != -1)
 		{
 			return;
 		}
-		PlayerDataFile playerData = new PlayerDataFile();
-		World.ChunkCache.ChunkProvider.RequestChunk(0, 0); // the centre's ground height needs its chunk
-		Vector3 pos = playerData.Load(playerDataDir(), _cInfo.playerId) ? playerData.position : new Vector3(0f, World.GetHeight(0, 0) + 1, 0f);
-		EntityCreationData ecd = new EntityCreationData();
-		ecd.entityClass = EntityClass.FromString(_playerProfile.IsMale ? "playerMale" : "playerFemale");
-		ecd.pos = pos;
-		ecd.playerProfile = _playerProfile;
+		EntityCreationData ecd = playerCreationData(_cInfo.playerId, _playerProfile);
+		Vector3 pos = ecd.pos;
 		Entity player = EntityFactory.CreateEntity(ecd);
 		player.SetEntityName(_cInfo.playerName);
 		player.isEntityRemote = true;

@@ -171,18 +171,11 @@ public partial class GameManager : MonoBehaviour
 		ModManager.GameStartDone();
 	}
 
-	// A game hosted on a client is played by its own player: back where it left (its saved data),
-	// else above the world's centre.
+	// A game hosted on a client is played by its own player.
 	private void spawnLocalPlayer()
 	{
-		PlayerProfile profile = PlayerProfile.LoadLocalProfile();
-		PlayerDataFile playerData = new PlayerDataFile();
-		World.ChunkCache.ChunkProvider.RequestChunk(0, 0); // the centre's ground height needs its chunk
-		Vector3 pos = playerData.Load(GameUtils.GetSaveGameDir() + "/Player", GamePrefs.GetString(EnumGamePrefs.PlayerId)) ? playerData.position : new Vector3(0f, World.GetHeight(0, 0) + 1, 0f);
-		EntityCreationData ecd = new EntityCreationData();
-		ecd.entityClass = EntityClass.FromString(profile.IsMale ? "playerMale" : "playerFemale");
-		ecd.pos = pos;
-		ecd.playerProfile = profile;
+		EntityCreationData ecd = playerCreationData(GamePrefs.GetString(EnumGamePrefs.PlayerId), PlayerProfile.LoadLocalProfile());
+		Vector3 pos = ecd.pos;
 		EntityPlayer player = (EntityPlayer)EntityFactory.CreateEntity(ecd, true);
 		player.SetEntityName(GamePrefs.GetString(EnumGamePrefs.PlayerName));
 		World.SpawnEntityInWorld(player);
@@ -320,7 +313,7 @@ public partial class GameManager : MonoBehaviour
 		}
 		PlayerDataFile playerDataFile = new PlayerDataFile();
 		playerDataFile.FromPlayer(player);
-		playerDataFile.Save(GameUtils.GetSaveGameDir() + "/Player", GamePrefs.GetString(EnumGamePrefs.PlayerId));
+		playerDataFile.Save(playerDataDir(), GamePrefs.GetString(EnumGamePrefs.PlayerId));
 	}
 
 	// Saves the local player's data after _delay seconds.
