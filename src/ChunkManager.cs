@@ -34,6 +34,8 @@ public class ChunkManager
 
 	private int nextObserverId;
 
+	private int displayedChunks;
+
 	public ChunkManager(World _world)
 	{
 		this.world = _world;
@@ -58,11 +60,12 @@ public class ChunkManager
 	}
 
 	/// <summary>
-	/// No chunk meshes are built here, so none are displayed.
+	/// No chunk meshes are built here: the loaded chunks in view of the observers that build them
+	/// stand for the displayed ones.
 	/// </summary>
 	public int GetDisplayedChunkGameObjectsCount()
 	{
-		return 0;
+		return this.displayedChunks;
 	}
 
 	public void ReloadAllChunks()
@@ -81,6 +84,7 @@ public class ChunkManager
 		}
 		ChunkCluster cluster = this.world.ChunkCache;
 		HashSet<long> observed = new HashSet<long>();
+		int displayed = 0;
 		for (int i = 0; i < this.m_ObservedEntities.Count; i++)
 		{
 			ChunkObserver observer = this.m_ObservedEntities[i];
@@ -102,6 +106,10 @@ public class ChunkManager
 					inView.Add(key);
 					cluster.ChunkProvider.RequestChunk(x, z);
 					Chunk chunk = cluster.GetChunkSync(key);
+					if (chunk != null && observer.bBuildVisualMeshAround)
+					{
+						displayed++;
+					}
 					if (chunk != null && observer.bBuildVisualMeshAround && !observer.mapDatabase.Contains(key))
 					{
 						observer.mapDatabase.Add(chunk);
@@ -125,6 +133,7 @@ public class ChunkManager
 				}
 			}
 		}
+		this.displayedChunks = displayed;
 		foreach (Chunk chunk in cluster.GetChunkArrayCopySync())
 		{
 			if (!observed.Contains(chunk.Key) && !chunk.InProgressNetworking)

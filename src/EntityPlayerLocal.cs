@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The player this game instance is played by: its controls and user, first or third person view,
-/// the friends it tracks on the map, how hidden it is from enemies, where its shots
-/// start, and the spawn-in screen effect and death screen settings.
+/// The player this game instance is played by: its controls and user, its respawn after death,
+/// first or third person view, the friends it tracks on the map, how hidden it is from enemies,
+/// where its shots start, and the spawn-in screen effect and death screen settings.
 /// </summary>
 public class EntityPlayerLocal : EntityPlayer
 {
@@ -30,6 +30,8 @@ public class EntityPlayerLocal : EntityPlayer
 
 	public AIDirector.StealthReason StealthReason;
 
+	private bool bRespawnWindowOpened;
+
 	protected override void Awake()
 	{
 		base.Awake();
@@ -37,6 +39,34 @@ public class EntityPlayerLocal : EntityPlayer
 		{
 			playerInput = PlayerInputManager.Instance.PlayerList[0];
 		}
+	}
+
+	// The dead player stays in the world with the Respawn window open; when the window closes it
+	// lives again, at its bedroll if it chose that and has one, else where a new player spawns.
+	public override void OnDeathUpdate()
+	{
+		base.OnDeathUpdate();
+		GUIWindowManager windows = GameManager.Instance.windowManager;
+		GUIWindowSelectSpawnData respawn = windows.GetWindow<GUIWindowSelectSpawnData>(EnumNGUIWindow.Respawn.ToString());
+		if (!bRespawnWindowOpened)
+		{
+			bRespawnWindowOpened = true;
+			respawn.SetChooseSpawnPositionActive(true);
+			windows.Open(respawn, true, false, true);
+		}
+		else if (!windows.IsWindowOpen(respawn.id))
+		{
+			bRespawnWindowOpened = false;
+			SetPosition(respawn.IsSpawnOnBedroll && SpawnPoints.Count > 0 ? SpawnPoints[0].ToVector3() + Vector3.up : GameManager.Instance.GetNewPlayerPosition());
+			Respawn(RespawnType.Teleport);
+			SetAlive();
+		}
+	}
+
+	// Dead or alive, the world keeps it.
+	public override bool IsMarkedForUnload()
+	{
+		return false;
 	}
 
 	public void SwitchFirstPersonView(bool _bFirstPerson)

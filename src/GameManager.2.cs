@@ -81,16 +81,31 @@ public partial class GameManager : INetConnectionCallbacks
 		}
 	}
 
-	// A player comes back where it left (its saved data), else above the world's centre.
+	// A player comes back where it left (its saved data), else where a new player spawns.
 	private EntityCreationData playerCreationData(string _playerId, PlayerProfile _playerProfile)
 	{
 		PlayerDataFile playerData = new PlayerDataFile();
-		World.ChunkCache.ChunkProvider.RequestChunk(0, 0); // the centre's ground height needs its chunk
 		EntityCreationData ecd = new EntityCreationData();
 		ecd.entityClass = EntityClass.FromString(_playerProfile.IsMale ? "playerMale" : "playerFemale");
-		ecd.pos = playerData.Load(playerDataDir(), _playerId) ? playerData.position : new Vector3(0f, World.GetHeight(0, 0) + 1, 0f);
+		ecd.pos = playerData.Load(playerDataDir(), _playerId) ? playerData.position : GetNewPlayerPosition();
 		ecd.playerProfile = _playerProfile;
 		return ecd;
+	}
+
+	// A new player spawns above the world's centre.
+	public Vector3 GetNewPlayerPosition()
+	{
+		World.ChunkCache.ChunkProvider.RequestChunk(0, 0); // the centre's ground height needs its chunk
+		return new Vector3(0f, World.GetHeight(0, 0) + 1, 0f);
+	}
+
+	// The player's persistent data (what it had earlier in this game, else new), with its entity id.
+	private PersistentPlayerData persistentPlayerData(string _playerId, int _entityId)
+	{
+		PersistentPlayerData ppData = persistentPlayers.GetPlayerData(_playerId) ?? new PersistentPlayerData(_playerId);
+		ppData.EntityId = _entityId;
+		persistentPlayers.Players[_playerId] = ppData;
+		return ppData;
 	}
 
 	public void RequestToSpawnPlayer(ClientInfo _cInfo, int _chunkViewDim, PlayerProfile _playerProfile)
@@ -106,6 +121,7 @@ public partial class GameManager : INetConnectionCallbacks
 		player.isEntityRemote = true;
 		World.SpawnEntityInWorld(player);
 		_cInfo.entityId = player.entityId;
+		persistentPlayerData(_cInfo.playerId, player.entityId);
 		clientObservers[_cInfo] = AddChunkObserver(pos, false, _chunkViewDim, player.entityId);
 		_cInfo.SendPackage(new NetPackagePlayerId(player.entityId, 0));
 		Log.Out("Player " + _cInfo.playerName + " spawned as entity " + player.entityId + " at " + pos);

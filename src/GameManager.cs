@@ -106,6 +106,7 @@ public partial class GameManager : MonoBehaviour
 			m_GUIConsole = new GUIWindowConsole(this);
 			windowManager.Add(m_GUIConsole);
 			windowManager.Add(new GUIWindowChest(this));
+			windowManager.Add(new GUIWindowSelectSpawnData(this));
 		}
 		ModManager.LoadMods();
 		ModManager.GameAwake();
@@ -171,14 +172,16 @@ public partial class GameManager : MonoBehaviour
 		ModManager.GameStartDone();
 	}
 
-	// A game hosted on a client is played by its own player.
+	// A game hosted on a client is played by its own player, its user the primary profile.
 	private void spawnLocalPlayer()
 	{
 		EntityCreationData ecd = playerCreationData(GamePrefs.GetString(EnumGamePrefs.PlayerId), PlayerProfile.LoadLocalProfile());
 		Vector3 pos = ecd.pos;
-		EntityPlayer player = (EntityPlayer)EntityFactory.CreateEntity(ecd, true);
+		EntityPlayerLocal player = (EntityPlayerLocal)EntityFactory.CreateEntity(ecd, true);
 		player.SetEntityName(GamePrefs.GetString(EnumGamePrefs.PlayerName));
+		player.user = Platform.UserProfiles.PrimaryUser;
 		World.SpawnEntityInWorld(player);
+		persistentLocalPlayer = persistentPlayerData(GamePrefs.GetString(EnumGamePrefs.PlayerId), player.entityId);
 		player.ChunkObserver = AddChunkObserver(pos, true, GamePrefs.GetInt(EnumGamePrefs.OptionsViewDistance), player.entityId);
 		Log.Out("Local player spawned as entity " + player.entityId + " at " + pos);
 	}

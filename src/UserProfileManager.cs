@@ -18,6 +18,15 @@ public abstract class UserProfileManager : MonoBehaviour
 
 	protected bool IsRequestingSignin { get; set; }
 
+	// The profile signed in first: the player of this machine.
+	public UserProfile PrimaryUser
+	{
+		get
+		{
+			return profiles.Count > 0 ? profiles[0] : null;
+		}
+	}
+
 	protected UserProfile AddUserProfile(UserProfile _profile)
 	{
 		profiles.Add(_profile);

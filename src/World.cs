@@ -540,6 +540,7 @@ public class World : WorldBase
 		return closest;
 	}
 
+	// Takes the entity in: a creature or player counts as spawned from then on.
 	public void SpawnEntityInWorld(Entity _entity)
 	{
 		this.Entities.Add(_entity.entityId, _entity);
@@ -557,6 +558,11 @@ public class World : WorldBase
 		if (chunk != null)
 		{
 			chunk.AddEntityToChunk(_entity);
+		}
+		EntityAlive alive = _entity as EntityAlive;
+		if (alive != null)
+		{
+			alive.Spawned = true;
 		}
 		_entity.OnAddedToWorld();
 	}

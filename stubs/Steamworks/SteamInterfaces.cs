@@ -1,4 +1,6 @@
-// Stands in for Steamworks (Steamworks.NET): the service is not running, so nobody is logged on, there are no friends or lobbies, P2P and auth are refused.
+// Stands in for Steamworks (Steamworks.NET): the service is not running, so nobody is logged on, there are no friends or lobbies, P2P and auth are refused; stats and achievements are kept in memory.
+using System.Collections.Generic;
+
 namespace Steamworks
 {
 	public static class SteamAPI
@@ -185,8 +187,16 @@ namespace Steamworks
 		}
 	}
 
+	// The account's stats and achievements, kept in memory: every stat 0 and every achievement not
+	// achieved until set. Nobody is logged on, so the current stats are never requested.
 	public static class SteamUserStats
 	{
+		private static readonly Dictionary<string, int> intStats = new Dictionary<string, int>();
+
+		private static readonly Dictionary<string, float> floatStats = new Dictionary<string, float>();
+
+		private static readonly HashSet<string> achieved = new HashSet<string>();
+
 		public static bool RequestCurrentStats()
 		{
 			return false;
@@ -194,40 +204,43 @@ namespace Steamworks
 
 		public static bool GetStat(string _name, out int _value)
 		{
-			_value = 0;
-			return false;
+			intStats.TryGetValue(_name, out _value);
+			return true;
 		}
 
 		public static bool GetStat(string _name, out float _value)
 		{
-			_value = 0f;
-			return false;
+			floatStats.TryGetValue(_name, out _value);
+			return true;
 		}
 
 		public static bool SetStat(string _name, int _value)
 		{
-			return false;
+			intStats[_name] = _value;
+			return true;
 		}
 
 		public static bool SetStat(string _name, float _value)
 		{
-			return false;
+			floatStats[_name] = _value;
+			return true;
 		}
 
 		public static bool GetAchievement(string _name, out bool _achieved)
 		{
-			_achieved = false;
-			return false;
+			_achieved = achieved.Contains(_name);
+			return true;
 		}
 
 		public static bool SetAchievement(string _name)
 		{
-			return false;
+			achieved.Add(_name);
+			return true;
 		}
 
 		public static bool StoreStats()
 		{
-			return false;
+			return true;
 		}
 	}
 }

@@ -13,6 +13,17 @@ public class AIDirectorTests
 		return SdtdConsole.Instance.ExecuteSync(_command, null);
 	}
 
+	// No creature is about: an earlier test's horde has finished spawning (a second apart) and its
+	// enemies are gone, and the game has counted the creatures again (every 20 ticks), since a horde
+	// waits for room below the enemy cap.
+	private static void clearCreatures()
+	{
+		TestGame.ClearCreatures();
+		TestGame.Frames(60);
+		TestGame.ClearCreatures();
+		TestGame.Frames(20);
+	}
+
 	// Runs frames until an enemy of a horde on its way somewhere turns up.
 	private static EntityEnemy awaitHordeEnemy()
 	{
@@ -43,7 +54,7 @@ public class AIDirectorTests
 	public void AWanderingHordeSpawnsAndWalksPastThePlayers()
 	{
 		EntityPlayer player = TestGame.SpawnPlayer();
-		TestGame.ClearCreatures();
+		clearCreatures();
 		run("aidspawnhorde");
 		EntityEnemy enemy = awaitHordeEnemy();
 		Assert.NotNull(enemy);
@@ -58,7 +69,7 @@ public class AIDirectorTests
 	public void ScoutsAreSentToThePlayerNamed()
 	{
 		EntityPlayer player = TestGame.SpawnPlayer("Scouted");
-		TestGame.ClearCreatures();
+		clearCreatures();
 		Assert.Contains("Spawning scouts at " + player.position.x + ", " + player.position.y + ", " + player.position.z, run("aidspawnscouts Scouted"));
 		EntityEnemy enemy = awaitHordeEnemy();
 		Assert.NotNull(enemy);

@@ -66,6 +66,7 @@ public static class TestGame
 			GameManager.IsDedicatedServer = true;
 			GamePrefs.Set(EnumGamePrefs.ControlPanelPort, FreePort());
 			new GameStartupHelper().ParseCommandLine(new string[] { "-dedicated", "-gamename=Tests", "-port=" + FreePort() });
+			dropPlatform();
 			EngineLoop.LoadLevelHandler = Scenes.Build;
 			Application.LoadLevel(Scenes.Dedicated);
 			for (int i = 0; i < 1000 && !ready; i++)
@@ -81,12 +82,12 @@ public static class TestGame
 		return server;
 	}
 
-	// A player spawned on the server as a joining client's player is once the client is in (tests
-	// begin behind its sign-in, which Steam refuses here), with the client's profile (a new one by
-	// default). The client's end is a TestClient.
-	public static EntityPlayer SpawnPlayer(string _name = "Tester", PlayerProfile _profile = null)
+	// A player spawned on the server (or the game _host runs) as a joining client's player is once
+	// the client is in (tests begin behind its sign-in, which Steam refuses here), with the client's
+	// profile (a new one by default). The client's end is a TestClient.
+	public static EntityPlayer SpawnPlayer(string _name = "Tester", PlayerProfile _profile = null, GameManager _host = null)
 	{
-		GameManager gameManager = Server();
+		GameManager gameManager = _host ?? Server();
 		TestClient client = new TestClient();
 		ClientInfo cInfo = new ClientInfo();
 		cInfo.network = client;
@@ -112,6 +113,7 @@ public static class TestGame
 				WorldStaticData.Cleanup();
 			}
 			GameManager.IsDedicatedServer = false;
+			dropPlatform();
 			EngineLoop.LoadLevelHandler = Scenes.Build;
 			Application.LoadLevel(Scenes.MainMenu);
 			client = GameManager.Instance;
@@ -136,7 +138,7 @@ public static class TestGame
 	}
 
 	// The client hosting a game as the new game window starts one; returns the player it is
-	// played by.
+	// played by, with no creature about that came for it in an earlier test.
 	public static EntityPlayerLocal Client()
 	{
 		if (startClient().World == null)
@@ -144,7 +146,29 @@ public static class TestGame
 			GamePrefs.Set(EnumGamePrefs.ServerPort, FreePort());
 			Assert.Equal(NetworkConnectionError.NoError, Steam.Network.StartServers(string.Empty));
 		}
+		ClearCreatures();
 		return client.World.GetLocalPlayer();
+	}
+
+	// The platform (input, user profiles, achievements) is set up once a process, for the kind of
+	// game it starts: the other start's goes first, as if this process had just begun.
+	private static void dropPlatform()
+	{
+		if (Platform.UserProfiles == null)
+		{
+			return;
+		}
+		Platform.Destroy();
+		UnityEngine.Object.DestroyImmediate(GameObject.Find("PC_HELPER"));
+		UnityEngine.Object.DestroyImmediate(GameObject.Find(typeof(UserProfileManagerPC).Name));
+		if (AchievementManagerPCSteam.Instance != null)
+		{
+			AchievementManagerPCSteam.Destroy();
+		}
+		else
+		{
+			AchievementManagerPCStub.Destroy();
+		}
 	}
 
 	// The game that the other start (server or client) runs in this process is left first, as

@@ -87,10 +87,8 @@ public class WorldTests
 	public void ServersWorldSpawnsBiomeCreaturesInTheChunksAroundASpawnedPlayer()
 	{
 		EntityPlayer player = TestGame.SpawnPlayer();
-		player.Spawned = true;
 		World world = TestGame.Server().World;
 		TestGame.Frames(20);
-		player.Spawned = false;
 		List<Entity> spawned = world.Entities.list.FindAll(_e => _e.GetSpawnerSource() == EnumSpawnerSource.Biome);
 		world.UnloadEntities(spawned);
 		Assert.Contains(spawned, _e => world.GetChunkSync(_e.GetSpawnerSourceChunkKey()) != null && (_e.position - player.position).magnitude < 80f);

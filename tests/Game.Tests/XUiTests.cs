@@ -61,7 +61,7 @@ public class XUiTests
 		XUiC_HUDStatBar health = Array.Find(XUi.Instance.GetChildrenByType<XUiC_HUDStatBar>(), _bar => _bar.StatType == HUDStatTypes.Health);
 		player.Health = 55;
 		TestGame.Frames(2);
-		Assert.Equal("55/100", text(health, "barText"));
+		Assert.Equal("55/" + (int)player.Stats.Health.Max, text(health, "barText"));
 	}
 
 	// The bag and toolbelt change outside the windows (a pickup): the open grids show it.
