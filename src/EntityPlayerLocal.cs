@@ -39,6 +39,64 @@ public class EntityPlayerLocal : EntityPlayer
 		}
 	}
 
+	protected override void Update()
+	{
+		base.Update();
+		if (playerInput.Activate.WasPressed)
+		{
+			activate();
+		}
+		if (playerInput.Primary.WasPressed || playerInput.Primary.WasReleased)
+		{
+			Attack(playerInput.Primary.WasReleased);
+		}
+		if (playerInput.Secondary.WasPressed || playerInput.Secondary.WasReleased)
+		{
+			Use(playerInput.Secondary.WasReleased);
+		}
+	}
+
+	public override void OnUpdateLive()
+	{
+		base.OnUpdateLive();
+		if (AttachedToEntity != null)
+		{
+			MovementInput input = new MovementInput();
+			input.moveForward = playerInput.Forward.Value - playerInput.Back.Value;
+			input.moveStrafe = playerInput.Right.Value - playerInput.Left.Value;
+			AttachedToEntity.MoveByAttachedEntity(input);
+		}
+	}
+
+	/// <summary>
+	/// Opens the radial menu with the commands of the block or entity looked at within reach, or of
+	/// what the player rides (its look ray starts inside that, and rays pass through what they start
+	/// in). An entity holds no tile entity of its own: the menu is given one at its block.
+	/// </summary>
+	private void activate()
+	{
+		Entity entity = AttachedToEntity;
+		WorldRayHitInfo hitInfo = Voxel.voxelRayHitInfo;
+		if (entity == null)
+		{
+			if (!Voxel.Raycast(world, GetLookRay(), Constants.cDigAndBuildDistance, false, false))
+			{
+				return;
+			}
+			entity = hitInfo.tag.StartsWith("E_") ? GameUtils.GetHitRootTransform(hitInfo.tag, hitInfo.transform).GetComponent<Entity>() : null;
+		}
+		world.GetGameManager().GetWindowManager().Open(GUIWindowRadialMenu.ID, true);
+		if (entity == null)
+		{
+			NGuiRadialContextMenu.Instance.SetCurrentBlockData(world, hitInfo.hit.blockPos, hitInfo.hit.clrIdx, hitInfo.hit.blockValue, this);
+			return;
+		}
+		Vector3i pos = World.worldToBlockPos(entity.position);
+		TileEntity te = new TileEntityLootContainer((Chunk)world.GetChunkFromWorldPos(pos));
+		te.localChunkPos = World.toBlock(pos);
+		NGuiRadialContextMenu.Instance.SetCurrentEntityData(world, entity, te, this);
+	}
+
 	public void SwitchFirstPersonView(bool _bFirstPerson)
 	{
 		bFirstPersonView = _bFirstPerson;

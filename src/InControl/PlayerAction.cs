@@ -67,6 +67,11 @@ namespace InControl
 			AddDefaultBinding(new DeviceBindingSource(_control));
 		}
 
+		public void AddDefaultBinding(Mouse _control)
+		{
+			AddDefaultBinding(new MouseBindingSource(_control));
+		}
+
 		/// <summary>
 		/// Keeps the binding as a default and binds it unless an equal one is bound already.
 		/// </summary>
@@ -82,7 +87,7 @@ namespace InControl
 			}
 		}
 
-		void AddBinding(BindingSource _binding)
+		public void AddBinding(BindingSource _binding)
 		{
 			_binding.BoundTo = this;
 			bindings.Add(_binding);
@@ -275,6 +280,9 @@ namespace InControl
 						break;
 					case BindingSourceType.DeviceBindingSource:
 						binding = new DeviceBindingSource();
+						break;
+					case BindingSourceType.MouseBindingSource:
+						binding = new MouseBindingSource();
 						break;
 					default:
 						throw new InvalidDataException("Unknown binding type " + type);

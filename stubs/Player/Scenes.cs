@@ -207,7 +207,7 @@ public static class Scenes
 	/// Builds the objects a scene text describes, one a line: "path | Component Component{field=value;...}".
 	/// A path's objects are made as needed; a "-" before a name makes that object start inactive.
 	/// A value is a number, true/false, text, or @path: that object as the field's type needs it
-	/// (GameObject, Transform or one of its components; an array joins its values by ",", none for an empty one).
+	/// (GameObject, Transform or one of its components; an array or list joins its values by ",", none for an empty one).
 	/// Components of types not in the build are left out. Every root is returned by name.
 	/// </summary>
 	public static Dictionary<string, GameObject> Load(string _text)
@@ -331,6 +331,10 @@ public static class Scenes
 				array.SetValue(value(_type.GetElementType(), items[i].Trim(), _objects), i);
 			}
 			return array;
+		}
+		if (_type.IsGenericType && _type.GetGenericTypeDefinition() == typeof(List<>))
+		{
+			return Activator.CreateInstance(_type, value(_type.GetGenericArguments()[0].MakeArrayType(), _text, _objects));
 		}
 		if (_text.StartsWith("@"))
 		{

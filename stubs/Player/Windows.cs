@@ -329,7 +329,17 @@ NGUI/WdwInventoryMenu/WindowContainer/InventoryCrafting | NGuiInventoryMenu
 NGUI/WdwVehicle | NGuiWdwVehicle
 NGUI/WdwVehicleGauges | NGuiWdwVehicleGauges
 NGUI/WdwKeypad | NGuiKeypad
-NGUI/WdwRadialMenu | NGuiRadialContextMenu
+# The radial menu's buttons: as many as the most commands a block has (a secure container's four).
+NGUI/WdwRadialMenu | NGuiRadialContextMenu{menuItem=@NGUI/WdwRadialMenu/Item0,@NGUI/WdwRadialMenu/Item1,@NGUI/WdwRadialMenu/Item2,@NGUI/WdwRadialMenu/Item3;backgroundHighlight=@NGUI/WdwRadialMenu/Highlight}
+NGUI/WdwRadialMenu/Highlight | UISprite
+NGUI/WdwRadialMenu/Item0 | NGuiRadialButton
+NGUI/WdwRadialMenu/Item0/Drawing | UISprite
+NGUI/WdwRadialMenu/Item1 | NGuiRadialButton
+NGUI/WdwRadialMenu/Item1/Drawing | UISprite
+NGUI/WdwRadialMenu/Item2 | NGuiRadialButton
+NGUI/WdwRadialMenu/Item2/Drawing | UISprite
+NGUI/WdwRadialMenu/Item3 | NGuiRadialButton
+NGUI/WdwRadialMenu/Item3/Drawing | UISprite
 NGUI/WdwLifeStats | NGuiLifeStats
 NGUI/WdwLifeStatsNew
 NGUI/WdwPanelCompass | NGuiCompass
