@@ -30,6 +30,12 @@ public class BlockVendingMachine : Block
 		_chunk.RemoveTileEntityAt<TileEntityVendingMachine>((World)_world, _blockPos);
 	}
 
+	// The radial menu's one entry, which activates it.
+	public override BlockActivationCommand[] GetBlockActivationCommands(WorldBase _world, BlockValue _blockValue, int _clrIdx, Vector3i _blockPos, EntityAlive _entityFocusing)
+	{
+		return new BlockActivationCommand[] { new BlockActivationCommand("trade", "trade", true) };
+	}
+
 	public override bool OnBlockActivated(WorldBase _world, int _cIdx, Vector3i _blockPos, BlockValue _blockValue, EntityAlive _player)
 	{
 		_world.GetGameManager().TELockServer(_cIdx, _blockPos, -1, _player.entityId);
