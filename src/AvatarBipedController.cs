@@ -3,7 +3,8 @@
  * and its animator, then lets the subclass cache its states and bones. Every frame the
  * entity's movement goes to the animator (speeds, moving, on ground, walk type, idle time);
  * attacks, uses, hits, stuns, eating and death set their parameters when they start. An attack or
- * use is reported as playing while its timer runs; the subclass counts the timers down.
+ * use is reported as playing while its timer runs, which the subclass counts down; a hit while its
+ * parameter is set.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -29,6 +30,8 @@ public abstract class AvatarBipedController : MonoBehaviour, IAvatarController
 	protected int weaponFireTicks;
 
 	protected int useTicks;
+
+	protected int hitTicks;
 
 	/// <summary>
 	/// The state hashes of the death animations; subclasses fill it in assignStates.
@@ -114,10 +117,14 @@ public abstract class AvatarBipedController : MonoBehaviour, IAvatarController
 	}
 
 	/// <summary>
-	/// An attack or use parameter stays set for three frames so the animator sees it.
+	/// An attack, use or hit parameter stays set for three frames so the animator sees it.
 	/// </summary>
 	protected virtual void LateUpdate()
 	{
+		if (anim.GetInteger("Hit") != 0 && --hitTicks <= 0)
+		{
+			anim.SetInteger("Hit", 0);
+		}
 		if (anim.GetBool("Attack") && --weaponFireTicks <= 0)
 		{
 			anim.SetBool("Attack", false);
@@ -305,6 +312,7 @@ public abstract class AvatarBipedController : MonoBehaviour, IAvatarController
 		anim.SetInteger("MovementState", _movementState);
 		anim.SetFloat("HitRandom", random);
 		anim.SetInteger("Hit", 1);
+		hitTicks = 3;
 	}
 
 	public virtual bool IsAnimationHitRunning()

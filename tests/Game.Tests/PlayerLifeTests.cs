@@ -41,6 +41,21 @@ public class PlayerLifeTests
 	}
 
 	[Fact]
+	public void AHitHoldsThePlayersAttacksBackOnlyForAWhile()
+	{
+		EntityPlayerLocal player = TestGame.Client();
+		// Its character, which plays the hit, is built in the next frame.
+		TestGame.Frames(1);
+		EntityAlive zombie = (EntityAlive)EntityFactory.CreateEntity(EntityClass.FromString("zombieMale"), player.position + new Vector3(2f, 0f, 0f));
+		GameManager.Instance.World.SpawnEntityInWorld(zombie);
+		player.DamageEntity(new DamageSourceEntity(EnumDamageSourceType.Melee, zombie.entityId), 5, false);
+		TestGame.ClearCreatures();
+		Assert.False(player.IsAttackValid());
+		TestGame.Frames(20);
+		Assert.True(player.IsAttackValid());
+	}
+
+	[Fact]
 	public void ADeadPlayerComesBackAliveAtFullHealthOnceTheRespawnWindowCloses()
 	{
 		EntityPlayerLocal player = TestGame.Client();

@@ -190,7 +190,8 @@ public static class TestGame
 		return port;
 	}
 
-	// Only the players stay, so that one test's creatures do not meddle with the next.
+	// Only the players stay, so that one test's creatures do not meddle with the next; the others
+	// despawn, which frees their places for new biome creatures.
 	public static void ClearCreatures()
 	{
 		World world = GameManager.Instance.World;
@@ -198,7 +199,7 @@ public static class TestGame
 		{
 			if (!(entity is EntityPlayer))
 			{
-				world.RemoveEntity(entity.entityId, EnumRemoveEntityReason.Unloaded);
+				world.RemoveEntity(entity.entityId, EnumRemoveEntityReason.Despawned);
 			}
 		}
 	}

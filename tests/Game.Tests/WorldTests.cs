@@ -88,8 +88,14 @@ public class WorldTests
 	{
 		EntityPlayer player = TestGame.SpawnPlayer();
 		World world = TestGame.Server().World;
-		TestGame.Frames(20);
-		List<Entity> spawned = world.Entities.list.FindAll(_e => _e.GetSpawnerSource() == EnumSpawnerSource.Biome);
+		TestGame.ClearCreatures();
+		List<Entity> spawned = new List<Entity>();
+		// Spawning waits for the game to count the creatures again (every 20 ticks) below its caps.
+		for (int i = 0; i < 100 && spawned.Count == 0; i++)
+		{
+			TestGame.Frames(1);
+			spawned = world.Entities.list.FindAll(_e => _e.GetSpawnerSource() == EnumSpawnerSource.Biome);
+		}
 		world.UnloadEntities(spawned);
 		Assert.Contains(spawned, _e => world.GetChunkSync(_e.GetSpawnerSourceChunkKey()) != null && (_e.position - player.position).magnitude < 80f);
 	}
