@@ -1,11 +1,13 @@
+using System;
+using System.Collections.Generic;
 using InControl;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The hosted player's controls, driven by keys of the test's own as a pressed key drives them (no
-/// key is pressed here): activating what it looks at or rides through the radial menu, driving a
-/// car it rides, and using the held item.
+/// key is pressed here): activating what it looks at or rides through the radial menu (a chest, a
+/// vending machine's trader window), driving a car it rides, and using the held item.
 /// </summary>
 public class ControlsTests
 {
@@ -45,6 +47,14 @@ public class ControlsTests
 		return pos;
 	}
 
+	// Activate pressed on _block set 2 ahead of the player; returns where it is.
+	private static Vector3i activate(EntityPlayerLocal _player, string _block)
+	{
+		Vector3i pos = place(_player, 2f, _block);
+		press(key(_player.playerInput.Activate));
+		return pos;
+	}
+
 	private static void remove(EntityPlayerLocal _player, Vector3i _pos)
 	{
 		_player.world.SetBlockRPC(_pos, BlockValue.Air);
@@ -55,14 +65,37 @@ public class ControlsTests
 	public void ActivateOnTheChestLookedAtOpensItsLootWindow()
 	{
 		EntityPlayerLocal player = TestGame.Client();
-		Vector3i pos = place(player, 2f, "cntStorageChest");
-		press(key(player.playerInput.Activate));
+		Vector3i pos = activate(player, "cntStorageChest");
 		GUIWindowManager windows = GameManager.Instance.windowManager;
 		bool open = windows.IsWindowOpen(GUIWindowChest.ID);
 		windows.Close(GUIWindowChest.ID);
 		remove(player, pos);
 		Assert.True(open);
 		Assert.False(windows.IsWindowOpen(GUIWindowRadialMenu.ID));
+	}
+
+	// The stock is listed at its buy prices; the entry clicked shows the price of one in the item info window.
+	[Fact]
+	public void ActivateOnTheVendingMachineOpensTheTraderWindowListingItsStockWithPrices()
+	{
+		EntityPlayerLocal player = TestGame.Client();
+		Vector3i pos = activate(player, "cntVendingMachine");
+		GUIWindowManager windows = GameManager.Instance.windowManager;
+		bool open = windows.IsWindowOpen("trader");
+		List<ItemStack> stock = ((TileEntityVendingMachine)player.world.GetTileEntity(0, pos)).TraderData.PrimaryInventory;
+		XUiC_TraderItemEntry[] entries = XUi.Instance.GetChildByType<XUiC_TraderItemList>().GetChildrenByType<XUiC_TraderItemEntry>();
+		UICamera.Notify(entries[0].ViewComponent.UiTransform.gameObject, "OnClick", null);
+		string infoPrice = ((XUiV_Label)XUi.Instance.GetWindow("windowItemInfo").Controller.GetChildById("ingredientList").ViewComponent).Text;
+		string[] prices = Array.ConvertAll(entries, _e => ((XUiV_Label)_e.GetChildById("price").ViewComponent).Text);
+		windows.Close("trader");
+		remove(player, pos);
+		Assert.True(open);
+		for (int i = 0; i < Math.Min(stock.Count, entries.Length); i++)
+		{
+			Assert.Same(stock[i], entries[i].Item);
+			Assert.Equal(Mathf.CeilToInt(ItemClass.GetForId(stock[i].itemValue.type).EconomicValue * stock[i].count).ToString(), prices[i]);
+		}
+		Assert.Equal(Mathf.CeilToInt(ItemClass.GetForId(stock[0].itemValue.type).EconomicValue).ToString(), infoPrice);
 	}
 
 	[Fact]

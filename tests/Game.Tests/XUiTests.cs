@@ -46,6 +46,8 @@ public class XUiTests
 			Assert.Equal(controller == string.Empty ? "XUiController" : "XUiC_" + controller, window.Controller.GetType().Name);
 		}
 		GamePrefs.Set(EnumGamePrefs.CreativeMenuEnabled, true);
+		// The trader group opens on the trader that a vending machine hands it (GameManager.TELockServer).
+		XUiM_Trader.Trader = new TraderData(1);
 		foreach (XUiWindowGroup group in XUi.Instance.WindowGroups)
 		{
 			windows.Open(group.ID, false, false, true);
@@ -53,6 +55,7 @@ public class XUiTests
 			Assert.True(group.Controller.Children[0].ViewComponent.UiTransform.gameObject.activeSelf, group.ID);
 		}
 		GamePrefs.Set(EnumGamePrefs.CreativeMenuEnabled, false);
+		windows.Close("trader");
 	}
 
 	[Fact]
