@@ -18,9 +18,12 @@ public class XUiC_TraderWindowGroup : XUiController
 		RefreshTraderItems();
 	}
 
+	// Closing lets others open the trader's tile entity again.
 	public override void OnClose()
 	{
 		base.OnClose();
+		TileEntity te = XUiM_Trader.TraderTileEntity;
+		GameManager.Instance.TEUnlockServer(te.GetClrIdx(), te.ToWorldPos(), te.entityId);
 		XUiM_Trader.Trader = null;
 		XUiM_Trader.TraderTileEntity = null;
 	}

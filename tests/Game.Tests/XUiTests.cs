@@ -46,6 +46,13 @@ public class XUiTests
 			Assert.Equal(controller == string.Empty ? "XUiController" : "XUiC_" + controller, window.Controller.GetType().Name);
 		}
 		GamePrefs.Set(EnumGamePrefs.CreativeMenuEnabled, true);
+		// The trader group opens on the trader and tile entity that a vending machine hands it
+		// (GameManager.TELockServer).
+		XUiM_Trader.Trader = new TraderData(1);
+		XUiM_Trader.TraderTileEntity = new TileEntityVendingMachine((Chunk)player.world.GetChunkFromWorldPos(player.GetBlockPosition()));
+		// The quest tracker shows while the player tracks a quest.
+		Quest quest = QuestClass.CreateQuest("quest_FirstSteps");
+		player.QuestJournal.AddQuest(quest);
 		foreach (XUiWindowGroup group in XUi.Instance.WindowGroups)
 		{
 			windows.Open(group.ID, false, false, true);
@@ -53,6 +60,8 @@ public class XUiTests
 			Assert.True(group.Controller.Children[0].ViewComponent.UiTransform.gameObject.activeSelf, group.ID);
 		}
 		GamePrefs.Set(EnumGamePrefs.CreativeMenuEnabled, false);
+		windows.Close("trader");
+		player.QuestJournal.RemoveQuest(quest);
 	}
 
 	[Fact]
