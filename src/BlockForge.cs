@@ -1,6 +1,6 @@
 /*
- * A forge block: it gets a forge tile entity when placed, and the lowest bit of its meta tells
- * whether it burns.
+ * A forge block: it gets a forge tile entity when placed, activated it opens its window, and the
+ * lowest bit of its meta tells whether it burns.
  */
 public class BlockForge : Block
 {
@@ -18,6 +18,18 @@ public class BlockForge : Block
 			te.localChunkPos = World.toBlock(_blockPos);
 			_chunk.AddTileEntity(te);
 		}
+	}
+
+	// The radial menu's one entry, which opens the forge's window (GameManager.TELockServer).
+	public override BlockActivationCommand[] GetBlockActivationCommands(WorldBase _world, BlockValue _blockValue, int _clrIdx, Vector3i _blockPos, EntityAlive _entityFocusing)
+	{
+		return new BlockActivationCommand[] { new BlockActivationCommand("open", "forge", true) };
+	}
+
+	public override bool OnBlockActivated(WorldBase _world, int _cIdx, Vector3i _blockPos, BlockValue _blockValue, EntityAlive _player)
+	{
+		_world.GetGameManager().TELockServer(_cIdx, _blockPos, -1, _player.entityId);
+		return true;
 	}
 
 	public override void OnBlockRemoved(WorldBase _world, Chunk _chunk, Vector3i _blockPos, BlockValue _blockValue)

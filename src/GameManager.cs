@@ -106,6 +106,8 @@ public partial class GameManager : MonoBehaviour
 			m_GUIConsole = new GUIWindowConsole(this);
 			windowManager.Add(m_GUIConsole);
 			windowManager.Add(new GUIWindowChest(this));
+			windowManager.Add(new GUIWindowCampfire(this));
+			windowManager.Add(new GUIWindowForge(this));
 			windowManager.Add(new GUIWindowSelectSpawnData(this));
 		}
 		ModManager.LoadMods();
@@ -510,8 +512,9 @@ public partial class GameManager : MonoBehaviour
 	// Lets one entity at a time open a container; the local player gets its window.
 	public void TELockServer(int _clrIdx, Vector3i _pos, int _lootEntityId, int _entityIdThatOpened)
 	{
-		TileEntityLootContainer te = _lootEntityId == -1 ? World.GetTileEntity(_clrIdx, _pos) as TileEntityLootContainer : null;
-		object key = te != null ? (object)te : _lootEntityId;
+		TileEntity tileEntity = _lootEntityId == -1 ? World.GetTileEntity(_clrIdx, _pos) : null;
+		TileEntityLootContainer te = tileEntity as TileEntityLootContainer;
+		object key = tileEntity != null ? (object)tileEntity : _lootEntityId;
 		int holder;
 		if (lockedContainers.TryGetValue(key, out holder) && holder != _entityIdThatOpened && World.GetEntity(holder) != null)
 		{
@@ -534,6 +537,18 @@ public partial class GameManager : MonoBehaviour
 				windowManager.Open("trader", true, false, true);
 			}
 			return;
+		}
+		if (_entityIdThatOpened == World.GetLocalPlayerId() && tileEntity is TileEntityCampfire)
+		{
+			GUIWindowCampfire campfire = (GUIWindowCampfire)windowManager.GetWindow(GUIWindowCampfire.ID);
+			campfire.SetTileEntityCampfire((TileEntityCampfire)tileEntity);
+			windowManager.Open(campfire, false, false, true);
+		}
+		if (_entityIdThatOpened == World.GetLocalPlayerId() && tileEntity is TileEntityForge)
+		{
+			GUIWindowForge forge = (GUIWindowForge)windowManager.GetWindow(GUIWindowForge.ID);
+			forge.SetTileEntityForge((TileEntityForge)tileEntity);
+			windowManager.Open(forge, false, false, true);
 		}
 		if (te != null)
 		{

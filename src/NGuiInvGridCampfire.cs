@@ -188,7 +188,7 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 			{
 				this.updateOutputPreview(currentRecipe.itemValueType);
 				this.TEpercentCrafting += currentRecipe.craftingTime;
-				if (!this.cookableItems.AlreadyCraftedList.Contains(currentRecipe.GetName()))
+				if (!CraftingManager.AlreadyCraftedList.Contains(currentRecipe.GetName()))
 				{
 					this.cookableItems.AddRecipe(currentRecipe);
 				}
@@ -457,7 +457,7 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 					putOutputInBagOrQuickAccess();
 				}
 				this.TEpercentCrafting += recipeFromInputGrid.craftingTime;
-				if (!this.cookableItems.AlreadyCraftedList.Contains(recipeFromInputGrid.GetName()))
+				if (!CraftingManager.AlreadyCraftedList.Contains(recipeFromInputGrid.GetName()))
 				{
 					this.cookableItems.AddRecipe(recipeFromInputGrid);
 				}

@@ -24,7 +24,6 @@ public class NGuiListCookableItems : NGuiList, IInvGridChangedListener
   	Color yellowColor = new Color(225.0f/255.0f,1.0f,0.4862745f,255.0f/255.0f);
 	List<string> sortedList = new List<string>();
 	Dictionary<string, Recipe> sortedKey = new Dictionary<string, Recipe>();
-  public HashSet<string> AlreadyCraftedList = new HashSet<string>();
 
   protected override void Awake()
   {

@@ -133,6 +133,7 @@ public class TileEntityCampfire : TileEntityFueled
 				this.output.count += this.currentRecipe.count;
 			}
 			this.cookingTimeLeft = this.currentRecipe.craftingTime;
+			this.SetModified();
 		}
 	}
 

@@ -106,6 +106,7 @@ public abstract class TileEntityFueled : TileEntity
 				{
 					this.fuel[i] = ItemStack.Empty.Clone();
 				}
+				this.SetModified();
 				return true;
 			}
 		}

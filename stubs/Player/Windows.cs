@@ -385,7 +385,30 @@ NGUI/WdwZombieCounter
 NGUI/WdwZombieCounterLabel | UILabel
 NGUI/WdwOverlay
 NGUI/WdwForge
-NGUI/WdwCampfire
+# The campfire's grids (fuel, input, utensil, output), the labels and icons they show and its cookable list.
+NGUI/WdwCampfire/Slot1Grid | NGuiInvGridCampfire{GridType=Fuel;prefabItem=@Prefabs/InvItem;prefabSlot=@Prefabs/InvSlot;row=1;col=3}
+NGUI/WdwCampfire/Slot1Grid/Grid | UIGrid
+NGUI/WdwCampfire/Slot2Grid | NGuiInvGridCampfire{GridType=Input;prefabItem=@Prefabs/InvItem;prefabSlot=@Prefabs/InvSlot;row=2;col=2}
+NGUI/WdwCampfire/Slot2Grid/Grid | UIGrid
+NGUI/WdwCampfire/Slot3Grid | NGuiInvGridCampfire{GridType=Utensil;prefabItem=@Prefabs/InvItem;prefabSlot=@Prefabs/InvSlot;row=1;col=1}
+NGUI/WdwCampfire/Slot3Grid/Grid | UIGrid
+NGUI/WdwCampfire/Slot4Grid | NGuiInvGridCampfire{GridType=Output;prefabItem=@Prefabs/InvItem;prefabSlot=@Prefabs/InvSlot;row=1;col=1;lblCountValue=@NGUI/WdwCampfire/CountValue;lblTimeValue=@NGUI/WdwCampfire/TimeValue}
+NGUI/WdwCampfire/Slot4Grid/Grid | UIGrid
+NGUI/WdwCampfire/CookableItems | NGuiListCookableItems{prefabListItem=@Prefabs/ListItem;InvGridCraftingGrid=@NGUI/WdwCampfire/Slot2Grid;InvGridBag=@NGUI/WdwBag/BagGrid;InvGridQuickAccess=@NGUI/WdwQuickAccess/QuickGrid;InvGridUtensil=@NGUI/WdwCampfire/Slot3Grid}
+NGUI/WdwCampfire/CookableItems/SelectableItems/Items | UIGrid
+NGUI/WdwCampfire/Cook | UIButton NGuiButtonOnClickHandler
+NGUI/WdwCampfire/InfoFuelCount
+NGUI/WdwCampfire/FuelProgressBar
+NGUI/WdwCampfire/InfoFuelLabel | UILabel
+NGUI/WdwCampfire/FuelProgress | UISprite
+NGUI/WdwCampfire/InputName | UILabel
+NGUI/WdwCampfire/CookingToolName | UILabel
+NGUI/WdwCampfire/ProcessedName | UILabel
+NGUI/WdwCampfire/ProcessedIcon | UISprite
+NGUI/WdwCampfire/SpinningIcon | UISprite
+NGUI/WdwCampfire/ProgressIcon | UISprite
+NGUI/WdwCampfire/CountValue | UILabel
+NGUI/WdwCampfire/TimeValue | UILabel
 NGUI/WdwCampfireEditor
 NGUI/WdwTerrainTools
 NGUI/WdwTimer

@@ -9,7 +9,7 @@ using Xunit;
 /// </summary>
 public class ControlsTests
 {
-	private class TestKey : KeyBindingSource
+	internal class TestKey : KeyBindingSource
 	{
 		public bool bDown;
 
@@ -19,7 +19,7 @@ public class ControlsTests
 		}
 	}
 
-	private static TestKey key(PlayerAction _action)
+	internal static TestKey key(PlayerAction _action)
 	{
 		TestKey key = new TestKey();
 		_action.AddBinding(key);
@@ -27,7 +27,7 @@ public class ControlsTests
 	}
 
 	// Down for a frame, then up for the frames the radial menu takes to run its command.
-	private static void press(TestKey _key)
+	internal static void press(TestKey _key)
 	{
 		_key.bDown = true;
 		TestGame.Frames(1);
@@ -37,7 +37,7 @@ public class ControlsTests
 
 	// _block at the player's eyes _distance ahead of it, on a wooden block so that it stands on the
 	// ground (a block in the air falls); returns where it is.
-	private static Vector3i place(EntityPlayerLocal _player, float _distance, string _block)
+	internal static Vector3i place(EntityPlayerLocal _player, float _distance, string _block)
 	{
 		Vector3i pos = World.worldToBlockPos(_player.getHeadPosition() + _player.GetLookVector() * _distance);
 		_player.world.SetBlockRPC(pos + Vector3i.down, Block.GetBlockValue("woodBlock"));
@@ -45,7 +45,7 @@ public class ControlsTests
 		return pos;
 	}
 
-	private static void remove(EntityPlayerLocal _player, Vector3i _pos)
+	internal static void remove(EntityPlayerLocal _player, Vector3i _pos)
 	{
 		_player.world.SetBlockRPC(_pos, BlockValue.Air);
 		_player.world.SetBlockRPC(_pos + Vector3i.down, BlockValue.Air);
