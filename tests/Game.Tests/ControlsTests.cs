@@ -48,14 +48,14 @@ public class ControlsTests
 	}
 
 	// Activate pressed on _block set 2 ahead of the player; returns where it is.
-	private static Vector3i activate(EntityPlayerLocal _player, string _block)
+	internal static Vector3i activate(EntityPlayerLocal _player, string _block)
 	{
 		Vector3i pos = place(_player, 2f, _block);
 		press(key(_player.playerInput.Activate));
 		return pos;
 	}
 
-	private static void remove(EntityPlayerLocal _player, Vector3i _pos)
+	internal static void remove(EntityPlayerLocal _player, Vector3i _pos)
 	{
 		_player.world.SetBlockRPC(_pos, BlockValue.Air);
 		_player.world.SetBlockRPC(_pos + Vector3i.down, BlockValue.Air);
