@@ -48,8 +48,8 @@ public static class TestGame
 
 	// The dedicated server, started in this process as the Player starts it (once a run, again
 	// after the client took the process over; on free ports); returns when it has logged its
-	// ready line. The game parses the command line once a
-	// process, so this parses the server's before the scene would parse the test host's.
+	// ready line. The game parses the command line once a process, so this parses the server's
+	// before the scene would parse the test host's.
 	public static GameManager Server()
 	{
 		if (server == null || GameManager.Instance != server)
@@ -66,6 +66,10 @@ public static class TestGame
 			GameManager.IsDedicatedServer = true;
 			GamePrefs.Set(EnumGamePrefs.ControlPanelPort, FreePort());
 			new GameStartupHelper().ParseCommandLine(new string[] { "-dedicated", "-gamename=Tests", "-port=" + FreePort() });
+			// After the client's start parsed the command line, its game name and port are set as
+			// the server's would set them, so that the server does not play on the client's save.
+			GamePrefs.Set(EnumGamePrefs.GameName, "Tests");
+			GamePrefs.Set(EnumGamePrefs.ServerPort, FreePort());
 			dropPlatform();
 			EngineLoop.LoadLevelHandler = Scenes.Build;
 			Application.LoadLevel(Scenes.Dedicated);
@@ -190,14 +194,15 @@ public static class TestGame
 		return port;
 	}
 
-	// Only the players stay, so that one test's creatures do not meddle with the next; the others
-	// despawn, which frees their places for new biome creatures.
+	// Only the living players stay, so that one test's creatures do not meddle with the next; the
+	// others despawn, which frees their places for new biome creatures (a test client's player that
+	// creatures killed would lie there for good, since its client never respawns it).
 	public static void ClearCreatures()
 	{
 		World world = GameManager.Instance.World;
 		foreach (Entity entity in new List<Entity>(world.Entities.list))
 		{
-			if (!(entity is EntityPlayer))
+			if (!(entity is EntityPlayer) || (entity.IsDead() && !(entity is EntityPlayerLocal)))
 			{
 				world.RemoveEntity(entity.entityId, EnumRemoveEntityReason.Despawned);
 			}
