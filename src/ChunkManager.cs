@@ -109,11 +109,11 @@ public class ChunkManager
 					if (chunk != null && observer.bBuildVisualMeshAround)
 					{
 						displayed++;
-					}
-					if (chunk != null && observer.bBuildVisualMeshAround && !observer.mapDatabase.Contains(key))
-					{
-						observer.mapDatabase.Add(chunk);
-						ModManager.CalcChunkColorsDone(chunk);
+						if (!observer.mapDatabase.Contains(key))
+						{
+							observer.mapDatabase.Add(chunk);
+							ModManager.CalcChunkColorsDone(chunk);
+						}
 					}
 					if (chunk != null && client != null && observer.chunksSent.Add(key))
 					{

@@ -515,10 +515,11 @@ public partial class GameManager : MonoBehaviour
 		TileEntity tileEntity = _lootEntityId == -1 ? World.GetTileEntity(_clrIdx, _pos) : null;
 		TileEntityLootContainer te = tileEntity as TileEntityLootContainer;
 		object key = tileEntity != null ? (object)tileEntity : _lootEntityId;
+		bool local = _entityIdThatOpened == World.GetLocalPlayerId();
 		int holder;
 		if (lockedContainers.TryGetValue(key, out holder) && holder != _entityIdThatOpened && World.GetEntity(holder) != null)
 		{
-			if (_entityIdThatOpened == World.GetLocalPlayerId())
+			if (local)
 			{
 				ShowTooltip(Localization.Get("ttContainerInUse", string.Empty));
 			}
@@ -530,7 +531,7 @@ public partial class GameManager : MonoBehaviour
 		{
 			// A trader restocks from its TraderInfo as it opens; the local player deals with it.
 			new TraderManager(World).TraderInventoryRequested(trader.TraderData, _entityIdThatOpened);
-			if (_entityIdThatOpened == World.GetLocalPlayerId())
+			if (local)
 			{
 				XUiM_Trader.Trader = trader.TraderData;
 				XUiM_Trader.TraderTileEntity = trader;
@@ -538,13 +539,13 @@ public partial class GameManager : MonoBehaviour
 			}
 			return;
 		}
-		if (_entityIdThatOpened == World.GetLocalPlayerId() && tileEntity is TileEntityCampfire)
+		if (local && tileEntity is TileEntityCampfire)
 		{
 			GUIWindowCampfire campfire = (GUIWindowCampfire)windowManager.GetWindow(GUIWindowCampfire.ID);
 			campfire.SetTileEntityCampfire((TileEntityCampfire)tileEntity);
 			windowManager.Open(campfire, false, false, true);
 		}
-		if (_entityIdThatOpened == World.GetLocalPlayerId() && tileEntity is TileEntityForge)
+		else if (local && tileEntity is TileEntityForge)
 		{
 			GUIWindowForge forge = (GUIWindowForge)windowManager.GetWindow(GUIWindowForge.ID);
 			forge.SetTileEntityForge((TileEntityForge)tileEntity);
@@ -556,7 +557,7 @@ public partial class GameManager : MonoBehaviour
 			te.SetModified();
 			QuestEventManager.Current.OpenedContainer(_entityIdThatOpened, _pos);
 		}
-		if (te != null && _entityIdThatOpened == World.GetLocalPlayerId())
+		if (te != null && local)
 		{
 			GUIWindowChest chest = (GUIWindowChest)windowManager.GetWindow(GUIWindowChest.ID);
 			chest.SetTileEntityChest(Localization.Get("lootContainer", string.Empty), te);
