@@ -17,8 +17,11 @@ namespace A
 			{
 				this.modelRoot.GetComponent<Animation>()["Punch_D"].speed = 1.8f;
 			}
-			this.modelRoot.GetComponent<Animation>().Play("BoxerIdle");
-			this.modelRoot.GetComponent<Animation>()["BoxerIdle"].speed = 0.3f;
+			if (this.modelRoot.GetComponent<Animation>()["BoxerIdle"] != null)
+			{
+				this.modelRoot.GetComponent<Animation>().Play("BoxerIdle");
+				this.modelRoot.GetComponent<Animation>()["BoxerIdle"].speed = 0.3f;
+			}
 		}
 
 		public void SwitchModelAndView(string _modelName, bool _bFPV, bool _bMale)
@@ -225,7 +228,7 @@ namespace A
 			}
 			if (!this.deathPlayed)
 			{
-				if (!this.modelRoot.GetComponent<Animation>()["BoxerPunch_A"].enabled && !this.modelRoot.GetComponent<Animation>()["BoxerPunch_A_death"].enabled && !this.modelRoot.GetComponent<Animation>()["Punch_D"].enabled && !this.modelRoot.GetComponent<Animation>()["BoxerIdle"].enabled && !this.modelRoot.GetComponent<Animation>()["BoxerJump"].enabled)
+				if (!this.modelRoot.GetComponent<Animation>()["BoxerPunch_A"].enabled && !this.modelRoot.GetComponent<Animation>()["BoxerPunch_A_death"].enabled && (this.modelRoot.GetComponent<Animation>()["Punch_D"] == null || !this.modelRoot.GetComponent<Animation>()["Punch_D"].enabled) && !this.modelRoot.GetComponent<Animation>()["BoxerIdle"].enabled && !this.modelRoot.GetComponent<Animation>()["BoxerJump"].enabled)
 				{
 					float speedX = 0f;
 					float speedZ = 0f;
@@ -271,7 +274,7 @@ namespace A
 					}
 					if (this.entity != null)
 					{
-						if (this.entity.MovementRunning || this.entity.ApproachingEnemy)
+						if ((this.entity.MovementRunning || this.entity.ApproachingEnemy) && this.modelRoot.GetComponent<Animation>()["Punch_D"] != null)
 						{
 							if (!this.modelRoot.GetComponent<Animation>()["Punch_D"].enabled)
 							{
