@@ -77,7 +77,7 @@ public class AchievementManagerPCSteam : AchievementManager
                             result2 = Steamworks.SteamUserStats.GetStat(stat.ToString(), out valueInt);
                             if (result2)
                             {
-                                m_stats.Add(stat, new StatData(stat.ToString(), valueInt, 0f));
+                                m_stats[stat] = new StatData(stat.ToString(), valueInt, 0f);
                             }
                             break;
                         case EnumStatType.Float:
@@ -85,7 +85,7 @@ public class AchievementManagerPCSteam : AchievementManager
                             result2 = Steamworks.SteamUserStats.GetStat(stat.ToString(), out valueFloat);
                             if (result2)
                             {
-                                m_stats.Add(stat, new StatData(stat.ToString(), 0, valueFloat));
+                                m_stats[stat] = new StatData(stat.ToString(), 0, valueFloat);
                             }
                             break;
                         default:
@@ -99,7 +99,7 @@ public class AchievementManagerPCSteam : AchievementManager
                     bool achievementGranted;
                     if (Steamworks.SteamUserStats.GetAchievement(achievement.ToString(), out achievementGranted))
                     {
-                        m_achievements.Add(achievement,new AchievementRecord(achievement.ToString(), achievementGranted));
+                        m_achievements[achievement] = new AchievementRecord(achievement.ToString(), achievementGranted);
                     }
                 }
             }
@@ -161,6 +161,7 @@ public class AchievementManagerPCSteam : AchievementManager
             {
                 m_stats[_stat] = new StatData(m_stats[_stat].name, 0, _value);
                 bool result = Steamworks.SteamUserStats.SetStat(m_stats[_stat].name, _value);
+                Steamworks.SteamUserStats.StoreStats();
             }
         }
     }
@@ -174,6 +175,7 @@ public class AchievementManagerPCSteam : AchievementManager
             {
                 m_stats[_stat] = new StatData(m_stats[_stat].name, _value, 0);
                 bool result = Steamworks.SteamUserStats.SetStat(m_stats[_stat].name, _value);
+                Steamworks.SteamUserStats.StoreStats();
 
             }
         }
