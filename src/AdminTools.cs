@@ -424,6 +424,8 @@ public partial class AdminTools
   {
     // stop the file monitor firing
     fileWatcher.EnableRaisingEvents = false;
+    try
+    {
 
     using( StreamWriter SW = new StreamWriter( GetXMLPath() ) )
     {
@@ -508,8 +510,11 @@ public partial class AdminTools
       SW.Flush();
       SW.Close();
     }
-
+    }
+    finally
+    {
     fileWatcher.EnableRaisingEvents = true;
+    }
   }
 
   #endregion
