@@ -180,14 +180,14 @@ public class AttributeBase
     
     protected string formatColorBasedOnValue(string _title, float _value, bool _reverse)
     {
-        if (_value > 0 || (_reverse && _value < 0))
+        if ((!_reverse && _value > 0) || (_reverse && _value < 0))
         {
             return string.Format(" [EFCF99]{0}[-]: [5CE913]+{1:0.#}[-]"
                 , _title
                 , _value
                 );
         }
-        else if (_value < 0 || (_reverse && _value > 0))
+        else if ((!_reverse && _value < 0) || (_reverse && _value > 0))
         {
             return string.Format(" [EFCF99]{0}[-]: [F27D42]{1:0.#}[-]"
                 , _title
