@@ -116,8 +116,8 @@ public class BlockSecureLoot : Block
         RC[1].enabled = (!tileEntitySecureLootContainer.IsLocked() && (tileEntitySecureLootContainer.IsOwner(playerId) || hasACL));
         RC[2].enabled = (tileEntitySecureLootContainer.IsLocked() && tileEntitySecureLootContainer.IsOwner(playerId));
         // The keypad entry shows for allowed users and the owner, and for anyone when a password
-        // is set and the container is unlocked.
-        RC[3].enabled = (tileEntitySecureLootContainer.IsUserAllowed(playerId) || (tileEntitySecureLootContainer.HasPassword() && !tileEntitySecureLootContainer.IsLocked()) || tileEntitySecureLootContainer.IsOwner(playerId));
+        // is set and the container is locked.
+        RC[3].enabled = (tileEntitySecureLootContainer.IsUserAllowed(playerId) || (tileEntitySecureLootContainer.HasPassword() && tileEntitySecureLootContainer.IsLocked()) || tileEntitySecureLootContainer.IsOwner(playerId));
         return RC;
     }
 

@@ -74,6 +74,22 @@ public class ControlsTests
 		Assert.False(windows.IsWindowOpen(GUIWindowRadialMenu.ID));
 	}
 
+	// A chest that another player locked with a password offers this player its keypad.
+	[Fact]
+	public void ALockedChestWithAPasswordOffersItsKeypadToAnotherPlayer()
+	{
+		EntityPlayerLocal player = TestGame.Client();
+		Vector3i pos = place(player, 2f, "cntStorageChest");
+		TileEntitySecure chest = (TileEntitySecure)player.world.GetTileEntity(0, pos);
+		chest.SetOwner("Other");
+		chest.CheckPassword("1234", "Other", out bool _);
+		chest.SetLocked(true);
+		BlockValue block = player.world.GetBlock(pos);
+		bool keypad = Block.list[block.type].GetBlockActivationCommands(player.world, block, 0, pos, player)[3].enabled;
+		remove(player, pos);
+		Assert.True(keypad);
+	}
+
 	// The stock is listed at its buy prices; the entry clicked shows the price of one in the item info window.
 	[Fact]
 	public void ActivateOnTheVendingMachineOpensTheTraderWindowListingItsStockWithPrices()
