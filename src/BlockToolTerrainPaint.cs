@@ -97,6 +97,6 @@ public class BlockToolTerrainPaint : IBlockTool
 
     public override string ToString()
     {
-        return "Adjust";
+        return "Paint";
     }
 }
