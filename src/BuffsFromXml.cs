@@ -48,7 +48,7 @@ public partial class BuffsFromXml
     /// </summary>
     private static MultiBuffClassCondition ParseCondition(string _conditionString)
     {
-        string[] parts = Regex.Split(_conditionString, " *[\\{\\}=!<>\\|&]+ *");
+        string[] parts = Regex.Split(_conditionString, " *([\\{\\}=!<>\\|&]+) *");
         if (parts.Length < 3)
         {
             throw new Exception("Error while parsing the condition string");

@@ -6,7 +6,7 @@ public class GameplayDataTests : DataTest
 	[Fact]
 	public void BuffsKeepTheirModifiersAndLinks()
 	{
-		Load("buffs", "<buffs><buff id='cold' duration='10' stack_mode='Reset' debuff='burning' cures='medicalBandage'><modifier stat='health' uid='7' ot_value='-1' frequency='2'/></buff><buff id='burning'/></buffs>");
+		Load("buffs", "<buffs><buff id='cold' duration='10' stack_mode='Reset' debuff='burning' cures='medicalBandage' conditions='wellness >= 10'><modifier stat='health' uid='7' ot_value='-1' frequency='2'/></buff><buff id='burning'/></buffs>");
 
 		MultiBuffClass cold = MultiBuffClass.FindClass("cold");
 		Assert.Equal(10f, cold.FDuration);
@@ -17,6 +17,8 @@ public class GameplayDataTests : DataTest
 		Assert.Equal(7, modifier.ModifierUID);
 		Assert.Equal(-1f, modifier.ModifierValueStart);
 		Assert.Equal(2f, modifier.ModifierFrequency);
+		Assert.Equal(EnumMultiBuffClassConditionType.Counter_GreaterOrEqual, cold.BuffConditions["wellness"].ConditionType);
+		Assert.Equal(10f, cold.BuffConditions["wellness"].Value);
 	}
 
 	[Fact]
