@@ -260,7 +260,7 @@ public class Skills
                 this.m_dSkills[numArray[index]].Write(writer);
             }
         }
-        _writer.Write(((MemoryStream)output).GetBuffer());
+        _writer.Write(((MemoryStream)output).GetBuffer(), 0, (int)output.Length);
     }
 }
 
