@@ -49,7 +49,7 @@ public class ConsoleCmdBuff : ConsoleCmdAbstract
         }
         else
         {
-            SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Wrong number of arguments, expected 1, found ");
+            SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Wrong number of arguments, expected 1, found " + _params.Count);
         }
     }
 
