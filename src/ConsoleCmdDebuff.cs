@@ -40,7 +40,7 @@ public class ConsoleCmdDebuff : ConsoleCmdAbstract
         }
         else
         {
-            SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Wrong number of arguments, expected 1, found ");
+            SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Wrong number of arguments, expected 1, found " + _params.Count);
         }
     }
 
