@@ -28,7 +28,7 @@ public class ConsoleCmdDebuffPlayer : ConsoleCmdAbstract
         {
             if (_params.Count != 2)
             {
-                SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Wrong number of arguments, expected 2, found ");
+                SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Wrong number of arguments, expected 2, found " + _params.Count);
             }
             else
             {
