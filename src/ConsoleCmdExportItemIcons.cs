@@ -54,6 +54,7 @@ public class ConsoleCmdExportItemIcons : ConsoleCmdAbstract
         if (System.IO.Directory.Exists(path))
         {
             SingletonMonoBehaviour<SdtdConsole>.Instance.Output("A directory named '" + path + "' already exists. Please delete it first.");
+            Resources.UnloadAsset(texture2D);
             return;
         }
         System.IO.DirectoryInfo directoryInfo = System.IO.Directory.CreateDirectory(path);
