@@ -18,7 +18,7 @@ public class ConsoleClientTests
 	[InlineData("debuff firstAid", "currently only supported in single player")]
 	[InlineData("se", cNotOnServer + "|Adds exp.")]
 	[InlineData("skillexp", cNotOnServer + "|Directly adds some experience to a skill.")]
-	[InlineData("rq", "This command does not work on the dedicated server. It is executed on the clients instead. In order for this to work you need to specify the clientcommandsallowed flag (see serverconfig.xml file)|Removes the selected quest from the quest journal.")]
+	[InlineData("rq", "This command does not work on the dedicated server. It is executed on the clients instead. In order for this to work you need to specify the clientcommandsallowed flag (see serverconfig.xml file)")]
 	[InlineData("gq quest_whiteRiverCitizen1", "Not supported on a server!")]
 	[InlineData("ggqi gunPistol 300", "Not supported on a server!")]
 	[InlineData("aidspawnscouts", "This command only works in single-player games or multiplayer games when run by a user.")]
