@@ -16,7 +16,7 @@ public class ConsoleClientTests
 	[Theory]
 	[InlineData("buffc firstAid", "currently only supported in single player")]
 	[InlineData("debuff firstAid", "currently only supported in single player")]
-	[InlineData("se", cNotOnServer + "|Adds exp.")]
+	[InlineData("se", cNotOnServer)]
 	[InlineData("skillexp", cNotOnServer + "|Directly adds some experience to a skill.")]
 	[InlineData("rq", "This command does not work on the dedicated server. It is executed on the clients instead. In order for this to work you need to specify the clientcommandsallowed flag (see serverconfig.xml file)")]
 	[InlineData("gq quest_whiteRiverCitizen1", "Not supported on a server!")]
