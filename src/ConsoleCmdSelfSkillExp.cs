@@ -24,6 +24,7 @@ public class ConsoleCmdSelfSkillExp : ConsoleCmdAbstract
 		if (GameManager.IsDedicatedServer)
 		{
 			SingletonMonoBehaviour<SdtdConsole>.Instance.Output("This command does not work on the dedicated server. It is executed on the client instead. In order for this to work you need to specify the clientcommandsallowed flag (see serverconfig.xml file)");
+			return;
 		}
 		if (_params.Count < 2)
 		{

@@ -17,7 +17,7 @@ public class ConsoleClientTests
 	[InlineData("buffc firstAid", "currently only supported in single player")]
 	[InlineData("debuff firstAid", "currently only supported in single player")]
 	[InlineData("se", cNotOnServer)]
-	[InlineData("skillexp", cNotOnServer + "|Directly adds some experience to a skill.")]
+	[InlineData("skillexp", cNotOnServer)]
 	[InlineData("rq", "This command does not work on the dedicated server. It is executed on the clients instead. In order for this to work you need to specify the clientcommandsallowed flag (see serverconfig.xml file)")]
 	[InlineData("gq quest_whiteRiverCitizen1", "Not supported on a server!")]
 	[InlineData("ggqi gunPistol 300", "Not supported on a server!")]
