@@ -42,12 +42,12 @@ public class ConsoleCmdSetTempUnit : ConsoleCmdAbstract
 	{
 		if (_params.Count == 1)
 		{
-			if (_params[0].ToLower() == "fahrenheit")
+			if (_params[0].ToLower() == "fahrenheit" || _params[0].ToLower() == "f")
 			{
 				GamePrefs.SetObject(EnumGamePrefs.OptionsTempCelsius, false);
 				SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Changed temperature unit to fahrenheit (°F).");
 			}
-			else if (_params[0].ToLower() == "celsius")
+			else if (_params[0].ToLower() == "celsius" || _params[0].ToLower() == "c")
 			{
 				GamePrefs.SetObject(EnumGamePrefs.OptionsTempCelsius, true);
 				SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Changed temperature unit to celsius (°C).");
