@@ -23,6 +23,6 @@ public class ConsoleCmdSwitchView : ConsoleCmdAbstract
 			return;
 		}
 		GameManager.Instance.World.GetLocalPlayer().SwitchFirstPersonView(false);
-		SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Third Person Camera: " + ((!GameManager.Instance.World.GetLocalPlayer().bFirstPersonView) ? "disabled" : "enabled"));
+		SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Third Person Camera: " + ((!GameManager.Instance.World.GetLocalPlayer().bFirstPersonView) ? "enabled" : "disabled"));
 	}
 }
