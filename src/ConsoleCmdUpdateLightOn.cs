@@ -27,6 +27,10 @@ public class ConsoleCmdUpdateLightOn : ConsoleCmdAbstract
 		{
 			num = Utils.ParseFloat(_params[1]);
 		}
+		if (_params.Count == 0)
+		{
+			return;
+		}
 		if (_params[0].ToLower().Equals("all"))
 		{
 			UpdateLight.ForceUpdateAll();

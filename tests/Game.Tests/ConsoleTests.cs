@@ -92,7 +92,7 @@ public class ConsoleTests
 	[Fact]
 	public void FailingCommandIsReportedToItsSender()
 	{
-		Assert.StartsWith("*** ERROR: Executing command 'ulo' failed: ", PanelConnection.Run("ulo")[0]);
+		Assert.StartsWith("*** ERROR: Executing command 'ulo' failed: ", PanelConnection.Run("ulo all x")[0]);
 	}
 
 	// "se" is the only name of selfexp; saveworld and spawnentity keep their other names. The usage
