@@ -46,11 +46,12 @@ public class ConsoleCmdWater : ConsoleCmdAbstract
 		}
 		if (_params[0].ToLower().Equals("get"))
 		{
-			BlockLiquidv2.blockUpdatesPerSecond = (int)delay;
+			SingletonMonoBehaviour<SdtdConsole>.Instance.Output("max updates per second " + BlockLiquidv2.blockUpdatesPerSecond + "; remaining updates in this second " + BlockLiquidv2.blockUpdates + ";");
 			return;
 		}
 		if (_params[0].ToLower().Equals("set"))
 		{
+			BlockLiquidv2.blockUpdatesPerSecond = (int)delay;
 		}
 	}
 }

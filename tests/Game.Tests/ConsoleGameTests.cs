@@ -91,9 +91,9 @@ public class ConsoleGameTests
 	}
 
 	[Fact]
-	public void WaterGetSetsTheUpdatesPerSecond()
+	public void WaterSetSetsTheUpdatesPerSecond()
 	{
-		PanelConnection.Run("wup get 7");
+		PanelConnection.Run("wup set 7");
 		Assert.Equal(7, BlockLiquidv2.blockUpdatesPerSecond);
 	}
 
