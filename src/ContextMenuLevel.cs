@@ -144,7 +144,14 @@ public abstract class ContextMenuLevel : MonoBehaviour
             return Block.list[type].GetLocalizedBlockName();
         }
         string localizedItemName = forId.GetLocalizedItemName();
-        if (this.contextMenuManager.GetItemStack().itemValue.HasQuality)
+        if (_quality != -1)
+        {
+            if (forId.HasQuality)
+            {
+                localizedItemName = string.Format(QualityInfo.GetQualityLevelName(_quality, _useQualityColoring), localizedItemName);
+            }
+        }
+        else if (this.contextMenuManager.GetItemStack().itemValue.HasQuality)
         {
             localizedItemName = string.Format(QualityInfo.GetQualityLevelName(this.contextMenuManager.GetItemStack().itemValue.Quality, _useQualityColoring), localizedItemName);
         }
