@@ -45,12 +45,6 @@ public class EAIApproachSpot : EAIBase
             if (this.aiDirectorMarker.Valid || !this.theEntity.HasInvestigatePosition)
             {
                 Vector3 v = this.theEntity.GetPosition() - this.aiDirectorMarker.TargetPosition;
-                // Already within 1 unit of the marker's target, so there is nothing to approach.
-                if (v.sqrMagnitude < 1f)
-                {
-                    return false;
-                }
-
                 if (v.sqrMagnitude > 1f)
                 {
                     // Spot radius is 60 percent of the marker's max radius, at least 1. For
