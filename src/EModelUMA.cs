@@ -314,6 +314,8 @@ public class EModelUMA : EModelPlayer
 
     public void AddOnCharacterUpdatedListener(NGuiWdwCharacter _listener)
     {
+        this.umaDynamicAvatar.umaData.OnCharacterUpdated -= _listener.umaData_OnCharacterUpdated;
+        this.umaDynamicAvatar.umaData.OnCharacterUpdated -= this.onCharacterUpdated;
         this.umaDynamicAvatar.umaData.OnCharacterUpdated += _listener.umaData_OnCharacterUpdated;
         this.umaDynamicAvatar.umaData.OnCharacterUpdated += this.onCharacterUpdated;
     }
