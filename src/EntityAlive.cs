@@ -1146,7 +1146,10 @@ public abstract class EntityAlive : Entity
 				bPlayerStatsChanged |= !isEntityRemote;
 				if (this.emodel.avatarController != null)
 				{
-					this.emodel.avatarController.StartAnimationUse();
+					if (value)
+					{
+						this.emodel.avatarController.StartAnimationUse();
+					}
 				}
 			}
 		}
@@ -2363,7 +2366,7 @@ public abstract class EntityAlive : Entity
 
 		if (Voxel.Raycast(world, ray, getApproachDistance(), false, true))
 		{
-			if (Voxel.voxelRayHitInfo.tag.StartsWith("E_") || Voxel.voxelRayHitInfo.tag.Equals("Terrain"))
+			if (!Voxel.voxelRayHitInfo.tag.StartsWith("E_") || Voxel.voxelRayHitInfo.tag.Equals("Terrain"))
 			{
 				_distanceSqToBlocked = Voxel.voxelRayHitInfo.hit.distanceSq;
 				return EnumApproachState.BlockedByWorldMesh;
@@ -2569,7 +2572,7 @@ public abstract class EntityAlive : Entity
 		{
 			float dy = _y - position.y;
 			float pT = (float)(-(Math.Atan2(dy, dxz) * 180.0 / 3.141592653589793));
-			rotation.x = -clampAngleDelta(rotation.x, pT, _dPitch);
+			rotation.x = clampAngleDelta(rotation.x, pT, _dPitch);
 		}
 	}
 
@@ -4793,7 +4796,7 @@ public abstract class EntityAlive : Entity
         if (bodyDamage.DismemberedRightLowerLeg)
             emodel.avatarController.RemoveLimb(EnumBodyPartHit.RightLowerLeg, restoreState);
 
-        if (bodyDamage.CrippledRightLeg || bodyDamage.CrippledLeftLeg)
+        if (bodyDamage.CrippledRightLeg)
             emodel.avatarController.CrippleLimb(EnumBodyPartHit.RightUpperLeg, restoreState);
 
         if (bodyDamage.ShouldBeCrawler)
