@@ -18,7 +18,7 @@ public class FPS {
     #endregion;
     public bool Update() {
         validTime -= Time.deltaTime; // elapsed game time
-        frequency += Time.timeScale / Time.deltaTime; // will account to a pause
+        frequency += Time.deltaTime > 0 ? Time.timeScale / Time.deltaTime : 0f; // will account to a pause
         counter++;
         if (validTime <= 0) {
             // Mean of the per-frame rates; with timeScale 1, frames of 50 and 25 give 37.5.
