@@ -75,10 +75,10 @@ using UnityEngine;
 						{
 							this.timerNumberLabel = this.timerWindow.FindChild("Number").GetComponent<UILabel>();
 						}
-						// Fill is time left divided by the open time, doubled while crouching.
+						// Fill is time left divided by the open time, times 1.5 while crouching.
 						// With an open time of 4 and the player standing, 2 seconds left gives a
 						// fill of 0.5.
-						this.timerProgress.fillAmount = this.timeLeft / ((!this.gameManager.World.GetLocalPlayer().IsCrouching) ? this.tileEntity.GetOpenTime() : (this.tileEntity.GetOpenTime() * 2f));
+						this.timerProgress.fillAmount = this.timeLeft / ((!this.gameManager.World.GetLocalPlayer().IsCrouching) ? this.tileEntity.GetOpenTime() : (this.tileEntity.GetOpenTime() * 1.5f));
 						this.timerNameLabel.text = this.lootContainerName;
 						// Time left is shown rounded to two decimals, so 3.14159 reads 3.14.
 						this.timerNumberLabel.text = Math.Round((decimal)this.timeLeft, 2).ToString();
