@@ -37,7 +37,7 @@ public class GUIWindowEditEntity : GUIWindowNGUI, INGuiButtonOnClick
 		if (this.entity is EntityAlive)
 		{
 			EntityAlive entityAlive = (EntityAlive)_e;
-			this.sliderHealth.numberOfSteps = entityAlive.GetMaxHealth();
+			this.sliderHealth.numberOfSteps = entityAlive.GetMaxHealth() + 1;
 			this.sliderHealth.value = (float)entityAlive.Health / (float)entityAlive.GetMaxHealth();
 		}
 		else
