@@ -215,7 +215,7 @@ public class GUIWindowInGameMenu : GUIWindow
         {
             localPlayer.IsFlyMode.OnChangeDelegates += onFlyModeChanged;
             localPlayer.IsGodMode.OnChangeDelegates += onGodModeChanged;
-            localPlayer.IsGodMode.OnChangeDelegates += onNoCollisionChanged;
+            localPlayer.IsNoCollisionMode.OnChangeDelegates += onNoCollisionChanged;
         }
         panelInGameHUD.alpha = 0f;
     }
@@ -233,7 +233,7 @@ public class GUIWindowInGameMenu : GUIWindow
         {
             localPlayer.IsFlyMode.OnChangeDelegates -= onFlyModeChanged;
             localPlayer.IsGodMode.OnChangeDelegates -= onGodModeChanged;
-            localPlayer.IsGodMode.OnChangeDelegates -= onNoCollisionChanged;
+            localPlayer.IsNoCollisionMode.OnChangeDelegates -= onNoCollisionChanged;
         }
         panelInGameHUD.alpha = 1f;
     }
