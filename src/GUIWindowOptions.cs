@@ -87,13 +87,13 @@ public class GUIWindowOptions : GUIWindow
 		GUILayout.Space(3f);
 		GUILayout.BeginHorizontal();
 		GUILayout.Space(20f);
-		GUILayout.Label("Music Volume (" + string.Format("{0:0}", GamePrefs.GetFloat(EnumGamePrefs.OptionsMusicVolumeLevel) + ")", GUILayout.Width(180f)));
+		GUILayout.Label("Music Volume (" + string.Format("{0:0}", GamePrefs.GetFloat(EnumGamePrefs.OptionsMusicVolumeLevel)) + ")", GUILayout.Width(180f));
 		GamePrefs.Set(EnumGamePrefs.OptionsMusicVolumeLevel, GUILayout.HorizontalSlider((int)(GamePrefs.GetFloat(EnumGamePrefs.OptionsMusicVolumeLevel) * 10f) / 10f, 0f, 1f, GUILayout.Width(200f)));
 		GUILayout.EndHorizontal();
 		GUILayout.Space(3f);
 		GUILayout.BeginHorizontal();
 		GUILayout.Space(20f);
-		GUILayout.Label("Overall Volume (" + string.Format("{0:0}", GamePrefs.GetFloat(EnumGamePrefs.OptionsOverallAudioVolumeLevel) + ")", GUILayout.Width(180f)));
+		GUILayout.Label("Overall Volume (" + string.Format("{0:0}", GamePrefs.GetFloat(EnumGamePrefs.OptionsOverallAudioVolumeLevel)) + ")", GUILayout.Width(180f));
 		GamePrefs.Set(EnumGamePrefs.OptionsOverallAudioVolumeLevel, GUILayout.HorizontalSlider((int)(GamePrefs.GetFloat(EnumGamePrefs.OptionsOverallAudioVolumeLevel) * 10f) / 10f, 0f, 1f, GUILayout.Width(200f)));
 		GUILayout.EndHorizontal();
 		GUILayout.Space(5f);
@@ -182,6 +182,7 @@ public class GUIWindowOptions : GUIWindow
 		PlayerPrefs.SetInt("SavePlayerList", showCrosshair ? 1 : 0);
 		PlayerPrefs.SetFloat("LS_device_FOV", cameraFov);
 		PlayerPrefs.SetInt("flyingblocks", showAllPlayerNames ? 1 : 0);
+		PlayerPrefs.SetInt("use_madam_manic_lighting", physicallyBasedRendering ? 1 : 0);
 		GamePrefs.Set(EnumGamePrefs.OptionsImageEffects, imageEffects);
 		GamePrefs.Set(EnumGamePrefs.OptionsWaterQuality, waterQuality ? 1 : 0);
 		GamePrefs.Set(EnumGamePrefs.OptionsViewDistance, viewDistance);
