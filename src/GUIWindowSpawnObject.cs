@@ -62,7 +62,7 @@ public class GUIWindowSpawnObject : GUIWindow {
                 total++;
             }
         }
-        if (total % 3 <= 1) {
+        if (total % 3 != 0) {
             yPos += 30;
         }
 
