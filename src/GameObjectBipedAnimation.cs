@@ -109,6 +109,8 @@ public class GameObjectBipedAnimation : MonoBehaviour, IAvatarController
 
 	private SkinnedMeshRenderer skinnedRenderer;
 
+	private Texture2D ownedSkinCopy;
+
 	protected void Awake()
 	{
 		this.entityAlive = base.transform.gameObject.GetComponent<EntityAlive>();
@@ -239,6 +241,10 @@ public class GameObjectBipedAnimation : MonoBehaviour, IAvatarController
 
 	private void AttachCollider(Transform model, string tag)
 	{
+		if (model == null)
+		{
+			return;
+		}
 		MeshCollider meshCollider = model.gameObject.AddComponent<MeshCollider>();
 		meshCollider.sharedMesh = model.GetComponent<SkinnedMeshRenderer>().sharedMesh;
 		model.gameObject.tag = tag;
@@ -519,7 +525,12 @@ public class GameObjectBipedAnimation : MonoBehaviour, IAvatarController
 	{
 		if (_bMakeACopy)
 		{
+			if (this.ownedSkinCopy != null && this.ownedSkinCopy != _newTexture)
+			{
+				Destroy(this.ownedSkinCopy);
+			}
 			this.backTexture = new Texture2D(_newTexture.width, _newTexture.height);
+			this.ownedSkinCopy = this.backTexture;
 			this.backTexture.SetPixels(_newTexture.GetPixels());
 			this.backTexture.filterMode = FilterMode.Point;
 			this.backTexture.Apply();
