@@ -99,7 +99,7 @@ public class GameStateManager
 				if (remainingTimeInRound >= 0 && ((Time.time - lastTimeUpdated) >= 1.0f))
 				{
 					int fElapsedTime = (int)(Time.time - lastTimeUpdated);
-					lastTimeUpdated = Time.time;
+					lastTimeUpdated += fElapsedTime;
 					remainingTimeInRound = remainingTimeInRound - fElapsedTime;
 					GameStats.Set(EnumGameStats.TimeLimitThisRound, remainingTimeInRound);
 					if (remainingTimeInRound < 0)
