@@ -73,6 +73,7 @@ public class ItemActionEntryRepair : BaseItemActionEntry
 			return;
 		}
 		ItemClass itemClass = ItemClass.GetForId(((XUiC_ItemStack)base.ItemController).ItemStack.itemValue.type);
+		this.state = ItemActionEntryRepair.RepairState.Available;
 		if (!XUiM_Recipes.GetRecipeIsUnlocked(itemClass.Name))
 		{
 			this.state = ItemActionEntryRepair.RepairState.RecipeLocked;
@@ -125,12 +126,10 @@ public class ItemActionEntryRepair : BaseItemActionEntry
 	// Process events when the controller is activated.
 	public override void OnActivated()
 	{
-		((XUiC_ItemStack)base.ItemController).TimeIntervalElapsedEvent += this.OnRepairTimeElapsed;
 		ItemStack itemStack = ((XUiC_ItemStack)base.ItemController).ItemStack;
 		ItemValue itemValue = itemStack.itemValue;
 		ItemClass itemClass = ItemClass.GetForId(itemValue.type);
-		// Items that list no repair tool do nothing, although the timer handler is already
-		// attached above.
+		// Items that list no repair tool do nothing.
 		if (itemClass.RepairTools == null)
 		{
 			return;
@@ -183,6 +182,8 @@ public class ItemActionEntryRepair : BaseItemActionEntry
 			}
 			else
 			{
+				((XUiC_ItemStack)base.ItemController).TimeIntervalElapsedEvent -= this.OnRepairTimeElapsed;
+				((XUiC_ItemStack)base.ItemController).TimeIntervalElapsedEvent += this.OnRepairTimeElapsed;
 				((XUiC_ItemStack)base.ItemController).ItemStack = ItemStack.Empty.Clone();
 				// Kits are removed only after the queue has accepted the recipe and the slot has
 				// been emptied.
