@@ -223,6 +223,7 @@ public class ItemActionRanged : ItemActionAttack
         }
         if (flag)
         {
+            _gun.Meta = num;
             return;
         }
         if (entity.inventory.GetItemCount(ammoItem) > 0)
@@ -239,6 +240,7 @@ public class ItemActionRanged : ItemActionAttack
                 flag = true;
             }
         }
+        _gun.Meta = num;
     }
 
     public void SwapSelectedAmmo(EntityAlive _entity, int _ammoIndex)
