@@ -64,7 +64,7 @@ public struct Lighting
 
 	public static void FromColor (Color _c, out int _sunlight, out int _blockLight)
 	{
-		_sunlight = (int) (_c.a * 256) >> 4;
+		_sunlight = Mathf.RoundToInt (_c.r * 15f);
 		_blockLight = (int) (_c.a * 256) & 15;
 	}
 }
