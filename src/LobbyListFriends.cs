@@ -71,7 +71,10 @@ public class LobbyListFriends : ServerListsInterface
 	protected IEnumerator StartRefresh()
 	{
 		yield return new WaitForSeconds(2f);
-		RefreshList();
+		if (refreshFriendListIndex >= 0)
+		{
+			RefreshList();
+		}
 	}
 
 	protected void Lobby_DataUpdate(LobbyDataUpdate_t val)
@@ -100,13 +103,13 @@ public class LobbyListFriends : ServerListsInterface
 			{
 				m_serverFound(GameServerInfo, ServerListSource.Friends);
 			}
-			// The walk advances only when a reply arrives, so at most one lobby request is
-			// outstanding.
-			if (refreshFriendListIndex >= 0)
-			{
-				refreshFriendListIndex++;
-				refreshNext();
-			}
+		}
+		// The walk advances only when a reply arrives, so at most one lobby request is
+		// outstanding.
+		if (refreshFriendListIndex >= 0)
+		{
+			refreshFriendListIndex++;
+			refreshNext();
 		}
 	}
 
@@ -120,6 +123,11 @@ public class LobbyListFriends : ServerListsInterface
 			{
 				CSteamID steamIDLobby = pFriendGameInfo.m_steamIDLobby;
 				bool requested = SteamMatchmaking.RequestLobbyData(steamIDLobby);
+				if (!requested)
+				{
+					refreshFriendListIndex++;
+					refreshNext();
+				}
 			}
 			else
 			{
