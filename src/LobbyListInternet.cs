@@ -14,6 +14,7 @@ public class LobbyListInternet : ServerListsInterface
 {
 	private GameServerFoundCallback m_serverFound;
 	private CallResult<LobbyMatchList_t> LobbyMatchListCallback;
+	private Coroutine m_refreshCoroutine;
 
 	public LobbyListInternet()
 	{
@@ -42,6 +43,11 @@ public class LobbyListInternet : ServerListsInterface
 
 	public void StopRefreshing()
 	{
+		if (m_refreshCoroutine != null)
+		{
+			SingletonMonoBehaviour<Steam>.Instance.StopCoroutine(m_refreshCoroutine);
+			m_refreshCoroutine = null;
+		}
 		if (LobbyMatchListCallback != null && LobbyMatchListCallback.IsActive())
 		{
 			LobbyMatchListCallback.Cancel();
@@ -108,7 +114,7 @@ public class LobbyListInternet : ServerListsInterface
 			}
 		}
 		// The next poll is scheduled even after an I/O failure, so polling continues.
-		Coroutine coroutine = SingletonMonoBehaviour<Steam>.Instance.StartCoroutine(StartRefresh());
+		m_refreshCoroutine = SingletonMonoBehaviour<Steam>.Instance.StartCoroutine(StartRefresh());
 	}
 
 	protected IEnumerator StartRefresh()
