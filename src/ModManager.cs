@@ -163,8 +163,20 @@ public static class ModManager
 						// the decoded image. It returns false for data it can't decode, and that
 						// file is then skipped without a log entry.
 						var texture = new Texture2D(1, 1, TextureFormat.ARGB32, false);
-						if (texture.LoadImage(File.ReadAllBytes(file)))
-							icons.Add(Path.GetFileNameWithoutExtension(file), texture);
+						var added = false;
+						try
+						{
+							if (texture.LoadImage(File.ReadAllBytes(file)))
+							{
+								icons.Add(Path.GetFileNameWithoutExtension(file), texture);
+								added = true;
+							}
+						}
+						finally
+						{
+							if (!added)
+								UnityEngine.Object.Destroy(texture);
+						}
 					}
 					catch (Exception ex)
 					{
