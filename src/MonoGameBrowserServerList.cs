@@ -138,7 +138,7 @@ public class MonoGameBrowserServerList : MonoBehaviour
 
         Steam.Masterserver.Client.RefreshList();
         TotalServers.text = string.Format("serverTotal", serverInfos.Count);
-        m_totalPageCount = (int)Mathf.Ceil((float)(serverInfos.Count / maxRowsPerPage)) + 1;
+        m_totalPageCount = (serverInfos.Count + maxRowsPerPage - 1) / maxRowsPerPage;
 
         if (m_totalPageCount == 0)
         {
@@ -387,7 +387,7 @@ public class MonoGameBrowserServerList : MonoBehaviour
     {
         currentParsedSearchText = searchText;
         TotalServers.text = string.Format("serverTotal", serverInfos.Count);        
-        m_totalPageCount = (int)Mathf.Ceil((float)(serverInfos.Count / maxRowsPerPage)) + 1;        
+        m_totalPageCount = Mathf.Max(1, (Filtering(searchText).Count + maxRowsPerPage - 1) / maxRowsPerPage);
         PageUiLabel.text = string.Format("statPage", m_currentPage + 1, m_totalPageCount);
 
         if (serverInfos.Count == 0)
