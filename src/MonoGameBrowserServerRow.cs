@@ -79,6 +79,7 @@ public partial class MonoGameBrowserServerRow : MonoBehaviour
     public void HideGameInfo()
     {
         active = false;
+        Steam.Masterserver.Client.GameServerDetailsEvent -= GameInfoResult;
         DisableChildren();
     }
 
@@ -110,6 +111,7 @@ public partial class MonoGameBrowserServerRow : MonoBehaviour
         lastClickedServerInfo = gameServerInfo;
         ConnectionManager.Instance.LastGameServerInfo = lastClickedServerInfo;
 
+        Steam.Masterserver.Client.GameServerDetailsEvent -= GameInfoResult;
         Steam.Masterserver.Client.GameServerDetailsEvent += GameInfoResult;
         Steam.Masterserver.Client.GetGameServerInfo(gameServerInfo);
 
@@ -157,6 +159,11 @@ public partial class MonoGameBrowserServerRow : MonoBehaviour
     protected void Start()
     {
         columnseventwo = transform.FindChild("sprButtonSelectedBackground").gameObject.GetComponent<UISprite>();
+    }
+
+    protected void OnDestroy()
+    {
+        Steam.Masterserver.Client.GameServerDetailsEvent -= GameInfoResult;
     }
 
     protected void Update()
