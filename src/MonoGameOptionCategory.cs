@@ -23,6 +23,8 @@ public partial class MonoGameOptionCategory : MonoBehaviour , INGuiButtonOnClick
 
     private bool isShowing;
 
+    private Color modifiedTextColor = new Color(1f, 1f, 0.55f);
+
     /// <summary>
     /// Initialise all the variables needed on spawn.
     /// </summary>
@@ -94,7 +96,7 @@ public partial class MonoGameOptionCategory : MonoBehaviour , INGuiButtonOnClick
         if(defaultCategory == true)
             this.lblCategoryName.color = Color.white;
         else
-            this.lblCategoryName.color = new Color(1f, 1f, 0.55f);
+            this.lblCategoryName.color = modifiedTextColor;
 
 
     }
@@ -104,7 +106,7 @@ public partial class MonoGameOptionCategory : MonoBehaviour , INGuiButtonOnClick
     /// </summary>
     public void SetModifiedTextColor(Color _color)
     {
-        this.lblCategoryName.color = _color;
+        this.modifiedTextColor = _color;
     }
 
 
