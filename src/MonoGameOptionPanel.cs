@@ -339,7 +339,7 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
     isSaveGame |= File.Exists(GameUtils.GetSaveGameDir() + "/main.ttw");
 
     // Check invalid characters in game name
-    Regex invalidCharactersRegex = new Regex("[" + Regex.Escape(new string(Path.GetInvalidFileNameChars())) + "+]+");
+    Regex invalidCharactersRegex = new Regex("[" + Regex.Escape(new string(Path.GetInvalidFileNameChars())) + "]+");
     bool hasInvalidChars = invalidCharactersRegex.IsMatch(gameName);
 
     UILabel duplicateTitle = DuplicateGameName.GetComponent<UILabel>();
@@ -349,15 +349,15 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
       duplicateTitle.text = Localization.Get("GameNameInvalid", string.Empty);
     } else if (!isNotEmptyString) {
       duplicateTitle.text = Localization.Get("GameNameReserved", string.Empty);
-    } else if (!isUnique) {
+    } else if (IsNewGameScreen && !isUnique) {
       duplicateTitle.text = Localization.Get("GameNameDuplicate", string.Empty);
-    } else if (!isSaveGame) {
+    } else if (!IsNewGameScreen && !isSaveGame) {
       duplicateTitle.text = "No Save File Found";
     } else if (hasInvalidChars) {
       duplicateTitle.text = "Filename has invalid characters";
     }
     // Only check if its valid if its valid.
-    bool flag = (isValidName && isNotEmptyString && isUnique && isSaveGame && !hasInvalidChars);
+    bool flag = (isValidName && isNotEmptyString && (IsNewGameScreen ? isUnique : isSaveGame) && !hasInvalidChars);
     // If its NOT valid, we want to show this field, otherwise we want to show the [world] selection text
     DuplicateGameName.gameObject.SetActive(!flag);
     MultiGameOption.gameObject.SetActive(flag);
@@ -510,6 +510,7 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
     LoadGameOptions();
     SetupGameOptions();
     SetUpGameModeOptions();
+    ChangePage();
     LoadGameOptions();
     // Re-Enable game options since we have found game prefs
     transform.parent.FindInChilds("Multiplayer").gameObject.SetActive(true);

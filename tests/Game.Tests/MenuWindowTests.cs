@@ -17,6 +17,8 @@ public class MenuWindowTests
 		Transform panel = window(EnumNGUIWindow.NewGame).Find("Primary_Panel/pnl_Game_Options");
 		Assert.Equal(3, panel.Find("Options/GameOptionPanel").childCount);
 		type(panel.Find("GameNameOption/Input/Field"), "NewGameTest");
+		panel.Find("GameNameOption").gameObject.SendMessage("OnClick");
+		Assert.True(window(EnumNGUIWindow.NewGame).Find("Primary_Panel/Multiplayer").gameObject.activeSelf);
 		click(EnumNGUIWindow.NewGame, "btn_Start");
 		Assert.False(windows.IsWindowOpen(EnumNGUIWindow.NewGame.ToString()));
 		Assert.True(GameManager.Instance.gameStateManager.IsGameStarted());
