@@ -62,6 +62,11 @@ public class MonoGameOptionRow : MonoBehaviour
 	/// </summary>
 	private bool isDropDown;
 
+	/// <summary>
+	/// True while OnClick is passing a click on to the other components of this object.
+	/// </summary>
+	private bool isForwardingClick;
+
 	Vector3 originalPosition;
 
 	public void Init(bool newGamePanel, Transform _btnStart, MonoGameOptionPanel _parentPanel)
@@ -562,7 +567,19 @@ public class MonoGameOptionRow : MonoBehaviour
 		{
 			//Send a message to whatever component that belongs to this gameobject and
 			//let it handle the input.  
-			gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			if (isForwardingClick)
+			{
+				return;
+			}
+			isForwardingClick = true;
+			try
+			{
+				gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			}
+			finally
+			{
+				isForwardingClick = false;
+			}
 			return;
 		}
 		
