@@ -446,7 +446,7 @@ public sealed class MultiBuff : Buff
                 if (attachment.Descriptor.PrefabName == _prefabName && attachment.Descriptor.TransformPath == _transformPath
                  && attachment.Descriptor.FirstPerson == firstPerson && attachment.Descriptor.ThirdPerson == thirdPerson)
                 {
-                    attachment.Descriptor.TTL = Mathf.Max(attachment.Descriptor.TTL, _duration);
+                    attachment.Descriptor.TTL = (attachment.Descriptor.TTL == 0f || _duration == 0f) ? 0f : Mathf.Max(attachment.Descriptor.TTL, _duration);
                     return;
                 }
             }
@@ -827,6 +827,7 @@ public sealed class MultiBuff : Buff
         var buffClassName = stream.ReadString();
 
         m_buffClass = MultiBuffClass.FindClass(buffClassName);
+        m_stackCount = 1;
         if (m_buffClass == null)
         {
             throw new System.NullReferenceException();
