@@ -188,7 +188,8 @@ public class MultiBuffClassAction {
 
             if (test.Mutex != null) {
                 for (int c = 0; c < valid.Count; ++c) {
-                    if (c != index && test.Mutex.Contains(valid[c].Id)) {
+                    if (c != index && test.Mutex.Contains(valid[c].Id) &&
+                        (c < index || valid[c].Mutex == null || !valid[c].Mutex.Contains(test.Id))) {
                         ok = true;
                         break;
                     }
