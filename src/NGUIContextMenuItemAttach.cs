@@ -36,7 +36,7 @@ public class NGUIContextMenuItemAttach : ContextMenuItem
 		}
 		if (!itemFound) 
 		{
-			for (int i = 0; i < 7; i++)
+			for (int i = 0; i < 8; i++)
 			{
 				if (localPlayer.inventory.GetItem (i).itemValue.Equals (controledItem))
 				{
@@ -47,12 +47,14 @@ public class NGUIContextMenuItemAttach : ContextMenuItem
 				}
 			}
 		}
+		if (!itemFound)
+			return true;
 		if (source.itemValue.Attachments == null)
 			source.itemValue.Attachments = new ItemValue[0];
 		bool attCatFound = false;
 		for (int i = 0; i < source.itemValue.Attachments.Length; i++) 
 		{
-			if (source.itemValue.Attachments [i].type == controledItem.type) 
+			if (source.itemValue.Attachments [i] != null && source.itemValue.Attachments [i].type == controledItem.type) 
 			{
 				ItemStack detachedItem = new ItemStack (source.itemValue.Attachments [i].Clone (), 1);
 				if (!localPlayer.bag.AddItem (detachedItem))
