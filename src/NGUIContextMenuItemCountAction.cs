@@ -53,7 +53,7 @@ public class NGUIContextMenuItemCountAction : ContextMenuItem
 		if ((Event.current.type == EventType.keyDown && (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))) || (Event.current.type == EventType.mouseDown && Input.GetMouseButtonDown(2)))
 		{
 			bool _close = this.ExecuteAction();
-			this.hasExecuted = true;
+			this.hasExecuted = _close;
 		}
 	}
 
