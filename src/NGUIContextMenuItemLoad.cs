@@ -31,7 +31,7 @@ public class NGUIContextMenuItemLoad : ContextMenuItem
 				string[] magTypes = (forId.Actions [i] as ItemActionRanged).MagazineItemNames;
 				for (int j = 0; j < magTypes.Length; j++) 
 				{
-					if (magTypes[j].Contains (curAmmoName)) 
+					if (magTypes[j].Trim () == curAmmoName) 
 					{
 						this.contextMenuManager.GetItemContainer ().grid.SetItemInSlot (this.contextMenuManager.GetItemContainer ().Index, ItemStack.Empty.Clone ());
 						this.contextMenuManager.GetItemContainer ().grid.UpdateContent ();
