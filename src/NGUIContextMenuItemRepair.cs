@@ -115,17 +115,16 @@ public class NGUIContextMenuItemRepair : ContextMenuItem
 		bool[] hasItemsInQuickAccess = new bool[repairItemClasses.Count];
 		for (int q = 0; q < repairItemClasses.Count; q++)
 		{
+			int haveItems = 0;
 			if (bagCount.ContainsKey (repairItemClasses [q].Id)) 
 			{
-				hasItemsInQuickAccess[q] = true;
-				continue;
+				haveItems += bagCount [repairItemClasses [q].Id];
 			}
 			if (quickAccCount.ContainsKey (repairItemClasses [q].Id)) 
 			{
-				hasItemsInQuickAccess[q] = true;
-				continue;
+				haveItems += quickAccCount [repairItemClasses [q].Id];
 			}
-			hasItemsInQuickAccess[q] = false;
+			hasItemsInQuickAccess[q] = haveItems >= repairItemCount [q];
 		}
 		bool canRepair = true;
 		for (int c = 0; c < hasItemsInQuickAccess.Length; c++) 
@@ -174,7 +173,7 @@ public class NGUIContextMenuItemRepair : ContextMenuItem
 					{
 						ItemStack stack = bagStack [bagTypeCount [repairItemClasses [m].Id] [j]];
 						int tak_item_amount = stack.count < needItems ? stack.count : needItems;
-						ItemStack takStack = new ItemStack (stack.itemValue.Clone (), tak_item_amount);
+						ItemStack takStack = new ItemStack (stack.itemValue.Clone (), repairItemCount [m] - needItems + tak_item_amount);
 						localPlayerCraftingInv.OnItemCountChanged (s, takStack.count);
 						localPlayerCraftingInv.OnItemAdded (s, takStack);
 						localPlayerCraftingInv.SetItemInSlot (s, takStack);
@@ -193,7 +192,7 @@ public class NGUIContextMenuItemRepair : ContextMenuItem
 						int tak_from_slot = quickAccTypeCount [repairItemClasses [m].Id] [j];
 						ItemStack stack = localPlayer.inventory.GetItem (tak_from_slot);
 						int tak_item_amount = stack.count < needItems ? stack.count : needItems;
-						ItemStack takStack = new ItemStack (stack.itemValue.Clone (), tak_item_amount);
+						ItemStack takStack = new ItemStack (stack.itemValue.Clone (), repairItemCount [m] - needItems + tak_item_amount);
 						localPlayerCraftingInv.OnItemCountChanged (s, takStack.count);
 						localPlayerCraftingInv.OnItemAdded (s, takStack);
 						localPlayerCraftingInv.SetItemInSlot (s, takStack);
