@@ -151,6 +151,10 @@ public class NGUIItemContextMenuLevelCraftCategoryItems : ContextMenuLevel
 					}
 				}
 			}
+			if (recipeInfo.recipe == null)
+			{
+				continue;
+			}
 			result.Add(new ContextMenuLevel.ContextMenuItemData(typeof(NGUIContextMenuItemCraftCategoryItem), new ContextMenuItemMetaData(typeof(NGUIItemContextMenuLevelCraftItem), this.GetItemName(recipeInfo.recipe.itemValueType, -1, false), string.Empty, delegate()
 			{
 				ContextMenuLevel.CraftData.selectedRecipe = recipeInfo;
