@@ -122,7 +122,7 @@ public class NGuiActionList : MonoBehaviour
 		SelectedIdx = -1;
 		for (int i = 0; _action != null && i < Actions.Count; ++i)
 		{
-			if (Actions[i].Equals(_action))
+			if (Actions[i] != null && Actions[i].Equals(_action))
 			{
 				SelectedIdx = i;
 				break;
