@@ -11,6 +11,7 @@ public class NGuiDragAndDropContainerUMA : MonoBehaviour
 		if (UICamera.currentTouchID == -1) 	c = NGuiDragAndDropItemRoot.item.GetItemStack().count;
 		else
 			if (UICamera.currentTouchID == -2) 	c = Mathf.Max(1, !Input.GetKey(KeyCode.LeftShift) ? 1 : (NGuiDragAndDropItemRoot.item.GetItemStack().count/2));
+		if (c <= 0) return;
 
 		ItemStack ist = ItemStack.Empty.Clone();
 		
