@@ -38,7 +38,7 @@ public class NGuiDragAndDropContainerVehicle : MonoBehaviour
 
 		if (success)
 		{
-			NGuiDragAndDropItemRoot.item.DecItemStack(c);
+			NGuiDragAndDropItemRoot.item.DecItemStack(1);
 			vehicleWindow.Initialize();
 		}
 	}
