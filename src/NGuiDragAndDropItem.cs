@@ -592,7 +592,7 @@ public class NGuiDragAndDropItem : MonoBehaviour
 			}
 			for (int j = 0; j < forId.RepairTools.Length; j++)
 			{
-				text += string.Format("{0}", Localization.Get(forId.RepairTools[j].Value, string.Empty));
+				text += string.Format("{0}{1}", (j > 0) ? ", " : string.Empty, Localization.Get(forId.RepairTools[j].Value, string.Empty));
 			}
 		}
 		if (forId.RepairAmount != null)
