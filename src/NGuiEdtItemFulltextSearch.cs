@@ -88,4 +88,12 @@ public class NGuiEdtItemFulltextSearch : MonoBehaviour
 			this.miscStack = null;
 		}
 	}
+
+	protected void OnDestroy()
+	{
+		if (GameManager.Instance != null)
+		{
+			GameManager.Instance.OnWorldChanged -= new GameManager.OnWorldChangedEvent(this.onWorldChanged);
+		}
+	}
 }
