@@ -379,11 +379,12 @@ public class NGuiInvGrid : MonoBehaviour
 			items[_idx] = ItemStack.Empty.Clone();
 		}
 
+		int slotIdx = _idx - curPageIdx * (row * col);
 		if (grid != null)
 		{
-			if (grid.childCount > _idx)
+			if (slotIdx >= 0 && grid.childCount > slotIdx)
 			{
-				Transform trans = grid.GetChild (_idx);
+				Transform trans = grid.GetChild (slotIdx);
 				if (trans != null)
 				{
 					Transform background = trans.FindChild("Icon");
@@ -424,11 +425,12 @@ public class NGuiInvGrid : MonoBehaviour
 			items[_idx] = _itemStack;
 		}
 
+		int slotIdx = _idx - curPageIdx * (row * col);
         if (grid != null)
 		{
-			if (grid.childCount > _idx)
+			if (slotIdx >= 0 && grid.childCount > slotIdx)
 			{
-				Transform trans = grid.GetChild (_idx);
+				Transform trans = grid.GetChild (slotIdx);
 				if (trans != null)
 				{
 					Transform background = trans.FindChild("Icon");
