@@ -68,7 +68,7 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 			this.updateOutputPreview(this.items[0].itemValue.type);
 			if (te.GetCurrentRecipe() != null && te.GetCurrentRecipe().craftingTime > 0f)
 			{
-				this.spinningIcon.fillAmount = te.GetCookingTimeLeft() / te.GetCurrentRecipe().craftingTime;
+				this.spinningIcon.fillAmount = 1f - te.GetCookingTimeLeft() / te.GetCurrentRecipe().craftingTime;
 			}
 		}
 		if (GridType == EnumCampfireGridType.Fuel)
@@ -421,6 +421,7 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 				}
 			}
 		}
+		this.te.SetInput(input);
 		this.invGridBag.UpdateContent();
 		this.invGridQuickAccess.UpdateContent();
 	}
@@ -698,6 +699,8 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 		}
 		if (this.GridType.Equals(EnumCampfireGridType.Input))
 		{
+			te.SetInput(_items);
+			SetContent(_items);
 			for (int i = 0; i < _items.Length; i++)
 			{
 				if (_items[i] != null && (!_items[i].IsEmpty() && !_items[i].itemValue.IsEmpty()) && _items[i].count > 0)
@@ -705,8 +708,6 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 					OnItemAdded(i, _items[i]);
 				}
 			}
-			te.SetInput(_items);
-			SetContent(_items);
 		}
 	}
 
