@@ -7,6 +7,14 @@ public class NGuiInvGridClearOnWorldChange : MonoBehaviour
 		GameManager.Instance.OnWorldChanged += new GameManager.OnWorldChangedEvent(this.Instance_OnWorldChanged);
 	}
 
+	protected void OnDestroy()
+	{
+		if (GameManager.Instance != null)
+		{
+			GameManager.Instance.OnWorldChanged -= new GameManager.OnWorldChangedEvent(this.Instance_OnWorldChanged);
+		}
+	}
+
 	private void Instance_OnWorldChanged(World _world)
 	{
 		if (_world != null)
