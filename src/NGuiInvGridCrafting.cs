@@ -20,6 +20,14 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 		GameManager.Instance.OnWorldChanged += this.onWorldChanged;
 	}
 
+	protected void OnDestroy()
+	{
+		if (GameManager.Instance != null)
+		{
+			GameManager.Instance.OnWorldChanged -= this.onWorldChanged;
+		}
+	}
+
 	public void Initialize()
 	{
 		NGuiInvGridCrafting.Instance = this;
@@ -210,7 +218,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 	{
 		if (this.currRecipe == null)
 		{
-			this.uiLblTimeValue.text = string.Format("{0:00}:{1}{2:00}", 0, 0, 0);
+			this.uiLblTimeValue.text = string.Format("{0:00}:{1:00}", 0, 0);
 			this.timeToNextCraft = -1f;
 			this.TotalLeftToCraft = 0;
 		}
@@ -525,7 +533,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 	{
 		float num = (this.GetModifiedRecipeTime() != 0f) ? ((float)(this.getTotalLeftToCraft() - 1) * this.GetModifiedRecipeTime() + this.timeToNextCraft) : 0f;
 		num = ((num > 0f) ? num : 0f);
-		this.uiLblTimeValue.text = string.Format("{0:00}:{1}{2:00}", (int)num / 60, ((int)num % 60 < 10) ? "0" : string.Empty, (int)num % 60);
+		this.uiLblTimeValue.text = string.Format("{0:00}:{1:00}", (int)num / 60, (int)num % 60);
 	}
 
 	protected void updateOutputCount()
@@ -790,7 +798,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 		if (!this.isCrafting)
 		{
 			this.uiLblCountValue.text = ((this.currRecipe == null) ? 0 : (this.TotalLeftToCraft * this.currRecipe.count)).ToString();
-			this.uiLblTimeValue.text = string.Format("{0:00}:{1}{2:00}", (int)num2 / 60, ((int)num2 % 60 < 10) ? "0" : string.Empty, (int)num2 % 60);
+			this.uiLblTimeValue.text = string.Format("{0:00}:{1:00}", (int)num2 / 60, (int)num2 % 60);
 		}
 		if (this.currRecipe != null)
 		{
