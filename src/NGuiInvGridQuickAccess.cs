@@ -46,6 +46,11 @@ public class NGuiInvGridQuickAccess : NGuiInvGridInventory
         }
     }
 
+    protected void OnDestroy()
+    {
+        GameStats.OnChangedDelegates -= CharacterStatChangedDelegate;
+    }
+
     private void CharacterStatChangedDelegate(EnumGameStats _enumGameStatsType, object _newValue)
     {
         if (_enumGameStatsType == EnumGameStats.GameState && (EnumGameState) _newValue == EnumGameState.Menu)
