@@ -159,7 +159,9 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
     if(CraftTime.value.Length > 0){
       float dr = 0f;
       bool result = Utils.TryParseFloat(CraftTime.value,out dr);
-      currentRecipe.craftingTime = dr;
+      if(result){
+        currentRecipe.craftingTime = dr;
+      }
     }
   }
 
@@ -230,6 +232,8 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
     }
     if(_invGrid == UtensilGridRef)
     {
+      currentRecipe = null;
+      idx = -1;
       CraftingGridRef.ClearItemStack();
       CraftedItemGridRef.ClearItemStack();
       ItemStack[] _itemStack = UtensilGridRef.GetItemStack();
@@ -264,7 +268,7 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
           r = (Recipe)content [idx].userData;
         }
         currentRecipe = r;
-        Output.text = Localization.Get (content [idx].text,string.Empty);
+        Output.text = Localization.Get (ItemClass.GetForId(_itemStack.itemValue.type).Name,string.Empty);
         r.itemValueType = _itemStack.itemValue.type;
         r.count = _itemStack.count;
         r.craftingArea = CraftingArea;
@@ -399,6 +403,7 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
     }
 
     bool ret = RecipesFromXml.SaveRecipes (Utils.GetGameDir(ModPaths.USER_PATH_MODS) + ModPaths.FILE_RECIPES);
+    if(ret)
     foreach(NGuiListItem _itemStack in Recipes){
       if(_itemStack.userData != null) {
         _itemStack.color = Color.white;
