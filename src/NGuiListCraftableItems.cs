@@ -152,11 +152,12 @@ public partial class NGuiListCraftableItems : NGuiList, INGuiButtonOnClick, INGu
 		Dictionary<ItemValue, int> inventory = GetInventoryItemValues();
 		List<NGuiListItem> nContent = new List<NGuiListItem>();
 
+		string headerText = _mySelectedCategory;
 		if(isSearching) {
-			_mySelectedCategory = Localization.Get(CompressorX.TextFilter.SmartCompress(295944), string.Empty);
+			headerText = Localization.Get(CompressorX.TextFilter.SmartCompress(295944), string.Empty);
 		}
 
-		NGuiListItem header = new NGuiListItem(_mySelectedCategory, ColorHeader, NGUIText.Alignment.Center);
+		NGuiListItem header = new NGuiListItem(headerText, ColorHeader, NGUIText.Alignment.Center);
 		header.userData = new NButtonItem(NButtonItemNames.NonButton, null, null);
 		nContent.Add(header);
 
@@ -248,7 +249,7 @@ public partial class NGuiListCraftableItems : NGuiList, INGuiButtonOnClick, INGu
 			_craftableList.Add(recipe.GetName());
 		}
 		
-		if(_mySelectedCategory == CompressorX.TextFilter.SmartCompress(291115)) {
+		if(!isSearching && _mySelectedCategory == CompressorX.TextFilter.SmartCompress(291115)) {
 			NGuiListItem scrappingStation = new NGuiListItem(string.Format(CompressorX.TextFilter.SmartCompress(199918), Localization.Get(CompressorX.TextFilter.SmartCompress(295980), string.Empty)), ColorNotCrafted);
 			NGuiListItem craftingStation = new NGuiListItem(string.Format(CompressorX.TextFilter.SmartCompress(199918), Localization.Get(CompressorX.TextFilter.SmartCompress(296011), string.Empty)), ColorNotCrafted);
 			
