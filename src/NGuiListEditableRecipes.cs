@@ -91,6 +91,14 @@ public class NGuiListEditableRecipes : NGuiList, INGuiButtonOnClick, IInvGridCha
 		List<NGuiListItem> list = this.listItems;
 		list.Sort(delegate(NGuiListItem a, NGuiListItem b)
 		{
+			if (a.userData == null)
+			{
+				return (b.userData == null) ? 0 : -1;
+			}
+			if (b.userData == null)
+			{
+				return 1;
+			}
 			return a.text.CompareTo(b.text);
 		});
 		NGuiListItem[] list2 = this.listItems.ToArray();
@@ -285,7 +293,7 @@ public class NGuiListEditableRecipes : NGuiList, INGuiButtonOnClick, IInvGridCha
 							{
 								if (recipe.ingredients.Count == recipe2.ingredients.Count)
 								{
-									if (object.ReferenceEquals(recipe.ingredients, recipe2.ingredients))
+									if (!object.ReferenceEquals(recipe, recipe2))
 									{
 										if (recipe.craftingArea == recipe2.craftingArea)
 										{
