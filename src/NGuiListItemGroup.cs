@@ -40,8 +40,15 @@ public class NGuiListItemGroup : NGuiList
 			{
 				FileInfo fileInfo = (FileInfo)obj;
 				text = fileInfo.Name;
-				GroupBlock item = GroupBlock.FromXml(text, this.creativeGrid.col, this.creativeGrid.row);
-				this.groups.Add(item);
+				try
+				{
+					GroupBlock item = GroupBlock.FromXml(text, this.creativeGrid.col, this.creativeGrid.row);
+					this.groups.Add(item);
+				}
+				catch (Exception ex2)
+				{
+					Log.Error("Failed loading group " + text + ": " + ex2.Message);
+				}
 			}
 		}
 		catch (Exception ex)
