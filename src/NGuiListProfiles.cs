@@ -51,7 +51,7 @@ public class NGuiListProfiles : NGuiList
 			list.Add(new NGuiListItem(profiles[i], new Color(222f / 255f, 206f / 255f, 163f / 255f)));
 			if (selectedProfile == profiles[i])
 			{
-				num = i;
+				num = list.Count - 1;
 			}
 		}
 		if (num == -1)
