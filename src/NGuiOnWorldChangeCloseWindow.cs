@@ -10,6 +10,14 @@ public class NGuiOnWorldChangeCloseWindow : MonoBehaviour
 		GameManager.Instance.OnWorldChanged += this.OnWorldChanged;
 	}
 
+	protected void OnDestroy()
+	{
+		if (GameManager.Instance != null)
+		{
+			GameManager.Instance.OnWorldChanged -= this.OnWorldChanged;
+		}
+	}
+
 	// Token: 0x06005A43 RID: 23107 RVA: 0x002345FC File Offset: 0x002327FC
 	private void OnWorldChanged(World _world)
 	{
