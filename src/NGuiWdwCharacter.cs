@@ -262,6 +262,12 @@ public class NGuiWdwCharacter : MonoBehaviour, IEntityBuffsChanged, INGuiButtonO
 		entity = null;
 	}
 
+	protected void OnDestroy()
+	{
+		if (GameManager.Instance != null)
+			GameManager.Instance.OnWorldChanged -= OnWorldChanged;
+	}
+
 	protected void Update()
 	{
 		if(m_Panel.alpha == 0f)
@@ -375,7 +381,7 @@ public class NGuiWdwCharacter : MonoBehaviour, IEntityBuffsChanged, INGuiButtonO
 	#region Buffs
 	public void EntityBuffAdded(Buff _buff)
 	{
-		if(_buff.IsOverriden || _buff.Icon == null) 
+		if(_buff.IsOverriden || _buff.Icon == null || _buff.Description == null || buffs.Contains(_buff)) 
 			return;
 
 		Transform newIconTransform = (Transform)Instantiate(buffGrid.transform.GetChild(0));
@@ -457,6 +463,7 @@ public class NGuiWdwCharacter : MonoBehaviour, IEntityBuffsChanged, INGuiButtonO
 		{
 			if(model2D != null)
 			{
+				umaData_OnCharacterUpdated((entity.emodel as EModelUMA).umaDynamicAvatar.umaData);
 				bRequireUpdatePreview = false;
 			}
 			else
