@@ -19,7 +19,7 @@ public class NGuiWdwConnectToServer : MonoBehaviour, IGamePrefsChangedListener, 
 				this.eacDontAskAgainButton.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
 			}
 		}
-		this.passwordWindowOkButton = window.FindInChilds("DontAskAgain_Button");
+		this.passwordWindowOkButton = this.passwordWindow.FindInChilds("DontAskAgain_Button");
 		if (this.passwordWindowOkButton)
 		{
 			this.passwordWindowOkButton.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
@@ -192,7 +192,11 @@ public class NGuiWdwConnectToServer : MonoBehaviour, IGamePrefsChangedListener, 
 		if (this.connectToServerButton.gameObject.activeSelf && _t == this.connectToServerButton)
 		{
 			GamePrefs.Set(EnumGamePrefs.ConnectToServerIP, this.serverIpInput.value);
-			GamePrefs.Set(EnumGamePrefs.ConnectToServerPort, Convert.ToInt32(this.serverPortInput.value));
+			int portValue = 0;
+			if (int.TryParse(this.serverPortInput.value, out portValue))
+			{
+				GamePrefs.Set(EnumGamePrefs.ConnectToServerPort, portValue);
+			}
 			if (SingletonMonoBehaviour<ConnectionManager>.Instance.LastGameServerInfo != null && SingletonMonoBehaviour<ConnectionManager>.Instance.LastGameServerInfo.GetValue(GameInfoBool.IsPasswordProtected))
 			{
 				if (SingletonMonoBehaviour<ConnectionManager>.Instance.LastGameServerInfo.IsPasswordCached())
@@ -226,6 +230,7 @@ public class NGuiWdwConnectToServer : MonoBehaviour, IGamePrefsChangedListener, 
 			this.activeLST.RefreshButtonEnable();
 			this.officalServerListView.gameObject.SetActive(true);
 			this.customServerListView.gameObject.SetActive(false);
+			this.switchServerListViewButtonLabel.text = "Custom Server List";
 			this.nguiWindowManager.Close(EnumNGUIWindow.ConnectToServer.ToString());
 			this.nguiWindowManager.Open(EnumNGUIWindow.TitleMenu.ToString(), true, false, true);
 		}
