@@ -664,7 +664,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         }
         int num = -1;
         int.TryParse(this.portInput.value, out num);
-        this.connectButton.enabled = (this.ipInput.value.Length > 0 && num > 0 && num < 65533);
+        this.connectButton.enabled = (this.ipInput.value.Length > 0 && num > 0 && num <= 65535);
     }
 
     public void connectToServer(string _password)
@@ -881,6 +881,10 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
 
     protected void Update()
     {
+        if (this.refreshing && !Client.IsRefreshing)
+        {
+            this.refreshing = false;
+        }
         TweenColor component = this.refreshButton.GetComponent<TweenColor>();
         component.style = ((!this.refreshing) ? UITweener.Style.Once : UITweener.Style.PingPong);
         if (this.refreshing)
