@@ -110,7 +110,7 @@ public class NGuiWdwCreateWorld : MonoBehaviour, IGamePrefsChangedListener, INGu
 		if (this.btnCreate.gameObject.activeSelf && _t == this.btnCreate)
 		{
 			this.windowManager.Close(EnumNGUIWindow.CreateWorld.ToString());
-			if (this.cbWorlds.SelectedListEntry.Trim().Contains("xuiNew"))
+			if (this.cbWorlds.SelectedListEntry != null && this.cbWorlds.SelectedListEntry.Trim().Contains("xuiNew"))
 			{
 				GameManager.Instance.windowManager.Open(EnumNGUIWindow.ContinueGame.ToString(), true, false, true);
 				return;
