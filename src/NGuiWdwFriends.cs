@@ -141,7 +141,7 @@ public class NGuiWdwFriends : MonoBehaviour, INGuiButtonOnClick
 				localPlayer.trackedFriendEntityIds.Add(this.defaultPlayer.EntityId);
 				this.gameManager.ShowTooltip("xuiPLTracked", this.getPlayerName(this.defaultPlayer));
 			}
-			else
+			else if (localPlayer != null)
 			{
 				localPlayer.trackedFriendEntityIds.Remove(this.defaultPlayer.EntityId);
 				this.gameManager.ShowTooltip("xuiPLUntracked", this.getPlayerName(this.defaultPlayer));
@@ -193,7 +193,7 @@ public class NGuiWdwFriends : MonoBehaviour, INGuiButtonOnClick
 			{
 				list.AddRange(this.listFriends.GetContent());
 			}
-			NGuiListItem nGuiListItem = new NGuiListItem((this.gameManager.World.GetEntity(otherPlayer.EntityId) as EntityPlayer).EntityName, NGuiWdwFriends.white);
+			NGuiListItem nGuiListItem = new NGuiListItem(this.getPlayerName(otherPlayer), NGuiWdwFriends.white);
 			nGuiListItem.userData = otherPlayer;
 			list.Add(nGuiListItem);
 			this.listFriends.SetContent(list.ToArray());
