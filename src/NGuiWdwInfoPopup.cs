@@ -72,7 +72,7 @@ public class NGuiWdwInfoPopup : SingletonMonoBehaviour<NGuiWdwInfoPopup>
 			if (uiContent != null)
 			{
 				uiContent.text = value;
-				if (uiContent.text.EndsWith("/n"))
+				if (uiContent.text.EndsWith("\n"))
 				{
 					uiContent.text = uiContent.text.Substring(0, uiContent.text.Length - 1);
 				}
@@ -89,7 +89,7 @@ public class NGuiWdwInfoPopup : SingletonMonoBehaviour<NGuiWdwInfoPopup>
 		uiHeader.text = _header;
 		uiContent.text = _content;
 		uiContent.trueTypeFont = ((!UseHeaderFontForContent) ? contentFont : headerFont);
-		if (uiContent.text.EndsWith("/n"))
+		if (uiContent.text.EndsWith("\n"))
 		{
 			uiContent.text = uiContent.text.Substring(0, uiContent.text.Length - 1);
 		}
