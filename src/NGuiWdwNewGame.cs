@@ -50,6 +50,7 @@ public class NGuiWdwNewGame : MonoBehaviour, IGamePrefsChangedListener, INGuiBut
 		{
 			UpdateView();
 		}
+		isFirstEnable = false;
 	}
 	
 	protected void OnOpen()
