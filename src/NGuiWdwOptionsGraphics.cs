@@ -314,7 +314,10 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 		this.hudSizePopup.value = this.hudSizeOptions[(GamePrefs.GetInt(EnumGamePrefs.OptionsHudSize) < this.hudSizeOptions.Length) ? GamePrefs.GetInt(EnumGamePrefs.OptionsHudSize) : 0];
         this.crosshairCheckbox.isChecked = GamePrefs.GetBool(EnumGamePrefs.OptionsShowCrosshair);
         this.compassCheckbox.isChecked = GamePrefs.GetBool(EnumGamePrefs.OptionsShowCompass);
-        this.cameraRecoilCheckbox.isChecked = true;
+        this.hudOpacity = GamePrefs.GetFloat(EnumGamePrefs.OptionsHudOpacity);
+        this.hudOpacitySlider.value = this.hudOpacity;
+        this.hudOpacityValueLabel.text = string.Format(A.IT.CC(187424), (int) (this.hudOpacity * 100f));
+        this.cameraRecoilCheckbox.isChecked = GamePrefs.GetBool(EnumGamePrefs.OptionsCameraRecoil);
         this.ssaoCheckbox.isChecked = GamePrefs.GetBool(EnumGamePrefs.OptionsSSAO);
         this.objectBlurCheckbox.isChecked = GamePrefs.GetBool(EnumGamePrefs.OptionsObjectBlur);
 		this.vsyncPopup.value = this.vsyncOptions[(GamePrefs.GetInt(EnumGamePrefs.OptionsVsync) < this.vsyncOptions.Length) ? GamePrefs.GetInt(EnumGamePrefs.OptionsVsync) : 0];
@@ -560,15 +563,15 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
             if (this.motionBlurOptions[iii].Equals(this.motionBlurPopup.value))
             {
                 GamePrefs.Set(EnumGamePrefs.OptionsMotionBlur, iii);
-                break;
-            }
-            else if (Camera.main != null)
-            {
-                AmplifyMotionEffect effect = Camera.main.GetComponent<AmplifyMotionEffect>();
-                if (effect != null)
+                if (Camera.main != null)
                 {
-                    effect.SetQualityLevel(GamePrefs.GetInt(EnumGamePrefs.OptionsMotionBlur));
+                    AmplifyMotionEffect effect = Camera.main.GetComponent<AmplifyMotionEffect>();
+                    if (effect != null)
+                    {
+                        effect.SetQualityLevel(GamePrefs.GetInt(EnumGamePrefs.OptionsMotionBlur));
+                    }
                 }
+                break;
             }
         }
         for (int iii = 0; iii < this.qualityPresetOptions.Length; iii++)
