@@ -207,6 +207,7 @@ public class NGuiWdwOptionsPlayer : MonoBehaviour, INGuiButtonOnClick
 
 				// advance the persistent selection forwards
 				detector.SetSelectedProfile(newSelectedProfile);
+				detector.Save();
 			}
 
             bRefreshList = true;
