@@ -136,7 +136,7 @@ public class NGuiWdwVehicle : MonoBehaviour, INGuiButtonOnClick
         {
             bounds1.Encapsulate(renderer1.sharedMesh.bounds);
         }
-        this.vehicleMeshRoot.localScale = new Vector3(1f, 600f, 600f);
+        this.vehicleMeshRoot.localScale = new Vector3(600f, 600f, 600f);
         this.vehicleMeshRoot.localPosition = Vector3.zero;
         this.vehicleMeshRoot.localRotation = Quaternion.LookRotation(Vector3.right);
         Utils.SetLayerRecursively(this.vehicleMeshRoot.gameObject, 12);
