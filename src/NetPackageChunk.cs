@@ -83,11 +83,15 @@ public class NetPackageChunk : NetPackage
 		if (chunkCluster == null)
 		{
             Log.Error(this.GetType().Name + ": cluster index " + this._chunk.ClrIdx + " not found");
+            MemoryPools.PoolChunks.FreeSync(this._chunk);
+            this._chunk = null;
 			return;
 		}
 		if (chunkCluster.GetChunkSync(this._chunk.Key) != null)
 		{
             Log.Error(this.GetType().Name + ": chunk " + this._chunk + " already there!");
+            MemoryPools.PoolChunks.FreeSync(this._chunk);
+            this._chunk = null;
 			return;
 		}
 
