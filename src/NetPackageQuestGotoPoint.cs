@@ -62,7 +62,11 @@ public class NetPackageQuestGotoPoint : NetPackage
 			Vector2 pos = Vector2.zero;
 			for (int i = 0; i < 5; i++)
 			{
-				EntityPlayer entityPlayer = GameManager.Instance.World.Players.dict[this.playerId];
+				EntityPlayer entityPlayer;
+				if (!GameManager.Instance.World.Players.dict.TryGetValue(this.playerId, out entityPlayer))
+				{
+					return;
+				}
 				float posOnly;
 				pos = GameManager.Instance.World.ChunkClusters[0].ChunkProvider.GetDynamicPrefabDecorator().GetClosestPOIToWorldPos(out posOnly, new Vector2(entityPlayer.position.x, entityPlayer.position.z), this.filter, -1);
 				if (pos.x != 0.1f && pos.y != 0.1f)
