@@ -58,7 +58,7 @@ public class NetworkCommonUNET
 		{
 			NetworkCommonUNET.UdpSocket = NetworkTransport.AddHost(topology);
 		}
-		return true;
+		return NetworkCommonUNET.UdpSocket >= 0;
 	}
 
 	public static void ShutdownNetwork()
