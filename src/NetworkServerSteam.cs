@@ -16,6 +16,7 @@ public class NetworkServerSteam : INetworkServer
 
         public int[] PingStack = new int[PING_STACK_COUNT];
         public int PingStackWriter = -1;
+        public int PingSamples = 0;
         public bool requestKeepAlive = false;
     }
 
@@ -175,6 +176,11 @@ public class NetworkServerSteam : INetworkServer
             {
                 Log.Out("P2P from " + param.m_steamIDRemote.m_SteamID.ToString());
                 SteamGameServerNetworking.AcceptP2PSessionWithUser(param.m_steamIDRemote);
+                if (serverInfoAll.ContainsKey(param.m_steamIDRemote) && serverInfoAll[param.m_steamIDRemote].status == ESteamServerInfoConnection.ACCEPTED)
+                {
+                    serverInfoAll[param.m_steamIDRemote].status = ESteamServerInfoConnection.DISCONNECTED;
+                    OnPlayerDisconnected(param.m_steamIDRemote);
+                }
                 serverInfoAll[param.m_steamIDRemote] = new ServerInfo();
                 bool accepted = CheckConnection(param.m_steamIDRemote, null);
             }
@@ -368,6 +374,7 @@ public class NetworkServerSteam : INetworkServer
         target.PingStackWriter++;
         if (target.PingStackWriter >= PING_STACK_COUNT) target.PingStackWriter = 0; // infinite round robin
         target.PingStack[target.PingStackWriter] = currentPing;
+        if (target.PingSamples < PING_STACK_COUNT) target.PingSamples++;
     }
 
     protected void OnLateUpdate()
@@ -427,7 +434,7 @@ public class NetworkServerSteam : INetworkServer
             {
                 ping += target.PingStack[i];
             }
-            return ping / PING_STACK_COUNT;
+            return ping / System.Math.Max(1, target.PingSamples);
         }
         return -1;
     }
