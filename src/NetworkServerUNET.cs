@@ -194,7 +194,10 @@ public class NetworkServerUNET : INetworkServer
 							this.OnPlayerDisconnected(num2);
 							break;
 						case NetworkEventType.DataEvent:
-							this.DataReceived(num2, channelId, num3, networkError);
+							if (networkError == NetworkError.Ok)
+							{
+								this.DataReceived(num2, channelId, num3, networkError);
+							}
 							break;
 						case NetworkEventType.BroadcastEvent:
 							Log.Out("BroadcastEvent ConnectionID:{0}. Error: {1}", new object[]
