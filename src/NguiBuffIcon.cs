@@ -104,7 +104,7 @@ public class NguiBuffIcon : MonoBehaviour
 						if (sStatRemainingTime != null)
 						{
 							//value, frequency, sStatRemainingTime
-							sContent += "\n" + string.Format("{0} {1}/s for {2}", sStatName, castMod.Value, castMod.Frequency, sStatRemainingTime);
+							sContent += "\n" + string.Format("{0} {1}/s for {3}", sStatName, castMod.Value, castMod.Frequency, sStatRemainingTime);
 						}
 						else
 						{
@@ -246,23 +246,23 @@ public class NguiBuffIcon : MonoBehaviour
 		{
 			if (_Seconds >= 23000)
 			{
-				return string.Format("{0}d {1}h", days, 9);
+				return string.Format("{0}d {1}h", days, 23);
 			}
 			else
 			{
-				return string.Format("{0}d {1}h", days, (int)Mathf.Floor((_Seconds / 24000.0f) * 10.0f + 0.5f));
+				return string.Format("{0}d {1}h", days, (int)Mathf.Floor(_Seconds / 1000.0f + 0.5f));
 			}
 		}
 
 		int hours = _Seconds / 1000;
 		_Seconds -= (hours * 1000);
-		if (_Seconds >= 900)
+		if (_Seconds >= 990)
 		{
-			return string.Format("{0}h {1}m", hours, 9);
+			return string.Format("{0}h {1}m", hours, 59);
 		}
 		else
 		{
-			return string.Format("{0}h {1}m", hours, (int)Mathf.Floor((_Seconds / 1000.0f) * 10.0f + 0.5f));
+			return string.Format("{0}h {1}m", hours, (int)Mathf.Floor((_Seconds / 1000.0f) * 60.0f + 0.5f));
 		}
 	}
 
@@ -302,8 +302,8 @@ public class NguiBuffIcon : MonoBehaviour
 	
 	protected void Update()
 	{
-		if (buff == null ||
-			(buff != null && buff.Expired == true))
+		if (m_isMouseOver && (buff == null ||
+			(buff != null && buff.Expired == true)))
 		{
 			NGuiWdwInfoPopup.Instance.Hide();
 		}
