@@ -36,7 +36,7 @@ public static class ProfilerResultsWriter
     /// Taken once when the class initializes, so every save in one run writes to the same pair of
     /// base paths.
     /// </summary>
-    private static readonly string fileNameTimeStamp = DateTime.Now.ToString("s");
+    private static readonly string fileNameTimeStamp = DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss");
     private static readonly string PathAllFrames = string.Format(@"{0}{1}_Profiles.txt", Utils.GetApplicationTempPath(), fileNameTimeStamp);
     private static readonly string PathSummary = string.Format(@"{0}{1}_Profiles_Summary.txt", Utils.GetApplicationTempPath(), fileNameTimeStamp);
 
@@ -151,7 +151,7 @@ public static class ProfilerResultsWriter
 
         // Both files are appended for period saves and overwritten for totals; WriteFile folds the
         // suffix and mode into the file name.
-        WriteFile(allFrames, PathAllFrames, "a+", _timePassedSinceReset > 0);
+        WriteFile(allFrames, PathAllFrames, "", _timePassedSinceReset > 0);
         WriteFile(summary, PathSummary, " Run", _timePassedSinceReset > 0);
     }
 
@@ -231,32 +231,32 @@ public static class ProfilerResultsWriter
     {
         _sb.AppendFormat("{0}", _entry.Name.PadRight(_itemPadding));
 
-        _sb.AppendFormat("{0}", _entry.InvocationCount);
+        _sb.AppendFormat("{0}", _entry.InvocationCount.ToString().PadRight(headerPadding));
         // Sec values times 1000 give milliseconds with up to three decimals; an entry with no
         // calls prints -1000 as its average.
-        _sb.AppendFormat("{0:0.###}", _entry.Sec_Min * 1000);
-        _sb.AppendFormat("{0:0.###}", _entry.Sec_Max * 1000);
-        _sb.AppendFormat("{0:0.###}", _entry.Sec_Avg * 1000);
+        _sb.AppendFormat("{0}", (_entry.Sec_Min * 1000).ToString("0.###").PadRight(minPadding));
+        _sb.AppendFormat("{0}", (_entry.Sec_Max * 1000).ToString("0.###").PadRight(maxPadding));
+        _sb.AppendFormat("{0}", (_entry.Sec_Avg * 1000).ToString("0.###").PadRight(avgToFramePadding));
         // Per-frame cost divides total milliseconds by the frames since reset; this is double
         // division, so zero frames gives Infinity rather than an exception.
-        _sb.AppendFormat("{0:0.###}", (_entry.Sec_Total * 1000) / ProfilerTFP.ElapsedFramesSinceReset);
-        _sb.AppendFormat("{0:0.###}", _entry.Sec_Total * 1000);
+        _sb.AppendFormat("{0}", ((_entry.Sec_Total * 1000) / ProfilerTFP.ElapsedFramesSinceReset).ToString("0.###").PadRight(headerPadding));
+        _sb.AppendFormat("{0}", (_entry.Sec_Total * 1000).ToString("0.###").PadRight(totalPadding));
 
         // Share of the period as a percentage: 50,000 µs of a 2,000,000 µs period gives 2.5.
         if (_timePassedSinceReset > 0)
-            _sb.AppendFormat("{0:0.###}", (_entry.MicroSec_Total * 100f / _timePassedSinceReset));
+            _sb.AppendFormat("{0}", (_entry.MicroSec_Total * 100f / _timePassedSinceReset).ToString("0.###").PadRight(percentagePadding));
 
         _sb.AppendFormat(lineFormat, 
-            _entry.Histogram[0],
-            _entry.Histogram[1],
-            _entry.Histogram[2],
-            _entry.Histogram[3],
-            _entry.Histogram[4],
-            _entry.Histogram[5],
-            _entry.Histogram[6],
-            _entry.Histogram[7],
-            _entry.Histogram[8],
-            _entry.Histogram[9]);
+            _entry.Histogram[0].ToString().PadRight(histogramPadding),
+            _entry.Histogram[1].ToString().PadRight(histogramPadding),
+            _entry.Histogram[2].ToString().PadRight(histogramPadding),
+            _entry.Histogram[3].ToString().PadRight(histogramPadding),
+            _entry.Histogram[4].ToString().PadRight(histogramPadding),
+            _entry.Histogram[5].ToString().PadRight(histogramPadding),
+            _entry.Histogram[6].ToString().PadRight(histogramPadding),
+            _entry.Histogram[7].ToString().PadRight(histogramPadding),
+            _entry.Histogram[8].ToString().PadRight(histogramPadding),
+            _entry.Histogram[9].ToString().PadRight(histogramPadding));
 
         _sb.AppendLine();
     }
