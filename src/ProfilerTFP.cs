@@ -232,11 +232,11 @@ public class ProfilerTFP
 		lock(dict)
 		{
         	dict.TryGetValue(_profileName, out entry);
-		}
 
-        // Stopping a name that was never started does nothing.
-        if (entry != null)
-            entry.LogCall(callTime);
+	        // Stopping a name that was never started does nothing.
+	        if (entry != null)
+	            entry.LogCall(callTime);
+		}
     }
 		
 
@@ -254,7 +254,7 @@ public class ProfilerTFP
 		{
         	dict.TryGetValue(_profileName, out entry);
 		}
-        if (entry != null)
+        if (entry != null && entry.currentStartMicroSec >= 0)
             return callTime - entry.currentStartMicroSec;
 
         return -1;
