@@ -21,6 +21,7 @@ namespace RWG2
         float f_cellOffset;
         int i_hubCellCacheCount;
         int i_hubCellGenerationDistance;
+        int i_pregenWorkers;
 
         public BaseRWGDataLoader(int _seed, IRWGDataLoader _dataLoader, bool _isClient)
         {
@@ -146,18 +147,21 @@ namespace RWG2
         public void PregenerateHubCellDataThreaded()
         {
             RDI.isPregenerating = true;
+            Interlocked.Increment(ref i_pregenWorkers);
 
             for (int x = -i_hubCellGenerationDistance; x < i_hubCellGenerationDistance; x++)
             {
                 string taskName = "RWG_Seed_" + RDI.seed.ToString() + "_Pregen_" + x.ToString();
                 if (!ThreadManager.ActiveThreads.ContainsKey(taskName))
                 {
+                    Interlocked.Increment(ref i_pregenWorkers);
                     TIList.Add(ThreadManager.StartThread(taskName,
                         new ThreadManager.ThreadFunctionDelegate(ThreadedPregenerateHubCellDataThreaded), System.Threading.ThreadPriority.Normal, x, null));
                 }
             }
 
-            RDI.isPregenerating = false;
+            if (Interlocked.Decrement(ref i_pregenWorkers) == 0)
+                RDI.isPregenerating = false;
         }
 
         private void ThreadedPregenerateHubCellDataThreaded(ThreadManager.ThreadInfo _threadInfo)
@@ -171,6 +175,9 @@ namespace RWG2
                     StoreCachedHubCell(dataLoader.CreateHubCell(new Vector2i(gridPos.x, gridPos.y), RDI, true));
                 }
             }
+
+            if (Interlocked.Decrement(ref i_pregenWorkers) == 0)
+                RDI.isPregenerating = false;
         }
 
         private Vector2 GetCellOffset(Vector2i gridPosition)
