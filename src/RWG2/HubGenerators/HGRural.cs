@@ -33,7 +33,7 @@ namespace RWG2.HubGenerators
         {
             blockSize = Vector2.one;
 
-            hubSizeInCityBlocks = new Vector2(random.NextInt((int)hubCell.HubRule.WidthMinMax.x, (int)hubCell.HubRule.WidthMinMax.y), random.NextInt((int)hubCell.HubRule.HeightMinMax.y, (int)hubCell.HubRule.HeightMinMax.y));
+            hubSizeInCityBlocks = new Vector2(random.NextInt((int)hubCell.HubRule.WidthMinMax.x, (int)hubCell.HubRule.WidthMinMax.y), random.NextInt((int)hubCell.HubRule.HeightMinMax.x, (int)hubCell.HubRule.HeightMinMax.y));
             pathWidth = hubCell.HubRule.PathRadius * 2;
             pathMaterial = hubCell.HubRule.PathMaterial;
 
@@ -224,7 +224,7 @@ namespace RWG2.HubGenerators
 
         public override void SetModifiedTerrainHeight(ref float terrainHeight, int x, int z)
         {
-            for (int i = 0; i < blocks.Count; i++)
+            for (int i = 0; i < lots.Count; i++)
             {
                 if (lots[i].Area.Contains(new Vector2(x, z)))
                 {
