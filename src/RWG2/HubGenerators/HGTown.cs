@@ -25,7 +25,7 @@ namespace RWG2.HubGenerators
             pathWidth = hubCell.HubRule.PathRadius * 2;
             pathMaterial = hubCell.HubRule.PathMaterial;
 
-			BoundingBox = new Rect(position.x - hubSizeInCityBlocks.x * blockSize.x / 2 - pathWidth, position.y - hubSizeInCityBlocks.y * blockSize.y / 2 - pathWidth, hubSizeInCityBlocks.x * blockSize.x + pathWidth, hubSizeInCityBlocks.y * blockSize.y + pathWidth);
+			BoundingBox = new Rect(position.x - hubSizeInCityBlocks.x * blockSize.x / 2 - pathWidth, position.y - hubSizeInCityBlocks.y * blockSize.y / 2 - pathWidth, hubSizeInCityBlocks.x * blockSize.x + pathWidth * 2, hubSizeInCityBlocks.y * blockSize.y + pathWidth * 2);
 
             float minHeight = 255;
             float maxHeight = -255;
@@ -85,17 +85,17 @@ namespace RWG2.HubGenerators
 							edgeLots.Add (lotJ);
 							lotsToRemove.Add (lotJ);
 						}
-						if ((int)lotJ.Area.xMin == (int)blockI.Area.xMin && lotJ.Area.width >= lotJ.Area.height) {
+						else if ((int)lotJ.Area.xMin == (int)blockI.Area.xMin && lotJ.Area.width >= lotJ.Area.height) {
 							lotJ.RoadDirection = 3;
 							edgeLots.Add (lotJ);
 							lotsToRemove.Add (lotJ);
 						}
-						if ((int)lotJ.Area.yMax == (int)blockI.Area.yMax && lotJ.Area.width <= lotJ.Area.height) {
+						else if ((int)lotJ.Area.yMax == (int)blockI.Area.yMax && lotJ.Area.width <= lotJ.Area.height) {
 							lotJ.RoadDirection = 0;
 							edgeLots.Add (lotJ);
 							lotsToRemove.Add (lotJ);
 						}
-						if ((int)lotJ.Area.yMin == (int)blockI.Area.yMin && lotJ.Area.width <= lotJ.Area.height) {
+						else if ((int)lotJ.Area.yMin == (int)blockI.Area.yMin && lotJ.Area.width <= lotJ.Area.height) {
 							lotJ.RoadDirection = 2;
 							edgeLots.Add (lotJ);
 							lotsToRemove.Add (lotJ);
