@@ -124,7 +124,7 @@ namespace RWG2.MathUtils
             {
                 return null;
             }
-            if (endIndex < 0 || endIndex > width * height)
+            if (!endFound || endIndex < 0 || endIndex >= width * height)
             {
                 return null;
             }
@@ -159,6 +159,11 @@ namespace RWG2.MathUtils
                     Neighbour navigableNeghbour = navigableNeighbours[navigableNeighbourIndex];
                     var neighbour = currentNode.position + navigableNeghbour.Offset;
                     int nextIndex = (int)(neighbour.x + neighbour.y * width);
+
+                    if (neighbour.x < 0 || neighbour.x >= width)
+                    {
+                        continue;
+                    }
 
                     if (nextIndex < 0 || nextIndex >= closedList.Length)
                     {
@@ -248,7 +253,7 @@ namespace RWG2.MathUtils
                 first = item;
                 return;
             }
-            if (first.next == null && item.cost <= first.cost)
+            if (item.cost <= first.cost)
             {
                 item.nextListElem = first;
                 first = item;
