@@ -85,9 +85,14 @@ namespace RWG2
             BinaryReader fReader = new BinaryReader(File.OpenRead(GetFileName(gridPosition.x, gridPosition.y, rwgInfo)));
 
             HubCell hubCell = new HubCell(gridPosition);
-            hubCell.Read(fReader);
-
-            fReader.Close();
+            try
+            {
+                hubCell.Read(fReader);
+            }
+            finally
+            {
+                fReader.Close();
+            }
             return hubCell;
         }
 
@@ -95,10 +100,16 @@ namespace RWG2
         {
             BinaryWriter fWriter = new BinaryWriter(File.Create(GetFileName(gridPosition.x, gridPosition.y, rwgInfo)));
 
-            hubCell.Write(fWriter);
+            try
+            {
+                hubCell.Write(fWriter);
 
-            fWriter.Flush();
-            fWriter.Close();
+                fWriter.Flush();
+            }
+            finally
+            {
+                fWriter.Close();
+            }
         }
 
         public byte[] GetHubCellBytes(Vector2i gridPosition, RWGDataInfo rwgInfo)
