@@ -57,7 +57,7 @@ namespace RWG2.PathGenerators
             {
                 if (calculateTrimming)
                 {
-                    float trimDistance = Mathf.Clamp((closestPointOnPath - RadiusSqr) / (trimDistSqr - RadiusSqr), 0f, 1f);
+                    float trimDistance = Mathf.Clamp((closestPointOnPath - RadiusSqr) / trimDistSqr, 0f, 1f);
                     trimAmount = trimDistance;
 
                     float pLerpedHeight = pointA.Height - 1.0f;
