@@ -53,7 +53,7 @@ namespace RWG2.PopulationModifiers
 
         public override void SetSeed(int _seed)
         {
-            if (this.currentSeed != _seed)
+            if (this.baseNoise == null || this.currentSeed != _seed)
             {
                 this.baseNoise = new TS_PerlinNoise(_seed);
                 this.baseNoise.setOctaves(3);
