@@ -88,7 +88,7 @@ namespace RWG2 {
     public override Vector2 GetClosestPOIToWorldPos(out float distanceOffset, Vector2 worldPos, string filter = "*", int maxSearchDist = -1) {
       Vector2 retVal = new Vector2(-0.1f, -0.1f);
 
-      int minMag = (maxSearchDist >= 0) ? maxSearchDist : 1000000000;
+      int minMag = (maxSearchDist >= 0) ? (int)Math.Min((long)maxSearchDist * maxSearchDist, int.MaxValue) : 1000000000;
 
       HubCell cell = null;
       Vector2i startCellGridPos = RWGCore.Instance.WorldPosToGridPos(worldPos);
@@ -128,7 +128,7 @@ namespace RWG2 {
               }
               
               if(bFound){
-                break;
+                continue;
               }
             }
           }
