@@ -95,6 +95,7 @@ namespace RWG2 {
         }
       }
 
+      mesh.Clear();
       mesh.vertices = newVertices.ToArray();
       mesh.triangles = newTriangles.ToArray();
       mesh.colors = newColors.ToArray();
