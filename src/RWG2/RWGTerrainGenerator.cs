@@ -131,7 +131,7 @@ namespace RWG2
             sbyte newDensity = -128;
             bool modDensity = false;
 
-            if(currentHubCell.currentCaves.Count > 0)
+            if(currentHubCell != null && currentHubCell.currentCaves.Count > 0)
             {
                 if(!_blockValue.Equals(BlockValue.Air))
                 {
@@ -170,7 +170,7 @@ namespace RWG2
             {
                 currentHubCell = RWGCore.Instance.GetBiomeCellByWorldPos(_chunk.GetWorldPos().x, _chunk.GetWorldPos().z);
             }
-            currentHubCell.CalculateChunkDetails(_chunk);
+            currentHubCell?.CalculateChunkDetails(_chunk);
 
             for (int x = 0; x < 16; ++x)
             {
@@ -179,7 +179,7 @@ namespace RWG2
                     int _blockX = _chunk.GetBlockWorldPosX(x);
                     int _blockZ = _chunk.GetBlockWorldPosZ(z);
                     HubCell newHubCell = RWGCore.Instance.GetBiomeCellByWorldPos(_blockX, _blockZ);
-                    if( currentHubCell == null || currentHubCell != newHubCell )
+                    if( newHubCell != null && currentHubCell != newHubCell )
                     {
                         newHubCell.CalculateChunkDetails(_chunk);
                         currentHubCell = newHubCell;
@@ -268,7 +268,7 @@ namespace RWG2
                                                 if (biomeLayer.m_Resources[0].Count >= 1)
                                                 {
                                                     int resourceGeneration = (int)biomeLayer.m_Resources[0][0].m_resourceGeneration;
-                                                    if (resourceGeneration == 0 || resourceGeneration == 2 || currentHubCell.currentCaves.Count > 0)
+                                                    if (resourceGeneration == 0 || resourceGeneration == 2 || (currentHubCell != null && currentHubCell.currentCaves.Count > 0))
                                                     {
                                                         empty = biomeLayer.m_Resources[0][0].m_BlockValue;
                                                     }
@@ -284,7 +284,7 @@ namespace RWG2
                                                     if (num8 < biomeLayer.SumResourceProbs[num6][l])
                                                     {
                                                         int resourceGeneration = (int)biomeLayer.m_Resources[num6][l].m_resourceGeneration;
-                                                        if (resourceGeneration == 0 || resourceGeneration == 2 || currentHubCell.currentCaves.Count > 0)
+                                                        if (resourceGeneration == 0 || resourceGeneration == 2 || (currentHubCell != null && currentHubCell.currentCaves.Count > 0))
                                                         {
                                                             empty = biomeLayer.m_Resources[num6][l].m_BlockValue;
                                                             break;
