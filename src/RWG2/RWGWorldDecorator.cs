@@ -272,7 +272,7 @@ namespace RWG2
                         continue;
                     }
 
-                    if (decoBlock.blockMaterial.IsPlant && Block.list[chunk.GetBlock(x, height, z).type].blockMaterial.FertileLevel == 0)
+                    if (decoBlock.blockMaterial.IsPlant && Block.list[chunk.GetBlock(x, height - 1, z).type].blockMaterial.FertileLevel == 0)
                     {
                         continue;
                     }
@@ -307,18 +307,18 @@ namespace RWG2
                                 else if (localX >= 16 && localZ < 16)
                                 {
                                     neighbourChunk = cXp1Z;
-                                    localX = 0;
+                                    localX -= 16;
                                 }
                                 else if (localX < 16 && localZ >= 16)
                                 {
                                     neighbourChunk = cXZp1;
-                                    localZ = 0;
+                                    localZ -= 16;
                                 }
                                 else
                                 {
                                     neighbourChunk = cXp1Zp1;
-                                    localX = 0;
-                                    localZ = 0;
+                                    localX -= 16;
+                                    localZ -= 16;
                                 }
 
                                 EnumDecoAllowed neighbourDecoAllowed = neighbourChunk.GetDecoAllowedAt(localX, localZ);
@@ -574,18 +574,18 @@ namespace RWG2
                                 else if (localX >= 16 && localZ < 16)
                                 {
                                     neighbourChunk = cXp1Z;
-                                    localX = 0;
+                                    localX -= 16;
                                 }
                                 else if (localX < 16 && localZ >= 16)
                                 {
                                     neighbourChunk = cXZp1;
-                                    localZ = 0;
+                                    localZ -= 16;
                                 }
                                 else
                                 {
                                     neighbourChunk = cXp1Zp1;
-                                    localX = 0;
-                                    localZ = 0;
+                                    localX -= 16;
+                                    localZ -= 16;
                                 }
 
                                 EnumDecoAllowed decoAllowedAt = neighbourChunk.GetDecoAllowedAt(localX, localZ);
