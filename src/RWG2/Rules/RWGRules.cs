@@ -163,7 +163,7 @@ namespace RWG2.Rules
                 FilterData fd = CellRules[st];
                 if (fd.HasGridPosition)
                 {
-                    if (fd.GridPosition == vGridPos)
+                    if (fd.GridPosition == vGridPos && RWGRules.Instance.CellRules.ContainsKey(st))
                         return RWGRules.Instance.CellRules[st];
                 }
 
@@ -175,13 +175,14 @@ namespace RWG2.Rules
                 return null;
             }
 
+            double d_rand = rng.NextDouble();
             float f_step = 0;
             foreach (string st in CellRules.Keys)
             {
                 FilterData fd = CellRules[st];
                 f_step += fd.Probability / f_probTemp;
 
-                if (rng.NextDouble() < f_step)
+                if (d_rand < f_step)
                 {
                     if (RWGRules.Instance.CellRules.ContainsKey(st))
                         return RWGRules.Instance.CellRules[st];
