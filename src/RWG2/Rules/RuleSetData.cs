@@ -33,11 +33,12 @@ namespace RWG2.Rules {
 			    return null;
 
 			float p = 0;
+			double r = rand.NextDouble();
 			foreach (string ruleName in HubRules.Keys) {
 				float prob = HubRules[ruleName];
 				p += prob / probSum;
 				
-				if (rand.NextDouble() < p) {
+				if (r < p) {
 					if (RWGRules.Instance.HubRules.ContainsKey(ruleName)) {
 						return RWGRules.Instance.HubRules[ruleName];
 					}
@@ -58,11 +59,12 @@ namespace RWG2.Rules {
 				return null;
 
 			float p = 0;
+			double r = rand.NextDouble();
 			foreach (string ruleName in WildernessRules.Keys) {
 				float prob = WildernessRules[ruleName];
 				p += prob / probSum;
 
-				if (rand.NextDouble() < p) {
+				if (r < p) {
 					if (RWGRules.Instance.WildernessRules.ContainsKey(ruleName)) {
 						return RWGRules.Instance.WildernessRules[ruleName];
 					}
@@ -103,11 +105,12 @@ namespace RWG2.Rules {
 				return null;
 			
 			float p = 0;
+			double r = rand.NextDouble();
 			foreach(string ruleName in PrefabSpawnRules.Keys){
 				float prob = PrefabSpawnRules[ruleName].Probability;
 				p += prob / probSum;
 
-				if (rand.NextDouble() < p) {
+				if (r < p) {
 					if(RWGRules.Instance.PrefabSpawnRules.ContainsKey(ruleName))
 						return RWGRules.Instance.PrefabSpawnRules[ruleName];
 				}
@@ -140,11 +143,12 @@ namespace RWG2.Rules {
 				return null;
 
 			float p = 0;
+			double r = rand.NextDouble();
 			foreach(string ruleName in PrefabSpawnRules.Keys){
 				float prob = PrefabSpawnRules[ruleName].Probability;
 				p += prob / probSum;
 
-				if (rand.NextDouble() < p) {
+				if (r < p) {
 					if(RWGRules.Instance.PrefabSpawnRules.ContainsKey(ruleName))
 						return RWGRules.Instance.PrefabSpawnRules[ruleName];
 				}
@@ -253,7 +257,7 @@ namespace RWG2.Rules {
 		public void ResetCounters(){
 			SpawnedCount = 0;
 
-			if (FilteredList) {
+			if (FilteredList && RWGRules.Instance.PrefabSpawnRules.ContainsKey (this.Name)) {
 				for (int j = 0; j < RWGRules.Instance.PrefabSpawnRules [this.Name].prefabs.Count; j++) {
 					RWGRules.Instance.PrefabSpawnRules [this.Name].prefabs [j].ResetCounters ();
 				}
