@@ -23,7 +23,7 @@ public class RandomWorldGenerator
             while (n > 1)
             {
                 n--;
-                int k = rng.Next(0, n) % n;
+                int k = rng.Next(0, n + 1);
                 T value = list[k];
                 list[k] = list[n];
                 list[n] = value;
@@ -100,7 +100,7 @@ public class RandomWorldGenerator
         public static UnityEngine.Vector2 GetLineNormalBackward(UnityEngine.Vector2 pointA, UnityEngine.Vector2 pointB)
         {
             UnityEngine.Vector2 result = GetLineNormalForward(pointA, pointB);
-            result = new UnityEngine.Vector2(result.y, result.x);
+            result = new UnityEngine.Vector2(-result.x, -result.y);
             return result;
         }
 
@@ -148,7 +148,7 @@ public class RandomWorldGenerator
 
         public static UnityEngine.Vector2 GetLineNormalBackward(UnityEngine.Vector2 pointA)
         {
-            var forward = new UnityEngine.Vector2(pointA.y, pointA.x);
+            var forward = new UnityEngine.Vector2(-pointA.x, -pointA.y);
             return forward;
         }
 
