@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security;
 using System.Xml;
 
 
@@ -96,19 +97,21 @@ public class RecipesFromXml
         StreamWriter streamWriter;
         // The StreamWriter constructor overwrites any existing file.
         streamWriter = new StreamWriter(_filename);
+        try
+        {
         streamWriter.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
         streamWriter.WriteLine("<recipes>");
         foreach (Recipe recipe in CraftingManager.GetAllRecipes())
         {
-            string nameAttribute = " name=\"" + recipe.GetName() + "\"";
+            string nameAttribute = " name=\"" + SecurityElement.Escape(recipe.GetName()) + "\"";
             string countAttribute = " count=\"" + recipe.count + "\"";
             // The bool is written through ToString, so it appears as "True" or "False".
             string scrapableAttribute = " scrapable=\"" + recipe.scrapable + "\"";
-            string tooltipAttribute = (recipe.tooltip == null) ? string.Empty : (" tooltip=\"" + recipe.tooltip + "\"");
+            string tooltipAttribute = (recipe.tooltip == null) ? string.Empty : (" tooltip=\"" + SecurityElement.Escape(recipe.tooltip) + "\"");
             // A tool id of 0 means no tool, so the attribute is left out; otherwise the id is
             // written as the item name.
             string toolAttribute = (recipe.craftingToolType == 0) ? string.Empty : (" tool=\"" + ItemClass.GetForId(recipe.craftingToolType).GetItemName() + "\"");
-            string workstationAttribute = (recipe.craftingArea == null || recipe.craftingArea.Length <= 0) ? string.Empty : (" workstation=\"" + recipe.craftingArea + "\"");
+            string workstationAttribute = (recipe.craftingArea == null || recipe.craftingArea.Length <= 0) ? string.Empty : (" workstation=\"" + SecurityElement.Escape(recipe.craftingArea) + "\"");
             // Attributes are written in the order name, count, scrapable, tooltip, workstation,
             // tool.
             streamWriter.WriteLine(string.Format("\t<recipe{0}{1}{2}{3}{4}{5}>", new object[]
@@ -153,7 +156,11 @@ public class RecipesFromXml
         }
         streamWriter.WriteLine("</recipes>");
         streamWriter.Flush();
+        }
+        finally
+        {
         streamWriter.Close();
+        }
         // The method returns true whenever it finishes without throwing.
         return true;
     }
