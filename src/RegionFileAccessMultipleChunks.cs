@@ -166,7 +166,7 @@ public class RegionFileAccessMultipleChunks : RegionFileAccessSingleChunks
 
         FileInfo[] files = d.GetFiles("*.7tr");
         float filesLenght = files.Length;
-        int counter = -1;
+        int counter = 0;
 
         foreach (FileInfo f in files)
         {
