@@ -146,7 +146,7 @@ public class RenderChunkMeshToTexture {
             max = new Vector3(-1000f, -1000f, -1000f)
         };
         foreach (MeshFilter meshFilter in model.GetComponentsInChildren<MeshFilter>()) {
-            foreach (Vector3 vector3 in meshFilter.mesh.vertices) {
+            foreach (Vector3 vector3 in meshFilter.sharedMesh.vertices) {
                 // MultiplyVector applies the renderer's rotation and scale but no translation, so
                 // each mesh's vertices are placed about the origin rather than at their child
                 // offsets.
@@ -279,6 +279,17 @@ public class RenderChunkMeshToTexture {
         // it is destroyed.
         goCamera.GetComponent<Camera>().targetTexture = null;
         RenderTexture.active = null;
+        for (int i = 0; i < this.meshFilters.Length; i++) {
+            Mesh mesh = this.meshFilters[i][0].sharedMesh;
+            if (mesh != null) {
+                if (Application.isEditor) {
+                    UnityEngine.Object.DestroyImmediate(mesh);
+                }
+                else {
+                    UnityEngine.Object.Destroy(mesh);
+                }
+            }
+        }
         // In a player, Destroy removes objects at the end of the frame; the editor path uses
         // DestroyImmediate because Destroy is not allowed in edit mode. The child mesh objects go
         // with goBlockBase.
