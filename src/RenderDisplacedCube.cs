@@ -16,6 +16,7 @@ public class RenderDisplacedCube
 	private Shader previewShader;
 	private float blockPlacementTime;
 	private Material blockPreviewMaterial;
+	private MaterialPropertyBlock holoPropertyBlock = new MaterialPropertyBlock();
 	private float previewAlpha;
 	private float previewVis;
 	private BlockValue holoBlockValue;
@@ -355,7 +356,7 @@ public class RenderDisplacedCube
 				}
 				bool flag2 = Block.list[holoBlockValue.type].CanPlaceBlockAt(_world, clrIdx, _focusBlockPos, _holoBlockValue);
 				bool flag3 = Block.list[_holoBlockValue.type].IndexName == A.IT.CC(186547);
-				float num = 4f / (float)chunkCluster.BlockSize;
+				float num = 1f / (float)chunkCluster.BlockSize;
 				focusCubeParent.localScale = new Vector3(num, num, num);
 				if ((bool)template)
 				{
@@ -390,8 +391,10 @@ public class RenderDisplacedCube
 				Renderer[] componentsInChildren = holoItem.GetComponentsInChildren<Renderer>();
 				foreach (Renderer renderer in componentsInChildren)
 				{
-					renderer.material.SetFloat(A.IT.CC(311783), value);
-					renderer.material.SetFloat(A.IT.CC(311810), (!flag2) ? 1f : 0f);
+					renderer.GetPropertyBlock(holoPropertyBlock);
+					holoPropertyBlock.SetFloat(A.IT.CC(311783), value);
+					holoPropertyBlock.SetFloat(A.IT.CC(311810), (!flag2) ? 1f : 0f);
+					renderer.SetPropertyBlock(holoPropertyBlock);
 				}
 				if (chunkCluster != null)
 				{

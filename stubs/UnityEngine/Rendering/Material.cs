@@ -132,4 +132,24 @@ namespace UnityEngine
 			}
 		}
 	}
+
+	// Per-renderer property values, kept as given; no shader reads them.
+	public class MaterialPropertyBlock
+	{
+		private readonly Dictionary<int, float> floats = new Dictionary<int, float>();
+
+		public void SetFloat(string _name, float _value)
+		{
+			this.floats[Shader.PropertyToID(_name)] = _value;
+		}
+
+		public void CopyFrom(MaterialPropertyBlock _other)
+		{
+			this.floats.Clear();
+			foreach (KeyValuePair<int, float> pair in _other.floats)
+			{
+				this.floats[pair.Key] = pair.Value;
+			}
+		}
+	}
 }

@@ -11,6 +11,7 @@ namespace UnityEngine
 		public bool receiveShadows = true;
 		public bool useLightProbes = true;
 		public ReflectionProbeUsage reflectionProbeUsage = ReflectionProbeUsage.BlendProbes;
+		private readonly MaterialPropertyBlock propertyBlock = new MaterialPropertyBlock();
 
 		public Material sharedMaterial
 		{
@@ -29,6 +30,16 @@ namespace UnityEngine
 		{
 			get { return this.sharedMaterials; }
 			set { this.sharedMaterials = value; }
+		}
+
+		public void GetPropertyBlock(MaterialPropertyBlock _block)
+		{
+			_block.CopyFrom(this.propertyBlock);
+		}
+
+		public void SetPropertyBlock(MaterialPropertyBlock _block)
+		{
+			this.propertyBlock.CopyFrom(_block);
 		}
 
 		public bool castShadows
