@@ -173,7 +173,7 @@ public class GUIWindowConsole : GUIWindow
 		}
 		if (GUI.Button(new Rect(x + width - 50, height, 50f, 23f), "tooltipSend"))
 		{
-			CloseConsole();
+			ExecuteCommand();
 			return;
 		}
 		if (Event.current.isKey)
