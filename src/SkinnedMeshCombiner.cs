@@ -53,6 +53,10 @@ public class SkinnedMeshCombiner : MonoBehaviour
 			{
 				textures.Add(skinnedRenderer.GetComponent<Renderer>().material.mainTexture as Texture2D);
 			}
+			else
+			{
+				textures.Add(Texture2D.whiteTexture);
+			}
 			CombineInstance combineInstance = default(CombineInstance);
 			combineInstance.mesh = skinnedRenderer.sharedMesh;
 			vertexCounts[i] = combineInstance.mesh.vertexCount;

@@ -1,5 +1,6 @@
 // Stands in for the engine (UnityEngine): textures. Texture2D keeps a real pixel array (row 0 at the bottom); render targets hold nothing.
 using System;
+using System.Linq;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -24,6 +25,22 @@ namespace UnityEngine
 		public Texture2D(int _width, int _height, TextureFormat _format, bool _mipmap)
 		{
 			this.Reset(_width, _height);
+		}
+
+		private static Texture2D white;
+
+		// A small all-white texture, made once.
+		public static Texture2D whiteTexture
+		{
+			get
+			{
+				if (white == null)
+				{
+					white = new Texture2D(4, 4);
+					white.SetPixels(Enumerable.Repeat(Color.white, 16).ToArray());
+				}
+				return white;
+			}
 		}
 
 		public Color GetPixel(int _x, int _y)
