@@ -110,6 +110,7 @@ public abstract class StatModifier
         categories = (EnumBuffCategoryFlags)stream.ReadInt32();
         // Version 1 layout after the categories is two floats, duration then ttl. Versions 2 and 3
         // go straight to the timer. Version 4 adds the stack count before the timer.
+        stackCount = 1;
         if(version==1) {
             // Old binaries stored duration and TTL as floats, not as timers. Convert them into timer types.
             float duration = stream.ReadSingle();
