@@ -45,6 +45,7 @@ public class StaticEntitySpawnerDecorator : ISelectionBoxCallback, IDynamicDecor
 				streamWriter.WriteLine("\t\t<spawner class=\"" + item.entitySpawnerClassName + "\" position=\"" + item.position + "\" size=\"" + item.size + "\" triggerDiameter=\"" + item.triggerDiameter + "\" />");
 			}
 			streamWriter.WriteLine("\t</spawners>");
+			streamWriter.WriteLine("</spawners>");
 			streamWriter.Close();
 			return true;
 		}
