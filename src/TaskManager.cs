@@ -129,7 +129,15 @@ public class TaskManager
     private static void Execute(ThreadManager.TaskInfo _task)
     {
         UserData userData = _task.parameter as UserData;
-        userData.execute();
+        try
+        {
+            userData.execute();
+        }
+        catch
+        {
+            DecrementGroupCounts(userData);
+            throw;
+        }
         if (userData.complete != null)
         {
             callbackManager.Add(userData);
