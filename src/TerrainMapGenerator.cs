@@ -58,11 +58,11 @@ public class TerrainMapGenerator
                 int blockX = (tempRegionStartX + x) * RESULUTION_FACTOR;
                 int blockZ = (tempRegionStartZ + z) * RESULUTION_FACTOR;
 
-                long key = WorldChunkCache.MakeChunkKey(blockX / 16, blockZ / 16);
+                long key = WorldChunkCache.MakeChunkKey(blockX >> 4, blockZ >> 4);
 
                 if (!requestedChunks.Contains(key)) {
                     requestedChunks.Add(key);
-                    _chunkProvider.RequestChunk(blockX / 16, blockZ / 16);
+                    _chunkProvider.RequestChunk(blockX >> 4, blockZ >> 4);
                 }
             }
         }
@@ -93,7 +93,7 @@ public class TerrainMapGenerator
                 int blockX = (tempRegionStartX + x) * RESULUTION_FACTOR;
                 int blockZ = (tempRegionStartZ + z) * RESULUTION_FACTOR;
 
-                long key = WorldChunkCache.MakeChunkKey(blockX / 16, blockZ / 16);
+                long key = WorldChunkCache.MakeChunkKey(blockX >> 4, blockZ >> 4);
 
                 // This chunk is non-null only because the wait loop confirmed every key this
                 // column maps to.
@@ -192,8 +192,8 @@ public class TerrainMapGenerator
 
         float pointA = heightmap[x + x0 + (z + z0) * (WIDTH + 1)] - groundDensitiesAvg[x + x0 + (z + z0) * (WIDTH + 1)];
         float pointB = heightmap[x + x1 + (z + z1) * (WIDTH + 1)] - groundDensitiesAvg[x + x1 + (z + z1) * (WIDTH + 1)];
-        Vector3 p1 = new Vector3(x0, pointB, z0) - new Vector3(0, basePointA, 0);
-        Vector3 p2 = new Vector3(x1, pointA, z1) - new Vector3(0, basePointA, 0);
+        Vector3 p1 = new Vector3(x0, pointA, z0) - new Vector3(0, basePointA, 0);
+        Vector3 p2 = new Vector3(x1, pointB, z1) - new Vector3(0, basePointA, 0);
         normal = Vector3.Cross(p1, p2);
         normal = normal.normalized;
         return normal;
