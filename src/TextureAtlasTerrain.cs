@@ -25,7 +25,7 @@ public class TextureAtlasTerrain : TextureAtlasBlocks
 		if (flag)
 		{
 			// The arrays are sized to uvMapping even when textures are not loaded, leaving their
-			// entries null. Cleanup iterates them, so it needs a successful load first.
+			// entries null. Cleanup skips null arrays and null entries.
 			this.diffuse = new Texture2D[this.uvMapping.Length];
 			this.normal = new Texture2D[this.uvMapping.Length];
 			this.specular = new Texture2D[this.uvMapping.Length];
@@ -56,21 +56,27 @@ public class TextureAtlasTerrain : TextureAtlasBlocks
 				}
 			}
 		}
-		return true;
+		return flag;
 	}
 
 	public override void Cleanup()
 	{
 		base.Cleanup();
-		for (int i = 0; i < this.diffuse.Length; i++)
+		for (int i = 0; this.diffuse != null && i < this.diffuse.Length; i++)
 		{
-			Resources.UnloadAsset(this.diffuse[i]);
+			if (this.diffuse[i] != null)
+			{
+				Resources.UnloadAsset(this.diffuse[i]);
+			}
 		}
-		for (int i = 0; i < this.normal.Length; i++)
+		for (int i = 0; this.normal != null && i < this.normal.Length; i++)
 		{
-			Resources.UnloadAsset(this.normal[i]);
+			if (this.normal[i] != null)
+			{
+				Resources.UnloadAsset(this.normal[i]);
+			}
 		}
-		for (int i = 0; i < this.specular.Length; i++)
+		for (int i = 0; this.specular != null && i < this.specular.Length; i++)
 		{
 			// Specular entries may be null and are skipped.
 			if (this.specular[i] != null)
