@@ -23,6 +23,14 @@ public class UIAtlasShaderWrapper : UIAtlas
 		}
 	}
 	
+	void OnDestroy()
+	{
+		if (baseAtlas is DynamicUIAtlas)
+		{
+			(baseAtlas as DynamicUIAtlas).AtlasUpdatedEv -= AtlasUpdatedHandler;
+		}
+	}
+	
 	void AtlasUpdatedHandler()
 	{
 		spriteMaterial.mainTexture = baseAtlas.texture;
