@@ -143,7 +143,7 @@ public class UICountInput : MonoBehaviour
 			{
 				increasePressed = true;
 			}
-			else
+			else if (Event.current.delta.y > 0.0f)
 			{
 				decreasePressed = true;
 			}
