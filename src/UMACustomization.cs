@@ -358,13 +358,14 @@ public partial class UMACustomization : MonoBehaviour, INGuiButtonOnClick
 
             isMale = archetype.IsMale;
             umaDna = archetype.Dna;
+            DefineSlots();
         }
         else
         {
             umaDna = umaData.umaRecipe.GetDna<UMADnaHumanoid>();
+            RegenerateUMAShapes();
         }
 
-        RegenerateUMAShapes();
         ReceiveValues();
 
         if (umaDna != null) {
@@ -585,6 +586,10 @@ public partial class UMACustomization : MonoBehaviour, INGuiButtonOnClick
         // Cambiar los valores del avatar generico
         PlayerProfile pp = PlayerProfile.LoadLocalProfile();
         Archetype archetype = Archetypes.Instance.GetArchetype(pp.Archetype);
+        if (archetype == null)
+        {
+            archetype = Archetypes.Instance.GetArchetype((pp.IsMale) ? "MaleMain" : "FemaleMain");
+        }
 
         PlayerProfile profile = new PlayerProfile();
 
