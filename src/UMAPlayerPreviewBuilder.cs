@@ -33,7 +33,7 @@ public class UMAPlayerPreviewBuilder : MonoBehaviour {
 					if(!smr.materials[i].HasProperty("_Color"))
 						continue;
 					if(smr.materials[i].color==Color.white)
-						return;
+						continue;
 					smr.materials[i].color = Color.white;
 				}
 			}
