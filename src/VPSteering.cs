@@ -62,9 +62,11 @@ public class VPSteering : VehiclePart {
             }                                       
         }
         if (IsBroken()) {
-            vehicle.HandleVehicleAction(Vehicle.Action.SetBrakingPower, 0f);
-            vehicle.HandleVehicleAction(Vehicle.Action.SetSteering, 0f);
-            vehicle.HandleVehicleAction(Vehicle.Action.SetMaxSteeringAngle, 0f);
+            if (vehicle.BrakingPower != 1f || vehicle.Steering != 0f || vehicle.MaxSteeringAngle != 0f) {
+                vehicle.HandleVehicleAction(Vehicle.Action.SetBrakingPower, 1f);
+                vehicle.HandleVehicleAction(Vehicle.Action.SetSteering, 0f);
+                vehicle.HandleVehicleAction(Vehicle.Action.SetMaxSteeringAngle, 0f);
+            }
         } else {
             base.Update(_dt);
         }
