@@ -187,6 +187,10 @@ public class VehiclePart {
         if(itemValue.type == 0) {
             return 0.0f;
         }
+        // A MaxUseTimes of 0 means the item never wears out.
+        if(itemValue.MaxUseTimes == 0) {
+            return 1.0f;
+        }
         // For example, UseTimes 25 of MaxUseTimes 100 gives 0.75.
         return 1.0f - ((float)itemValue.UseTimes / (float)itemValue.MaxUseTimes);
     }
