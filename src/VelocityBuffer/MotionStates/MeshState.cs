@@ -44,7 +44,7 @@ namespace VelocityBuffer.MotionStates
 		{
 			MeshFilter filter = m_obj.GetComponent<MeshFilter>();
 			// if there is no mesh, flag registered object for removal
-			if ( filter == null || filter.mesh == null )
+			if ( filter == null || filter.sharedMesh == null )
 			{
 				Debug.LogError( "[AmplifyMotion] No mesh was assigned to " + m_obj.name );
 				m_error = true;
@@ -54,13 +54,13 @@ namespace VelocityBuffer.MotionStates
 			base.Initialize();
 
 			// cache for counting
-			m_mesh = filter.mesh;
+			m_mesh = filter.sharedMesh;
 
 			// cache materials with its passes for drawing
 			m_materials = m_renderer.sharedMaterials;
 			m_multipassMask = new bool[ m_materials.Length ];
 			for ( int i = 0; i < m_materials.Length; i++ )
-				m_multipassMask[ i ] = m_materials[ i ].GetTag( "ForceNoShadowCasting", false ) == "True";
+				m_multipassMask[ i ] = m_materials[ i ].GetTag( "RenderType", false ) == "TransparentCutout" && m_materials[ i ].HasProperty( "_Cutoff" );
 
 			m_prevIsVisible = false;
 		}
