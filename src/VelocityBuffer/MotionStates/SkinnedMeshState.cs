@@ -164,7 +164,7 @@ namespace VelocityBuffer.MotionStates
 			m_materials = m_skin.sharedMaterials;
 			m_multipassMask = new bool[ m_materials.Length ];
 			for ( int i = 0; i < m_materials.Length; i++ )
-				m_multipassMask[ i ] = m_materials[ i ].GetTag( "ForceNoShadowCasting", false ) == "True";
+				m_multipassMask[ i ] = m_materials[ i ].GetTag( "RenderType", false ) == "TransparentCutout" && m_materials[ i ].HasProperty( "_Cutoff" );
 
 			m_completionEvent = new ManualResetEvent( false );
 			m_waitForCompletion = false;
@@ -185,6 +185,8 @@ namespace VelocityBuffer.MotionStates
 		{
 			WaitForAsyncComplete();
 			UnityEngine.Object.Destroy( m_mesh );
+			if ( m_completionEvent != null && !m_waitForCompletion )
+				m_completionEvent.Close();
 		}
 
 		/// <summary>
