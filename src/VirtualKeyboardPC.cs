@@ -32,6 +32,12 @@ public class VirtualKeyboardPC : VirtualKeyboard
             throw new Exception("Tried to destroy singleton when none existed.");
         }
 
+        if (Instance.m_GamepadTextInputDismissed != null)
+        {
+            Instance.m_GamepadTextInputDismissed.Dispose();
+            Instance.m_GamepadTextInputDismissed = null;
+        }
+
         Instance = null;
     }
 
@@ -58,7 +64,7 @@ public class VirtualKeyboardPC : VirtualKeyboard
         Action<bool, string> textReceived = m_textReceivedCallback;
         m_textReceivedCallback = null;
         string text;
-        bool recievedTextResult = SteamUtils.GetEnteredGamepadTextInput(out text, 123);
+        bool recievedTextResult = SteamUtils.GetEnteredGamepadTextInput(out text, SteamUtils.GetEnteredGamepadTextLength() + 1);
         Log.Out("Recieved text result: " + recievedTextResult + " Submitted: " + _result.m_bSubmitted + " with value: " + text);
 
         if (textReceived != null)

@@ -32,6 +32,15 @@ namespace Steamworks
 			return new Callback<T>(_func);
 		}
 
+		// Unregisters the handler: it gets nothing more.
+		public void Dispose()
+		{
+			lock (registered)
+			{
+				registered.RemoveAll(_ref => !_ref.TryGetTarget(out Callback<T> callback) || callback == this);
+			}
+		}
+
 		// Not Steamworks API: delivers _param to every live handler of T, as the service would; returns how many got it.
 		public static int Raise(T _param)
 		{

@@ -180,6 +180,12 @@ namespace Steamworks
 			return false;
 		}
 
+		// No text input is ever shown, so none was entered.
+		public static uint GetEnteredGamepadTextLength()
+		{
+			return 0;
+		}
+
 		public static bool GetEnteredGamepadTextInput(out string _text, uint _textSize)
 		{
 			_text = string.Empty;
