@@ -62,8 +62,10 @@ public class WebServer
                             ctx.Response.ContentEncoding = Encoding.UTF8;
                             ctx.Response.OutputStream.Write(buf, 0, buf.Length);
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            Log.Exception(ex);
+                            try { ctx.Response.StatusCode = (int)HttpStatusCode.InternalServerError; } catch { }
                         }
                         finally
                         {
