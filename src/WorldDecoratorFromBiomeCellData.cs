@@ -412,7 +412,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 				{
 					continue;
 				}
-				if (decoBlock.blockMaterial.IsPlant && Block.list[chunk.GetBlock(cx, height, cz).type].blockMaterial.FertileLevel == 0)
+				if (decoBlock.blockMaterial.IsPlant && Block.list[chunk.GetBlock(cx, height - 1, cz).type].blockMaterial.FertileLevel == 0)
 				{
 					continue;
 				}
@@ -448,18 +448,18 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 							else if (localX >= 16 && localZ < 16)
 							{
 								neighborChunk = cXp1Z;
-								localX = 0;
+								localX -= 16;
 							}
 							else if (localX < 16 && localZ >= 16)
 							{
 								neighborChunk = cXZp1;
-								localZ = 0;
+								localZ -= 16;
 							}
 							else
 							{
 								neighborChunk = cXp1Zp1;
-								localX = 0;
-								localZ = 0;
+								localX -= 16;
+								localZ -= 16;
 							}
 							EnumDecoAllowed neighborDecoAllowed = neighborChunk.GetDecoAllowedAt(localX, localZ);
 							// Cells in the inner square of side 2 * smallRadius + 1 also accept
@@ -477,8 +477,8 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 								fits = false;
 								break;
 							}
-							int worldX = blockWorldPosX + cx + radius + dx;
-							int worldZ = blockWorldPosZ + cz + radius + dz;
+							int worldX = blockWorldPosX + radius + dx;
+							int worldZ = blockWorldPosZ + radius + dz;
 							float subBiomeFactor;
 							BiomeDefinition biomeAt = biomeProvider.GetBiomeAt(worldX, worldZ, out subBiomeFactor);
 							int subBiomeIdxAt = biomeProvider.GetSubBiomeIdxAt(biomeAt, worldX, neighborChunk.GetTerrainHeight(localX, localZ), worldZ, subBiomeFactor);
@@ -720,18 +720,18 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 						else if (localX >= 16 && localZ < 16)
 						{
 							neighborChunk = cXp1Z;
-							localX = 0;
+							localX -= 16;
 						}
 						else if (localX < 16 && localZ >= 16)
 						{
 							neighborChunk = cXZp1;
-							localZ = 0;
+							localZ -= 16;
 						}
 						else
 						{
 							neighborChunk = cXp1Zp1;
-							localX = 0;
-							localZ = 0;
+							localX -= 16;
+							localZ -= 16;
 						}
 						EnumDecoAllowed decoAllowedAt = neighborChunk.GetDecoAllowedAt(localX, localZ);
 						if (i >= -smallDecorationRadius && i <= smallDecorationRadius && j >= -smallDecorationRadius && j <= smallDecorationRadius)
