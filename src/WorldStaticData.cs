@@ -378,6 +378,10 @@ public class WorldStaticData
 		else if (_name.Equals("weather"))
 		{
 		}
+		else if (_name.Equals("sound"))
+		{
+			Audio.Manager.Reset();
+		}
 		else if (_name.Equals("progression"))
 		{
 			Progression.Cleanup();
