@@ -14,10 +14,11 @@ namespace XMLData.Parsers
 	public static class ColorParser
 	{
 		/// <summary>
-		/// Anchored at both ends and allowing only digit runs separated by bare commas, so spaces,
-		/// a sign or a decimal point make the match fail and send the text to the hex path.
+		/// Anchored at both ends and allowing only unsigned decimal numbers (optionally with an
+		/// exponent) separated by bare commas, so spaces or a leading sign make the match fail and
+		/// send the text to the hex path.
 		/// </summary>
-		private static readonly Regex rgbColor = new Regex(@"^rgb\((\d+),(\d+),(\d+)\)$");
+		private static readonly Regex rgbColor = new Regex(@"^rgb\((\d*\.?\d+(?:[eE][-+]?\d+)?),(\d*\.?\d+(?:[eE][-+]?\d+)?),(\d*\.?\d+(?:[eE][-+]?\d+)?)\)$");
 
 		public static Color Parse(string _value)
 		{
