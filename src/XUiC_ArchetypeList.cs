@@ -72,10 +72,10 @@ public class XUiC_ArchetypeList : XUiController
 		if (IsDirty)
 		{
 			string[] archetypeNames = Archetypes.Instance.GetArchetypeNames();
-			paging.LastPageNumber = (int)((float)archetypeNames.Length / (float)entries.Count);
 			string selectedArchName = ((XUiC_ArchetypesWindowGroup.SelectedArchetype == null) ? string.Empty : XUiC_ArchetypesWindowGroup.SelectedArchetype.Name);
 			List<string> list = archetypeNames.Where((string a) => a != "Random Archetype" && a != "Custom Archetype")
 				.ToList();
+			paging.LastPageNumber = (int)((float)(list.Count - 1) / (float)entries.Count);
 			for (int i = 0; i < entries.Count; i++)
 			{
 				int num = i + entries.Count * paging.CurrentPageNumber;
@@ -107,7 +107,7 @@ public class XUiC_ArchetypeList : XUiController
 	private void archEntry_OnPress(XUiController _sender, OnPressEventArgs _e)
 	{
 		XUiC_ArchetypeEntry xUiC_ArchetypeEntry = (XUiC_ArchetypeEntry)_sender;
-		if (XUiC_ArchetypesWindowGroup.SelectedArchetype.HasChanges)
+		if (XUiC_ArchetypesWindowGroup.SelectedArchetype != null && XUiC_ArchetypesWindowGroup.SelectedArchetype.HasChanges)
 		{
 			xUiC_ArchetypeEntry.Archetype = Archetypes.Instance.GetArchetype(xUiC_ArchetypeEntry.Archetype.Name).Clone();
 			RefreshArchetypes();
