@@ -37,7 +37,7 @@ public partial class XUiC_AssembleWindow : XUiController
         {
             itemStack = value;
             itemClass = ((!itemStack.IsEmpty()) ? ItemClass.GetForId(itemStack.itemValue.type) : null);
-            if (itemClass != null)
+            if (itemClass != null || itemStack.IsEmpty())
             {
                 if (!itemStack.IsEmpty())
                 {
