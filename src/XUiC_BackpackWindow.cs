@@ -51,9 +51,9 @@ public class XUiC_BackpackWindow : XUiController
 		{
 			player = XUiM_Player.GetPlayer();
 			XUi.Instance.PlayerInventory.RefreshCurrency();
-			XUi.Instance.PlayerInventory.OnCurrencyChanged += new XUiEvent_CurrencyChanged(onCurrencyChanged);
 			RefreshBindings(false);
 		}
+		XUi.Instance.PlayerInventory.OnCurrencyChanged += new XUiEvent_CurrencyChanged(onCurrencyChanged);
 	}
 	
 	public override void OnClose()
@@ -61,7 +61,7 @@ public class XUiC_BackpackWindow : XUiController
 		base.OnClose();
 		if (XUi.Instance != null && XUi.Instance.PlayerInventory != null)
 		{
-			XUi.Instance.PlayerInventory.OnCurrencyChanged += new XUiEvent_CurrencyChanged(onCurrencyChanged);
+			XUi.Instance.PlayerInventory.OnCurrencyChanged -= new XUiEvent_CurrencyChanged(onCurrencyChanged);
 		}
 	}
 	private void onCurrencyChanged()
