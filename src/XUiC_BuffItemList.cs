@@ -19,7 +19,6 @@ public class XUiC_BuffItemList : XUiController
 
 	public void SetItems( List<ItemStack> curesList, List<ItemStack> causesList )
 	{
-		this.cures.Clear();
 		// The lists are stored by reference, so later changes the caller makes to them appear at
 		// the next refresh.
 		this.cures = curesList;
