@@ -236,7 +236,11 @@ public partial class XUiC_CharacterFrameWindow : XUiController
         base.OnClose();
         // The stage is cleaned up and this window stops listening to the player's model updates.
         this.renderTextureSystem.Cleanup();
-        (this.entityPlayer.emodel as EModelUMA).RemoveOnCharacterUpdatedListener(this);
+        EModelUMA emodelUma = this.entityPlayer != null ? this.entityPlayer.emodel as EModelUMA : null;
+        if (emodelUma != null)
+        {
+            emodelUma.RemoveOnCharacterUpdatedListener(this);
+        }
     }
 
     /// <summary>
