@@ -16,6 +16,8 @@ public class XUiC_ColorPicker : XUiController
 
 	private XUiV_Texture colorsBySVTexture;
 
+	private Texture2D generatedSVTexture;
+
 	private Color selectedColor = Color.red;
 
 	/// <summary>
@@ -133,6 +135,7 @@ public class XUiC_ColorPicker : XUiController
 		// ReadPixels needs the finished frame, so the read waits for the end of the frame.
 		yield return new WaitForEndOfFrame();
 		Color colorAt = this.ReadScreenColorFromTexture(textureUnderPointer);
+		UnityEngine.Object.Destroy(textureUnderPointer);
 		this.saturationNum = (float)HSVUtil.ConvertRgbToHsv(colorAt).S;
 		this.vNum = (float)HSVUtil.ConvertRgbToHsv(colorAt).V;
 		float num = this.saturationNum * (float)this.colorsBySVTexture.Size.x;
@@ -149,6 +152,7 @@ public class XUiC_ColorPicker : XUiController
 		Texture2D textureUnderPointer = new Texture2D(1, 1, TextureFormat.RGB24, false);
 		yield return new WaitForEndOfFrame();
 		Color colorAt = this.ReadScreenColorFromTexture(textureUnderPointer);
+		UnityEngine.Object.Destroy(textureUnderPointer);
 		this.hueNum = (float)HSVUtil.ConvertRgbToHsv(colorAt).H;
 		this.Update_ColorsBySVTexture();
 		this.pendingUpdateFromSVTexture = true;
@@ -181,6 +185,11 @@ public class XUiC_ColorPicker : XUiController
 		}
 		texture2D.Apply();
 		this.colorsBySVTexture.Texture = texture2D;
+		if (this.generatedSVTexture != null)
+		{
+			UnityEngine.Object.Destroy(this.generatedSVTexture);
+		}
+		this.generatedSVTexture = texture2D;
 	}
 
 	private void Update_ColorsByHueTexture()
