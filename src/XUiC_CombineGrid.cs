@@ -157,6 +157,14 @@ public class XUiC_CombineGrid : XUiC_ItemStackGrid
 				this.output.HiddenLock = false;
 				this.output_Item = itemStack;
 			}
+			else
+			{
+				this.output.SlotChangedEvent -= this.XUiC_Grid_SlotChangedEvent;
+				this.output.ItemStack = ItemStack.Empty.Clone();
+				this.output.HiddenLock = true;
+				this.output.SlotChangedEvent += this.XUiC_Grid_SlotChangedEvent;
+				this.output_Item = null;
+			}
 		}
 	}
 
