@@ -355,7 +355,7 @@ public class XUiC_CraftingInfoWindow : XUiC_InfoWindow
 
     private string GetTimeStringFromSeconds(float totalSec)
     {
-        string format = "xuiRecipeTime";
+        string format = Localization.Get("xuiRecipeTime", string.Empty);
         // Truncating division gives whole minutes and the remainder gives whole seconds, each
         // padded to two digits: 125.3 seconds gives "02" and "05".
         int num = (int)(totalSec / 60f);
