@@ -17,7 +17,7 @@ public class XUiC_CraftingListInfo : XUiController
         }
         set
         {
-            this.isDirty = (this.categoryName != value);
+            this.isDirty |= (this.categoryName != value);
             this.categoryName = value;
         }
     }
@@ -67,7 +67,7 @@ public class XUiC_CraftingListInfo : XUiController
 
     private void XUiEvent_PageNumberChanged(int _pageNumber)
     {
-        this.isDirty = (this.pageNumber != _pageNumber);
+        this.isDirty |= (this.pageNumber != _pageNumber);
         this.pageNumber = _pageNumber;
     }
 
