@@ -150,6 +150,8 @@ public class XUiC_HUDStatBar : XUiController{
     }
     public bool HasChanged(){
         bool result = false;
+        if (LocalPlayer == null)
+            return false;
         switch(this.StatType){
             case HUDStatTypes.ActiveItem:
                 return false;
@@ -250,10 +252,10 @@ public class XUiC_HUDStatBar : XUiController{
                             value = LocalPlayer.Stamina.ToString();
                             break;
                         case HUDStatTypes.Water:
-                            value = string.Format("{0:1}", (LocalPlayer.drinkStat.GetLifeLevelFraction()*100f));
+                            value = string.Format("{0:F1}", (LocalPlayer.drinkStat.GetLifeLevelFraction()*100f));
                             break;
                         case HUDStatTypes.Food:
-                            value = string.Format("{0:1}", (LocalPlayer.foodStat.GetLifeLevelFraction()*100f));
+                            value = string.Format("{0:F1}", (LocalPlayer.foodStat.GetLifeLevelFraction()*100f));
                             break;
                         case HUDStatTypes.VehicleHealth:
                             value = this.Vehicle.GetVehicle().GetVehicleCurrentDurability().ToString();
@@ -284,19 +286,19 @@ public class XUiC_HUDStatBar : XUiController{
                             value = string.Format("{0}/{1}", LocalPlayer.Stamina, LocalPlayer.GetMaxStamina());
                             break;
                         case HUDStatTypes.Water:
-                            value = string.Format("{0:1}%", (LocalPlayer.drinkStat.GetLifeLevelFraction()*100f));
+                            value = string.Format("{0:F1}%", (LocalPlayer.drinkStat.GetLifeLevelFraction()*100f));
                             break;
                         case HUDStatTypes.Food:
-                            value = string.Format("{0:1}%", (LocalPlayer.foodStat.GetLifeLevelFraction()*100f));
+                            value = string.Format("{0:F1}%", (LocalPlayer.foodStat.GetLifeLevelFraction()*100f));
                             break;
                         case HUDStatTypes.VehicleHealth:
-                            value = string.Format("{0:1}%", (this.Vehicle.GetVehicle().GetVehicleDurabilityPercentage() * 100f));
+                            value = string.Format("{0:F1}%", (this.Vehicle.GetVehicle().GetVehicleDurabilityPercentage() * 100f));
                             break;
                         case HUDStatTypes.VehicleFuel:
-                            value = string.Format("{0:1}%", (this.Vehicle.GetVehicle().GetFuelNrm() * 100f));
+                            value = string.Format("{0:F1}%", (this.Vehicle.GetVehicle().GetFuelNrm() * 100f));
                             break;
                         case HUDStatTypes.VehicleBattery:
-                            value = string.Format("{0:1}%", (this.Vehicle.GetVehicle().GetBatteryLevel() * 100f));
+                            value = string.Format("{0:F1}%", (this.Vehicle.GetVehicle().GetBatteryLevel() * 100f));
                             break;
                     }
                 }
@@ -323,7 +325,8 @@ public class XUiC_HUDStatBar : XUiController{
                         num2 = LocalPlayer.foodStat.GetLifeLevelFraction();
                         break;
                     case HUDStatTypes.ActiveItem:
-                        num2 = (float)LocalPlayer.inventory.holdingItemItemValue.Meta / (float)this.gunAction.BulletsPerMagazine;
+                        if (this.gunAction != null)
+                            num2 = (float)LocalPlayer.inventory.holdingItemItemValue.Meta / (float)this.gunAction.BulletsPerMagazine;
                         break;
                     case HUDStatTypes.VehicleHealth:
                         num2 = this.Vehicle.GetVehicle().GetVehicleDurabilityPercentage();
