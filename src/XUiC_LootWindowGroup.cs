@@ -61,7 +61,7 @@ public class XUiC_LootWindowGroup : XUiController
 		this.lootWindow.OpenContainer();
 		if (this.header != null)
 		{
-			this.header.SetHeader(this.strOpening);
+			this.header.SetHeader(this.lootName);
 		}
 		this.lootWindow.ViewComponent.IsVisible = true;
 		GameManager.Instance.windowManager.Close("timer");
