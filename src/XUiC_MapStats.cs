@@ -95,11 +95,11 @@ public class XUiC_MapStats : XUiController
 								// The height offset from the player's stats is added before the
 								// Celsius conversion, so both units include it.
 								float celsius = Utils.ToCelsius(WeatherManager.theInstance.GetCurrentTemperatureValue() + GameManager.Instance.World.GetLocalPlayer().Stats.HeightTemperatureOffset);
-								value = string.Format("xuiTempCelsiusFormat", Mathf.RoundToInt(celsius));
+								value = string.Format(Localization.Get("xuiTempCelsiusFormat", string.Empty), Mathf.RoundToInt(celsius));
 							}
 							else
 							{
-								value = string.Format("xuiTempFahrenheitFormat", Mathf.RoundToInt(WeatherManager.theInstance.GetCurrentTemperatureValue() + GameManager.Instance.World.GetLocalPlayer().Stats.HeightTemperatureOffset));
+								value = string.Format(Localization.Get("xuiTempFahrenheitFormat", string.Empty), Mathf.RoundToInt(WeatherManager.theInstance.GetCurrentTemperatureValue() + GameManager.Instance.World.GetLocalPlayer().Stats.HeightTemperatureOffset));
 							}
 						}
 						return true;
@@ -121,7 +121,7 @@ public class XUiC_MapStats : XUiController
 					int num2 = GameUtils.WorldTimeToDays(worldTime);
 					int num3 = GameUtils.WorldTimeToHours(worldTime);
 					int num4 = GameUtils.WorldTimeToMinutes(worldTime);
-					value = string.Format("xuiMapDateTimeLabel", num2, num3, num4);
+					value = string.Format(Localization.Get("xuiMapDateTimeLabel", string.Empty), num2, num3, num4);
 				}
 				return true;
 			}
