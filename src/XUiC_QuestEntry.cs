@@ -177,6 +177,14 @@ public class XUiC_QuestEntry : XUiController
 							{
 								value = string.Format("{0}", arg);
 							}
+							else
+							{
+								value = string.Format("{0} {1}", new object[]
+								{
+									num2.ToString("0.0"),
+									arg
+								});
+							}
 						}
 						else
 						{
