@@ -1,7 +1,7 @@
 /*
  * Shows one page of a quest list across a fixed set of entry slots and keeps one selected entry.
  * The window above hands in the ordered list through SetQuestList and changes Page, and both only
- * set a dirty flag. Update then fills the slots and, after a new list or a reopen, selects the
+ * set a dirty flag. Update then fills the slots and, after a new list, a page change or a reopen, selects the
  * first slot and passes it to the quest window group. Journal and tracker events are subscribed in
  * OnOpen, removed in OnClose, and only mark entries for redraw.
  */
@@ -53,6 +53,7 @@ public class XUiC_QuestList : XUiController
 		set
 		{
 			this.page = value;
+			this.setFirstEntry = true;
 			this.isDirty = true;
 		}
 	}
@@ -142,8 +143,8 @@ public class XUiC_QuestList : XUiController
 					}
 				}
 			}
-			// Paging alone leaves setFirstEntry false, so the selectedEntry field is kept across
-			// pages; only a new list or a reopen selects the first slot again.
+			// A page change, a new list or a reopen sets setFirstEntry, so the first slot is
+			// selected again and the window group is told.
 			if (this.setFirstEntry)
 			{
 				this.setQuest();
