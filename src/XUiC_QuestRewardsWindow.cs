@@ -115,6 +115,7 @@ public class XUiC_QuestRewardsWindow : XUiController
 		else
 		{
 			CurrentQuest = null;
+			rewardList.Quest = null;
 		}
 	}
 }
