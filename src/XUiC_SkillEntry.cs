@@ -95,9 +95,9 @@ public class XUiC_SkillEntry : XUiController
                 return true;
 
             case "cost":
-                // A cost of 1 gives "1 xuiSkillPoint", a cost of 3 gives "3 xuiSkillPoints", and
-                // zero or less gives the free key instead.
-                value = (skill == null ? string.Empty : skill.GetSkillPointCost() <= 0 ? "xulThisSkillLevelIsFree" : string.Format("{0} {1}", skill.GetSkillPointCost(), (skill.GetSkillPointCost() == 1 ? "xuiSkillPoint" : "xuiSkillPoints")));
+                // A cost of 1 gives "1" and the localized "xuiSkillPoint", a cost of 3 gives "3" and
+                // the localized "xuiSkillPoints", and zero or less gives the localized free text.
+                value = (skill == null ? string.Empty : skill.GetSkillPointCost() <= 0 ? Localization.Get("xulThisSkillLevelIsFree") : string.Format("{0} {1}", skill.GetSkillPointCost(), Localization.Get(skill.GetSkillPointCost() == 1 ? "xuiSkillPoint" : "xuiSkillPoints")));
                 return true;
 
             case "skilllocked":
@@ -112,7 +112,7 @@ public class XUiC_SkillEntry : XUiController
 
             case "requirement":
 
-                string text = "xuiSkillRequirementsMet";
+                string text = Localization.Get("xuiSkillRequirementsMet");
                 bool hasRequirements = false;
 
                 if (skill != null)
@@ -123,7 +123,7 @@ public class XUiC_SkillEntry : XUiController
                     if (hasRequirements)
                     {
                         string requiredSkillName = requiredSkill.SkillRequired != string.Empty ? requiredSkill.SkillRequired : Localization.Get("xuiTraderShard");
-                        text = string.Format("xuiSkillRequirementsSkill", requiredSkillName, requiredSkill.SkillLevelRequired.ToString());
+                        text = string.Format(Localization.Get("xuiSkillRequirementsSkill"), requiredSkillName, requiredSkill.SkillLevelRequired.ToString());
                     }
 
                 }
