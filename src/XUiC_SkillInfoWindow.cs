@@ -111,9 +111,9 @@ public class XUiC_SkillInfoWindow : XUiController
 			value = ((currentSkill == null) ? string.Empty : (currentSkill.IsPerk ? "perk" : (currentSkill.IsPassive ? "ui_game_symbol_skills" : (currentSkill.IsCrafting ? "ui_game_symbol_skills" : "ui_game_symbol_skills"))));
 			return true;
 		case "reqAmount":
-			// A cost of 0 or less gives "xuiResearched", 1 gives "1 xuiSkillPoint", and 3 gives "3
-			// xuiSkillPoints".
-			value = ((currentSkill == null) ? string.Empty : ((currentSkill.GetSkillPointCost() <= 0) ? "xuiResearched" : $"{currentSkill.GetSkillPointCost()} {((currentSkill.GetSkillPointCost() == 1) ? "xuiSkillPoint" : "xuiSkillPoints")}"));
+			// A cost of 0 or less gives the localized "xuiResearched", 1 gives "1" and the localized
+			// "xuiSkillPoint", and 3 gives "3" and the localized "xuiSkillPoints".
+			value = ((currentSkill == null) ? string.Empty : ((currentSkill.GetSkillPointCost() <= 0) ? Localization.Get("xuiResearched") : $"{currentSkill.GetSkillPointCost()} {((currentSkill.GetSkillPointCost() == 1) ? Localization.Get("xuiSkillPoint") : Localization.Get("xuiSkillPoints"))}"));
 			return true;
 		case "contentVisible":
 			// Content shows only for a locked skill with no requirements; contentNotVisible below
@@ -127,7 +127,7 @@ public class XUiC_SkillInfoWindow : XUiController
 		{
 			// Stays "xuiResearched" unless GetNextMissingRequirement reports, through its out
 			// flag, that a requirement is still missing.
-			value = "xuiResearched";
+			value = Localization.Get("xuiResearched");
 			bool flag = false;
 			if (currentSkill != null)
 			{
