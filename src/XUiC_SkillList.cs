@@ -185,11 +185,11 @@ public class XUiC_SkillList : XUiController
 		// current filtered and sorted order.
 		filteredSkills = allSkills.Where(MatchesFilter).OrderBy(GetSortKey).ToList();
 		// Integer division: 13 skills over 6 rows gives 2, which makes pages 0 to 2 reachable.
-		pager.LastPageNumber = filteredSkills.Count / entries.Length;
+		pager.LastPageNumber = (filteredSkills.Count - 1) / entries.Length;
 		for (int i = 0; i < entries.Length; i++)
 		{
 			XUiC_SkillEntry xUiC_SkillEntry = (XUiC_SkillEntry)entries[i];
-			if (i < entries.Length && _startingEntry + i < filteredSkills.Count && Skills.AllSkills.ContainsKey(filteredSkills[i].Id))
+			if (i < entries.Length && _startingEntry + i < filteredSkills.Count && Skills.AllSkills.ContainsKey(filteredSkills[i + _startingEntry].Id))
 			{
 				xUiC_SkillEntry.Skill = filteredSkills[i + _startingEntry];
 				if (SelectedEntry == null && i == 0)
@@ -216,7 +216,7 @@ public class XUiC_SkillList : XUiController
 				}
 				xUiC_SkillEntry.ViewComponent.SoundPlayOnClick = true;
 			}
-			else if (i + _startingEntry >= filteredSkills.Count && i < entries.Length)
+			else
 			{
 				xUiC_SkillEntry.Skill = null;
 				xUiC_SkillEntry.IsSelected = false;
