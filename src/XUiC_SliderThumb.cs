@@ -16,6 +16,7 @@ public class XUiC_SliderThumb : XUiController
 	{
 		base.OnHovered(_e);
 		wasHovered = _e.IsOver;
+		oldMousePos = new Vector2i(-100000, -100000);
 	}
 
 	protected override void OnDragged(OnDragEventArgs _e)
