@@ -3,7 +3,7 @@
 /// index, so icon i belongs to slot i and the counts must line up. OnOpen sets the starting
 /// visibility and subscribes to the slot-change and tool-lock events. An icon shows when its stack
 /// is empty and the slot is not tool-locked. Slot-change updates check only emptiness, while
-/// tool-lock updates check both. OnClose removes the slot-change handler.
+/// tool-lock updates check both. OnClose removes the slot-change and tool-lock handlers.
 /// </summary>
 public class XUiC_SlotPreview : XUiController
 {
@@ -38,6 +38,7 @@ public class XUiC_SlotPreview : XUiController
         for (int i = 0; i < this.SlotList.Length; i++)
         {
             ((XUiC_ItemStack)this.SlotList[i]).SlotChangedEvent -= new XUiEvent_SlotChangedEventHandler(this.Slot_OnSlotChanged);
+            ((XUiC_ItemStack)this.SlotList[i]).ToolLockChangedEvent -= new XUiEvent_ToolLockChangeEventHandler(XUiC_SlotPreview_ToolLockChangeEvent);
         }
     }
 
