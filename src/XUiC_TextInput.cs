@@ -15,9 +15,9 @@ public class XUiC_TextInput : XUiController
     XUiController label;
     UIInput input;
     string text;
-    Color activeTextColor;
-    Color selectionColor;
-    Color caretColor;
+    Color activeTextColor = Color.white;
+    Color selectionColor = Color.gray;
+    Color caretColor = Color.gray;
     UIInput.InputType inputType;
     UIInput.Validation validation;
     UIInput.OnReturnKey onReturnKey = UIInput.OnReturnKey.Submit;
@@ -69,8 +69,8 @@ public class XUiC_TextInput : XUiController
         {
             input.value = string.Empty;
         }
-        // Each default colour is overwritten at once by the parsed field, so an attribute left
-        // unset gives default(Color), which is transparent black.
+        // Each default colour is overwritten at once by the parsed field, whose own initial value
+        // matches that default when the attribute is left unset.
         input.activeTextColor = Color.white;
         input.activeTextColor = activeTextColor;
         input.caretColor = Color.gray;
@@ -127,7 +127,7 @@ public class XUiC_TextInput : XUiController
                 // Only a value of "true" changes inputType, and "false" leaves it as it was.
                 if (bool.Parse(value))
                 {
-                    inputType = UIInput.InputType.Standard;
+                    inputType = UIInput.InputType.Password;
                 }
                 break;
             case "validation":
