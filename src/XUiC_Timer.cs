@@ -29,7 +29,7 @@ public class XUiC_Timer : XUiController
 
     public void UpdateTimer(float _timeLeft, float _fillAmount)
     {
-        timerLabel.Text = _timeLeft.ToString("...");
+        timerLabel.Text = _timeLeft.ToString("0");
         this.timerSprite.Fill = _fillAmount;
     }
 
