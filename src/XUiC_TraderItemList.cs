@@ -1,6 +1,6 @@
 /*
  * Fills one page of a trader grid and tracks which entry is selected. Init collects the entry
- * children and takes the page size from the grid's row count. SetItems maps each slot to item
+ * children and takes the page size from the grid's row and column counts. SetItems maps each slot to item
  * index slot + Length * page and attaches press handlers only to filled slots. A press goes
  * through SelectedEntry, which highlights a single entry, feeds it to the info window and copies
  * its item into CurrentItem; opening or closing the list clears the selection.
@@ -117,7 +117,7 @@ public class XUiC_TraderItemList : XUiController {
 		{
 			// SetItems reads itemEntryList at indexes up to Length, so there must be at least that
 			// many entry children.
-			this.Length = xuiV_Grid.Rows;
+			this.Length = xuiV_Grid.Rows * xuiV_Grid.Columns;
 		}
 		this.InfoWindow = (XUiC_ItemInfoWindow)XUi.Instance.GetChildByType<XUiC_ItemInfoWindow>();
 	}
