@@ -20,7 +20,15 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
 		{
 			textMesh = transform.GetComponent<TextMesh>();
 		}
-		private void OnMouseOver(bool isOver)
+		private void OnMouseOver()
+		{
+			SetHover(true);
+		}
+		private void OnMouseExit()
+		{
+			SetHover(false);
+		}
+		private void SetHover(bool isOver)
 		{
 			if(textMesh != null)
 			{
@@ -692,6 +700,10 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
     base.OnScrolled(_e);
 
     Camera camera = this.mapCamera;
+    if (camera == null)
+    {
+      return;
+    }
     camera.fieldOfView += (_e.Delta < 0 ? 0.5f : -0.5f);
     mapCamera.fieldOfView = Mathf.Max(mapCamera.fieldOfView, 0.00001f);
     mapCamera.fieldOfView = Mathf.Min(mapCamera.fieldOfView, 90);
