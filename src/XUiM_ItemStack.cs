@@ -322,7 +322,7 @@ public class XUiM_ItemStack : XUiModel
         }
 
         // Insulation is shown in Fahrenheit unless the Celsius option is set, in which case it is
-        // converted with ToRelativeCelsius. Values above -1 get a plus sign, so 10 shows as +10°F.
+        // converted with ToRelativeCelsius. Positive values get a plus sign, so 10 shows as +10°F.
         if (itemClass.Insulation != 0f)
         {
             char c = 'F';
@@ -333,7 +333,7 @@ public class XUiM_ItemStack : XUiModel
                 num9 = Utils.ToRelativeCelsius(num9);
                 c = 'C';
             }
-            sList.Add(formatString(Localization.Get("xuiItemInsulation"), string.Format("{0}{1:0}°{2}", num9 > -1f ? "+" : string.Empty, num9, c)));
+            sList.Add(formatString(Localization.Get("xuiItemInsulation"), string.Format("{0}{1:0}°{2}", num9 > 0f ? "+" : string.Empty, num9, c)));
         }
 
         if (itemClass.WaterProof != 0f)
