@@ -154,7 +154,10 @@ public class NetworkClientUNET : INetworkClient
 							Disconnect();
 							return;
 						case NetworkEventType.DataEvent:
-							DataReceived(channelId, num3, networkError);
+							if (networkError == NetworkError.Ok)
+							{
+								DataReceived(channelId, num3, networkError);
+							}
 							break;
 						case NetworkEventType.BroadcastEvent:
 							Log.Out("GOT NetworkEventType.BroadcastEvent message error: {0}", new object[]
