@@ -163,11 +163,11 @@ public class SplashScreenScript : MonoBehaviour
         {
             if (bHasWorkToDo)
             {
-                labelLoading.text = string.Format("xuiPleaseWait_DiskCache",(precachePercent * 100));
+                labelLoading.text = string.Format(Localization.Get("xuiPleaseWait_DiskCache"),(precachePercent * 100));
             }
             else
             {
-				labelLoading.text = string.Format("xuiPleaseWait");
+				labelLoading.text = string.Format(Localization.Get("xuiPleaseWait"));
             }
         }
 
