@@ -94,6 +94,10 @@ public class XUiM_PlayerEquipment : XUiModel
 		// Only the item type of the highest-priority filled layer is compared, so the same item
 		// sitting in a lower layer reports false.
 		EquipmentSlots equipSlotFromSlotName = GetEquipSlotFromSlotName(GetUISlot(itemValue.type));
+		if (equipSlotFromSlotName == EquipmentSlots.None)
+		{
+			return false;
+		}
 		ItemStack itemInEquipmentSlot = GetItemInEquipmentSlot(equipSlotFromSlotName);
 		return itemInEquipmentSlot.itemValue.type == itemValue.type;
 	}
@@ -214,7 +218,7 @@ public class XUiM_PlayerEquipment : XUiModel
 				return EquipmentSlots.Shirt;
 			case "jacket":
 				return EquipmentSlots.Jacket;
-			case "chestArmor":
+			case "chestarmor":
 				return EquipmentSlots.ChestArmor;
 			case "gloves":
 				return EquipmentSlots.Hands;
@@ -222,7 +226,7 @@ public class XUiM_PlayerEquipment : XUiModel
 				return EquipmentSlots.Legs;
 			case "footwear":
 				return EquipmentSlots.Feet;
-			case "pantsArmor":
+			case "pantsarmor":
 				return EquipmentSlots.LegArmor;
 		}
 
@@ -247,7 +251,7 @@ public class XUiM_PlayerEquipment : XUiModel
 				return XMLData.Item.EnumEquipmentSlot.Chest;
 			case "jacket":
 				return XMLData.Item.EnumEquipmentSlot.Chest;
-			case "chestArmor":
+			case "chestarmor":
 				return XMLData.Item.EnumEquipmentSlot.Chest;
 			case "gloves":
 				return XMLData.Item.EnumEquipmentSlot.Hands;
@@ -255,7 +259,7 @@ public class XUiM_PlayerEquipment : XUiModel
 				return XMLData.Item.EnumEquipmentSlot.Legs;
 			case "footwear":
 				return XMLData.Item.EnumEquipmentSlot.Feet;
-			case "pantsArmor":
+			case "pantsarmor":
 				return XMLData.Item.EnumEquipmentSlot.Legs;
 		}
 

@@ -279,6 +279,7 @@ public class XUiTests
 	}
 
 	// The shirt carried from the backpack onto the figure is worn; the slot's take action gives it back.
+	// Chest armour names a slot of its own.
 	[Fact]
 	public void CharacterSheetShowsThePlayerAndWearsWhatIsPutOnIt()
 	{
@@ -293,6 +294,7 @@ public class XUiTests
 		shirt.HandleMoveToPreferredLocation();
 		Assert.True(shirt.ItemStack.IsEmpty());
 		Assert.Equal(1, player.bag.GetItemCount(item("clothingShirt")));
+		Assert.Equal(EquipmentSlots.ChestArmor, XUiM_PlayerEquipment.GetEquipSlotFromSlotName("chestArmor"));
 	}
 
 	[Fact]
