@@ -58,7 +58,7 @@ public class XmlFile
             this.XmlDoc = new XmlDocument();
             // With no resolver, external entities and DTDs are not fetched.
             XmlDoc.XmlResolver = null;
-            string xml = System.Text.Encoding.UTF8.GetString(_str);
+            string xml = System.Text.Encoding.UTF8.GetString(_str).TrimStart('\uFEFF');
             XmlDoc.LoadXml(xml);
         }
         catch (Exception e)

@@ -4,10 +4,13 @@ using Xunit;
 
 public class BlockItemDataTests : DataTest
 {
-	[Fact]
-	public void MaterialsKeepTheirPropertiesAndWater()
+	// A file saved with a byte-order mark loads as one without.
+	[Theory]
+	[InlineData("")]
+	[InlineData("\uFEFF")]
+	public void MaterialsKeepTheirPropertiesAndWater(string _byteOrderMark)
 	{
-		Load("materials", "<materials><material id='rock'><property name='Hardness' value='2'/><property name='StepSound' value='stone'/></material><material id='water'><property name='IsLiquid' value='true'/></material></materials>");
+		Load("materials", _byteOrderMark + "<materials><material id='rock'><property name='Hardness' value='2'/><property name='StepSound' value='stone'/></material><material id='water'><property name='IsLiquid' value='true'/></material></materials>");
 
 		Assert.Equal(2f, MaterialBlock.materials["rock"].Hardness.Value);
 		Assert.Equal("stone", MaterialBlock.materials["rock"].stepSound.name);
