@@ -107,9 +107,10 @@ public static class vp_TargetEvent
 
 			// In slot 0 the cast to Action always succeeds. A combined delegate runs all of its
 			// methods in registration order.
+			Action action;
 			try
 			{
-				((Action)callback)();
+				action = (Action)callback;
 			}
 			catch
 			{
@@ -117,6 +118,7 @@ public static class vp_TargetEvent
 				eventName += "_";
 				continue;
 			}
+			action();
 			// Only the first delegate found is run, and the method returns after it.
 			return;
 		}
@@ -152,14 +154,16 @@ public static class vp_TargetEvent
 
 			// A cast failure moves on to the suffixed name, and that lookup starts again at the
 			// original component.
+			Action action;
 			try{
-				((Action)callback)();
+				action = (Action)callback;
 			}
 			catch
 			{
 				eventName += "_";
 				continue;
 			}
+			action();
 			// Returns after the first successful call, so ancestors higher up the chain are not
 			// notified.
 			return;
@@ -249,9 +253,10 @@ public static class vp_TargetEvent<T>
 			// Trace with "Hit" holding Action<int> and "Hit_" holding Action<float>, sending
 			// Send<float>("Hit"). The first pass fails the cast to Action<float>, so the name
 			// becomes "Hit_". The second pass finds the float callback and calls it.
+			Action<T> action;
 			try
 			{
-				((Action<T>)callback)(arg);
+				action = (Action<T>)callback;
 			}
 			catch
 			{
@@ -259,6 +264,7 @@ public static class vp_TargetEvent<T>
 				eventName += "_";
 				continue;
 			}
+			action(arg);
 			// Returns once a callback of the right signature has run.
 			return;
 		}
@@ -294,14 +300,16 @@ public static class vp_TargetEvent<T>
 			}
 
 			// The cast picks out whether the delegate found is an Action<T> for this T.
+			Action<T> action;
 			try{
-				((Action<T>)callback)(arg);
+				action = (Action<T>)callback;
 			}
 			catch
 			{
 				eventName += "_";
 				continue;
 			}
+			action(arg);
 			// Only the first matching delegate is called, and the method returns.
 			return;
 		}
@@ -389,9 +397,10 @@ public static class vp_TargetEvent<T, U>
 
 			// A failed cast means the delegate under this name takes other argument types, so the
 			// loop retries with '_' appended.
+			Action<T,U> action;
 			try
 			{
-				((Action<T,U>)callback)(arg1, arg2);
+				action = (Action<T,U>)callback;
 			}
 			catch
 			{
@@ -399,6 +408,7 @@ public static class vp_TargetEvent<T, U>
 				eventName += "_";
 				continue;
 			}
+			action(arg1, arg2);
 			// Returns after the first successful call.
 			return;
 		}
@@ -434,14 +444,16 @@ public static class vp_TargetEvent<T, U>
 			}
 
 			// The cast decides whether the delegate found takes a T and a U.
+			Action<T,U> action;
 			try{
-				((Action<T,U>)callback)(arg1, arg2);
+				action = (Action<T,U>)callback;
 			}
 			catch
 			{
 				eventName += "_";
 				continue;
 			}
+			action(arg1, arg2);
 			// Only the first delegate whose cast succeeds is called.
 			return;
 		}
@@ -530,9 +542,10 @@ public static class vp_TargetEvent<T, U, V>
 
 			// A cast failure means the delegate takes other argument types. The catch adds '_' and
 			// looks again.
+			Action<T,U,V> action;
 			try
 			{
-				((Action<T,U,V>)callback)(arg1, arg2, arg3);
+				action = (Action<T,U,V>)callback;
 			}
 			catch
 			{
@@ -540,6 +553,7 @@ public static class vp_TargetEvent<T, U, V>
 				eventName += "_";
 				continue;
 			}
+			action(arg1, arg2, arg3);
 			// Returns after the first successful call.
 			return;
 		}
@@ -575,14 +589,16 @@ public static class vp_TargetEvent<T, U, V>
 			}
 
 			// The cast decides whether the delegate found takes T, U and V.
+			Action<T,U,V> action;
 			try{
-				((Action<T,U,V>)callback)(arg1, arg2, arg3);
+				action = (Action<T,U,V>)callback;
 			}
 			catch
 			{
 				eventName += "_";
 				continue;
 			}
+			action(arg1, arg2, arg3);
 			// Only the first matching delegate along the chain is called.
 			return;
 		}
@@ -679,11 +695,10 @@ public static class vp_TargetEventReturn<R>
 				return default(R);
 			}
 
+			Func<R> func;
 			try
 			{
-				// For a combined delegate every method runs, but only the value of the last one is
-				// returned.
-				return ((Func<R>)callback)();
+				func = (Func<R>)callback;
 			}
 			catch
 			{
@@ -691,6 +706,9 @@ public static class vp_TargetEventReturn<R>
 				eventName += "_"; 
 				continue;
 			}
+			// For a combined delegate every method runs, but only the value of the last one is
+			// returned.
+			return func();
 		}
 	}
 
@@ -723,12 +741,13 @@ public static class vp_TargetEventReturn<R>
 				return default(R);
 			}
 
+			Func<R> func;
 			try
 			{
 				// A cast failure means the delegate under this name returns another type, so the
 				// loop retries with '_' appended. Otherwise the result of the last method in the
 				// delegate is returned.
-				return ((Func<R>)callback)();
+				func = (Func<R>)callback;
 			}
 			catch
 			{
@@ -736,6 +755,7 @@ public static class vp_TargetEventReturn<R>
 				eventName += "_"; 
 				continue;
 			}
+			return func();
 		}
 	}
 
