@@ -157,7 +157,7 @@ public class AIAirDrop
                         }
                     }
                 }
-                if (A.GD.CC<AIAirDrop.CrateLanding>(airDropPlan2.landings))
+                if (A.CollectionUtils.IsNullOrEmpty<AIAirDrop.CrateLanding>(airDropPlan2.landings))
                 {
                     this.m_plans.RemoveAt(num);
                 }
@@ -166,7 +166,7 @@ public class AIAirDrop
                     num++;
                 }
             }
-            if (A.GD.CC<AIAirDrop.AirDropPlan>(this.m_plans))
+            if (A.CollectionUtils.IsNullOrEmpty<AIAirDrop.AirDropPlan>(this.m_plans))
             {
                 this.m_plans = null;
             }

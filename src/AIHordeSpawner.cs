@@ -28,7 +28,7 @@ public class AIHordeSpawner
 
 	public bool Update(World world)
 	{
-		if (A.GD.CC(world.GetPlayers()) || GameStats.GetInt(EnumGameStats.EnemyCount) >= GamePrefs.GetInt(EnumGamePrefs.MaxSpawnedZombies))
+		if (A.CollectionUtils.IsNullOrEmpty(world.GetPlayers()) || GameStats.GetInt(EnumGameStats.EnemyCount) >= GamePrefs.GetInt(EnumGamePrefs.MaxSpawnedZombies))
 		{
 			return true;
 		}

@@ -3,7 +3,7 @@
  * either straight to an end point or, when the horde is aggressive, first to a pit stop where it
  * lingers about 90 seconds before moving on. Update is called with the world and elapsed time: it
  * spawns through SpawnHorde, advances each enemy in UpdateHorde, and fires the arrived callback
- * when the end time passes or spawning is done and A.GD.CC holds for the enemy list. Enemies that
+ * when the end time passes or spawning is done and A.CollectionUtils.IsNullOrEmpty holds for the enemy list. Enemies that
  * die, fight, follow a marker or get a new goal leave the list and are counted.
  */
 using System;
@@ -218,7 +218,7 @@ public class AIWanderingHordeSpawner
 
 	public bool Update(World world, float dt)
 	{
-		if (A.GD.CC(world.GetPlayers()))
+		if (A.CollectionUtils.IsNullOrEmpty(world.GetPlayers()))
 		{
 			return true;
 		}
@@ -231,7 +231,7 @@ public class AIWanderingHordeSpawner
 			}
 			return true;
 		}
-		if (SpawnHorde(world) && A.GD.CC(hordeZombies))
+		if (SpawnHorde(world) && A.CollectionUtils.IsNullOrEmpty(hordeZombies))
 		{
 			if (arrivedEvent != null)
 			{

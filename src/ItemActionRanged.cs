@@ -476,7 +476,7 @@ public class ItemActionRanged : ItemActionAttack
 
     public override bool AllowItemLoopingSound(ItemActionData _actionData)
     {
-        return (A.GD.CC<char>(soundRepeat) || ((ItemActionDataRanged)_actionData).state != ItemActionFiringState.Loop) && _actionData.invData.itemValue.Meta != 0;
+        return (A.CollectionUtils.IsNullOrEmpty<char>(soundRepeat) || ((ItemActionDataRanged)_actionData).state != ItemActionFiringState.Loop) && _actionData.invData.itemValue.Meta != 0;
     }
 
     private void stopSoundSequence(Entity _entity)
@@ -502,7 +502,7 @@ public class ItemActionRanged : ItemActionAttack
         {
             return;
         }
-        if (A.GD.CC<char>(soundStart))
+        if (A.CollectionUtils.IsNullOrEmpty<char>(soundStart))
         {
             return;
         }

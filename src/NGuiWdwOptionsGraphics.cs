@@ -480,7 +480,7 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
     private void ApplyChanges()
     {
         string resolutionText = this.resolutionPopup.value;
-        if (!A.GD.CC<char>(resolutionText))
+        if (!A.CollectionUtils.IsNullOrEmpty<char>(resolutionText))
         {
             string[] parts = this.resolutionPopup.value.Split('x');
             int width = int.Parse(parts[0].Trim());

@@ -5,12 +5,12 @@ namespace A
 	/// <summary>
 	/// Small collection checks the code uses in many places.
 	/// </summary>
-	public static class GD
+	public static class CollectionUtils
 	{
 		/// <summary>
 		/// True for a null or empty sequence (or string).
 		/// </summary>
-		public static bool CC<T>(IEnumerable<T> _items)
+		public static bool IsNullOrEmpty<T>(IEnumerable<T> _items)
 		{
 			if (_items == null)
 			{
