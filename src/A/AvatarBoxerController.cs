@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace A
 {
-	internal class DP : MonoBehaviour, IAvatarController
+	internal class AvatarBoxerController : MonoBehaviour, IAvatarController
 	{
 		protected void Awake()
 		{
@@ -28,7 +28,7 @@ namespace A
 		{
 		}
 
-		public void HS(bool _b)
+		public void SetMoving(bool _b)
 		{
 			this.isMoving = _b;
 		}
@@ -53,7 +53,7 @@ namespace A
 
 		public bool IsAnimationAttackPlaying()
 		{
-			return this.JC > 0f;
+			return this.timeAttackAnimationPlaying > 0f;
 		}
 
 		public void StartAnimationAttack()
@@ -62,7 +62,7 @@ namespace A
 			{
 				this.modelRoot.GetComponent<Animation>().Play("BoxerPunch_A");
 			}
-			this.JC = 0.3f;
+			this.timeAttackAnimationPlaying = 0.3f;
 		}
 
 		public bool IsAnimationSpecialAttackPlaying()
@@ -208,9 +208,9 @@ namespace A
 
 		protected void Update()
 		{
-			if (this.JC > 0f)
+			if (this.timeAttackAnimationPlaying > 0f)
 			{
-				this.JC -= Time.deltaTime;
+				this.timeAttackAnimationPlaying -= Time.deltaTime;
 			}
 			if (!this.isVisible)
 			{
@@ -360,6 +360,6 @@ namespace A
 
 		private float movementTimer;
 
-		protected float JC;
+		protected float timeAttackAnimationPlaying;
 	}
 }
