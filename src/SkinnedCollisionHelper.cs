@@ -1,18 +1,18 @@
 /*
- * The rest of SkinnedCollisionHelper: SC moves the collision mesh's vertices to where the bones
+ * The rest of SkinnedCollisionHelper: UpdateCollisionMesh moves the collision mesh's vertices to where the bones
  * now hold the skinned vertices, weighted as the mesh's bone weights say.
  */
 using UnityEngine;
 
 public partial class SkinnedCollisionHelper
 {
-	private void SC()
+	private void UpdateCollisionMesh()
 	{
 		for (int i = 0; i < points.Length; i++)
 		{
 			points[i] = Vector3.zero;
 		}
-		foreach (A.BoneWeightList boneWeights in bons)
+		foreach (A.BoneWeightList boneWeights in boneWeightLists)
 		{
 			Matrix4x4 toWorld = boneWeights.bone.localToWorldMatrix;
 			foreach (A.VertexWeight vertexWeight in boneWeights.weights)

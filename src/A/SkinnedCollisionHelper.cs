@@ -27,7 +27,7 @@ namespace A
 public partial class SkinnedCollisionHelper : MonoBehaviour
 {
 	public bool forceUpdate;
-	private A.BoneWeightList[] bons;
+	private A.BoneWeightList[] boneWeightLists;
 	private Vector3[] points;
 	private Mesh cloneMesh;
 	private MeshCollider collider;
@@ -47,11 +47,11 @@ public partial class SkinnedCollisionHelper : MonoBehaviour
 			Matrix4x4[] bindposes = sharedMesh.bindposes;
 			Transform[] bones = skinnedMeshRenderer.bones;
 			points = new Vector3[meshVertices.Length];
-			bons = new A.BoneWeightList[bones.Length];
+			boneWeightLists = new A.BoneWeightList[bones.Length];
 			for (int i = 0; i < bones.Length; i++)
 			{
-				bons[i] = new A.BoneWeightList();
-				bons[i].bone = bones[i];
+				boneWeightLists[i] = new A.BoneWeightList();
+				boneWeightLists[i].bone = bones[i];
 			}
 			for (int j = 0; j < meshVertices.Length; j++)
 			{
@@ -60,25 +60,25 @@ public partial class SkinnedCollisionHelper : MonoBehaviour
 				if (boneWeight.weight0 != 0f)
 				{
 					localPosition = bindposes[boneWeight.boneIndex0].MultiplyPoint3x4(meshVertices[j]);
-					bons[boneWeight.boneIndex0].weights.Add(new A.VertexWeight(j, localPosition, boneWeight.weight0));
+					boneWeightLists[boneWeight.boneIndex0].weights.Add(new A.VertexWeight(j, localPosition, boneWeight.weight0));
 				}
 				if (boneWeight.weight1 != 0f)
 				{
 					localPosition = bindposes[boneWeight.boneIndex1].MultiplyPoint3x4(meshVertices[j]);
-					bons[boneWeight.boneIndex1].weights.Add(new A.VertexWeight(j, localPosition, boneWeight.weight1));
+					boneWeightLists[boneWeight.boneIndex1].weights.Add(new A.VertexWeight(j, localPosition, boneWeight.weight1));
 				}
 				if (boneWeight.weight2 != 0f)
 				{
 					localPosition = bindposes[boneWeight.boneIndex2].MultiplyPoint3x4(meshVertices[j]);
-					bons[boneWeight.boneIndex2].weights.Add(new A.VertexWeight(j, localPosition, boneWeight.weight2));
+					boneWeightLists[boneWeight.boneIndex2].weights.Add(new A.VertexWeight(j, localPosition, boneWeight.weight2));
 				}
 				if (boneWeight.weight3 != 0f)
 				{
 					localPosition = bindposes[boneWeight.boneIndex3].MultiplyPoint3x4(meshVertices[j]);
-					bons[boneWeight.boneIndex3].weights.Add(new A.VertexWeight(j, localPosition, boneWeight.weight3));
+					boneWeightLists[boneWeight.boneIndex3].weights.Add(new A.VertexWeight(j, localPosition, boneWeight.weight3));
 				}
 			}
-			SC();
+			UpdateCollisionMesh();
 		}
 		else
 		{
@@ -90,7 +90,7 @@ public partial class SkinnedCollisionHelper : MonoBehaviour
 		if (forceUpdate)
 		{
 			forceUpdate = false;
-			SC();
+			UpdateCollisionMesh();
 		}
 	}
 }
