@@ -73,7 +73,7 @@ public partial class ArchetypesFromXml
 	/// <summary>
 	/// Reads the archetype's attributes and children; an enabled one is added to Archetypes.
 	/// </summary>
-	private static void PC(XmlElement _element, Archetype _archetype, bool _enabled)
+	private static void ParseArchetype(XmlElement _element, Archetype _archetype, bool _enabled)
 	{
 		if (_element.HasAttribute("type"))
 		{
