@@ -41,7 +41,7 @@ public abstract class Buff {
     /// Set once a Tick finds none of the descriptor's Overrides on the entity; it makes Expired
     /// true and stops further lookups.
     /// </summary>
-    private bool d_overriden_;
+    private bool overrideTargetsGone_;
     private bool netDirty_;
 
     /// <summary>
@@ -60,8 +60,8 @@ public abstract class Buff {
     /// Registries from class id to the Buff subclass and to its NetBlob subclass, filled by
     /// RegisterClass.
     /// </summary>
-    private static Dictionary<EnumBuffClassId, Type> eyeFlasherClasses_        = new Dictionary<EnumBuffClassId, Type>();
-    private static Dictionary<EnumBuffClassId, Type> eyeFlasherNetBlobClasses_ = new Dictionary<EnumBuffClassId, Type>();
+    private static Dictionary<EnumBuffClassId, Type> buffClasses_        = new Dictionary<EnumBuffClassId, Type>();
+    private static Dictionary<EnumBuffClassId, Type> buffNetBlobClasses_ = new Dictionary<EnumBuffClassId, Type>();
 
     /// <summary>
     /// Parameterless constructor used when a subclass is created by reflection, before Read or
@@ -94,8 +94,8 @@ public abstract class Buff {
     /// Registering the same id again replaces the earlier types.
     /// </summary>
     private static void RegisterClass(EnumBuffClassId id, Type type, Type typeN) {
-        eyeFlasherClasses_[id]        = type;
-        eyeFlasherNetBlobClasses_[id] = typeN;
+        buffClasses_[id]        = type;
+        buffNetBlobClasses_[id] = typeN;
     }
 	#region General
 
@@ -127,7 +127,7 @@ public abstract class Buff {
         timer_.Tick(dt, worldTime);
 
         if (descriptor_.Overrides != null) {
-            if (!d_overriden_) {
+            if (!overrideTargetsGone_) {
                 var overrides = false;
                 foreach (var @override in descriptor_.Overrides) {
                     var buff = entity_.Stats.GetBuff(@override);
@@ -136,10 +136,10 @@ public abstract class Buff {
                         overrides = true;
                     }
                 }
-                // If none of the listed buffs is present, d_overriden_ becomes true and Expired
+                // If none of the listed buffs is present, overrideTargetsGone_ becomes true and Expired
                 // reports true. If at least one was found, it is marked and the check repeats next
                 // tick.
-                d_overriden_ = !overrides;
+                overrideTargetsGone_ = !overrides;
             }
         }
 
@@ -374,7 +374,7 @@ public abstract class Buff {
         var id = stream.ReadByte();
 
         Type type;
-        if (!eyeFlasherClasses_.TryGetValue((EnumBuffClassId)id, out type)) {
+        if (!buffClasses_.TryGetValue((EnumBuffClassId)id, out type)) {
             throw new Exception("Unknown BuffClassId received: " + id + ", ignoring delta");
         }
         var result = Activator.CreateInstance(type, null) as Buff;
@@ -393,7 +393,7 @@ public abstract class Buff {
     /// </summary>
     public static Buff NewFromNetBlob(EntityAlive entity, NetBlob blob) {
         Type type;
-        if (!eyeFlasherClasses_.TryGetValue(blob.BuffClassId, out type)) {
+        if (!buffClasses_.TryGetValue(blob.BuffClassId, out type)) {
             throw new Exception("Unknown BuffClassId received: " + blob.BuffClassId + ", ignoring delta");
         }
         var result = Activator.CreateInstance(type, null) as Buff;
@@ -416,7 +416,7 @@ public abstract class Buff {
         var id = stream.ReadByte();
 
         Type type;
-        if (!eyeFlasherNetBlobClasses_.TryGetValue((EnumBuffClassId)id, out type)) {
+        if (!buffNetBlobClasses_.TryGetValue((EnumBuffClassId)id, out type)) {
             throw new Exception("Unknown BuffClassId received: 0x" + id + ", ignoring delta");
         }
         var result = Activator.CreateInstance(type, null) as NetBlob;
@@ -478,7 +478,7 @@ public abstract class Buff {
     /// True when the timer has run out, or when Tick found none of the descriptor's overridden
     /// buffs.
     /// </summary>
-    public bool Expired                             { get { return timer_.Expired || d_overriden_; }}
+    public bool Expired                             { get { return timer_.Expired || overrideTargetsGone_; }}
     public BuffTimer Timer                          { get { return timer_; }}
     public List<StatModifier> StatModifiers         { get { return statModifiers_; }}
     public List<BuffModifier> BuffModifiers         { get { return buffModifiers_; }}
