@@ -2,7 +2,7 @@
  * Runs a loot storage block that players can own, lock, unlock and open through a keypad. Placing
  * it empties the container and, for a player, sets the local player as owner. OnBlockAdded creates
  * the tile entity, sized from the loot list read in Init. GetBlockActivationCommands enables
- * entries of the shared RC array by ownership, the owner's ACL, lock state and password.
+ * entries of the shared activationCommands array by ownership, the owner's ACL, lock state and password.
  * OnBlockActivated acts on the chosen index. Both activation paths first step down onto a
  * Door-tagged block below.
  */
@@ -24,7 +24,7 @@ public class BlockSecureLoot : Block
     /// returns this same instance. Its positions match the switch in OnBlockActivated: 0 opens, 1
     /// locks, 2 unlocks, 3 shows the keypad.
     /// </summary>
-    private BlockActivationCommand[] RC = new BlockActivationCommand[]
+    private BlockActivationCommand[] activationCommands = new BlockActivationCommand[]
     {
         new BlockActivationCommand("Set Password", "keypad", false),
         new BlockActivationCommand("lock", "lock", false),
@@ -110,15 +110,15 @@ public class BlockSecureLoot : Block
         // hasACL is true only for a non-owner listed in the owner's ACL. Example: owner A with ACL
         // {B} gives true for B, false for A and C, and false when A has no player record.
         bool hasACL = (!tileEntitySecureLootContainer.IsOwner(playerId)) && (playerData != null && playerData.ACL != null && playerData.ACL.Contains(playerId));
-        RC[0].enabled = true;
+        activationCommands[0].enabled = true;
         // Lock is offered only on an unlocked container, to the owner or an ACL member; unlock is
         // offered only to the owner of a locked one. So B on A's ACL can lock but never unlock.
-        RC[1].enabled = (!tileEntitySecureLootContainer.IsLocked() && (tileEntitySecureLootContainer.IsOwner(playerId) || hasACL));
-        RC[2].enabled = (tileEntitySecureLootContainer.IsLocked() && tileEntitySecureLootContainer.IsOwner(playerId));
+        activationCommands[1].enabled = (!tileEntitySecureLootContainer.IsLocked() && (tileEntitySecureLootContainer.IsOwner(playerId) || hasACL));
+        activationCommands[2].enabled = (tileEntitySecureLootContainer.IsLocked() && tileEntitySecureLootContainer.IsOwner(playerId));
         // The keypad entry shows for allowed users and the owner, and for anyone when a password
         // is set and the container is locked.
-        RC[3].enabled = (tileEntitySecureLootContainer.IsUserAllowed(playerId) || (tileEntitySecureLootContainer.HasPassword() && tileEntitySecureLootContainer.IsLocked()) || tileEntitySecureLootContainer.IsOwner(playerId));
-        return RC;
+        activationCommands[3].enabled = (tileEntitySecureLootContainer.IsUserAllowed(playerId) || (tileEntitySecureLootContainer.HasPassword() && tileEntitySecureLootContainer.IsLocked()) || tileEntitySecureLootContainer.IsOwner(playerId));
+        return activationCommands;
     }
 
     public override void OnBlockAdded(WorldBase world, Chunk _chunk, Vector3i _blockPos, BlockValue _blockValue)
