@@ -62,10 +62,10 @@ public class ConsoleCmdAdmin : ConsoleCmdAbstract
         }
 
         string playerId = null;
-        ClientInfo playerName = null;
+        ClientInfo playerInfo = null;
         // The command continues only when the parse reports exactly one match. For any other count
         // it returns without a message of its own.
-        if (ConsoleHelper.ParseParamPartialNameOrId (_params[1], out playerId, out playerName, true) != 1)
+        if (ConsoleHelper.ParseParamPartialNameOrId (_params[1], out playerId, out playerInfo, true) != 1)
             return;
 
         int permissionLevel;

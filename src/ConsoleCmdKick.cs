@@ -22,10 +22,9 @@ public class ConsoleCmdKick : ConsoleCmdAbstract
 			SdtdConsole.Instance.Output("Invalid number of arguments: " + _params.Count + ", expected at least 1.");
 			return;
 		}
-		string _playerName;
-		ClientInfo _cInfo;
-		int num = ConsoleHelper.ParseParamPartialNameOrId(_params[0], out _playerName, out _cInfo);
-		if (num != 1)
+		string playerId;
+		ClientInfo cInfo;
+		if (ConsoleHelper.ParseParamPartialNameOrId(_params[0], out playerId, out cInfo) != 1)
 		{
 			return;
 		}
@@ -34,7 +33,7 @@ public class ConsoleCmdKick : ConsoleCmdAbstract
 		{
 			text = _params[1];
 		}
-		SdtdConsole.Instance.Output($"Kicking '{_cInfo.playerName}' with message '{text}'.");
-		GameUtils.KickPlayerForClientInfo(_cInfo, text, GameManager.Instance);
+		SdtdConsole.Instance.Output($"Kicking '{cInfo.playerName}' with message '{text}'.");
+		GameUtils.KickPlayerForClientInfo(cInfo, text, GameManager.Instance);
 	}
 }
