@@ -25,14 +25,14 @@ public class ConsoleCmdBan : ConsoleCmdAbstract
     {
         if (_params.Count >= 1)
         {
-            string a = _params[0].ToLower();
-            if (a != null)
+            string subCommand = _params[0].ToLower();
+            if (subCommand != null)
             {
-                if (!(a == "add"))
+                if (!(subCommand == "add"))
                 {
-                    if (!(a == "remove"))
+                    if (!(subCommand == "remove"))
                     {
-                        if (a == "list")
+                        if (subCommand == "list")
                         {
                             this.ListBannedUsers();
                             return;
