@@ -30,10 +30,10 @@ public class ConsoleCmdChunkCache : ConsoleCmdAbstract
 
     public override void Execute(List<string> _params, CommandSenderInfo _senderInfo)
     {
-        int num = 1;
-        int num2 = 0;
-        int num3 = 0;
-        int num4 = 0;
+        int chunkNumber = 1;
+        int displayedCount = 0;
+        int totalMem = 0;
+        int layerCount = 0;
         object syncRoot = GameManager.Instance.World.ChunkClusters[0].GetSyncRoot();
         Monitor.Enter(syncRoot);
         try
@@ -44,7 +44,7 @@ public class ConsoleCmdChunkCache : ConsoleCmdAbstract
                 SingletonMonoBehaviour<SdtdConsole>.Instance.Output(string.Concat(new object[]
                 {
                     string.Empty,
-                    num++,
+                    chunkNumber++,
                     ": chunk ",
                     chunk.X,
                     ",",
@@ -54,9 +54,9 @@ public class ConsoleCmdChunkCache : ConsoleCmdAbstract
                     " KB; ",
                     (!chunk.IsDisplayed) ? string.Empty : "displayed"
                 }));
-                num2 += ((!chunk.IsDisplayed) ? 0 : 1);
-                num3 += usedMem;
-                num4 += chunk.MeshLayerCount;
+                displayedCount += ((!chunk.IsDisplayed) ? 0 : 1);
+                totalMem += usedMem;
+                layerCount += chunk.MeshLayerCount;
             }
         }
         finally
@@ -64,9 +64,9 @@ public class ConsoleCmdChunkCache : ConsoleCmdAbstract
             Monitor.Exit(syncRoot);
         }
         SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Chunks in cache: " + GameManager.Instance.World.ChunkClusters[0].Count());
-        SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Total memory: " + num3 / 1048576 + " MiB");
-        SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Displayed: " + num2);
-        SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Layer count: " + num4);
+        SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Total memory: " + totalMem / 1048576 + " MiB");
+        SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Displayed: " + displayedCount);
+        SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Layer count: " + layerCount);
     }
 
     public override string GetDescription()

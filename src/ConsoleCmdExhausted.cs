@@ -24,12 +24,12 @@ public class ConsoleCmdExhausted : ConsoleCmdAbstract
         EntityPlayer localPlayer = GameManager.Instance.World.GetLocalPlayer();
         if (localPlayer != null)
         {
-            float num = 0f;
+            float staminaFraction = 0f;
             if (_params.Count > 0)
             {
-                num = Utils.ParseFloat(_params[0]);
+                staminaFraction = Utils.ParseFloat(_params[0]);
             }
-            localPlayer.Stats.Stamina.Value = num * localPlayer.Stats.Stamina.Max;
+            localPlayer.Stats.Stamina.Value = staminaFraction * localPlayer.Stats.Stamina.Max;
         }
     }
 

@@ -24,23 +24,23 @@ public class ConsoleCmdExportItemIcons : ConsoleCmdAbstract
     public override void Execute(List<string> _params, CommandSenderInfo _senderInfo)
     {
         string path = Utils.GetGameDir("item_icons");
-        GameObject gameObject = GameObject.Find("/GUI/Icons/");
-        if (gameObject == null)
+        GameObject iconsObject = GameObject.Find("/GUI/Icons/");
+        if (iconsObject == null)
         {
             SingletonMonoBehaviour<SdtdConsole>.Instance.Output("/GUI/Icons/: Could not find object.");
             return;
         }
-        DynamicUIAtlas component = gameObject.GetComponent<DynamicUIAtlas>();
-        if (component == null)
+        DynamicUIAtlas atlas = iconsObject.GetComponent<DynamicUIAtlas>();
+        if (atlas == null)
         {
             SingletonMonoBehaviour<SdtdConsole>.Instance.Output("/GUI/Icons/: Could not find DynamicUIAtlas component.");
             return;
         }
-        string prebakedAtlas = component.PrebakedAtlas;
+        string prebakedAtlas = atlas.PrebakedAtlas;
         List<UISpriteData> list;
-        int num;
-        int num2;
-        if (!DynamicUIAtlasTools.ReadPrebakedAtlasDescriptor(prebakedAtlas, out list, out num, out num2))
+        int width;
+        int height;
+        if (!DynamicUIAtlasTools.ReadPrebakedAtlasDescriptor(prebakedAtlas, out list, out width, out height))
         {
             SingletonMonoBehaviour<SdtdConsole>.Instance.Output("/GUI/Icons/: Unexpected error loading atlas descriptor.");
             return;

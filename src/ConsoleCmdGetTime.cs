@@ -27,9 +27,9 @@ public class ConsoleCmdGetTime : ConsoleCmdAbstract
     public override void Execute(List<string> _params, CommandSenderInfo _senderInfo)
     {
         ulong worldTime = GameManager.Instance.World.worldTime;
-        int num = GameUtils.WorldTimeToDays(worldTime);
-        int num2 = GameUtils.WorldTimeToHours(worldTime);
-        int num3 = GameUtils.WorldTimeToMinutes(worldTime);
-        SingletonMonoBehaviour<SdtdConsole>.Instance.Output(string.Format("Day {0} {1}:{2:00}", num, num2, num3));
+        int day = GameUtils.WorldTimeToDays(worldTime);
+        int hour = GameUtils.WorldTimeToHours(worldTime);
+        int minute = GameUtils.WorldTimeToMinutes(worldTime);
+        SingletonMonoBehaviour<SdtdConsole>.Instance.Output(string.Format("Day {0} {1}:{2:00}", day, hour, minute));
     }
 }

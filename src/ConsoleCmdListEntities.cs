@@ -16,16 +16,16 @@ public class ConsoleCmdListEntities : ConsoleCmdAbstract
 
 	public override void Execute(List<string> _params, CommandSenderInfo _senderInfo)
 	{
-		int num = 0;
-		for (int num2 = GameManager.Instance.World.Entities.list.Count - 1; num2 >= 0; num2--)
+		int count = 0;
+		for (int i = GameManager.Instance.World.Entities.list.Count - 1; i >= 0; i--)
 		{
-			Entity entity = GameManager.Instance.World.Entities.list[num2];
+			Entity entity = GameManager.Instance.World.Entities.list[i];
 			EntityAlive entityAlive = null;
 			if (entity is EntityAlive)
 			{
 				entityAlive = (EntityAlive)entity;
 			}
-			SdtdConsole.Instance.Output(string.Concat("", ++num, ". id=", entity.entityId, ", ", entity.ToString(), ", pos=", entity.GetPosition(), ", rot=", entity.rotation, ", lifetime=", (entity.lifetime == float.MaxValue) ? "float.Max" : entity.lifetime.ToString("0.00"), ", remote=", entity.isEntityRemote, ", dead=", entity.IsDead(), ", ", (entityAlive == null) ? "" : ("hp=" + entityAlive.Health)));
+			SdtdConsole.Instance.Output(string.Concat("", ++count, ". id=", entity.entityId, ", ", entity.ToString(), ", pos=", entity.GetPosition(), ", rot=", entity.rotation, ", lifetime=", (entity.lifetime == float.MaxValue) ? "float.Max" : entity.lifetime.ToString("0.00"), ", remote=", entity.isEntityRemote, ", dead=", entity.IsDead(), ", ", (entityAlive == null) ? "" : ("hp=" + entityAlive.Health)));
 		}
 		SdtdConsole.Instance.Output($"Total of {GameManager.Instance.World.Entities.Count} entities in the game.");
 	}

@@ -16,15 +16,15 @@ public class ConsoleCmdListPlayers : ConsoleCmdAbstract
 		int num = 0;
 		foreach (KeyValuePair<int, EntityPlayer> item in GameManager.Instance.World.Players.dict)
 		{
-			string text = "???";
-			string text2 = "???";
+			string ip = "???";
+			string playerId = "???";
 			ClientInfo clientInfoForEntityId = ConnectionManager.Instance.GetClientInfoForEntityId(item.Key);
 			if (clientInfoForEntityId != null)
 			{
-				text = clientInfoForEntityId.ip;
-				text2 = clientInfoForEntityId.playerId;
+				ip = clientInfoForEntityId.ip;
+				playerId = clientInfoForEntityId.playerId;
 			}
-			SdtdConsole.Instance.Output("" + ++num + ". id=" + item.Value.entityId + ", " + item.Value.EntityName + ", pos=" + item.Value.GetPosition() + ", rot=" + item.Value.rotation + ", remote=" + item.Value.isEntityRemote + ", health=" + item.Value.Health + ", deaths=" + item.Value.Died + ", zombies=" + item.Value.KilledZombies + ", players=" + item.Value.KilledPlayers + ", dralemex=" + item.Value.Dralemex + ", level=" + item.Value.GetLevel() + ", steamid=" + text2 + ", ip=" + text + ", ping=" + item.Value.pingToServer);
+			SdtdConsole.Instance.Output("" + ++num + ". id=" + item.Value.entityId + ", " + item.Value.EntityName + ", pos=" + item.Value.GetPosition() + ", rot=" + item.Value.rotation + ", remote=" + item.Value.isEntityRemote + ", health=" + item.Value.Health + ", deaths=" + item.Value.Died + ", zombies=" + item.Value.KilledZombies + ", players=" + item.Value.KilledPlayers + ", dralemex=" + item.Value.Dralemex + ", level=" + item.Value.GetLevel() + ", steamid=" + playerId + ", ip=" + ip + ", ping=" + item.Value.pingToServer);
 		}
 		SdtdConsole.Instance.Output($"Total of {GameManager.Instance.World.Players.list.Count} players in the game.");
 	}
