@@ -50,7 +50,7 @@ public class AIAirDrop
     /// Built in the constructor, so it is ready before setupAirDrops chooses clusters in the first
     /// Tick.
     /// </summary>
-    private List<AIAirDrop.HordeCluster> m_clusters;
+    private List<AIAirDrop.PlayerCluster> m_clusters;
 
     /// <summary>
     /// Null means the plans have not been built yet, or that every plan has been carried out.
@@ -70,7 +70,7 @@ public class AIAirDrop
         AIAirDrop.controller = _airDropController;
         this.m_world = _world;
         this.m_playerCount = _players.Length;
-        this.gatherHordes(_players);
+        this.gatherPlayerClusters(_players);
     }
 
     /// <summary>
@@ -89,7 +89,7 @@ public class AIAirDrop
         // Tick.
         if (!this.m_allChunksLoaded)
         {
-            bool flag = true;
+            bool allChunksPresent = true;
             foreach (AIAirDrop.AirDropPlan airDropPlan in this.m_plans)
             {
                 List<AIAirDrop.CrateLanding> landings = airDropPlan.landings;
@@ -98,25 +98,25 @@ public class AIAirDrop
                     Chunk chunk = (Chunk)this.m_world.GetChunkFromWorldPos(World.worldToBlockPos(crateLanding.Position));
                     if (chunk == null)
                     {
-                        flag = false;
+                        allChunksPresent = false;
                         break;
                     }
                 }
-                if (!flag)
+                if (!allChunksPresent)
                 {
                     break;
                 }
             }
-            this.m_allChunksLoaded = flag;
+            this.m_allChunksLoaded = allChunksPresent;
         }
         if (this.m_allChunksLoaded)
         {
-            int num = 0;
-            // RemoveAt leaves num unchanged, so the plan that moves into this index is handled in
+            int planIndex = 0;
+            // RemoveAt leaves planIndex unchanged, so the plan that moves into this index is handled in
             // the same pass.
-            while (num < this.m_plans.Count)
+            while (planIndex < this.m_plans.Count)
             {
-                AIAirDrop.AirDropPlan airDropPlan2 = this.m_plans[num];
+                AIAirDrop.AirDropPlan airDropPlan2 = this.m_plans[planIndex];
                 airDropPlan2.scheduledStart -= dt;
                 if (airDropPlan2.scheduledStart <= 0f)
                 {
@@ -124,13 +124,13 @@ public class AIAirDrop
                     // flag makes sure the plane spawns only once.
                     if (!airDropPlan2.isFlightScheduled)
                     {
-                        this.scheduleHelicopterFlight(airDropPlan2);
+                        this.spawnSupplyPlane(airDropPlan2);
                         airDropPlan2.isFlightScheduled = true;
                     }
-                    int num2 = 0;
-                    while (num2 < airDropPlan2.landings.Count)
+                    int landingIndex = 0;
+                    while (landingIndex < airDropPlan2.landings.Count)
                     {
-                        AIAirDrop.CrateLanding crateLanding2 = airDropPlan2.landings[num2];
+                        AIAirDrop.CrateLanding crateLanding2 = airDropPlan2.landings[landingIndex];
                         // Landing countdowns begin only after the plan has started, so they count
                         // from the moment the plane is launched.
                         crateLanding2.scheduledLanding -= dt;
@@ -149,21 +149,21 @@ public class AIAirDrop
                                 crateLanding2.Observer = null;
                             }
                             Log.Out(A.IT.CC(161203) + crateLanding2.Position + A.IT.CC(2845));
-                            airDropPlan2.landings.RemoveAt(num2);
+                            airDropPlan2.landings.RemoveAt(landingIndex);
                         }
                         else
                         {
-                            num2++;
+                            landingIndex++;
                         }
                     }
                 }
                 if (A.CollectionUtils.IsNullOrEmpty<AIAirDrop.CrateLanding>(airDropPlan2.landings))
                 {
-                    this.m_plans.RemoveAt(num);
+                    this.m_plans.RemoveAt(planIndex);
                 }
                 else
                 {
-                    num++;
+                    planIndex++;
                 }
             }
             if (A.CollectionUtils.IsNullOrEmpty<AIAirDrop.AirDropPlan>(this.m_plans))
@@ -179,25 +179,25 @@ public class AIAirDrop
     /// Returns the compass heading in degrees, measured clockwise from +y, in the range 0 to 360.
     /// For example, (-1,0) gives atan2 = -90, which becomes 360 - 90 = 270.
     /// </summary>
-    public static float Angle(Vector2 p_vector2)
+    public static float Angle(Vector2 _direction)
     {
-        if (p_vector2.x < 0f)
+        if (_direction.x < 0f)
         {
-            return 360f - Mathf.Atan2(p_vector2.x, p_vector2.y) * 57.29578f * -1f;
+            return 360f - Mathf.Atan2(_direction.x, _direction.y) * 57.29578f * -1f;
         }
-        return Mathf.Atan2(p_vector2.x, p_vector2.y) * 57.29578f;
+        return Mathf.Atan2(_direction.x, _direction.y) * 57.29578f;
     }
 
     /// <summary>
     /// The plane starts at flightStart and turns to face the x/z heading. It is given 20 times the
     /// flight duration in seconds: a 2000 m path gives (int)(20 × 16.67) = 333.
     /// </summary>
-    private void scheduleHelicopterFlight(AIAirDrop.AirDropPlan _plan)
+    private void spawnSupplyPlane(AIAirDrop.AirDropPlan _plan)
     {
         Vector3 vector = _plan.flightEnd - _plan.flightStart;
         Vector3 normalized = vector.normalized;
-        Vector2 p_vector = new Vector2(normalized.x, normalized.z);
-        EntitySupplyPlane entitySupplyPlane = (EntitySupplyPlane)EntityFactory.CreateEntity(EntityClass.FromString(A.IT.CC(161274)), _plan.flightStart, new Vector3(0f, AIAirDrop.Angle(p_vector), 0f));
+        Vector2 heading2D = new Vector2(normalized.x, normalized.z);
+        EntitySupplyPlane entitySupplyPlane = (EntitySupplyPlane)EntityFactory.CreateEntity(EntityClass.FromString(A.IT.CC(161274)), _plan.flightStart, new Vector3(0f, AIAirDrop.Angle(heading2D), 0f));
         entitySupplyPlane.SetDirectionToFly(normalized, (int)(20f * (vector.magnitude / 120f)));
         this.m_world.SpawnEntityInWorld(entitySupplyPlane);
         Log.Out(string.Concat(new object[]
@@ -205,7 +205,7 @@ public class AIAirDrop
             A.IT.CC(161297),
             _plan.flightStart,
             A.IT.CC(161360),
-            p_vector,
+            heading2D,
             A.IT.CC(2845)
         }));
     }
@@ -215,78 +215,76 @@ public class AIAirDrop
         // Trace for 3 landings over 2 planes: per plane = max(1, 3/2) = 1, and the remainder 3 - 2
         // = 1 goes to the first plane only. The planes therefore carry 2 crates and then 1.
         this.m_plans = new List<AIAirDrop.AirDropPlan>();
-        int num;
-        int num2;
-        AIAirDrop.getLandingCountRange(this.m_playerCount, this.m_clusters.Count, out num, out num2);
-        int num3 = Math.Max(1, num / num2);
-        int num4 = num - num2 * num3;
-        HashSet<int> hashSet = new HashSet<int>();
-        while (num > 0)
+        int totalLandings;
+        int numPlanes;
+        AIAirDrop.getLandingCountRange(this.m_playerCount, this.m_clusters.Count, out totalLandings, out numPlanes);
+        int cratesPerPlane = Math.Max(1, totalLandings / numPlanes);
+        int extraCrates = totalLandings - numPlanes * cratesPerPlane;
+        HashSet<int> usedClusters = new HashSet<int>();
+        while (totalLandings > 0)
         {
-            int num5 = Mathf.Min(num, num3 + num4);
-            num -= num5;
-            num4 = 0;
-            int num6;
+            int planeCrates = Mathf.Min(totalLandings, cratesPerPlane + extraCrates);
+            totalLandings -= planeCrates;
+            extraCrates = 0;
+            int clusterIndex;
             // Picks clusters at random without repeating. The used set is cleared once every
             // cluster has been picked, so with more planes than clusters some clusters get a
             // second plane.
             do
             {
-                num6 = UnityEngine.Random.Range(0, this.m_clusters.Count);
+                clusterIndex = UnityEngine.Random.Range(0, this.m_clusters.Count);
             }
-            while (hashSet.Contains(num6));
-            AIAirDrop.HordeCluster hordeCluster = this.m_clusters[num6];
-            hashSet.Add(num6);
-            if (hashSet.Count == this.m_clusters.Count)
+            while (usedClusters.Contains(clusterIndex));
+            AIAirDrop.PlayerCluster cluster = this.m_clusters[clusterIndex];
+            usedClusters.Add(clusterIndex);
+            if (usedClusters.Count == this.m_clusters.Count)
             {
-                hashSet.Clear();
+                usedClusters.Clear();
             }
-            float num7 = hordeCluster.players[UnityEngine.Random.Range(0, hordeCluster.players.Count)].position.y + 180f;
-            Vector2 vector2 = UnityEngine.Random.insideUnitCircle;
-            Vector2 vector = vector2.normalized;
+            float flightAltitude = cluster.players[UnityEngine.Random.Range(0, cluster.players.Count)].position.y + 180f;
+            Vector2 vector = UnityEngine.Random.insideUnitCircle.normalized;
             // The drop centre is 30 to 750 m from the cluster in a random direction. After the 90°
             // turn, the flight runs crosswise to that direction.
-            Vector2 vector3 = hordeCluster.position + vector * UnityEngine.Random.Range(30f, 750f);
-            float num8 = UnityEngine.Random.Range(150f, 700f);
-            float num9 = num8 / 2f;
+            Vector2 dropCenter = cluster.position + vector * UnityEngine.Random.Range(30f, 750f);
+            float dropSpread = UnityEngine.Random.Range(150f, 700f);
+            float halfSpread = dropSpread / 2f;
             // rotate by 90 degrees
             float x = vector.x;
             vector.x = -vector.y;
             vector.y = x;
-            float num10 = UnityEngine.Random.Range(1500f, 2000f);
-            float d = num10 / 2f;
+            float halfFlightLength = UnityEngine.Random.Range(1500f, 2000f) / 2f;
             // The two ends sit half the crate spread plus half the flight length on either side of
             // the centre. Each end is then pushed outward in 25 m steps until it is at least 600 m
             // from every player.
-            Vector2 vector4 = vector3 + -vector * (num9 + d);
-            Vector2 vector5 = vector3 + vector * (num9 + d);
-            vector4 = this.adjustForSkippedCrateLocation(vector4, -vector, 25f, 600f);
-            vector5 = this.adjustForSkippedCrateLocation(vector5, vector, 25f, 600f);
+            Vector2 flightStart2D = dropCenter + -vector * (halfSpread + halfFlightLength);
+            Vector2 flightEnd2D = dropCenter + vector * (halfSpread + halfFlightLength);
+            flightStart2D = this.adjustForSkippedCrateLocation(flightStart2D, -vector, 25f, 600f);
+            flightEnd2D = this.adjustForSkippedCrateLocation(flightEnd2D, vector, 25f, 600f);
             // Crates are evenly spaced along the spread. For a spread of 300 and 3 crates, the
             // spacing is 100 and the offset is -100, giving -100, 0 and 100. For 2 crates, the
             // offset is -150 × max(1, 0.5), giving -150 and 0.
-            float num11 = num8 / (float)num5;
-            float num12 = -num11 * Math.Max(1f, ((float)num5 - 1f) / 2f);
+            float crateSpacing = dropSpread / (float)planeCrates;
+            float firstCrateOffset = -crateSpacing * Math.Max(1f, ((float)planeCrates - 1f) / 2f);
             AIAirDrop.AirDropPlan airDropPlan = new AIAirDrop.AirDropPlan();
-            airDropPlan.flightStart = new Vector3(vector4.x, num7, vector4.y);
-            airDropPlan.flightEnd = new Vector3(vector5.x, num7, vector5.y);
+            airDropPlan.flightStart = new Vector3(flightStart2D.x, flightAltitude, flightStart2D.y);
+            airDropPlan.flightEnd = new Vector3(flightEnd2D.x, flightAltitude, flightEnd2D.y);
             float magnitude = (airDropPlan.flightEnd - airDropPlan.flightStart).magnitude;
-            for (int i = 0; i < num5; i++)
+            for (int i = 0; i < planeCrates; i++)
             {
-                Vector2 p2 = vector3 + (num12 + (float)i * num11) * vector;
+                Vector2 cratePos2D = dropCenter + (firstCrateOffset + (float)i * crateSpacing) * vector;
                 AIAirDrop.CrateLanding crateLanding = new AIAirDrop.CrateLanding();
                 // Crates appear 50 m below flight altitude, but never lower than 15 m above the
                 // terrain at that spot.
-                float num13 = num7 - 50f;
+                float crateHeight = flightAltitude - 50f;
                 if (GameManager.Instance != null && GameManager.Instance.World != null)
                 {
-                    float height = GameManager.Instance.World.GetHeight((int)p2.x, (int)p2.y);
-                    if (num13 <= height + 15f)
+                    float height = GameManager.Instance.World.GetHeight((int)cratePos2D.x, (int)cratePos2D.y);
+                    if (crateHeight <= height + 15f)
                     {
-                        num13 = height + 15f;
+                        crateHeight = height + 15f;
                     }
                 }
-                crateLanding.Position = this.adjustForWorldSize(new Vector3(p2.x, num13, p2.y), vector, 25f);
+                crateLanding.Position = this.adjustForWorldSize(new Vector3(cratePos2D.x, crateHeight, cratePos2D.y), vector, 25f);
                 // Clamping may move the first crate, so the flight is turned to pass over it while
                 // keeping the original length. Later crates are placed along this new direction.
                 if (i == 0)
@@ -297,19 +295,19 @@ public class AIAirDrop
                 }
                 // The landing delay is the distance from flight start to the crate's unclamped
                 // spot, divided by plane speed.
-                crateLanding.scheduledLanding = (vector4 - p2).magnitude / 120f;
+                crateLanding.scheduledLanding = (flightStart2D - cratePos2D).magnitude / 120f;
                 crateLanding.Observer = this.m_world.GetGameManager().AddChunkObserver(crateLanding.Position, false, 3, -1);
                 airDropPlan.landings.Add(crateLanding);
             }
             // Each cluster's next plane starts 25 to 120 s after its previous one, with up to 15 s
             // of jitter added.
-            airDropPlan.scheduledStart = hordeCluster.firstAirDropStart + UnityEngine.Random.Range(0f, 15f);
-            hordeCluster.firstAirDropStart += UnityEngine.Random.Range(25f, 120f);
+            airDropPlan.scheduledStart = cluster.firstAirDropStart + UnityEngine.Random.Range(0f, 15f);
+            cluster.firstAirDropStart += UnityEngine.Random.Range(25f, 120f);
             this.m_plans.Add(airDropPlan);
         }
     }
 
-    private Vector2 adjustForSkippedCrateLocation(Vector2 _crateToInspect, Vector2 _increment, float _incrementStep, float _skipRadius)
+    private Vector2 adjustForSkippedCrateLocation(Vector2 _point, Vector2 _increment, float _incrementStep, float _skipRadius)
     {
         // The radius is squared once, so each check compares squared distances without a square
         // root.
@@ -317,11 +315,11 @@ public class AIAirDrop
         for (; ; )
         {
             bool flag = true;
-            foreach (AIAirDrop.HordeCluster horde in this.m_clusters)
+            foreach (AIAirDrop.PlayerCluster cluster in this.m_clusters)
             {
-                foreach (EntityPlayer entityPlayer in horde.players)
+                foreach (EntityPlayer entityPlayer in cluster.players)
                 {
-                    if ((_crateToInspect - new Vector2(entityPlayer.position.x, entityPlayer.position.z)).sqrMagnitude < _skipRadius)
+                    if ((_point - new Vector2(entityPlayer.position.x, entityPlayer.position.z)).sqrMagnitude < _skipRadius)
                     {
                         flag = false;
                         break;
@@ -336,24 +334,24 @@ public class AIAirDrop
             {
                 break;
             }
-            _crateToInspect += _increment * _incrementStep;
+            _point += _increment * _incrementStep;
         }
-        return _crateToInspect;
+        return _point;
     }
 
     /// <summary>
     /// Each player joins the first cluster that accepts them, so the grouping depends on the order
     /// of players. A player no cluster accepts starts a new cluster at their own x/z position.
     /// </summary>
-    private void gatherHordes(EntityPlayer[] _players)
+    private void gatherPlayerClusters(EntityPlayer[] _players)
     {
-        this.m_clusters = new List<AIAirDrop.HordeCluster>();
+        this.m_clusters = new List<AIAirDrop.PlayerCluster>();
         foreach (EntityPlayer entityPlayer in _players)
         {
             bool flag = true;
-            foreach (AIAirDrop.HordeCluster hordeCluster in this.m_clusters)
+            foreach (AIAirDrop.PlayerCluster cluster in this.m_clusters)
             {
-                if (this.tryAddPlayerToCluster(entityPlayer, hordeCluster))
+                if (this.tryAddPlayerToCluster(entityPlayer, cluster))
                 {
                     flag = false;
                     break;
@@ -361,11 +359,11 @@ public class AIAirDrop
             }
             if (flag)
             {
-                AIAirDrop.HordeCluster hordeCluster2 = new AIAirDrop.HordeCluster();
-                hordeCluster2.targetDistance = 30f;
-                hordeCluster2.position = new Vector2(entityPlayer.position.x, entityPlayer.position.z);
-                hordeCluster2.players.Add(entityPlayer);
-                this.m_clusters.Add(hordeCluster2);
+                AIAirDrop.PlayerCluster newCluster = new AIAirDrop.PlayerCluster();
+                newCluster.targetDistance = 30f;
+                newCluster.position = new Vector2(entityPlayer.position.x, entityPlayer.position.z);
+                newCluster.players.Add(entityPlayer);
+                this.m_clusters.Add(newCluster);
             }
         }
     }
@@ -376,16 +374,16 @@ public class AIAirDrop
     /// (10,0), the midpoint is (5,0) and both are at 25, so the newcomer joins. A newcomer at
     /// (20,0) gives 100 and is rejected.
     /// </summary>
-    private bool tryAddPlayerToCluster(EntityPlayer _p, AIAirDrop.HordeCluster _horde)
+    private bool tryAddPlayerToCluster(EntityPlayer _p, AIAirDrop.PlayerCluster _cluster)
     {
-        Vector2 vector = _horde.position + new Vector2(_p.position.x, _p.position.z);
+        Vector2 vector = _cluster.position + new Vector2(_p.position.x, _p.position.z);
         vector.Scale(new Vector2(0.5f, 0.5f));
         float num = this.distanceFromPointSq(_p, vector);
         if (num > 70f)
         {
             return false;
         }
-        foreach (EntityPlayer p in _horde.players)
+        foreach (EntityPlayer p in _cluster.players)
         {
             num = Mathf.Max(num, this.distanceFromPointSq(p, vector));
             if (num > 70f)
@@ -395,9 +393,9 @@ public class AIAirDrop
         }
         // Cluster state changes only after every member has passed, so a rejected player leaves
         // the cluster as it was.
-        _horde.position = vector;
-        _horde.targetDistance = Mathf.Max(num, 30f);
-        _horde.players.Add(_p);
+        _cluster.position = vector;
+        _cluster.targetDistance = Mathf.Max(num, 30f);
+        _cluster.players.Add(_p);
         return true;
     }
 
@@ -410,26 +408,26 @@ public class AIAirDrop
     /// Gives the minimum and maximum landing counts: 1 for under 6 players, 2 for 6 to 10 players,
     /// and 2 to 3 for 11 or more.
     /// </summary>
-    private static void getSingleLandingCountRange(int _playerCount, out int count, out int numDrops)
+    private static void getSingleLandingCountRange(int _playerCount, out int minLandings, out int maxLandings)
     {
         if (_playerCount < 6)
         {
-            count = 1;
-            numDrops = 1;
+            minLandings = 1;
+            maxLandings = 1;
         }
         else if (_playerCount < 11)
         {
-            count = 2;
-            numDrops = 2;
+            minLandings = 2;
+            maxLandings = 2;
         }
         else
         {
-            count = 2;
-            numDrops = 3;
+            minLandings = 2;
+            maxLandings = 3;
         }
     }
 
-    private static void getLandingCountRange(int _playerCount, int _hordeCount, out int totalLandings, out int numPlanes)
+    private static void getLandingCountRange(int _playerCount, int _clusterCount, out int totalLandings, out int numPlanes)
     {
         int minLandings;
         int maxLandings;
@@ -437,7 +435,7 @@ public class AIAirDrop
         // Integer Random.Range excludes its maximum, hence the +1.
         totalLandings = UnityEngine.Random.Range(minLandings, maxLandings + 1);
         // One plane per cluster, sometimes one extra, limited to 1 to 4 planes.
-        numPlanes = Math.Max(1, Math.Min(_hordeCount + UnityEngine.Random.Range(0, 2), 4));
+        numPlanes = Math.Max(1, Math.Min(_clusterCount + UnityEngine.Random.Range(0, 2), 4));
         // If the division gives under 1 or over 3 crates per plane, the count is recomputed. For
         // example, 2 landings over 3 planes gives 0 per plane, so a single plane carries both.
         if (totalLandings / numPlanes < 1 || totalLandings / numPlanes > 3)
@@ -479,7 +477,7 @@ public class AIAirDrop
         public ChunkManager.ChunkObserver Observer;
     }
 
-    private class HordeCluster
+    private class PlayerCluster
     {
         /// <summary>
         /// The centre is updated by repeated midpoints, not averaged over all members.
