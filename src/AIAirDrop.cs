@@ -198,7 +198,7 @@ public class AIAirDrop
         Vector3 normalized = vector.normalized;
         Vector2 heading2D = new Vector2(normalized.x, normalized.z);
         EntitySupplyPlane entitySupplyPlane = (EntitySupplyPlane)EntityFactory.CreateEntity(EntityClass.FromString(A.IT.CC(161274)), _plan.flightStart, new Vector3(0f, AIAirDrop.Angle(heading2D), 0f));
-        entitySupplyPlane.SetDirectionToFly(normalized, (int)(20f * (vector.magnitude / 120f)));
+        entitySupplyPlane.SetDirectionToFly(normalized, (int)(20f * (vector.magnitude / kPlaneMetersPerSecond)));
         this.m_world.SpawnEntityInWorld(entitySupplyPlane);
         Log.Out(string.Concat(new object[]
         {
@@ -245,14 +245,14 @@ public class AIAirDrop
             Vector2 vector = UnityEngine.Random.insideUnitCircle.normalized;
             // The drop centre is 30 to 750 m from the cluster in a random direction. After the 90°
             // turn, the flight runs crosswise to that direction.
-            Vector2 dropCenter = cluster.position + vector * UnityEngine.Random.Range(30f, 750f);
-            float dropSpread = UnityEngine.Random.Range(150f, 700f);
+            Vector2 dropCenter = cluster.position + vector * UnityEngine.Random.Range(kMinDropOffset, kMaxDropOffset);
+            float dropSpread = UnityEngine.Random.Range(kMinDropSpread, kMaxDropSpread);
             float halfSpread = dropSpread / 2f;
             // rotate by 90 degrees
             float x = vector.x;
             vector.x = -vector.y;
             vector.y = x;
-            float halfFlightLength = UnityEngine.Random.Range(1500f, 2000f) / 2f;
+            float halfFlightLength = UnityEngine.Random.Range(kMinFlightLength, kMaxFlightLength) / 2f;
             // The two ends sit half the crate spread plus half the flight length on either side of
             // the centre. Each end is then pushed outward in 25 m steps until it is at least 600 m
             // from every player.
@@ -295,7 +295,7 @@ public class AIAirDrop
                 }
                 // The landing delay is the distance from flight start to the crate's unclamped
                 // spot, divided by plane speed.
-                crateLanding.scheduledLanding = (flightStart2D - cratePos2D).magnitude / 120f;
+                crateLanding.scheduledLanding = (flightStart2D - cratePos2D).magnitude / kPlaneMetersPerSecond;
                 crateLanding.Observer = this.m_world.GetGameManager().AddChunkObserver(crateLanding.Position, false, 3, -1);
                 airDropPlan.landings.Add(crateLanding);
             }
@@ -360,7 +360,7 @@ public class AIAirDrop
             if (flag)
             {
                 AIAirDrop.PlayerCluster newCluster = new AIAirDrop.PlayerCluster();
-                newCluster.targetDistance = 30f;
+                newCluster.targetDistance = kMinTargetDistance;
                 newCluster.position = new Vector2(entityPlayer.position.x, entityPlayer.position.z);
                 newCluster.players.Add(entityPlayer);
                 this.m_clusters.Add(newCluster);
@@ -379,14 +379,14 @@ public class AIAirDrop
         Vector2 vector = _cluster.position + new Vector2(_p.position.x, _p.position.z);
         vector.Scale(new Vector2(0.5f, 0.5f));
         float num = this.distanceFromPointSq(_p, vector);
-        if (num > 70f)
+        if (num > kMaxClusterDistanceSq)
         {
             return false;
         }
         foreach (EntityPlayer p in _cluster.players)
         {
             num = Mathf.Max(num, this.distanceFromPointSq(p, vector));
-            if (num > 70f)
+            if (num > kMaxClusterDistanceSq)
             {
                 return false;
             }
@@ -394,7 +394,7 @@ public class AIAirDrop
         // Cluster state changes only after every member has passed, so a rejected player leaves
         // the cluster as it was.
         _cluster.position = vector;
-        _cluster.targetDistance = Mathf.Max(num, 30f);
+        _cluster.targetDistance = Mathf.Max(num, kMinTargetDistance);
         _cluster.players.Add(_p);
         return true;
     }
@@ -438,7 +438,7 @@ public class AIAirDrop
         numPlanes = Math.Max(1, Math.Min(_clusterCount + UnityEngine.Random.Range(0, 2), 4));
         // If the division gives under 1 or over 3 crates per plane, the count is recomputed. For
         // example, 2 landings over 3 planes gives 0 per plane, so a single plane carries both.
-        if (totalLandings / numPlanes < 1 || totalLandings / numPlanes > 3)
+        if (totalLandings / numPlanes < 1 || totalLandings / numPlanes > kMaxCratesPerPlane)
         {
             numPlanes = Math.Min(1, Mathf.CeilToInt((float)totalLandings / 3f));
         }
