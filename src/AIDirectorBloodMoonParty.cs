@@ -78,7 +78,7 @@ public class AIDirectorBloodMoonParty {
         // The timer runs before spawning, so a finished or expired wave is swapped for the next
         // one within the same Tick.
         UpdateSpawnTimer(_world, _dt);
-        bool flag = false;
+        bool active = false;
         if (_canSpawn) {
             if (spawnState.spawn == null) {
                 return true;
@@ -94,17 +94,17 @@ public class AIDirectorBloodMoonParty {
                 // maxAlive of 0 or less means no cap. A full cap reports activity but keeps the
                 // same player next in turn.
                 if (spawnState.spawn.maxAlive > 0 && zombies.Count >= spawnState.spawn.maxAlive) {
-                    flag = true;
+                    active = true;
                 }
                 else if (SpawnZombie(_world, item, item.GetPosition(), spawnDirection)) {
                     // The cursor moves on only after a successful spawn, so a failed spawn retries
                     // the same player next Tick.
                     nextPlayerIndex++;
-                    flag = true;
+                    active = true;
                 }
             }
         }
-        return flag;
+        return active;
     }
     public void PlayerLoggedOut(EntityPlayer _player) {
         bool flag = players.Remove(_player);
@@ -189,13 +189,13 @@ public class AIDirectorBloodMoonParty {
                 i++;
             }
             list.Sort();
-            float num = 0f;
+            float weightedStage = 0f;
             int j = 0;
             while (j < 5 && j < list.Count) {
-                num += list[j] * (1f - j * 0.2f);
+                weightedStage += list[j] * (1f - j * 0.2f);
                 j++;
             }
-            partyGameStage = Mathf.FloorToInt(num);
+            partyGameStage = Mathf.FloorToInt(weightedStage);
         }
         Log.Out(string.Concat(new object[]
         {
@@ -243,8 +243,7 @@ public class AIDirectorBloodMoonParty {
         }
     }
     private void NextSpawn() {
-        int spawnIndex = ++spawnState.spawnIndex;
-        SetupSpawn(spawnIndex);
+        SetupSpawn(++spawnState.spawnIndex);
     }
     /// <summary>
     /// Moves to the next wave once its end time passes. If the wave has reached its count first, it
@@ -252,17 +251,17 @@ public class AIDirectorBloodMoonParty {
     /// </summary>
     private void UpdateSpawnTimer(World _world, double _dt) {
         if (spawnState.spawn != null) {
-            bool flag = false;
+            bool advance = false;
             if (spawnState.endTime > 0UL && _world.worldTime >= spawnState.endTime) {
-                flag = true;
+                advance = true;
             }
             else if (spawnState.spawnedCount >= spawnState.spawnCountTarget) {
                 spawnState.intervalRemaining = spawnState.intervalRemaining - _dt;
                 if (spawnState.intervalRemaining <= 0.0) {
-                    flag = true;
+                    advance = true;
                 }
             }
-            if (flag) {
+            if (advance) {
                 NextSpawn();
             }
         }
@@ -323,21 +322,21 @@ public class AIDirectorBloodMoonParty {
     /// Skips dead, unspawned and id -1 players; returns null if no member qualifies.
     /// </summary>
     private EntityPlayer FindClosestPlayer(Vector3 _position) {
-        float num = float.MaxValue;
-        EntityPlayer entityPlayer = null;
+        float closestDistSq = float.MaxValue;
+        EntityPlayer closest = null;
         int i = 0;
         while (i < players.Count) {
-            EntityPlayer entityPlayer2 = players[i];
-            if (!entityPlayer2.IsDead() && entityPlayer2.IsSpawned() && entityPlayer2.entityId != -1) {
-                float sqrMagnitude = (_position - entityPlayer2.GetPosition()).sqrMagnitude;
-                if (sqrMagnitude < num) {
-                    num = sqrMagnitude;
-                    entityPlayer = entityPlayer2;
+            EntityPlayer candidate = players[i];
+            if (!candidate.IsDead() && candidate.IsSpawned() && candidate.entityId != -1) {
+                float sqrMagnitude = (_position - candidate.GetPosition()).sqrMagnitude;
+                if (sqrMagnitude < closestDistSq) {
+                    closestDistSq = sqrMagnitude;
+                    closest = candidate;
                 }
             }
             i++;
         }
-        return entityPlayer;
+        return closest;
     }
     /// <summary>
     /// Returns false when the creature is gone or was killed because no live member is left, and
