@@ -26,23 +26,23 @@ public class AIDirectorZombieManagementComponent : AIDirectorComponent
 		// pool leaves the enemy untracked.
 		if (!trackedZombies.dict.ContainsKey(_zombie.entityId))
 		{
-			AIDirectorZombieState aIDirectorZombieState = zombieStatePool.Alloc(false);
-			if (aIDirectorZombieState != null)
+			AIDirectorZombieState state = zombieStatePool.Alloc(false);
+			if (state != null)
 			{
-				trackedZombies.Add(_zombie.entityId, aIDirectorZombieState.Construct(_zombie));
+				trackedZombies.Add(_zombie.entityId, state.Construct(_zombie));
 			}
 		}
 	}
 
 	public void RemoveZombie(EntityEnemy _zombie)
 	{
-		if (trackedZombies.dict.TryGetValue(_zombie.entityId, out var value) && value != null)
+		if (trackedZombies.dict.TryGetValue(_zombie.entityId, out var state) && state != null)
 		{
 			trackedZombies.Remove(_zombie.entityId);
-			value.Reset();
+			state.Reset();
 			// Reset runs before Free so the record drops its enemy and releases its marker
 			// reference before it can be reused.
-			zombieStatePool.Free(value);
+			zombieStatePool.Free(state);
 		}
 	}
 
@@ -50,8 +50,7 @@ public class AIDirectorZombieManagementComponent : AIDirectorComponent
 	{
 		for (int i = 0; i < trackedZombies.list.Count; i++)
 		{
-			AIDirectorZombieState aIDirectorZombieState = trackedZombies.list[i];
-			TickZombie(aIDirectorZombieState, dt);
+			TickZombie(trackedZombies.list[i], dt);
 		}
 	}
 
@@ -67,10 +66,10 @@ public class AIDirectorZombieManagementComponent : AIDirectorComponent
 		DictionaryList<int, AIDirectorPlayerState> trackedPlayers = component.trackedPlayers;
 		EntityAlive attackTarget = state.Zombie.GetAttackTarget();
 		// A target that is not a tracked player falls through to marker handling.
-		if (attackTarget != null && trackedPlayers.dict.TryGetValue(attackTarget.entityId, out var value))
+		if (attackTarget != null && trackedPlayers.dict.TryGetValue(attackTarget.entityId, out var targetPlayerState))
 		{
-			value.StealthState = AIDirector.StealthState.Attack;
-			value.StealthReason |= AIDirector.StealthReason.Seen;
+			targetPlayerState.StealthState = AIDirector.StealthState.Attack;
+			targetPlayerState.StealthReason |= AIDirector.StealthReason.Seen;
 			// Clearing the marker releases its reference while the enemy is fighting.
 			state.SetMarker(null, 0.0);
 			// Players within 10 units of the attacked player are raised to Alert as well.
@@ -101,10 +100,10 @@ public class AIDirectorZombieManagementComponent : AIDirectorComponent
 				// Resets the per-enemy countdown to one second, so the marker search runs about
 				// once a second rather than every tick.
 				state.nextMarkerTime = 1.0;
-				IAIDirectorMarker iAIDirectorMarker = Director.GetComponent<AIDirectorMarkerManagementComponent>().FindBestMarker(position, ref intensity);
-				if (iAIDirectorMarker != null)
+				IAIDirectorMarker bestMarker = Director.GetComponent<AIDirectorMarkerManagementComponent>().FindBestMarker(position, ref intensity);
+				if (bestMarker != null)
 				{
-					state.SetMarker(iAIDirectorMarker, intensity);
+					state.SetMarker(bestMarker, intensity);
 				}
 			}
 			// A command is sent only when the chosen marker changes, including a change to null.
@@ -114,23 +113,23 @@ public class AIDirectorZombieManagementComponent : AIDirectorComponent
 			}
 			// Distractions, markers without a player, and untracked players raise no stealth
 			// state.
-			if (state.Marker == null || state.Marker.IsDistraction || !(state.Marker.Player != null) || !trackedPlayers.dict.TryGetValue(state.Marker.Player.entityId, out var value2))
+			if (state.Marker == null || state.Marker.IsDistraction || !(state.Marker.Player != null) || !trackedPlayers.dict.TryGetValue(state.Marker.Player.entityId, out var markerPlayerState))
 			{
 				return;
 			}
 			// The state only moves up to Alert; a higher state is kept.
-			if (value2.StealthState < AIDirector.StealthState.Alert)
+			if (markerPlayerState.StealthState < AIDirector.StealthState.Alert)
 			{
-				value2.StealthState = AIDirector.StealthState.Alert;
+				markerPlayerState.StealthState = AIDirector.StealthState.Alert;
 			}
 			// Priority 0 counts as smell, and any other priority counts as hearing.
 			if (state.Marker.Priority == 0)
 			{
-				value2.StealthReason |= AIDirector.StealthReason.Smelled;
+				markerPlayerState.StealthReason |= AIDirector.StealthReason.Smelled;
 			}
 			else
 			{
-				value2.StealthReason |= AIDirector.StealthReason.Heard;
+				markerPlayerState.StealthReason |= AIDirector.StealthReason.Heard;
 			}
 		}
 	}
