@@ -128,7 +128,7 @@ public class AIDirectorChunkEvent {
     /// time.
     /// </summary>
     public void Write(BinaryWriter _stream) {
-        _stream.Write(1);
+        _stream.Write(BINARY_VERSION);
         _stream.Write(position.x);
         _stream.Write(position.y);
         _stream.Write(position.z);
