@@ -32,10 +32,10 @@ public class Skills
     public Skills()
     {
         this.m_dSkills = new Dictionary<int, Skill>();
-        foreach (int num in Skills.AllSkills.Keys)
+        foreach (int id in Skills.AllSkills.Keys)
         {
-            this.m_dSkills[num] = Skills.AllSkills[num].Clone();
-            this.m_dSkills[num].Parent = this;
+            this.m_dSkills[id] = Skills.AllSkills[id].Clone();
+            this.m_dSkills[id].Parent = this;
         }
     }
 
@@ -206,16 +206,16 @@ public class Skills
     /// </summary>
     public void Read(BinaryReader _reader, uint _version)
     {
-        int num1 = _reader.ReadInt32();
-        for (int index = 0; index < num1; ++index)
+        int count = _reader.ReadInt32();
+        for (int index = 0; index < count; ++index)
         {
             // An id missing from the catalog still gets a fresh Skill, so its data is read and the
             // stream stays aligned.
             Skill skill = new Skill();
-            int num2 = (int)_reader.ReadInt32();
-            if (Skills.AllSkills.ContainsKey(num2))
+            int id = (int)_reader.ReadInt32();
+            if (Skills.AllSkills.ContainsKey(id))
             {
-                skill = Skills.AllSkills[num2].Clone();
+                skill = Skills.AllSkills[id].Clone();
             }
             skill.Read(_reader, _version);
             skill.Parent = this;
@@ -239,25 +239,25 @@ public class Skills
     /// </summary>
     public void Write(BinaryWriter _writer)
     {
-        int[] numArray = new int[this.m_dSkills.Count];
-        this.m_dSkills.Keys.CopyTo(numArray, 0);
+        int[] keys = new int[this.m_dSkills.Count];
+        this.m_dSkills.Keys.CopyTo(keys, 0);
         MemoryStream output = new MemoryStream();
         BinaryWriter writer = new BinaryWriter((Stream)output);
-        int num = 0;
-        for (int index = 0; index < numArray.Length; ++index)
+        int count = 0;
+        for (int index = 0; index < keys.Length; ++index)
         {
-            if (!this.m_dSkills[numArray[index]].IsDefaultValues)
+            if (!this.m_dSkills[keys[index]].IsDefaultValues)
             {
-                ++num;
+                ++count;
             }
         }
-        _writer.Write(num);
-        for (int index = 0; index < numArray.Length; ++index)
+        _writer.Write(count);
+        for (int index = 0; index < keys.Length; ++index)
         {
-            if (!this.m_dSkills[numArray[index]].IsDefaultValues)
+            if (!this.m_dSkills[keys[index]].IsDefaultValues)
             {
-                writer.Write((int)numArray[index]);
-                this.m_dSkills[numArray[index]].Write(writer);
+                writer.Write((int)keys[index]);
+                this.m_dSkills[keys[index]].Write(writer);
             }
         }
         _writer.Write(((MemoryStream)output).GetBuffer(), 0, (int)output.Length);
@@ -275,7 +275,7 @@ public class BiomeSpawnEntityGroupList
     /// </summary>
     public BiomeSpawnEntityGroupData Find(string _entityGroupName)
     {
-        EDaytime _daytime = EDaytime.Any;
+        EDaytime daytime = EDaytime.Any;
         string[] strArray = _entityGroupName.Split(new char[1]
         {
             '_'
@@ -283,11 +283,11 @@ public class BiomeSpawnEntityGroupList
         if (strArray.Length > 1)
         {
             _entityGroupName = strArray[0];
-            _daytime = (EDaytime)Enum.Parse(typeof(EDaytime), strArray[1]);
+            daytime = (EDaytime)Enum.Parse(typeof(EDaytime), strArray[1]);
         }
         for (int index = 0; index < this.list.Count; ++index)
         {
-            if (this.list[index].entityGroupRefName.Equals(_entityGroupName) && (_daytime == EDaytime.Any || _daytime == this.list[index].daytime))
+            if (this.list[index].entityGroupRefName.Equals(_entityGroupName) && (daytime == EDaytime.Any || daytime == this.list[index].daytime))
             {
                 return this.list[index];
             }
@@ -332,15 +332,15 @@ public class EntityGroups
     public static int GetRandomFromGroup(string _sEntityGroupName)
     {
         List<SEntityClassAndProb> class_and_probList = EntityGroups.list[_sEntityGroupName];
-        float num1 = UnityEngine.Random.value;
-        float num2 = 0.0f;
+        float roll = UnityEngine.Random.value;
+        float cumulative = 0.0f;
         for (int index = 0; index < class_and_probList.Count; ++index)
         {
             SEntityClassAndProb entityClassAndProb = class_and_probList[index];
             if (entityClassAndProb.reqMax < 1)
             {
-                num2 += entityClassAndProb.prob;
-                if ((double)num1 <= (double)num2 && (double)entityClassAndProb.prob > 0.0)
+                cumulative += entityClassAndProb.prob;
+                if ((double)roll <= (double)cumulative && (double)entityClassAndProb.prob > 0.0)
                     return entityClassAndProb.entityClassId;
             }
         }
@@ -401,8 +401,8 @@ public class EntityGroupSpawnState
     /// </summary>
     public int GetRandomFromGroup()
     {
-        float num1 = UnityEngine.Random.value;
-        float num2 = 0.0f;
+        float roll = UnityEngine.Random.value;
+        float cumulative = 0.0f;
         for (int index = 0; index < this.entities.Count; ++index)
         {
             EntityGroupSpawnState.SpawnableEntity entity = this.entities[index];
@@ -413,8 +413,8 @@ public class EntityGroupSpawnState
             }
             else
             {
-                num2 += entity.prob;
-                if ((double)num1 <= (double)num2 && (double)entity.prob > 0.0)
+                cumulative += entity.prob;
+                if ((double)roll <= (double)cumulative && (double)entity.prob > 0.0)
                     return entity.clsId;
             }
         }
