@@ -59,7 +59,7 @@ public class Skills
                         this.m_dSkills[forId.ActionSkillGroup.GetHashCode()].Parent = this;
                         return this.m_dSkills[forId.ActionSkillGroup.GetHashCode()];
                     }
-                    return (Skill)null;
+                    return null;
                 }
                 else
                 {
@@ -74,7 +74,7 @@ public class Skills
                         this.m_dSkills[key].Parent = this;
                         return this.m_dSkills[key];
                     }
-                    return (Skill)null;
+                    return null;
                 }
             }
             else
@@ -89,7 +89,7 @@ public class Skills
                             this.m_dSkills[block.ActionSkillGroup.GetHashCode()].Parent = this;
                             return this.m_dSkills[block.ActionSkillGroup.GetHashCode()];
                         }
-                        return (Skill)null;
+                        return null;
                     }
                     else
                     {
@@ -104,12 +104,12 @@ public class Skills
                             this.m_dSkills[key].Parent = this;
                             return this.m_dSkills[key];
                         }
-                        return (Skill)null;
+                        return null;
                     }
                 }
             }
         }
-        return (Skill)null;
+        return null;
     }
 
     /// <summary>
@@ -121,7 +121,7 @@ public class Skills
         {
             return this.m_dSkills[name.GetHashCode()];
         }
-        return (Skill)null;
+        return null;
     }
 
     public Skill GetSkillById(int _id)
@@ -130,7 +130,7 @@ public class Skills
         {
             return this.m_dSkills[_id];
         }
-        return (Skill)null;
+        return null;
     }
 
     /// <summary>
@@ -197,7 +197,7 @@ public class Skills
 
     public List<Skill> GetAllSkills()
     {
-        return new List<Skill>((IEnumerable<Skill>)this.m_dSkills.Values);
+        return new List<Skill>(this.m_dSkills.Values);
     }
 
     /// <summary>
@@ -212,7 +212,7 @@ public class Skills
             // An id missing from the catalog still gets a fresh Skill, so its data is read and the
             // stream stays aligned.
             Skill skill = new Skill();
-            int id = (int)_reader.ReadInt32();
+            int id = _reader.ReadInt32();
             if (Skills.AllSkills.ContainsKey(id))
             {
                 skill = Skills.AllSkills[id].Clone();
@@ -242,7 +242,7 @@ public class Skills
         int[] keys = new int[this.m_dSkills.Count];
         this.m_dSkills.Keys.CopyTo(keys, 0);
         MemoryStream output = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter((Stream)output);
+        BinaryWriter writer = new BinaryWriter(output);
         int count = 0;
         for (int index = 0; index < keys.Length; ++index)
         {
@@ -256,11 +256,11 @@ public class Skills
         {
             if (!this.m_dSkills[keys[index]].IsDefaultValues)
             {
-                writer.Write((int)keys[index]);
+                writer.Write(keys[index]);
                 this.m_dSkills[keys[index]].Write(writer);
             }
         }
-        _writer.Write(((MemoryStream)output).GetBuffer(), 0, (int)output.Length);
+        _writer.Write(output.GetBuffer(), 0, (int)output.Length);
     }
 }
 
@@ -292,7 +292,7 @@ public class BiomeSpawnEntityGroupList
                 return this.list[index];
             }
         }
-        return (BiomeSpawnEntityGroupData)null;
+        return null;
     }
 }
 
@@ -340,7 +340,7 @@ public class EntityGroups
             if (entityClassAndProb.reqMax < 1)
             {
                 cumulative += entityClassAndProb.prob;
-                if ((double)roll <= (double)cumulative && (double)entityClassAndProb.prob > 0.0)
+                if (roll <= cumulative && entityClassAndProb.prob > 0f)
                     return entityClassAndProb.entityClassId;
             }
         }
@@ -414,7 +414,7 @@ public class EntityGroupSpawnState
             else
             {
                 cumulative += entity.prob;
-                if ((double)roll <= (double)cumulative && (double)entity.prob > 0.0)
+                if (roll <= cumulative && entity.prob > 0f)
                     return entity.clsId;
             }
         }
