@@ -273,16 +273,16 @@ public class AvatarZombie01Controller : AvatarZombieController
 	{
 		if (parent != null)
 		{
-			GameObject gameObject = Resources.Load(path) as GameObject;
-			GameObject gameObject2 = UnityEngine.Object.Instantiate(gameObject, Vector3.zero, Quaternion.identity) as GameObject;
-			gameObject2.transform.parent = parent;
-			gameObject2.transform.localPosition = Vector3.zero;
-			gameObject2.transform.localRotation = Quaternion.identity;
-			gameObject2.transform.localScale = parent.localScale;
-			GorePrefab component = gameObject2.GetComponent<GorePrefab>();
-			if (component != null)
+			GameObject prefab = Resources.Load(path) as GameObject;
+			GameObject gore = UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
+			gore.transform.parent = parent;
+			gore.transform.localPosition = Vector3.zero;
+			gore.transform.localRotation = Quaternion.identity;
+			gore.transform.localScale = parent.localScale;
+			GorePrefab gorePrefab = gore.GetComponent<GorePrefab>();
+			if (gorePrefab != null)
 			{
-				component.restoreState = restoreState;
+				gorePrefab.restoreState = restoreState;
 			}
 		}
 	}
