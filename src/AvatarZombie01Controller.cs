@@ -187,7 +187,7 @@ public class AvatarZombie01Controller : AvatarZombieController
 		}
 		idleTime = 0f;
 		weaponFireTicks = 3;
-		timeAttackAnimationPlaying = 0.3f;
+		timeAttackAnimationPlaying = AnimationPlayTime;
 		// The branches run in this order: both arms intact, then only the left intact, then only
 		// the right intact, then no arms.
 		if (!isRightArmDismembered && !isLeftArmDismembered)

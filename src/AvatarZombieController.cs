@@ -418,7 +418,7 @@ public class AvatarZombieController : AvatarBipedController, IOnAnimatorIKCallba
         idleTime = 0f;
         specialAttackTicks = 3;
         anim.SetBool("SpecialAttack1", true);
-        timeSpecialAttackPlaying = 0.3f;
+        timeSpecialAttackPlaying = AnimationPlayTime;
     }
 
     public override bool IsAnimationSpecialAttack2Playing()
@@ -431,7 +431,7 @@ public class AvatarZombieController : AvatarBipedController, IOnAnimatorIKCallba
         idleTime = 0f;
         specialAttack2Ticks = 3;
         anim.SetBool("SpecialAttack2", true);
-        timeSpecialAttack2Playing = 0.3f;
+        timeSpecialAttack2Playing = AnimationPlayTime;
     }
 
     public override bool IsAnimationRagingPlaying()
@@ -444,7 +444,7 @@ public class AvatarZombieController : AvatarBipedController, IOnAnimatorIKCallba
         idleTime = 0f;
         ragingTicks = 3;
         anim.SetBool("Raging", true);
-        timeRagePlaying = 0.3f;
+        timeRagePlaying = AnimationPlayTime;
     }
 
     protected override void Update()
