@@ -13,14 +13,14 @@ public class AmplifyMotionObjectBase : MonoBehaviour
 
 	private ObjectMotionType m_motionType;
 	private bool m_motionUpdated;
-	private bool m_allSkinnedRenderer;
+	private bool m_fixedStep;
 	private int m_frameId;
 
 	private Dictionary<Camera, MotionState> m_motion = new Dictionary<Camera, MotionState>();
 
 	internal bool FixedStep
 	{
-		get { return m_allSkinnedRenderer; }
+		get { return m_fixedStep; }
 	}
 
 	internal int MotionFrameId
@@ -50,7 +50,7 @@ public class AmplifyMotionObjectBase : MonoBehaviour
 						throw new Exception( "Unknown render type" );
 				}
 
-				m_allSkinnedRenderer = false;
+				m_fixedStep = false;
 
 				if ( m_motionType == ObjectMotionType.Mesh )
 				{
@@ -58,7 +58,7 @@ public class AmplifyMotionObjectBase : MonoBehaviour
 					if ( body != null )
 					{
 						if ( body.interpolation == RigidbodyInterpolation.None )
-							m_allSkinnedRenderer = true;
+							m_fixedStep = true;
 					}
 				}
 
