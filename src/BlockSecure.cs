@@ -39,8 +39,8 @@ public class BlockSecure : Block
 
     public override string GetActivationText(WorldBase _world, BlockValue _blockValue, int _clrIdx, Vector3i _blockPos, EntityAlive _entityFocusing)
     {
-        BlockValue blockAbove = _world.GetBlock(_blockPos.x, _blockPos.y - 1, _blockPos.z);
-        if (Block.list[blockAbove.type].HasTag(BlockTags.Door))
+        BlockValue blockBelow = _world.GetBlock(_blockPos.x, _blockPos.y - 1, _blockPos.z);
+        if (Block.list[blockBelow.type].HasTag(BlockTags.Door))
         {
             _blockPos = new Vector3i(_blockPos.x, _blockPos.y - 1, _blockPos.z);
             // The recursion keeps stepping down while Door-tagged blocks stack below, so the text
