@@ -1,7 +1,7 @@
 /*
  * Jitters the attached transform's local pose in a short, decaying burst. Each Shake method
  * records the current local pose as the rest pose, sets a starting intensity and a decay rate, and
- * raises the shooting flag. LateUpdate then randomizes the pose around the rest pose until the
+ * raises the shaking flag. LateUpdate then randomizes the pose around the rest pose until the
  * intensity runs out, and restores it at the end.
  */
 using UnityEngine;
@@ -10,7 +10,7 @@ public class CameraShake : MonoBehaviour
 {
 	private Vector3 shake_StartPos = Vector3.zero;
 	private Quaternion shake_StartRot = Quaternion.identity;
-	private bool shooting;
+	private bool shaking;
 	/// <summary>
 	/// The decay rate is subtracted from the intensity each second, so a burst lasts intensity
 	/// divided by rate: for Shake, 0.012 / 0.06 = 0.2 s.
@@ -30,7 +30,7 @@ public class CameraShake : MonoBehaviour
 		{
 			return;
 		}
-		if (this.shooting)
+		if (this.shaking)
 		{
 			Vector3 vector = UnityEngine.Random.insideUnitSphere * this.shootShakeIntensity;
 			// The z offset is zero, so the camera only jitters sideways and up or down, by at most
@@ -43,11 +43,11 @@ public class CameraShake : MonoBehaviour
 		}
 		// Once the intensity reaches zero or below, the rest pose is restored exactly and the flag
 		// clears.
-		if (this.shooting && this.shootShakeIntensity <= 0f)
+		if (this.shaking && this.shootShakeIntensity <= 0f)
 		{
 			base.transform.localPosition = this.shake_StartPos;
 			base.transform.localRotation = this.shake_StartRot;
-			this.shooting = false;
+			this.shaking = false;
 			this.shootShakeIntensity = 0f;
 		}
 	}
@@ -56,14 +56,14 @@ public class CameraShake : MonoBehaviour
 	{
 		// A burst that is already running is neither restarted nor strengthened; the new request
 		// is dropped.
-		if (this.shooting)
+		if (this.shaking)
 		{
 			return;
 		}
 		// The rest pose is taken now, so the burst ends where the camera sat when it began.
 		this.shake_StartPos = base.transform.localPosition;
 		this.shake_StartRot = base.transform.localRotation;
-		this.shooting = true;
+		this.shaking = true;
 		this.shootShakeIntensity = 0.001501f;
 		this.shootShakeDecreaseFactor = 0.045f;
 	}
@@ -71,52 +71,52 @@ public class CameraShake : MonoBehaviour
 
 	public void Shake()
 	{
-		if (this.shooting)
+		if (this.shaking)
 		{
 			return;
 		}
 		this.shake_StartPos = base.transform.localPosition;
 		this.shake_StartRot = base.transform.localRotation;
-		this.shooting = true;
+		this.shaking = true;
 		this.shootShakeIntensity = 0.012f;
 		this.shootShakeDecreaseFactor = 0.06f;
 	}
 
 	public void ShakeBig()
 	{
-		if (this.shooting)
+		if (this.shaking)
 		{
 			return;
 		}
 		this.shake_StartPos = base.transform.localPosition;
 		this.shake_StartRot = base.transform.localRotation;
-		this.shooting = true;
+		this.shaking = true;
 		this.shootShakeIntensity = 0.04f;
 		this.shootShakeDecreaseFactor = 0.12f;
 	}
 
 	public void ShakeVeryBig()
 	{
-		if (this.shooting)
+		if (this.shaking)
 		{
 			return;
 		}
 		this.shake_StartPos = base.transform.localPosition;
 		this.shake_StartRot = base.transform.localRotation;
-		this.shooting = true;
+		this.shaking = true;
 		this.shootShakeIntensity = 0.06f;
 		this.shootShakeDecreaseFactor = 0.15f;
 	}
 
     public void HordeShake()
     {
-        if (this.shooting)
+        if (this.shaking)
         {
             return;
         }
         this.shake_StartPos = base.transform.localPosition;
         this.shake_StartRot = base.transform.localRotation;
-        this.shooting = true;
+        this.shaking = true;
         this.shootShakeIntensity = 0.012f;
         // The slow decay keeps this burst going much longer: 0.012 / 0.01 = 1.2 s, against 0.2 s
         // for Shake.
@@ -125,26 +125,26 @@ public class CameraShake : MonoBehaviour
 
     public void HordeShakeBig()
     {
-        if (this.shooting)
+        if (this.shaking)
         {
             return;
         }
         this.shake_StartPos = base.transform.localPosition;
         this.shake_StartRot = base.transform.localRotation;
-        this.shooting = true;
+        this.shaking = true;
         this.shootShakeIntensity = 0.04f;
         this.shootShakeDecreaseFactor = 0.03f;
     }
 
     public void HordeShakeVeryBig()
     {
-        if (this.shooting)
+        if (this.shaking)
         {
             return;
         }
         this.shake_StartPos = base.transform.localPosition;
         this.shake_StartRot = base.transform.localRotation;
-        this.shooting = true;
+        this.shaking = true;
         this.shootShakeIntensity = 0.06f;
         this.shootShakeDecreaseFactor = 0.035f;
     }
