@@ -286,13 +286,13 @@ public class AchievementManagerPCSteam : AchievementManager
                 switch (updateType)
                 {
                     case AchievementData.EnumUpdateType.Sum:
-                        newValue = (oldValue + Convert.ToInt32(_value));
+                        newValue = (oldValue + _value);
                         break;
                     case AchievementData.EnumUpdateType.Replace:
-                        newValue = Convert.ToInt32(_value);
+                        newValue = _value;
                         break;
                     case AchievementData.EnumUpdateType.Max:
-                        newValue = Math.Max(oldValue, Convert.ToInt32(_value));
+                        newValue = Math.Max(oldValue, _value);
                         break;
                     default:
                         break;
@@ -334,13 +334,13 @@ public class AchievementManagerPCSteam : AchievementManager
                 switch (updateType)
                 {
                     case AchievementData.EnumUpdateType.Sum:
-                        newValue = (oldValue + Convert.ToSingle(_value));
+                        newValue = (oldValue + _value);
                         break;
                     case AchievementData.EnumUpdateType.Replace:
-                        newValue = Convert.ToSingle(_value);
+                        newValue = _value;
                         break;
                     case AchievementData.EnumUpdateType.Max:
-                        newValue = Math.Max(oldValue, Convert.ToSingle(_value));
+                        newValue = Math.Max(oldValue, _value);
                         break;
                     default:
                         break;
