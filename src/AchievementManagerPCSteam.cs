@@ -66,7 +66,7 @@ public class AchievementManagerPCSteam : AchievementManager
             if (result.m_eResult == Steamworks.EResult.k_EResultOK)
             {
                 Log.Out("Received User stats successfuly. Updating local data.");
-                for (int i = 0; i < 18; i++)
+                for (int i = 0; i < (int)EnumAchievementDataStat.Last; i++)
                 {
                     EnumAchievementDataStat stat = (EnumAchievementDataStat)i;
                     bool result2 = false;
@@ -93,7 +93,7 @@ public class AchievementManagerPCSteam : AchievementManager
                     }
                 }
 
-                for (int i = 0; i < 43; i++)
+                for (int i = 0; i < (int)EnumAchievmentManagerAchievement.Last; i++)
                 {
                     EnumAchievmentManagerAchievement achievement = (EnumAchievmentManagerAchievement)i;
                     bool achievementGranted;
