@@ -91,7 +91,7 @@ public abstract class BuffModifier {
     /// instance read its uid and its own fields.
     /// </summary>
     public static BuffModifier Read(BinaryReader _stream) {
-        var version = (int)_stream.ReadInt32();
+        var version = _stream.ReadInt32();
         var id = _stream.ReadByte();
 
         Type type;

@@ -73,7 +73,7 @@ public abstract class BuffTimer {
 
     public virtual void Write(BinaryWriter stream) {
         stream.Write(kBinaryVersion);
-        stream.Write((byte)(int)ClassId);
+        stream.Write((byte)ClassId);
     }
 
     public virtual void Read(BinaryReader stream, int version) {
@@ -84,7 +84,7 @@ public abstract class BuffTimer {
     /// by reflection and read their own fields using the stored version.
     /// </summary>
     public static BuffTimer Read(BinaryReader stream) {
-        int version = (int)stream.ReadInt32();
+        int version = stream.ReadInt32();
         int id = stream.ReadByte();
         if (id == 0) {
             return Null;
