@@ -86,7 +86,7 @@ public abstract class BuffTimer {
     public static BuffTimer Read(BinaryReader stream) {
         int version = stream.ReadInt32();
         int id = stream.ReadByte();
-        if (id == 0) {
+        if (id == (int)BuffTimerClassId.Null) {
             return Null;
         }
         Type type;
