@@ -19,7 +19,7 @@ public class AudioSourceLifetimeSwitch : MonoBehaviour
   protected void Start()
   {
     this.entityRoot = RootTransformRefEntity.FindEntityUpwards(this.transform);
-    this.m_Emitter = ((Component) this.transform).GetComponent<AudioSource>();
+    this.m_Emitter = this.transform.GetComponent<AudioSource>();
   }
 
   protected void Update()
@@ -29,32 +29,32 @@ public class AudioSourceLifetimeSwitch : MonoBehaviour
     if (this.bInit)
     {
       this.bInit = false;
-      this.entity = (Object) this.entityRoot != (Object) null ? ((Component) this.entityRoot).GetComponent<Entity>() : (Entity) null;
-      if ((bool) (Object) this.entity && this.entity.IsDead())
+      this.entity = this.entityRoot != null ? this.entityRoot.GetComponent<Entity>() : null;
+      if ((bool) this.entity && this.entity.IsDead())
       {
-        if ((bool) (Object) this.m_Emitter)
+        if ((bool) this.m_Emitter)
         {
           this.m_Emitter.enabled = false;
-          this.m_Emitter = (AudioSource) null;
+          this.m_Emitter = null;
         }
-        this.entity = (Entity) null;
+        this.entity = null;
       }
     }
     // A null entity together with a live emitter means the countdown is running.
-    if ((bool) (Object) this.m_Emitter && !(bool) (Object) this.entity)
+    if ((bool) this.m_Emitter && !(bool) this.entity)
     {
       this.TurnOffTime -= Time.deltaTime;
-      if ((double) this.TurnOffTime <= 0.0)
+      if (this.TurnOffTime <= 0f)
       {
         this.m_Emitter.enabled = false;
-        this.m_Emitter = (AudioSource) null;
+        this.m_Emitter = null;
       }
     }
-    if (!(bool) (Object) this.entity || !this.entity.IsDead())
+    if (!(bool) this.entity || !this.entity.IsDead())
       return;
     // Death clears entity, so the countdown starts on the next frame: with the default 5, sound
     // stops about five seconds later.
     this.TurnOffTime = this.TurnOffDelayAfterEntityDies;
-    this.entity = (Entity) null;
+    this.entity = null;
   }
 }

@@ -10,7 +10,7 @@ public class ColliderHitCallForward : MonoBehaviour
 
   public void OnControllerColliderHit(ControllerColliderHit hit)
   {
-    if (!((Object) this.Entity != (Object) null))
+    if (this.Entity == null)
       return;
     this.Entity.OnControllerColliderHit(hit);
   }
