@@ -8,6 +8,6 @@ public class BlockPlacementDrawBridge : BlockPlacementTowardsPlacer {
     public override byte LimitRotation( BlockValue _bv, byte _rotation )
     {
         // Mask out anything but first two bits (ignore flip). Just make sure it doesn't face up or down.
-        return (byte) (_rotation &= 3);
+        return (byte) (_rotation & 3);
     }
 }
