@@ -264,14 +264,12 @@ public partial class BuffsFromXml
             // A "t" suffix means an integer count that is multiplied by 10, so "5t" gives 50 ticks
             // and zero seconds. "2.5t" throws because int.Parse rejects it.
             _durationString = _durationString.Substring(0, _durationString.Length - 1);
-            int ticks = int.Parse(_durationString);
-            _durationTicks = ticks * 10;
+            _durationTicks = int.Parse(_durationString) * 10;
         }
         else
         {
             // Without the suffix the value is seconds, so "2.5" gives 2.5 seconds and zero ticks.
-            float seconds = Utils.ParseFloat(_durationString);
-            _duration = seconds;
+            _duration = Utils.ParseFloat(_durationString);
         }
     }
 }
