@@ -33,10 +33,10 @@ public class ConsoleCmdGiveQualityItem : ConsoleCmdAbstract
 			EntityPlayerLocal localPlayer = GameManager.Instance.World.GetLocalPlayer();
 			ItemValue itemValueType = ItemClass.GetItem(_params[0]);
 			itemValueType = new ItemValue(itemValueType.type, _bCreateDefaultParts: true);
-			int newQuality = 600;
+			int newQuality = Constants.cItemMaxQuality;
 			if (_params.Count > 1 && !int.TryParse(_params[1], out newQuality))
 			{
-				newQuality = 600;
+				newQuality = Constants.cItemMaxQuality;
 			}
 			if (ItemClass.list[itemValueType.type].HasParts)
 			{
