@@ -11,7 +11,7 @@ using System.Xml;
 
 public partial class WorldBiomes
 {
-	private void UC(XmlDocument _genxml, bool _instantiateReferences)
+	private void parseBiomesXml(XmlDocument _genxml, bool _instantiateReferences)
 	{
 		foreach (XmlElement biome in _genxml.DocumentElement.SelectNodes("biomes/biome"))
 		{

@@ -105,8 +105,8 @@ public partial class WorldBiomes
 		m_Id2BiomeMap = new Dictionary<byte, BiomeDefinition>();
 		nameToBiomeMap = new Dictionary<string, BiomeDefinition>();
 		poiMap = new Dictionary<uint, PoiMapElement>();
-		// All four dictionaries are created first, so they are non-null when UC runs.
-		UC(_genxml, _instantiateReferences);
+		// All four dictionaries are created first, so they are non-null when parseBiomesXml runs.
+		parseBiomesXml(_genxml, _instantiateReferences);
 	}
 
 	public void Cleanup()
