@@ -31,7 +31,7 @@ public class ConsoleCmdRemoveQuest : ConsoleCmdAbstract
 			SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Removes the selected quest from the quest journal.");
 			return;
 		}
-		if (QuestClass.LC(_params[0]) == null)
+		if (QuestClass.GetQuestIgnoreCase(_params[0]) == null)
 		{
 			SingletonMonoBehaviour<SdtdConsole>.Instance.Output(string.Format("Error: quest '{0}' is unknown.", _params[0]));
 			return;

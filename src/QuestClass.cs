@@ -40,7 +40,7 @@ public class QuestClass
 	/// <summary>
 	/// The quest of that id in any case of letters, or null.
 	/// </summary>
-	public static QuestClass LC(string _id)
+	public static QuestClass GetQuestIgnoreCase(string _id)
 	{
 		foreach (KeyValuePair<string, QuestClass> pair in QuestClass.s_Quests)
 		{
