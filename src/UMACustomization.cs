@@ -6,9 +6,9 @@ using UMA;
 
 public partial class UMACustomization : MonoBehaviour, INGuiButtonOnClick
 {
-    private const string PC = "female_";
-    private const string UC = "male_";
-    private const string SC = "unisex_";
+    private const string femalePrefix = "female_";
+    private const string malePrefix = "male_";
+    private const string unisexPrefix = "unisex_";
 
     public Transform sliderPrefab;
     public Transform colorPickerPrefab;
@@ -830,10 +830,10 @@ public partial class UMACustomization : MonoBehaviour, INGuiButtonOnClick
             return name;
         }
 
-        string result = ((isMale) ? UC : PC) + name;
+        string result = ((isMale) ? malePrefix : femalePrefix) + name;
         if (!slotLibrary.ContainsSlot(result))
         {
-            result = SC + name;
+            result = unisexPrefix + name;
         }
         if (!slotLibrary.ContainsSlot(result))
         {
@@ -850,10 +850,10 @@ public partial class UMACustomization : MonoBehaviour, INGuiButtonOnClick
             return name;
         }
 
-        string result = ((isMale) ? UC : PC) + name;
+        string result = ((isMale) ? malePrefix : femalePrefix) + name;
         if (!overlayLibrary.ContainsOverlay(result))
         {
-            result = SC + name;
+            result = unisexPrefix + name;
         }
         if (!overlayLibrary.ContainsOverlay(result))
         {
