@@ -718,12 +718,12 @@ namespace RWG2
                         }
                         for (int j = 0; j < Paths[h].Points.Count; j++)
                         {
-                            int para = (int)DistanceSqr(_comparer.TargetPoint, Paths[h].Points[j].Point);
-                            if (para < sqrMinDistance)
+                            int pointSqrDist = (int)DistanceSqr(_comparer.TargetPoint, Paths[h].Points[j].Point);
+                            if (pointSqrDist < sqrMinDistance)
                             {
                                 target = Paths[h].Points[j].Point;
                                 targetHeight = Paths[h].Points[j].Height;
-                                sqrMinDistance = para;
+                                sqrMinDistance = pointSqrDist;
                             }
                         }
                     }
@@ -746,13 +746,13 @@ namespace RWG2
                             }
                             for (int j = 0; j < Paths[h].Points.Count; j++)
                             {
-                                int para = (int)DistanceSqr(_comparer.TargetPoint, Paths[h].Points[j].Point);
-                                if (para < sqrMinDistance)
+                                int pointSqrDist = (int)DistanceSqr(_comparer.TargetPoint, Paths[h].Points[j].Point);
+                                if (pointSqrDist < sqrMinDistance)
                                 {
                                     target = Paths[h].Points[j].Point;
                                     pathHeight = Paths[h].Points[j].Height;
                                     point = target;
-                                    sqrMinDistance = para;
+                                    sqrMinDistance = pointSqrDist;
                                 }
                             }
                         }
@@ -975,14 +975,14 @@ namespace RWG2
             {
                 for (int j = 0; j < Paths[i].Points.Count; j++)
                 {
-                    var para = (int)DistanceSqr(lot.Area.center, Paths[i].Points[j].Point);
-                    if (para < lowest)
+                    var pointSqrDist = (int)DistanceSqr(lot.Area.center, Paths[i].Points[j].Point);
+                    if (pointSqrDist < lowest)
                     {
                         pathHeight = Paths[i].Points[j].Height;
                         lotCenter = Paths[i].Points[j].Point;
                         normalizedPathDir = Paths[i].Points[j].Normal;
                         pathRadius = Paths[i].Radius;
-                        lowest = para;
+                        lowest = pointSqrDist;
                     }
                 }
             }
@@ -996,10 +996,10 @@ namespace RWG2
 
             var targetLeft = lotCenter + normalizedPathDir.GetLineNormalLeft() * pathRadius;
 
-            var distanceLeft = (int)DistanceSqr(lot.Area.center, targetRight);
-            var distanceRight = (int)DistanceSqr(lot.Area.center, targetLeft);
+            var distanceRight = (int)DistanceSqr(lot.Area.center, targetRight);
+            var distanceLeft = (int)DistanceSqr(lot.Area.center, targetLeft);
 
-            if (distanceLeft < distanceRight)
+            if (distanceRight < distanceLeft)
             {
                 lotCenter = targetRight;
             }
@@ -1008,39 +1008,39 @@ namespace RWG2
                 lotCenter = targetLeft;
             }
 
-            var _orgin = new Vector2(lot.Area.xMin, lot.Area.yMin);
-            var _orgind = new Vector2(lot.Area.xMin, lot.Area.yMax);
-            var _orgin2 = new Vector2(lot.Area.xMax, lot.Area.yMin);
-            var _orgind2 = new Vector2(lot.Area.xMax, lot.Area.yMax);
+            var cornerMinMin = new Vector2(lot.Area.xMin, lot.Area.yMin);
+            var cornerMinMax = new Vector2(lot.Area.xMin, lot.Area.yMax);
+            var cornerMaxMin = new Vector2(lot.Area.xMax, lot.Area.yMin);
+            var cornerMaxMax = new Vector2(lot.Area.xMax, lot.Area.yMax);
 
-            var distanceo = (int)DistanceSqr(_orgin, lotCenter);
-            var distanceo1 = (int)DistanceSqr(_orgind, lotCenter);
-            var distanceo2 = (int)DistanceSqr(_orgin2, lotCenter);
-            var distanceo3 = (int)DistanceSqr(_orgind2, lotCenter);
+            var sqrDistMinMin = (int)DistanceSqr(cornerMinMin, lotCenter);
+            var sqrDistMinMax = (int)DistanceSqr(cornerMinMax, lotCenter);
+            var sqrDistMaxMin = (int)DistanceSqr(cornerMaxMin, lotCenter);
+            var sqrDistMaxMax = (int)DistanceSqr(cornerMaxMax, lotCenter);
             Vector2 startPoint = lot.Area.center;
-            if (distanceo < distanceo1 && distanceo < distanceo2 && distanceo < distanceo3)
+            if (sqrDistMinMin < sqrDistMinMax && sqrDistMinMin < sqrDistMaxMin && sqrDistMinMin < sqrDistMaxMax)
             {
-                Vector2 dirToStart = _orgin - startPoint;
+                Vector2 dirToStart = cornerMinMin - startPoint;
                 dirToStart.Normalize();
-                startPoint = _orgin + (dirToStart * 10.0f);
+                startPoint = cornerMinMin + (dirToStart * 10.0f);
             }
-            else if (distanceo1 < distanceo && distanceo1 < distanceo2 && distanceo1 < distanceo3)
+            else if (sqrDistMinMax < sqrDistMinMin && sqrDistMinMax < sqrDistMaxMin && sqrDistMinMax < sqrDistMaxMax)
             {
-                Vector2 dirToStart = _orgind - startPoint;
+                Vector2 dirToStart = cornerMinMax - startPoint;
                 dirToStart.Normalize();
-                startPoint = _orgind + (dirToStart * 10.0f);
+                startPoint = cornerMinMax + (dirToStart * 10.0f);
             }
-            else if (distanceo2 < distanceo && distanceo2 < distanceo1 && distanceo2 < distanceo3)
+            else if (sqrDistMaxMin < sqrDistMinMin && sqrDistMaxMin < sqrDistMinMax && sqrDistMaxMin < sqrDistMaxMax)
             {
-                Vector2 dirToStart = _orgin2 - startPoint;
+                Vector2 dirToStart = cornerMaxMin - startPoint;
                 dirToStart.Normalize();
-                startPoint = _orgin2 + (dirToStart * 10.0f);
+                startPoint = cornerMaxMin + (dirToStart * 10.0f);
             }
-            else if (distanceo3 < distanceo && distanceo3 < distanceo1 && distanceo3 < distanceo2)
+            else if (sqrDistMaxMax < sqrDistMinMin && sqrDistMaxMax < sqrDistMinMax && sqrDistMaxMax < sqrDistMaxMin)
             {
-                Vector2 dirToStart = _orgind2 - startPoint;
+                Vector2 dirToStart = cornerMaxMax - startPoint;
                 dirToStart.Normalize();
-                startPoint = _orgind2 + (dirToStart * 10.0f);
+                startPoint = cornerMaxMax + (dirToStart * 10.0f);
             }
             PathFoot driveway = new PathFoot(startPoint, lotCenter, this, WildernessRule.PathMaterial, WildernessRule.PathRadius, lot.Height - RWGTerrainGenerator.BaseHeight, pathHeight);
             Paths.Add(driveway);
@@ -1127,11 +1127,11 @@ namespace RWG2
                     }
                     else if (edges[key].PointB == last.PointB && edges[key].PointA != last.PointA)
                     {
-                        var bettime = edges[key];
-                        var derp = bettime.PointA;
-                        bettime.PointA = bettime.PointB;
-                        bettime.PointB = derp;
-                        newEdges.Add(bettime);
+                        var reversedEdge = edges[key];
+                        var oldPointA = reversedEdge.PointA;
+                        reversedEdge.PointA = reversedEdge.PointB;
+                        reversedEdge.PointB = oldPointA;
+                        newEdges.Add(reversedEdge);
                         break;
                     }
                 }
@@ -1205,15 +1205,15 @@ namespace RWG2
             {
                 for (int i = 0; i < cellSpawnPoints.Count; i++)
                 {
-                    int Zxpf = (int)cellSpawnPoints[i].x - 5;
-                    int Zypf = (int)cellSpawnPoints[i].y - 5;
-                    int Zxps = (int)cellSpawnPoints[i].x + 5;
-                    int Zyps = (int)cellSpawnPoints[i].y + 5;
+                    int minX = (int)cellSpawnPoints[i].x - 5;
+                    int minY = (int)cellSpawnPoints[i].y - 5;
+                    int maxX = (int)cellSpawnPoints[i].x + 5;
+                    int maxY = (int)cellSpawnPoints[i].y + 5;
 
-                    Debug.DrawLine(new Vector3(Zxpf, 64, Zyps), new Vector3(Zxps, 64, Zyps), Color.gray);
-                    Debug.DrawLine(new Vector3(Zxps, 64, Zyps), new Vector3(Zxps, 64, Zypf), Color.gray);
-                    Debug.DrawLine(new Vector3(Zxps, 64, Zypf), new Vector3(Zxpf, 64, Zypf), Color.gray);
-                    Debug.DrawLine(new Vector3(Zxpf, 64, Zypf), new Vector3(Zxpf, 64, Zyps), Color.gray);
+                    Debug.DrawLine(new Vector3(minX, 64, maxY), new Vector3(maxX, 64, maxY), Color.gray);
+                    Debug.DrawLine(new Vector3(maxX, 64, maxY), new Vector3(maxX, 64, minY), Color.gray);
+                    Debug.DrawLine(new Vector3(maxX, 64, minY), new Vector3(minX, 64, minY), Color.gray);
+                    Debug.DrawLine(new Vector3(minX, 64, minY), new Vector3(minX, 64, maxY), Color.gray);
                 }
             }
 
@@ -2265,10 +2265,10 @@ namespace RWG2
                         float dA = Mathf.Clamp(dist / (HalfSqDist * 2 * (HalfSqDist * 2)), 0f, 1f);
                         trimAmount = dA;
                         trimAmount *= trimAmount;
-                        float asde = ((int)Height - RWGTerrainGenerator.BaseHeight);
-                        float bv = terrainHeight - asde;
-                        bv *= trimAmount;
-                        terrainHeight = asde + bv;
+                        float lotBaseHeight = ((int)Height - RWGTerrainGenerator.BaseHeight);
+                        float heightAboveLot = terrainHeight - lotBaseHeight;
+                        heightAboveLot *= trimAmount;
+                        terrainHeight = lotBaseHeight + heightAboveLot;
                         trimAmount = 1;
                     }
                     heightAdditive = -0.5f;
