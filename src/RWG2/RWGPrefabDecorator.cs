@@ -88,7 +88,7 @@ namespace RWG2 {
     public override Vector2 GetClosestPOIToWorldPos(out float distanceOffset, Vector2 worldPos, string filter = "*", int maxSearchDist = -1) {
       Vector2 retVal = new Vector2(-0.1f, -0.1f);
 
-      int minMag = (maxSearchDist >= 0) ? (int)Math.Min((long)maxSearchDist * maxSearchDist, int.MaxValue) : 1000000000;
+      int minSqrDist = (maxSearchDist >= 0) ? (int)Math.Min((long)maxSearchDist * maxSearchDist, int.MaxValue) : 1000000000;
 
       HubCell cell = null;
       Vector2i startCellGridPos = RWGCore.Instance.WorldPosToGridPos(worldPos);
@@ -109,18 +109,18 @@ namespace RWG2 {
                   Vector2 center = cell.lots[i].Area.center;
                   Vector2 closestWorldPos = new Vector2(center.x, cell.lots[i].Area.center.y);
                   
-                  int mag = (int)distSqr(worldPos, closestWorldPos);
+                  int sqrDist = (int)distSqr(worldPos, closestWorldPos);
                   
-                  if (mag < minMag){
-                    minMag = mag;
+                  if (sqrDist < minSqrDist){
+                    minSqrDist = sqrDist;
                     retVal = closestWorldPos;                    
                     
-                    float xinf = cell.lots[i].MaxCorner.x - cell.lots[i].MinCorner.x;
-                    float yinf = cell.lots[i].MaxCorner.y - cell.lots[i].MinCorner.y;
-                    if(xinf > yinf)
-                      distanceOffset = xinf * 0.5f;
+                    float lotSizeX = cell.lots[i].MaxCorner.x - cell.lots[i].MinCorner.x;
+                    float lotSizeY = cell.lots[i].MaxCorner.y - cell.lots[i].MinCorner.y;
+                    if(lotSizeX > lotSizeY)
+                      distanceOffset = lotSizeX * 0.5f;
                     else
-                      distanceOffset = yinf * 0.5f;
+                      distanceOffset = lotSizeY * 0.5f;
 
                     bFound = true;
                   }

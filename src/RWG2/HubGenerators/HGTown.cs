@@ -140,7 +140,7 @@ namespace RWG2.HubGenerators
 
 			for (int i = 0; i < edgeLots.Count; i++) {
 				var loti = edgeLots [i];
-				var loteroriginalTye = loti.Type;
+				var originalLotType = loti.Type;
 				var townDist = new Vector2i ((int)Mathf.Abs (hubCell.CenterInWorld.x - loti.Area.center.x), (int)Mathf.Abs (hubCell.CenterInWorld.y - loti.Area.center.y));			
 
 				float dist;
@@ -151,7 +151,7 @@ namespace RWG2.HubGenerators
 					continue;
 				loti.PrefabName = prefabInfo.Name;
 				loti.Height = height;
-                loti.Type = loteroriginalTye;
+                loti.Type = originalLotType;
                 loti.Township = township;
                 loti.FlattenGround = true;
                 var prefab = RWG2.Rules.RWGRules.Instance.GetPrefab(loti.PrefabName).Clone();
