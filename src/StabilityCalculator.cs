@@ -288,9 +288,9 @@ public class StabilityCalculator
 
 		internal StabilityCalculator calculator;
 
-		public UpdatePhysics(StabilityCalculator _sp)
+		public UpdatePhysics(StabilityCalculator _calculator)
 		{
-			this.calculator = _sp;
+			this.calculator = _calculator;
 			this.stopwatch = new MicroStopwatch();
 		}
 

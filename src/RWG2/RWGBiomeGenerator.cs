@@ -58,13 +58,13 @@ namespace RWG2
             if (bd == null)
                 return -1;
 
-            int invoke = 0;
-            while ((bd.subbiomes.Count > 0) && (invoke < bd.subbiomes.Count) && (invoke < m_PerlinNoise.Length))
+            int subBiomeIdx = 0;
+            while ((bd.subbiomes.Count > 0) && (subBiomeIdx < bd.subbiomes.Count) && (subBiomeIdx < m_PerlinNoise.Length))
             {
-                float noise = (float)(m_PerlinNoise[invoke].Noise(_x * bd.subbiomes[invoke].freq, 0, _z * bd.subbiomes[invoke].freq) + 0.375f);                
-                if (noise < bd.subbiomes[invoke].prob)
-                    return invoke;
-                invoke++;
+                float noise = (float)(m_PerlinNoise[subBiomeIdx].Noise(_x * bd.subbiomes[subBiomeIdx].freq, 0, _z * bd.subbiomes[subBiomeIdx].freq) + 0.375f);                
+                if (noise < bd.subbiomes[subBiomeIdx].prob)
+                    return subBiomeIdx;
+                subBiomeIdx++;
             }
 
             return -1;
