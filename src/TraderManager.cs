@@ -33,9 +33,9 @@ public class TraderManager
 		{
 			trader.lastInventoryUpdate = 1UL;
 		}
-		int num = (int)(this.world.GetWorldTime() - trader.lastInventoryUpdate);
+		int ticksSinceUpdate = (int)(this.world.GetWorldTime() - trader.lastInventoryUpdate);
 		// A stored time of 0 means never restocked, so the interval check is skipped.
-		if (num < dataTraderInfo.ResetIntervalInTicks && trader.lastInventoryUpdate > 0UL)
+		if (ticksSinceUpdate < dataTraderInfo.ResetIntervalInTicks && trader.lastInventoryUpdate > 0UL)
 		{
 			return;
 		}
@@ -43,41 +43,41 @@ public class TraderManager
 		// Snaps to the start of the current interval plus 1, which keeps the value above 0; with
 		// an interval of 24000 and a time of 50000 this gives 48001.
 		trader.lastInventoryUpdate = this.world.GetWorldTime() / resetIntervalInTicks * resetIntervalInTicks + 1UL;
-		int num2 = UnityEngine.Random.Range(dataTraderInfo.MinItemsSwapped, dataTraderInfo.MaxItemsSwapped);
-		int num3 = 0;
-		int num4 = 0;
+		int swapCount = UnityEngine.Random.Range(dataTraderInfo.MinItemsSwapped, dataTraderInfo.MaxItemsSwapped);
+		int stacksToAdd = 0;
+		int stacksToRemove = 0;
 		int count = trader.PrimaryInventory.Count;
 		if (count < dataTraderInfo.MinInventory)
 		{
 			// Below the minimum, the deficit plus a random extra is rolled, and the deficit uses
 			// up part of the swap count.
-			int num5 = UnityEngine.Random.Range(0, dataTraderInfo.MaxInventory - dataTraderInfo.MinInventory);
-			int num6 = dataTraderInfo.MinInventory - count;
-			num3 += num6 + num5;
-			num2 -= num6;
-			num2 = Math.Max(num2, 0);
+			int extra = UnityEngine.Random.Range(0, dataTraderInfo.MaxInventory - dataTraderInfo.MinInventory);
+			int deficit = dataTraderInfo.MinInventory - count;
+			stacksToAdd += deficit + extra;
+			swapCount -= deficit;
+			swapCount = Math.Max(swapCount, 0);
 		}
 		else if (count > dataTraderInfo.MaxInventory)
 		{
-			int num7 = UnityEngine.Random.Range(0, dataTraderInfo.MaxInventory - dataTraderInfo.MinInventory);
-			int num8 = count - dataTraderInfo.MaxInventory;
-			num4 += num8 + num7;
+			int extra = UnityEngine.Random.Range(0, dataTraderInfo.MaxInventory - dataTraderInfo.MinInventory);
+			int excess = count - dataTraderInfo.MaxInventory;
+			stacksToRemove += excess + extra;
 		}
 		else
 		{
-			int num9 = UnityEngine.Random.Range(dataTraderInfo.MinInventory, dataTraderInfo.MaxInventory);
-			if (num9 < count)
+			int targetCount = UnityEngine.Random.Range(dataTraderInfo.MinInventory, dataTraderInfo.MaxInventory);
+			if (targetCount < count)
 			{
-				num4 += count - num9;
+				stacksToRemove += count - targetCount;
 			}
-			else if (num9 > count)
+			else if (targetCount > count)
 			{
-				num3 += num9 - count;
+				stacksToAdd += targetCount - count;
 			}
 		}
-		num4 += num2;
-		num3 += num2;
-		for (int i = 0; i < num4; i++)
+		stacksToRemove += swapCount;
+		stacksToAdd += swapCount;
+		for (int i = 0; i < stacksToRemove; i++)
 		{
 			if (trader.PrimaryInventory.Count > 0)
 			{
@@ -85,43 +85,43 @@ public class TraderManager
 				trader.PrimaryInventory.RemoveAt(index);
 			}
 		}
-		if (num3 > 0)
+		if (stacksToAdd > 0)
 		{
-			ItemStack[] array = dataTraderInfo.Spawn(num3, 1f, 0f);
-			for (int j = 0; j < array.Length; j++)
+			ItemStack[] rolled = dataTraderInfo.Spawn(stacksToAdd, 1f, 0f);
+			for (int j = 0; j < rolled.Length; j++)
 			{
-				ItemStack itemStack = array[j];
-				ItemClass forId = ItemClass.GetForId(itemStack.itemValue.type);
+				ItemStack itemStack = rolled[j];
+				ItemClass itemClass = ItemClass.GetForId(itemStack.itemValue.type);
 				// Items without quality top up partial stacks of the same type to Stacknumber; a
 				// fully absorbed roll becomes empty and is not added.
-				if (!forId.HasQuality)
+				if (!itemClass.HasQuality)
 				{
 					for (int k = 0; k < trader.PrimaryInventory.Count; k++)
 					{
-						ItemStack itemStack2 = trader.PrimaryInventory[k];
-						if (itemStack2.itemValue.type == itemStack.itemValue.type && itemStack2.count < forId.Stacknumber.Value)
+						ItemStack stockStack = trader.PrimaryInventory[k];
+						if (stockStack.itemValue.type == itemStack.itemValue.type && stockStack.count < itemClass.Stacknumber.Value)
 						{
-							int num10 = forId.Stacknumber.Value - itemStack2.count;
-							int num11 = Math.Min(num10, itemStack.count);
-							itemStack2.count += num11;
-							itemStack.count -= num11;
+							int space = itemClass.Stacknumber.Value - stockStack.count;
+							int moved = Math.Min(space, itemStack.count);
+							stockStack.count += moved;
+							itemStack.count -= moved;
 							if (itemStack.count == 0)
 							{
-								array[j] = ItemStack.Empty.Clone();
+								rolled[j] = ItemStack.Empty.Clone();
 							}
 						}
 					}
 				}
-				if (!array[j].IsEmpty())
+				if (!rolled[j].IsEmpty())
 				{
-					trader.PrimaryInventory.Add(array[j]);
+					trader.PrimaryInventory.Add(rolled[j]);
 				}
 			}
 		}
 		trader.TierItemGroups.Clear();
 		for (int l = 0; l < dataTraderInfo.TierItemGroups.Count; l++)
 		{
-			ItemStack[] item = dataTraderInfo.SpawnTierGroup(l, num3);
+			ItemStack[] item = dataTraderInfo.SpawnTierGroup(l, stacksToAdd);
 			trader.TierItemGroups.Add(item);
 		}
 	}
