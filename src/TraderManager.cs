@@ -121,8 +121,7 @@ public class TraderManager
 		trader.TierItemGroups.Clear();
 		for (int l = 0; l < dataTraderInfo.TierItemGroups.Count; l++)
 		{
-			ItemStack[] item = dataTraderInfo.SpawnTierGroup(l, stacksToAdd);
-			trader.TierItemGroups.Add(item);
+			trader.TierItemGroups.Add(dataTraderInfo.SpawnTierGroup(l, stacksToAdd));
 		}
 	}
 }
