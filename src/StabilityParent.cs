@@ -62,33 +62,33 @@ internal class StabilityParent
 
 	public void AddBlockPlaced(Vector3i _pos, bool _bForceFullStable)
 	{
-		int num = _pos.x;
+		int x = _pos.x;
 		int y = _pos.y;
 		int z = _pos.z;
 		List<Vector3i> stabilityQueue = new List<Vector3i>();
-		int num2;
+		int baseStability;
 		if (!_bForceFullStable)
 		{
-			num2 = this.world.GetStability(num, y - 1, z);
+			baseStability = this.world.GetStability(x, y - 1, z);
 		}
 		else
 		{
-			num2 = 15;
+			baseStability = 15;
 		}
-		int num3 = num2;
+		int num3 = baseStability;
 		if (num3 == 15)
 		{
 			BlockValue block;
-			while ((block = this.world.GetBlock(num, y, z)).type > 0 && !Block.list[block.type].blockMaterial.IsLiquid)
+			while ((block = this.world.GetBlock(x, y, z)).type > 0 && !Block.list[block.type].blockMaterial.IsLiquid)
 			{
 				if (Block.list[block.type].StabilitySupport)
 				{
-					this.world.SetStability(num, y, z, 15);
-					stabilityQueue.Add(new Vector3i(num, y, z));
+					this.world.SetStability(x, y, z, 15);
+					stabilityQueue.Add(new Vector3i(x, y, z));
 				}
 				else
 				{
-					this.world.SetStability(num, y, z, 1);
+					this.world.SetStability(x, y, z, 1);
 					break;
 				}
 				y++;
@@ -101,39 +101,39 @@ internal class StabilityParent
 		}
 		else
 		{
-			int num4 = this.GetMaxNeighborStability(_pos);
-			num4--;
+			int stability = this.GetMaxNeighborStability(_pos);
+			stability--;
 			BlockValue block2 = this.world.GetBlock(_pos);
 			if (block2.type > 0 && !Block.list[block2.type].blockMaterial.IsLiquid)
 			{
-				if (num4 > 1 && !Block.list[block2.type].StabilitySupport)
+				if (stability > 1 && !Block.list[block2.type].StabilitySupport)
 				{
-					num4 = 1;
+					stability = 1;
 				}
-				this.world.SetStability(num, y, z, (byte)((num4 >= 0) ? num4 : 0));
-				this.IncreaseStability(num, y, z, num4, stabilityQueue);
+				this.world.SetStability(x, y, z, (byte)((stability >= 0) ? stability : 0));
+				this.IncreaseStability(x, y, z, stability, stabilityQueue);
 			}
 		}
 	}
 
 	private int GetMaxNeighborStability(Vector3i _pos)
 	{
-		int num = 0;
+		int maxStability = 0;
 		Vector3i[] allDirections = Vector3i.AllDirections;
 		for (int i = 0; i < allDirections.Length; i++)
 		{
 			Vector3i vector3i = _pos + allDirections[i];
 			int stability = this.world.GetStability(vector3i.x, vector3i.y, vector3i.z);
-			if (stability > num)
+			if (stability > maxStability)
 			{
 				BlockValue block = this.world.GetBlock(vector3i);
 				if (Block.list[block.type].StabilitySupport)
 				{
-					num = stability;
+					maxStability = stability;
 				}
 			}
 		}
-		return num;
+		return maxStability;
 	}
 
 	private void DecreaseStabilityTo0(int _x, int _y, int _z, List<Vector3i> _removeStabilityQueue, List<Vector3i> _stabilityQueue)
@@ -145,21 +145,21 @@ internal class StabilityParent
 		for (int i = 0; i < allDirections.Length; i++)
 		{
 			Vector3i vector3i = allDirections[i];
-			int num = _x + vector3i.x;
-			int num2 = _y + vector3i.y;
-			int num3 = _z + vector3i.z;
-			Vector3i item = new Vector3i(num, num2, num3);
+			int nx = _x + vector3i.x;
+			int ny = _y + vector3i.y;
+			int nz = _z + vector3i.z;
+			Vector3i item = new Vector3i(nx, ny, nz);
 			_stabilityQueue.Add(item);
-			BlockValue block = this.world.GetBlock(num, num2, num3);
+			BlockValue block = this.world.GetBlock(nx, ny, nz);
 			if (block.type > 0 && !Block.list[block.type].blockMaterial.IsLiquid)
 			{
-				int num5 = stability - 1;
-				int stability2 = this.world.GetStability(num, num2, num3);
-				if (stability2 == 1 || stability2 == num5 || (vector3i.Equals(Vector3i.up) && stability2 == 15))
+				int expectedStability = stability - 1;
+				int stability2 = this.world.GetStability(nx, ny, nz);
+				if (stability2 == 1 || stability2 == expectedStability || (vector3i.Equals(Vector3i.up) && stability2 == 15))
 				{
-					this.DecreaseStabilityTo0(num, num2, num3, _removeStabilityQueue, _stabilityQueue);
+					this.DecreaseStabilityTo0(nx, ny, nz, _removeStabilityQueue, _stabilityQueue);
 				}
-				else if (stability2 > num5)
+				else if (stability2 > expectedStability)
 				{
 					_removeStabilityQueue.Add(item);
 				}
@@ -173,22 +173,22 @@ internal class StabilityParent
 		for (int i = 0; i < allDirections.Length; i++)
 		{
 			Vector3i vector3i = allDirections[i];
-			int num = _x + vector3i.x;
-			int num2 = _y + vector3i.y;
-			int num3 = _z + vector3i.z;
-			_stabilityQueue.Add(new Vector3i(num, num2, num3));
-			BlockValue block = this.world.GetBlock(num, num2, num3);
+			int nx = _x + vector3i.x;
+			int ny = _y + vector3i.y;
+			int nz = _z + vector3i.z;
+			_stabilityQueue.Add(new Vector3i(nx, ny, nz));
+			BlockValue block = this.world.GetBlock(nx, ny, nz);
 			if (block.type != 0 && !Block.list[block.type].blockMaterial.IsLiquid)
 			{
-				int num4 = _curStab - 1;
-				if (this.world.GetStability(num, num2, num3) < num4)
+				int newStability = _curStab - 1;
+				if (this.world.GetStability(nx, ny, nz) < newStability)
 				{
-					if (num4 > 1 && !Block.list[block.type].StabilitySupport)
+					if (newStability > 1 && !Block.list[block.type].StabilitySupport)
 					{
-						num4 = 1;
+						newStability = 1;
 					}
-					this.world.SetStability(num, num2, num3, (byte)num4);
-					this.IncreaseStability(num, num2, num3, num4, _stabilityQueue);
+					this.world.SetStability(nx, ny, nz, (byte)newStability);
+					this.IncreaseStability(nx, ny, nz, newStability, _stabilityQueue);
 				}
 			}
 		}
