@@ -75,8 +75,7 @@ internal class StabilityParent
 		{
 			baseStability = 15;
 		}
-		int num3 = baseStability;
-		if (num3 == 15)
+		if (baseStability == 15)
 		{
 			BlockValue block;
 			while ((block = this.world.GetBlock(x, y, z)).type > 0 && !Block.list[block.type].blockMaterial.IsLiquid)
