@@ -147,16 +147,16 @@ public class StabilityCalculator
 			HashSet<Vector3i> prevIterationPosSet = hashSet;
 			Queue<Vector3i> queue = new Queue<Vector3i>();
 			queue.Enqueue(_start);
-			Queue<Vector3i> queue2 = new Queue<Vector3i>();
-			int num = 0;
-			int num2 = 0;
+			Queue<Vector3i> nextQueue = new Queue<Vector3i>();
+			int stableSupport = 0;
+			int mass = 0;
 			for (int i = 0; i < c_iMaxSecondaries; i++)
 			{
-				int num3 = num;
+				int support = stableSupport;
 				foreach (Vector3i vector3i in queue)
 				{
 					BlockValue block = this.world.GetBlock(vector3i);
-					num2 += ((Block.list != null) ? Block.list[block.type].blockMaterial.Mass.Value : 0);
+					mass += ((Block.list != null) ? Block.list[block.type].blockMaterial.Mass.Value : 0);
 					Vector3i[] allDirectionsShuffled = Vector3i.AllDirectionsShuffled;
 					for (int j = 0; j < allDirectionsShuffled.Length; j++)
 					{
@@ -168,46 +168,46 @@ public class StabilityCalculator
 							int forceToOtherBlock = block.GetForceToOtherBlock(block2);
 							if (allDirectionsShuffled[j].Equals(Vector3i.down))
 							{
-								num3 += 100000;
+								support += 100000;
 							}
 							else
 							{
-								num3 += forceToOtherBlock;
+								support += forceToOtherBlock;
 							}
-							num += forceToOtherBlock;
+							stableSupport += forceToOtherBlock;
 						}
 						else if ((stability > 0 && Block.list[block2.type].StabilitySupport) || stability > 1)
 						{
 							if (hashSet.Add(other))
 							{
-								queue2.Enqueue(other);
+								nextQueue.Enqueue(other);
 								if (allDirectionsShuffled[j].Equals(Vector3i.down))
 								{
-									num3 += 100000;
+									support += 100000;
 								}
 								else
 								{
-									num3 += block.GetForceToOtherBlock(this.world.GetBlock(other));
+									support += block.GetForceToOtherBlock(this.world.GetBlock(other));
 								}
 							}
 						}
 					}
 				}
-				if (num2 > num3)
+				if (mass > support)
 				{
-					list = hashSet.Except(queue2).ToList<Vector3i>();
+					list = hashSet.Except(nextQueue).ToList<Vector3i>();
 					break;
 				}
-				if (!queue2.Any<Vector3i>())
+				if (!nextQueue.Any<Vector3i>())
 				{
 					break;
 				}
 				queue.Clear();
-				foreach (Vector3i item in queue2)
+				foreach (Vector3i item in nextQueue)
 				{
 					queue.Enqueue(item);
 				}
-				queue2.Clear();
+				nextQueue.Clear();
 			}
 		}
 		return list;
@@ -239,19 +239,19 @@ public class StabilityCalculator
 
 	private int getTotalMass(HashSet<Vector3i> _blocksToFallSet)
 	{
-		int num = 0;
+		int totalMass = 0;
 		if (!_blocksToFallSet.Any<Vector3i>())
 		{
-			return num;
+			return totalMass;
 		}
 		HashSet<Vector3i> hashSet = _blocksToFallSet;
 		while (hashSet.Any<Vector3i>())
 		{
 			HashSet<Vector3i> hashSet2 = this.increaseRadius(hashSet);
-			num += this.getTotalMass(hashSet2);
+			totalMass += this.getTotalMass(hashSet2);
 			hashSet = hashSet2;
 		}
-		return num;
+		return totalMass;
 	}
 
 	private int getTotalMass(IEnumerable<Vector3i> _blockList)
