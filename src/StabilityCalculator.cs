@@ -124,8 +124,7 @@ public class StabilityCalculator
 						{
 							if (hashSet.Count >= this.m_maxFloodfillSize)
 							{
-								result = null;
-								return result;
+								return null;
 							}
 							queue.Enqueue(vector3i);
 						}
