@@ -174,22 +174,22 @@ public class RenderDisplacedCube
 			if (Block.list[_blockValue.type].isMultiBlock)
 			{
 				blockDim = Block.list[_blockValue.type].multiBlockPos.dim.ToVector3();
-				Vector3 vector = Vector3.zero;
+				Vector3 modelOffset = Vector3.zero;
 				if (Block.list[_blockValue.type].shape is BlockShapeModelEntity)
 				{
-					vector = ((BlockShapeModelEntity)Block.list[_blockValue.type].shape).modelOffset;
+					modelOffset = ((BlockShapeModelEntity)Block.list[_blockValue.type].shape).modelOffset;
 					localBounds = new Bounds(new Vector3((blockDim.x % 2f != 0f) ? 0f : (-0.5f), blockDim.y / 2f - 1f, (blockDim.z % 2f != 0f) ? 0f : (-0.5f)), blockDim);
 				}
 				else if (Block.list[_blockValue.type].shape is BlockShapeExt3dModel)
 				{
-					vector = Vector3.zero;
+					modelOffset = Vector3.zero;
 					localBounds = new Bounds(new Vector3((blockDim.x % 2f != 0f) ? 0f : (-0.5f), blockDim.y / 2f - 1f + 0.5f, (blockDim.z % 2f != 0f) ? 0f : (-0.5f)), blockDim);
 				}
 				Quaternion rotation = Block.list[_blockValue.type].shape.GetRotation(_blockValue);
-				Vector3 vector2 = rotation * (localBounds.min + vector);
-				Vector3 vector3 = rotation * (localBounds.max + vector);
-				localBounds.min = new Vector3((vector3.x > vector2.x) ? vector2.x : vector3.x, (vector3.y > vector2.y) ? vector2.y : vector3.y, (vector3.z > vector2.z) ? vector2.z : vector3.z) + new Vector3(0.5f, 0.5f, 0.5f);
-				localBounds.max = new Vector3((vector3.x < vector2.x) ? vector2.x : vector3.x, (vector3.y < vector2.y) ? vector2.y : vector3.y, (vector3.z < vector2.z) ? vector2.z : vector3.z) + new Vector3(0.5f, 0.5f, 0.5f);
+				Vector3 rotatedMin = rotation * (localBounds.min + modelOffset);
+				Vector3 rotatedMax = rotation * (localBounds.max + modelOffset);
+				localBounds.min = new Vector3((rotatedMax.x > rotatedMin.x) ? rotatedMin.x : rotatedMax.x, (rotatedMax.y > rotatedMin.y) ? rotatedMin.y : rotatedMax.y, (rotatedMax.z > rotatedMin.z) ? rotatedMin.z : rotatedMax.z) + new Vector3(0.5f, 0.5f, 0.5f);
+				localBounds.max = new Vector3((rotatedMax.x < rotatedMin.x) ? rotatedMin.x : rotatedMax.x, (rotatedMax.y < rotatedMin.y) ? rotatedMin.y : rotatedMax.y, (rotatedMax.z < rotatedMin.z) ? rotatedMin.z : rotatedMax.z) + new Vector3(0.5f, 0.5f, 0.5f);
 				if (!(Block.list[_blockValue.type].shape is BlockShapeModelEntity))
 				{
 					if (Block.list[_blockValue.type].shape is BlockShapeExt3dModel)
@@ -239,12 +239,12 @@ public class RenderDisplacedCube
 		int clrIdx = hitInfo.hit.clrIdx;
 		BlockFace blockFace = hitInfo.hit.blockFace;
 		ChunkCluster chunkCluster = _world.ChunkClusters[clrIdx];
-		Vector3 zero = Vector3.zero;
+		Vector3 offset = Vector3.zero;
 		BlockValue block = _world.GetBlock(clrIdx, _focusBlockPos);
 		HitInfoDetails hitInfoDetails = hitInfo.hit.Clone();
 		hitInfoDetails.blockPos = hitInfo.lastBlockPos;
 		BlockPlacement.Result result = Block.list[_holoBlockValue.type].BlockPlacementHelper.OnPlaceBlock(_world, _holoBlockValue, hitInfoDetails, _player.GetPosition());
-		zero = ComputeExtraOffset(Block.list[block.type].shape.GetBounds(block), result.blockValue);
+		offset = ComputeExtraOffset(Block.list[block.type].shape.GetBounds(block), result.blockValue);
 		if (Block.list[holoBlockValue.type].IsTerrainDecoration)
 		{
 			Vector3i blockPos = _focusBlockPos - Vector3i.up;
@@ -252,7 +252,7 @@ public class RenderDisplacedCube
 			{
 				sbyte density = _world.GetDensity(0, _focusBlockPos);
 				sbyte density2 = _world.GetDensity(0, _focusBlockPos - Vector3i.up);
-				zero += new Vector3(0f, MarchingCubes.GetDecorationOffsetY(density, density2), 0f);
+				offset += new Vector3(0f, MarchingCubes.GetDecorationOffsetY(density, density2), 0f);
 			}
 		}
 		float magnitude = (_player.getHeadPosition() - (_focusBlockPos.ToVector3() + new Vector3(0.5f, 0.5f, 0.5f))).magnitude;
@@ -260,23 +260,23 @@ public class RenderDisplacedCube
 		{
 			blockPlacementTime = UnityEngine.Time.time;
 		}
-		bool result2 = false;
+		bool previewActive = false;
 		if (!_bAlternativeBlockPos && ItemClass.GetForId(_holoBlockValue.type) != null && ItemClass.GetForId(_holoBlockValue.type).IsBlock())
 		{
-			bool flag = false;
-			flag |= holoItem == null;
-			flag |= !claimsNextTo.Equals(_focusBlockPos);
-			flag |= !holoBlockValue.Equals(_holoBlockValue);
-			flag |= !(holoBlockValue.rotation == ((ItemClassBlock)_player.inventory.holdingItem).ChangeRotation(_player.inventory.holdingItemData, holoBlockValue).rotation);
-			if (flag && (bool)holoItem)
+			bool rebuildHolo = false;
+			rebuildHolo |= holoItem == null;
+			rebuildHolo |= !claimsNextTo.Equals(_focusBlockPos);
+			rebuildHolo |= !holoBlockValue.Equals(_holoBlockValue);
+			rebuildHolo |= !(holoBlockValue.rotation == ((ItemClassBlock)_player.inventory.holdingItem).ChangeRotation(_player.inventory.holdingItemData, holoBlockValue).rotation);
+			if (rebuildHolo && (bool)holoItem)
 			{
 				UnityEngine.Object.Destroy(holoItem.gameObject);
 				holoItem = null;
 			}
-			result2 = true;
-			if (flag)
+			previewActive = true;
+			if (rebuildHolo)
 			{
-				if (result2)
+				if (previewActive)
 				{
 					for (int i = 0; i < holoOffset.Length; i++)
 					{
@@ -354,13 +354,13 @@ public class RenderDisplacedCube
 				{
 					_focusBlockPos = Block.list[holoBlockValue.type].GetFreePlacementPosition(_world, clrIdx, _focusBlockPos, holoBlockValue, _player);
 				}
-				bool flag2 = Block.list[holoBlockValue.type].CanPlaceBlockAt(_world, clrIdx, _focusBlockPos, _holoBlockValue);
-				bool flag3 = Block.list[_holoBlockValue.type].IndexName == A.IT.CC(186547);
-				float num = 1f / (float)chunkCluster.BlockSize;
-				focusCubeParent.localScale = new Vector3(num, num, num);
+				bool canPlace = Block.list[holoBlockValue.type].CanPlaceBlockAt(_world, clrIdx, _focusBlockPos, _holoBlockValue);
+				bool isLandClaimBlock = Block.list[_holoBlockValue.type].IndexName == A.IT.CC(186547);
+				float blockScale = 1f / (float)chunkCluster.BlockSize;
+				focusCubeParent.localScale = new Vector3(blockScale, blockScale, blockScale);
 				if ((bool)template)
 				{
-					if (flag3)
+					if (isLandClaimBlock)
 					{
 						int @int = GameStats.GetInt(EnumGameStats.LandClaimSize);
 						template.localScale = new Vector3((float)@int * 2.54f, (float)@int * 2.54f, (float)@int * 2.54f);
@@ -372,15 +372,15 @@ public class RenderDisplacedCube
 					template.localPosition = new Vector3(-0.5f + ((blockDim.x % 2f != 0f) ? 0.5f : 0f), -0.5f + blockDim.y / 2f, -0.5f + ((blockDim.z % 2f != 0f) ? 0.5f : 0f));
 					template.gameObject.SetActive(value: true);
 				}
-				if (flag2)
+				if (canPlace)
 				{
-					if (flag3)
+					if (isLandClaimBlock)
 					{
-						flag2 = _world.CanPlaceLandProtectionBlockAt(_focusBlockPos, _ppLocal);
+						canPlace = _world.CanPlaceLandProtectionBlockAt(_focusBlockPos, _ppLocal);
 					}
 					else
 					{
-						flag2 = _world.CanPlaceBlockAt(_focusBlockPos, _ppLocal);
+						canPlace = _world.CanPlaceBlockAt(_focusBlockPos, _ppLocal);
 					}
 				}
 				float value = previewAlpha;
@@ -393,19 +393,19 @@ public class RenderDisplacedCube
 				{
 					renderer.GetPropertyBlock(holoPropertyBlock);
 					holoPropertyBlock.SetFloat(A.IT.CC(311783), value);
-					holoPropertyBlock.SetFloat(A.IT.CC(311810), (!flag2) ? 1f : 0f);
+					holoPropertyBlock.SetFloat(A.IT.CC(311810), (!canPlace) ? 1f : 0f);
 					renderer.SetPropertyBlock(holoPropertyBlock);
 				}
 				if (chunkCluster != null)
 				{
-					holoItem.position = chunkCluster.ToWorldPosition(_focusBlockPos.ToVector3() + Vector3.one / 2f) + zero;
+					holoItem.position = chunkCluster.ToWorldPosition(_focusBlockPos.ToVector3() + Vector3.one / 2f) + offset;
 					holoItem.rotation = chunkCluster.Rotation;
 				}
 				else
 				{
-					holoItem.position = _focusBlockPos.ToVector3() + Vector3.one / 2f + zero;
+					holoItem.position = _focusBlockPos.ToVector3() + Vector3.one / 2f + offset;
 				}
-				holoItem.localScale = new Vector3(num, num, num);
+				holoItem.localScale = new Vector3(blockScale, blockScale, blockScale);
 			}
 		}
 		else if (!_bAlternativeBlockPos && (bool)template)
@@ -417,14 +417,14 @@ public class RenderDisplacedCube
 		SetCubeType(currentCubeType);
 		if (chunkCluster != null)
 		{
-			focusCubeParent.transform.position = chunkCluster.ToWorldPosition(_focusBlockPos.ToVector3() + Vector3.one / 2f) + zero;
+			focusCubeParent.transform.position = chunkCluster.ToWorldPosition(_focusBlockPos.ToVector3() + Vector3.one / 2f) + offset;
 			focusCubeParent.rotation = Block.list[holoBlockValue.type].shape.GetRotation(holoBlockValue);
 		}
 		else
 		{
-			focusCubeParent.transform.position = _focusBlockPos.ToVector3() + zero;
+			focusCubeParent.transform.position = _focusBlockPos.ToVector3() + offset;
 		}
-		return result2;
+		return previewActive;
 	}
 	private void DisableAnimationsAndSuch(Transform _item)
 	{
@@ -457,27 +457,27 @@ public class RenderDisplacedCube
 	}
 	public void Update(bool _bMeshSelected, World _world, WorldRayHitInfo _hitInfo, Vector3i _focusBlockPos, EntityAlive _player, PersistentPlayerData _ppLocal, bool _bAlternativeBlockPos)
 	{
-		bool flag = false;
+		bool previewShown = false;
 		BlockValue holdingBlockValue = _player.inventory.holdingItemItemValue.ToBlockValue();
 		RenderCubeType focusType = _player.inventory.holdingItem.GetFocusType(_player.inventory.holdingItemData);
-		int num = Block.list[holdingBlockValue.type].GetActivationDistanceSq();
-		if (num == 0)
+		int maxDistanceSq = Block.list[holdingBlockValue.type].GetActivationDistanceSq();
+		if (maxDistanceSq == 0)
 		{
-			num = (int)(Constants.cDigAndBuildDistance * Constants.cDigAndBuildDistance);
+			maxDistanceSq = (int)(Constants.cDigAndBuildDistance * Constants.cDigAndBuildDistance);
 		}
-		if ((float)_hitInfo.hit.distanceSq > num)
+		if ((float)_hitInfo.hit.distanceSq > maxDistanceSq)
 		{
 			focusType = RenderCubeType.None;
 		}
 		if (_bMeshSelected && focusType != 0)
 		{
-			flag = SetupBlockPreview(_world, _hitInfo, _focusBlockPos, _player, _ppLocal, _bAlternativeBlockPos, holdingBlockValue);
+			previewShown = SetupBlockPreview(_world, _hitInfo, _focusBlockPos, _player, _ppLocal, _bAlternativeBlockPos, holdingBlockValue);
 		}
 		if (focusCubeParent != null && focusCubeParent.gameObject != null)
 		{
 			focusCubeParent.gameObject.SetActive(_bMeshSelected && focusType != 0 && Block.list[holdingBlockValue.type].bHasPlacementWireframe);
 		}
-		if (!flag && (bool)holoItem)
+		if (!previewShown && (bool)holoItem)
 		{
 			UnityEngine.Object.Destroy(holoItem.gameObject);
 			holoItem = null;
