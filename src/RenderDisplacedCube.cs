@@ -268,7 +268,7 @@ public class RenderDisplacedCube
 			rebuildHolo |= !claimsNextTo.Equals(_focusBlockPos);
 			rebuildHolo |= !holoBlockValue.Equals(_holoBlockValue);
 			rebuildHolo |= !(holoBlockValue.rotation == ((ItemClassBlock)_player.inventory.holdingItem).ChangeRotation(_player.inventory.holdingItemData, holoBlockValue).rotation);
-			if (rebuildHolo && (bool)holoItem)
+			if (rebuildHolo && holoItem)
 			{
 				UnityEngine.Object.Destroy(holoItem.gameObject);
 				holoItem = null;
@@ -348,7 +348,7 @@ public class RenderDisplacedCube
 				previewAlpha = 0f;
 				previewVis = 0f;
 			}
-			if ((bool)holoItem)
+			if (holoItem)
 			{
 				if (!_bAlternativeBlockPos)
 				{
@@ -358,7 +358,7 @@ public class RenderDisplacedCube
 				bool isLandClaimBlock = Block.list[_holoBlockValue.type].IndexName == A.IT.CC(186547);
 				float blockScale = 1f / (float)chunkCluster.BlockSize;
 				focusCubeParent.localScale = new Vector3(blockScale, blockScale, blockScale);
-				if ((bool)template)
+				if (template)
 				{
 					if (isLandClaimBlock)
 					{
@@ -408,7 +408,7 @@ public class RenderDisplacedCube
 				holoItem.localScale = new Vector3(blockScale, blockScale, blockScale);
 			}
 		}
-		else if (!_bAlternativeBlockPos && (bool)template)
+		else if (!_bAlternativeBlockPos && template)
 		{
 			template.localScale = new Vector3(2.54f, 2.54f, 2.54f);
 			template.gameObject.SetActive(UnityEngine.Time.time - blockPlacementTime > 1f);
@@ -465,7 +465,7 @@ public class RenderDisplacedCube
 		{
 			maxDistanceSq = (int)(Constants.cDigAndBuildDistance * Constants.cDigAndBuildDistance);
 		}
-		if ((float)_hitInfo.hit.distanceSq > maxDistanceSq)
+		if (_hitInfo.hit.distanceSq > maxDistanceSq)
 		{
 			focusType = RenderCubeType.None;
 		}
@@ -477,7 +477,7 @@ public class RenderDisplacedCube
 		{
 			focusCubeParent.gameObject.SetActive(_bMeshSelected && focusType != 0 && Block.list[holdingBlockValue.type].bHasPlacementWireframe);
 		}
-		if (!previewShown && (bool)holoItem)
+		if (!previewShown && holoItem)
 		{
 			UnityEngine.Object.Destroy(holoItem.gameObject);
 			holoItem = null;
