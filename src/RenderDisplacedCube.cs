@@ -339,7 +339,7 @@ public class RenderDisplacedCube
 			}
 			if (Mathf.Abs(_player.speedForward) < 0.2f && Mathf.Abs(_player.speedStrafe) < 0.2f)
 			{
-				previewAlpha = Mathf.Lerp(previewAlpha, 0.8f, previewVis);
+				previewAlpha = Mathf.Lerp(previewAlpha, GIZMO_ALPHA_PREVIEW_MAX, previewVis);
 				previewVis += UnityEngine.Time.deltaTime * 0.4f;
 				previewVis = Mathf.Clamp(previewVis, 0f, 1f);
 			}
@@ -469,13 +469,13 @@ public class RenderDisplacedCube
 		{
 			focusType = RenderCubeType.None;
 		}
-		if (_bMeshSelected && focusType != 0)
+		if (_bMeshSelected && focusType != RenderCubeType.None)
 		{
 			previewShown = SetupBlockPreview(_world, _hitInfo, _focusBlockPos, _player, _ppLocal, _bAlternativeBlockPos, holdingBlockValue);
 		}
 		if (focusCubeParent != null && focusCubeParent.gameObject != null)
 		{
-			focusCubeParent.gameObject.SetActive(_bMeshSelected && focusType != 0 && Block.list[holdingBlockValue.type].bHasPlacementWireframe);
+			focusCubeParent.gameObject.SetActive(_bMeshSelected && focusType != RenderCubeType.None && Block.list[holdingBlockValue.type].bHasPlacementWireframe);
 		}
 		if (!previewShown && holoItem)
 		{
