@@ -222,8 +222,7 @@ public class RenderDisplacedCube
 			if (_cubeType != currentCubeType)
 			{
 				currentCubeType = _cubeType;
-				GameObject[] array = renderers;
-				foreach (GameObject gameObject in array)
+				foreach (GameObject gameObject in renderers)
 				{
 					gameObject.SetActive(_cubeType == RenderCubeType.FullBlockBothSides);
 				}
@@ -388,8 +387,7 @@ public class RenderDisplacedCube
 				{
 					value *= Mathf.Lerp(0f, 1f, magnitude / 1f);
 				}
-				Renderer[] componentsInChildren = holoItem.GetComponentsInChildren<Renderer>();
-				foreach (Renderer renderer in componentsInChildren)
+				foreach (Renderer renderer in holoItem.GetComponentsInChildren<Renderer>())
 				{
 					renderer.GetPropertyBlock(holoPropertyBlock);
 					holoPropertyBlock.SetFloat(A.IT.CC(311783), value);
@@ -428,29 +426,23 @@ public class RenderDisplacedCube
 	}
 	private void DisableAnimationsAndSuch(Transform _item)
 	{
-		MonoBehaviour[] componentsInChildren = _item.GetComponentsInChildren<MonoBehaviour>();
-		foreach (MonoBehaviour monoBehaviour in componentsInChildren)
+		foreach (MonoBehaviour monoBehaviour in _item.GetComponentsInChildren<MonoBehaviour>())
 		{
 			monoBehaviour.enabled = false;
 		}
-		Animation[] componentsInChildren2 = _item.GetComponentsInChildren<Animation>();
-		foreach (Animation animation in componentsInChildren2)
+		foreach (Animation animation in _item.GetComponentsInChildren<Animation>())
 		{
 			animation.enabled = false;
 		}
-		Animator[] componentsInChildren3 = _item.GetComponentsInChildren<Animator>();
-		foreach (Animator animator in componentsInChildren3)
+		foreach (Animator animator in _item.GetComponentsInChildren<Animator>())
 		{
 			animator.enabled = false;
 		}
-		SpriteRenderer[] componentsInChildren4 = _item.GetComponentsInChildren<SpriteRenderer>();
-		foreach (SpriteRenderer spriteRenderer in componentsInChildren4)
+		foreach (SpriteRenderer spriteRenderer in _item.GetComponentsInChildren<SpriteRenderer>())
 		{
 			spriteRenderer.enabled = false;
 		}
-		Collider[] componentsInChildren5 = _item.GetComponentsInChildren<Collider>();
-		Collider[] array = componentsInChildren5;
-		foreach (Collider obj in array)
+		foreach (Collider obj in _item.GetComponentsInChildren<Collider>())
 		{
 			UnityEngine.Object.Destroy(obj);
 		}
