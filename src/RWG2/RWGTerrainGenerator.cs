@@ -200,34 +200,34 @@ namespace RWG2
                         byte height = GetTerrainHeightAt(_blockX, _blockZ, biomeDefinition, adjScale);
                         _chunk.SetTerrainHeight(x, z, height);
                         _chunk.SetHeight(x, z, height);
-                        int num = height + 1 & 0xFF;
-                        fillDensityInBlock(_chunk, x, num, z, BlockValue.Air);
-                        num--;
-                        if (num < 0)
+                        int y = height + 1 & 0xFF;
+                        fillDensityInBlock(_chunk, x, y, z, BlockValue.Air);
+                        y--;
+                        if (y < 0)
                         {
                             continue;
                         }
-                        int num2 = (int) BaseHeight - 1;
-                        if (num2 <= 0)
+                        int fillUpTo = (int) BaseHeight - 1;
+                        if (fillUpTo <= 0)
                         {
-                            num2 = biomeDefinition.m_Layers[0].m_FillUpTo;
+                            fillUpTo = biomeDefinition.m_Layers[0].m_FillUpTo;
                         }
-                        if (biomeDefinition.m_Layers.Count > 0 && num2 > 0 && num <= num2)
+                        if (biomeDefinition.m_Layers.Count > 0 && fillUpTo > 0 && y <= fillUpTo)
                         {
                             BlockValue blockValue = biomeDefinition.m_Layers[0].m_Block.m_BlockValue;
                             sbyte b = (!Block.list[blockValue.type].shape.IsTerrain()) ? MarchingCubes.DensityAir : ((sbyte)(-1));
-                            for (int i = num; i <= num2; i++)
+                            for (int i = y; i <= fillUpTo; i++)
                             {
                                 BlockValue previousValue = _chunk.SetBlockRaw(x, i, z, blockValue);
                                 _chunk.SetDensity(x, i, z, b);
                             }
                             if (Block.list[blockValue.type].blockMaterial.IsLiquid)
                             {
-                                _chunk.SetHeight(x, z, (byte) num2);
+                                _chunk.SetHeight(x, z, (byte) fillUpTo);
                             }
                             if (Block.list[blockValue.type].shape.IsTerrain())
                             {
-                                _chunk.SetTerrainHeight(x, z, (byte) num2);
+                                _chunk.SetTerrainHeight(x, z, (byte) fillUpTo);
                             }
                         }
                         int subBiomeIdxAt = rwgBiomeProvider.GetSubBiomeIdxAt(biomeDefinition, _blockX, (int)height, _blockZ, adjScale);
@@ -235,58 +235,58 @@ namespace RWG2
                         {
                             biomeDefinition = biomeDefinition.subbiomes[subBiomeIdxAt];
                         }
-                        for (int j = 0; j < biomeDefinition.m_Layers.Count && num >= 0; j++)
+                        for (int j = 0; j < biomeDefinition.m_Layers.Count && y >= 0; j++)
                         {
                             BiomeLayer biomeLayer = biomeDefinition.m_Layers[j];
-                            int num3 = biomeLayer.m_Depth;
-                            if (num3 == -1)
+                            int layerDepth = biomeLayer.m_Depth;
+                            if (layerDepth == -1)
                             {
-                                num3 = height - biomeDefinition.TotalLayerDepth;
+                                layerDepth = height - biomeDefinition.TotalLayerDepth;
                             }
-                            for (int k = 0; k < num3 && num >= 0; k++, num--)
+                            for (int k = 0; k < layerDepth && y >= 0; k++, y--)
                             {
-                                if (j != biomeDefinition.m_Layers.Count - 1 && num < biomeDefinition.m_Layers[biomeDefinition.m_Layers.Count - 1].m_Depth)
+                                if (j != biomeDefinition.m_Layers.Count - 1 && y < biomeDefinition.m_Layers[biomeDefinition.m_Layers.Count - 1].m_Depth)
                                 {
                                     j = biomeDefinition.m_Layers.Count - 2;
                                     break;
                                 }
-                                BlockValue empty = BlockValue.Air;
-                                if (isTerrainAt(x, num, z))
+                                BlockValue layerBlock = BlockValue.Air;
+                                if (isTerrainAt(x, y, z))
                                 {
-                                    float num4 = (resourceNoises[0].noise(_blockX*0.05f, num*0.05f, _blockZ*0.05f) + 0.7f) / 2f;
-                                    float num5 = biomeLayer.MaxResourceProb[0];
-                                    if (num5 <= 9.99999974737875E-06)
+                                    float resourceNoise = (resourceNoises[0].noise(_blockX*0.05f, y*0.05f, _blockZ*0.05f) + 0.7f) / 2f;
+                                    float maxResourceProb = biomeLayer.MaxResourceProb[0];
+                                    if (maxResourceProb <= 9.99999974737875E-06)
                                     {
-                                        num5 = 0.2f;
+                                        maxResourceProb = 0.2f;
                                     }
-                                    if (num4 <= num5)
+                                    if (resourceNoise <= maxResourceProb)
                                     {
-                                        for (int num6 = biomeLayer.MaxResourceProb.Length - 1; empty.type == 0 && num6 >= 0; num6--)
+                                        for (int resourceIdx = biomeLayer.MaxResourceProb.Length - 1; layerBlock.type == 0 && resourceIdx >= 0; resourceIdx--)
                                         {
-                                            if (num6 == 0)
+                                            if (resourceIdx == 0)
                                             {
                                                 if (biomeLayer.m_Resources[0].Count >= 1)
                                                 {
                                                     int resourceGeneration = (int)biomeLayer.m_Resources[0][0].m_resourceGeneration;
                                                     if (resourceGeneration == 0 || resourceGeneration == 2 || (currentHubCell != null && currentHubCell.currentCaves.Count > 0))
                                                     {
-                                                        empty = biomeLayer.m_Resources[0][0].m_BlockValue;
+                                                        layerBlock = biomeLayer.m_Resources[0][0].m_BlockValue;
                                                     }
                                                 }
 
                                                 break;
                                             }
-                                            float num8 = (resourceNoises[num6]).noise(_blockX*0.2f, num*0.2f, _blockZ*0.2f);
-                                            if (num8 > 9.99999974737875E-06)
+                                            float noise = (resourceNoises[resourceIdx]).noise(_blockX*0.2f, y*0.2f, _blockZ*0.2f);
+                                            if (noise > 9.99999974737875E-06)
                                             {
-                                                for (int l = 0; l < biomeLayer.SumResourceProbs[num6].Count; l++)
+                                                for (int l = 0; l < biomeLayer.SumResourceProbs[resourceIdx].Count; l++)
                                                 {
-                                                    if (num8 < biomeLayer.SumResourceProbs[num6][l])
+                                                    if (noise < biomeLayer.SumResourceProbs[resourceIdx][l])
                                                     {
-                                                        int resourceGeneration = (int)biomeLayer.m_Resources[num6][l].m_resourceGeneration;
+                                                        int resourceGeneration = (int)biomeLayer.m_Resources[resourceIdx][l].m_resourceGeneration;
                                                         if (resourceGeneration == 0 || resourceGeneration == 2 || (currentHubCell != null && currentHubCell.currentCaves.Count > 0))
                                                         {
-                                                            empty = biomeLayer.m_Resources[num6][l].m_BlockValue;
+                                                            layerBlock = biomeLayer.m_Resources[resourceIdx][l].m_BlockValue;
                                                             break;
                                                         }
                                                     }
@@ -294,14 +294,14 @@ namespace RWG2
                                             }
                                         }
                                     }
-                                    if (empty.type == 0)
+                                    if (layerBlock.type == 0)
                                     {
-                                        empty = biomeLayer.m_Block.m_BlockValue;
+                                        layerBlock = biomeLayer.m_Block.m_BlockValue;
                                     }
-                                    BlockValue previousValue = _chunk.SetBlockRaw(x, num, z, empty);
+                                    BlockValue previousValue = _chunk.SetBlockRaw(x, y, z, layerBlock);
                                 }
 
-                                fillDensityInBlock(_chunk, x, num, z, empty);
+                                fillDensityInBlock(_chunk, x, y, z, layerBlock);
                             }
                         }
                     }
