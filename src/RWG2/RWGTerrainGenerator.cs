@@ -268,7 +268,7 @@ namespace RWG2
                                                 if (biomeLayer.m_Resources[0].Count >= 1)
                                                 {
                                                     int resourceGeneration = (int)biomeLayer.m_Resources[0][0].m_resourceGeneration;
-                                                    if (resourceGeneration == 0 || resourceGeneration == 2 || (currentHubCell != null && currentHubCell.currentCaves.Count > 0))
+                                                    if (resourceGeneration == (int)BiomeBlockDecoration.ResourceGeneration.noise || resourceGeneration == (int)BiomeBlockDecoration.ResourceGeneration.all || (currentHubCell != null && currentHubCell.currentCaves.Count > 0))
                                                     {
                                                         layerBlock = biomeLayer.m_Resources[0][0].m_BlockValue;
                                                     }
@@ -284,7 +284,7 @@ namespace RWG2
                                                     if (noise < biomeLayer.SumResourceProbs[resourceIdx][l])
                                                     {
                                                         int resourceGeneration = (int)biomeLayer.m_Resources[resourceIdx][l].m_resourceGeneration;
-                                                        if (resourceGeneration == 0 || resourceGeneration == 2 || (currentHubCell != null && currentHubCell.currentCaves.Count > 0))
+                                                        if (resourceGeneration == (int)BiomeBlockDecoration.ResourceGeneration.noise || resourceGeneration == (int)BiomeBlockDecoration.ResourceGeneration.all || (currentHubCell != null && currentHubCell.currentCaves.Count > 0))
                                                         {
                                                             layerBlock = biomeLayer.m_Resources[resourceIdx][l].m_BlockValue;
                                                             break;
