@@ -98,9 +98,7 @@ namespace RWG2
 
         public override sbyte GetDensityAt(int _xWorld, int _yWorld, int _zWorld, BiomeDefinition _bd, float _biomeIntensity)
         {
-            float num = _yWorld - (terrainHeight + (BaseHeight + heightOffset));
-            sbyte b = (sbyte)(Utils.FastClamp((num * 127f), -128, 127));
-            return b;
+            return (sbyte)(Utils.FastClamp(((_yWorld - (terrainHeight + (BaseHeight + heightOffset))) * 127f), -128, 127));
         }
 
         public override UnityEngine.Vector3 GetTerrainNormalAt(int _xWorld, int _zWorld, BiomeDefinition _bd, float _biomeIntensity)
