@@ -27,15 +27,15 @@ public class RewardItem : BaseReward
 		// quality and the stack holds one item: "3" gives quality 3, and "2-5" gives a quality
 		// range of 2 to 5. For other items it sets the count: "3" gives three, and "2-5" gives
 		// Random.Range(2, 5), which excludes 5, so 2 to 4. An empty Value gives one default item.
-		int num = 1;
+		int count = 1;
 		if (Value != null && Value != string.Empty)
 		{
-			if (int.TryParse(Value, out num))
+			if (int.TryParse(Value, out count))
 			{
 				if (itemValue.HasQuality)
 				{
-					itemValue = new ItemValue(item.type, num, num, true);
-					num = 1;
+					itemValue = new ItemValue(item.type, count, count, true);
+					count = 1;
 				}
 				else
 				{
@@ -44,22 +44,22 @@ public class RewardItem : BaseReward
 			}
 			else if (Value.Contains("-"))
 			{
-				string[] array = Value.Split(new char[] { '-' });
-				int oldMin = Convert.ToInt32(array[0]);
-				int oldMax = Convert.ToInt32(array[1]);
+				string[] range = Value.Split(new char[] { '-' });
+				int min = Convert.ToInt32(range[0]);
+				int max = Convert.ToInt32(range[1]);
 				if (itemValue.HasQuality)
 				{
-					itemValue = new ItemValue(item.type, oldMin, oldMax, true);
-					num = 1;
+					itemValue = new ItemValue(item.type, min, max, true);
+					count = 1;
 				}
 				else
 				{
 					itemValue = new ItemValue(item.type, true);
-					num = UnityEngine.Random.Range(oldMin, oldMax);
+					count = UnityEngine.Random.Range(min, max);
 				}
 			}
 		}
-		bool flag = XUi.Instance.PlayerInventory.AddItem(new ItemStack(itemValue, num), true);
+		bool flag = XUi.Instance.PlayerInventory.AddItem(new ItemStack(itemValue, count), true);
 	}
 
 	public override BaseReward Clone()

@@ -20,12 +20,12 @@ public class RewardLevel : BaseReward
 	public override void GiveReward()
 	{
 		EntityPlayer player = XUiM_Player.GetPlayer();
-		int num = Convert.ToInt32(Value);
+		int levels = Convert.ToInt32(Value);
 		// Progress into the current level is saved first and reapplied to the new level. For
 		// example, at 40% progress with Value "2", ExpToNextLevel is granted twice, then 0.4 times
 		// GetExpForNextLevel is added.
 		float levelProgressPercentage = player.GetLevelProgressPercentage();
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < levels; i++)
 		{
 			player.AddExp(player.ExpToNextLevel);
 		}
