@@ -21,8 +21,8 @@ public class TextureAtlasExternalModels : TextureAtlas
 			TextAsset metaData = _tac.meshes[_idx].MetaData;
 			Stream stream = new MemoryStream(metaData.bytes);
 			BinaryReader binaryReader = new BinaryReader(stream);
-			uint num = binaryReader.ReadUInt32();
-			for (int i = 0; (long)i < (long)((ulong)num); i++)
+			uint meshCount = binaryReader.ReadUInt32();
+			for (int i = 0; (long)i < (long)((ulong)meshCount); i++)
 			{
 				string key = binaryReader.ReadString();
 				VoxelMeshExt3dModel voxelMeshExt3dModel = (VoxelMeshExt3dModel)VoxelMesh.Create(_idx, _tac.meshes[_idx].meshType);

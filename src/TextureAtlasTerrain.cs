@@ -21,8 +21,8 @@ public class TextureAtlasTerrain : TextureAtlasBlocks
 
 	public override bool LoadTextureAtlas(int _idx, MeshDescriptionCollection _tac, bool _bLoadTextures)
 	{
-		bool flag = base.LoadTextureAtlas(_idx, _tac, _bLoadTextures);
-		if (flag)
+		bool loaded = base.LoadTextureAtlas(_idx, _tac, _bLoadTextures);
+		if (loaded)
 		{
 			// The arrays are sized to uvMapping even when textures are not loaded, leaving their
 			// entries null. Cleanup skips null arrays and null entries.
@@ -56,7 +56,7 @@ public class TextureAtlasTerrain : TextureAtlasBlocks
 				}
 			}
 		}
-		return flag;
+		return loaded;
 	}
 
 	public override void Cleanup()
