@@ -22,7 +22,7 @@ public class TextureAtlasExternalModels : TextureAtlas
 			Stream stream = new MemoryStream(metaData.bytes);
 			BinaryReader binaryReader = new BinaryReader(stream);
 			uint meshCount = binaryReader.ReadUInt32();
-			for (int i = 0; (long)i < (long)((ulong)meshCount); i++)
+			for (int i = 0; i < meshCount; i++)
 			{
 				string key = binaryReader.ReadString();
 				VoxelMeshExt3dModel voxelMeshExt3dModel = (VoxelMeshExt3dModel)VoxelMesh.Create(_idx, _tac.meshes[_idx].meshType);
