@@ -167,9 +167,9 @@ namespace RWG2.PathGenerators
             float toThisPoint, toLastPoint;
             float nearToStartEndEdgeSqr;
             Vector2 rightOfLineNormal, leftOfLineNormal;
-            float height, heightRight, heightLeft;
+            float height, heightLeft, heightRight;
             float heightCheckX, heightCheckY;
-            int rightNearHub, leftNearHub;
+            int leftNearHub, rightNearHub;
             Vector2 finalPoint;
             PathPoint pathPoint2;
 
@@ -199,25 +199,25 @@ namespace RWG2.PathGenerators
                 heightCheckX = pathPoint.Point.x;
                 heightCheckY = pathPoint.Point.y;
                 height = provider.GetPreTrimHeightAt(pathPoint.Point.x, pathPoint.Point.y) + RWG2.Rules.RWGRules.Instance.CurrentTerrainGenerator.BaseHeight;
-                heightRight = provider.GetPreTrimHeightAt(pathPoint.Point.x + leftOfLineNormal.x, pathPoint.Point.y + leftOfLineNormal.y) + RWG2.Rules.RWGRules.Instance.CurrentTerrainGenerator.BaseHeight;
-                heightLeft = provider.GetPreTrimHeightAt(pathPoint.Point.x + rightOfLineNormal.x, pathPoint.Point.y + rightOfLineNormal.y) + RWG2.Rules.RWGRules.Instance.CurrentTerrainGenerator.BaseHeight;
-                rightNearHub = (int)(parent.GetDistanceFromClosestEdgeSqr(pathPoint.Point + leftOfLineNormal));
-                leftNearHub = (int)(parent.GetDistanceFromClosestEdgeSqr(pathPoint.Point + rightOfLineNormal));
+                heightLeft = provider.GetPreTrimHeightAt(pathPoint.Point.x + leftOfLineNormal.x, pathPoint.Point.y + leftOfLineNormal.y) + RWG2.Rules.RWGRules.Instance.CurrentTerrainGenerator.BaseHeight;
+                heightRight = provider.GetPreTrimHeightAt(pathPoint.Point.x + rightOfLineNormal.x, pathPoint.Point.y + rightOfLineNormal.y) + RWG2.Rules.RWGRules.Instance.CurrentTerrainGenerator.BaseHeight;
+                leftNearHub = (int)(parent.GetDistanceFromClosestEdgeSqr(pathPoint.Point + leftOfLineNormal));
+                rightNearHub = (int)(parent.GetDistanceFromClosestEdgeSqr(pathPoint.Point + rightOfLineNormal));
 
-                if ((heightRight > 0 && heightRight < height) || (heightRight > height && height < 0))
-                {
-                    if (rightNearHub > 128 * 128)
-                    {
-                        height = heightRight;
-                        heightCheckX = pathPoint.Point.x + leftOfLineNormal.x;
-                        heightCheckY = pathPoint.Point.y + leftOfLineNormal.y;
-                    }
-                }
                 if ((heightLeft > 0 && heightLeft < height) || (heightLeft > height && height < 0))
                 {
                     if (leftNearHub > 128 * 128)
                     {
                         height = heightLeft;
+                        heightCheckX = pathPoint.Point.x + leftOfLineNormal.x;
+                        heightCheckY = pathPoint.Point.y + leftOfLineNormal.y;
+                    }
+                }
+                if ((heightRight > 0 && heightRight < height) || (heightRight > height && height < 0))
+                {
+                    if (rightNearHub > 128 * 128)
+                    {
+                        height = heightRight;
                         heightCheckX = pathPoint.Point.x + rightOfLineNormal.x;
                         heightCheckY = pathPoint.Point.y + rightOfLineNormal.y;
                     }
