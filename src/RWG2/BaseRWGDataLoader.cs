@@ -227,7 +227,7 @@ namespace RWG2
 
         public HubCell LoadHubCell(Vector2i gridPosition)
         {
-            if (GetCachedHubCell(gridPosition))
+            if (IsHubCellCached(gridPosition))
                 return GetCachedHubCellData(gridPosition);
 
             if (HubCellExists(gridPosition))
@@ -245,7 +245,7 @@ namespace RWG2
         {
             lock (cachedHubCells)
             {
-                if (!GetCachedHubCell(_hubCell.GridPos))
+                if (!IsHubCellCached(_hubCell.GridPos))
                 {
                     cachedHubCells[_hubCell.GridPos] = _hubCell;
                 }
@@ -254,7 +254,7 @@ namespace RWG2
             return _hubCell;
         }
 
-        private bool GetCachedHubCell(Vector2i _gridpos)
+        private bool IsHubCellCached(Vector2i _gridpos)
         {
             lock (cachedHubCells)
             {
