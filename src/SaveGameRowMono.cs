@@ -20,7 +20,7 @@ public class SaveGameRowMono : MonoBehaviour
 
 	string myGameName;
 	string myGameLevel;
-	string myGameTime;
+	string myGameMode;
 	bool oldSave;
 	bool selected;
 	Color originalColor;
@@ -36,13 +36,13 @@ public class SaveGameRowMono : MonoBehaviour
 
 	/// <summary>
 	/// The raw name is kept for reporting, while only the part before the first '#' is displayed.
-	/// myGameTime is given the gameMode argument.
+	/// myGameMode is given the gameMode argument.
 	/// </summary>
 	public void SetData(string gameName, string gameDate, string gameLevel, string gameTime, string gameMode, bool isOldSave)
 	{
 		myGameName = gameName;
 		myGameLevel = gameLevel;
-		myGameTime = gameMode;
+		myGameMode = gameMode;
 		oldSave = isOldSave;
 		GameName.text = gameName.Split('#')[0];
 		GameDate.text = gameDate + " " + gameTime;
@@ -67,7 +67,7 @@ public class SaveGameRowMono : MonoBehaviour
 	{
 		// Parents receive four strings: name, level, the stored mode value and the old-save flag
 		// as text.
-		this.transform.parent.SendMessageUpwards("SelectedSaveGameChanged", new string[] { myGameName, myGameLevel, myGameTime, oldSave.ToString() }, SendMessageOptions.DontRequireReceiver);
+		this.transform.parent.SendMessageUpwards("SelectedSaveGameChanged", new string[] { myGameName, myGameLevel, myGameMode, oldSave.ToString() }, SendMessageOptions.DontRequireReceiver);
 		this.selected = true;
 	}
 
