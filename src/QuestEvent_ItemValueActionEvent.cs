@@ -1,4 +1,4 @@
 /// <summary>
-/// Quest event callback that passes an ItemValue through a parameter named stack.
+/// Quest event callback that passes an ItemValue.
 /// </summary>
-public delegate void QuestEvent_ItemValueActionEvent(ItemValue stack);
+public delegate void QuestEvent_ItemValueActionEvent(ItemValue itemValue);
