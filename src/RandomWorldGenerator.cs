@@ -91,8 +91,7 @@ public class RandomWorldGenerator
 
         public static UnityEngine.Vector2 GetLineNormalForward(UnityEngine.Vector2 pointA, UnityEngine.Vector2 pointB)
         {
-            UnityEngine.Vector2 result = UnityEngine.Vector2.zero;
-            result = pointA - pointB;
+            UnityEngine.Vector2 result = pointA - pointB;
             result.Normalize();
             return result;
         }
@@ -136,20 +135,17 @@ public class RandomWorldGenerator
 
         public static UnityEngine.Vector2 GetLineNormalRight(UnityEngine.Vector2 pointA)
         {
-            var forward = new UnityEngine.Vector2(-pointA.y, pointA.x);
-            return forward;
+            return new UnityEngine.Vector2(-pointA.y, pointA.x);
         }
 
         public static UnityEngine.Vector2 GetLineNormalLeft(UnityEngine.Vector2 pointA)
         {
-            var forward = new UnityEngine.Vector2(pointA.y, -pointA.x);
-            return forward;
+            return new UnityEngine.Vector2(pointA.y, -pointA.x);
         }
 
         public static UnityEngine.Vector2 GetLineNormalBackward(UnityEngine.Vector2 pointA)
         {
-            var forward = new UnityEngine.Vector2(-pointA.x, -pointA.y);
-            return forward;
+            return new UnityEngine.Vector2(-pointA.x, -pointA.y);
         }
 
     }
