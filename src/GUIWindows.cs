@@ -433,9 +433,9 @@ public class GUIWindowCreativeMode : GUIWindow
 	{
 		Transform transform = NGUIWindowManager.Instance.Open(EnumNGUIWindow.CreativeMenu);
 		NGuiEdtItemFulltextSearch componentInChildren = transform.gameObject.GetComponentInChildren<NGuiEdtItemFulltextSearch>();
-		if ((bool)componentInChildren)
+		if (componentInChildren)
 		{
-			if ((bool)componentInChildren.transform.GetComponent<UIInput>())
+			if (componentInChildren.transform.GetComponent<UIInput>())
 			{
 				componentInChildren.transform.GetComponent<UIInput>().isSelected = true;
 				componentInChildren.transform.GetComponent<UIInput>().value = string.Empty;

@@ -9,7 +9,7 @@ public static class RandomPositionGenerator
 {
 	public static Vector3 Calc(EntityAlive _entity, int _xzDist, int _yDist)
 	{
-		return find(_entity, _entity.GetPosition(), (int)_xzDist, _yDist, Vector3.zero);
+		return find(_entity, _entity.GetPosition(), _xzDist, _yDist, Vector3.zero);
 	}
 
 	public static Vector3 CalcTowards(EntityAlive _entity, float _xzDist, int _yDist, Vector3 _target)

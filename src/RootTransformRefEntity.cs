@@ -8,15 +8,15 @@ public class RootTransformRefEntity : RootTransformRef
 {
   protected virtual void Start()
   {
-    if (!((Object) this.RootTransform == (Object) null))
+    if (this.RootTransform != null)
       return;
     this.RootTransform = RootTransformRefEntity.FindEntityUpwards(this.transform);
   }
 
   public static Transform FindEntityUpwards(Transform _t)
   {
-    if ((Object) ((Component) _t).GetComponent<Entity>() != (Object) null)
+    if (_t.GetComponent<Entity>() != null)
       return _t;
-    return (Object) _t.parent != (Object) null ? RootTransformRefEntity.FindEntityUpwards(_t.parent) : (Transform) null;
+    return _t.parent != null ? RootTransformRefEntity.FindEntityUpwards(_t.parent) : null;
   }
 }

@@ -190,7 +190,7 @@ public class UIContextMenuManager : MonoBehaviour
         m_ContextMenuLevelPrefab = (GameObject)Resources.Load("GUI/NGUI/UI_Prefabs/ContextMenu_MenuLevel");
         m_ContextMenuRoot = (GameObject)Resources.Load("GUI/NGUI/UI_Prefabs/ContextMenu_Root");
 
-        m_Collider = (BoxCollider)instance.GetComponent<BoxCollider>();
+        m_Collider = instance.GetComponent<BoxCollider>();
 		m_Collider.isTrigger = true;
 		m_Collider.size = new Vector3(Screen.width * 4.0f, Screen.height * 4.0f, 1.0f);
 		m_Collider.enabled = false;

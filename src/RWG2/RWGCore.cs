@@ -175,7 +175,7 @@ namespace RWG2
         {
             if (!GameManager.IsDedicatedServer && !Steam.Network.IsClient)
             {
-                ((GUIWindowSelectSpawnData)GameManager.Instance.windowManager.GetWindow(((Enum)EnumNGUIWindow.Respawn).ToString())).SetWaitingText(text);
+                ((GUIWindowSelectSpawnData)GameManager.Instance.windowManager.GetWindow(EnumNGUIWindow.Respawn.ToString())).SetWaitingText(text);
             }
         }
     }

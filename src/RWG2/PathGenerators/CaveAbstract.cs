@@ -166,7 +166,7 @@ namespace RWG2.PathGenerators
 		{
 			_bw.Write(radius);
 			_bw.Write(depth);
-			_bw.Write((int)pathMaterial.type);
+			_bw.Write(pathMaterial.type);
 			_bw.Write(Points.Count);
 			for (int i = 0; i < Points.Count; i++)
 			{

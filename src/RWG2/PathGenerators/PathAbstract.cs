@@ -174,7 +174,7 @@ namespace RWG2.PathGenerators
 			_bw.Write((int)Type);
 			_bw.Write(Radius);
 			_bw.Write(trimDistSqr);
-			_bw.Write((int)PathMaterial.type);
+			_bw.Write(PathMaterial.type);
 			_bw.Write(startPoint.x);
 			_bw.Write(startPoint.y);
 			_bw.Write(endPoint.x);
