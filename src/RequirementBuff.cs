@@ -15,8 +15,7 @@ public class RequirementBuff : BaseRequirement
 
 	public override void SetupRequirement()
 	{
-		string arg = Localization.Get("ttRequireStatus", Localization.QuestPrefix);
-		Description = string.Format("{0} {1}", arg, MultiBuffClass.FindClass(ID).Name);
+		Description = string.Format("{0} {1}", Localization.Get("ttRequireStatus", Localization.QuestPrefix), MultiBuffClass.FindClass(ID).Name);
 	}
 
 	public override bool CheckRequirement()

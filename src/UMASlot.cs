@@ -38,9 +38,7 @@ public class UMASlot
 	{
 		get
 		{
-			var _name = Name;
-			var str3 = Colors is { Count: > 0 } ? Colors[0].ToString() : string.Empty;
-			return _name + str3;
+			return Name + (Colors is { Count: > 0 } ? Colors[0].ToString() : string.Empty);
 		}
 	}
 

@@ -72,8 +72,7 @@ namespace RWG2
                     SaveHubCell(gridPosition, hubCell, rwgInfo);
 
                     // This will ensure that we are using the same cloned buffer of data as when it's loaded
-                    HubCell hubCellLoaded = LoadHubCell(gridPosition, rwgInfo);
-                    return hubCellLoaded;
+                    return LoadHubCell(gridPosition, rwgInfo);
                 }
             }
 
