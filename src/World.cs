@@ -16,10 +16,10 @@ public class World : WorldBase
 {
 	public delegate void OnEntityUnloadedDelegate(Entity _entity, EnumRemoveEntityReason _reason);
 
-	private const int cAutoSaveTicks = 20 * 60 * 5;
+	private const int cAutoSaveTicks = GameTimer.cTicksPerSecond * 60 * 5;
 
 	// Spawning follows the enemy and animal counts, which the game state refreshes once a second.
-	private const int cSpawnTicks = 20;
+	private const int cSpawnTicks = GameTimer.cTicksPerSecond;
 
 	public ulong worldTime;
 
