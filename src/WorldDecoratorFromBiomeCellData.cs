@@ -120,7 +120,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 		// Any deco-allowed state other than the enum's zero value stops both the cave props and
 		// the surface prefab for this column.
 		EnumDecoAllowed decoAllowedAt = _chunk.GetDecoAllowedAt(cx, cz);
-		if (decoAllowedAt != 0)
+		if (decoAllowedAt != EnumDecoAllowed.Everything)
 		{
 			return;
 		}
