@@ -345,7 +345,7 @@ namespace DalviRix.Mathematics.Sweep
 
         /// <summary>
         /// Run after the last event. Visits every breakpoint below node, closes still-open edges
-        /// with VVInfinite, swaps the sites of edges under flipped nodes and sets BC.
+        /// with VVInfinite, swaps the sites of edges under flipped nodes and sets Closed.
         /// </summary>
         public static void CleanUpTree(BeachNode node)
         {
@@ -364,7 +364,7 @@ namespace DalviRix.Mathematics.Sweep
                 edgeNode.Edge.RightData = temp;
             }
 
-            edgeNode.Edge.BC = true;
+            edgeNode.Edge.Closed = true;
             CleanUpTree(node.Left);
             CleanUpTree(node.Right);
         }

@@ -13,7 +13,7 @@ namespace DalviRix.Mathematics
 		public Vector VVertexA = Fortune.VVUnkown;
 		public Vector VVertexB = Fortune.VVUnkown;
 		// Set once the sweep has closed the edge.
-		public bool BC;
+		public bool Closed;
 
 		public bool IsInfinite
 		{
