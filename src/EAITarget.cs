@@ -5,15 +5,15 @@
 /// </summary>
 public abstract class EAITarget : EAIBase
 {
-    public EAITarget(float _v1, bool _v2) : this(_v1, _v2, false)
+    public EAITarget(float _maxXZDistance, bool _shouldCheckSight) : this(_maxXZDistance, _shouldCheckSight, false)
     {
     }
 
-    public EAITarget(float _v1, bool _v2, bool _v3)
+    public EAITarget(float _maxXZDistance, bool _shouldCheckSight, bool _useCanSeeCache)
     {
-        this.maxXZDistance = _v1;
-        this.shouldCheckSight = _v2;
-        this.UseCanSeeCache = _v3;
+        this.maxXZDistance = _maxXZDistance;
+        this.shouldCheckSight = _shouldCheckSight;
+        this.UseCanSeeCache = _useCanSeeCache;
     }
 
     public override bool Continue()
@@ -51,8 +51,8 @@ public abstract class EAITarget : EAIBase
 
     public override void Start()
     {
-        this.targetSeenTicks = 0;
-        this.seeInvisiblePlayerCounter = 0;
+        this.verdictTicks = 0;
+        this.reachableVerdict = 0;
         this.unseenMemoryTicks = 0;
     }
 
@@ -111,15 +111,15 @@ public abstract class EAITarget : EAIBase
         {
             // The countdown and verdict are shared across candidates: 1 means reachable, 2
             // rejects, until the countdown runs out.
-            if (--this.targetSeenTicks <= 0)
+            if (--this.verdictTicks <= 0)
             {
-                this.seeInvisiblePlayerCounter = 0;
+                this.reachableVerdict = 0;
             }
-            if (this.seeInvisiblePlayerCounter == 0)
+            if (this.reachableVerdict == 0)
             {
-                this.seeInvisiblePlayerCounter = CanNotifyTarget(_e) ? 1 : 2;
+                this.reachableVerdict = CanReachTarget(_e) ? 1 : 2;
             }
-            if (this.seeInvisiblePlayerCounter == 2)
+            if (this.reachableVerdict == 2)
             {
                 return false;
             }
@@ -127,10 +127,10 @@ public abstract class EAITarget : EAIBase
         return true;
     }
 
-    private bool CanNotifyTarget(EntityAlive e)
+    private bool CanReachTarget(EntityAlive e)
     {
         // Next(5) gives 0 to 4, so the verdict lasts 10 to 14 checks.
-        targetSeenTicks = 10 + theEntity.GetRandom().Next(5);
+        verdictTicks = 10 + theEntity.GetRandom().Next(5);
         Legacy.PathEntity pathEntity = theEntity.getNavigator().GetPathToEntity(e, theEntity.IsAlert);
         if (pathEntity == null)
         {
@@ -154,9 +154,9 @@ public abstract class EAITarget : EAIBase
 
     private bool shouldCheckSight, UseCanSeeCache;
 
-    private int seeInvisiblePlayerCounter;
+    private int reachableVerdict;
 
-    private int targetSeenTicks;
+    private int verdictTicks;
 
     private int unseenMemoryTicks;
 }
