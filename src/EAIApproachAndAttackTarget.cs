@@ -20,13 +20,13 @@ public class EAIApproachAndAttackTarget : EAIBase
     }
 
     /// <summary>
-    /// par3 becomes longMemory. Mutex bits 3 are the same value EAIApproachSpot uses, while
+    /// _longMemory becomes longMemory. Mutex bits 3 are the same value EAIApproachSpot uses, while
     /// EAIBlockingTargetTask uses 1 and EAIBreakBlock uses 8.
     /// </summary>
-    public EAIApproachAndAttackTarget(bool par3)
+    public EAIApproachAndAttackTarget(bool _longMemory)
     {
         this.delayCounter = 0;
-        this.longMemory = par3;
+        this.longMemory = _longMemory;
         this.MutexBits = 3;
     }
 
@@ -223,10 +223,10 @@ public class EAIApproachAndAttackTarget : EAIBase
 
         // Aim point is the target's x and z at the bottom of its bounding box. A dead target with
         // a pelvis transform uses that transform's position instead.
-        Vector3 max = new Vector3(this.attackTarget.position.x, this.attackTarget.boundingBox.min.y, this.attackTarget.position.z);
+        Vector3 aimPos = new Vector3(this.attackTarget.position.x, this.attackTarget.boundingBox.min.y, this.attackTarget.position.z);
         if (this.targetWasDead && this.attackTarget.emodel != null && this.attackTarget.emodel.bipedPelvisTransform != null)
         {
-            max = this.attackTarget.emodel.bipedPelvisTransform.position;
+            aimPos = this.attackTarget.emodel.bipedPelvisTransform.position;
         }
 
         // Once eating has started, every later Update only turns toward the body (unless the
@@ -235,7 +235,7 @@ public class EAIApproachAndAttackTarget : EAIBase
         {
             if (!this.theEntity.bodyDamage.HasNoArmsAndLegs)
             {
-                this.theEntity.RotateTo(max.x, max.y, max.z, 30f, 30f);
+                this.theEntity.RotateTo(aimPos.x, aimPos.y, aimPos.z, 30f, 30f);
             }
 
             return;
@@ -260,29 +260,29 @@ public class EAIApproachAndAttackTarget : EAIBase
         }
 
         this.seeTarget = this.theEntity.CanSee(this.attackTarget);
-        bool flag2 = false;
-        // flag2 means there is no active path while chasing. It later lets an in-range dead target
+        bool noActivePath = false;
+        // noActivePath means there is no active path while chasing. It later lets an in-range dead target
         // start being eaten.
         if (!isWander)
         {
             if (this.theEntity.getNavigator().getPath() == null || this.theEntity.getNavigator().getPath().isFinished())
             {
-                flag2 = true;
+                noActivePath = true;
             }
         }
 
-        float sqrMagnitude = this.theEntity.GetDistanceSq(max);
+        float sqrMagnitude = this.theEntity.GetDistanceSq(aimPos);
         ItemAction attackAction = this.theEntity.inventory.holdingItem.Actions[0];
         // Ranges are squared. Range 1.5 gives 2.25, eating uses a fixed 1.2, and a null action
-        // gives float.MaxValue so every distance counts as in range. num5 is half the squared
+        // gives float.MaxValue so every distance counts as in range. halfAttackRangeSq is half the squared
         // range, about 0.71 times the linear range.
         float attackRange = !this.targetWasDead ? (attackAction == null ? float.MaxValue : attackAction.Range * attackAction.Range) : 1.2f;
-        float num5 = attackRange * 0.5f;
+        float halfAttackRangeSq = attackRange * 0.5f;
         // Out of range: look at the target's head only if it is seen, the entity is chasing with a
         // path, and it is not breaking blocks.
         if (sqrMagnitude > attackRange)
         {
-            this.seeTarget = this.seeTarget && !isWander && !flag2;
+            this.seeTarget = this.seeTarget && !isWander && !noActivePath;
             this.theEntity.SetLookPosition(this.seeTarget && !this.theEntity.IsBreakingBlocks ? this.attackTarget.getHeadPosition() : Vector3.zero);
             this.wasSeeTarget = false;
             // When the navigator is idle, the first pass does a full pathfind to the aim point.
@@ -297,9 +297,9 @@ public class EAIApproachAndAttackTarget : EAIBase
                     this.calcPathCounter = this.calcPathCounter - 1;
                     if (!(this.calcPathCounter <= 0 && !this.targetWasDead))
                     {
-                        if (Mathf.Abs(this.theEntity.GetPosition().y - max.y) < 1.5f)
+                        if (Mathf.Abs(this.theEntity.GetPosition().y - aimPos.y) < 1.5f)
                         {
-                            this.theEntity.getMoveHelper().setMoveTo(max.x, max.y, max.z, this.theEntity.GetApproachSpeed());
+                            this.theEntity.getMoveHelper().setMoveTo(aimPos.x, aimPos.y, aimPos.z, this.theEntity.GetApproachSpeed());
                             this.theEntity.IsEating = false;
                             return;
                         }
@@ -307,7 +307,7 @@ public class EAIApproachAndAttackTarget : EAIBase
                 }
 
                 this.calcPathCounter = 10 + this.theEntity.GetRandom().Next(15);
-                PathFinderThread.Instance.FindPath(this.theEntity, max + Vector3.up, this.theEntity.GetApproachSpeed(), this);
+                PathFinderThread.Instance.FindPath(this.theEntity, aimPos + Vector3.up, this.theEntity.GetApproachSpeed(), this);
                 this.needsTimeoutPath = true;
             }
 
@@ -322,7 +322,7 @@ public class EAIApproachAndAttackTarget : EAIBase
             this.theEntity.SetLookPosition(!this.seeTarget ? Vector3.zero : this.attackTarget.getHeadPosition());
             if (!this.theEntity.bodyDamage.HasNoArmsAndLegs)
             {
-                this.theEntity.RotateTo(max.x, max.y, max.z, 30f, 30f);
+                this.theEntity.RotateTo(aimPos.x, aimPos.y, aimPos.z, 30f, 30f);
             }
         }
 
@@ -331,19 +331,19 @@ public class EAIApproachAndAttackTarget : EAIBase
         this.theEntity.IsBreakingBlocks = false;
         this.theEntity.IsBreakingDoors = false;
         this.theEntity.IsEating = false;
-        // Within half the squared range, the path is dropped and flag2 is set, so a dead target
+        // Within half the squared range, the path is dropped and noActivePath is set, so a dead target
         // starts being eaten.
-        if (sqrMagnitude <= num5)
+        if (sqrMagnitude <= halfAttackRangeSq)
         {
             this.theEntity.getNavigator().clearPathEntity();
-            flag2 = true;
+            noActivePath = true;
         }
 
         if (this.targetWasDead)
         {
             // Eating needs a model with an avatar controller; without one, the entity just stands
             // at the body.
-            if (flag2 && this.theEntity.emodel != null && this.theEntity.emodel.avatarController != null)
+            if (noActivePath && this.theEntity.emodel != null && this.theEntity.emodel.avatarController != null)
             {
                 this.theEntity.IsEating = true;
                 this.attackedTarget = true;
