@@ -123,7 +123,7 @@ public class EAIApproachAndAttackTarget : EAIBase
 
             // With long memory, the floored block coordinates of the target must stay within the
             // entity's home distance.
-            return !this.longMemory || this.theEntity.isWithinHomeDistance(Utils.Fastfloor(this.attackTarget.position.x), Utils.Fastfloor((float)(this.attackTarget.position.y)), Utils.Fastfloor((float)(this.attackTarget.position.z)));
+            return !this.longMemory || this.theEntity.isWithinHomeDistance(Utils.Fastfloor(this.attackTarget.position.x), Utils.Fastfloor(this.attackTarget.position.y), Utils.Fastfloor(this.attackTarget.position.z));
         }
     }
 
@@ -134,7 +134,7 @@ public class EAIApproachAndAttackTarget : EAIBase
         this.revengeTimer = this.maxChaseTime;
         if (this.theEntity.ChaseReturnLocation == Vector3.zero)
         {
-            this.theEntity.ChaseReturnLocation = new Vector3(Utils.Fastfloor(this.theEntity.position.x), Utils.Fastfloor(this.theEntity.position.y), Utils.Fastfloor((float)(this.theEntity.position.z)));
+            this.theEntity.ChaseReturnLocation = new Vector3(Utils.Fastfloor(this.theEntity.position.x), Utils.Fastfloor(this.theEntity.position.y), Utils.Fastfloor(this.theEntity.position.z));
         }
 
         PathFinderThread.Instance.FindPath(this.theEntity, this.attackTarget.GetPosition() + Vector3.up, this.theEntity.GetApproachSpeed(), this);
@@ -372,8 +372,7 @@ public class EAIApproachAndAttackTarget : EAIBase
 
             // A hit in either direction refills the revenge timer and stops the blocking task.
             // Both damaged-target markers are then cleared so the same hit does not count twice.
-            bool flag3 = (this.theEntity.GetDamagedTarget() == this.attackTarget || (this.attackTarget != null && this.attackTarget.GetDamagedTarget() == this.theEntity));
-            if (flag3)
+            if (this.theEntity.GetDamagedTarget() == this.attackTarget || (this.attackTarget != null && this.attackTarget.GetDamagedTarget() == this.theEntity))
             {
                 this.revengeTimer = this.maxChaseTime;
                 if (taskBlockingTarget != null)

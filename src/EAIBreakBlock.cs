@@ -22,7 +22,7 @@ public class EAIBreakBlock : EAIBase
         outBlock = a.world.GetBlock(x, y, z);
         // A cell counts as breakable when its block type reports movement blocked at that
         // position, with no particular face.
-        return Block.list[(int)outBlock.type].IsMovementBlocked(a.world, new Vector3i(x, y, z), outBlock, BlockFace.None);
+        return Block.list[outBlock.type].IsMovementBlocked(a.world, new Vector3i(x, y, z), outBlock, BlockFace.None);
     }
 
     public static bool CanAttackBlocks(EntityAlive theEntity)
@@ -45,7 +45,7 @@ public class EAIBreakBlock : EAIBase
         int x = Utils.Fastfloor(theEntity.position.x);
         // Adding 0.5 before flooring rounds the feet height to the nearest block.
         int y = Utils.Fastfloor(theEntity.position.y + 0.5f);
-        int z = Utils.Fastfloor((float)(theEntity.position.z));
+        int z = Utils.Fastfloor(theEntity.position.z);
         attackAddPos = new Vector3i(0, 1, 0);
         bool flag = EAIBreakBlock.IsBlockBreakable(theEntity, x, y + 1, z, out attackBlockValue);
         attackAngle = 0f;

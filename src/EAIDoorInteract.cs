@@ -56,7 +56,7 @@ public abstract class EAIDoorInteract : EAIBase
         }
 
         // Fallback cell at the entity's head height, one block above its feet.
-        this.doorPos = new Vector3i(Utils.Fastfloor(this.theEntity.position.x), Utils.Fastfloor(this.theEntity.position.y + 1f), Utils.Fastfloor((float)(this.theEntity.position.z)));
+        this.doorPos = new Vector3i(Utils.Fastfloor(this.theEntity.position.x), Utils.Fastfloor(this.theEntity.position.y + 1f), Utils.Fastfloor(this.theEntity.position.z));
         this.targetBlock = this.getDoorAt(this.doorPos);
         this.targetDoor = (this.targetBlock as BlockDoor);
         return this.targetBlock != null;

@@ -40,9 +40,7 @@ public abstract class EAITarget : EAIBase
             {
                 // Post-increment: 600 unseen calls in a row keep the target, the 601st drops it; a
                 // sighting resets the count.
-                int num = this.unseenMemoryTicks;
-                this.unseenMemoryTicks = num + 1;
-                return num < 600;
+                return this.unseenMemoryTicks++ < 600;
             }
             this.unseenMemoryTicks = 0;
         }

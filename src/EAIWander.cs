@@ -23,7 +23,7 @@ public class EAIWander : EAIBase
         if (theEntity.IsAlert)
         {
             // Alert creatures search twice as far, 20 instead of 10.
-            num = (int)((float)num * 2);
+            num = num * 2;
             vector = RandomPositionGenerator.CalcAway(theEntity, num, num, theEntity.LastTargetPos);
         }
         else
