@@ -107,8 +107,8 @@ public class EAIApproachSpot : EAIBase
         if (v.sqrMagnitude <= 100f && this.theEntity.getNavigator().getPath() != null && this.theEntity.getNavigator().getPath().isFinished())
         {
             Legacy.PathEntity path = this.theEntity.getNavigator().getPath();
-            Vector3 zero = new Vector3((float)path.getFinalPathPoint().xCoord, (float)path.getFinalPathPoint().yCoord, (float)path.getFinalPathPoint().zCoord);
-            Vector3 a = this.approachSpot - zero;
+            Vector3 pathEnd = new Vector3((float)path.getFinalPathPoint().xCoord, (float)path.getFinalPathPoint().yCoord, (float)path.getFinalPathPoint().zCoord);
+            Vector3 a = this.approachSpot - pathEnd;
             a.y = 0f;
             if (a.sqrMagnitude < 1.3 * 1.3)
             {

@@ -14,7 +14,7 @@ public class EAIBreakBlock : EAIBase
     public EAIBreakBlock()
     {
         this.MutexBits = 8;
-        this.blockNotReachable = 30;
+        this.probeCooldown = 30;
     }
 
     private static bool IsBlockBreakable(EntityAlive a, int x, int y, int z, out BlockValue outBlock)
@@ -176,21 +176,21 @@ public class EAIBreakBlock : EAIBase
         }
 
         // Throttle: 30 calls return false before a probe. A failed probe resets the count to 30.
-        if (this.blockNotReachable > 0)
+        if (this.probeCooldown > 0)
         {
-            this.blockNotReachable--;
+            this.probeCooldown--;
             return false;
         }
 
-        this.blockNotReachable = 30;
-        float num = EAIBreakBlock.YawForBreaking(this.theEntity);
-        bool flag = EAIBreakBlock.CanAttackBlocks(this.theEntity, num, out this.targetAngle, out this.pos, out this.blockValueBreaked);
+        this.probeCooldown = 30;
+        float yaw = EAIBreakBlock.YawForBreaking(this.theEntity);
+        bool flag = EAIBreakBlock.CanAttackBlocks(this.theEntity, yaw, out this.targetAngle, out this.pos, out this.blockValueBreaked);
         if (flag)
         {
             // Success sets the counter to 0, so Continue's call back into CanExecute probes again
             // at once, and the entity turns toward the yaw.
-            this.blockNotReachable = 0;
-            this.theEntity.SeekYaw(num, 0.2f, false);
+            this.probeCooldown = 0;
+            this.theEntity.SeekYaw(yaw, 0.2f, false);
         }
 
         return flag;
@@ -244,13 +244,13 @@ public class EAIBreakBlock : EAIBase
             return false;
         }
 
-        float num2 = this.theEntity.GetDistanceSq(targetPos);
+        float entityDistanceSq = this.theEntity.GetDistanceSq(targetPos);
         // Without an attack target, or at 16 units or more (256 squared), the path is blocked only
         // if it ends farther from the target than the entity now is. Otherwise any path that falls
         // short is blocked.
         if (this.theEntity.GetAttackTarget() == null || this.theEntity.GetDistanceSq(targetPos) >= 256f)
         {
-            return distanceSq > num2;
+            return distanceSq > entityDistanceSq;
         }
 
         return true;
@@ -259,7 +259,7 @@ public class EAIBreakBlock : EAIBase
     public override void Reset()
     {
         // Restores the throttle, so the next start waits 30 calls again.
-        this.blockNotReachable = 30;
+        this.probeCooldown = 30;
         this.theEntity.IsBreakingBlocks = false;
     }
 
@@ -270,7 +270,7 @@ public class EAIBreakBlock : EAIBase
 
     private int delayBreaking;
     private float targetAngle;
-    private int blockNotReachable;
+    private int probeCooldown;
     private Vector3i pos;
     private BlockValue blockValueBreaked;
 }
