@@ -274,7 +274,7 @@ public abstract class Entity : MonoBehaviour
 		}
 	}
 
-	protected virtual void falling(float _v, Vector3 _fallMotion)
+	protected virtual void falling(float _fallDistance, Vector3 _fallMotion)
 	{
 		fallDistance = 0f;
 	}

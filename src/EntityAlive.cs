@@ -2619,16 +2619,16 @@ public abstract class EntityAlive : Entity
 		return speedModifier;
 	}
 
-	protected override void falling(float _v, Vector3 _fallMotion)
+	protected override void falling(float _fallDistance, Vector3 _fallMotion)
 	{
-		base.falling(_v, _fallMotion);
-		int ceil = (int)Mathf.Ceil(_v);
+		base.falling(_fallDistance, _fallMotion);
+		int ceil = (int)Mathf.Ceil(_fallDistance);
 		if (ceil > 2)
 		{
-			var _height = -1f * _fallMotion.y;
-			if (_height > 0.85f)
+			var fallSpeed = -1f * _fallMotion.y;
+			if (fallSpeed > 0.85f)
 			{
-				this.DamageEntity(DamageSource.fall, (int)((_height - 0.85f) * 160), false);
+				this.DamageEntity(DamageSource.fall, (int)((fallSpeed - 0.85f) * 160), false);
 			}
 			PlayHitGroundSound();
 		}

@@ -194,7 +194,7 @@ public class EntityHornet : EntityFlying
     /// <summary>
     /// Left empty so hornets take no fall handling.
     /// </summary>
-    protected override void falling(float _v, Vector3 _fallMotion)
+    protected override void falling(float _fallDistance, Vector3 _fallMotion)
     {
     }
 
