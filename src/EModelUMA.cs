@@ -29,13 +29,13 @@ public class EModelUMA : EModelPlayer
     private Transform leftHandAnchor;
     private Transform rightHandAnchor;
 
-    private EntityPlayer epVictim;
+    private EntityPlayer player;
 
     private bool bAlreadyTPosed;
 
     private int displayWidth;
     private bool displayFullscreen;
-    private UpdateLightOnPlayers uLOPcomp;
+    private UpdateLightOnPlayers updateLightOnPlayers;
 
     private Archetype archetype;
 
@@ -71,9 +71,9 @@ public class EModelUMA : EModelPlayer
         overlayLibrary = FindObjectOfType<OverlayLibrary>();
         raceLibrary = FindObjectOfType<RaceLibrary>();
 
-        epVictim = this.transform.GetComponent<EntityPlayerLocal>();
-        if (epVictim == null)
-            epVictim = this.transform.GetComponent<EntityPlayer>();
+        player = this.transform.GetComponent<EntityPlayerLocal>();
+        if (player == null)
+            player = this.transform.GetComponent<EntityPlayer>();
 
         displayWidth = UnityEngine.Screen.width;
         displayFullscreen = UnityEngine.Screen.fullScreen;
@@ -95,11 +95,11 @@ public class EModelUMA : EModelPlayer
         this.bHasRagdoll = EntityClass.list[entity.entityClass].HasRagdoll;
         this.modelTransformParent = base.transform.Find("Model");
 
-        archetype = Archetypes.Instance.GetArchetype(epVictim.playerProfile.Archetype);
+        archetype = Archetypes.Instance.GetArchetype(player.playerProfile.Archetype);
         if (archetype == null)
         {
-            Log.Warning("EModelUMA Archetype not set for Player! Using: " + epVictim.playerProfile.Archetype + " will work but better to fix it in playerdata!");
-            archetype = Archetypes.Instance.GetArchetype("Maggie" + (epVictim.playerProfile.IsMale ? "Male" : "Female"));
+            Log.Warning("EModelUMA Archetype not set for Player! Using: " + player.playerProfile.Archetype + " will work but better to fix it in playerdata!");
+            archetype = Archetypes.Instance.GetArchetype("Maggie" + (player.playerProfile.IsMale ? "Male" : "Female"));
         }
         createModel(_world, EntityClass.list[entity.entityClass]);
         if ((UnityEngine.Object)this.modelTransformParent != null)
@@ -129,9 +129,9 @@ public class EModelUMA : EModelPlayer
         this.modelName = childTransform.name;
         this.bAlreadyTPosed = true;
 
-        uLOPcomp = childTransform.gameObject.AddComponent<UpdateLightOnPlayers>();
-        uLOPcomp.IsSkinnedMesh = true;
-        uLOPcomp.transform.parent = childTransform.transform;
+        updateLightOnPlayers = childTransform.gameObject.AddComponent<UpdateLightOnPlayers>();
+        updateLightOnPlayers.IsSkinnedMesh = true;
+        updateLightOnPlayers.transform.parent = childTransform.transform;
         AnimationEventBridge aeb = childTransform.gameObject.AddComponent<AnimationEventBridge>();
         UpdateEntityUMA();
     }
@@ -149,7 +149,7 @@ public class EModelUMA : EModelPlayer
         if (!archetype.CanCustomize)
             umaDynamicAvatar.umaData.umaRecipe.AddDna(archetype.Dna);
         else
-            umaDynamicAvatar.umaData.umaRecipe.AddDna(epVictim.playerProfile.Dna);
+            umaDynamicAvatar.umaData.umaRecipe.AddDna(player.playerProfile.Dna);
 
         if (isMale)
             umaDynamicAvatar.umaData.umaRecipe.SetRace(raceLibrary.GetRace("HumanMale"));
@@ -214,9 +214,9 @@ public class EModelUMA : EModelPlayer
         }
 
         ResetBody();
-        if (uLOPcomp != null)
+        if (updateLightOnPlayers != null)
         {
-            uLOPcomp.ForceUpdate();
+            updateLightOnPlayers.ForceUpdate();
         }
 
         Transform modelTransform = this.GetModelTransform();
@@ -271,9 +271,9 @@ public class EModelUMA : EModelPlayer
 
         (this.entity as EntityAlive).inventory.ForceHoldingItemUpdate();
         ResetBody();
-        if (uLOPcomp != null)
+        if (updateLightOnPlayers != null)
         {
-            uLOPcomp.ForceUpdate();
+            updateLightOnPlayers.ForceUpdate();
         }
 
         if (entity.isEntityRemote)
@@ -420,10 +420,10 @@ public class EModelUMA : EModelPlayer
         return null;
     }
 
-    private void SetupRagdoll(Transform a)
+    private void SetupRagdoll(Transform _umaRoot)
     {
         Transform transform = this.entity.transform;
-        Transform transform2 = Extensions.FindInChilds(a, "Bip001Pelvis");
+        Transform transform2 = Extensions.FindInChilds(_umaRoot, "Bip001Pelvis");
         transform2.tag = "P_Penetratable";
         RagdollAsset ragdollAsset = Resources.Load<RagdollAsset>("Prefabs/PlayerRagdoll");
         if (ragdollAsset != null)
@@ -481,28 +481,28 @@ public class EModelUMA : EModelPlayer
                 return;
             }
 
-            UMAExpressionPlayer exppl = umaDynamicAvatar.umaData.animator.gameObject.GetComponent<UMA.PoseTools.UMAExpressionPlayer>();
-            if(exppl != null)
+            UMAExpressionPlayer expressionPlayer = umaDynamicAvatar.umaData.animator.gameObject.GetComponent<UMA.PoseTools.UMAExpressionPlayer>();
+            if(expressionPlayer != null)
             { 
-                exppl.Reset();
+                expressionPlayer.Reset();
             }
-            UnityEngine.Object.DestroyImmediate(exppl);
+            UnityEngine.Object.DestroyImmediate(expressionPlayer);
 
-            if (exppl == null)
+            if (expressionPlayer == null)
             {
-                exppl = umaDynamicAvatar.umaData.animator.gameObject.AddComponent<UMA.PoseTools.UMAExpressionPlayer>();
+                expressionPlayer = umaDynamicAvatar.umaData.animator.gameObject.AddComponent<UMA.PoseTools.UMAExpressionPlayer>();
             }
-            exppl.overrideMecanimNeck = true;
-            exppl.overrideMecanimHead = true;
-            exppl.overrideMecanimJaw = true;
-            exppl.overrideMecanimEyes = true;
+            expressionPlayer.overrideMecanimNeck = true;
+            expressionPlayer.overrideMecanimHead = true;
+            expressionPlayer.overrideMecanimJaw = true;
+            expressionPlayer.overrideMecanimEyes = true;
 
-            exppl.enableBlinking = archetype.ExpressionData.BlinkingEnabled;
-            exppl.minBlinkDelay = archetype.ExpressionData.BlinkMinDelay;
-            exppl.maxBlinkDelay = archetype.ExpressionData.BlinkMaxDelay;
-            exppl.enableSaccades = archetype.ExpressionData.SaccadesEnabled;
+            expressionPlayer.enableBlinking = archetype.ExpressionData.BlinkingEnabled;
+            expressionPlayer.minBlinkDelay = archetype.ExpressionData.BlinkMinDelay;
+            expressionPlayer.maxBlinkDelay = archetype.ExpressionData.BlinkMaxDelay;
+            expressionPlayer.enableSaccades = archetype.ExpressionData.SaccadesEnabled;
 
-            var expValues = exppl.Values;
+            var expValues = expressionPlayer.Values;
             for (int poseId = 0; poseId < ExpressionPlayer.PoseNames.Length; poseId++)
             {
                 string poseName = ExpressionPlayer.PoseNames[poseId];
@@ -512,24 +512,24 @@ public class EModelUMA : EModelPlayer
                 }
             }
 
-            exppl.Values = expValues;
+            expressionPlayer.Values = expValues;
 
             umaDynamicAvatar.umaData.animator.Rebind();
 
-            if (exppl != null)
+            if (expressionPlayer != null)
             {
                 if (archetype.IsMale)
                 {
                     if (((UMAGeneratorBuiltin)generator).MaleExpressionSet != null)
                     {
-                        exppl.expressionSet = ((UMAGeneratorBuiltin)generator).MaleExpressionSet;
+                        expressionPlayer.expressionSet = ((UMAGeneratorBuiltin)generator).MaleExpressionSet;
                     }
                 }
                 else
                 {
                     if (((UMAGeneratorBuiltin)generator).FemaleExpressionSet != null)
                     {
-                        exppl.expressionSet = ((UMAGeneratorBuiltin)generator).FemaleExpressionSet;
+                        expressionPlayer.expressionSet = ((UMAGeneratorBuiltin)generator).FemaleExpressionSet;
                     }
                 }
             }

@@ -166,10 +166,10 @@ public class EModelZombieUMA : EModelStandard
         umaData.OnCharacterUpdated += this.onCharacterUpdated;
     }
 
-    private void SetupRagdoll(Transform a)
+    private void SetupRagdoll(Transform _umaRoot)
     {
         Transform transform = this.entity.transform;
-        Transform transform2 = Extensions.FindInChilds(a, "Bip001Pelvis");
+        Transform transform2 = Extensions.FindInChilds(_umaRoot, "Bip001Pelvis");
         transform2.tag = "P_Penetratable";
         RagdollAsset ragdollAsset = UnityEngine.Resources.Load<RagdollAsset>("Prefabs/PlayerRagdoll");
         if (ragdollAsset != null)
@@ -188,30 +188,30 @@ public class EModelZombieUMA : EModelStandard
             {
                 return;
             }
-            UMA.PoseTools.UMAExpressionPlayer exppl = umaData.animator.gameObject.GetComponent<UMA.PoseTools.UMAExpressionPlayer>();
+            UMA.PoseTools.UMAExpressionPlayer expressionPlayer = umaData.animator.gameObject.GetComponent<UMA.PoseTools.UMAExpressionPlayer>();
 
-            if (exppl != null)
+            if (expressionPlayer != null)
             {
-                exppl.Reset();
-                UnityEngine.Object.DestroyImmediate(exppl);
+                expressionPlayer.Reset();
+                UnityEngine.Object.DestroyImmediate(expressionPlayer);
             }
 
-            if (exppl == null)
+            if (expressionPlayer == null)
             {
-                exppl = umaData.animator.gameObject.AddComponent<UMA.PoseTools.UMAExpressionPlayer>();
+                expressionPlayer = umaData.animator.gameObject.AddComponent<UMA.PoseTools.UMAExpressionPlayer>();
             }
 
-            exppl.overrideMecanimNeck = true;
-            exppl.overrideMecanimHead = true;
-            exppl.overrideMecanimJaw = true;
-            exppl.overrideMecanimEyes = true;
+            expressionPlayer.overrideMecanimNeck = true;
+            expressionPlayer.overrideMecanimHead = true;
+            expressionPlayer.overrideMecanimJaw = true;
+            expressionPlayer.overrideMecanimEyes = true;
 
-            exppl.enableBlinking = archetype.ExpressionData.BlinkingEnabled;
-            exppl.minBlinkDelay = archetype.ExpressionData.BlinkMinDelay;
-            exppl.maxBlinkDelay = archetype.ExpressionData.BlinkMaxDelay;
-            exppl.enableSaccades = archetype.ExpressionData.SaccadesEnabled;
+            expressionPlayer.enableBlinking = archetype.ExpressionData.BlinkingEnabled;
+            expressionPlayer.minBlinkDelay = archetype.ExpressionData.BlinkMinDelay;
+            expressionPlayer.maxBlinkDelay = archetype.ExpressionData.BlinkMaxDelay;
+            expressionPlayer.enableSaccades = archetype.ExpressionData.SaccadesEnabled;
 
-            var expValues = exppl.Values;
+            var expValues = expressionPlayer.Values;
             for (int poseId = 0; poseId < UMA.PoseTools.ExpressionPlayer.PoseNames.Length; poseId++)
             {
                 string poseName = UMA.PoseTools.ExpressionPlayer.PoseNames[poseId];
@@ -221,22 +221,22 @@ public class EModelZombieUMA : EModelStandard
                 }
             }
 
-            exppl.Values = expValues;
+            expressionPlayer.Values = expValues;
 
-            if (exppl != null)
+            if (expressionPlayer != null)
             {
                 if (archetype.IsMale)
                 {
                     if (((UMAGeneratorBuiltin)generator).MaleExpressionSet != null)
                     {
-                        exppl.expressionSet = ((UMAGeneratorBuiltin)generator).MaleExpressionSet;
+                        expressionPlayer.expressionSet = ((UMAGeneratorBuiltin)generator).MaleExpressionSet;
                     }
                 }
                 else
                 {
                     if (((UMAGeneratorBuiltin)generator).FemaleExpressionSet != null)
                     {
-                        exppl.expressionSet = ((UMAGeneratorBuiltin)generator).FemaleExpressionSet;
+                        expressionPlayer.expressionSet = ((UMAGeneratorBuiltin)generator).FemaleExpressionSet;
                     }
                 }
             }
