@@ -3,7 +3,7 @@
  * reached the old one or strayed far from it. Every few ticks it checks a straight course and
  * thrusts toward that target. It then drops dead targets, looks for the closest visible player
  * from time to time, and faces and bites that target when close enough. currentFlyPosition,
- * isFlying and the cooldown fields carry this plan between ticks. DamageEntity marks crouching
+ * isReturningHome and the cooldown fields carry this plan between ticks. DamageEntity marks crouching
  * hits with the sneak multiplier, which ProcessDamageResponseLocal reads back to notify the
  * attacking local player.
  */
@@ -18,17 +18,17 @@ public class EntityHornet : EntityFlying
 
     protected override void Awake()
     {
-        BoxCollider componentInChildren = gameObject.GetComponent<BoxCollider>();
-        if (componentInChildren)
+        BoxCollider boxCollider = gameObject.GetComponent<BoxCollider>();
+        if (boxCollider)
         {
-            componentInChildren.center = new Vector3(0f, 0.35f, 0f);
-            componentInChildren.size = new Vector3(0.4f, 0.4f, 0.4f);
+            boxCollider.center = new Vector3(0f, 0.35f, 0f);
+            boxCollider.size = new Vector3(0.4f, 0.4f, 0.4f);
         }
         base.Awake();
-        Transform T2 = base.transform.Find("c_bee_chest01");
-        if (T2)
+        Transform beeChest = base.transform.Find("c_bee_chest01");
+        if (beeChest)
         {
-            T2.gameObject.SetActive(false);
+            beeChest.gameObject.SetActive(false);
         }
     }
 
@@ -74,13 +74,13 @@ public class EntityHornet : EntityFlying
                     if (!vector2.Equals(UnityEngine.Vector3.zero))
                     {
                         currentFlyPosition = vector2;
-                        isFlying = true;
+                        isReturningHome = true;
                     }
                 }
                 else
                 {
-                    // A false isFlying lets the attack and face-target step at the end run.
-                    isFlying = false;
+                    // A false isReturningHome lets the attack and face-target step at the end run.
+                    isReturningHome = false;
                     if (GetRevengeTarget() != null)
                     {
                         // Within 48 units, half the time the hornet aims 1 unit above the target;
@@ -138,15 +138,15 @@ public class EntityHornet : EntityFlying
             }
         }
 
-        float num3 = 0f;
-        // num3 is assigned only when the earlier conditions hold.
-        if (!isFlying && (GetRevengeTarget() != null) && (num3 = GetRevengeTarget().GetDistanceSq(this)) < 48f*48f)
+        float targetDistanceSq = 0f;
+        // targetDistanceSq is assigned only when the earlier conditions hold.
+        if (!isReturningHome && (GetRevengeTarget() != null) && (targetDistanceSq = GetRevengeTarget().GetDistanceSq(this)) < 48f*48f)
         {
             rotation.y = (Mathf.Atan2(GetRevengeTarget().position.x - position.x, GetRevengeTarget().position.z - position.z) * 180f) / 3.141593f;
             // A bite needs a squared distance under 2.8 (about 1.67 units) and the hornet's height
             // between the target's feet and head. Attack(false) must succeed before the cooldown
             // is set and Attack(true) runs.
-            if ((numTicksAttackCooldown <= 0) && (num3 < 2.8f) && (position.y >= GetRevengeTarget().position.y) && (position.y <= GetRevengeTarget().getHeadPosition().y) && Attack(false))
+            if ((numTicksAttackCooldown <= 0) && (targetDistanceSq < 2.8f) && (position.y >= GetRevengeTarget().position.y) && (position.y <= GetRevengeTarget().getHeadPosition().y) && Attack(false))
             {
                 numTicksAttackCooldown = GetAttackTimeoutTicks();
                 bool flag = Attack(true);
@@ -249,7 +249,7 @@ public class EntityHornet : EntityFlying
     /// <summary>
     /// True while the hornet is heading back toward home.
     /// </summary>
-    private bool isFlying;
+    private bool isReturningHome;
     private int aggroCooldown;
     private int numTicksAttackCooldown;
     private List<Bounds> bufferedBounds = new List<Bounds>();
