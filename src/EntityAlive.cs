@@ -45,7 +45,7 @@ public abstract class EntityAlive : Entity
 	private int reservedValue;
 	private bool recordedPositionThisFrame;
 	private float nextStepDistance;
-	private float nextBlockPosBelowStepDistance;
+	private float nextSwimStepDistance;
 	public bool isFeral;
 	public Texture2D texture;
 	public Inventory inventory;
@@ -139,7 +139,7 @@ public abstract class EntityAlive : Entity
 	protected Vector3i droppedBackpackPosition;
 	public int canPathThroughDoorsDecisionTime;
 	private Vector3i blockPosUnderneathMe;
-	private BlockValue bodyPositionUnderneathMe;
+	private BlockValue blockValueUnderneathMe;
 	public BiomeDefinition biomeStandingOn;
 	public bool IsMale;
 	private Entity reservedEntity;
@@ -1792,12 +1792,12 @@ public abstract class EntityAlive : Entity
 
 	protected override void SetMovementState()
 	{
-		float speedStrafeAbs = this.speedStrafe;
-		if (speedStrafeAbs >= CLIMB_LADDER_SPEED)
+		float strafeSpeed = this.speedStrafe;
+		if (strafeSpeed >= CLIMB_LADDER_SPEED)
 		{
-			speedStrafeAbs = 0f;
+			strafeSpeed = 0f;
 		}
-		float speed = this.speedForward * this.speedForward + speedStrafeAbs * speedStrafeAbs;
+		float speed = this.speedForward * this.speedForward + strafeSpeed * strafeSpeed;
 		this.MovementState = ((speed <= this.speedApproach * this.speedApproach) ? ((speed <= this.speedWander * this.speedWander) ? ((speed <= 0.001f) ? 0 : 1) : 2) : 3);
 	}
 
@@ -2269,7 +2269,7 @@ public abstract class EntityAlive : Entity
 		}
 		else if (IsInWater())
 		{
-			float d12 = position.y;
+			float startY = position.y;
 			if (!RootMotion)
 			{
 				const float f2 = 0.16277137f;
@@ -2282,13 +2282,13 @@ public abstract class EntityAlive : Entity
             motion.y -= ConditionalScalePhysicsAddConstant(0.02f);
 			if (isCollidedHorizontally)
 			{
-                if (IsInWater(motion.x, motion.y + ConditionalScalePhysicsAddConstant(0.6f) - position.y + d12, motion.z))
+                if (IsInWater(motion.x, motion.y + ConditionalScalePhysicsAddConstant(0.6f) - position.y + startY, motion.z))
                     motion.y = 0.3f;
 			}
 		}
 		else if (IsInLava())
 		{
-			float d13 = position.y;
+			float startY = position.y;
 			if (!RootMotion)
 			{
 				Move(_direction, 0.21630344f, landMovementFactor);
@@ -2299,7 +2299,7 @@ public abstract class EntityAlive : Entity
             motion.y -= ConditionalScalePhysicsAddConstant(0.02f);
 			if (isCollidedHorizontally)
 			{
-                if (IsInWater(motion.x, motion.y + ConditionalScalePhysicsAddConstant(0.6f) - position.y + d13, motion.z))
+                if (IsInWater(motion.x, motion.y + ConditionalScalePhysicsAddConstant(0.6f) - position.y + startY, motion.z))
                     motion.y = 0.3f;
 			}
 		}
@@ -2673,18 +2673,18 @@ public abstract class EntityAlive : Entity
 					return 0;
 				}
 
-				PersistentPlayerData playerThatAttacked = GameManager.Instance.persistentPlayers.GetPlayerDataFromEntityID(entityId);
-				PersistentPlayerData playerWhoGotAttacked = GameManager.Instance.persistentPlayers.GetPlayerDataFromEntityID(entityAlive.entityId);
+				PersistentPlayerData playerWhoGotAttacked = GameManager.Instance.persistentPlayers.GetPlayerDataFromEntityID(entityId);
+				PersistentPlayerData playerThatAttacked = GameManager.Instance.persistentPlayers.GetPlayerDataFromEntityID(entityAlive.entityId);
 				if (GameStats.GetInt(EnumGameStats.PlayerKillingMode) == 2)
 				{
-					if (playerWhoGotAttacked.ACL != null && playerWhoGotAttacked.ACL.Contains(playerThatAttacked.PlayerId))
+					if (playerThatAttacked.ACL != null && playerThatAttacked.ACL.Contains(playerWhoGotAttacked.PlayerId))
 					{
 						return 0;
 					}
 				}
 				else
 				{
-					if (GameStats.GetInt(EnumGameStats.PlayerKillingMode) == 1 && (playerThatAttacked.ACL == null || playerWhoGotAttacked.ACL == null|| !playerWhoGotAttacked.ACL.Contains(playerThatAttacked.PlayerId)))
+					if (GameStats.GetInt(EnumGameStats.PlayerKillingMode) == 1 && (playerWhoGotAttacked.ACL == null || playerThatAttacked.ACL == null|| !playerThatAttacked.ACL.Contains(playerWhoGotAttacked.PlayerId)))
 					{
 						return 0;
 					}
@@ -3080,7 +3080,7 @@ public abstract class EntityAlive : Entity
 			bodyDamage.StunKnee = 0;
 		}
 
-		bool hadHealthBefore = Health <= 0;
+		bool wasAtZeroHealth = Health <= 0;
 		if (Health <= 0)
 		{
 			DeathHealth -= _dmResponse.Strength;
@@ -3130,7 +3130,7 @@ public abstract class EntityAlive : Entity
 			_dmResponse.Strength = _dmResponse.Strength + Health;
 
 			Entity entity = _dmResponse.Source.getEntityId() == -1 ? null : this.world.GetEntity(_dmResponse.Source.getEntityId());
-            if (Spawned && !hadHealthBefore && entity is EntityAlive)
+            if (Spawned && !wasAtZeroHealth && entity is EntityAlive)
 			{
 				entityThatKilledMe = (EntityAlive)entity;
 			}
@@ -3757,17 +3757,17 @@ public abstract class EntityAlive : Entity
 			m_ticksNoPlayerAdjacent = 0;
 		}
 
-		long ticksSinceLastSeenByPlayer = long.MaxValue;
+		long secondsSinceLastSeenByPlayer = long.MaxValue;
 		if (EntitySenses.GetLastTimePlayerSeen() > 0)
 		{
-			ticksSinceLastSeenByPlayer = (int)(Time.time - EntitySenses.GetLastTimePlayerSeen());
+			secondsSinceLastSeenByPlayer = (int)(Time.time - EntitySenses.GetLastTimePlayerSeen());
 		}
 
 		switch (GetSpawnerSource())
 		{
 			case EnumSpawnerSource.Dynamic:
 				// Never got into attack range && not seen for a long time -> despawn
-				if (distanceSq > 2304f && ticksSinceLastSeenByPlayer > 60)
+				if (distanceSq > 2304f && secondsSinceLastSeenByPlayer > 60)
 				{
 					if (GetAttackTarget() == null)
 					{
@@ -4119,7 +4119,7 @@ public abstract class EntityAlive : Entity
 
 	protected void internalPlayStepSound()
 	{
-		if (bodyPositionUnderneathMe.Equals(BlockValue.Air))
+		if (blockValueUnderneathMe.Equals(BlockValue.Air))
 			return;
 
 		if ((!onGround && !this.IsInElevator()) || bIsUnderwater)
@@ -4132,7 +4132,7 @@ public abstract class EntityAlive : Entity
 
 		if (!IsCrouching || this.MovementRunning)
 		{
-			BlockValue stepBlock = this.bodyPositionUnderneathMe;
+			BlockValue stepBlock = this.blockValueUnderneathMe;
 			BlockValue blockCheck = world.GetBlock(blockPosUnderneathMe + Vector3i.up);
 			if (Block.list[blockCheck.type].blockMaterial.stepSound != null) {
 				stepBlock = blockCheck;
@@ -4176,18 +4176,18 @@ public abstract class EntityAlive : Entity
 	
 	protected virtual void updateStepSound(float _distX, float _distZ)
 	{
-		if (bodyPositionUnderneathMe.Equals(BlockValue.Air))
+		if (blockValueUnderneathMe.Equals(BlockValue.Air))
 			return;
 
 		if (!onGround || bIsUnderwater)
 		{
 			distanceSwam += Mathf.Sqrt(_distX * _distX + _distZ * _distZ);
-			if (distanceSwam > nextBlockPosBelowStepDistance)
+			if (distanceSwam > nextSwimStepDistance)
 			{
-				nextBlockPosBelowStepDistance += 1.0f;
-				if (nextBlockPosBelowStepDistance < distanceSwam || nextBlockPosBelowStepDistance > distanceSwam + 1.0f)
+				nextSwimStepDistance += 1.0f;
+				if (nextSwimStepDistance < distanceSwam || nextSwimStepDistance > distanceSwam + 1.0f)
 				{
-					nextBlockPosBelowStepDistance = distanceSwam + 1.0f;
+					nextSwimStepDistance = distanceSwam + 1.0f;
 				}
 				internalPlayStepSound();
 			}
@@ -4211,7 +4211,7 @@ public abstract class EntityAlive : Entity
 
 	protected void updateLandSound(float _distY)
 	{
-		if (bodyPositionUnderneathMe.Equals(BlockValue.Air))
+		if (blockValueUnderneathMe.Equals(BlockValue.Air))
 			return;
 
 		if (bIsUnderwater)
@@ -4223,7 +4223,7 @@ public abstract class EntityAlive : Entity
 		if (onGround && !wasInWater)
 		{
 			//this calc generally gets the underneath BlockValue
-			BlockValue stepBlock = this.bodyPositionUnderneathMe;
+			BlockValue stepBlock = this.blockValueUnderneathMe;
 			BlockValue blockCheck = world.GetBlock(blockPosUnderneathMe + Vector3i.up);
 			if (Block.list[blockCheck.type].blockMaterial.stepSound != null)
 			{
@@ -4283,11 +4283,11 @@ public abstract class EntityAlive : Entity
         {
             blockPosUnderneathMe = feetBlockPos;
             recordedPositionThisFrame = true;
-            bodyPositionUnderneathMe = world.GetBlock(blockPosUnderneathMe);
-            if (bodyPositionUnderneathMe.Equals(BlockValue.Air))
+            blockValueUnderneathMe = world.GetBlock(blockPosUnderneathMe);
+            if (blockValueUnderneathMe.Equals(BlockValue.Air))
             {
                 blockPosUnderneathMe = blockPosUnderneathMe - Vector3i.up;
-                bodyPositionUnderneathMe = world.GetBlock(blockPosUnderneathMe);
+                blockValueUnderneathMe = world.GetBlock(blockPosUnderneathMe);
             }
 
             var biome = world.GetBiome(blockPosUnderneathMe.x, blockPosUnderneathMe.z);
@@ -4308,7 +4308,7 @@ public abstract class EntityAlive : Entity
             bInElevator = Block.list[world.GetBlock(blockPosUnderneathMe.x, lowerBoundingBoxPosition, blockPosUnderneathMe.z).type].IsElevator();
         }
 
-        Block block = Block.list[bodyPositionUnderneathMe.type];
+        Block block = Block.list[blockValueUnderneathMe.type];
         if (block.MovementFactor != 1f && block.MovementFactor > 0f)
         {
             SetMotionMultiplier(block.MovementFactor);
@@ -4340,11 +4340,11 @@ public abstract class EntityAlive : Entity
         if (onGround) {
             if (!world.IsRemote() && recordedPositionThisFrame && !IsFlyMode.Value) {
                 recordedPositionThisFrame = false;
-                if (bodyPositionUnderneathMe.type > 0) {
-                    Block.list[bodyPositionUnderneathMe.type].OnEntityWalking(world, blockPosUnderneathMe.x, blockPosUnderneathMe.y, blockPosUnderneathMe.z, bodyPositionUnderneathMe, this);
+                if (blockValueUnderneathMe.type > 0) {
+                    Block.list[blockValueUnderneathMe.type].OnEntityWalking(world, blockPosUnderneathMe.x, blockPosUnderneathMe.y, blockPosUnderneathMe.z, blockValueUnderneathMe, this);
 
                     if (!world.IsRemote() && GameManager.bPhysicsActive) {
-                        if (!bodyPositionUnderneathMe.ischild && !Block.list[bodyPositionUnderneathMe.type].blockMaterial.IsLiquid) {
+                        if (!blockValueUnderneathMe.ischild && !Block.list[blockValueUnderneathMe.type].blockMaterial.IsLiquid) {
                             byte stability = world.GetStability(blockPosUnderneathMe);
                             if (stability == 0)
                             {
