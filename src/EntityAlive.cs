@@ -2523,8 +2523,7 @@ public abstract class EntityAlive : Entity
 	/// </summary>
 	public float YawForTarget(Entity _otherEntity)
 	{
-		var targetPosition = _otherEntity.GetPosition();
-		return YawForTarget(targetPosition);
+		return YawForTarget(_otherEntity.GetPosition());
 	}
 
 	public float YawForTarget(Vector3 target)
@@ -2544,13 +2543,13 @@ public abstract class EntityAlive : Entity
 		if (_otherEntity is EntityAlive)
 		{
 			EntityAlive entityliving = (EntityAlive) _otherEntity;
-			dy = (position.y + (float) GetEyeHeight()) -
-			     (entityliving.position.y + (float) entityliving.GetEyeHeight());
+			dy = (position.y + GetEyeHeight()) -
+			     (entityliving.position.y + entityliving.GetEyeHeight());
 		}
 		else
 		{
 			Vector3 bb = _otherEntity.boundingBox.min;
-			dy = (bb.y + _otherEntity.boundingBox.max.y) / 2.0f - (position.y + (float) GetEyeHeight());
+			dy = (bb.y + _otherEntity.boundingBox.max.y) / 2.0f - (position.y + GetEyeHeight());
 		}
 
 		float dxz = Mathf.Sqrt(dx * dx + dz * dz);
@@ -2615,8 +2614,7 @@ public abstract class EntityAlive : Entity
 	/// </summary>
 	protected virtual float getSpeedModifier()
 	{
-		float speedModifier = this.speedModifier;
-		return speedModifier;
+		return this.speedModifier;
 	}
 
 	protected override void falling(float _fallDistance, Vector3 _fallMotion)
@@ -3309,10 +3307,10 @@ public abstract class EntityAlive : Entity
 	/// <returns>The forward vector.</returns>
 	public Vector3 GetForwardVector()
 	{
-		float vx = (float) Mathf.Cos(this.rotation.y * 0.0175f - 3.1415927f);
-		float vz = (float) Mathf.Sin(this.rotation.y * 0.0175f - 3.1415927f);
-		float vyl = (float) (-Mathf.Cos(0));
-		float vy = (float) (Mathf.Sin(0));
+		float vx = Mathf.Cos(this.rotation.y * 0.0175f - 3.1415927f);
+		float vz = Mathf.Sin(this.rotation.y * 0.0175f - 3.1415927f);
+		float vyl = -Mathf.Cos(0);
+		float vy = Mathf.Sin(0);
 		return new Vector3(vz * vyl, vy, vx * vyl);
 	}
 
@@ -3324,10 +3322,10 @@ public abstract class EntityAlive : Entity
 
 	public virtual Vector3 GetLookVector()
 	{
-		float vx = (float) Mathf.Cos(this.rotation.y * 0.0175f - 3.1415927f);
-		float vz = (float) Mathf.Sin(this.rotation.y * 0.0175f - 3.1415927f);
-		float vyl = (float) -Mathf.Cos(this.rotation.x * 0.0175f);
-		float vy = (float) Mathf.Sin(this.rotation.x * 0.0175f);
+		float vx = Mathf.Cos(this.rotation.y * 0.0175f - 3.1415927f);
+		float vz = Mathf.Sin(this.rotation.y * 0.0175f - 3.1415927f);
+		float vyl = -Mathf.Cos(this.rotation.x * 0.0175f);
+		float vy = Mathf.Sin(this.rotation.x * 0.0175f);
 		return new Vector3(vz * vyl, vy, vx * vyl);
 	}
 
@@ -3515,7 +3513,7 @@ public abstract class EntityAlive : Entity
 	{
 		if (Stamina <= 0 || TooSickToGainStamina)
 			return;
-		this.Stats.Stamina.Value += (float)_v;
+		this.Stats.Stamina.Value += _v;
 	}
 
 	public void AddCoreTemp(float v)
@@ -3662,7 +3660,7 @@ public abstract class EntityAlive : Entity
 
 	public bool isWithinHomeDistance(int _x, int _y, int _z)
 	{
-		if ((float)this.MaximumHomeDistance == -1f)
+		if (this.MaximumHomeDistance == -1)
 		{
 			return true;
 		}
@@ -3692,7 +3690,7 @@ public abstract class EntityAlive : Entity
 
 	public bool hasHome()
 	{
-		return !((float)this.MaximumHomeDistance == -1f);
+		return !(this.MaximumHomeDistance == -1);
 	}
 
 	/// <summary>
