@@ -64,7 +64,7 @@ public abstract class EAITarget : EAIBase
         if (_e == null) return false;
         // Feral creatures, or any on enemy difficulty 1, take a player within 100 at night,
         // skipping the sight, home and cache checks.
-        if (theEntity.isFeral || GameStats.GetInt(EnumGameStats.EnemyDifficulty) == 1)
+        if (theEntity.isFeral || GameStats.GetInt(EnumGameStats.EnemyDifficulty) == (int)EnumEnemyDifficulty.Feral)
         {
             if (!theEntity.world.IsDaytime())
             {

@@ -2662,18 +2662,18 @@ public abstract class EntityAlive : Entity
 		}
 
 		EntityAlive entityAlive = this.world.GetEntity(_damageSource.getEntityId()) as EntityAlive;
-		if (GameStats.GetInt(EnumGameStats.PlayerKillingMode) != 3 && _damageSource.GetName() != EnumDamageSourceType.Explosion)
+		if (GameStats.GetInt(EnumGameStats.PlayerKillingMode) != (int)EnumPlayerKillingMode.KillEveryone && _damageSource.GetName() != EnumDamageSourceType.Explosion)
 		{
 			if (this.world.GetEntity(_damageSource.getEntityId()) != null && entityAlive != null && entityAlive is EntityPlayer && this is EntityPlayer)
 			{
-				if (GameStats.GetInt(EnumGameStats.PlayerKillingMode) == 0)
+				if (GameStats.GetInt(EnumGameStats.PlayerKillingMode) == (int)EnumPlayerKillingMode.NoKilling)
 				{
 					return 0;
 				}
 
 				PersistentPlayerData playerWhoGotAttacked = GameManager.Instance.persistentPlayers.GetPlayerDataFromEntityID(entityId);
 				PersistentPlayerData playerThatAttacked = GameManager.Instance.persistentPlayers.GetPlayerDataFromEntityID(entityAlive.entityId);
-				if (GameStats.GetInt(EnumGameStats.PlayerKillingMode) == 2)
+				if (GameStats.GetInt(EnumGameStats.PlayerKillingMode) == (int)EnumPlayerKillingMode.KillStrangersOnly)
 				{
 					if (playerThatAttacked.ACL != null && playerThatAttacked.ACL.Contains(playerWhoGotAttacked.PlayerId))
 					{
@@ -2682,7 +2682,7 @@ public abstract class EntityAlive : Entity
 				}
 				else
 				{
-					if (GameStats.GetInt(EnumGameStats.PlayerKillingMode) == 1 && (playerWhoGotAttacked.ACL == null || playerThatAttacked.ACL == null|| !playerThatAttacked.ACL.Contains(playerWhoGotAttacked.PlayerId)))
+					if (GameStats.GetInt(EnumGameStats.PlayerKillingMode) == (int)EnumPlayerKillingMode.KillAlliesOnly && (playerWhoGotAttacked.ACL == null || playerThatAttacked.ACL == null|| !playerThatAttacked.ACL.Contains(playerWhoGotAttacked.PlayerId)))
 					{
 						return 0;
 					}
@@ -3212,7 +3212,7 @@ public abstract class EntityAlive : Entity
 			}
 
 			Platform.AchievementManager.SetAchievementStat(entityPlayerLocal.user, EnumAchievementDataStat.LastGameDralemex, Dralemex);
-			if ((_conditions & 2) != 0)
+			if ((_conditions & cDralemexConditionKilledWith44Magnum) != 0)
 			{
 				Platform.AchievementManager.SetAchievementStat(entityPlayerLocal.user, EnumAchievementDataStat.KilledWith44Magnum, 1);
 			}
@@ -3242,7 +3242,7 @@ public abstract class EntityAlive : Entity
 				{
 					if (ep.inventory.holdingItem.Name.Equals("gunHandgunT0Deagle44Mag"))
 					{
-						conditions = 2;
+						conditions = cDralemexConditionKilledWith44Magnum;
 					}
 				}				
 				GameManager.Instance.AddDralemexServer(killer.entityId, zombieKills, playerKills, TeamNumber, conditions);
