@@ -24,11 +24,11 @@ public class EntityDriveable : EntityVehicle
 		this.stepHeight = 0.5f;
 		// These are half-extents before scaling, and each axis is multiplied by localScale; for
 		// example, a scale of (2,1,1) gives (0.3,0.5,0.5).
-		Vector3 vector3_1 = new Vector3(0.15f, 0.5f, 0.5f);
-		vector3_1.x = Mathf.Abs(vector3_1.x);
-		vector3_1.y = Mathf.Abs(vector3_1.y);
-		vector3_1.z = Mathf.Abs(vector3_1.z);
-		this.scaledExtent = new Vector3(vector3_1.x * this.transform.localScale.x, vector3_1.y * this.transform.localScale.y, vector3_1.z * this.transform.localScale.z);
+		Vector3 halfExtent = new Vector3(0.15f, 0.5f, 0.5f);
+		halfExtent.x = Mathf.Abs(halfExtent.x);
+		halfExtent.y = Mathf.Abs(halfExtent.y);
+		halfExtent.z = Mathf.Abs(halfExtent.z);
+		this.scaledExtent = new Vector3(halfExtent.x * this.transform.localScale.x, halfExtent.y * this.transform.localScale.y, halfExtent.z * this.transform.localScale.z);
 		this.SetPosition( base.position);
 	}
 

@@ -36,13 +36,13 @@ public class EntityDriveableCar : EntityCar
 	{
 		base.Awake();
 		this.stepHeight = 0.2f;
-		Vector3 vector3_1 = new Vector3(1f, 1f, 1f);
-		vector3_1.x = Mathf.Abs(vector3_1.x);
-		vector3_1.y = Mathf.Abs(vector3_1.y);
-		vector3_1.z = Mathf.Abs(vector3_1.z);
+		Vector3 halfExtent = new Vector3(1f, 1f, 1f);
+		halfExtent.x = Mathf.Abs(halfExtent.x);
+		halfExtent.y = Mathf.Abs(halfExtent.y);
+		halfExtent.z = Mathf.Abs(halfExtent.z);
 		// Unit half-extents are scaled per axis, so a localScale of (2,1,3) gives an extent of
 		// (2,1,3).
-		this.scaledExtent = new Vector3(vector3_1.x * this.transform.localScale.x, vector3_1.y * this.transform.localScale.y, vector3_1.z * this.transform.localScale.z);
+		this.scaledExtent = new Vector3(halfExtent.x * this.transform.localScale.x, halfExtent.y * this.transform.localScale.y, halfExtent.z * this.transform.localScale.z);
 		this.SetPosition( base.position);
 		this.slotInfo = new AttachedToEntitySlotInfo();
 		this.slotInfo.bKeep3rdPersonModelVisible = false;

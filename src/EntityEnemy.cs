@@ -106,12 +106,12 @@ public abstract class EntityEnemy : EntityAlive
 		base.OnUpdateLive();
 		// True while a valid non-distraction marker is current. When it drops to false after being
 		// true on the previous tick, the creature gets an alert time of 300.
-		bool isDistraction = (this.CurrentDirectorMarker == null || !this.CurrentDirectorMarker.Valid ? false : !this.CurrentDirectorMarker.IsDistraction);
-		if (!isDistraction && this.wasInvestigating)
+		bool isInvestigating = (this.CurrentDirectorMarker == null || !this.CurrentDirectorMarker.Valid ? false : !this.CurrentDirectorMarker.IsDistraction);
+		if (!isInvestigating && this.wasInvestigating)
 		{
 			this.SetAlertTime(300);
 		}
-		this.wasInvestigating = isDistraction;
+		this.wasInvestigating = isInvestigating;
 		if (this.visibilityDelayTicks > 0)
 		{
 			this.visibilityDelayTicks--;
@@ -258,17 +258,17 @@ public abstract class EntityEnemy : EntityAlive
 		// passed as an int, so 2 or 3.
 		if (_dmResponse.Source.BonusDamageType != EnumDamageBonusType.None)
 		{
-			EntityPlayerLocal entityId = this.world.GetLocalPlayer();
-			if (entityId != null && entityId.entityId == _dmResponse.Source.getEntityId())
+			EntityPlayerLocal localPlayer = this.world.GetLocalPlayer();
+			if (localPlayer != null && localPlayer.entityId == _dmResponse.Source.getEntityId())
 			{
 				EnumDamageBonusType bonusDamageType = _dmResponse.Source.BonusDamageType;
 				if (bonusDamageType == EnumDamageBonusType.Sneak)
 				{
-					entityId.NotifySneakDamage();
+					localPlayer.NotifySneakDamage();
 				}
 				else if (bonusDamageType == EnumDamageBonusType.Stun)
 				{
-					entityId.NotifyDamageMultiplier((int)_dmResponse.Source.DamageMultiplier);
+					localPlayer.NotifyDamageMultiplier((int)_dmResponse.Source.DamageMultiplier);
 				}
 			}
 		}
