@@ -102,7 +102,7 @@ public class EModelUMA : EModelPlayer
             archetype = Archetypes.Instance.GetArchetype("Maggie" + (player.playerProfile.IsMale ? "Male" : "Female"));
         }
         createModel(_world, EntityClass.list[entity.entityClass]);
-        if ((UnityEngine.Object)this.modelTransformParent != null)
+        if (this.modelTransformParent != null)
         {
             this.SwitchModelAndView(entity is EntityPlayerLocal, EntityClass.list[entity.entityClass].bIsMale);
         }
@@ -208,7 +208,7 @@ public class EModelUMA : EModelPlayer
             }
         }
 
-        if ((UnityEngine.Object)this.modelTransformParent != null)
+        if (this.modelTransformParent != null)
         {
             this.SwitchModelAndView(this.IsFPV, EntityClass.list[entity.entityClass].bIsMale);
         }
@@ -264,7 +264,7 @@ public class EModelUMA : EModelPlayer
             }
         }
 
-        if ((UnityEngine.Object)this.modelTransformParent != null)
+        if (this.modelTransformParent != null)
         {
             this.SwitchModelAndView(this.IsFPV, EntityClass.list[entity.entityClass].bIsMale);
         }
@@ -305,7 +305,7 @@ public class EModelUMA : EModelPlayer
         if (bMinibike)
         {
             EntityMinibike entityMinibike = entityAlive.AttachedToEntity as EntityMinibike;
-            if ((UnityEngine.Object)entityMinibike != null)
+            if (entityMinibike != null)
             {
                 entityAlive.SetHandIKTargets(entityMinibike.GetVehicle().GetLeftHandIK(), entityMinibike.GetVehicle().GetRightHandIK());
             }

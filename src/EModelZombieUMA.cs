@@ -66,7 +66,7 @@ public class EModelZombieUMA : EModelStandard
         IsFPV = false;
         this.modelTransformParent = base.transform.Find("Model");
         createModel(_world, EntityClass.list[entity.entityClass]);
-        if ((UnityEngine.Object)this.modelTransformParent != null)
+        if (this.modelTransformParent != null)
         {
             this.SwitchModelAndView(false, archetype.IsMale);
         }
@@ -132,7 +132,7 @@ public class EModelZombieUMA : EModelStandard
     public void onCharacterUpdated(UMAData _umaData)
     {
         bool didRagdoll = base.didRagdoll || entity.IsDead();
-        if ((UnityEngine.Object)this.modelTransformParent != null)
+        if (this.modelTransformParent != null)
         {
             this.SwitchModelAndView(false, archetype.IsMale);
         }
@@ -150,7 +150,7 @@ public class EModelZombieUMA : EModelStandard
         SetupRagdoll(_umaData.umaRoot.transform);
         this.createAvatarController(EntityClass.list[entity.entityClass]);
         bool didRagdoll = base.didRagdoll || entity.IsDead();
-        if ((UnityEngine.Object)this.modelTransformParent != null)
+        if (this.modelTransformParent != null)
         {
             this.SwitchModelAndView(false, archetype.IsMale);
         }

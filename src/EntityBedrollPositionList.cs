@@ -17,7 +17,7 @@ public class EntityBedrollPositionList
     // This is an assignment, not a set: a remote entity has the flag cleared, and a local one has
     // it raised.
     this.entity.bPlayerStatsChanged = !this.entity.isEntityRemote;
-    this.entity.world.objectsOnMap.Add((MapObject) new MapObjectSleepingBag(_pos.ToVector3(), this.entity));
+    this.entity.world.objectsOnMap.Add(new MapObjectSleepingBag(_pos.ToVector3(), this.entity));
   }
 
   public bool Remove(Vector3i _pos)
@@ -61,6 +61,6 @@ public class EntityBedrollPositionList
   public Vector3i[] GetCopy()
   {
     // An empty list gives null, not an empty array, so callers must check for null.
-    return this.bedrollPositions.Count <= 0 ? (Vector3i[]) null : this.bedrollPositions.ToArray();
+    return this.bedrollPositions.Count <= 0 ? null : this.bedrollPositions.ToArray();
   }
 }

@@ -47,18 +47,16 @@ public abstract class EntityEnemy : EntityAlive
 		bool flag;
 		if (this.visibilityDelayTicks <= 0)
 		{
-			float single = _distanceSqr;
 			// These are squared distances, 120 units while zooming and 90 otherwise, so a creature
 			// 100 units away shows only while the viewer zooms.
 			int num = (_masterIsZooming ? 14400 : 8100);
-			flag = single<num;
+			flag = _distanceSqr<num;
 		}
 		else
 		{
 			flag = false;
 		}
-		bool flag1 = flag;
-		this.emodel.SetVisible(flag1, false);
+		this.emodel.SetVisible(flag, false);
 	}
 
 	public override void PostInit()

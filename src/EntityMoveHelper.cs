@@ -109,7 +109,7 @@ public class EntityMoveHelper
             Block block = Block.list[blockValue.type];
             float minStepHeight = block.MinStepHeight(_blockPos, blockValue, this.theEntity.GetPosition());
             bool stepTooHigh = (double) minStepHeight > (double) this.theEntity.stepHeight || dy - (double) minStepHeight > (double) this.theEntity.stepHeight;
-            bool isBlocked = block.IsMovementBlocked((IBlockAccess) this.theEntity.world, _blockPos, blockValue, BlockFace.None);
+            bool isBlocked = block.IsMovementBlocked(this.theEntity.world, _blockPos, blockValue, BlockFace.None);
             bool isAgainstWall = this.theEntity.wallSurface.normal != Vector3.zero && (double) this.theEntity.wallSurface.normal.y < 0.8;
             bool isMoveSlowed = (double) this.theEntity.projectedMove < 0.300000011920929;
             // A jump is requested only against a steep wall (normal y under 0.8) with projected

@@ -9,14 +9,14 @@ public class EntityZombieCrawl : EntityZombie
   protected override void Awake()
   {
     BoxCollider component = this.gameObject.GetComponent<BoxCollider>();
-    if ((bool) (Object) ((Component) component))
+    if (component)
     {
       component.center = new Vector3(0.0f, 0.35f, 0.0f);
       component.size = new Vector3(0.8f, 0.8f, 0.8f);
     }
     base.Awake();
     Transform transform = this.transform.Find(A.IT.CC(166360));
-    if (!(bool) (Object) ((Component) transform))
+    if (!transform)
       return;
     transform.gameObject.SetActive(false);
   }
