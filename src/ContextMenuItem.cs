@@ -279,7 +279,7 @@ public abstract class ContextMenuItem : MonoBehaviour
 				this.openChildMenuTime = 0;
 				if (this.contextMenuManager.GetTopMostMenuLevel().gameObject != this.contextMenuLevel.gameObject)
 				{
-					this.contextMenuManager.MakeTopMostMenuLevel(this.contextMenuLevel.gameObject as GameObject);
+					this.contextMenuManager.MakeTopMostMenuLevel(this.contextMenuLevel.gameObject);
 				}
 				if (this.shouldOpenChildMenu)
 				{

@@ -162,7 +162,7 @@ public abstract class ContextMenuLevel : MonoBehaviour
     {
         Vector3 vector = new Vector3(((float) Screen.width) * 0.5f * UIContextMenuManager.GetPixelRatioFactor(), ((float) Screen.height) * 0.5f * UIContextMenuManager.GetPixelRatioFactor() * -1f, 0f);
         UISprite component = (this.contextMenuManager.GetMenuLevelCount() <= 1) ? null : this.contextMenuManager.GetSecondTopMostMenuLevel().transform.Find("Background").GetComponent<UISprite>();
-        return new Vector3((_menuLevelPosition.x + this.background.width) <= vector.x ? _menuLevelPosition.x : (((_menuLevelPosition.x - this.background.width) - ((component != null) ? component.width : 0)) + ((float) _flipOffsets.x)), (_menuLevelPosition.y - this.background.height) >= vector.y ? _menuLevelPosition.y : ((_menuLevelPosition.y + this.background.height) + ((float) _flipOffsets.y)), _menuLevelPosition.z);
+        return new Vector3((_menuLevelPosition.x + this.background.width) <= vector.x ? _menuLevelPosition.x : (((_menuLevelPosition.x - this.background.width) - ((component != null) ? component.width : 0)) + _flipOffsets.x), (_menuLevelPosition.y - this.background.height) >= vector.y ? _menuLevelPosition.y : ((_menuLevelPosition.y + this.background.height) + _flipOffsets.y), _menuLevelPosition.z);
     }
 
     protected virtual void ResetMenuItemsHoverTimer()

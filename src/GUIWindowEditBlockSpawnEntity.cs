@@ -20,7 +20,7 @@ public class GUIWindowEditBlockSpawnEntity : GUIWindow
 		this.blockPos = _blockPos;
 		this.blockValue = _bv;
 		this.spawnClassList = new GUICompList(new Rect(0f, 0f, 350f, 200f));
-		BlockSpawnEntity blockSpawnEntity = Block.list[(int)_bv.type] as BlockSpawnEntity;
+		BlockSpawnEntity blockSpawnEntity = Block.list[_bv.type] as BlockSpawnEntity;
 		if (blockSpawnEntity == null)
 		{
 			return;
