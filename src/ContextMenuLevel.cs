@@ -39,20 +39,20 @@ public abstract class ContextMenuLevel : MonoBehaviour
             base.transform.parent = contextMenuManager.transform;
             UIPanel component = base.gameObject.GetComponent<UIPanel>();
             int depth = component.depth;
-            UIPanel panel4 = this.levelCollider.transform.parent.gameObject.GetComponent<UIPanel>();
-            panel4.depth = depth + 1;
-            panel4.sortingOrder = 100 + (depth + 1);
-            panel4 = this.itemTabel.gameObject.GetComponent<UIPanel>();
-            panel4.depth = depth + 2;
-            panel4.sortingOrder = 100 + (depth + 2);
-            int num2 = 0;
+            UIPanel panel = this.levelCollider.transform.parent.gameObject.GetComponent<UIPanel>();
+            panel.depth = depth + 1;
+            panel.sortingOrder = 100 + (depth + 1);
+            panel = this.itemTabel.gameObject.GetComponent<UIPanel>();
+            panel.depth = depth + 2;
+            panel.sortingOrder = 100 + (depth + 2);
+            int menuWidth = 0;
             if (this.UseHeader())
             {
                 this.lblHeader.gameObject.SetActive(true);
                 this.divider.gameObject.SetActive(true);
                 this.lblHeader.text = this.GetHeaderText();
-                num2 = (this.lblHeader.width + this.GetMenuHeaderExtraWidth()) <= num2 ? num2 : (this.lblHeader.width + this.GetMenuHeaderExtraWidth());
-                if (!this.IgnoreItemSizeMaxLimits() && (num2 > 240)) // Max menu level size.
+                menuWidth = (this.lblHeader.width + this.GetMenuHeaderExtraWidth()) <= menuWidth ? menuWidth : (this.lblHeader.width + this.GetMenuHeaderExtraWidth());
+                if (!this.IgnoreItemSizeMaxLimits() && (menuWidth > 240)) // Max menu level size.
                 {
                     string text;
                     if (ContextMenuLevel.headerEllipsisWidth == 0)
@@ -62,11 +62,11 @@ public abstract class ContextMenuLevel : MonoBehaviour
                         ContextMenuLevel.headerEllipsisWidth = this.lblHeader.width;
                         this.lblHeader.text = text;
                     }
-                    int num4 = num2 - 240;
+                    int num4 = menuWidth - 240;
                     int num5 = this.lblHeader.width / this.lblHeader.text.Length;
                     int length = (num4 + ContextMenuLevel.headerEllipsisWidth) / num5;
                     this.lblHeader.text = this.lblHeader.text.Remove(this.lblHeader.text.Length - length, length) + "...";
-                    num2 = this.lblHeader.width + this.GetMenuHeaderExtraWidth();
+                    menuWidth = this.lblHeader.width + this.GetMenuHeaderExtraWidth();
                 }
             }
             else
@@ -85,8 +85,8 @@ public abstract class ContextMenuLevel : MonoBehaviour
                 this.contextMenuItems.Add(item);
                 if (item.GetContentLabel().text.Length > 0)
                 {
-                    num2 = (item.GetItemWidth() + this.GetMenuItemExtraWidth()) <= num2 ? num2 : (item.GetItemWidth() + this.GetMenuItemExtraWidth());
-                    if (!this.IgnoreItemSizeMaxLimits() && (num2 > 240)) // Max menu level size.
+                    menuWidth = (item.GetItemWidth() + this.GetMenuItemExtraWidth()) <= menuWidth ? menuWidth : (item.GetItemWidth() + this.GetMenuItemExtraWidth());
+                    if (!this.IgnoreItemSizeMaxLimits() && (menuWidth > 240)) // Max menu level size.
                     {
                         if (ContextMenuLevel.itemEllipsisWidth == 0)
                         {
@@ -95,11 +95,11 @@ public abstract class ContextMenuLevel : MonoBehaviour
                             ContextMenuLevel.itemEllipsisWidth = item.GetContentLabel().width;
                             item.GetContentLabel().text = text2;
                         }
-                        int num7 = num2 - 240;
+                        int num7 = menuWidth - 240;
                         int num8 = item.GetContentLabel().width / item.GetContentLabel().text.Length;
                         int num9 = (num7 + ContextMenuLevel.itemEllipsisWidth) / num8;
                         item.GetContentLabel().text = item.GetContentLabel().text.Remove(item.GetContentLabel().text.Length - num9, num9) + "...";
-                        num2 = item.GetItemWidth() + this.GetMenuItemExtraWidth();
+                        menuWidth = item.GetItemWidth() + this.GetMenuItemExtraWidth();
                     }
                 }
             }
@@ -110,7 +110,7 @@ public abstract class ContextMenuLevel : MonoBehaviour
             }
             this.background.height = (this.UseHeader() ? 48 : 8) + num3 + 8;
             int width = this.background.width;
-            this.background.width = num2;
+            this.background.width = menuWidth;
             this.background.width = (this.background.width % 2f) != 0f ? (this.background.width - 1) : this.background.width;
             this.background.width = !this.IgnoreItemSizeMinLimits() ? ((this.background.width >= 180) ? this.background.width : 180) : this.background.width;
             width = this.background.width - width;
