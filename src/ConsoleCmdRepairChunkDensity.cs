@@ -31,17 +31,17 @@ public class ConsoleCmdRepairChunkDensity : ConsoleCmdAbstract
 				SingletonMonoBehaviour<SdtdConsole>.Instance.Output("This command requires two or three arguments but instead received: " + _params.Count + ".");
 				return;
 			}
-			int num = int.MinValue;
-			int num2 = int.MinValue;
-			bool parsedX = int.TryParse(_params[0], out num);
-			bool flag = int.TryParse(_params[1], out num2);
-			if (!parsedX || !flag)
+			int x = int.MinValue;
+			int z = int.MinValue;
+			bool parsedX = int.TryParse(_params[0], out x);
+			bool parsedZ = int.TryParse(_params[1], out z);
+			if (!parsedX || !parsedZ)
 			{
 				SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Could not parse worldspace x and z coordinates from supplied parameters.");
 			}
 			else
 			{
-				Chunk chunk = GameManager.Instance.World.GetChunkFromWorldPos(num, 0, num2) as Chunk;
+				Chunk chunk = GameManager.Instance.World.GetChunkFromWorldPos(x, 0, z) as Chunk;
 				if (chunk == null)
 				{
 					SingletonMonoBehaviour<SdtdConsole>.Instance.Output("chunk is null, command will not proceed.");

@@ -43,40 +43,40 @@ public class ConsoleCmdSetTime : ConsoleCmdAbstract
 		}
 		else if (_params.Count == 3)
 		{
-			int num;
-			if (!int.TryParse(_params[0], out num))
+			int day;
+			if (!int.TryParse(_params[0], out day))
 			{
 				SingletonMonoBehaviour<SdtdConsole>.Instance.Output("The day " + _params[0] + " has to be an integer.");
 				return;
 			}
-			int num2;
-			if (!int.TryParse(_params[1], out num2))
+			int hour;
+			if (!int.TryParse(_params[1], out hour))
 			{
 				SingletonMonoBehaviour<SdtdConsole>.Instance.Output("The hour " + _params[1] + " has to be an integer.");
 				return;
 			}
-			int num3;
-			if (!int.TryParse(_params[2], out num3))
+			int minute;
+			if (!int.TryParse(_params[2], out minute))
 			{
 				SingletonMonoBehaviour<SdtdConsole>.Instance.Output("The minute " + _params[2] + " has to be an integer.");
 				return;
 			}
-			if (num < 1)
+			if (day < 1)
 			{
 				SingletonMonoBehaviour<SdtdConsole>.Instance.Output("The day must be at least 1.");
 				return;
 			}
-			if (num2 > 23)
+			if (hour > 23)
 			{
 				SingletonMonoBehaviour<SdtdConsole>.Instance.Output("The hour must be 23 or less.");
 				return;
 			}
-			if (num3 > 59)
+			if (minute > 59)
 			{
 				SingletonMonoBehaviour<SdtdConsole>.Instance.Output("The minute must be 59 or less.");
 				return;
 			}
-			worldTime = GameUtils.DayTimeToWorldTime(num, num2, num3);
+			worldTime = GameUtils.DayTimeToWorldTime(day, hour, minute);
 		}
 		else
 		{

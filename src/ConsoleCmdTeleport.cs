@@ -62,40 +62,40 @@ public class ConsoleCmdTeleport : ConsoleCmdAbstract
 					return;
 				case 4:
 				{
-					int num;
-					if (!int.TryParse(_params[1], out num))
+					int x;
+					if (!int.TryParse(_params[1], out x))
 					{
 						SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Invalid parameter (x). Aborted.");
 					}
 					else
 					{
-						int num2;
-						if (!int.TryParse(_params[2], out num2))
+						int y;
+						if (!int.TryParse(_params[2], out y))
 						{
 							SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Invalid parameter (y). Aborted.");
 						}
 						else
 						{
-							int num3;
-							if (!int.TryParse(_params[3], out num3))
+							int z;
+							if (!int.TryParse(_params[3], out z))
 							{
 								SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Invalid parameter (z). Aborted.");
 							}
 							else
 							{
-								num += (int)entityPlayer.position.x;
-								num2 += (int)entityPlayer.position.y;
-								num3 += (int)entityPlayer.position.z;
+								x += (int)entityPlayer.position.x;
+								y += (int)entityPlayer.position.y;
+								z += (int)entityPlayer.position.z;
 								SingletonMonoBehaviour<SdtdConsole>.Instance.ExecuteSync(string.Concat(new object[]
 								{
 									"setpos ",
 									entityPlayer.entityId,
 									" ",
-									num,
+									x,
 									" ",
-									num2,
+									y,
 									" ",
-									num3
+									z
 								}), _senderInfo.RemoteClientInfo);
 							}
 						}

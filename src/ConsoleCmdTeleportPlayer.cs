@@ -54,27 +54,27 @@ public class ConsoleCmdTeleportPlayer : ConsoleCmdAbstract
 			}
 			if (_params.Count == 4)
 			{
-				int num;
-				if (!int.TryParse(_params[1], out num))
+				int x;
+				if (!int.TryParse(_params[1], out x))
 				{
 					SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Invalid parameter (x). Aborted.");
 					return;
 				}
-				int num2;
-				if (!int.TryParse(_params[2], out num2))
+				int y;
+				if (!int.TryParse(_params[2], out y))
 				{
 					SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Invalid parameter (y). Aborted.");
 					return;
 				}
-				int num3;
-				if (!int.TryParse(_params[3], out num3))
+				int z;
+				if (!int.TryParse(_params[3], out z))
 				{
 					SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Invalid parameter (z). Aborted.");
 					return;
 				}
-				vector.x = (float)num;
-				vector.y = (float)num2;
-				vector.z = (float)num3;
+				vector.x = (float)x;
+				vector.y = (float)y;
+				vector.z = (float)z;
 			}
 			else if (_params.Count == 2)
 			{

@@ -39,10 +39,10 @@ public class ConsoleCmdWater : ConsoleCmdAbstract
 			SingletonMonoBehaviour<SdtdConsole>.Instance.Output("game_water_updates_per_second param0 param1 uses two params of arg0 is set then uses arg1 as max updates");
 			return;
 		}
-		float delay = 1f;
+		float updatesPerSecond = 1f;
 		if (_params.Count > 1)
 		{
-			delay = Utils.ParseFloat(_params[1]);
+			updatesPerSecond = Utils.ParseFloat(_params[1]);
 		}
 		if (_params[0].ToLower().Equals("get"))
 		{
@@ -51,7 +51,7 @@ public class ConsoleCmdWater : ConsoleCmdAbstract
 		}
 		if (_params[0].ToLower().Equals("set"))
 		{
-			BlockLiquidv2.blockUpdatesPerSecond = (int)delay;
+			BlockLiquidv2.blockUpdatesPerSecond = (int)updatesPerSecond;
 		}
 	}
 }
