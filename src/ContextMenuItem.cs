@@ -213,7 +213,7 @@ public abstract class ContextMenuItem : MonoBehaviour
 			}
 			else
 			{
-				this.openChildMenuTime = Time.realtimeSinceStartup + 0.4f;
+				this.openChildMenuTime = Time.realtimeSinceStartup + OPEN_CHILD_MENU_DELAY;
 				this.shouldOpenChildMenu = true;
 			}
 
@@ -239,7 +239,7 @@ public abstract class ContextMenuItem : MonoBehaviour
 	{
 		if (_isHovering)
 		{
-			this.openChildMenuTime = Time.realtimeSinceStartup + 0.4f;
+			this.openChildMenuTime = Time.realtimeSinceStartup + OPEN_CHILD_MENU_DELAY;
 			this.shouldOpenChildMenu = false;
 			this.ResetHoverState();
 		}
