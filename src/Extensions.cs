@@ -47,7 +47,7 @@ public static class Extensions {
         return tracked;
     }
     // A search text that searches for nothing: empty or blanks only.
-    public static bool IsCancel(this string s) {
+    public static bool IsBlank(this string s) {
         return s.Trim().Length == 0;
     }
     // True for a collection with no elements.

@@ -139,7 +139,7 @@ public partial class NGuiListCraftableItems : NGuiList, INGuiButtonOnClick, INGu
 	public void OnSearchFieldChanged()
 	{
 		_searchString = UIInput.current.value.ToLower();
-		if (_searchString.IsCancel()) _searchString = null;
+		if (_searchString.IsBlank()) _searchString = null;
 		SetHover(null);
 		RefreshCraftableItems();
 	}
