@@ -20,8 +20,7 @@ using UnityEngine;
 			Audio.Manager.BroadcastPlay("UIOpenWindow");
 			// The panel returned by Open must carry NGuiWdwCharacter, since its preview is
 			// refreshed straight away.
-			NGuiWdwCharacter component = NGUIWindowManager.Instance.Open(EnumNGUIWindow.Character).GetComponent<NGuiWdwCharacter>();
-			component.UpdatePreview();
+			NGUIWindowManager.Instance.Open(EnumNGUIWindow.Character).GetComponent<NGuiWdwCharacter>().UpdatePreview();
 			// OpenBag is passed true here, while the campfire and chest windows pass false.
 			this.gameManager.windowManager.OpenBag(true);
 		}

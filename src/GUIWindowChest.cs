@@ -186,8 +186,7 @@ using UnityEngine;
 					Transform transform2 = transform.GetChild(i).Find("Draggable");
 					if (transform2 != null)
 					{
-						NGuiDragAndDropItem component = transform2.GetComponent<NGuiDragAndDropItem>();
-						component.updateItemStack();
+						transform2.GetComponent<NGuiDragAndDropItem>().updateItemStack();
 					}
 				}
 			}
