@@ -49,7 +49,7 @@ public class EAIApproachAndAttackTarget : EAIBase
         using (ProfilerUsingFactory.Profile("EAIApproachAndAttackTarget.CanExecute"))
         {
             // A stunned entity never starts this task.
-            if (this.theEntity.bodyDamage.CurrentStun != 0)
+            if (this.theEntity.bodyDamage.CurrentStun != EnumEntityStunType.None)
             {
                 return false;
             }
@@ -77,7 +77,7 @@ public class EAIApproachAndAttackTarget : EAIBase
     {
         using (ProfilerUsingFactory.Profile("EAIApproachAndAttackTarget.Continue"))
         {
-            if (this.theEntity.bodyDamage.CurrentStun != 0)
+            if (this.theEntity.bodyDamage.CurrentStun != EnumEntityStunType.None)
             {
                 return false;
             }

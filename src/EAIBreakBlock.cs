@@ -148,7 +148,7 @@ public class EAIBreakBlock : EAIBase
 
     public override bool CanExecute()
     {
-        if (this.theEntity.bodyDamage.CurrentStun != 0)
+        if (this.theEntity.bodyDamage.CurrentStun != EnumEntityStunType.None)
         {
             return false;
         }
@@ -198,7 +198,7 @@ public class EAIBreakBlock : EAIBase
 
     public override bool Continue()
     {
-        if (this.theEntity.bodyDamage.CurrentStun != 0)
+        if (this.theEntity.bodyDamage.CurrentStun != EnumEntityStunType.None)
         {
             return false;
         }

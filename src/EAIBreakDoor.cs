@@ -21,7 +21,7 @@ public class EAIBreakDoor : EAIDoorInteract
 
     public override bool CanExecute()
     {
-        if (this.theEntity.bodyDamage.CurrentStun != 0)
+        if (this.theEntity.bodyDamage.CurrentStun != EnumEntityStunType.None)
         {
             return false;
         }
@@ -39,7 +39,7 @@ public class EAIBreakDoor : EAIDoorInteract
 
     public override bool Continue()
     {
-        if (this.theEntity.bodyDamage.CurrentStun != 0)
+        if (this.theEntity.bodyDamage.CurrentStun != EnumEntityStunType.None)
         {
             return false;
         }

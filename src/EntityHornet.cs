@@ -51,7 +51,7 @@ public class EntityHornet : EntityFlying
 
     protected override void updateTasks()
     {
-        if (GamePrefs.GetBool(EnumGamePrefs.DebugStopEnemiesMoving) || GameStats.GetInt(EnumGameStats.GameState) == 2)
+        if (GamePrefs.GetBool(EnumGamePrefs.DebugStopEnemiesMoving) || GameStats.GetInt(EnumGameStats.GameState) == (int)EnumGameState.Game)
         {
             return;
         }

@@ -40,7 +40,7 @@ public class GUIWindowInGameDebugMenu : GUIWindow
 
 	public override void OnGUI(bool _inputActive)
 	{
-		if (GameStats.GetInt(EnumGameStats.GameState) == 0)
+		if (GameStats.GetInt(EnumGameStats.GameState) == (int)EnumGameState.NotStarted)
 		{
 			return;
 		}
