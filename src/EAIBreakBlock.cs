@@ -62,8 +62,8 @@ public class EAIBreakBlock : EAIBase
             int z2 = 0;
             // 0.0175 turns degrees to radians. For yaw 0, num is about 0 and num2 is 1, giving x2
             // 0 and z2 1. For yaw 45 both are about 0.71, giving x2 1 and z2 1.
-            float num = -UnityEngine.Mathf.Sin(yawAngle * 0.0175f - 3.1415927f);
-            float num2 = -UnityEngine.Mathf.Cos(yawAngle * 0.0175f - 3.1415927f);
+            float num = -UnityEngine.Mathf.Sin(yawAngle * 0.0175f - UnityEngine.Mathf.PI);
+            float num2 = -UnityEngine.Mathf.Cos(yawAngle * 0.0175f - UnityEngine.Mathf.PI);
             // Components of 0.1 or less leave that axis at 0, so when facing along one axis the
             // other offset stays 0.
             if (UnityEngine.Mathf.Abs(num) > 0.1f)

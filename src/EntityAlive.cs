@@ -2352,7 +2352,7 @@ public abstract class EntityAlive : Entity
 
 	protected EntityAlive.EnumApproachState canEntityBeAttacked(Entity _other, out float _distanceSqToBlocked)
 	{
-		_distanceSqToBlocked = 3.40282347E+38f;
+		_distanceSqToBlocked = float.MaxValue;
 
 		Vector3 viewPos = getHeadPosition();
 		Vector3 otherPos = _other.getHeadPosition();
@@ -2531,7 +2531,7 @@ public abstract class EntityAlive : Entity
 		float dx = target.x - position.x;
 		float dz = target.z - position.z;
 
-		double y = -(Math.Atan2(dz, dx) * 180.0 / 3.141592653589793) + 90;
+		double y = -(Math.Atan2(dz, dx) * 180.0 / Math.PI) + 90;
 		return (float) y;
 	}
 
@@ -2553,8 +2553,8 @@ public abstract class EntityAlive : Entity
 		}
 
 		float dxz = Mathf.Sqrt(dx * dx + dz * dz);
-		float yT = -(float) (Math.Atan2(dz, dx) * 180.0 / 3.141592653589793) + 90;
-		float pT = (float) (-(Math.Atan2(dy, dxz) * 180.0 / 3.141592653589793));
+		float yT = -(float) (Math.Atan2(dz, dx) * 180.0 / Math.PI) + 90;
+		float pT = (float) (-(Math.Atan2(dy, dxz) * 180.0 / Math.PI));
 		rotation.x = clampAngleDelta(rotation.x, pT, _dPitch);
 		rotation.y = clampAngleDelta(rotation.y, yT, _dYaw);
 	}
@@ -2564,13 +2564,13 @@ public abstract class EntityAlive : Entity
 		float dx = _x - position.x;
 		float dz = _z - position.z;
 		float dxz = Mathf.Sqrt(dx*dx + dz*dz);
-		float yT = -(float)(Math.Atan2(dz, dx) * 180.0 / 3.141592653589793) + 90;
+		float yT = -(float)(Math.Atan2(dz, dx) * 180.0 / Math.PI) + 90;
 		rotation.y = clampAngleDelta(rotation.y, yT, _dYaw);
 
 		if (_dPitch > 0)
 		{
 			float dy = _y - position.y;
-			float pT = (float)(-(Math.Atan2(dy, dxz) * 180.0 / 3.141592653589793));
+			float pT = (float)(-(Math.Atan2(dy, dxz) * 180.0 / Math.PI));
 			rotation.x = clampAngleDelta(rotation.x, pT, _dPitch);
 		}
 	}
@@ -3307,8 +3307,8 @@ public abstract class EntityAlive : Entity
 	/// <returns>The forward vector.</returns>
 	public Vector3 GetForwardVector()
 	{
-		float vx = Mathf.Cos(this.rotation.y * 0.0175f - 3.1415927f);
-		float vz = Mathf.Sin(this.rotation.y * 0.0175f - 3.1415927f);
+		float vx = Mathf.Cos(this.rotation.y * 0.0175f - Mathf.PI);
+		float vz = Mathf.Sin(this.rotation.y * 0.0175f - Mathf.PI);
 		float vyl = -Mathf.Cos(0);
 		float vy = Mathf.Sin(0);
 		return new Vector3(vz * vyl, vy, vx * vyl);
@@ -3322,8 +3322,8 @@ public abstract class EntityAlive : Entity
 
 	public virtual Vector3 GetLookVector()
 	{
-		float vx = Mathf.Cos(this.rotation.y * 0.0175f - 3.1415927f);
-		float vz = Mathf.Sin(this.rotation.y * 0.0175f - 3.1415927f);
+		float vx = Mathf.Cos(this.rotation.y * 0.0175f - Mathf.PI);
+		float vz = Mathf.Sin(this.rotation.y * 0.0175f - Mathf.PI);
 		float vyl = -Mathf.Cos(this.rotation.x * 0.0175f);
 		float vy = Mathf.Sin(this.rotation.x * 0.0175f);
 		return new Vector3(vz * vyl, vy, vx * vyl);
@@ -4393,8 +4393,8 @@ public abstract class EntityAlive : Entity
 
 		if (Mathf.Abs(_dist.x) > 0.001f || Mathf.Abs(_dist.z) > 0.001f)
 		{
-			float s1 = Mathf.Sin(-this.rotation.y * 3.1415927f / 180f);
-            float c1 = Mathf.Cos(-this.rotation.y * 3.1415927f / 180f);
+			float s1 = Mathf.Sin(-this.rotation.y * Mathf.PI / 180f);
+            float c1 = Mathf.Cos(-this.rotation.y * Mathf.PI / 180f);
 
             speedForward += c1 * _dist.z - s1 * _dist.x;
             speedStrafe += c1 * _dist.x + s1 * _dist.z;

@@ -105,7 +105,7 @@ public class GUIWindowEditEntity : GUIWindowNGUI, INGuiButtonOnClick
 			this.entity.MarkToUnload();
 			if (this.entity is EntityAlive)
 			{
-				((EntityAlive)this.entity).SetDeathTime(2147483647);
+				((EntityAlive)this.entity).SetDeathTime(int.MaxValue);
 			}
 			this.windowManager.Close(this);
 		}
