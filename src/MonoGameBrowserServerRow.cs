@@ -20,7 +20,7 @@ public partial class MonoGameBrowserServerRow : MonoBehaviour
     public UITexture texStar;
     public UISprite sprVAC;
 
-    private UISprite columnseventwo;
+    private UISprite selectedBackground;
     private UIInput serverAddress;
     private UIInput serverPort;
     private UIGrid rowGrid;
@@ -115,7 +115,7 @@ public partial class MonoGameBrowserServerRow : MonoBehaviour
         Steam.Masterserver.Client.GameServerDetailsEvent += GameInfoResult;
         Steam.Masterserver.Client.GetGameServerInfo(gameServerInfo);
 
-        columnseventwo.color = Color.white;
+        selectedBackground.color = Color.white;
     }
 
     protected void GameInfoResult(GameServerInfo info,bool success)
@@ -151,14 +151,14 @@ public partial class MonoGameBrowserServerRow : MonoBehaviour
         lastClickedServerInfo = gameServerInfo;
         ConnectionManager.Instance.LastGameServerInfo = lastClickedServerInfo;
 
-        columnseventwo.color = Color.white;
+        selectedBackground.color = Color.white;
 
         wdwSteamServerBrowser.gameObject.GetComponent<NGuiWdwConnectToServer>().NGuiButtonOnClick(wdwSteamServerBrowser.FindChild("BtnConnect"));
     }
 
     protected void Start()
     {
-        columnseventwo = transform.FindChild("sprButtonSelectedBackground").gameObject.GetComponent<UISprite>();
+        selectedBackground = transform.FindChild("sprButtonSelectedBackground").gameObject.GetComponent<UISprite>();
     }
 
     protected void OnDestroy()
@@ -190,16 +190,16 @@ public partial class MonoGameBrowserServerRow : MonoBehaviour
             //if the hash codes are same , change the color
             if (gameServerInfo.GetHashCode() == lastClickedServerInfo.GetHashCode())
             {
-                columnseventwo.color = Color.white;
+                selectedBackground.color = Color.white;
             }
             else
             {
-                columnseventwo.color = Color.gray;
+                selectedBackground.color = Color.gray;
             }
         }
         else
         {
-            columnseventwo.color = Color.gray;
+            selectedBackground.color = Color.gray;
         }
     }
     #endregion
