@@ -34,7 +34,7 @@ public class MultiBuffAction {
 
     public const int kBinaryVersion = 3;
 
-    private static Dictionary<string, int> s_commandHash;
+    private static Dictionary<string, int> s_categoryIndexByName;
 
     private MultiBuffAction() {
     }
@@ -425,7 +425,7 @@ public class MultiBuffAction {
         }
     }
 
-    void Parse_Damage(ulong w, string text) {
+    void Parse_Damage(ulong worldTime, string text) {
         if (!text.EndsWith(MultiBuffConst.kEndParen))
             throw new FormatException(MultiBuffConst.kMissingDamageParen);
 
@@ -450,7 +450,7 @@ public class MultiBuffAction {
 
         if (words[1][words[1].Length - 1] == 't') {
             string t = words[1].Substring(0, words[1].Length - 1);
-            m_executionTimer = new BuffTimerScheduled(w, Int32.Parse(t) * 10);
+            m_executionTimer = new BuffTimerScheduled(worldTime, Int32.Parse(t) * 10);
         } else {
             m_executionTimer = new BuffTimerDuration(Utils.ParseFloat(words[1]));
         }
@@ -460,15 +460,15 @@ public class MultiBuffAction {
 
         if (words[2][words[2].Length - 1] == 't') {
             string t = words[2].Substring(0, words[2].Length - 1);
-            int qp10s = Int32.Parse(t);
+            int startDelay = Int32.Parse(t);
 
-            if (qp10s > 0)
-                m_startDelay = new BuffTimerScheduled(w, qp10s * 10);
+            if (startDelay > 0)
+                m_startDelay = new BuffTimerScheduled(worldTime, startDelay * 10);
         } else {
-            float qp10s = Utils.ParseFloat(words[2]);
+            float startDelay = Utils.ParseFloat(words[2]);
 
-            if (qp10s > 0f)
-                m_startDelay = new BuffTimerDuration(qp10s);
+            if (startDelay > 0f)
+                m_startDelay = new BuffTimerDuration(startDelay);
         }
 
         if (words.Length < 4)
@@ -480,7 +480,7 @@ public class MultiBuffAction {
             m_actionsRemaining = -1;
     }
 
-    void Parse_IncVar(ulong w, string text) {
+    void Parse_IncVar(ulong worldTime, string text) {
         if (!text.EndsWith(MultiBuffConst.kEndParen))
             throw new FormatException(MultiBuffConst.kMissingIncVarParen);
 
@@ -506,7 +506,7 @@ public class MultiBuffAction {
 
         if (words[2][words[2].Length - 1] == 't') {
             string t = words[2].Substring(0, words[2].Length - 1);
-            m_executionTimer = new BuffTimerScheduled(w, Int32.Parse(t) * 10);
+            m_executionTimer = new BuffTimerScheduled(worldTime, Int32.Parse(t) * 10);
         } else {
             m_executionTimer = new BuffTimerDuration(Utils.ParseFloat(words[2]));
         }
@@ -516,15 +516,15 @@ public class MultiBuffAction {
 
         if (words[3][words[3].Length - 1] == 't') {
             string t = words[3].Substring(0, words[3].Length - 1);
-            int qp10s = Int32.Parse(t);
+            int startDelay = Int32.Parse(t);
 
-            if (qp10s > 0)
-                m_startDelay = new BuffTimerScheduled(w, qp10s * 10);
+            if (startDelay > 0)
+                m_startDelay = new BuffTimerScheduled(worldTime, startDelay * 10);
         } else {
-            float qp10s = Utils.ParseFloat(words[3]);
+            float startDelay = Utils.ParseFloat(words[3]);
 
-            if (qp10s > 0f)
-                m_startDelay = new BuffTimerDuration(qp10s);
+            if (startDelay > 0f)
+                m_startDelay = new BuffTimerDuration(startDelay);
         }
 
         if (words.Length < 5)
@@ -593,31 +593,31 @@ public class MultiBuffAction {
             ';'
         });
 
-        foreach (var e in chunks) {
-            var dog = e.Trim();
+        foreach (var token in chunks) {
+            var categoryName = token.Trim();
             // Find the name in the hash and apply its flag; unknown names throw.
-            var lower = dog.ToLower();
+            var lower = categoryName.ToLower();
 
-            if (s_commandHash == null) {
-                s_commandHash = new Dictionary<string, int>(13);
-                s_commandHash.Add("cat_sickness", 0);
-                s_commandHash.Add("cat_ouch", 1);
-                s_commandHash.Add("cat_whoo", 2);
-                s_commandHash.Add("cat_ugh", 3);
-                s_commandHash.Add("cat_size_up", 4);
-                s_commandHash.Add("cat_size_down", 5);
-                s_commandHash.Add("cat_run_fast", 6);
-                s_commandHash.Add("cat_run_slow", 7);
-                s_commandHash.Add("cat_speed_modifier", 8);
-                s_commandHash.Add("cat_bleeding", 9);
-                s_commandHash.Add("cat_drowning", 10);
-                s_commandHash.Add("cat_wellness", 11);
-                s_commandHash.Add("cat_core_temp", 12);
+            if (s_categoryIndexByName == null) {
+                s_categoryIndexByName = new Dictionary<string, int>(13);
+                s_categoryIndexByName.Add("cat_sickness", 0);
+                s_categoryIndexByName.Add("cat_ouch", 1);
+                s_categoryIndexByName.Add("cat_whoo", 2);
+                s_categoryIndexByName.Add("cat_ugh", 3);
+                s_categoryIndexByName.Add("cat_size_up", 4);
+                s_categoryIndexByName.Add("cat_size_down", 5);
+                s_categoryIndexByName.Add("cat_run_fast", 6);
+                s_categoryIndexByName.Add("cat_run_slow", 7);
+                s_categoryIndexByName.Add("cat_speed_modifier", 8);
+                s_categoryIndexByName.Add("cat_bleeding", 9);
+                s_categoryIndexByName.Add("cat_drowning", 10);
+                s_categoryIndexByName.Add("cat_wellness", 11);
+                s_categoryIndexByName.Add("cat_core_temp", 12);
             }
 
             int flagVal;
 
-            if (s_commandHash.TryGetValue(lower, out flagVal)) {
+            if (s_categoryIndexByName.TryGetValue(lower, out flagVal)) {
                 switch (flagVal) {
                     case 0:
                         // cat_sickness
@@ -675,7 +675,7 @@ public class MultiBuffAction {
 						break;
                 }
             } else {
-                throw new Exception(MultiBuffConst.kParseErrorCategoryName + dog + ".");
+                throw new Exception(MultiBuffConst.kParseErrorCategoryName + categoryName + ".");
             }
         }
 
