@@ -17,7 +17,7 @@ public class NGUIContextMenuItemConsume : ContextMenuItem
 	private bool useImmediatly;
 	private ItemActionEat itemActionEat;
 	private ItemActionLearnRecipe itemActionRecipe;
-	private bool lUsable = true;
+	private bool isUsable = true;
 
     public override void PostInitialize()
     {
@@ -32,13 +32,13 @@ public class NGUIContextMenuItemConsume : ContextMenuItem
 		itemActionRecipe = itemAction as ItemActionLearnRecipe;
         if (itemActionEat != null)
         {
-            lUsable = ((itemActionEat.GainFood <= 0 || localPlayer.foodStat.IsFilledUp()) && (itemActionEat.GainWater <= 0 || localPlayer.drinkStat.IsFilledUp())) ? consumeType == NGUIContextMenuItemConsume.ConsumeType.Heal : true;
+            isUsable = ((itemActionEat.GainFood <= 0 || localPlayer.foodStat.IsFilledUp()) && (itemActionEat.GainWater <= 0 || localPlayer.drinkStat.IsFilledUp())) ? consumeType == NGUIContextMenuItemConsume.ConsumeType.Heal : true;
 			consumeOnUse = itemActionEat.Consume;
-			useImmediatly = !lUsable;
+			useImmediatly = !isUsable;
 		}
 		if (itemActionRecipe != null)
 		{
-			lUsable = false;
+			isUsable = false;
 			consumeOnUse = true;
 
 			bool hasRecipeToUnlock = false;
@@ -53,14 +53,14 @@ public class NGUIContextMenuItemConsume : ContextMenuItem
 			}
 			if (hasRecipeToUnlock) 
 			{
-				lUsable = true;
+				isUsable = true;
 			}
 		}
 		if (UIContextMenuManager.isConsuming) {
-			lUsable = false;
+			isUsable = false;
 			useImmediatly = true;
 		}
-		if (!lUsable)
+		if (!isUsable)
 		{
 			this.backgroundHighlight.GetComponent<BoxCollider>().enabled = false;
 			this.icon.color = this.disabledColor;
@@ -84,25 +84,25 @@ public class NGUIContextMenuItemConsume : ContextMenuItem
             {
 				EntityPlayerLocal localPlayer = GameManager.Instance.World.GetLocalPlayer();
 				NGUIContextMenuItemConsume.ConsumeType consumeType = (NGUIContextMenuItemConsume.ConsumeType)((int)this.metaData.metaData2);
-                this.lUsable = ((itemActionEat.GainFood <= 0 || localPlayer.foodStat.IsFilledUp()) && (itemActionEat.GainWater <= 0 || localPlayer.drinkStat.IsFilledUp())) ? consumeType == NGUIContextMenuItemConsume.ConsumeType.Heal : true;
+                this.isUsable = ((itemActionEat.GainFood <= 0 || localPlayer.foodStat.IsFilledUp()) && (itemActionEat.GainWater <= 0 || localPlayer.drinkStat.IsFilledUp())) ? consumeType == NGUIContextMenuItemConsume.ConsumeType.Heal : true;
             }
 			if (itemActionRecipe != null)
 			{
-				lUsable = false;
+				isUsable = false;
 				
 				for (int i = 0; i < itemActionRecipe.RecipesToLearn.Length; i++)
 				{
 					Recipe[] recipe = CraftingManager.GetLockedRecipes(itemActionRecipe.RecipesToLearn[i]);
 					for(int r = 0; r < recipe.Length; r ++)
 					{
-						lUsable = true;
+						isUsable = true;
 						break;
 					}
 				}
 			}
 
 			
-			if (lUsable) 
+			if (isUsable) 
 			{
 				this.backgroundHighlight.GetComponent<BoxCollider>().enabled = true;
 				this.icon.color = Color.white;
@@ -116,7 +116,7 @@ public class NGUIContextMenuItemConsume : ContextMenuItem
         if (!base.ExecuteAction())
             return true;
 
-        if (!this.lUsable)
+        if (!this.isUsable)
             return false;
 
         EntityPlayerLocal localPlayer = GameManager.Instance.World.GetLocalPlayer();
