@@ -30,7 +30,7 @@ public class GameStats
         }
 	};
 
-    private StatInfo[] _GameStats;
+    private StatInfo[] statInfos;
 
     private object[] mGameStats = new object[54];
 	
@@ -52,7 +52,7 @@ public class GameStats
 
 	private void initStatInfo()
 	{
-		_GameStats = new StatInfo[]{
+		statInfos = new StatInfo[]{
 		new StatInfo(EnumGameStats.GameState, true, 
                                         EnumGSType.eInteger, (int)EnumGameState.NotStarted),
 		new StatInfo(EnumGameStats.GameModeId, true, 
@@ -191,7 +191,7 @@ public class GameStats
 	
     private void SetDefaultStats()
     {
-        foreach (StatInfo info in _GameStats)
+        foreach (StatInfo info in statInfos)
         {
 			int index = (int) info.m_eProperty;
 
@@ -201,7 +201,7 @@ public class GameStats
 
 	public void Write(BinaryWriter _write)
 	{
-        foreach (StatInfo info in _GameStats)
+        foreach (StatInfo info in statInfos)
         {
             if (!info.m_bNetSync)
                 continue;
@@ -229,7 +229,7 @@ public class GameStats
 
 	public void Read(BinaryReader _reader)
 	{
-        foreach (StatInfo info in _GameStats)
+        foreach (StatInfo info in statInfos)
         {
             if (!info.m_bNetSync)
                 continue;
@@ -267,7 +267,7 @@ public class GameStats
         int index = GSIndex(_enum);
         if (index == -1)
             return null;
-        switch (Instance._GameStats[index].m_eType)
+        switch (Instance.statInfos[index].m_eType)
         {
             case EnumGSType.eFloat:
                 return Utils.ParseFloat(_val);
@@ -374,13 +374,13 @@ public class GameStats
     /// <summary>
     /// Returns the index of a specific stat in the StatInfo array
     /// </summary>
-    /// <param name="a">they statinfo enum</param>
+    /// <param name="_eProperty">they statinfo enum</param>
     /// <returns>-1 if the info isnt found</returns>
-    private static int GSIndex(EnumGameStats a)
+    private static int GSIndex(EnumGameStats _eProperty)
 	{
-	    for (int i = 0; i < Instance._GameStats.Length; i++)
+	    for (int i = 0; i < Instance.statInfos.Length; i++)
 	    {
-	        if (Instance._GameStats[i].m_eProperty == a)
+	        if (Instance.statInfos[i].m_eProperty == _eProperty)
 	            return i;
 	    }
 
@@ -443,6 +443,6 @@ public class GameStats
     {
 	    int index = (int) _eProperty;
 	    return Instance.mGameStats[index] != null
-	           && Instance.mGameStats[index].Equals(Instance._GameStats[index].m_DefaultValue);
+	           && Instance.mGameStats[index].Equals(Instance.statInfos[index].m_DefaultValue);
     }
 }
