@@ -30,87 +30,87 @@ public class GUIWindowPlayerRanking : GUIWindow
 	public override void OnGUI(bool _inputActive)
 	{
 		base.OnGUI(_inputActive);
-		int num = 0;
-		int num2 = 10;
-		int num3 = 100;
-		int num4 = 28;
+		int x = 0;
+		int y = 10;
+		int labelWidth = 100;
+		int rowHeight = 28;
 		labelStyle.fontSize = 10;
 		labelStyle.normal.textColor = Color.white;
 		labelStyle.fontStyle = FontStyle.Bold;
-		GUI.Label(new Rect(20f, num2, 300f, num4), "Ó€" + GamePrefs.GetString(EnumGamePrefs.GameMode), labelStyle);
-		num2 += 30;
+		GUI.Label(new Rect(20f, y, 300f, rowHeight), "Ó€" + GamePrefs.GetString(EnumGamePrefs.GameMode), labelStyle);
+		y += 30;
 		labelStyle.fontStyle = FontStyle.Bold;
-		num += 40;
-		GUI.Label(new Rect(num, num2, num3, num4), "Ó€", labelStyle);
-		num += 220;
-		GUI.Label(new Rect(num - 18, num2, num3, num4), "Ó€", labelStyle);
-		num += 60;
-		GUI.Label(new Rect(num - 12, num2, num3, num4), "Ó€", labelStyle);
-		num += 60;
-		GUI.Label(new Rect(num - 10, num2, num3, num4), "Death", labelStyle);
-		num += 60;
-		GUI.Label(new Rect(num - 8, num2, num3, num4), "Ó€", labelStyle);
-		num += 60;
-		num2 += num4 - 5;
+		x += 40;
+		GUI.Label(new Rect(x, y, labelWidth, rowHeight), "Ó€", labelStyle);
+		x += 220;
+		GUI.Label(new Rect(x - 18, y, labelWidth, rowHeight), "Ó€", labelStyle);
+		x += 60;
+		GUI.Label(new Rect(x - 12, y, labelWidth, rowHeight), "Ó€", labelStyle);
+		x += 60;
+		GUI.Label(new Rect(x - 10, y, labelWidth, rowHeight), "Death", labelStyle);
+		x += 60;
+		GUI.Label(new Rect(x - 8, y, labelWidth, rowHeight), "Ó€", labelStyle);
+		x += 60;
+		y += rowHeight - 5;
 		labelStyle.fontSize = 16;
-		num4 = 18;
-		int num5 = 0;
-		foreach (EntityPlayer item in players)
+		rowHeight = 18;
+		int rank = 0;
+		foreach (EntityPlayer player in players)
 		{
 			labelStyle.fontSize = 10;
 			labelStyle.fontStyle = FontStyle.Bold;
 			labelStyle.normal.textColor = Color.white;
-			num = 20;
-			GUI.Label(new Rect(num, num2, 15f, 22f), $"{string.Empty}{num5 + 1}Ó€", labelStyle);
+			x = 20;
+			GUI.Label(new Rect(x, y, 15f, 22f), $"{string.Empty}{rank + 1}Ó€", labelStyle);
 			labelStyle.fontStyle = FontStyle.Normal;
-			labelStyle.normal.textColor = item.GetTeamColor();
-			num += 20;
-			GUI.Label(new Rect(num, num2, 220f, 22f), item.EntityName, labelStyle);
-			num += 220;
-			num -= 40;
-			GUI.Label(new Rect(num + Utils.RightAlign(item.KilledZombies, 10f), num2, 60f, 22f), $"{string.Empty}{item.KilledZombies}", labelStyle);
-			num += 56;
-			GUI.Label(new Rect(num + Utils.RightAlign(item.KilledPlayers, 10f), num2, 60f, 22f), $"{string.Empty}{item.KilledPlayers}", labelStyle);
-			num += 85;
-			GUI.Label(new Rect(num + Utils.RightAlign(item.Dralemex, 6f), num2, 60f, 22f), $"{string.Empty}{item.Dralemex}", labelStyle);
-			num += 55;
-			GUI.Label(new Rect(num + Utils.RightAlign(item.Died, 6f), num2, 60f, 22f), $"{string.Empty}{item.Died}", labelStyle);
-			num += 60;
-			num5++;
-			num2 += num4;
+			labelStyle.normal.textColor = player.GetTeamColor();
+			x += 20;
+			GUI.Label(new Rect(x, y, 220f, 22f), player.EntityName, labelStyle);
+			x += 220;
+			x -= 40;
+			GUI.Label(new Rect(x + Utils.RightAlign(player.KilledZombies, 10f), y, 60f, 22f), $"{string.Empty}{player.KilledZombies}", labelStyle);
+			x += 56;
+			GUI.Label(new Rect(x + Utils.RightAlign(player.KilledPlayers, 10f), y, 60f, 22f), $"{string.Empty}{player.KilledPlayers}", labelStyle);
+			x += 85;
+			GUI.Label(new Rect(x + Utils.RightAlign(player.Dralemex, 6f), y, 60f, 22f), $"{string.Empty}{player.Dralemex}", labelStyle);
+			x += 55;
+			GUI.Label(new Rect(x + Utils.RightAlign(player.Died, 6f), y, 60f, 22f), $"{string.Empty}{player.Died}", labelStyle);
+			x += 60;
+			rank++;
+			y += rowHeight;
 		}
-		num2 += num4;
-		num4 = 28;
+		y += rowHeight;
+		rowHeight = 28;
 		labelStyle.fontSize = 10;
 		labelStyle.normal.textColor = Color.white;
 		labelStyle.fontStyle = FontStyle.Bold;
-		GUI.Label(new Rect(40f, num2, num3, num4), "Ó€", labelStyle);
-		num2 += num4 - 5;
-		num5 = 0;
-		foreach (int[] item2 in teamStats)
+		GUI.Label(new Rect(40f, y, labelWidth, rowHeight), "Ó€", labelStyle);
+		y += rowHeight - 5;
+		rank = 0;
+		foreach (int[] teamRow in teamStats)
 		{
 			labelStyle.fontSize = 10;
 			labelStyle.fontStyle = FontStyle.Bold;
 			labelStyle.normal.textColor = Color.white;
-			num = 20;
-			GUI.Label(new Rect(num, num2 + 6, 15f, 22f), $"{string.Empty}{num5 + 1}Ó€", labelStyle);
+			x = 20;
+			GUI.Label(new Rect(x, y + 6, 15f, 22f), $"{string.Empty}{rank + 1}Ó€", labelStyle);
 			labelStyle.fontSize = 16;
 			labelStyle.fontStyle = FontStyle.Normal;
-			labelStyle.normal.textColor = Constants.cTeamColors[item2[0]];
-			num += 20;
-			GUI.Label(new Rect(num, num2, 220f, 22f), Constants.cTeamName[item2[0]], labelStyle);
-			num += 220;
-			num -= 40;
-			GUI.Label(new Rect(num + Utils.RightAlign(item2[1], 10f), num2, 60f, 22f), $"{string.Empty}{item2[1]}", labelStyle);
-			num += 56;
-			GUI.Label(new Rect(num + Utils.RightAlign(item2[2], 10f), num2, 60f, 22f), $"{string.Empty}{item2[2]}", labelStyle);
-			num += 65;
-			GUI.Label(new Rect(num + Utils.RightAlign(item2[3], 10f), num2, 60f, 22f), $"{string.Empty}{item2[3]}", labelStyle);
-			num += 50;
-			GUI.Label(new Rect(num + Utils.RightAlign(item2[4], 10f), num2, 60f, 22f), $"{string.Empty}{item2[4]}", labelStyle);
-			num += 60;
-			num5++;
-			num2 += num4;
+			labelStyle.normal.textColor = Constants.cTeamColors[teamRow[0]];
+			x += 20;
+			GUI.Label(new Rect(x, y, 220f, 22f), Constants.cTeamName[teamRow[0]], labelStyle);
+			x += 220;
+			x -= 40;
+			GUI.Label(new Rect(x + Utils.RightAlign(teamRow[1], 10f), y, 60f, 22f), $"{string.Empty}{teamRow[1]}", labelStyle);
+			x += 56;
+			GUI.Label(new Rect(x + Utils.RightAlign(teamRow[2], 10f), y, 60f, 22f), $"{string.Empty}{teamRow[2]}", labelStyle);
+			x += 65;
+			GUI.Label(new Rect(x + Utils.RightAlign(teamRow[3], 10f), y, 60f, 22f), $"{string.Empty}{teamRow[3]}", labelStyle);
+			x += 50;
+			GUI.Label(new Rect(x + Utils.RightAlign(teamRow[4], 10f), y, 60f, 22f), $"{string.Empty}{teamRow[4]}", labelStyle);
+			x += 60;
+			rank++;
+			y += rowHeight;
 		}
 	}
 
@@ -123,13 +123,13 @@ public class GUIWindowPlayerRanking : GUIWindow
 			teamStats.Add(item);
 		}
 		players.Clear();
-		foreach (KeyValuePair<int, EntityPlayer> item2 in gameManager.World.Players.dict)
+		foreach (KeyValuePair<int, EntityPlayer> pair in gameManager.World.Players.dict)
 		{
-			players.Add(item2.Value);
-			teamStats[item2.Value.TeamNumber][1] += item2.Value.KilledZombies;
-			teamStats[item2.Value.TeamNumber][2] += item2.Value.KilledPlayers;
-			teamStats[item2.Value.TeamNumber][3] += item2.Value.Dralemex;
-			teamStats[item2.Value.TeamNumber][4] += item2.Value.Died;
+			players.Add(pair.Value);
+			teamStats[pair.Value.TeamNumber][1] += pair.Value.KilledZombies;
+			teamStats[pair.Value.TeamNumber][2] += pair.Value.KilledPlayers;
+			teamStats[pair.Value.TeamNumber][3] += pair.Value.Dralemex;
+			teamStats[pair.Value.TeamNumber][4] += pair.Value.Died;
 		}
 		List<EntityPlayer> list = players;
 		if (playerComparison == null)
