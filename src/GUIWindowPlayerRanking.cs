@@ -119,8 +119,7 @@ public class GUIWindowPlayerRanking : GUIWindow
 		teamStats.Clear();
 		for (int i = 0; i < Constants.cNumberOfTeams + 1; i++)
 		{
-			int[] item = new int[5] { i, 0, 0, 0, 0 };
-			teamStats.Add(item);
+			teamStats.Add(new int[5] { i, 0, 0, 0, 0 });
 		}
 		players.Clear();
 		foreach (KeyValuePair<int, EntityPlayer> pair in gameManager.World.Players.dict)
@@ -131,18 +130,16 @@ public class GUIWindowPlayerRanking : GUIWindow
 			teamStats[pair.Value.TeamNumber][3] += pair.Value.Dralemex;
 			teamStats[pair.Value.TeamNumber][4] += pair.Value.Died;
 		}
-		List<EntityPlayer> list = players;
 		if (playerComparison == null)
 		{
 			playerComparison = ComparePlayers;
 		}
-		list.Sort(playerComparison);
-		List<int[]> list2 = teamStats;
+		players.Sort(playerComparison);
 		if (teamComparison == null)
 		{
 			teamComparison = CompareTeams;
 		}
-		list2.Sort(teamComparison);
+		teamStats.Sort(teamComparison);
 	}
 
 	public override void OnOpen()
