@@ -83,11 +83,11 @@ public class GameObjectBipedAnimation : MonoBehaviour, IAvatarController
 
 	private float walkTimeout;
 
-	private float walkLayer;
+	private float walkPhase;
 
-	private float climbingTimer;
+	private float bobOffsetY;
 
-	private float rightLeftBalanceAnim;
+	private float skeletonBaseY;
 
 	private float animationAttackStart;
 
@@ -124,7 +124,7 @@ public class GameObjectBipedAnimation : MonoBehaviour, IAvatarController
 		this.leftShoulder = this.chestBone.Find("Bip001 L Clavicle");
 		this.rightArm = this.leftShoulder.Find("R UpperArm");
 		this.rightArmPos = this.rightArm.Find("R Forearm/R Hand/R HandEquipmentPos");
-		this.rightLeftBalanceAnim = this.skeleton.localPosition.y;
+		this.skeletonBaseY = this.skeleton.localPosition.y;
 		this.scaleAgent.gameObject.SetActive(true);
 		this.body.GetComponent<Animation>()[this.walkingAnimName].wrapMode = WrapMode.Loop;
 		this.body.GetComponent<Animation>()[this.walkingAnimName].layer = 0;
@@ -270,32 +270,32 @@ public class GameObjectBipedAnimation : MonoBehaviour, IAvatarController
 		{
 			return;
 		}
-		float a = 0f;
-		float b = 0f;
-		float num = this.moveToAnim;
+		float speedX = 0f;
+		float speedZ = 0f;
+		float moveSpeed = this.moveToAnim;
 		if (this.entityAlive != null)
 		{
-			a = Mathf.Abs(this.entityAlive.position.x - this.entityAlive.lastTickPos[0].x) * 6f;
-			b = Mathf.Abs(this.entityAlive.position.z - this.entityAlive.lastTickPos[0].z) * 6f;
+			speedX = Mathf.Abs(this.entityAlive.position.x - this.entityAlive.lastTickPos[0].x) * 6f;
+			speedZ = Mathf.Abs(this.entityAlive.position.z - this.entityAlive.lastTickPos[0].z) * 6f;
 		}
 		if (this.entityAlive != null)
 		{
 			if (!this.entityAlive.isEntityRemote)
 			{
-				if (Mathf.Abs(a - this.speedMyX) > 0.01f || Mathf.Abs(b - this.speedMyZ) > 0.01f)
+				if (Mathf.Abs(speedX - this.speedMyX) > 0.01f || Mathf.Abs(speedZ - this.speedMyZ) > 0.01f)
 				{
-					num = Mathf.Sqrt(a * a + b * b);
-					this.speedMyX = a;
-					this.speedMyZ = b;
-					this.moveToAnim = num;
+					moveSpeed = Mathf.Sqrt(speedX * speedX + speedZ * speedZ);
+					this.speedMyX = speedX;
+					this.speedMyZ = speedZ;
+					this.moveToAnim = moveSpeed;
 				}
 			}
-			else if (a > this.speedMyX || b > this.speedMyZ)
+			else if (speedX > this.speedMyX || speedZ > this.speedMyZ)
 			{
-				num = Mathf.Sqrt(a * a + b * b);
-				this.speedMyX = a;
-				this.speedMyZ = b;
-				this.moveToAnim = num;
+				moveSpeed = Mathf.Sqrt(speedX * speedX + speedZ * speedZ);
+				this.speedMyX = speedX;
+				this.speedMyZ = speedZ;
+				this.moveToAnim = moveSpeed;
 			}
 			else
 			{
@@ -304,7 +304,7 @@ public class GameObjectBipedAnimation : MonoBehaviour, IAvatarController
 				this.moveToAnim *= 0.9f;
 			}
 		}
-		if (this.entityAlive == null || (!this.bAlwaysWalk && num <= 0.01f))
+		if (this.entityAlive == null || (!this.bAlwaysWalk && moveSpeed <= 0.01f))
 		{
 			if (!this.bIdle)
 			{
@@ -312,19 +312,19 @@ public class GameObjectBipedAnimation : MonoBehaviour, IAvatarController
 				this.body.GetComponent<Animation>()[this.walkingAnimName].enabled = false;
 				this.PlayAnimation(this.idleAnimation, false);
 			}
-			this.climbingTimer = Mathf.Lerp(this.climbingTimer, 0f, 2f * Time.deltaTime);
+			this.bobOffsetY = Mathf.Lerp(this.bobOffsetY, 0f, 2f * Time.deltaTime);
 		}
 		else
 		{
 			this.bIdle = false;
 			if (this.entityAlive != null && this.entityAlive.onGround)
 			{
-				this.climbingTimer = (Mathf.Cos(this.walkLayer) - 0.3f) / 20f;
-				this.walkLayer += num * 0.1f;
+				this.bobOffsetY = (Mathf.Cos(this.walkPhase) - 0.3f) / 20f;
+				this.walkPhase += moveSpeed * 0.1f;
 			}
 			else
 			{
-				this.climbingTimer = 0f;
+				this.bobOffsetY = 0f;
 			}
 			if (this.entityAlive != null && !this.entityAlive.MovementRunning)
 			{
@@ -332,7 +332,7 @@ public class GameObjectBipedAnimation : MonoBehaviour, IAvatarController
 				{
 					this.LoopAnimation(this.walkingAnimName);
 				}
-				this.body.GetComponent<Animation>()[this.walkingAnimName].speed = num * 0.8f;
+				this.body.GetComponent<Animation>()[this.walkingAnimName].speed = moveSpeed * 0.8f;
 				if (this.walkTimeout <= 0f)
 				{
 					this.walkTimeout = 0.5f;
@@ -344,7 +344,7 @@ public class GameObjectBipedAnimation : MonoBehaviour, IAvatarController
 				{
 					this.LoopAnimation(this.walkingAnimName);
 				}
-				this.body.GetComponent<Animation>()[this.walkingAnimName].speed = num * 0.8f;
+				this.body.GetComponent<Animation>()[this.walkingAnimName].speed = moveSpeed * 0.8f;
 				if (this.walkTimeout <= 0f)
 				{
 					this.walkTimeout = 0.5f;
@@ -465,7 +465,7 @@ public class GameObjectBipedAnimation : MonoBehaviour, IAvatarController
 				this.LoopAnimation(this.idleAnimation);
 			}
 		}
-		this.skeleton.localPosition = new Vector3(this.skeleton.localPosition.x, this.rightLeftBalanceAnim + this.climbingTimer, this.skeleton.localPosition.z);
+		this.skeleton.localPosition = new Vector3(this.skeleton.localPosition.x, this.skeletonBaseY + this.bobOffsetY, this.skeleton.localPosition.z);
 	}
 
 	protected void LateUpdate()
