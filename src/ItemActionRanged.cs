@@ -200,47 +200,47 @@ public class ItemActionRanged : ItemActionAttack
             SwapAmmoType(_entity, ItemClass.GetItem(MagazineItemNames[_newSelectedIndex]).type);
             return;
         }
-        ItemValue item = ItemClass.GetItem(MagazineItemNames[_lastSelectedIndex]);
-        ItemValue item2 = ItemClass.GetItem(MagazineItemNames[_newSelectedIndex]);
-        unloadMagazine(_gun, item, _entity);
+        ItemValue oldAmmo = ItemClass.GetItem(MagazineItemNames[_lastSelectedIndex]);
+        ItemValue newAmmo = ItemClass.GetItem(MagazineItemNames[_newSelectedIndex]);
+        unloadMagazine(_gun, oldAmmo, _entity);
         EntityAlive entity = _entity;
         ItemValue ammoItem = ItemClass.GetItem(MagazineItemNames[_gun.SelectedAmmoTypeIndex]);
-        bool flag = false;
-        int num = 0;
+        bool loaded = false;
+        int loadedCount = 0;
         if (entity.bag.GetItemCount(ammoItem) > 0)
         {
             if (bSingleMagazineUsage)
             {
-                num = BulletsPerMagazine;
+                loadedCount = BulletsPerMagazine;
                 int num2 = entity.bag.DecItem(ammoItem, 1);
-                flag = true;
+                loaded = true;
             }
             else
             {
-                num = entity.bag.DecItem(ammoItem, BulletsPerMagazine - _gun.Meta);
-                flag = true;
+                loadedCount = entity.bag.DecItem(ammoItem, BulletsPerMagazine - _gun.Meta);
+                loaded = true;
             }
         }
-        if (flag)
+        if (loaded)
         {
-            _gun.Meta = num;
+            _gun.Meta = loadedCount;
             return;
         }
         if (entity.inventory.GetItemCount(ammoItem) > 0)
         {
             if (bSingleMagazineUsage)
             {
-                num = BulletsPerMagazine;
+                loadedCount = BulletsPerMagazine;
                 int num3 = entity.inventory.DecItem(ammoItem, 1);
-                flag = true;
+                loaded = true;
             }
             else
             {
-                num = _entity.inventory.DecItem(ammoItem, BulletsPerMagazine - _gun.Meta);
-                flag = true;
+                loadedCount = _entity.inventory.DecItem(ammoItem, BulletsPerMagazine - _gun.Meta);
+                loaded = true;
             }
         }
-        _gun.Meta = num;
+        _gun.Meta = loadedCount;
     }
 
     public void SwapSelectedAmmo(EntityAlive _entity, int _ammoIndex)
@@ -265,9 +265,9 @@ public class ItemActionRanged : ItemActionAttack
         ItemActionDataRanged itemActionDataRanged = (ItemActionDataRanged)_entity.inventory.holdingItemData.actionData[0];
         ItemValue itemValue = itemActionDataRanged.invData.itemValue;
         EntityAlive holdingEntity = itemActionDataRanged.invData.holdingEntity;
-        ItemValue item = ItemClass.GetItem(MagazineItemNames[itemValue.SelectedAmmoTypeIndex]);
+        ItemValue oldAmmo = ItemClass.GetItem(MagazineItemNames[itemValue.SelectedAmmoTypeIndex]);
         itemActionDataRanged.reloadAmount = 0;
-        unloadMagazine(itemValue, item, holdingEntity);
+        unloadMagazine(itemValue, oldAmmo, holdingEntity);
         if (_ammoItemId == -1)
         {
             for (int i = 0; i < MagazineItemNames.Length; i++)
@@ -277,11 +277,11 @@ public class ItemActionRanged : ItemActionAttack
                 {
                     itemValue.SelectedAmmoTypeIndex = 0;
                 }
-                ItemValue item2 = ItemClass.GetItem(MagazineItemNames[itemValue.SelectedAmmoTypeIndex]);
-                int num = itemActionDataRanged.invData.holdingEntity.inventory.GetItemCount(item2);
-                num += itemActionDataRanged.invData.holdingEntity.bag.GetItemCount(item2);
-                num += itemActionDataRanged.invData.itemValue.Meta;
-                if (num > 0)
+                ItemValue nextAmmo = ItemClass.GetItem(MagazineItemNames[itemValue.SelectedAmmoTypeIndex]);
+                int available = itemActionDataRanged.invData.holdingEntity.inventory.GetItemCount(nextAmmo);
+                available += itemActionDataRanged.invData.holdingEntity.bag.GetItemCount(nextAmmo);
+                available += itemActionDataRanged.invData.itemValue.Meta;
+                if (available > 0)
                 {
                     break;
                 }
@@ -291,13 +291,13 @@ public class ItemActionRanged : ItemActionAttack
         {
             selectAmmoIndexById(_ammoItemId, itemValue);
         }
-        ItemValue item3 = ItemClass.GetItem(MagazineItemNames[itemValue.SelectedAmmoTypeIndex]);
+        ItemValue newAmmo = ItemClass.GetItem(MagazineItemNames[itemValue.SelectedAmmoTypeIndex]);
         _entity.inventory.CallOnToolbeltChangedInternal();
-        if (holdingEntity.bag.GetItemCount(item3) == 0 && holdingEntity.inventory.GetItemCount(item3) == 0)
+        if (holdingEntity.bag.GetItemCount(newAmmo) == 0 && holdingEntity.inventory.GetItemCount(newAmmo) == 0)
         {
             return;
         }
-        updateReloadAmount(itemValue, item3, holdingEntity);
+        updateReloadAmount(itemValue, newAmmo, holdingEntity);
         GameManager.Instance.ItemReloadServer(itemActionDataRanged.invData.holdingEntity.entityId, 0.01f);
     }
 
@@ -305,13 +305,13 @@ public class ItemActionRanged : ItemActionAttack
     {
         if (MagazineItemNames.Length > 1)
         {
-            int num = _actionData.invData.holdingEntity.inventory.holdingItemItemValue.SelectedAmmoTypeIndex;
-            num++;
-            if (num >= MagazineItemNames.Length)
+            int nextIndex = _actionData.invData.holdingEntity.inventory.holdingItemItemValue.SelectedAmmoTypeIndex;
+            nextIndex++;
+            if (nextIndex >= MagazineItemNames.Length)
             {
-                num = 0;
+                nextIndex = 0;
             }
-            SwapSelectedAmmo(_actionData.invData.holdingEntity, num);
+            SwapSelectedAmmo(_actionData.invData.holdingEntity, nextIndex);
         }
     }
 
@@ -351,7 +351,7 @@ public class ItemActionRanged : ItemActionAttack
                 ItemValue holdingItemItemValue = _actionData.invData.holdingEntity.inventory.holdingItemItemValue;
                 EntityAlive holdingEntity = _actionData.invData.holdingEntity;
                 ItemValue ammoItem = ItemClass.GetItem(MagazineItemNames[holdingItemItemValue.SelectedAmmoTypeIndex]);
-                bool flag = false;
+                bool loaded = false;
                 itemActionDataRanged.reloadAmount = 0;
                 if (holdingEntity.bag.GetItemCount(ammoItem) > 0)
                 {
@@ -359,15 +359,15 @@ public class ItemActionRanged : ItemActionAttack
                     {
                         itemActionDataRanged.reloadAmount = BulletsPerMagazine;
                         int num = holdingEntity.bag.DecItem(ammoItem, 1);
-                        flag = true;
+                        loaded = true;
                     }
                     else
                     {
                         itemActionDataRanged.reloadAmount = holdingEntity.bag.DecItem(ammoItem, BulletsPerMagazine - itemActionDataRanged.invData.itemValue.Meta);
-                        flag = true;
+                        loaded = true;
                     }
                 }
-                if (!flag)
+                if (!loaded)
                 {
                     if (holdingEntity.inventory.GetItemCount(ammoItem) > 0)
                     {
@@ -375,12 +375,12 @@ public class ItemActionRanged : ItemActionAttack
                         {
                             itemActionDataRanged.reloadAmount = BulletsPerMagazine;
                             int num2 = holdingEntity.inventory.DecItem(ammoItem, 1);
-                            flag = true;
+                            loaded = true;
                         }
                         else
                         {
                             itemActionDataRanged.reloadAmount = _actionData.invData.holdingEntity.inventory.DecItem(ammoItem, BulletsPerMagazine - itemActionDataRanged.invData.itemValue.Meta);
-                            flag = true;
+                            loaded = true;
                         }
                     }
                 }
@@ -439,8 +439,8 @@ public class ItemActionRanged : ItemActionAttack
     {
         ItemValue holdingItemItemValue = _actionData.invData.holdingEntity.inventory.holdingItemItemValue;
         ItemActionDataRanged itemActionDataRanged = (ItemActionDataRanged)_actionData;
-        ItemValue item = ItemClass.GetItem(MagazineItemNames[holdingItemItemValue.SelectedAmmoTypeIndex]);
-        if (itemActionDataRanged.needReloadingTime <= 0f && _actionData.invData.itemValue.Meta < BulletsPerMagazine && (_actionData.invData.holdingEntity.inventory.GetItemCount(item) > 0 || _actionData.invData.holdingEntity.bag.GetItemCount(item) > 0))
+        ItemValue ammoItem = ItemClass.GetItem(MagazineItemNames[holdingItemItemValue.SelectedAmmoTypeIndex]);
+        if (itemActionDataRanged.needReloadingTime <= 0f && _actionData.invData.itemValue.Meta < BulletsPerMagazine && (_actionData.invData.holdingEntity.inventory.GetItemCount(ammoItem) > 0 || _actionData.invData.holdingEntity.bag.GetItemCount(ammoItem) > 0))
         {
             return true;
         }
@@ -721,9 +721,9 @@ public class ItemActionRanged : ItemActionAttack
     {
         ItemActionDataRanged itemActionDataRanged = _actionData;
         EntityAlive holdingEntity = _actionData.invData.holdingEntity;
-        Vector3 vector = ((!(itemActionDataRanged.muzzle != null)) ? Vector3.zero : itemActionDataRanged.muzzle.forward);
-        Vector3 lookVector = holdingEntity.GetLookVector(vector);
-        Vector3 vector2 = ((!(itemActionDataRanged.muzzle != null)) ? Vector3.zero : itemActionDataRanged.muzzle.position);
+        Vector3 muzzleForward = ((!(itemActionDataRanged.muzzle != null)) ? Vector3.zero : itemActionDataRanged.muzzle.forward);
+        Vector3 lookVector = holdingEntity.GetLookVector(muzzleForward);
+        Vector3 shotStart = ((!(itemActionDataRanged.muzzle != null)) ? Vector3.zero : itemActionDataRanged.muzzle.position);
         float rayCountSpread = RaysSpread;
         if (MagazineItemRayCount != null && _actionData.invData.itemValue.SelectedAmmoTypeIndex < MagazineItemSpread.Length)
         {
@@ -735,20 +735,20 @@ public class ItemActionRanged : ItemActionAttack
             float offsetPosition = getOffsetPosition(_actionData.invData.itemValue, _isAimingGun: false);
             if (rayCountSpread != 0f)
             {
-                vector2 = entityPlayerLocal.GetCrosshairPosition3D(0f, offsetPosition, vector2);
-                lookVector = entityPlayerLocal.GetShotStartPositionRandom(0.01f, offsetPosition, vector2) + (1f - rayCountSpread) * lookVector.normalized - vector2;
+                shotStart = entityPlayerLocal.GetCrosshairPosition3D(0f, offsetPosition, shotStart);
+                lookVector = entityPlayerLocal.GetShotStartPositionRandom(0.01f, offsetPosition, shotStart) + (1f - rayCountSpread) * lookVector.normalized - shotStart;
             }
             else if (!_actionData.invData.holdingEntity.AimingGun)
             {
-                vector2 = entityPlayerLocal.GetShotStartPositionRandom(0.01f, offsetPosition, vector2);
+                shotStart = entityPlayerLocal.GetShotStartPositionRandom(0.01f, offsetPosition, shotStart);
             }
             else
             {
-                vector2 = entityPlayerLocal.GetCrosshairPosition3D(0f, offsetPosition, vector2);
+                shotStart = entityPlayerLocal.GetCrosshairPosition3D(0f, offsetPosition, shotStart);
             }
         }
         Range = getRange(_actionData.invData.itemValue);
-        Ray ray = new Ray(vector2, lookVector);
+        Ray ray = new Ray(shotStart, lookVector);
         int layerMask = ((hitmaskOverride != 0) ? hitmaskOverride : 8);
         if (Voxel.Raycast(_actionData.invData.world, ray, Range, -1486853, layerMask, 0f))
         {
@@ -758,12 +758,12 @@ public class ItemActionRanged : ItemActionAttack
                 return lookVector;
             }
             ItemValue itemValue = _actionData.invData.itemValue;
-            float num = 1f;
+            float weaponCondition = 1f;
             if (_actionData.invData.itemValue.MaxUseTimes > 0)
             {
-                num = (float)(itemValue.MaxUseTimes - itemValue.UseTimes) / (float)itemValue.MaxUseTimes;
+                weaponCondition = (float)(itemValue.MaxUseTimes - itemValue.UseTimes) / (float)itemValue.MaxUseTimes;
             }
-            ItemActionAttack.Hit(itemActionDataRanged.invData.world, worldRayHitInfo, itemActionDataRanged.invData.holdingEntity.entityId, (DamageType != 0) ? DamageType : EnumDamageSourceType.Bullet, getDamageBlock(_actionData), getDamageEntity(_actionData), 1f, num, _actionData.invData.item.CritChance.Value, getDismembermentBaseChance(_actionData), getDismembermentBonus(_actionData), bulletMaterialName, damageMultiplier, getBuffActions(_actionData), itemActionDataRanged.attackDetails, ActionExp, ActionExpBonusMultiplier, null, null, ItemActionAttack.EnumAttackMode.RealNoHarvesting);
+            ItemActionAttack.Hit(itemActionDataRanged.invData.world, worldRayHitInfo, itemActionDataRanged.invData.holdingEntity.entityId, (DamageType != 0) ? DamageType : EnumDamageSourceType.Bullet, getDamageBlock(_actionData), getDamageEntity(_actionData), 1f, weaponCondition, _actionData.invData.item.CritChance.Value, getDismembermentBaseChance(_actionData), getDismembermentBonus(_actionData), bulletMaterialName, damageMultiplier, getBuffActions(_actionData), itemActionDataRanged.attackDetails, ActionExp, ActionExpBonusMultiplier, null, null, ItemActionAttack.EnumAttackMode.RealNoHarvesting);
             if (bSupportHarvesting)
             {
                 GameUtils.HarvestOnAttack(_actionData, null);
@@ -775,26 +775,26 @@ public class ItemActionRanged : ItemActionAttack
     protected override float getDismembermentBaseChance(ItemActionData _actionData)
     {
         float num = base.getDismembermentBaseChance(_actionData);
-        ItemValue item = ItemClass.GetItem(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]);
-        num += AttributeBase.GetVal<AttributeDismembermentBaseChance>(item);
+        ItemValue ammoItem = ItemClass.GetItem(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]);
+        num += AttributeBase.GetVal<AttributeDismembermentBaseChance>(ammoItem);
         return num;
     }
 
     protected override float getDismembermentBonus(ItemActionData _actionData)
     {
         float num = base.getDismembermentBonus(_actionData);
-        ItemValue item = ItemClass.GetItem(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]);
-        num += AttributeBase.GetVal<AttributeDismembermentBonus>(item);
+        ItemValue ammoItem = ItemClass.GetItem(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]);
+        num += AttributeBase.GetVal<AttributeDismembermentBonus>(ammoItem);
         return num;
     }
 
     protected override List<MultiBuffClassAction> getBuffActions(ItemActionData _actionData)
     {
         List<MultiBuffClassAction> list = base.getBuffActions(_actionData);
-        ItemValue item = ItemClass.GetItem(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]);
-        if (ItemClass.GetForId(item.type).HasAttributes)
+        ItemValue ammoItem = ItemClass.GetItem(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]);
+        if (ItemClass.GetForId(ammoItem.type).HasAttributes)
         {
-            MultiBuffClassAction buff = AttributeBase.GetBuff(item);
+            MultiBuffClassAction buff = AttributeBase.GetBuff(ammoItem);
             if (buff != null)
             {
                 list.Add(buff);
@@ -807,16 +807,16 @@ public class ItemActionRanged : ItemActionAttack
     {
         if (ItemClass.GetItemClass(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]).HasAttributes)
         {
-            ItemValue item = ItemClass.GetItem(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]);
+            ItemValue ammoItem = ItemClass.GetItem(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]);
             if (_actionData.invData.item.HasQuality || _actionData.invData.item.HasParts)
             {
-                item.Quality = _actionData.invData.itemValue.Quality;
+                ammoItem.Quality = _actionData.invData.itemValue.Quality;
             }
             else
             {
                 return GetDamageBlock(_actionData.invData.itemValue, _actionData.invData.holdingEntity as EntityPlayer);
             }
-            float num = GetDamageBlock(_actionData.invData.itemValue, _actionData.invData.holdingEntity as EntityPlayer) + getProjectileDamageBlock(item, null);
+            float num = GetDamageBlock(_actionData.invData.itemValue, _actionData.invData.holdingEntity as EntityPlayer) + getProjectileDamageBlock(ammoItem, null);
             if (num < 0f)
             {
                 num = 0f;
@@ -830,16 +830,16 @@ public class ItemActionRanged : ItemActionAttack
     {
         if (ItemClass.GetItemClass(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]).HasAttributes)
         {
-            ItemValue item = ItemClass.GetItem(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]);
+            ItemValue ammoItem = ItemClass.GetItem(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]);
             if (_actionData.invData.item.HasQuality || _actionData.invData.item.HasParts)
             {
-                item.Quality = _actionData.invData.itemValue.Quality;
+                ammoItem.Quality = _actionData.invData.itemValue.Quality;
             }
             else
             {
                 return GetDamageEntity(_actionData.invData.itemValue, _actionData.invData.holdingEntity as EntityPlayer);
             }
-            float num = GetDamageEntity(_actionData.invData.itemValue, _actionData.invData.holdingEntity as EntityPlayer) + getProjectileDamageEntity(item, _actionData.invData.holdingEntity as EntityPlayer);
+            float num = GetDamageEntity(_actionData.invData.itemValue, _actionData.invData.holdingEntity as EntityPlayer) + getProjectileDamageEntity(ammoItem, _actionData.invData.holdingEntity as EntityPlayer);
             if (num < 0f)
             {
                 num = 0f;
@@ -884,9 +884,9 @@ public class ItemActionRanged : ItemActionAttack
     {
         ItemActionDataRanged itemActionDataRanged = (ItemActionDataRanged)_actionData;
         EntityAlive holdingEntity = _actionData.invData.holdingEntity;
-        Vector3 vector = ((!(itemActionDataRanged.muzzle != null)) ? Vector3.zero : itemActionDataRanged.muzzle.forward);
-        Vector3 lookVector = holdingEntity.GetLookVector(vector);
-        Vector3 vector2 = ((!(itemActionDataRanged.muzzle != null)) ? Vector3.zero : itemActionDataRanged.muzzle.position);
+        Vector3 muzzleForward = ((!(itemActionDataRanged.muzzle != null)) ? Vector3.zero : itemActionDataRanged.muzzle.forward);
+        Vector3 lookVector = holdingEntity.GetLookVector(muzzleForward);
+        Vector3 shotStart = ((!(itemActionDataRanged.muzzle != null)) ? Vector3.zero : itemActionDataRanged.muzzle.position);
         float rayCountSpread = RaysSpread;
         if (MagazineItemRayCount != null && _actionData.invData.itemValue.SelectedAmmoTypeIndex < MagazineItemSpread.Length)
         {
@@ -898,26 +898,26 @@ public class ItemActionRanged : ItemActionAttack
             float offsetPosition = getOffsetPosition(_actionData.invData.itemValue, _isAimingGun: false);
             if (rayCountSpread != 0f)
             {
-                vector2 = entityPlayerLocal.GetCrosshairPosition3D(0f, offsetPosition, vector2);
-                lookVector = entityPlayerLocal.GetShotStartPositionRandom(0.01f, offsetPosition, vector2) + (1f - rayCountSpread) * lookVector.normalized - vector2;
+                shotStart = entityPlayerLocal.GetCrosshairPosition3D(0f, offsetPosition, shotStart);
+                lookVector = entityPlayerLocal.GetShotStartPositionRandom(0.01f, offsetPosition, shotStart) + (1f - rayCountSpread) * lookVector.normalized - shotStart;
             }
             else if (!_actionData.invData.holdingEntity.AimingGun)
             {
-                vector2 = entityPlayerLocal.GetShotStartPositionRandom(0.01f, offsetPosition, vector2);
+                shotStart = entityPlayerLocal.GetShotStartPositionRandom(0.01f, offsetPosition, shotStart);
             }
             else
             {
-                vector2 = entityPlayerLocal.GetCrosshairPosition3D(0f, offsetPosition, vector2);
+                shotStart = entityPlayerLocal.GetCrosshairPosition3D(0f, offsetPosition, shotStart);
             }
         }
         Range = getRange(_actionData.invData.itemValue);
         int modelLayer = _actionData.invData.holdingEntity.GetModelLayer();
         _actionData.invData.holdingEntity.SetModelLayer(2);
-        Ray ray = new Ray(vector2, lookVector);
+        Ray ray = new Ray(shotStart, lookVector);
         int layerMask = ((hitmaskOverride != 0) ? hitmaskOverride : 8);
-        bool num = Voxel.Raycast(_actionData.invData.world, ray, Range, -1486853, layerMask, 0f);
+        bool hit = Voxel.Raycast(_actionData.invData.world, ray, Range, -1486853, layerMask, 0f);
         _actionData.invData.holdingEntity.SetModelLayer(modelLayer);
-        if (num)
+        if (hit)
         {
             WorldRayHitInfo worldRayHitInfo = Voxel.voxelRayHitInfo.Clone();
             return worldRayHitInfo;
