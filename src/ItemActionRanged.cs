@@ -124,7 +124,7 @@ public class ItemActionRanged : ItemActionAttack
         {
             return true;
         }
-        if (Time.time - itemActionDataRanged.m_LastShotTime < (float)(Delay + 0.1f))
+        if (Time.time - itemActionDataRanged.m_LastShotTime < (Delay + 0.1f))
         {
             return true;
         }
@@ -397,7 +397,7 @@ public class ItemActionRanged : ItemActionAttack
                 }
             }
         }
-        if (itemActionDataRanged.m_LastShotTime > 0f && Time.time > itemActionDataRanged.m_LastShotTime + (float)Delay * 2f)
+        if (itemActionDataRanged.m_LastShotTime > 0f && Time.time > itemActionDataRanged.m_LastShotTime + Delay * 2f)
         {
             stopFiring(itemActionDataRanged, _actionData.indexInEntityOfAction);
         }
@@ -465,8 +465,7 @@ public class ItemActionRanged : ItemActionAttack
 
     public override bool IsAimingGunPossible(ItemActionData _actionData)
     {
-        ItemActionDataRanged itemActionDataRanged = (ItemActionDataRanged)_actionData;
-        return itemActionDataRanged.needReloadingTime <= 0f;
+        return ((ItemActionDataRanged)_actionData).needReloadingTime <= 0f;
     }
 
     public override EnumCameraShake GetCameraShakeType(ItemActionData _actionData)
@@ -628,7 +627,7 @@ public class ItemActionRanged : ItemActionAttack
         }
         bool bReleased = itemActionDataRanged.bReleased;
         itemActionDataRanged.bReleased = false;
-        if (itemActionDataRanged.needReloadingTime > 0f || Time.time - itemActionDataRanged.m_LastShotTime < (float)Delay)
+        if (itemActionDataRanged.needReloadingTime > 0f || Time.time - itemActionDataRanged.m_LastShotTime < Delay)
         {
             return;
         }
@@ -919,8 +918,7 @@ public class ItemActionRanged : ItemActionAttack
         _actionData.invData.holdingEntity.SetModelLayer(modelLayer);
         if (hit)
         {
-            WorldRayHitInfo worldRayHitInfo = Voxel.voxelRayHitInfo.Clone();
-            return worldRayHitInfo;
+            return Voxel.voxelRayHitInfo.Clone();
         }
         return null;
     }
