@@ -50,7 +50,7 @@ public class GUIWindowSelectSpawnData : GUIWindowNGUI, INGuiButtonOnClick
 		{
 			return;
 		}
-		if (GameStats.GetInt(EnumGameStats.GameState) == 2)
+		if (GameStats.GetInt(EnumGameStats.GameState) == (int)EnumGameState.Game)
 		{
 			windowManager.Close(this);
 			return;

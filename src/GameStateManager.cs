@@ -137,7 +137,7 @@ public class GameStateManager
 				}
 			}
 
-			if (GameTimer.Instance.ticks % 20 == 0)
+			if (GameTimer.Instance.ticks % GameTimer.cTicksPerSecond == 0)
 			{
 				int enemyCount = 0, animalCount = 0;
 				for (int i = gameManager.World.Entities.list.Count-1; i >= 0; i--)

@@ -762,7 +762,7 @@ public class ItemActionRanged : ItemActionAttack
             {
                 weaponCondition = (float)(itemValue.MaxUseTimes - itemValue.UseTimes) / (float)itemValue.MaxUseTimes;
             }
-            ItemActionAttack.Hit(itemActionDataRanged.invData.world, worldRayHitInfo, itemActionDataRanged.invData.holdingEntity.entityId, (DamageType != 0) ? DamageType : EnumDamageSourceType.Bullet, getDamageBlock(_actionData), getDamageEntity(_actionData), 1f, weaponCondition, _actionData.invData.item.CritChance.Value, getDismembermentBaseChance(_actionData), getDismembermentBonus(_actionData), bulletMaterialName, damageMultiplier, getBuffActions(_actionData), itemActionDataRanged.attackDetails, ActionExp, ActionExpBonusMultiplier, null, null, ItemActionAttack.EnumAttackMode.RealNoHarvesting);
+            ItemActionAttack.Hit(itemActionDataRanged.invData.world, worldRayHitInfo, itemActionDataRanged.invData.holdingEntity.entityId, (DamageType != EnumDamageSourceType.Undef) ? DamageType : EnumDamageSourceType.Bullet, getDamageBlock(_actionData), getDamageEntity(_actionData), 1f, weaponCondition, _actionData.invData.item.CritChance.Value, getDismembermentBaseChance(_actionData), getDismembermentBonus(_actionData), bulletMaterialName, damageMultiplier, getBuffActions(_actionData), itemActionDataRanged.attackDetails, ActionExp, ActionExpBonusMultiplier, null, null, ItemActionAttack.EnumAttackMode.RealNoHarvesting);
             if (bSupportHarvesting)
             {
                 GameUtils.HarvestOnAttack(_actionData, null);

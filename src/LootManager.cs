@@ -75,7 +75,7 @@ public class LootManager
                         entityPlayer.Skills.ModifyValue(Skill.Effects.LootQuality, ref value, skill);
                         // Adjusted quality is clamped to 1..600 and then truncated, so 650.7
                         // becomes 600 and 42.9 becomes 42.
-                        itemValue.Quality = (int)Mathf.Clamp(value, 1f, 600f);
+                        itemValue.Quality = (int)Mathf.Clamp(value, 1f, AttributeBase.MAX_QUALITY);
                     }
                     else
                     {
@@ -83,7 +83,7 @@ public class LootManager
                         {
                             float value = (float)itemValue.Parts[j].Quality;
                             entityPlayer.Skills.ModifyValue(Skill.Effects.LootQuality, ref value, skill);
-                            itemValue.Parts[j].Quality = (int)Mathf.Clamp(value, 1f, 600f);
+                            itemValue.Parts[j].Quality = (int)Mathf.Clamp(value, 1f, AttributeBase.MAX_QUALITY);
                         }
                     }
                 }

@@ -121,7 +121,7 @@ public class MultiBuffAction {
             return;
 
         var source = EnumDamageSourceType.Undef;
-        for (int i = 0; i < 13; ++i) {
+        for (int i = 0; i < (int)EnumBuffCategory.Count; ++i) {
             if (((1 << i) & (int)self.CategoryFlags) == 0)
                 continue;
 

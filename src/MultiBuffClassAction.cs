@@ -71,13 +71,13 @@ public class MultiBuffClassAction {
             var instigator = (EntityAlive)(entity.world.GetEntity(instigatorId));
 
             if (instigator is EntityPlayer && entity is EntityPlayer) {
-                if (GameStats.GetInt(EnumGameStats.PlayerKillingMode) == 2) {
+                if (GameStats.GetInt(EnumGameStats.PlayerKillingMode) == (int)EnumPlayerKillingMode.KillStrangersOnly) {
                     if ((entity as EntityPlayer).IsFriendsWith(instigator as EntityPlayer))
                         return false;
-                }else if (GameStats.GetInt(EnumGameStats.PlayerKillingMode) == 1) {
+                }else if (GameStats.GetInt(EnumGameStats.PlayerKillingMode) == (int)EnumPlayerKillingMode.KillAlliesOnly) {
                     if (!(entity as EntityPlayer).IsFriendsWith(instigator as EntityPlayer))
                         return false;
-                }else if (GameStats.GetInt(EnumGameStats.PlayerKillingMode) == 0) {
+                }else if (GameStats.GetInt(EnumGameStats.PlayerKillingMode) == (int)EnumPlayerKillingMode.NoKilling) {
                     return false;
                 }
             }
