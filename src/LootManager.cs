@@ -31,45 +31,45 @@ public class LootManager
         }
         // The container is marked touched even when it already holds items, so a container found
         // non-empty is never filled later.
-        bool flag = _tileEntity.IsEmpty();
+        bool wasEmpty = _tileEntity.IsEmpty();
         _tileEntity.bTouched = true;
         _tileEntity.worldTimeTouched = this.world.GetWorldTime();
-        if (!flag)
+        if (!wasEmpty)
         {
             return;
         }
         // Quality fraction in 0..1: -1 gives a random value, a player gives level over max level
         // (level 25 of 100 is 0.25), replaced by the hidden_LootQuality skill ratio when present
         // (3 of 5 is 0.6), and any other entity keeps 1.
-        float num = 1f;
+        float quality = 1f;
         Skill skill = null;
         if (_entityIdThatOpenedIt == -1)
         {
-            num = UnityEngine.Random.Range(0f, 1f);
+            quality = UnityEngine.Random.Range(0f, 1f);
         }
         else if (this.world.GetEntity(_entityIdThatOpenedIt) is EntityPlayer)
         {
             EntityPlayer entityPlayer = (EntityPlayer)this.world.GetEntity(_entityIdThatOpenedIt);
-            num = (float)entityPlayer.GetLevel() / (float)Progression.MaxLevel;
+            quality = (float)entityPlayer.GetLevel() / (float)Progression.MaxLevel;
             skill = entityPlayer.Skills.GetSkillByName("hidden_LootQuality");
             if (skill != null)
             {
-                num = (float)skill.Level / (float)skill.MaxLevel;
+                quality = (float)skill.Level / (float)skill.MaxLevel;
             }
         }
-        ItemStack[] array = LootContainer.lootList[_tileEntity.lootListIndex].Spawn(_tileEntity.items.Length, num, 0f);
+        ItemStack[] loot = LootContainer.lootList[_tileEntity.lootListIndex].Spawn(_tileEntity.items.Length, quality, 0f);
         // Bounded by both lengths in case Spawn returns more or fewer stacks than there are slots.
-        for (int i = 0; i < array.Length && i < _tileEntity.items.Length; i++)
+        for (int i = 0; i < loot.Length && i < _tileEntity.items.Length; i++)
         {
-            _tileEntity.items[i] = array[i].Clone();
+            _tileEntity.items[i] = loot[i].Clone();
             if (this.world.GetEntity(_entityIdThatOpenedIt) is EntityPlayer)
             {
                 EntityPlayer entityPlayer = (EntityPlayer)this.world.GetEntity(_entityIdThatOpenedIt);
                 ItemValue itemValue = _tileEntity.items[i].itemValue.Clone();
                 if (itemValue.HasQuality)
                 {
-                    ItemClass forId = ItemClass.GetForId(itemValue.type);
-                    if (!forId.HasParts || forId == null)
+                    ItemClass itemClass = ItemClass.GetForId(itemValue.type);
+                    if (!itemClass.HasParts || itemClass == null)
                     {
                         float value = (float)itemValue.Quality;
                         entityPlayer.Skills.ModifyValue(Skill.Effects.LootQuality, ref value, skill);
