@@ -72,18 +72,18 @@ public class Mod
             return null;
         }
 
-        var mis = ModInfoLoader.ParseXml(configFile, File.ReadAllText(configFile), true, false);
+        var modInfos = ModInfoLoader.ParseXml(configFile, File.ReadAllText(configFile), true, false);
 
         // Zero entries and more than one entry both count as malformed.
-        if (mis.Count != 1)
+        if (modInfos.Count != 1)
         {
             Log.Warning($"Mod in folder {folderName} has a malformed XML/ModInfo.xml, skipping...");
             return null;
         }
 
-        var mi = mis[0];
+        var modInfo = modInfos[0];
 
-        if (string.IsNullOrEmpty(mi.Name.Value))
+        if (string.IsNullOrEmpty(modInfo.Name.Value))
         {
             Log.Warning($"Mod in folder {folderName} is missing a name, skipping...");
             return null;
@@ -91,25 +91,25 @@ public class Mod
 
         // Checked against mods already registered, so when two folders declare the same name the
         // one LoadMods reaches first wins.
-        if (ModManager.ModLoaded(mi.Name.Value))
+        if (ModManager.ModLoaded(modInfo.Name.Value))
         {
             Log.Warning($"Mod in folder {folderName} has a duplicate named mod, skipping...");
             return null;
         }
 
-        var m = new Mod
+        var mod = new Mod
         {
             Path = _path,
             FolderName = folderName,
-            ModInfo = mi
+            ModInfo = modInfo
         };
 
-        if (!m.LoadCode())
+        if (!mod.LoadCode())
             return null;
 
         // Version is optional; without one the log shows '?'.
-        Log.Out($"Mod {m.ModInfo.Name.Value} version {(m.ModInfo.Version == null ? "?" : m.ModInfo.Version.Value)} loaded successfully.");
-        return m;
+        Log.Out($"Mod {mod.ModInfo.Name.Value} version {(mod.ModInfo.Version == null ? "?" : mod.ModInfo.Version.Value)} loaded successfully.");
+        return mod;
     }
     private bool LoadCode()
 	{
