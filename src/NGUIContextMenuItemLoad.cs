@@ -20,22 +20,22 @@ public class NGUIContextMenuItemLoad : ContextMenuItem
             return true;
 
         EntityPlayerLocal localPlayer = GameManager.Instance.World.GetLocalPlayer();
-		ItemClass forId = ItemClass.GetForId (contextMenuManager.GetItemStack ().itemValue.type);
+		ItemClass itemClass = ItemClass.GetForId (contextMenuManager.GetItemStack ().itemValue.type);
 		ItemStack controlStack = contextMenuManager.GetItemStack ();
 		int selectedAmmoIndex = controlStack.itemValue.SelectedAmmoTypeIndex;
-		for (int i = 0; i < forId.Actions.Length; i++) 
+		for (int i = 0; i < itemClass.Actions.Length; i++) 
 		{
-			if (forId.Actions [i] is ItemActionRanged) 
+			if (itemClass.Actions [i] is ItemActionRanged) 
 			{
 				string curAmmoName = ItemClass.GetForId ((int)metaData.metaData1).Name;
-				string[] magTypes = (forId.Actions [i] as ItemActionRanged).MagazineItemNames;
+				string[] magTypes = (itemClass.Actions [i] as ItemActionRanged).MagazineItemNames;
 				for (int j = 0; j < magTypes.Length; j++) 
 				{
 					if (magTypes[j].Trim () == curAmmoName) 
 					{
 						this.contextMenuManager.GetItemContainer ().grid.SetItemInSlot (this.contextMenuManager.GetItemContainer ().Index, ItemStack.Empty.Clone ());
 						this.contextMenuManager.GetItemContainer ().grid.UpdateContent ();
-						(forId.Actions [i] as ItemActionRanged).SetAmmoType (localPlayer, ref controlStack.itemValue, selectedAmmoIndex, j);
+						(itemClass.Actions [i] as ItemActionRanged).SetAmmoType (localPlayer, ref controlStack.itemValue, selectedAmmoIndex, j);
 						this.contextMenuManager.GetItemContainer ().grid.SetItemInSlot (this.contextMenuManager.GetItemContainer ().Index, controlStack);
 						this.contextMenuManager.GetItemContainer ().grid.UpdateContent ();
 						break;
