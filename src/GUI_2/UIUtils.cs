@@ -12,27 +12,27 @@ namespace GUI_2
 	{
 		public static string GetKeybindString(InControl.PlayerAction _action)
 		{
-			var pb = new System.Text.StringBuilder("");
+			var bindingName = new System.Text.StringBuilder("");
 			if (_action != null)
 			{
 				// True when the last input came from a device binding; only bindings of that same
 				// source kind are accepted.
-				bool kbPreferred = (_action.Owner.LastInputType == InControl.BindingSourceType.DeviceBindingSource);
+				bool devicePreferred = (_action.Owner.LastInputType == InControl.BindingSourceType.DeviceBindingSource);
 				var bindings = _action.Bindings;
 				foreach (var item in bindings)
 				{
 					if (item.BoundTo != null)
 					{
-						if (kbPreferred == (item.BindingSourceType == InControl.BindingSourceType.DeviceBindingSource))
+						if (devicePreferred == (item.BindingSourceType == InControl.BindingSourceType.DeviceBindingSource))
 						{
-							pb.Remove(0, pb.Length);
-							pb.Append(item.Name.Trim());
+							bindingName.Remove(0, bindingName.Length);
+							bindingName.Append(item.Name.Trim());
 							break;
 						}
 					}
 				}
 			}
-			return addBrackets(pb.ToString());
+			return addBrackets(bindingName.ToString());
 		}
 
 		static string addBrackets(string name)
