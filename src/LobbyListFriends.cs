@@ -82,8 +82,8 @@ public class LobbyListFriends : ServerListsInterface
 		CSteamID steamIDLobby = new CSteamID(val.m_ulSteamIDLobby);
 		if (val.m_bSuccess != 0)
 		{
-			var GameServerInfo = new GameServerInfo();
-			GameServerInfo.IsLobby = true;
+			var serverInfo = new GameServerInfo();
+			serverInfo.IsLobby = true;
 			int lobbyDataCount = SteamMatchmaking.GetLobbyDataCount(steamIDLobby);
 			for (int i = 0; i < lobbyDataCount; i++)
 			{
@@ -91,17 +91,17 @@ public class LobbyListFriends : ServerListsInterface
 				const int valueBufferSize = 200;
 				// Keys are read into a 100-character buffer and values into a 200-character
 				// buffer; each pair that is read is passed to Parse.
-				bool lobbyDataByIndex = SteamMatchmaking.GetLobbyDataByIndex(steamIDLobby, i, out var stringValue, keyBufferSize, out var pchValue, valueBufferSize);
+				bool lobbyDataByIndex = SteamMatchmaking.GetLobbyDataByIndex(steamIDLobby, i, out var key, keyBufferSize, out var value, valueBufferSize);
 				if (lobbyDataByIndex)
 				{
-					GameServerInfo.Parse(stringValue, pchValue);
+					serverInfo.Parse(key, value);
 				}
 			}
 			// Setting this after the loop leaves it true whatever Parse did.
-			GameServerInfo.IsFriends = true;
+			serverInfo.IsFriends = true;
 			if (m_serverFound != null)
 			{
-				m_serverFound(GameServerInfo, ServerListSource.Friends);
+				m_serverFound(serverInfo, ServerListSource.Friends);
 			}
 		}
 		// The walk advances only when a reply arrives, so at most one lobby request is

@@ -92,24 +92,24 @@ public class LobbyListInternet : ServerListsInterface
 			for (int i = 0; (long)i < (long)(ulong)val.m_nLobbiesMatching; i++)
 			{
 				CSteamID lobbyByIndex = SteamMatchmaking.GetLobbyByIndex(i);
-				var GameServerInfo = new GameServerInfo();
-				GameServerInfo.IsLobby = true;
+				var serverInfo = new GameServerInfo();
+				serverInfo.IsLobby = true;
 				int lobbyDataCount = SteamMatchmaking.GetLobbyDataCount(lobbyByIndex);
 				for (int j = 0; j < lobbyDataCount; j++)
 				{
 					const int keyBufferSize = 100;
 					const int valueBufferSize = 200;
-					bool lobbyDataByIndex = SteamMatchmaking.GetLobbyDataByIndex(lobbyByIndex, j, out var stringValue, keyBufferSize, out var pchValue, valueBufferSize);
+					bool lobbyDataByIndex = SteamMatchmaking.GetLobbyDataByIndex(lobbyByIndex, j, out var key, keyBufferSize, out var value, valueBufferSize);
 					if (lobbyDataByIndex)
 					{
-						GameServerInfo.Parse(stringValue, pchValue);
+						serverInfo.Parse(key, value);
 					}
 				}
 				// The callback is checked on each lobby, because it can be cleared while results
 				// are still being handled.
 				if (m_serverFound != null)
 				{
-					m_serverFound(GameServerInfo, ServerListSource.Internet);
+					m_serverFound(serverInfo, ServerListSource.Internet);
 				}
 			}
 		}
