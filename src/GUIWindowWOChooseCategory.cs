@@ -18,8 +18,7 @@ public abstract class GUIWindowWOChooseCategory : GUIWindow {
             if(item.callback == null) {
                 continue;
             }
-            var value = item.callback.OnSelectionBoxIsAvailable(item.name, getProp());
-            if (!value) {
+            if (!item.callback.OnSelectionBoxIsAvailable(item.name, getProp())) {
                 continue;
             }
             GUILayout.BeginHorizontal();
@@ -38,8 +37,7 @@ public abstract class GUIWindowWOChooseCategory : GUIWindow {
         int num = 0;
         foreach (var item in SelectionBoxManager.Instance.GetCategories().Values) {
             if (item.callback != null) {
-                var value = item.callback.OnSelectionBoxIsAvailable(item.name, getProp());
-                if (value) {
+                if (item.callback.OnSelectionBoxIsAvailable(item.name, getProp())) {
                     num++;
                 }
             }

@@ -29,9 +29,8 @@ public class GUIWindowWOChooseEditProperties : GUIWindowWOChooseCategory {
             foreach (var item in SelectionBoxManager.Instance.GetCategories().Values) {
                 if (item.name.Equals(cat)) {
                     if (item.callback != null) {
-                        var value = item.callback.OnSelectionBoxIsAvailable(item.name,
-                            EnumSelectionBoxAvailabilities.CanShowProperties);
-                        if (value) {
+                        if (item.callback.OnSelectionBoxIsAvailable(item.name,
+                            EnumSelectionBoxAvailabilities.CanShowProperties)) {
                             // close this window and show the properties of the selected item directly.
                             windowManager.Close(this);
                             item.callback.OnSelectionBoxShowProperties(true, windowManager);

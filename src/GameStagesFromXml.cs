@@ -79,8 +79,7 @@ public class GameStagesFromXml
             {
                 maxAliveTime = ulong.Parse(_elemSpawn.GetAttribute("days"));
             }
-            GameStageDefinition.Spawn item = new GameStageDefinition.Spawn(attribute, count, interval, minScaled, maxAliveTime);
-            _stage.AddSpawn(item);
+            _stage.AddSpawn(new GameStageDefinition.Spawn(attribute, count, interval, minScaled, maxAliveTime));
         }
         else
         {

@@ -138,8 +138,7 @@ public static class LoadManager {
 			return true;
 		}
 		public void LoadSync() {
-			Exception e = new Exception("TaskCoroutine does not support blocking Load");
-			throw e;
+			throw new Exception("TaskCoroutine does not support blocking Load");
 		}
 		public void Update() {			
 			// Advances the enumerator one step per frame. For example, a coroutine with two yields

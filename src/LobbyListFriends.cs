@@ -91,8 +91,7 @@ public class LobbyListFriends : ServerListsInterface
 				const int valueBufferSize = 200;
 				// Keys are read into a 100-character buffer and values into a 200-character
 				// buffer; each pair that is read is passed to Parse.
-				bool lobbyDataByIndex = SteamMatchmaking.GetLobbyDataByIndex(steamIDLobby, i, out var key, keyBufferSize, out var value, valueBufferSize);
-				if (lobbyDataByIndex)
+				if (SteamMatchmaking.GetLobbyDataByIndex(steamIDLobby, i, out var key, keyBufferSize, out var value, valueBufferSize))
 				{
 					serverInfo.Parse(key, value);
 				}

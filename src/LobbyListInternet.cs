@@ -99,8 +99,7 @@ public class LobbyListInternet : ServerListsInterface
 				{
 					const int keyBufferSize = 100;
 					const int valueBufferSize = 200;
-					bool lobbyDataByIndex = SteamMatchmaking.GetLobbyDataByIndex(lobbyByIndex, j, out var key, keyBufferSize, out var value, valueBufferSize);
-					if (lobbyDataByIndex)
+					if (SteamMatchmaking.GetLobbyDataByIndex(lobbyByIndex, j, out var key, keyBufferSize, out var value, valueBufferSize))
 					{
 						serverInfo.Parse(key, value);
 					}

@@ -493,8 +493,7 @@ public class MonoGameOptionRow : MonoBehaviour
 
 	public void OnInputDelegate()
 	{
-		string text = UIInput.current.value;
-		OnInput(text);
+		OnInput(UIInput.current.value);
 	}
 
 	protected void OnInput(string text)

@@ -52,8 +52,7 @@ public class NGUIContextMenuItemCountAction : ContextMenuItem
 
 		if ((Event.current.type == EventType.keyDown && (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))) || (Event.current.type == EventType.mouseDown && Input.GetMouseButtonDown(2)))
 		{
-			bool _close = this.ExecuteAction();
-			this.hasExecuted = _close;
+			this.hasExecuted = this.ExecuteAction();
 		}
 	}
 
