@@ -50,7 +50,7 @@ public class GUIWindowWOPropsStartPoint : GUIWindow {
         GUILayout.Space(20);
         GUILayout.Label("Heading: " + sp.spawnPosition.heading + " facing " + heading2direction(sp.spawnPosition.heading) + " Degree", GUILayout.Width(180f));
         GUILayout.Space(5);
-        sp.spawnPosition.heading = (int)GUILayout.HorizontalSlider((float)sp.spawnPosition.heading, 0, 359, GUILayout.Width(350f));
+        sp.spawnPosition.heading = (int)GUILayout.HorizontalSlider(sp.spawnPosition.heading, 0, 359, GUILayout.Width(350f));
         string cat, name;
         if (SelectionBoxManager.Instance.GetSelected(out cat, out name)) {
             SelectionBoxManager.Instance.SetFacingDirection(cat, name, sp.spawnPosition.heading);

@@ -209,7 +209,7 @@ public class GameStats
             switch (info.m_eType)
             {
                 case EnumGSType.eFloat:
-                    _write.Write((float)GetFloat(info.m_eProperty));
+                    _write.Write(GetFloat(info.m_eProperty));
                     break;
                 case EnumGSType.eInteger:
                     _write.Write(GetInt(info.m_eProperty));

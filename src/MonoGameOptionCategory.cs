@@ -119,7 +119,7 @@ public partial class MonoGameOptionCategory : MonoBehaviour , INGuiButtonOnClick
         if (parentGameOptionPanel == null)
             parentGameOptionPanel = _parentPanel;
 
-        GameObject goGameOption = (GameObject)Instantiate(GameOptionItemPrefab);
+        GameObject goGameOption = Instantiate(GameOptionItemPrefab);
         goGameOption.transform.parent = uiGrid.transform;
         goGameOption.transform.localPosition = Vector3.zero;
         goGameOption.transform.localRotation = Quaternion.identity;

@@ -102,7 +102,7 @@ public class MonoScrollingDropdown : MonoBehaviour
 			Initialize();
 		}
 		
-		GameObject go = (GameObject)GameObject.Instantiate(ListItem);		
+		GameObject go = GameObject.Instantiate(ListItem);		
 		go.name = _text;
 		go.transform.parent = grid.transform;
 		// Placed at z -1 before the grid repositions it.

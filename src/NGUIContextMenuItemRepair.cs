@@ -21,7 +21,7 @@ public class NGUIContextMenuItemRepair : ContextMenuItem
 			{
 				for (int i = 0; i < iClass.RepairTools.Length; i++) 
 				{
-					ItemClass repairItemClass = (ItemClass)ItemClass.GetItemClass (iClass.RepairTools[i].Value);
+					ItemClass repairItemClass = ItemClass.GetItemClass (iClass.RepairTools[i].Value);
 					if (repairItemClass != null) 
 					{
 						repairItemClasses.Add (repairItemClass);
