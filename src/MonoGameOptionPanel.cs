@@ -65,9 +65,9 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
   }
 
   private struct SaveGameFolder {
-    public string Folder;
-    public string SaveName;
-    public string Difficulty;
+    public string GameName;
+    public string WorldName;
+    public string GameModeName;
     public DateTime Time;
     public bool IsLegacySave;
   }
@@ -92,7 +92,7 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
   private int CurrentPage;
   private EnumGamePrefs[] CurrentSupportedPrefs;
   private string lastLevelSelect = string.Empty;
-  private readonly int PageSize = 1;
+  private readonly int PageCount = 1;
   private float updateTimer;
 
   protected void Awake() {
@@ -241,7 +241,7 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
   }
 
   public void NextPage() {
-    if (CurrentPage + 1 < PageSize) {
+    if (CurrentPage + 1 < PageCount) {
       ++CurrentPage;
     }
     ChangePage();
@@ -297,7 +297,7 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
 
   private void ChangePage() {
     // Change the display text of our page panel
-    PageCounterLabel.text = string.Format("Page {0} of {1}", (CurrentPage + 1), PageSize);
+    PageCounterLabel.text = string.Format("Page {0} of {1}", (CurrentPage + 1), PageCount);
     // Hide all panels since we're changing the page
     GameOptionPanel.gameObject.SetActive(false);
 
@@ -329,7 +329,7 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
     bool isValidName = gameName.Trim().Length > 0;
 
     // Check if the game name is not the reserved name
-    bool isNotEmptyString = !gameName.Equals("NoGameName");
+    bool isNotReservedName = !gameName.Equals("NoGameName");
 
     // Check if there are not existing saved games
     bool isUnique = !File.Exists(Utils.GetGameDir("Saves") + "/" + gameLevel + "/" + gameName + "/main.ttw");
@@ -347,7 +347,7 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
     // Show duplicate title text if any condition failed
     if (!isValidName) {
       duplicateTitle.text = Localization.Get("GameNameInvalid", string.Empty);
-    } else if (!isNotEmptyString) {
+    } else if (!isNotReservedName) {
       duplicateTitle.text = Localization.Get("GameNameReserved", string.Empty);
     } else if (IsNewGameScreen && !isUnique) {
       duplicateTitle.text = Localization.Get("GameNameDuplicate", string.Empty);
@@ -357,7 +357,7 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
       duplicateTitle.text = "Filename has invalid characters";
     }
     // Only check if its valid if its valid.
-    bool flag = (isValidName && isNotEmptyString && (IsNewGameScreen ? isUnique : isSaveGame) && !hasInvalidChars);
+    bool flag = (isValidName && isNotReservedName && (IsNewGameScreen ? isUnique : isSaveGame) && !hasInvalidChars);
     // If its NOT valid, we want to show this field, otherwise we want to show the [world] selection text
     DuplicateGameName.gameObject.SetActive(!flag);
     MultiGameOption.gameObject.SetActive(flag);
@@ -550,9 +550,9 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
                 text3 = Localization.Get("GameModeUnknown", string.Empty);
               }
               SaveGameFolder saveGameFolder = default(SaveGameFolder);
-              saveGameFolder.Folder = directoryInfo4.Name;
-              saveGameFolder.SaveName = di.Name;
-              saveGameFolder.Difficulty = text3;
+              saveGameFolder.GameName = directoryInfo4.Name;
+              saveGameFolder.WorldName = di.Name;
+              saveGameFolder.GameModeName = text3;
               saveGameFolder.Time = File.GetLastWriteTimeUtc(text2);
               saveGameFolder.IsLegacySave = isLegacySave;
               SaveGames.Add(saveGameFolder);
@@ -592,9 +592,9 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
                   text3 = Localization.Get("GameModeUnknown", string.Empty);
                 }
                 SaveGameFolder saveGameFolder = default(SaveGameFolder);
-                saveGameFolder.Folder = directoryInfo4.Name;
-                saveGameFolder.SaveName = di.Name;
-                saveGameFolder.Difficulty = text3;
+                saveGameFolder.GameName = directoryInfo4.Name;
+                saveGameFolder.WorldName = di.Name;
+                saveGameFolder.GameModeName = text3;
                 saveGameFolder.Time = File.GetLastWriteTimeUtc(text2);
                 saveGameFolder.IsLegacySave = false;
                 SaveGames.Add(saveGameFolder);
@@ -624,13 +624,13 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
       SaveGameRowMono saveGameRowMono = gameObject.GetComponent<SaveGameRowMono>();
 
       //This is the selection order of columns in the spawned ListView
-      saveGameRowMono.SetData(list[i].Folder, list[i].Time.ToShortDateString(), list[i].SaveName, list[i].Time.ToShortTimeString(), list[i].Difficulty, list[i].IsLegacySave);
+      saveGameRowMono.SetData(list[i].GameName, list[i].Time.ToShortDateString(), list[i].WorldName, list[i].Time.ToShortTimeString(), list[i].GameModeName, list[i].IsLegacySave);
 
       if (i == 0) {
         string[] saveInfo = {
-          list[i].Folder,
-          list[i].SaveName,
-          list[i].Difficulty,
+          list[i].GameName,
+          list[i].WorldName,
+          list[i].GameModeName,
           list[i].IsLegacySave.ToString(),
         };
 
