@@ -279,9 +279,9 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
       if (modeIndex > -1) {
         // Fetch supported game options from game mode
         object[,] supportedGamePrefsInfo = GameModes[modeIndex].GetSupportedGamePrefsInfo();
-        int num = supportedGamePrefsInfo.GetLength(0);
-        CurrentSupportedPrefs = new EnumGamePrefs[num];
-        for (int i = 0; i < num; i++) {
+        int prefCount = supportedGamePrefsInfo.GetLength(0);
+        CurrentSupportedPrefs = new EnumGamePrefs[prefCount];
+        for (int i = 0; i < prefCount; i++) {
           CurrentSupportedPrefs[i] = (EnumGamePrefs)(int)supportedGamePrefsInfo[i, 0];
         }
         // Store current game mode and refresh content
@@ -303,10 +303,10 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
 
     if (GameOptionCategories != null) {
       // Clean up and remove ALL categories
-      foreach (var GameOptionCategory in GameOptionCategories.Values) {
-        if (GameOptionCategory != null) {
-          if (GameOptionCategory.gameObject != null) {
-            Destroy(GameOptionCategory.gameObject);
+      foreach (var category in GameOptionCategories.Values) {
+        if (category != null) {
+          if (category.gameObject != null) {
+            Destroy(category.gameObject);
           }
         }
       }
@@ -357,11 +357,11 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
       duplicateTitle.text = "Filename has invalid characters";
     }
     // Only check if its valid if its valid.
-    bool flag = (isValidName && isNotReservedName && (IsNewGameScreen ? isUnique : isSaveGame) && !hasInvalidChars);
+    bool isValid = (isValidName && isNotReservedName && (IsNewGameScreen ? isUnique : isSaveGame) && !hasInvalidChars);
     // If its NOT valid, we want to show this field, otherwise we want to show the [world] selection text
-    DuplicateGameName.gameObject.SetActive(!flag);
-    MultiGameOption.gameObject.SetActive(flag);
-    return flag;
+    DuplicateGameName.gameObject.SetActive(!isValid);
+    MultiGameOption.gameObject.SetActive(isValid);
+    return isValid;
   }
 
   public void ToggleLevelList() {
@@ -395,15 +395,15 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
             Transform newBackground = LevelList.Find(GamePrefs.GetString(EnumGamePrefs.GameWorld));
 
             if (levelBackground != null) {
-              Transform findChild = levelBackground.FindChild("SelectionGlow");
-              if (findChild != null) {
-                findChild.GetComponent<UISprite>().color = new Color(1f, 1f, 1f, 0f);
+              Transform oldGlow = levelBackground.FindChild("SelectionGlow");
+              if (oldGlow != null) {
+                oldGlow.GetComponent<UISprite>().color = new Color(1f, 1f, 1f, 0f);
               }
             }
             if (newBackground != null) {
-              Transform transform2 = newBackground.FindChild("SelectionGlow");
-              if (!transform2.Equals(null)) {
-                transform2.GetComponent<UISprite>().color = new Color(1f, 1f, 1f, 1f);
+              Transform newGlow = newBackground.FindChild("SelectionGlow");
+              if (!newGlow.Equals(null)) {
+                newGlow.GetComponent<UISprite>().color = new Color(1f, 1f, 1f, 1f);
               }
             }
             Transform levelListParent = LevelList.parent.parent;
@@ -530,34 +530,34 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
       if (Directory.Exists(text)) {
         List<DirectoryInfo> list = new List<DirectoryInfo>();
         list.AddRange(new DirectoryInfo(text).GetDirectories());
-        DirectoryInfo[] array2 = new DirectoryInfo(text).GetDirectories();
-        foreach (DirectoryInfo directoryInfo4 in array2) {
-          if (directoryInfo4.Name.Contains("dedi")) {
+        DirectoryInfo[] gameDirs = new DirectoryInfo(text).GetDirectories();
+        foreach (DirectoryInfo gameDir in gameDirs) {
+          if (gameDir.Name.Contains("dedi")) {
             continue;
           }
-          string text2 = directoryInfo4.FullName + "/main.ttw";
-          if (File.Exists(text2)) {
+          string worldStateFile = gameDir.FullName + "/main.ttw";
+          if (File.Exists(worldStateFile)) {
             try {
               WorldState worldState = new WorldState();
-              bool success = worldState.Load(text2);
-              string text3 = string.Empty;
+              bool success = worldState.Load(worldStateFile);
+              string gameModeName = string.Empty;
               foreach (GameMode current in GameMode.AvailGameModes) {
                 if (worldState.activeGameMode == current.GetID()) {
-                  text3 = Localization.Get(current.ToString().Replace("GameMode", ""), string.Empty);
+                  gameModeName = Localization.Get(current.ToString().Replace("GameMode", ""), string.Empty);
                 }
               }
-              if (text3.Length < 1) {
-                text3 = Localization.Get("GameModeUnknown", string.Empty);
+              if (gameModeName.Length < 1) {
+                gameModeName = Localization.Get("GameModeUnknown", string.Empty);
               }
               SaveGameFolder saveGameFolder = default(SaveGameFolder);
-              saveGameFolder.GameName = directoryInfo4.Name;
+              saveGameFolder.GameName = gameDir.Name;
               saveGameFolder.WorldName = di.Name;
-              saveGameFolder.GameModeName = text3;
-              saveGameFolder.Time = File.GetLastWriteTimeUtc(text2);
+              saveGameFolder.GameModeName = gameModeName;
+              saveGameFolder.Time = File.GetLastWriteTimeUtc(worldStateFile);
               saveGameFolder.IsLegacySave = isLegacySave;
               SaveGames.Add(saveGameFolder);
             } catch (Exception ex) {
-              Log.Warning("Could not load game info from file " + text2 + ": " + ex.Message);
+              Log.Warning("Could not load game info from file " + worldStateFile + ": " + ex.Message);
             }
           }
         }
@@ -572,34 +572,34 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
         if (Directory.Exists(text)) {
           List<DirectoryInfo> list = new List<DirectoryInfo>();
           list.AddRange(new DirectoryInfo(text).GetDirectories());
-          DirectoryInfo[] array2 = new DirectoryInfo(text).GetDirectories();
-          foreach (DirectoryInfo directoryInfo4 in array2) {
-            if (directoryInfo4.Name.Contains("dedi")) {
+          DirectoryInfo[] gameDirs = new DirectoryInfo(text).GetDirectories();
+          foreach (DirectoryInfo gameDir in gameDirs) {
+            if (gameDir.Name.Contains("dedi")) {
               continue;
             }
-            string text2 = directoryInfo4.FullName + "/main.ttw";
-            if (File.Exists(text2)) {
+            string worldStateFile = gameDir.FullName + "/main.ttw";
+            if (File.Exists(worldStateFile)) {
               try {
                 WorldState worldState = new WorldState();
-                bool success = worldState.Load(text2);
-                string text3 = string.Empty;
+                bool success = worldState.Load(worldStateFile);
+                string gameModeName = string.Empty;
                 foreach (GameMode current in GameMode.AvailGameModes) {
                   if (worldState.activeGameMode == current.GetID()) {
-                    text3 = Localization.Get(current.ToString().Replace("GameMode", ""), string.Empty);
+                    gameModeName = Localization.Get(current.ToString().Replace("GameMode", ""), string.Empty);
                   }
                 }
-                if (text3.Length < 1) {
-                  text3 = Localization.Get("GameModeUnknown", string.Empty);
+                if (gameModeName.Length < 1) {
+                  gameModeName = Localization.Get("GameModeUnknown", string.Empty);
                 }
                 SaveGameFolder saveGameFolder = default(SaveGameFolder);
-                saveGameFolder.GameName = directoryInfo4.Name;
+                saveGameFolder.GameName = gameDir.Name;
                 saveGameFolder.WorldName = di.Name;
-                saveGameFolder.GameModeName = text3;
-                saveGameFolder.Time = File.GetLastWriteTimeUtc(text2);
+                saveGameFolder.GameModeName = gameModeName;
+                saveGameFolder.Time = File.GetLastWriteTimeUtc(worldStateFile);
                 saveGameFolder.IsLegacySave = false;
                 SaveGames.Add(saveGameFolder);
               } catch (Exception ex) {
-                Log.Warning("Could not load game info from file " + text2 + ": " + ex.Message);
+                Log.Warning("Could not load game info from file " + worldStateFile + ": " + ex.Message);
               }
             }
           }
@@ -616,12 +616,12 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
     tempList.AddRange(legacySaveGames.OrderByDescending(x => x.Time).ToArray());
 
     for (int i = 0; i < list.Count; i++) {
-      GameObject gameObject = Instantiate(SaveGameListItem);
-      gameObject.transform.parent = this.SaveGameList;
-      gameObject.transform.localScale = Vector3.one;
-      gameObject.transform.localPosition = new Vector3(0f, 0f, -6f);
+      GameObject row = Instantiate(SaveGameListItem);
+      row.transform.parent = this.SaveGameList;
+      row.transform.localScale = Vector3.one;
+      row.transform.localPosition = new Vector3(0f, 0f, -6f);
 
-      SaveGameRowMono saveGameRowMono = gameObject.GetComponent<SaveGameRowMono>();
+      SaveGameRowMono saveGameRowMono = row.GetComponent<SaveGameRowMono>();
 
       //This is the selection order of columns in the spawned ListView
       saveGameRowMono.SetData(list[i].GameName, list[i].Time.ToShortDateString(), list[i].WorldName, list[i].Time.ToShortTimeString(), list[i].GameModeName, list[i].IsLegacySave);
@@ -635,21 +635,21 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
         };
 
         SelectedSaveGameChanged(saveInfo);
-        gameObject.SendMessage("OnClick");
+        row.SendMessage("OnClick");
       }
     }
     refreshSaveGames = true;
   }
 
-  protected void CreateGameOptionString(EnumGamePrefs gamePref, OptionCategory category, string goKey,
+  protected void CreateGameOptionString(EnumGamePrefs gamePref, OptionCategory category, string titleKey,
       bool isStatic) {
       GameOptionInfo gameOptionInfo = default(GameOptionInfo);
       gameOptionInfo.GamePref = gamePref;
       gameOptionInfo.ValueType = GOValueType.String;
-      gameOptionInfo.TitleKey = goKey;
+      gameOptionInfo.TitleKey = titleKey;
       gameOptionInfo.IsStatic = isStatic;
       gameOptionInfo.InputType = GOInputType.Textbox;
-      gameOptionInfo.DescriptionKey = string.Format("{0}ToolTip", goKey);
+      gameOptionInfo.DescriptionKey = string.Format("{0}ToolTip", titleKey);
       gameOptionInfo.Category = category;
       gameOptionInfo.ValueKeys = new string[] { string.Empty };
       gameOptionInfo.Values = new object[] { string.Empty };
@@ -657,15 +657,15 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
       this.GameOptions.Add(gamePref, gameOptionInfo);
   }
 
-  protected void CreateGameOptionBool(EnumGamePrefs gamePref, OptionCategory category, string goKey,
+  protected void CreateGameOptionBool(EnumGamePrefs gamePref, OptionCategory category, string titleKey,
       bool isStatic, string trueKey, string falseKey, EnumGamePrefs[] switchGameOptions) {
       GameOptionInfo gameOptionInfo = default(GameOptionInfo);
       gameOptionInfo.GamePref = gamePref;
       gameOptionInfo.ValueType = GOValueType.Bool;
-      gameOptionInfo.TitleKey = goKey;
+      gameOptionInfo.TitleKey = titleKey;
       gameOptionInfo.IsStatic = isStatic;
       gameOptionInfo.InputType = GOInputType.Dropdown;
-      gameOptionInfo.DescriptionKey = string.Format("{0}ToolTip", goKey);
+      gameOptionInfo.DescriptionKey = string.Format("{0}ToolTip", titleKey);
       gameOptionInfo.Category = category;
       gameOptionInfo.ValueKeys = new string[]
       {
@@ -681,16 +681,16 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
       this.GameOptions.Add(gamePref, gameOptionInfo);
   }
 
-  protected void CreateGameOptionInt(EnumGamePrefs gamePref, OptionCategory category, string goKey,
+  protected void CreateGameOptionInt(EnumGamePrefs gamePref, OptionCategory category, string titleKey,
       bool isStatic, string goValueKey, object[] values) {
 
       GameOptionInfo gameOptionInfo = default(GameOptionInfo);
       gameOptionInfo.GamePref = gamePref;
       gameOptionInfo.ValueType = GOValueType.Int;
-      gameOptionInfo.TitleKey = goKey;
+      gameOptionInfo.TitleKey = titleKey;
       gameOptionInfo.IsStatic = isStatic;
       gameOptionInfo.InputType = GOInputType.Dropdown;
-      gameOptionInfo.DescriptionKey = string.Format("{0}ToolTip", goKey);
+      gameOptionInfo.DescriptionKey = string.Format("{0}ToolTip", titleKey);
       gameOptionInfo.Category = category;
       gameOptionInfo.ValueKeys = new string[] { goValueKey };
       gameOptionInfo.Values = values;
@@ -752,9 +752,9 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
     spawnedCategory.SetCategory(category);
 
     object[,] supportedGamePrefsInfo = CurrentGameMode.GetSupportedGamePrefsInfo();
-    int num = supportedGamePrefsInfo.GetLength(0);
-    CurrentSupportedPrefs = new EnumGamePrefs[num];
-    for (int i = 0; i < num; i++) {
+    int prefCount = supportedGamePrefsInfo.GetLength(0);
+    CurrentSupportedPrefs = new EnumGamePrefs[prefCount];
+    for (int i = 0; i < prefCount; i++) {
       EnumGamePrefs enumGamePrefs = (EnumGamePrefs)(int)supportedGamePrefsInfo[i, 0];
       if (GameOptions.ContainsKey(enumGamePrefs)) {
         GameOptionInfo gameOptionInfo;
