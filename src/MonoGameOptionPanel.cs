@@ -611,9 +611,7 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
 
   protected void CreateSaveGameListObjects() {
     List<SaveGameFolder> list = new List<SaveGameFolder>();
-    List<SaveGameFolder> tempList = list;
-    List<SaveGameFolder> legacySaveGames = SaveGames;
-    tempList.AddRange(legacySaveGames.OrderByDescending(x => x.Time).ToArray());
+    list.AddRange(SaveGames.OrderByDescending(x => x.Time).ToArray());
 
     for (int i = 0; i < list.Count; i++) {
       GameObject row = Instantiate(SaveGameListItem);
