@@ -98,9 +98,9 @@ public class GameStateManager
 				int remainingTimeInRound = GameStats.GetInt(EnumGameStats.TimeLimitThisRound);
 				if (remainingTimeInRound >= 0 && ((Time.time - lastTimeUpdated) >= 1.0f))
 				{
-					int fElapsedTime = (int)(Time.time - lastTimeUpdated);
-					lastTimeUpdated += fElapsedTime;
-					remainingTimeInRound = remainingTimeInRound - fElapsedTime;
+					int elapsedSeconds = (int)(Time.time - lastTimeUpdated);
+					lastTimeUpdated += elapsedSeconds;
+					remainingTimeInRound = remainingTimeInRound - elapsedSeconds;
 					GameStats.Set(EnumGameStats.TimeLimitThisRound, remainingTimeInRound);
 					if (remainingTimeInRound < 0)
 					{

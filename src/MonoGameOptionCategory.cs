@@ -15,7 +15,7 @@ public partial class MonoGameOptionCategory : MonoBehaviour , INGuiButtonOnClick
 
     public GameObject GameOptionItemPrefab;
 
-    private MonoGameOptionPanel.OptionCategory strCategory;
+    private MonoGameOptionPanel.OptionCategory category;
 
     private MonoGameOptionPanel parentGameOptionPanel;
 
@@ -47,8 +47,8 @@ public partial class MonoGameOptionCategory : MonoBehaviour , INGuiButtonOnClick
     /// </summary>
     public void SetCategory(MonoGameOptionPanel.OptionCategory _category)
     {
-        strCategory = _category;
-        lblCategoryName.text = string.Format("[{0}]", strCategory.ToString());
+        category = _category;
+        lblCategoryName.text = string.Format("[{0}]", category.ToString());
     }
 
     /// <summary>

@@ -52,7 +52,7 @@ public class MonoGameOptionRow : MonoBehaviour
 	/// Pale yellow tint applied by ChangeTextColor whenever the pref differs from the game mode's
 	/// default; white is used otherwise.
 	/// </summary>
-	Color defaultColor;
+	Color modifiedColor;
 
 	MonoGameOptionPanel parentPanel;
 
@@ -74,7 +74,7 @@ public class MonoGameOptionRow : MonoBehaviour
 		btnStart = _btnStart;
 		parentPanel = _parentPanel;
 
-        defaultColor = new Color(1f, 1.0f, 0.55f);
+        modifiedColor = new Color(1f, 1.0f, 0.55f);
 
 		if (GameOption == EnumGamePrefs.GameName)
 		{
@@ -476,7 +476,7 @@ public class MonoGameOptionRow : MonoBehaviour
 
 		if (!IsDefaultValue())
 		{
-			ChangeTextColor(defaultColor);
+			ChangeTextColor(modifiedColor);
 		}
 		else
 		{
@@ -537,7 +537,7 @@ public class MonoGameOptionRow : MonoBehaviour
 
 		if (!IsDefaultValue())
 		{
-			ChangeTextColor(defaultColor);
+			ChangeTextColor(modifiedColor);
 		}
 		else
 		{
@@ -550,7 +550,7 @@ public class MonoGameOptionRow : MonoBehaviour
         // Re-checked every frame, so the tint also follows pref changes made by other code.
         if (!IsDefaultValue())
         {
-            ChangeTextColor(defaultColor);
+            ChangeTextColor(modifiedColor);
         }
         else { ChangeTextColor(Color.white); }
 	}

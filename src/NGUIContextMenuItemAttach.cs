@@ -132,8 +132,8 @@ public class NGUIContextMenuItemAttach : ContextMenuItem
 		if ((bool)this.metaData.metaData2)
 		{
 			float relativeDur = ((float)(((ItemValue)this.metaData.metaData1).MaxUseTimes - ((ItemValue)this.metaData.metaData1).UseTimes)) / ((ItemValue)this.metaData.metaData1).MaxUseTimes;
-			string iconName = Mathf.RoundToInt((relativeDur * 100f)).ToString() + "%";
-			return contextMenuLevel.GetItemName(itemValue.type, -1) + " " + Localization.Get("xuiContextmenuWithQuality", string.Empty) + " " + itemValue.Quality + ", " + Localization.Get("xuiHealth", string.Empty) +  " " + iconName + " ]";
+			string durabilityText = Mathf.RoundToInt((relativeDur * 100f)).ToString() + "%";
+			return contextMenuLevel.GetItemName(itemValue.type, -1) + " " + Localization.Get("xuiContextmenuWithQuality", string.Empty) + " " + itemValue.Quality + ", " + Localization.Get("xuiHealth", string.Empty) +  " " + durabilityText + " ]";
 		}
 		else
 		{
