@@ -39,16 +39,16 @@ public class MultiBuffClassAction {
             }
 
             if (Class.Descriptor.Overrides != null) {
-                bool check = false;
+                bool overrideFound = false;
 
                 foreach (var id in Class.Descriptor.Overrides) {
                     if (MultiBuff.FindExisingBuff(entity.Stats, id) != null) {
-                        check = true;
+                        overrideFound = true;
                         break;
                     }
                 }
 
-                if (!check)
+                if (!overrideFound)
                     return false;
             }
         }
@@ -184,19 +184,19 @@ public class MultiBuffClassAction {
 
         for (int index = 0; index < valid.Count; ++index) {
             var test = valid[index];
-            bool ok = false;
+            bool excludedByMutex = false;
 
             if (test.Mutex != null) {
                 for (int c = 0; c < valid.Count; ++c) {
                     if (c != index && test.Mutex.Contains(valid[c].Id) &&
                         (c < index || valid[c].Mutex == null || !valid[c].Mutex.Contains(test.Id))) {
-                        ok = true;
+                        excludedByMutex = true;
                         break;
                     }
                 }
             }
 
-            if (!ok) {
+            if (!excludedByMutex) {
                 var tmp = new MultiBuffClassAction();
                 tmp.Class = test;
 
