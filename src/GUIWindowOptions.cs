@@ -99,9 +99,9 @@ public class GUIWindowOptions : GUIWindow
 		GUILayout.Space(5f);
 		GUILayout.BeginHorizontal();
 		GUILayout.Space(20f);
-		bool val = GUILayoutToggle(GamePrefs.GetString(EnumGamePrefs.OptionsPlayerModel) == "function_clouds_noise", "First Person Camera");
-		val = !GUILayoutToggle(!val, "Third Person Camera");
-		GamePrefs.Set(EnumGamePrefs.OptionsPlayerModel, val ? "function_clouds_noise" : "player_model_alt");
+		bool firstPerson = GUILayoutToggle(GamePrefs.GetString(EnumGamePrefs.OptionsPlayerModel) == "function_clouds_noise", "First Person Camera");
+		firstPerson = !GUILayoutToggle(!firstPerson, "Third Person Camera");
+		GamePrefs.Set(EnumGamePrefs.OptionsPlayerModel, firstPerson ? "function_clouds_noise" : "player_model_alt");
 		GUILayout.EndHorizontal();
 		GUILayout.Space(5f);
 		GUILayout.BeginHorizontal();

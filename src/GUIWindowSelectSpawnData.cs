@@ -61,13 +61,13 @@ public class GUIWindowSelectSpawnData : GUIWindowNGUI, INGuiButtonOnClick
 			return;
 		}
 		int displayedChunkGameObjectsCount = gameManager.World.m_ChunkManager.GetDisplayedChunkGameObjectsCount();
-		int num = GamePrefs.GetInt(EnumGamePrefs.OptionsViewDistance) * GamePrefs.GetInt(EnumGamePrefs.OptionsViewDistance) - 10;
+		int minDisplayedChunks = GamePrefs.GetInt(EnumGamePrefs.OptionsViewDistance) * GamePrefs.GetInt(EnumGamePrefs.OptionsViewDistance) - 10;
 		if (waitingText != string.Empty && waitingText != messageLabel.text)
 		{
 			messageLabel.text = waitingText;
 			waitingText = string.Empty;
 		}
-		else if (displayedChunkGameObjectsCount < num)
+		else if (displayedChunkGameObjectsCount < minDisplayedChunks)
 		{
 			if (!Steam.Network.IsServer)
 			{

@@ -34,15 +34,15 @@ public abstract class GUIWindowWOChooseCategory : GUIWindow {
     protected abstract void showActionLine(SelectionCategory _cat);
 
     public override void OnOpen() {
-        int num = 0;
+        int availableCount = 0;
         foreach (var item in SelectionBoxManager.Instance.GetCategories().Values) {
             if (item.callback != null) {
                 if (item.callback.OnSelectionBoxIsAvailable(item.name, getProp())) {
-                    num++;
+                    availableCount++;
                 }
             }
         }
-        SetSize(240, (50 + (num * 30)));
+        SetSize(240, (50 + (availableCount * 30)));
 
     }
     

@@ -118,10 +118,10 @@ public partial class GameStartupHelper
                 }
                 else if (args[i].StartsWith("-difficulty="))
                 {
-                    int d = 0;
-                    bool parseSuccess = int.TryParse(args[i].Substring(args[i].IndexOf('=') + 1), out d);
-                    if(d >= 1 && d <= 9)
-                        GamePrefs.Set(EnumGamePrefs.GameDifficulty, d);
+                    int difficulty = 0;
+                    bool parseSuccess = int.TryParse(args[i].Substring(args[i].IndexOf('=') + 1), out difficulty);
+                    if(difficulty >= 1 && difficulty <= 9)
+                        GamePrefs.Set(EnumGamePrefs.GameDifficulty, difficulty);
                 }
                 else if (args[i].StartsWith("-gamename="))
                 {
