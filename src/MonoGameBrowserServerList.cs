@@ -155,13 +155,13 @@ public class MonoGameBrowserServerList : MonoBehaviour
         Steam.Masterserver.Client.Disconnect();
     }
 
-    void GameServerDetailsCallback(GameServerInfo a, bool b){
+    void GameServerDetailsCallback(GameServerInfo info, bool success){
     }
 
     //Steam Callback
-    private void GameServerCallback(GameServerInfo a, ServerListSource b)
+    private void GameServerCallback(GameServerInfo info, ServerListSource source)
     {
-        switch (b)
+        switch (source)
         {
             case ServerListSource.History:
             case ServerListSource.Favorites:
@@ -173,29 +173,29 @@ public class MonoGameBrowserServerList : MonoBehaviour
         }
 
 
-        if (serverInfos.ContainsKey(a.GetHashCode())){
-            GameServerInfo existing = serverInfos[a.GetHashCode()];
-            if (a.Equals(existing)){
-                if (a.IsFavorite)
+        if (serverInfos.ContainsKey(info.GetHashCode())){
+            GameServerInfo existing = serverInfos[info.GetHashCode()];
+            if (info.Equals(existing)){
+                if (info.IsFavorite)
                     existing.IsFavorite = true;
 
-                if (a.IsFriends)
+                if (info.IsFriends)
                     existing.IsFriends = true;
 
-                if (a.IsHistory)
-                    existing.LastPlayedLinux = a.LastPlayedLinux;
+                if (info.IsHistory)
+                    existing.LastPlayedLinux = info.LastPlayedLinux;
 
-                if (a.IsLAN)
+                if (info.IsLAN)
                     existing.IsLAN = true;
 
                 return;
             }
 
-            Log.Out("Server already added with same key: " + a.GetValue(GameInfoString.GameHost) + " " + serverInfos[a.GetHashCode()].GetValue(GameInfoString.GameHost));
+            Log.Out("Server already added with same key: " + info.GetValue(GameInfoString.GameHost) + " " + serverInfos[info.GetHashCode()].GetValue(GameInfoString.GameHost));
         }
         else
         {
-            serverInfos.Add(a.GetHashCode(), a);
+            serverInfos.Add(info.GetHashCode(), info);
         }
     }
 
@@ -213,7 +213,7 @@ public class MonoGameBrowserServerList : MonoBehaviour
     /// </summary>
     protected List<GameServerInfo> SortList(List<GameServerInfo> gameServerList)
     {
-        List<GameServerInfo> sortedBoardGames = new List<GameServerInfo>();
+        List<GameServerInfo> sortedServers = new List<GameServerInfo>();
 
         Func<GameServerInfo, string> orderSelector = (x) => x.GetValue(GameInfoString.GameName);
         Func<GameServerInfo, int> orderSelector2 = (x) => x.GetValue(GameInfoInt.Port);
@@ -276,26 +276,26 @@ public class MonoGameBrowserServerList : MonoBehaviour
         {
             if (m_isAscending)
             {
-                sortedBoardGames = gameServerList.OrderByDescending(orderSelector2).ToList();
+                sortedServers = gameServerList.OrderByDescending(orderSelector2).ToList();
             }
             else
             {
-                sortedBoardGames = gameServerList.OrderBy(orderSelector2).ToList();
+                sortedServers = gameServerList.OrderBy(orderSelector2).ToList();
             }
         }
         else
         {
             if (m_isAscending)
             {
-                sortedBoardGames = gameServerList.OrderByDescending(orderSelector).ToList();
+                sortedServers = gameServerList.OrderByDescending(orderSelector).ToList();
             }
             else
             {
-                sortedBoardGames = gameServerList.OrderBy(orderSelector).ToList();
+                sortedServers = gameServerList.OrderBy(orderSelector).ToList();
             }
         }
 
-        return sortedBoardGames;
+        return sortedServers;
     }
     #endregion
 
