@@ -168,14 +168,14 @@ public class Inventory
 	}
 
 	/// <summary>
-	/// Triggers action _actionIdx of the held item; _down passes on as the action's released flag.
+	/// Triggers action _actionIdx of the held item; _bReleased passes on as the action's released flag.
 	/// </summary>
-	public void Execute(int _actionIdx, bool _down)
+	public void Execute(int _actionIdx, bool _bReleased)
 	{
 		ItemInventoryData data = holdingItemData;
 		if (data.item != null && data.item.Actions[_actionIdx] != null)
 		{
-			data.item.Actions[_actionIdx].ExecuteAction(data.actionData[_actionIdx], _down);
+			data.item.Actions[_actionIdx].ExecuteAction(data.actionData[_actionIdx], _bReleased);
 		}
 	}
 

@@ -459,7 +459,7 @@ public class ItemActionRanged : ItemActionAttack
         }
         if (_actionData.invData.item.Actions[1] is ItemActionZoom)
         {
-            _actionData.invData.holdingEntity.inventory.Execute(1, _down: true);
+            _actionData.invData.holdingEntity.inventory.Execute(1, _bReleased: true);
         }
     }
 
