@@ -125,7 +125,7 @@ public class ItemClass
 
 	private int weight = -1;
 
-	private bool calcWeightRunning;
+	private bool autoCalcRunning;
 
 	private bool canDrop = true;
 
@@ -469,11 +469,11 @@ public class ItemClass
 	/// </summary>
 	public int AutoCalcWeight()
 	{
-		if (this.weight >= 0 || this.calcWeightRunning)
+		if (this.weight >= 0 || this.autoCalcRunning)
 		{
 			return Utils.FastMax(this.weight, 0);
 		}
-		this.calcWeightRunning = true;
+		this.autoCalcRunning = true;
 		int total = 0;
 		Recipe recipe = CraftingManager.GetRecipe(this.Name);
 		if (recipe != null)
@@ -488,7 +488,7 @@ public class ItemClass
 			}
 			total /= Utils.FastMax(recipe.count, 1);
 		}
-		this.calcWeightRunning = false;
+		this.autoCalcRunning = false;
 		this.weight = total;
 		return total;
 	}
@@ -498,11 +498,11 @@ public class ItemClass
 	/// </summary>
 	public float AutoCalcEcoVal()
 	{
-		if (this.EconomicValue > 0f || this.calcWeightRunning)
+		if (this.EconomicValue > 0f || this.autoCalcRunning)
 		{
 			return this.EconomicValue;
 		}
-		this.calcWeightRunning = true;
+		this.autoCalcRunning = true;
 		float total = 0f;
 		Recipe recipe = CraftingManager.GetRecipe(this.Name);
 		if (recipe != null)
@@ -517,7 +517,7 @@ public class ItemClass
 			}
 			total /= Utils.FastMax(recipe.count, 1);
 		}
-		this.calcWeightRunning = false;
+		this.autoCalcRunning = false;
 		this.EconomicValue = total;
 		return total;
 	}
