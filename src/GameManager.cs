@@ -78,7 +78,7 @@ public partial class GameManager : MonoBehaviour
 
 	private ToolTipEvent tooltipEvent;
 
-	private float sendPlayerDataFileIn = -1f;
+	private float savePlayerDataIn = -1f;
 
 	// Set once the application quits: the clients then leave because the server stops.
 	private bool bQuitting;
@@ -225,10 +225,10 @@ public partial class GameManager : MonoBehaviour
 				}
 			}
 		}
-		if (sendPlayerDataFileIn >= 0f)
+		if (savePlayerDataIn >= 0f)
 		{
-			sendPlayerDataFileIn -= Time.deltaTime;
-			if (sendPlayerDataFileIn < 0f)
+			savePlayerDataIn -= Time.deltaTime;
+			if (savePlayerDataIn < 0f)
 			{
 				SaveLocalPlayerData();
 			}
@@ -324,7 +324,7 @@ public partial class GameManager : MonoBehaviour
 	// Saves the local player's data after _delay seconds.
 	public void TriggerSendOfLocalPlayerDataFile(float _delay)
 	{
-		sendPlayerDataFileIn = _delay;
+		savePlayerDataIn = _delay;
 	}
 
 	public GUIWindowManager GetWindowManager()
