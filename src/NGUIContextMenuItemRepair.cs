@@ -12,31 +12,31 @@ public class NGUIContextMenuItemRepair : ContextMenuItem
 		EntityPlayerLocal localPlayer = GameManager.Instance.World.GetLocalPlayer ();
 		NGuiInvGrid grid = this.contextMenuManager.GetItemContainer ().grid;
 		ItemValue controledItemValue = this.contextMenuManager.GetItemStack ().itemValue.Clone ();
-		ItemClass iClass = ItemClass.GetForId (controledItemValue.type);
+		ItemClass itemClass = ItemClass.GetForId (controledItemValue.type);
 		List<ItemClass> repairItemClasses = new List<ItemClass> ();
 		List<int> repairItemCount = new List<int> ();
-		if(iClass.RepairTools != null)
+		if(itemClass.RepairTools != null)
 		{
-			if (iClass.RepairTools.Length > 0) 
+			if (itemClass.RepairTools.Length > 0) 
 			{
-				for (int i = 0; i < iClass.RepairTools.Length; i++) 
+				for (int i = 0; i < itemClass.RepairTools.Length; i++) 
 				{
-					ItemClass repairItemClass = ItemClass.GetItemClass (iClass.RepairTools[i].Value);
+					ItemClass repairItemClass = ItemClass.GetItemClass (itemClass.RepairTools[i].Value);
 					if (repairItemClass != null) 
 					{
 						repairItemClasses.Add (repairItemClass);
 						int maxDurabilityPart = controledItemValue.UseTimes;
-						if (iClass.HasParts) 
+						if (itemClass.HasParts) 
 						{
-							int m = 0;
+							int maxPartUseTimes = 0;
 							for (int p = 0; p < controledItemValue.Parts.Length; p++) 
 							{
 								if (controledItemValue.Parts [p] == null)
 									continue;
-								if (controledItemValue.Parts [p].UseTimes > m)
-									m = controledItemValue.Parts [p].UseTimes;
+								if (controledItemValue.Parts [p].UseTimes > maxPartUseTimes)
+									maxPartUseTimes = controledItemValue.Parts [p].UseTimes;
 							}
-							maxDurabilityPart = m;
+							maxDurabilityPart = maxPartUseTimes;
 						}
 						repairItemCount.Add (Convert.ToInt32 (Math.Ceiling (((float)maxDurabilityPart) / ((float)repairItemClass.RepairAmount.Value))));
 					}
@@ -44,12 +44,12 @@ public class NGUIContextMenuItemRepair : ContextMenuItem
 			}
 		}
 		if (repairItemClasses.Count == 0) {
-			Log.Error ("ItemClass with Id: " + iClass.Id.ToString () + ", Name " + iClass.Name + " is not repairable or is missing information.");
+			Log.Error ("ItemClass with Id: " + itemClass.Id.ToString () + ", Name " + itemClass.Name + " is not repairable or is missing information.");
 			return true;
 		}
 		//Populate arays with repair items count
 		//Slots in Bag
-		Dictionary<int, List<int>> bagTypeCount = new Dictionary<int, List<int>>();
+		Dictionary<int, List<int>> bagSlotsByType = new Dictionary<int, List<int>>();
 		Dictionary<int, int> bagCount = new Dictionary<int, int> ();
         ItemStack[] bagStack = localPlayer.bag.invGrid.GetItemStack ();
 		for (int i = 0; i < bagStack.Length; i++) 
@@ -58,13 +58,13 @@ public class NGUIContextMenuItemRepair : ContextMenuItem
 			{
 				if (bagStack [i].itemValue.type == repairItemClasses [t].Id) 
 				{
-					if (!bagTypeCount.ContainsKey (repairItemClasses [t].Id))
-						bagTypeCount.Add (repairItemClasses [t].Id, new List<int>());
+					if (!bagSlotsByType.ContainsKey (repairItemClasses [t].Id))
+						bagSlotsByType.Add (repairItemClasses [t].Id, new List<int>());
 					if (!bagCount.ContainsKey (repairItemClasses [t].Id))
 						bagCount.Add (repairItemClasses [t].Id, 0);
 					if (bagCount [repairItemClasses [t].Id] < repairItemCount [t]) 
 					{
-						bagTypeCount[repairItemClasses [t].Id].Add(i);
+						bagSlotsByType[repairItemClasses [t].Id].Add(i);
 						bagCount [repairItemClasses [t].Id] += bagStack [i].count;
 					}
 				}
@@ -86,7 +86,7 @@ public class NGUIContextMenuItemRepair : ContextMenuItem
 		}
 
 		//Slots in QuickAccess
-		Dictionary<int, List<int>> quickAccTypeCount = new Dictionary<int, List<int>>();
+		Dictionary<int, List<int>> quickAccSlotsByType = new Dictionary<int, List<int>>();
 		Dictionary<int, int> quickAccCount = new Dictionary<int, int> ();
 		//Check QuickAccess for repair items if Bag does not have enough
 		if (!hasItemsInBagToRepair) 
@@ -98,13 +98,13 @@ public class NGUIContextMenuItemRepair : ContextMenuItem
 				{
 					if (repItem.itemValue.type == repairItemClasses [t].Id) 
 					{
-						if (!quickAccTypeCount.ContainsKey (repairItemClasses [t].Id))
-							quickAccTypeCount.Add (repairItemClasses [t].Id, new List<int>());
+						if (!quickAccSlotsByType.ContainsKey (repairItemClasses [t].Id))
+							quickAccSlotsByType.Add (repairItemClasses [t].Id, new List<int>());
 						if (!quickAccCount.ContainsKey (repairItemClasses [t].Id))
 							quickAccCount.Add (repairItemClasses [t].Id, 0);
 						if (quickAccCount [repairItemClasses [t].Id] < repairItemCount [t]) 
 						{
-							quickAccTypeCount[repairItemClasses [t].Id].Add(i);
+							quickAccSlotsByType[repairItemClasses [t].Id].Add(i);
 							quickAccCount [repairItemClasses [t].Id] += repItem.count;
 						}
 					}
@@ -112,7 +112,7 @@ public class NGUIContextMenuItemRepair : ContextMenuItem
 			}
 		}
 		//Check if QuickAccess has enough resources
-		bool[] hasItemsInQuickAccess = new bool[repairItemClasses.Count];
+		bool[] hasEnoughItems = new bool[repairItemClasses.Count];
 		for (int q = 0; q < repairItemClasses.Count; q++)
 		{
 			int haveItems = 0;
@@ -124,12 +124,12 @@ public class NGUIContextMenuItemRepair : ContextMenuItem
 			{
 				haveItems += quickAccCount [repairItemClasses [q].Id];
 			}
-			hasItemsInQuickAccess[q] = haveItems >= repairItemCount [q];
+			hasEnoughItems[q] = haveItems >= repairItemCount [q];
 		}
 		bool canRepair = true;
-		for (int c = 0; c < hasItemsInQuickAccess.Length; c++) 
+		for (int c = 0; c < hasEnoughItems.Length; c++) 
 		{
-			if (!hasItemsInQuickAccess[c]) 
+			if (!hasEnoughItems[c]) 
 			{
 				canRepair = false;
 				break;
@@ -165,37 +165,37 @@ public class NGUIContextMenuItemRepair : ContextMenuItem
 			//Add items to crafting inv. slot
 			for (int m = 0; m < repairItemClasses.Count; m++)
 			{
-				int s = (m >= repToSlot) ? (m + 1) : m;
+				int targetSlot = (m >= repToSlot) ? (m + 1) : m;
 				int needItems = repairItemCount [m];
-				if (bagTypeCount.ContainsKey (repairItemClasses [m].Id)) 
+				if (bagSlotsByType.ContainsKey (repairItemClasses [m].Id)) 
 				{
-					for (int j = 0; j < bagTypeCount [repairItemClasses [m].Id].Count && needItems > 0; j++) 
+					for (int j = 0; j < bagSlotsByType [repairItemClasses [m].Id].Count && needItems > 0; j++) 
 					{
-						ItemStack stack = bagStack [bagTypeCount [repairItemClasses [m].Id] [j]];
+						ItemStack stack = bagStack [bagSlotsByType [repairItemClasses [m].Id] [j]];
 						int tak_item_amount = stack.count < needItems ? stack.count : needItems;
 						ItemStack takStack = new ItemStack (stack.itemValue.Clone (), repairItemCount [m] - needItems + tak_item_amount);
-						localPlayerCraftingInv.OnItemCountChanged (s, takStack.count);
-						localPlayerCraftingInv.OnItemAdded (s, takStack);
-						localPlayerCraftingInv.SetItemInSlot (s, takStack);
+						localPlayerCraftingInv.OnItemCountChanged (targetSlot, takStack.count);
+						localPlayerCraftingInv.OnItemAdded (targetSlot, takStack);
+						localPlayerCraftingInv.SetItemInSlot (targetSlot, takStack);
 						localPlayerCraftingInv.UpdateContent ();
 						stack.count -= tak_item_amount;
 						if (stack.count == 0)
 							stack = ItemStack.Empty.Clone ();
-						bagStack [bagTypeCount [repairItemClasses [m].Id] [j]] = stack;
+						bagStack [bagSlotsByType [repairItemClasses [m].Id] [j]] = stack;
 						needItems -= tak_item_amount;
 					}
 				}
-				if (quickAccTypeCount.ContainsKey (repairItemClasses [m].Id)) 
+				if (quickAccSlotsByType.ContainsKey (repairItemClasses [m].Id)) 
 				{
-					for (int j = 0; j < quickAccTypeCount [repairItemClasses [m].Id].Count && needItems > 0; j++) 
+					for (int j = 0; j < quickAccSlotsByType [repairItemClasses [m].Id].Count && needItems > 0; j++) 
 					{
-						int tak_from_slot = quickAccTypeCount [repairItemClasses [m].Id] [j];
+						int tak_from_slot = quickAccSlotsByType [repairItemClasses [m].Id] [j];
 						ItemStack stack = localPlayer.inventory.GetItem (tak_from_slot);
 						int tak_item_amount = stack.count < needItems ? stack.count : needItems;
 						ItemStack takStack = new ItemStack (stack.itemValue.Clone (), repairItemCount [m] - needItems + tak_item_amount);
-						localPlayerCraftingInv.OnItemCountChanged (s, takStack.count);
-						localPlayerCraftingInv.OnItemAdded (s, takStack);
-						localPlayerCraftingInv.SetItemInSlot (s, takStack);
+						localPlayerCraftingInv.OnItemCountChanged (targetSlot, takStack.count);
+						localPlayerCraftingInv.OnItemAdded (targetSlot, takStack);
+						localPlayerCraftingInv.SetItemInSlot (targetSlot, takStack);
 						localPlayerCraftingInv.UpdateContent ();
 						stack.count -= tak_item_amount;
 						if (stack.count <= 0)
