@@ -31,7 +31,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 	public void Initialize()
 	{
 		NGuiInvGridCrafting.Instance = this;
-		this.ksp = (GameManager)UnityEngine.Object.FindObjectOfType(typeof(GameManager));
+		this.gameManager = (GameManager)UnityEngine.Object.FindObjectOfType(typeof(GameManager));
 		this.grid = base.transform.Find("Grid").transform;
 		this.uiGrid = this.grid.gameObject.GetComponent<UIGrid>();
 		this.uiGrid.maxPerLine = this.col;
@@ -262,7 +262,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 		this.setRecipeName();
 		if (this.isCrafting && !this.isOutputEmpty() && !this.checkOutputMatchesAndCanStack())
 		{
-			this.ksp.ShowTooltip("!Invalid!\r\nOutput does not match input.\r\nPlease clear crafted slot.");
+			this.gameManager.ShowTooltip("!Invalid!\r\nOutput does not match input.\r\nPlease clear crafted slot.");
 			this.putOutputInBagOrQuickAccess();
 			return true;
 		}
@@ -298,9 +298,9 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 		{
 			itemValue = this.craftedItemValue.Clone();
 			this.craftedItemValue = ItemValue.None.Clone();
-			if (this.ksp.World.GetLocalPlayer().Skills != null)
+			if (this.gameManager.World.GetLocalPlayer().Skills != null)
 			{
-				Skill skill = this.ksp.World.GetLocalPlayer().Skills.GetSkill(itemValue.type, false);
+				Skill skill = this.gameManager.World.GetLocalPlayer().Skills.GetSkill(itemValue.type, false);
 				ItemClass forId = ItemClass.GetForId(itemValue.type);
 				if (skill != null && forId != null)
 				{
@@ -359,7 +359,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 			}
 			else if (ItemClass.GetForId(itemValue.type).HasQuality)
 			{
-				Skill skill2 = this.ksp.World.GetLocalPlayer().Skills.GetSkill(itemValue.type, false);
+				Skill skill2 = this.gameManager.World.GetLocalPlayer().Skills.GetSkill(itemValue.type, false);
 				ItemClass forId2 = ItemClass.GetForId(itemValue.type);
 				float num2 = 0f;
 				if (skill2 != null && forId2 != null)
@@ -369,7 +369,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 				}
 				else
 				{
-					num2 = (float)(this.ksp.World.GetLocalPlayer().GetLevel() * 10 + UnityEngine.Random.Range(0, 50));
+					num2 = (float)(this.gameManager.World.GetLocalPlayer().GetLevel() * 10 + UnityEngine.Random.Range(0, 50));
 				}
 				itemValue.Quality = Mathf.Clamp((int)num2, 1, 600);
 			}
@@ -396,7 +396,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 			num4 -= value;
 			if (ItemClass.GetForId(itemValue.type).HasQuality)
 			{
-				Skill skill3 = this.ksp.World.GetLocalPlayer().Skills.GetSkill(itemValue.type, false);
+				Skill skill3 = this.gameManager.World.GetLocalPlayer().Skills.GetSkill(itemValue.type, false);
 				ItemClass forId3 = ItemClass.GetForId(itemValue.type);
 				float num5 = 0f;
 				if (skill3 != null && forId3 != null)
@@ -406,7 +406,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 				}
 				else
 				{
-					num5 = (float)(this.ksp.World.GetLocalPlayer().GetLevel() * 10 + UnityEngine.Random.Range(0, 50));
+					num5 = (float)(this.gameManager.World.GetLocalPlayer().GetLevel() * 10 + UnityEngine.Random.Range(0, 50));
 				}
 				itemValue.Quality = Mathf.Clamp((int)num5, 1, 600);
 			}
@@ -462,7 +462,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 				}
 				if (this.doesRecipeGainExp && craftCount > 0)
 				{
-					this.ksp.World.GetLocalPlayer().AddExp(this.currRecipe.craftExpGain * craftCount);
+					this.gameManager.World.GetLocalPlayer().AddExp(this.currRecipe.craftExpGain * craftCount);
 				}
 			}
 		}
@@ -881,7 +881,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 
 	public bool canPlaceItemStackInBagOrQuickAccess(ItemStack _itemStack, bool _showMessage = false)
 	{
-		EntityPlayerLocal localPlayer = this.ksp.World.GetLocalPlayer();
+		EntityPlayerLocal localPlayer = this.gameManager.World.GetLocalPlayer();
 		if (localPlayer.bag.CanTakeItem(_itemStack) || localPlayer.inventory.CanTakeItem(_itemStack))
 		{
 			return true;
@@ -899,7 +899,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 			{
 				text = forId.GetLocalizedItemName();
 			}
-			this.ksp.ShowTooltip(string.Format(Localization.Get("ttNoRoomFor", string.Empty), text));
+			this.gameManager.ShowTooltip(string.Format(Localization.Get("ttNoRoomFor", string.Empty), text));
 		}
 		return false;
 	}
@@ -1261,7 +1261,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 
 	protected void dropItemStackOnGround(ItemStack _itemStack)
 	{
-		this.ksp.ItemDropServer(_itemStack.Clone(), this.ksp.World.GetLocalPlayer().GetPosition(), new Vector3(0.5f, 0f, 0.5f), this.ksp.World.GetLocalPlayer().belongsPlayerId, 60f);
+		this.gameManager.ItemDropServer(_itemStack.Clone(), this.gameManager.World.GetLocalPlayer().GetPosition(), new Vector3(0.5f, 0f, 0.5f), this.gameManager.World.GetLocalPlayer().belongsPlayerId, 60f);
 		Manager.BroadcastPlay("dropObj");
 		_itemStack.Clear();
 	}
@@ -1288,7 +1288,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 		}
 		if (this.GetModifiedRecipeTime() == 0f)
 		{
-			EntityPlayerLocal localPlayer = this.ksp.World.GetLocalPlayer();
+			EntityPlayerLocal localPlayer = this.gameManager.World.GetLocalPlayer();
 			int num = this.TotalLeftToCraft * this.currRecipe.count;
 			int value = ItemClass.GetForId(this.currRecipe.itemValueType).Stacknumber.Value;
 			ItemStack[] slots = localPlayer.bag.GetSlots();
@@ -1330,7 +1330,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 			}
 			if (num > 0)
 			{
-				this.ksp.ShowTooltip(string.Format(Localization.Get("ttNoRoomFor", string.Empty), ItemClass.GetForId(this.currRecipe.itemValueType).Name));
+				this.gameManager.ShowTooltip(string.Format(Localization.Get("ttNoRoomFor", string.Empty), ItemClass.GetForId(this.currRecipe.itemValueType).Name));
 				this.isCrafting = false;
 				return;
 			}
@@ -1475,7 +1475,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 
 	private NGuiListCraftableItems uiCraftableList;
 
-	private GameManager ksp;
+	private GameManager gameManager;
 
 	private bool isCrafting;
 
