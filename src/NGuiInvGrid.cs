@@ -44,7 +44,7 @@ public class NGuiInvGrid : MonoBehaviour
 	private UILabel labelPageCount;
 	private UILabel labelItemFromTo;
 
-	protected bool mvc = false;
+	protected bool slotsCreated = false;
 
 	private bool _isLocked = false;
 
@@ -78,7 +78,7 @@ public class NGuiInvGrid : MonoBehaviour
 
 		createSlots();
 
-		mvc = true;
+		slotsCreated = true;
 
 		SetContent(GetItemStack());
 	}
@@ -158,7 +158,7 @@ public class NGuiInvGrid : MonoBehaviour
 	{
 		items = _items;
 		numPages = items.Length / (row * col) + (((items.Length % (row * col)) != 0) ? 1 : 0);
-		if (mvc)
+		if (slotsCreated)
 		{
 			if (_bResetPage)
 				curPageIdx = 0;
@@ -283,7 +283,7 @@ public class NGuiInvGrid : MonoBehaviour
 			return;
 		}
 
-		if (!mvc)
+		if (!slotsCreated)
 			return;
 
 		_idx %= (row * col); // Adjust to index within the page
