@@ -7,9 +7,9 @@ using UnityEngine;
 public class NGuiInvGridLootContainer : NGuiInvGrid, ITileEntityChangedListener
 {
     private TileEntityLootContainer te;
-    private GameManager localPlayerGameManager;
+    private GameManager gameManager;
 
-    private Transform findChild;
+    private Transform parentTransform;
 
     private bool isClosing = false;
 
@@ -22,9 +22,9 @@ public class NGuiInvGridLootContainer : NGuiInvGrid, ITileEntityChangedListener
         base.Awake();
         playerInput = PlayerInputManager.Instance.PlayerList[0];
         isClosing = false;
-        localPlayerGameManager = (GameManager) FindObjectOfType(typeof (GameManager));
-        findChild = transform.parent.transform;
-        string button = findChild.FindChild("BtnTakeAll").GetComponent<UILabel>().text;
+        gameManager = (GameManager) FindObjectOfType(typeof (GameManager));
+        parentTransform = transform.parent.transform;
+        string takeAllText = parentTransform.FindChild("BtnTakeAll").GetComponent<UILabel>().text;
 
         string btnTakeAllActivateKey = "-";
 
@@ -33,9 +33,9 @@ public class NGuiInvGridLootContainer : NGuiInvGrid, ITileEntityChangedListener
             btnTakeAllActivateKey = GUI_2.UIUtils.GetKeybindString(playerInput.GUIActions.Activate);
         }
 
-        button = string.Format("{0} {1}", Localization.Get(button, string.Empty), btnTakeAllActivateKey);
+        takeAllText = string.Format("{0} {1}", Localization.Get(takeAllText, string.Empty), btnTakeAllActivateKey);
 
-        findChild.FindChild("BtnTakeAll").GetComponent<UILabel>().text = button;
+        parentTransform.FindChild("BtnTakeAll").GetComponent<UILabel>().text = takeAllText;
     }
 
     public TileEntityLootContainer GetLootContainer()
@@ -62,7 +62,7 @@ public class NGuiInvGridLootContainer : NGuiInvGrid, ITileEntityChangedListener
         createSlots();
         SetContent(te.GetItems());
 
-        Transform transform = findChild.Find("LblLootName");
+        Transform transform = parentTransform.Find("LblLootName");
         if (transform != null)
         {
             if (transform.GetComponent<UILabel>() != null)
@@ -89,50 +89,50 @@ public class NGuiInvGridLootContainer : NGuiInvGrid, ITileEntityChangedListener
             return;
         }
         ItemStack[] items = te.GetItems();
-        float num = 0f;
+        float totalExp = 0f;
         for (int i = 0; i < items.Length; i++)
         {
             ItemClass forId = ItemClass.GetForId(items[i].itemValue.type);
-            float num2 = 0f;
+            float itemExp = 0f;
             if (forId != null)
             {
-                num2 = forId.LootExp * items[i].count;
+                itemExp = forId.LootExp * items[i].count;
             }
             if (items[i].itemValue.HasQuality)
             {
-                float num3 = items[i].itemValue.Quality / 600f * 10f;
-                num2 *= num3;
+                float qualityFactor = items[i].itemValue.Quality / 600f * 10f;
+                itemExp *= qualityFactor;
             }
-            num += num2;
+            totalExp += itemExp;
         }
-        num *= entityPlayer.GetLevel() * 0.5f;
-        entityPlayer.AddExp((int)num);
+        totalExp *= entityPlayer.GetLevel() * 0.5f;
+        entityPlayer.AddExp((int)totalExp);
     }
 
     protected void ResizeBackground()
     {
-        Transform transform = findChild.Find("GridBacking");
-        Transform transform2 = findChild.Find("LblHeader");
-        Transform transform3 = findChild.Find("BtnTakeAll");
-        Transform transform4 = findChild.Find("GridPagination");
-        if (transform == null || transform2 == null || transform3 == null || transform4 == null)
+        Transform backing = parentTransform.Find("GridBacking");
+        Transform header = parentTransform.Find("LblHeader");
+        Transform takeAllButton = parentTransform.Find("BtnTakeAll");
+        Transform pagination = parentTransform.Find("GridPagination");
+        if (backing == null || header == null || takeAllButton == null || pagination == null)
         {
             return;
         }
-        int num = 56;
-        float num2 = (float)col * uiGrid.cellWidth + (float)num * 2f;
-        float num3 = (float)row * uiGrid.cellHeight + (float)num * 4f;
-        transform.GetComponent<UISprite>().width = (int)num2;
-        transform.GetComponent<UISprite>().height = (int)(num3 - (float)num / 2f);
-        float num4 = (float)col * uiGrid.cellWidth / 2f - uiGrid.cellWidth / 2f;
-        float num5 = num3 / 2f - (float)num * 1.5f;
-        float num6 = num3 / 2f - (float)num * 1.25f;
-        Vector3 localPosition = new Vector3(-num4, num5 - uiGrid.cellHeight / 2f - num / 5, transform2.localPosition.z);
-        Vector3 localPosition2 = new Vector3(transform3.localPosition.x, -(num5 - 6f), transform3.localPosition.z);
-        Vector3 localPosition3 = new Vector3(transform4.localPosition.x, num6, transform4.localPosition.z);
-        transform2.localPosition = localPosition;
-        transform3.localPosition = localPosition2;
-        transform4.localPosition = localPosition3;
+        int margin = 56;
+        float width = (float)col * uiGrid.cellWidth + (float)margin * 2f;
+        float height = (float)row * uiGrid.cellHeight + (float)margin * 4f;
+        backing.GetComponent<UISprite>().width = (int)width;
+        backing.GetComponent<UISprite>().height = (int)(height - (float)margin / 2f);
+        float headerX = (float)col * uiGrid.cellWidth / 2f - uiGrid.cellWidth / 2f;
+        float headerY = height / 2f - (float)margin * 1.5f;
+        float paginationY = height / 2f - (float)margin * 1.25f;
+        Vector3 localPosition = new Vector3(-headerX, headerY - uiGrid.cellHeight / 2f - margin / 5, header.localPosition.z);
+        Vector3 localPosition2 = new Vector3(takeAllButton.localPosition.x, -(headerY - 6f), takeAllButton.localPosition.z);
+        Vector3 localPosition3 = new Vector3(pagination.localPosition.x, paginationY, pagination.localPosition.z);
+        header.localPosition = localPosition;
+        takeAllButton.localPosition = localPosition2;
+        pagination.localPosition = localPosition3;
     }
 
     public void TakeAll()
@@ -163,7 +163,7 @@ public class NGuiInvGridLootContainer : NGuiInvGrid, ITileEntityChangedListener
         }
         if (somethingWasMoved)
         {
-            localPlayerGameManager.TriggerSendOfLocalPlayerDataFile(0f);
+            gameManager.TriggerSendOfLocalPlayerDataFile(0f);
             Manager.BroadcastPlay("ui_loot_take_item");
 
         }
@@ -189,15 +189,15 @@ public class NGuiInvGridLootContainer : NGuiInvGrid, ITileEntityChangedListener
     protected IEnumerator closeInventoryLater()
     {
         yield return new WaitForSeconds(0.25f);
-        localPlayerGameManager.windowManager.CloseBag();
-        localPlayerGameManager.windowManager.Close(GUIWindowChest.ID);
+        gameManager.windowManager.CloseBag();
+        gameManager.windowManager.Close(GUIWindowChest.ID);
         isClosing = false;
     }
 
     public void OnTileEntityChanged(TileEntity _te, int _dataObject)
     {
-        TileEntityLootContainer groundStash = (TileEntityLootContainer) _te;
-        ItemStack[] items = groundStash.items;
+        TileEntityLootContainer lootContainer = (TileEntityLootContainer) _te;
+        ItemStack[] items = lootContainer.items;
         for (int i = 0; i < items.Length; i++)
         {
             SetItemInSlot(i, items[i]);
@@ -207,21 +207,21 @@ public class NGuiInvGridLootContainer : NGuiInvGrid, ITileEntityChangedListener
     public override void OnItemAdded(int _idx, ItemStack _itemStack)
     {
         base.OnItemAdded(_idx, _itemStack);
-        UpateItemSlot(_idx);
+        UpdateItemSlot(_idx);
     }
 
     public override void OnItemRemoved(int _idx)
     {
         base.OnItemRemoved(_idx);
-        UpateItemSlot(_idx);
+        UpdateItemSlot(_idx);
 
     }
 
-    private void UpateItemSlot(int _idx)
+    private void UpdateItemSlot(int _idx)
     {
         bool isEmpty = te != null && te.IsEmpty();
         te.SetUserAccessing(true);
         te.UpdateSlot(_idx, items[_idx]);
-        localPlayerGameManager.TriggerSendOfLocalPlayerDataFile(0f);
+        gameManager.TriggerSendOfLocalPlayerDataFile(0f);
     }
 }
