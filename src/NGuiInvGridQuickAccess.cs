@@ -4,14 +4,14 @@ using UnityEngine;
 public class NGuiInvGridQuickAccess : NGuiInvGridInventory
 {
     public Transform TransformHighlightSlot;
-    private GameManager localPlayerGameManager;
-    private const float FLOAT_TOLERANCE = 140f;
+    private GameManager gameManager;
+    private const float SLOT_SPACING = 140f;
     private float InitialHighlightSlotLocalPosition;
 
 
     protected void Start()
     {
-        localPlayerGameManager = (GameManager) FindObjectOfType(typeof (GameManager));
+        gameManager = (GameManager) FindObjectOfType(typeof (GameManager));
         GameStats.OnChangedDelegates += CharacterStatChangedDelegate;
         if (TransformHighlightSlot != null)
         {
@@ -27,18 +27,18 @@ public class NGuiInvGridQuickAccess : NGuiInvGridInventory
         }
         if (attachedInventory == null)
         {
-            if (localPlayerGameManager.World != null)
+            if (gameManager.World != null)
             {
-                if (localPlayerGameManager.World.GetLocalPlayer() != null)
+                if (gameManager.World.GetLocalPlayer() != null)
                 {
-                    SetInventory(localPlayerGameManager.World.GetLocalPlayer().inventory);
+                    SetInventory(gameManager.World.GetLocalPlayer().inventory);
                 }
             }
         }
         if (attachedInventory != null && attachedInventory.holdingItemIdx >= 0)
         {
             TransformHighlightSlot.gameObject.SetActive(attachedInventory.GetFocusedItemIdx() != 8);
-            TransformHighlightSlot.localPosition = new Vector3(InitialHighlightSlotLocalPosition + attachedInventory.GetFocusedItemIdx()*FLOAT_TOLERANCE, TransformHighlightSlot.localPosition.y, TransformHighlightSlot.localPosition.z);
+            TransformHighlightSlot.localPosition = new Vector3(InitialHighlightSlotLocalPosition + attachedInventory.GetFocusedItemIdx()*SLOT_SPACING, TransformHighlightSlot.localPosition.y, TransformHighlightSlot.localPosition.z);
         }
         else
         {

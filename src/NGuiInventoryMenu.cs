@@ -6,7 +6,7 @@ public partial class NGuiInventoryMenu : MonoBehaviour, INGuiButtonOnClick
     public Transform btnCrafting;
     public Transform btnCharacter;
     public Transform btnInventory;
-    private GameManager localPlayerGameManager;
+    private GameManager gameManager;
     private Color activeColor;
     private GUIWindowInventoryMenu inventoryMenuWindow;
 
@@ -14,8 +14,8 @@ public partial class NGuiInventoryMenu : MonoBehaviour, INGuiButtonOnClick
     protected void Awake()
     {
         activeColor = new Color(0.9607843f, 0.9019608f, 0.42745098f, 1f);
-        localPlayerGameManager = (GameManager) FindObjectOfType(typeof (GameManager));
-        inventoryMenuWindow = (GUIWindowInventoryMenu) localPlayerGameManager.windowManager.GetWindow(GUIWindowInventoryMenu.ID);
+        gameManager = (GameManager) FindObjectOfType(typeof (GameManager));
+        inventoryMenuWindow = (GUIWindowInventoryMenu) gameManager.windowManager.GetWindow(GUIWindowInventoryMenu.ID);
         if (btnCrafting != null)
         {
             btnCrafting.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;

@@ -11,13 +11,13 @@ public class NGuiKeypad : MonoBehaviour, INGuiButtonOnClick
     public UIInput passInput;
     public Transform btnCancel;
     public Transform btnSubmit;
-    private GameManager localPlayerGameManager;
+    private GameManager gameManager;
     public PlayerActionsLocal playerInput;
 
 
     protected void Awake()
     {
-        localPlayerGameManager = (GameManager) FindObjectOfType(typeof (GameManager));
+        gameManager = (GameManager) FindObjectOfType(typeof (GameManager));
         Instance = this;
         if (btnCancel != null)
         {
@@ -77,26 +77,26 @@ public class NGuiKeypad : MonoBehaviour, INGuiButtonOnClick
                 {
                     if (password.Any())
                     {
-                        localPlayerGameManager.ShowTooltip("keypad_code_saved");
+                        gameManager.ShowTooltip("keypad_code_saved");
                     }
                     else
                     {
-                        localPlayerGameManager.ShowTooltip("keypad_code_removed");
+                        gameManager.ShowTooltip("keypad_code_removed");
                     }
                 }
                 Manager.PlayInsidePlayerHead("keypad_success");
             }
             else
             {
-                localPlayerGameManager.ShowTooltip("keypad_unlock_success");
+                gameManager.ShowTooltip("keypad_unlock_success");
                 Manager.PlayInsidePlayerHead("unlock_success");
             }
-            localPlayerGameManager.GetWindowManager().Close(GUIWindowKeypad.ID);
+            gameManager.GetWindowManager().Close(GUIWindowKeypad.ID);
         }
         else
         {
             Manager.PlayInsidePlayerHead("keypad_wrongcode");
-            localPlayerGameManager.ShowTooltip("keypad_unlock_failed");
+            gameManager.ShowTooltip("keypad_unlock_failed");
         }
     }
 
@@ -108,7 +108,7 @@ public class NGuiKeypad : MonoBehaviour, INGuiButtonOnClick
         }
         else if (_t == btnCancel)
         {
-            localPlayerGameManager.GetWindowManager().Close(GUIWindowKeypad.ID);
+            gameManager.GetWindowManager().Close(GUIWindowKeypad.ID);
         }
     }
 }
