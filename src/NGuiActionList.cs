@@ -2,7 +2,7 @@
  * Keeps a list of NGuiAction objects in step with button instances under a scroll panel's grid or
  * table. Each Add clones the button prefab, or a small blank label for separators, under the
  * layout root. It then wires a tooltip listener and an NGuiActionButtonUI and binds the action
- * through SetAt. Actions and ButtonRoot share indices, so both are appended and cleared together.
+ * through SetAt. Actions and Buttons share indices, so both are appended and cleared together.
  * Selection tracks one action and its index, and clicks from buttons arrive through OnClick and
  * OnDoubleClick.
  */
@@ -24,13 +24,13 @@ public class NGuiActionList : MonoBehaviour
     // Private Members
     private bool IsSetup;
 	private Transform Root;
-	private UIGrid UIUIGrid;
-	private UITable UIUITable;
+	private UIGrid Grid;
+	private UITable Table;
 
     /// <summary>
     /// Button instances, index-aligned with Actions.
     /// </summary>
-    private List<GameObject> ButtonRoot = new List<GameObject>();
+    private List<GameObject> Buttons = new List<GameObject>();
 
 	public int Count { get { return Actions.Count; } }
 	
@@ -60,11 +60,11 @@ public class NGuiActionList : MonoBehaviour
 
         if (uiGridFound)
         {
-            UIUIGrid = uiGridTransform.GetComponent<UIGrid>();
+            Grid = uiGridTransform.GetComponent<UIGrid>();
             if (sizeSprite != null)
             {
-                UIUIGrid.cellWidth = sizeSprite.width;
-                UIUIGrid.cellHeight = sizeSprite.height + VerticalPadding;
+                Grid.cellWidth = sizeSprite.width;
+                Grid.cellHeight = sizeSprite.height + VerticalPadding;
             }
 
             Root = uiGridTransform;
@@ -76,7 +76,7 @@ public class NGuiActionList : MonoBehaviour
         // When both a grid and a table exist, the table becomes Root because it is checked last.
         if (uiTableFound)
         {
-            UIUITable = uiTableTransform.GetComponent<UITable>();
+            Table = uiTableTransform.GetComponent<UITable>();
             Root = uiTableTransform;
         }
 
@@ -148,7 +148,7 @@ public class NGuiActionList : MonoBehaviour
 
 	public void SetAt(int _idx, NGuiAction _action)
 	{
-        NGuiActionButtonUI nguiActionButtonUI = ButtonRoot[_idx].GetComponent<NGuiActionButtonUI>();
+        NGuiActionButtonUI nguiActionButtonUI = Buttons[_idx].GetComponent<NGuiActionButtonUI>();
         nguiActionButtonUI.SetAction(_action, this);
 
         Actions[_idx] = _action;
@@ -160,7 +160,7 @@ public class NGuiActionList : MonoBehaviour
 
         // A null or inactive action leaves its slot hidden rather than removed, so indices stay
         // stable.
-        ButtonRoot[_idx].SetActive(_action != null && _action.IsActive());
+        Buttons[_idx].SetActive(_action != null && _action.IsActive());
     }
 
 	public void AddEmpty (int _cnt)
@@ -207,14 +207,14 @@ public class NGuiActionList : MonoBehaviour
         NGuiEventListener.Get(instance).onTooltip = UIButtonTooltip;
         NGuiActionButtonUI buttonUI = instance.AddComponent<NGuiActionButtonUI>();
 
-		ButtonRoot.Add(instance);
+		Buttons.Add(instance);
 		Actions.Add(_action);
 
 		SetAt(Actions.Count - 1, _action);
 	}
     private void UIButtonTooltip(GameObject sender, bool over)
     {
-        int index = ButtonRoot.IndexOf(sender);
+        int index = Buttons.IndexOf(sender);
         // Hovering an object that is not in the list, or leaving a button, clears the tooltip.
         if (index >= 0 && over)
         {
@@ -229,8 +229,8 @@ public class NGuiActionList : MonoBehaviour
     public void Reposition ()
 	{
 		// Manually force reposition
-		if (UIUITable) UIUITable.repositionNow = true;
-		if (UIUIGrid) UIUIGrid.repositionNow = true;
+		if (Table) Table.repositionNow = true;
+		if (Grid) Grid.repositionNow = true;
 	}
 	
 	public void Clear ()
@@ -251,12 +251,12 @@ public class NGuiActionList : MonoBehaviour
 
         Actions.Clear();
 
-		foreach (GameObject instance in ButtonRoot)
+		foreach (GameObject instance in Buttons)
         {
             Destroy(instance);
         }
 
-        ButtonRoot.Clear();
+        Buttons.Clear();
 
         Reposition();
 
