@@ -50,11 +50,11 @@ public class NGuiStackedItemList : MonoBehaviour {
         sprite.color = ItemClass.list[_is.itemValue.type].CustomIconTint;
         itemHeight = sprite.height + 2;
         go.transform.localPosition = new Vector3(go.transform.localPosition.x, (stack.Count) * itemHeight + yOffset, go.transform.localPosition.z);
-        KV KV = new KV();
-        KV.uiGameObject = go;
-        KV.createTime = Time.time;
-        KV.itemStack = _is;
-        stack.Add(KV);
+        StackEntry entry = new StackEntry();
+        entry.uiGameObject = go;
+        entry.createTime = Time.time;
+        entry.itemStack = _is;
+        stack.Add(entry);
         if (stack.Count > 5) {
             removeOldest();
         }
@@ -72,23 +72,23 @@ public class NGuiStackedItemList : MonoBehaviour {
         sprite.color = ItemClass.list[_is.itemValue.type].CustomIconTint;
         itemHeight = sprite.height + 2;
         go.transform.localPosition = new Vector3(go.transform.localPosition.x, (stack.Count) * itemHeight + yOffset, go.transform.localPosition.z);
-        KV KV = new KV();
-        KV.uiGameObject = go;
-        KV.itemStack = _is;
-        KV.createTime = Time.time;
-        stack.Add(KV);
+        StackEntry entry = new StackEntry();
+        entry.uiGameObject = go;
+        entry.itemStack = _is;
+        entry.createTime = Time.time;
+        stack.Add(entry);
         if (stack.Count > 5) {
             removeOldest();
         }
     }
 
-    private class KV {
+    private class StackEntry {
         public GameObject uiGameObject;
         public float createTime;
         public ItemStack itemStack;
     }
 
-    private List<KV> stack = new List<KV>();
+    private List<StackEntry> stack = new List<StackEntry>();
 
     private void removeOldest() {
         stack[0].uiGameObject.transform.GetComponent<TemporaryObject>().enabled = true;
