@@ -181,9 +181,9 @@ public partial class NGuiListCraftableItems : NGuiList, INGuiButtonOnClick, INGu
 
 		for(int i = 0; i < recipeList.Count; i++) {
 			if(i == indexOfIngredientMatches) {
-				NGuiListItem gui1 = new NGuiListItem(Localization.Get(CompressorX.TextFilter.SmartCompress(295971), string.Empty), ColorHeader, NGUIText.Alignment.Center);
-				gui1.userData = new NButtonItem(NButtonItemNames.NonButton, null, null);
-				nContent.Add(gui1);
+				NGuiListItem ingredientMatchesHeader = new NGuiListItem(Localization.Get(CompressorX.TextFilter.SmartCompress(295971), string.Empty), ColorHeader, NGUIText.Alignment.Center);
+				ingredientMatchesHeader.userData = new NButtonItem(NButtonItemNames.NonButton, null, null);
+				nContent.Add(ingredientMatchesHeader);
 				indexOfIngredientMatches = -1;
 				--i;
 				continue;
@@ -224,27 +224,27 @@ public partial class NGuiListCraftableItems : NGuiList, INGuiButtonOnClick, INGu
 				canBeCrafted = hasAll;
 			}
 			
-			Color iColor1 = ColorNotCrafted*0.7f;
-			iColor1.a = 1.0f;
-			Color iColorII1 = ColorCrafted*0.6f;
-			iColorII1.a = 1.0f;
-			Color iColor = iColor1;
+			Color notCraftedDimColor = ColorNotCrafted*0.7f;
+			notCraftedDimColor.a = 1.0f;
+			Color craftedDimColor = ColorCrafted*0.6f;
+			craftedDimColor.a = 1.0f;
+			Color itemColor = notCraftedDimColor;
 			
 			if(recipe.wildcardForgeCategory) {
-				iColor = ColorHeader;
+				itemColor = ColorHeader;
 			} else if(isCrafted && canBeCrafted) {
-				iColor = ColorCrafted;
+				itemColor = ColorCrafted;
 			} else if(isCrafted && !canBeCrafted) {
-				iColor = iColorII1;
+				itemColor = craftedDimColor;
 			} else if(canBeCrafted) {
-				iColor = ColorNotCrafted;
+				itemColor = ColorNotCrafted;
 			} else if(ItemClass.list[recipe.itemValueType].HasParts) {
-				iColor= ColorCrafted;
+				itemColor= ColorCrafted;
 			}
 			
-			NGuiListItem iNGui = new NGuiListItem(string.Format(CompressorX.TextFilter.SmartCompress(199918), Localization.Get(recipeName, string.Empty)), iColor);
-			iNGui.userData = new NButtonItem(isCrafted ? NButtonItemNames.Crafted : NButtonItemNames.NotCrafted, recipeName, recipe, canBeCrafted);
-			nContent.Add(iNGui);
+			NGuiListItem listItem = new NGuiListItem(string.Format(CompressorX.TextFilter.SmartCompress(199918), Localization.Get(recipeName, string.Empty)), itemColor);
+			listItem.userData = new NButtonItem(isCrafted ? NButtonItemNames.Crafted : NButtonItemNames.NotCrafted, recipeName, recipe, canBeCrafted);
+			nContent.Add(listItem);
 			
 			_craftableList.Add(recipe.GetName());
 		}
@@ -612,9 +612,9 @@ public partial class NGuiListCraftableItems : NGuiList, INGuiButtonOnClick, INGu
 			if(ItemClass.list[recipe.itemValueType].HasParts) {
 				RemoveRecipeFromItemStackHasParts(recipe, unitedItemStack, bagItems, quickAccessItems);
 			} else {
-				float t1 = Time.realtimeSinceStartup;
+				float startTime = Time.realtimeSinceStartup;
 				RemoveRecipeFromItemStackDefault(recipe, unitedItemStack, bagItems, quickAccessItems, _count: _craftCount);
-				Log.Out(CompressorX.TextFilter.SmartCompress(296126) + (Time.realtimeSinceStartup - t1));
+				Log.Out(CompressorX.TextFilter.SmartCompress(296126) + (Time.realtimeSinceStartup - startTime));
 			}
 
 			if(!_myNGuiInvGridCrafting.IsCrafting()) {
@@ -666,50 +666,50 @@ public partial class NGuiListCraftableItems : NGuiList, INGuiButtonOnClick, INGu
 		NonButton = 5,
 	}
 
-	private class ItemStacksC {
-		public int pos = -1;
-		public ItemStack ItemStackC; 
-		public ItemStacksC(int p1, ItemStack b1) {
-			pos = p1;
-			ItemStackC = b1; 
+	private class IndexedItemStack {
+		public int originalIndex = -1;
+		public ItemStack itemStack; 
+		public IndexedItemStack(int _originalIndex, ItemStack _itemStack) {
+			originalIndex = _originalIndex;
+			itemStack = _itemStack; 
 		}
 	}
 
-	private class ItemStackComparer : IComparer<ItemStacksC> {
-		public int Compare(ItemStacksC x, ItemStacksC y) {
-			if(x.ItemStackC.count == y.ItemStackC.count) {
+	private class ItemStackComparer : IComparer<IndexedItemStack> {
+		public int Compare(IndexedItemStack x, IndexedItemStack y) {
+			if(x.itemStack.count == y.itemStack.count) {
 				return 0;
 			}
-			if(x.ItemStackC.count > y.ItemStackC.count) {
+			if(x.itemStack.count > y.itemStack.count) {
 				return 1;
 			}
 			return -1;
 		}
 	}
 
-	private List<ItemStacksC> _lItemStacksC;
+	private List<IndexedItemStack> _sortedStacks;
 
 	private void ItemStackInSortedOrder(ItemStack[] unitedItemStack) {
-		_lItemStacksC = new List<ItemStacksC>(unitedItemStack.Length);
+		_sortedStacks = new List<IndexedItemStack>(unitedItemStack.Length);
 		for(int i = 0; i < unitedItemStack.Length; i++) {
-			_lItemStacksC.Add(new ItemStacksC(i, unitedItemStack[i] != null ? unitedItemStack[i].Clone() : ItemStack.Empty.Clone()));
+			_sortedStacks.Add(new IndexedItemStack(i, unitedItemStack[i] != null ? unitedItemStack[i].Clone() : ItemStack.Empty.Clone()));
 		}
-		_lItemStacksC.Sort( new ItemStackComparer() );
+		_sortedStacks.Sort( new ItemStackComparer() );
 		
 		for(int i = 0; i < unitedItemStack.Length; i++) {
-			unitedItemStack[i] = _lItemStacksC[i].ItemStackC;
+			unitedItemStack[i] = _sortedStacks[i].itemStack;
 		}
 	}
 
 	private void ResetItemStackPosition(ItemStack[] _unitedItemStack) {
 		ItemStack[] _temp = ItemStack.Clone(_unitedItemStack);
-		for(int i = 0; i < _lItemStacksC.Count; i++) {
-			_unitedItemStack[_lItemStacksC[i].pos] = _temp[i]; 
+		for(int i = 0; i < _sortedStacks.Count; i++) {
+			_unitedItemStack[_sortedStacks[i].originalIndex] = _temp[i]; 
 		}
-		_lItemStacksC = null;
+		_sortedStacks = null;
 	}
 
-    public void RemoveRecipeFromItemStackDefault(Recipe craftableRecipe, ItemStack[] unitedItemStack, ItemStack[] isBag, ItemStack[] isQuickAccess, int _count = 1)
+    public void RemoveRecipeFromItemStackDefault(Recipe craftableRecipe, ItemStack[] unitedItemStack, ItemStack[] bagItems, ItemStack[] quickAccessItems, int _count = 1)
     {
 	    ItemStackInSortedOrder(unitedItemStack);
 
@@ -723,8 +723,8 @@ public partial class NGuiListCraftableItems : NGuiList, INGuiButtonOnClick, INGu
 
 	    ResetItemStackPosition(unitedItemStack);
 	    
-        _ngguiInvGridBag.SetContent(ItemStack.Clone(unitedItemStack, 0, isBag.Length));
-        _ngguiInvGridQuickAccess.SetContent(ItemStack.Clone(unitedItemStack, isBag.Length, isQuickAccess.Length));
+        _ngguiInvGridBag.SetContent(ItemStack.Clone(unitedItemStack, 0, bagItems.Length));
+        _ngguiInvGridQuickAccess.SetContent(ItemStack.Clone(unitedItemStack, bagItems.Length, quickAccessItems.Length));
 
         int i = 0;
         foreach (var item in craftableRecipe.ingredients)
@@ -738,7 +738,7 @@ public partial class NGuiListCraftableItems : NGuiList, INGuiButtonOnClick, INGu
 		_myNGuiInvGridCrafting.UpdateCraftedItem(NGuiInvGridCrafting.UpdateCraftedItemReason.None);
     }
 
-    public void RemoveRecipeFromItemStackHasParts(Recipe craftableRecipe, ItemStack[] unitedItemStack, ItemStack[] isBag, ItemStack[] isQuickAccess)
+    public void RemoveRecipeFromItemStackHasParts(Recipe craftableRecipe, ItemStack[] unitedItemStack, ItemStack[] bagItems, ItemStack[] quickAccessItems)
     {
         ItemStack[] unitedItemStackTemp = ItemStack.Clone(unitedItemStack);
 	    
@@ -768,8 +768,8 @@ public partial class NGuiListCraftableItems : NGuiList, INGuiButtonOnClick, INGu
             unitedItemStack[j] = unitedItemStackTemp[j].Clone();
         }
 
-        _ngguiInvGridBag.SetContent(ItemStack.Clone(unitedItemStack, 0, isBag.Length));
-        _ngguiInvGridQuickAccess.SetContent(ItemStack.Clone(unitedItemStack, isBag.Length, isQuickAccess.Length));
+        _ngguiInvGridBag.SetContent(ItemStack.Clone(unitedItemStack, 0, bagItems.Length));
+        _ngguiInvGridQuickAccess.SetContent(ItemStack.Clone(unitedItemStack, bagItems.Length, quickAccessItems.Length));
         _myNGuiInvGridCrafting.UpdateContent();
 		_myNGuiInvGridCrafting.UpdateCraftedItem(NGuiInvGridCrafting.UpdateCraftedItemReason.None);
     }
