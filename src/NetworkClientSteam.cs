@@ -195,8 +195,8 @@ public class NetworkClientSteam : INetworkClient
                 if (dataSize > 0)
                 {
                     dataSize--;
-                    NetworkCommonSteam.ESteamNetChannels iChanMsg = (NetworkCommonSteam.ESteamNetChannels)readDataBuffer[(int)dataSize];
-                    switch (iChanMsg)
+                    NetworkCommonSteam.ESteamNetChannels channel = (NetworkCommonSteam.ESteamNetChannels)readDataBuffer[(int)dataSize];
+                    switch (channel)
                     {
                         case NetworkCommonSteam.ESteamNetChannels.AUTHENTICATION:
                             {
@@ -233,7 +233,7 @@ public class NetworkClientSteam : INetworkClient
                                 if (dataSize > 0)
                                 {
                                     using (ProfilerUsingFactory.Profile("ConnectionManager callback"))
-                                        SingletonMonoBehaviour<ConnectionManager>.Instance.Net_DataReceivedClient((byte)iChanMsg, readDataBuffer, (int)dataSize);
+                                        SingletonMonoBehaviour<ConnectionManager>.Instance.Net_DataReceivedClient((byte)channel, readDataBuffer, (int)dataSize);
                                 }
                                 break;
                             }
@@ -280,12 +280,12 @@ public class NetworkClientSteam : INetworkClient
 
     protected void OnConnectedToServer()
     {
-        INetConnection[] a = new INetConnection[2];
+        INetConnection[] connections = new INetConnection[2];
         for (int i = 0; i < 2; i++)
         {
-            a[i] = new NetConnectionSteam(i, null, this);
+            connections[i] = new NetConnectionSteam(i, null, this);
         }
-        SingletonMonoBehaviour<ConnectionManager>.Instance.SetConnectionToServer(a);
+        SingletonMonoBehaviour<ConnectionManager>.Instance.SetConnectionToServer(connections);
     }
 
     protected void OnDisconnectedFromServer()

@@ -38,7 +38,7 @@ public class NetworkServerSteam : INetworkServer
 
     // player connections disposing
     Dictionary<CSteamID, ServerInfo> serverInfoAll = new Dictionary<CSteamID, ServerInfo>();
-    Dictionary<CSteamID, ServerInfo> shedule4Dispose = new Dictionary<CSteamID, ServerInfo>();
+    Dictionary<CSteamID, ServerInfo> scheduledForDispose = new Dictionary<CSteamID, ServerInfo>();
     int perFrameLimit = 0;
 
     // receiving
@@ -210,25 +210,25 @@ public class NetworkServerSteam : INetworkServer
             // enqueue all serverInfos to dispose in stack - this is allowing throttling this procedure
             using (ProfilerUsingFactory.Profile("disposing queue refresh"))
             {
-                if (!shedule4Dispose.Any())
+                if (!scheduledForDispose.Any())
                 {
                     foreach (var si in serverInfoAll)
                     {
                         if (si.Value.status != ESteamServerInfoConnection.DISCONNECTED)
                         {
-                            shedule4Dispose.Add(si.Key, si.Value);
+                            scheduledForDispose.Add(si.Key, si.Value);
                         }
                     }
-                    perFrameLimit = (shedule4Dispose.Count + 9) / 10; // 10th frame dispose updating
+                    perFrameLimit = (scheduledForDispose.Count + 9) / 10; // 10th frame dispose updating
                 }
             }
 
             // sets total count per round to 1/10th, if target is reached start over
             using (ProfilerUsingFactory.Profile("disposing"))
             {
-                for (int i = 0; i < perFrameLimit && shedule4Dispose.Any(); i++)
+                for (int i = 0; i < perFrameLimit && scheduledForDispose.Any(); i++)
                 {
-                    var si = shedule4Dispose.GetEnumerator();
+                    var si = scheduledForDispose.GetEnumerator();
                     si.MoveNext(); // always use first in queue (then remove)
                     if (si.Current.Value.status != ESteamServerInfoConnection.DISCONNECTED)
                     {
@@ -257,7 +257,7 @@ public class NetworkServerSteam : INetworkServer
                                 OnPlayerDisconnected(si.Current.Key);
                         }
                     }
-                    bool removed = shedule4Dispose.Remove(si.Current.Key);
+                    bool removed = scheduledForDispose.Remove(si.Current.Key);
                 }
             }
         }
@@ -290,9 +290,9 @@ public class NetworkServerSteam : INetworkServer
                     else
                     {
                         dataSize--; // remove channel select byte
-                        NetworkCommonSteam.ESteamNetChannels iChanMsg = (NetworkCommonSteam.ESteamNetChannels)readDataBuffer[(int)dataSize];
+                        NetworkCommonSteam.ESteamNetChannels channel = (NetworkCommonSteam.ESteamNetChannels)readDataBuffer[(int)dataSize];
 
-                        switch (iChanMsg)
+                        switch (channel)
                         {
                             case NetworkCommonSteam.ESteamNetChannels.AUTHENTICATION:
                                 {   // dataSize without the channel byte is the length of the password bytes
@@ -339,7 +339,7 @@ public class NetworkServerSteam : INetworkServer
                                             using (ProfilerUsingFactory.Profile("ConnectionManager callback"))
                                             {
                                                 ClientInfo _cInfo = SingletonMonoBehaviour<ConnectionManager>.Instance.GetClientInfoForSteamId(remoteServer);
-                                                SingletonMonoBehaviour<ConnectionManager>.Instance.Net_DataReceivedServer(_cInfo, (byte)iChanMsg, readDataBuffer, (int)dataSize);
+                                                SingletonMonoBehaviour<ConnectionManager>.Instance.Net_DataReceivedServer(_cInfo, (byte)channel, readDataBuffer, (int)dataSize);
                                             }
                                         }
                                     }
