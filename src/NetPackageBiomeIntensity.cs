@@ -2,15 +2,15 @@ using System.IO;
 
 public class NetPackageBiomeIntensity : NetPackage
 {
-    private BiomeIntensity _bi;
+    private BiomeIntensity biomeIntensity;
 
     public NetPackageBiomeIntensity()
     {
     }
 
-    public NetPackageBiomeIntensity(BiomeIntensity _bi)
+    public NetPackageBiomeIntensity(BiomeIntensity _biomeIntensity)
     {
-        this._bi = _bi;
+        this.biomeIntensity = _biomeIntensity;
     }
 
     public override NetPackageType GetPackageId()
@@ -20,14 +20,14 @@ public class NetPackageBiomeIntensity : NetPackage
 
     public override void read(BinaryReader _reader)
     {
-        _bi = BiomeIntensity.Default;
-        _bi.Read(_reader);
+        biomeIntensity = BiomeIntensity.Default;
+        biomeIntensity.Read(_reader);
     }
 
     public override void write(BinaryWriter _writer)
     {
         base.write(_writer);
-        _bi.Write(_writer);
+        biomeIntensity.Write(_writer);
     }
 
     public override void ProcessPackage(World _world, INetConnectionCallbacks _netConnectionCallback)
@@ -37,7 +37,7 @@ public class NetPackageBiomeIntensity : NetPackage
             return;
         }
 
-        _world.LocalPlayerBiomeIntensityStandingOn = _bi;
+        _world.LocalPlayerBiomeIntensityStandingOn = biomeIntensity;
     }
 
     public override int GetLength()
