@@ -221,12 +221,12 @@ public class NGuiInvGrid : MonoBehaviour
 		}
 	}
 
-	public static void EnableSlotColliders(bool _v)
+	public static void EnableSlotColliders(bool _bEnable)
 	{
-		SetSlotCollidersRecursive(NGuiDragAndDropItemRoot.root.parent, _v, true);
+		SetSlotCollidersRecursive(NGuiDragAndDropItemRoot.root.parent, _bEnable, true);
 	}
 
-	private static void SetSlotCollidersRecursive(Transform model, bool _v, bool _ReallyEnable)
+	private static void SetSlotCollidersRecursive(Transform model, bool _bEnable, bool _ReallyEnable)
 	{
 		NGuiInvGrid invGrid = model.GetComponent<NGuiInvGrid>();
 		bool reallyEnable = invGrid != null && !invGrid.IsDropEnabled() ? false : _ReallyEnable;
@@ -239,17 +239,17 @@ public class NGuiInvGrid : MonoBehaviour
 		for (int i = 0; i < numChildren; ++i)
 		{
 			Transform child = model.GetChild(i);
-			NGuiDragAndDropContainer result = child.GetComponent<NGuiDragAndDropContainer>();
-			if (result != null)
+			NGuiDragAndDropContainer container = child.GetComponent<NGuiDragAndDropContainer>();
+			if (container != null)
 			{
-				child.GetComponent<Collider>().enabled = _v && reallyEnable;
+				child.GetComponent<Collider>().enabled = _bEnable && reallyEnable;
 			}
 
 			if (child.GetComponent<NGuiDragAndDropItem>() != null)
-				child.GetComponent<Collider>().enabled = !_v;
+				child.GetComponent<Collider>().enabled = !_bEnable;
 			
 			if (child.childCount > 0)
-				SetSlotCollidersRecursive(child, _v, reallyEnable);
+				SetSlotCollidersRecursive(child, _bEnable, reallyEnable);
 		}
 	}
 
@@ -289,10 +289,10 @@ public class NGuiInvGrid : MonoBehaviour
 		_idx %= (row * col); // Adjust to index within the page
 
 		Transform slot = grid.GetChild (_idx);
-		Transform background = slot.transform.FindChild("Icon");
-		if (background != null)
+		Transform icon = slot.transform.FindChild("Icon");
+		if (icon != null)
 		{
-			UIBasicSprite s = background.GetComponent<UIBasicSprite>();
+			UIBasicSprite s = icon.GetComponent<UIBasicSprite>();
 			if (s != null)
 			{
 				if (!_itemStack.itemValue.IsEmpty()) //make sure there is an actual item present
@@ -335,10 +335,10 @@ public class NGuiInvGrid : MonoBehaviour
 		// destroy that item
 		RemoveUndraggableChild(_goSlot.transform);
 
-		Transform background = _goSlot.transform.FindChild("Icon");
-		if (background != null)
+		Transform icon = _goSlot.transform.FindChild("Icon");
+		if (icon != null)
 		{
-			UIBasicSprite s = background.GetComponent<UIBasicSprite>();
+			UIBasicSprite s = icon.GetComponent<UIBasicSprite>();
 			if (s != null)
 			{
 				ItemClass itemClass = ItemClass.GetForId(_itemStack.itemValue.type);
@@ -387,10 +387,10 @@ public class NGuiInvGrid : MonoBehaviour
 				Transform trans = grid.GetChild (slotIdx);
 				if (trans != null)
 				{
-					Transform background = trans.FindChild("Icon");
-					if (background != null)
+					Transform icon = trans.FindChild("Icon");
+					if (icon != null)
 					{
-						UIBasicSprite s = background.GetComponent<UIBasicSprite>();
+						UIBasicSprite s = icon.GetComponent<UIBasicSprite>();
 						if (s != null)
 						{
 							s.color = Color.clear;
@@ -433,10 +433,10 @@ public class NGuiInvGrid : MonoBehaviour
 				Transform trans = grid.GetChild (slotIdx);
 				if (trans != null)
 				{
-					Transform background = trans.FindChild("Icon");
-					if (background != null)
+					Transform icon = trans.FindChild("Icon");
+					if (icon != null)
 					{
-						UIBasicSprite s = background.GetComponent<UIBasicSprite>();
+						UIBasicSprite s = icon.GetComponent<UIBasicSprite>();
 						if (s != null)
 						{
 							string iconName = ItemClass.GetForId(_itemStack.itemValue.type).IsBlock() ? Block.list[_itemStack.itemValue.ToBlockValue().type].GroupNames[0] : ItemClass.GetForId(_itemStack.itemValue.type).Groups[0];
@@ -667,14 +667,14 @@ public class NGuiInvGrid : MonoBehaviour
         if (grid == null)
             return;
 
-		Transform background = grid.GetChild(_idx);
-		if (background)
+		Transform slot = grid.GetChild(_idx);
+		if (slot)
 		{
-			Transform gridItemTooltipAnchor = background.FindChild("HighlightBackground");
+			Transform gridItemTooltipAnchor = slot.FindChild("HighlightBackground");
 			
 			if (_item.IsEmpty() || !_bEnable)
 			{
-				background.FindChild ("Icon").GetComponent<UISprite>().alpha = 0;
+				slot.FindChild ("Icon").GetComponent<UISprite>().alpha = 0;
 				
 				if (gridItemTooltipAnchor != null)
 				{
@@ -683,16 +683,16 @@ public class NGuiInvGrid : MonoBehaviour
 			}
 			else
 			{
-				background.FindChild("Icon").GetComponent<UISprite>().spriteName = ItemClass.GetForId(_item.type).GetIconName();
+				slot.FindChild("Icon").GetComponent<UISprite>().spriteName = ItemClass.GetForId(_item.type).GetIconName();
 				if (_iconTint == Color.white)
 				{
-					background.FindChild("Icon").GetComponent<UISprite>().color = ItemClass.GetForId(_item.type).GetIconTint();
+					slot.FindChild("Icon").GetComponent<UISprite>().color = ItemClass.GetForId(_item.type).GetIconTint();
 				}
 				else
 				{
-					background.FindChild("Icon").GetComponent<UISprite>().color = _iconTint;
+					slot.FindChild("Icon").GetComponent<UISprite>().color = _iconTint;
 				}
-				background.FindChild("Icon").GetComponent<UISprite>().alpha = 0.5f;
+				slot.FindChild("Icon").GetComponent<UISprite>().alpha = 0.5f;
 
 				// display tooltips below ghosted item icons
 				if(gridItemTooltipAnchor != null)
