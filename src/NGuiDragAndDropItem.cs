@@ -53,12 +53,12 @@ public class NGuiDragAndDropItem : MonoBehaviour
 				}
 			}
 		}
-		Transform ttrans = (!(this.uiicon != null)) ? null : this.uiicon.transform.Find("spriteBookKnown");
-		if (ttrans != null)
+		Transform bookKnownTransform = (!(this.uiicon != null)) ? null : this.uiicon.transform.Find("spriteBookKnown");
+		if (bookKnownTransform != null)
 		{
-			if (ttrans.gameObject.GetComponent<UISprite>() != null)
+			if (bookKnownTransform.gameObject.GetComponent<UISprite>() != null)
 			{
-				this.uiBookKnown = ttrans.gameObject.GetComponent<UISprite>();
+				this.uiBookKnown = bookKnownTransform.gameObject.GetComponent<UISprite>();
 			}
 		}
 	}
@@ -94,12 +94,12 @@ public class NGuiDragAndDropItem : MonoBehaviour
 		{
 			return;
 		}
-		ItemClass forId = ItemClass.GetForId(this.itemStack.itemValue.type);
-		if (forId == null)
+		ItemClass itemClass = ItemClass.GetForId(this.itemStack.itemValue.type);
+		if (itemClass == null)
 		{
 			return;
 		}
-		string itemName = forId.GetItemName();
+		string itemName = itemClass.GetItemName();
 		if (this.uilabelName)
 		{
 			this.uilabelName.text = Localization.Get(itemName, string.Empty);
@@ -112,22 +112,21 @@ public class NGuiDragAndDropItem : MonoBehaviour
 		}
 		if (this.uilabelId)
 		{
-			int num = (this.itemStack.itemValue.type >= Block.ItemsStartHere) ? (this.itemStack.itemValue.type - Block.ItemsStartHere) : this.itemStack.itemValue.type;
-			this.uilabelId.text = string.Format("({0})", num);
+			int displayId = (this.itemStack.itemValue.type >= Block.ItemsStartHere) ? (this.itemStack.itemValue.type - Block.ItemsStartHere) : this.itemStack.itemValue.type;
+			this.uilabelId.text = string.Format("({0})", displayId);
 			this.uilabelId.depth = 6;
 		}
 		if (this.uilabelCount)
 		{
-			this.uilabelCount.gameObject.SetActive(forId.CanStack());
+			this.uilabelCount.gameObject.SetActive(itemClass.CanStack());
 			this.uilabelCount.text = string.Empty + this.itemStack.count;
 			this.uilabelCount.depth = 4;
 		}
 		if (this.uiicon)
 		{
-			this.uiicon.spriteName = forId.GetIconName();
+			this.uiicon.spriteName = itemClass.GetIconName();
 			this.uiicon.depth = 3;
-			Color iconTint = forId.GetIconTint();
-			this.uiicon.color = iconTint;
+			this.uiicon.color = itemClass.GetIconTint();
 		}
 		if (this.uihealth)
 		{
@@ -136,42 +135,42 @@ public class NGuiDragAndDropItem : MonoBehaviour
 			this.uihealth.depth = 2;
 			if (this.itemStack.itemValue.MaxUseTimes > 0)
 			{
-				float num2 = (float)(this.itemStack.itemValue.MaxUseTimes - this.itemStack.itemValue.UseTimes) / (float)this.itemStack.itemValue.MaxUseTimes;
-				this.uihealth.fillAmount = Utils.FastMin(1f, num2);
-				this.uihealth.color = this.getHealthColor(num2);
+				float healthFraction = (float)(this.itemStack.itemValue.MaxUseTimes - this.itemStack.itemValue.UseTimes) / (float)this.itemStack.itemValue.MaxUseTimes;
+				this.uihealth.fillAmount = Utils.FastMin(1f, healthFraction);
+				this.uihealth.color = this.getHealthColor(healthFraction);
 			}
 		}
 		if (this.uiBookKnown)
 		{
-			bool flag = false;
-			for (int i = 0; i < forId.Actions.Length; i++)
+			bool allRecipesKnown = false;
+			for (int i = 0; i < itemClass.Actions.Length; i++)
 			{
-				ItemActionLearnRecipe itemActionLearnRecipe = forId.Actions[i] as ItemActionLearnRecipe;
+				ItemActionLearnRecipe itemActionLearnRecipe = itemClass.Actions[i] as ItemActionLearnRecipe;
 				if (itemActionLearnRecipe != null)
 				{
-					flag = true;
+					allRecipesKnown = true;
 					for (int j = 0; j < itemActionLearnRecipe.RecipesToLearn.Length; j++)
 					{
 						Recipe[] lockedRecipes = CraftingManager.GetLockedRecipes(itemActionLearnRecipe.RecipesToLearn[j]);
 						if (lockedRecipes != null && lockedRecipes.Length > 0)
 						{
-							flag = false;
+							allRecipesKnown = false;
 							break;
 						}
 					}
 					break;
 				}
 			}
-			this.uiBookKnown.gameObject.SetActive(flag);
+			this.uiBookKnown.gameObject.SetActive(allRecipesKnown);
 			this.uiBookKnown.depth = 10;
 		}
-		UIPanel component = base.GetComponent<UIPanel>();
-		if (component && this.IsDraggingItem)
+		UIPanel panel = base.GetComponent<UIPanel>();
+		if (panel && this.IsDraggingItem)
 		{
-			if (component.sortingOrder != 10)
+			if (panel.sortingOrder != 10)
 			{
-				component.sortingOrder = 10;
-				component.depth = 4;
+				panel.sortingOrder = 10;
+				panel.depth = 4;
 			}
 		}
 	}
@@ -180,12 +179,12 @@ public class NGuiDragAndDropItem : MonoBehaviour
 	{
 		if (ItemClass.list[this.itemStack.itemValue.type].HasQuality || ItemClass.list[this.itemStack.itemValue.type].HasParts || ItemClass.list[this.itemStack.itemValue.type].Part != ItemClass.EnumParts.None)
 		{
-			int num = 0;
+			int quality = 0;
 			if (this.itemStack.itemValue.Quality > 0)
 			{
-				num = this.itemStack.itemValue.Quality;
+				quality = this.itemStack.itemValue.Quality;
 			}
-			return QualityInfo.GetQualityColor(num);
+			return QualityInfo.GetQualityColor(quality);
 		}
 		return Color.yellow;
 	}
@@ -307,34 +306,34 @@ public class NGuiDragAndDropItem : MonoBehaviour
 				NGUITools.PlaySound(dragAndDropContainer.grid.TakeSound);
 				return;
 			}
-			UIButtonSound component;
-			if ((component = base.transform.GetComponent<UIButtonSound>()) != null)
+			UIButtonSound buttonSound;
+			if ((buttonSound = base.transform.GetComponent<UIButtonSound>()) != null)
 			{
-				NGUITools.PlaySound(component.audioClip, component.volume, component.pitch);
+				NGUITools.PlaySound(buttonSound.audioClip, buttonSound.volume, buttonSound.pitch);
 			}
 			return;
 		}
 		else
 		{
-			int num = 0;
+			int dragCount = 0;
 			int count = this.itemStack.count;
 			if (UICamera.currentTouchID == -1)
 			{
-				num = count;
+				dragCount = count;
 			}
 			else if (Input.GetKey(KeyCode.LeftControl) && UICamera.currentTouchID == -2)
 			{
-				num = 1;
+				dragCount = 1;
 			}
 			else if (Input.GetKey(KeyCode.LeftShift) && UICamera.currentTouchID == -2)
 			{
 				if (count > 1)
 				{
-					num = Mathf.CeilToInt((float)count / 2f);
+					dragCount = Mathf.CeilToInt((float)count / 2f);
 				}
 				else
 				{
-					num = count;
+					dragCount = count;
 				}
 			}
 			this.IsDraggingItem = true;
@@ -342,15 +341,15 @@ public class NGuiDragAndDropItem : MonoBehaviour
 			this.myLastParent = base.transform.parent;
 			base.transform.parent = NGuiDragAndDropItemRoot.root;
 			base.transform.BroadcastMessage("OnDraggedToNewParent", SendMessageOptions.DontRequireReceiver);
-			this.itemStack.count = num;
+			this.itemStack.count = dragCount;
 			this.updateItemStack();
 			if (dragAndDropContainer != null)
 			{
-				int num2 = count - num;
-				dragAndDropContainer.grid.OnItemCountChanged(dragAndDropContainer.Index, num2);
-				if (num2 > 0)
+				int leftCount = count - dragCount;
+				dragAndDropContainer.grid.OnItemCountChanged(dragAndDropContainer.Index, leftCount);
+				if (leftCount > 0)
 				{
-					ItemStack item = new ItemStack(this.itemStack.itemValue, num2);
+					ItemStack item = new ItemStack(this.itemStack.itemValue, leftCount);
 					NGuiDragAndDropItem item2 = NGuiInvGrid.SetItemInSlot(dragAndDropContainer.grid, dragAndDropContainer.gameObject, item);
 					dragAndDropContainer.grid.OnItemAdded(dragAndDropContainer.Index, item);
 				}
@@ -436,8 +435,8 @@ public class NGuiDragAndDropItem : MonoBehaviour
 	protected void CalculateStats()
 	{
 		string text = string.Empty;
-		ItemClass forId = ItemClass.GetForId(this.itemStack.itemValue.type);
-		if (forId == null)
+		ItemClass itemClass = ItemClass.GetForId(this.itemStack.itemValue.type);
+		if (itemClass == null)
 		{
 			this.desc = text;
 			SingletonMonoBehaviour<NGuiWdwInfoPopup>.Instance.Content = text;
@@ -445,75 +444,75 @@ public class NGuiDragAndDropItem : MonoBehaviour
 		}
 		if (this.itemStack.itemValue.HasQuality)
 		{
-			text += itemStatPerQuality(Localization.Get("tooltipQuality", string.Empty), this.itemStack.itemValue.Quality);
+			text += formatStat(Localization.Get("tooltipQuality", string.Empty), this.itemStack.itemValue.Quality);
 		}
-		if (forId.IsBlock())
+		if (itemClass.IsBlock())
 		{
 			Block block = Block.list[this.itemStack.itemValue.ToBlockValue().type];
-			text += itemStatPerQuality(Localization.Get("xuiSearchable", string.Empty), string.Join(",", block.GroupNames));
+			text += formatStat(Localization.Get("xuiSearchable", string.Empty), string.Join(",", block.GroupNames));
 		}
 		else
 		{
-			text += itemStatPerQuality(Localization.Get("xuiSearchable", string.Empty), string.Join(",", forId.Groups));
+			text += formatStat(Localization.Get("xuiSearchable", string.Empty), string.Join(",", itemClass.Groups));
 		}
 		int maxUseTimes = this.itemStack.itemValue.MaxUseTimes;
-		float num = 1f;
+		float durabilityFraction = 1f;
 		if (maxUseTimes > 0)
 		{
-			num = ((float)maxUseTimes - (float)this.itemStack.itemValue.UseTimes) / (float)maxUseTimes;
-			text += itemStatPerQuality(Localization.Get("tooltipStatus", string.Empty), string.Format("{0} / {1}", maxUseTimes - this.itemStack.itemValue.UseTimes, maxUseTimes));
+			durabilityFraction = ((float)maxUseTimes - (float)this.itemStack.itemValue.UseTimes) / (float)maxUseTimes;
+			text += formatStat(Localization.Get("tooltipStatus", string.Empty), string.Format("{0} / {1}", maxUseTimes - this.itemStack.itemValue.UseTimes, maxUseTimes));
 		}
-		bool flag = false;
-		if (forId.Actions[0] != null || forId.Actions[1] != null)
+		bool isWeapon = false;
+		if (itemClass.Actions[0] != null || itemClass.Actions[1] != null)
 		{
-			ItemActionAttack itemActionAttack = forId.Actions[0] as ItemActionAttack;
+			ItemActionAttack itemActionAttack = itemClass.Actions[0] as ItemActionAttack;
 			if (itemActionAttack == null)
 			{
-				itemActionAttack = (forId.Actions[1] as ItemActionAttack);
+				itemActionAttack = (itemClass.Actions[1] as ItemActionAttack);
 			}
 			if (itemActionAttack != null)
 			{
-				float num2 = 0f;
-				int @int = GameStats.GetInt(EnumGameStats.Difficulty);
-				switch (@int)
+				float difficultyDamageScale = 0f;
+				int difficulty = GameStats.GetInt(EnumGameStats.Difficulty);
+				switch (difficulty)
 				{
 				case 0:
-					num2 = 0.5f;
+					difficultyDamageScale = 0.5f;
 					break;
 				case 1:
-					num2 = 0.75f;
+					difficultyDamageScale = 0.75f;
 					break;
 				case 2:
-					num2 = 1f;
+					difficultyDamageScale = 1f;
 					break;
 				case 3:
-					num2 = 1.5f;
+					difficultyDamageScale = 1.5f;
 					break;
 				case 4:
-					num2 = 2f;
+					difficultyDamageScale = 2f;
 					break;
 				case 5:
-					num2 = 2.5f;
+					difficultyDamageScale = 2.5f;
 					break;
 				default:
-					num2 = 1f;
+					difficultyDamageScale = 1f;
 					break;
 				}
-				flag = true;
-				if (!forId.GetQualityFromWeapon)
+				isWeapon = true;
+				if (!itemClass.GetQualityFromWeapon)
 				{
-					text += itemStatPerQuality(Localization.Get("itemTooltipItemDamageToEntities", string.Empty), (itemActionAttack.GetDamageEntity(this.itemStack.itemValue, GameManager.Instance.World.GetLocalPlayer()) * num2 * num).ToString("0.#"));
-					text += itemStatPerQuality(Localization.Get("itemTooltipItemDamageToBlocks", string.Empty), (itemActionAttack.GetDamageBlock(this.itemStack.itemValue, GameManager.Instance.World.GetLocalPlayer()) * num).ToString("0.#"));
+					text += formatStat(Localization.Get("itemTooltipItemDamageToEntities", string.Empty), (itemActionAttack.GetDamageEntity(this.itemStack.itemValue, GameManager.Instance.World.GetLocalPlayer()) * difficultyDamageScale * durabilityFraction).ToString("0.#"));
+					text += formatStat(Localization.Get("itemTooltipItemDamageToBlocks", string.Empty), (itemActionAttack.GetDamageBlock(this.itemStack.itemValue, GameManager.Instance.World.GetLocalPlayer()) * durabilityFraction).ToString("0.#"));
 				}
 				text += this.GetBuffInfo(itemActionAttack);
 			}
 		}
-		if (forId.Actions[1] != null)
+		if (itemClass.Actions[1] != null)
 		{
-			ItemActionEat itemActionEat = forId.Actions[1] as ItemActionEat;
+			ItemActionEat itemActionEat = itemClass.Actions[1] as ItemActionEat;
 			if (itemActionEat != null)
 			{
-				if (!forId.HasQuality)
+				if (!itemClass.HasQuality)
 				{
 					text += this.getColoredItemStat(Localization.Get("tooltipEatHealth", string.Empty), itemActionEat.GainHealth);
 					text += this.getColoredItemStat(Localization.Get("tooltipEatStamina", string.Empty), itemActionEat.GainStamina);
@@ -522,67 +521,66 @@ public class NGuiDragAndDropItem : MonoBehaviour
 					text += this.getColoredItemStat(Localization.Get("xuiSickness", string.Empty), -itemActionEat.GainGas);
 					text += this.getColoredItemStat(Localization.Get("tooltipEatWellness", string.Empty), itemActionEat.GainWellness);
 				}
-				if (forId.Smell != null)
+				if (itemClass.Smell != null)
 				{
-					text += itemStatPerQuality(Localization.Get("tooltipEatSmellRange", string.Empty), forId.Smell.range);
-					text += itemStatPerQuality(Localization.Get("tooltipEatSmellStrength", string.Empty), forId.Smell.strength);
-					text += itemStatPerQuality(Localization.Get("tooltipEatSmellRangeBelt", string.Empty), forId.Smell.beltRange);
-					text += itemStatPerQuality(Localization.Get("tooltipEatSmellStrengthBelt", string.Empty), forId.Smell.beltStrength);
+					text += formatStat(Localization.Get("tooltipEatSmellRange", string.Empty), itemClass.Smell.range);
+					text += formatStat(Localization.Get("tooltipEatSmellStrength", string.Empty), itemClass.Smell.strength);
+					text += formatStat(Localization.Get("tooltipEatSmellRangeBelt", string.Empty), itemClass.Smell.beltRange);
+					text += formatStat(Localization.Get("tooltipEatSmellStrengthBelt", string.Empty), itemClass.Smell.beltStrength);
 				}
 				text += this.GetBuffInfo(itemActionEat);
 			}
-			ItemActionRepair itemActionRepair = forId.Actions[1] as ItemActionRepair;
+			ItemActionRepair itemActionRepair = itemClass.Actions[1] as ItemActionRepair;
 			if (itemActionRepair != null)
 			{
-				text += itemStatPerQuality(Localization.Get("tooltipRepairAmount", string.Empty), itemActionRepair.GetRepairAmount());
+				text += formatStat(Localization.Get("tooltipRepairAmount", string.Empty), itemActionRepair.GetRepairAmount());
 			}
-			ItemActionLearnRecipe itemActionLearnRecipe = forId.Actions[1] as ItemActionLearnRecipe;
+			ItemActionLearnRecipe itemActionLearnRecipe = itemClass.Actions[1] as ItemActionLearnRecipe;
 			if (itemActionLearnRecipe != null)
 			{
-				text += itemStatPerQuality(Localization.Get("tooltipRecipeTitle", string.Empty), itemActionLearnRecipe.Title);
-				text += itemStatPerQuality(Localization.Get("tooltipRecipeDescription", string.Empty), itemActionLearnRecipe.Description);
+				text += formatStat(Localization.Get("tooltipRecipeTitle", string.Empty), itemActionLearnRecipe.Title);
+				text += formatStat(Localization.Get("tooltipRecipeDescription", string.Empty), itemActionLearnRecipe.Description);
 			}
 		}
-		if (forId.Armor != null)
+		if (itemClass.Armor != null)
 		{
-			text += itemStatPerQuality(Localization.Get("xuiRecipeLocation", string.Empty), forId.EquipSlot.ToString());
-			for (int i = 0; i < 10; i++)
+			text += formatStat(Localization.Get("xuiRecipeLocation", string.Empty), itemClass.EquipSlot.ToString());
+			for (int i = 0; i < (int)EnumArmorTypes.Count; i++)
 			{
-				string text2 = text;
 				string arg = string.Format("{0} {1}", ((EnumArmorTypes)i).ToString(), Localization.Get("xuiDefense", string.Empty));
-				float num3 = Equipment.CalcAbsorbtion(this.itemStack.itemValue, Equipment.GetDamageSourceFromArmorType((EnumArmorTypes)i), EnumArmorDamageModifier.ItemDegradation) * 100f;
-				text = text2 + itemStatPerQuality(arg, num3.ToString("0.0'%'"));
+				float defensePercent = Equipment.CalcAbsorbtion(this.itemStack.itemValue, Equipment.GetDamageSourceFromArmorType((EnumArmorTypes)i), EnumArmorDamageModifier.ItemDegradation) * 100f;
+				text += formatStat(arg, defensePercent.ToString("0.0'%'"));
 			}
 		}
-		if (forId.FuelValue != null && forId.FuelValue.Value > 0)
+		if (itemClass.FuelValue != null && itemClass.FuelValue.Value > 0)
 		{
-			text += itemStatPerQuality(Localization.Get("xuiFuelValue", string.Empty), string.Format("{0}:{1}", forId.FuelValue.Value / 60, forId.FuelValue.Value % 60f));
+			text += formatStat(Localization.Get("xuiFuelValue", string.Empty), string.Format("{0}:{1}", itemClass.FuelValue.Value / 60, itemClass.FuelValue.Value % 60f));
 		}
-		if (forId.IsBlock())
+		if (itemClass.IsBlock())
 		{
-			Block block2 = Block.list[this.itemStack.itemValue.ToBlockValue().type];
-			if (block2.GetHardness() > 0f)
+			Block block = Block.list[this.itemStack.itemValue.ToBlockValue().type];
+			if (block.GetHardness() > 0f)
 			{
-				text += itemStatPerQuality(Localization.Get("item_durability", string.Empty), block2.GetHardness() * GameStats.GetFloat(EnumGameStats.BlockDurabilityModifier));
+				text += formatStat(Localization.Get("item_durability", string.Empty), block.GetHardness() * GameStats.GetFloat(EnumGameStats.BlockDurabilityModifier));
 			}
-			text += itemStatPerQuality(Localization.Get("item_stability", string.Empty), block2.blockMaterial.StabilityGlue);
-			text += itemStatPerQuality(Localization.Get("item_weight", string.Empty), block2.blockMaterial.Mass.Value);
-			if (block2.FuelValue > 0)
+			text += formatStat(Localization.Get("item_stability", string.Empty), block.blockMaterial.StabilityGlue);
+			text += formatStat(Localization.Get("item_weight", string.Empty), block.blockMaterial.Mass.Value);
+			if (block.FuelValue > 0)
 			{
-				text += itemStatPerQuality(Localization.Get("xuiFuelValue", string.Empty), string.Format("{0}:{1}", block2.FuelValue / 60, block2.FuelValue % 60f));
+				text += formatStat(Localization.Get("xuiFuelValue", string.Empty), string.Format("{0}:{1}", block.FuelValue / 60, block.FuelValue % 60f));
 			}
-			if (block2.blockMaterial.ForgeCategory != null)
+			if (block.blockMaterial.ForgeCategory != null)
 			{
-				text += itemStatPerQuality(Localization.Get("item_forge_category", string.Empty), string.Format("{0}{1}", block2.blockMaterial.ForgeCategory.Substring(0, 1).ToUpper(), block2.blockMaterial.ForgeCategory.Substring(1)));
-				if (block2.GetWeight() > 0)
+				text += formatStat(Localization.Get("item_forge_category", string.Empty), string.Format("{0}{1}", block.blockMaterial.ForgeCategory.Substring(0, 1).ToUpper(), block.blockMaterial.ForgeCategory.Substring(1)));
+				if (block.GetWeight() > 0)
 				{
-					text += itemStatPerQuality(Localization.Get("item_locking_weight", string.Empty), block2.GetWeight());
+					text += formatStat(Localization.Get("item_locking_weight", string.Empty), block.GetWeight());
 				}
 			}
 		}
-		if (maxUseTimes > 0 && forId.RepairTools != null && forId.RepairTools.Length > 0)
+		if (maxUseTimes > 0 && itemClass.RepairTools != null && itemClass.RepairTools.Length > 0)
 		{
-			if (forId.RepairTools.Length > 1)
+			if (itemClass.RepairTools.Length > 1)
 			{
 				text += Localization.Get("itemTooltipRepairWithMultiple", string.Empty);
 			}
@@ -590,22 +588,19 @@ public class NGuiDragAndDropItem : MonoBehaviour
 			{
 				text += Localization.Get("itemTooltipRepairWith", string.Empty);
 			}
-			for (int j = 0; j < forId.RepairTools.Length; j++)
+			for (int j = 0; j < itemClass.RepairTools.Length; j++)
 			{
-				text += string.Format("{0}{1}", (j > 0) ? ", " : string.Empty, Localization.Get(forId.RepairTools[j].Value, string.Empty));
+				text += string.Format("{0}{1}", (j > 0) ? ", " : string.Empty, Localization.Get(itemClass.RepairTools[j].Value, string.Empty));
 			}
 		}
-		if (forId.RepairAmount != null)
+		if (itemClass.RepairAmount != null)
 		{
-			if (forId.RepairAmount.Value > 0)
+			if (itemClass.RepairAmount.Value > 0)
 			{
-				string text3 = text;
-				string text4 = Localization.Get("item_repair_amount", string.Empty);
-				int value = forId.RepairAmount.Value;
-				text = text3 + itemStatPerQuality(text4, value.ToString());
+				text += formatStat(Localization.Get("item_repair_amount", string.Empty), itemClass.RepairAmount.Value.ToString());
 			}
 		}
-		if (forId.HasParts)
+		if (itemClass.HasParts)
 		{
 			text += Localization.Get("tooltipModifiers", string.Empty);
 			for (int k = 0; k < this.itemStack.itemValue.Parts.Length; k++)
@@ -626,67 +621,67 @@ public class NGuiDragAndDropItem : MonoBehaviour
 				}
 			}
 		}
-		else if (forId.HasQuality)
+		else if (itemClass.HasQuality)
 		{
-			string text5 = string.Empty;
-			int num4 = 0;
-			text5 += Localization.Get("tooltipModifiers", string.Empty);
-			for (int m = 0; m < forId.Attributes.Count; m++)
+			string modifierText = string.Empty;
+			int modifierCount = 0;
+			modifierText += Localization.Get("tooltipModifiers", string.Empty);
+			for (int m = 0; m < itemClass.Attributes.Count; m++)
 			{
-				if (!flag || (!(forId.Attributes[m] is AttributeEntityDamage) && !(forId.Attributes[m] is AttributeBlockDamage)))
+				if (!isWeapon || (!(itemClass.Attributes[m] is AttributeEntityDamage) && !(itemClass.Attributes[m] is AttributeBlockDamage)))
 				{
-					num4++;
-					text5 += forId.Attributes[m].GetInfoString(this.itemStack.itemValue);
+					modifierCount++;
+					modifierText += itemClass.Attributes[m].GetInfoString(this.itemStack.itemValue);
 				}
 			}
-			if (num4 > 0)
+			if (modifierCount > 0)
 			{
-				text += text5;
+				text += modifierText;
 			}
 		}
-		else if (forId.GetQualityFromWeapon)
+		else if (itemClass.GetQualityFromWeapon)
 		{
-			string text6 = string.Empty;
-			int num5 = 0;
-			text6 += Localization.Get("tooltipModifiers", string.Empty);
-			for (int n = 0; n < forId.Attributes.Count; n++)
+			string modifierText = string.Empty;
+			int modifierCount = 0;
+			modifierText += Localization.Get("tooltipModifiers", string.Empty);
+			for (int n = 0; n < itemClass.Attributes.Count; n++)
 			{
-				num5++;
+				modifierCount++;
 				EntityPlayerLocal localPlayer = GameManager.Instance.World.GetLocalPlayer();
-				bool flag2 = false;
+				bool isAmmoForHeldWeapon = false;
 				if (localPlayer != null && localPlayer.inventory.holdingItem != null && localPlayer.inventory.holdingItem.Actions != null)
 				{
 					ItemActionAttack itemActionAttack2 = localPlayer.inventory.holdingItem.Actions[0] as ItemActionAttack;
-					if (itemActionAttack2 != null && itemActionAttack2.MagazineItemNames != null && itemActionAttack2.MagazineItemNames.ToList<string>().Contains(forId.GetItemName()))
+					if (itemActionAttack2 != null && itemActionAttack2.MagazineItemNames != null && itemActionAttack2.MagazineItemNames.ToList<string>().Contains(itemClass.GetItemName()))
 					{
-						flag2 = true;
-						if (forId.Attributes[n].GetType().Equals(typeof(AttributeEntityDamage)))
+						isAmmoForHeldWeapon = true;
+						if (itemClass.Attributes[n].GetType().Equals(typeof(AttributeEntityDamage)))
 						{
-							text6 += forId.Attributes[n].GetInfoStringMod(localPlayer.inventory.holdingItemItemValue, itemActionAttack2.GetDamageEntity(localPlayer.inventory.holdingItemItemValue, localPlayer));
+							modifierText += itemClass.Attributes[n].GetInfoStringMod(localPlayer.inventory.holdingItemItemValue, itemActionAttack2.GetDamageEntity(localPlayer.inventory.holdingItemItemValue, localPlayer));
 						}
-						else if (forId.Attributes[n].GetType().Equals(typeof(AttributeBlockDamage)))
+						else if (itemClass.Attributes[n].GetType().Equals(typeof(AttributeBlockDamage)))
 						{
-							text6 += forId.Attributes[n].GetInfoStringMod(localPlayer.inventory.holdingItemItemValue, itemActionAttack2.GetDamageBlock(localPlayer.inventory.holdingItemItemValue, localPlayer));
+							modifierText += itemClass.Attributes[n].GetInfoStringMod(localPlayer.inventory.holdingItemItemValue, itemActionAttack2.GetDamageBlock(localPlayer.inventory.holdingItemItemValue, localPlayer));
 						}
 					}
 				}
-				if (!flag2)
+				if (!isAmmoForHeldWeapon)
 				{
-					text6 += forId.Attributes[n].GetInfoRangeString();
+					modifierText += itemClass.Attributes[n].GetInfoRangeString();
 				}
 			}
-			if (num5 > 0)
+			if (modifierCount > 0)
 			{
-				text += text6;
+				text += modifierText;
 			}
 		}
-		EntityPlayer localPlayer2 = GameManager.Instance.World.GetLocalPlayer();
-		if (localPlayer2 != null && localPlayer2.Skills != null)
+		EntityPlayer player = GameManager.Instance.World.GetLocalPlayer();
+		if (player != null && player.Skills != null)
 		{
-			Skill skill = localPlayer2.Skills.GetSkill(forId.Id, false);
+			Skill skill = player.Skills.GetSkill(itemClass.Id, false);
 			if (skill != null)
 			{
-				text += itemStatPerQuality(Localization.Get("tooltipMastered", string.Empty), skill.Level + skill.PercentThisLevel + " / " + skill.MaxLevel);
+				text += formatStat(Localization.Get("tooltipMastered", string.Empty), skill.Level + skill.PercentThisLevel + " / " + skill.MaxLevel);
 			}
 		}
 		this.desc = text;
@@ -704,11 +699,11 @@ public class NGuiDragAndDropItem : MonoBehaviour
 		{
 			if (multiBuffClassAction.IsDebuffAction)
 			{
-				text += itemStatPerQuality(Localization.Get("xuiDebuff", string.Empty), multiBuffClassAction.Class.Name);
+				text += formatStat(Localization.Get("xuiDebuff", string.Empty), multiBuffClassAction.Class.Name);
 			}
 			else
 			{
-				text += itemStatPerQuality(Localization.Get("xuiBuff", string.Empty), string.Format("{0} ({1}%)", multiBuffClassAction.Class.Name, (int)(multiBuffClassAction.Chance * 100f)));
+				text += formatStat(Localization.Get("xuiBuff", string.Empty), string.Format("{0} ({1}%)", multiBuffClassAction.Class.Name, (int)(multiBuffClassAction.Chance * 100f)));
 			}
 		}
 		return text;
@@ -727,9 +722,9 @@ public class NGuiDragAndDropItem : MonoBehaviour
 		return string.Empty;
 	}
 
-	private static string itemStatPerQuality(string a, object b)
+	private static string formatStat(string _title, object _value)
 	{
-		return string.Format("{0} [c0c0c0][{1}][-]\n", a, b);
+		return string.Format("{0} [c0c0c0][{1}][-]\n", _title, _value);
 	}
 
 	public bool MoveItemToQuickTakeTarget()
@@ -739,10 +734,10 @@ public class NGuiDragAndDropItem : MonoBehaviour
 
 	public bool MoveItemToQuickTakeTarget(int _itemCount)
 	{
-		int value = ItemClass.GetForId(this.itemStack.itemValue.type).Stacknumber.Value;
-		int num = (_itemCount <= value) ? _itemCount : value;
-		int num2 = this.itemStack.count - num;
-		this.itemStack.count = num;
+		int stackLimit = ItemClass.GetForId(this.itemStack.itemValue.type).Stacknumber.Value;
+		int moveCount = (_itemCount <= stackLimit) ? _itemCount : stackLimit;
+		int num2 = this.itemStack.count - moveCount;
+		this.itemStack.count = moveCount;
 		this.updateItemStack();
 		ItemStack itemStack = this.itemStack.Clone();
 		if (!XUi.Instance.PlayerInventory.AddItem(itemStack, true))
