@@ -267,48 +267,39 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         {
             this.sort(EnumColumns.World);
         }));
-        NGuiEventListener nGuiEventListener = NGuiEventListener.Get(base.transform.Find(A.IT.CC(300427)).gameObject);
-        nGuiEventListener.onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300427)).gameObject).onTooltip = delegate (GameObject a, bool b)
         {
             NGuiTooltip.ShowText((!b) ? null : Localization.Get(A.IT.CC(302817), string.Empty));
         };
-        NGuiEventListener nGuiEventListener2 = NGuiEventListener.Get(base.transform.Find(A.IT.CC(300506)).gameObject);
-        nGuiEventListener2.onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300506)).gameObject).onTooltip = delegate (GameObject a, bool b)
         {
             NGuiTooltip.ShowText((!b) ? null : Localization.Get(A.IT.CC(302866), string.Empty));
         };
-        NGuiEventListener nGuiEventListener3 = NGuiEventListener.Get(base.transform.Find(A.IT.CC(300648)).gameObject);
-        nGuiEventListener3.onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300648)).gameObject).onTooltip = delegate (GameObject a, bool b)
         {
             NGuiTooltip.ShowText((!b) ? null : Localization.Get(A.IT.CC(302905), string.Empty));
         };
-        NGuiEventListener nGuiEventListener4 = NGuiEventListener.Get(base.transform.Find(A.IT.CC(300575)).gameObject);
-        nGuiEventListener4.onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300575)).gameObject).onTooltip = delegate (GameObject a, bool b)
         {
             NGuiTooltip.ShowText((!b) ? null : Localization.Get(A.IT.CC(302942), string.Empty));
         };
-        NGuiEventListener nGuiEventListener5 = NGuiEventListener.Get(base.transform.Find(A.IT.CC(300354)).gameObject);
-        nGuiEventListener5.onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300354)).gameObject).onTooltip = delegate (GameObject a, bool b)
         {
             NGuiTooltip.ShowText((!b) ? null : Localization.Get(A.IT.CC(302985), string.Empty));
         };
-        NGuiEventListener nGuiEventListener6 = NGuiEventListener.Get(base.transform.Find(A.IT.CC(300062)).gameObject);
-        nGuiEventListener6.onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300062)).gameObject).onTooltip = delegate (GameObject a, bool b)
         {
             NGuiTooltip.ShowText((!b) ? null : Localization.Get(A.IT.CC(303040), string.Empty));
         };
-        NGuiEventListener nGuiEventListener7 = NGuiEventListener.Get(base.transform.Find(A.IT.CC(300289)).gameObject);
-        nGuiEventListener7.onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300289)).gameObject).onTooltip = delegate (GameObject a, bool b)
         {
             NGuiTooltip.ShowText((!b) ? null : Localization.Get(A.IT.CC(303089), string.Empty));
         };
-        NGuiEventListener nGuiEventListener8 = NGuiEventListener.Get(base.transform.Find(A.IT.CC(300218)).gameObject);
-        nGuiEventListener8.onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300218)).gameObject).onTooltip = delegate (GameObject a, bool b)
         {
             NGuiTooltip.ShowText((!b) ? null : Localization.Get(A.IT.CC(303124), string.Empty));
         };
-        NGuiEventListener nGuiEventListener9 = NGuiEventListener.Get(base.transform.Find(A.IT.CC(300141)).gameObject);
-        nGuiEventListener9.onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300141)).gameObject).onTooltip = delegate (GameObject a, bool b)
         {
             NGuiTooltip.ShowText((!b) ? null : Localization.Get(A.IT.CC(303169), string.Empty));
         };
@@ -442,9 +433,9 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         this.updateConnectionCounts();
     }
 
-    private void connectionCountAdd(GameServerInfo a)
+    private void connectionCountAdd(GameServerInfo _gameServerInfo)
     {
-        if (a.IsDedicatedStock)
+        if (_gameServerInfo.IsDedicatedStock)
         {
             this.serverCounts[0]++;
             if (this.serverTypeList.SelectedIdx == 0)
@@ -453,7 +444,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
                 this.markListDirty();
             }
         }
-        if (a.IsDedicatedModded)
+        if (_gameServerInfo.IsDedicatedModded)
         {
             this.serverCounts[1]++;
             if (this.serverTypeList.SelectedIdx == 1)
@@ -462,7 +453,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
                 this.markListDirty();
             }
         }
-        if (a.IsPeerToPeer)
+        if (_gameServerInfo.IsPeerToPeer)
         {
             this.serverCounts[2]++;
             if (this.serverTypeList.SelectedIdx == 2)
@@ -471,7 +462,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
                 this.markListDirty();
             }
         }
-        if (a.IsFriends)
+        if (_gameServerInfo.IsFriends)
         {
             this.serverCounts[3]++;
             if (this.serverTypeList.SelectedIdx == 3)
@@ -480,7 +471,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
                 this.markListDirty();
             }
         }
-        if (a.IsFavoriteHistory)
+        if (_gameServerInfo.IsFavoriteHistory)
         {
             this.serverCounts[4]++;
             if (this.serverTypeList.SelectedIdx == 4)
@@ -489,7 +480,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
                 this.markListDirty();
             }
         }
-        if (a.IsLAN)
+        if (_gameServerInfo.IsLAN)
         {
             this.serverCounts[5]++;
             if (this.serverTypeList.SelectedIdx == 5)
@@ -500,29 +491,29 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         }
     }
 
-    private void connectionCountRemove(GameServerInfo a)
+    private void connectionCountRemove(GameServerInfo _gameServerInfo)
     {
-        if (a.IsDedicatedStock)
+        if (_gameServerInfo.IsDedicatedStock)
         {
             this.serverCounts[0]--;
         }
-        if (a.IsDedicatedModded)
+        if (_gameServerInfo.IsDedicatedModded)
         {
             this.serverCounts[1]--;
         }
-        if (a.IsPeerToPeer)
+        if (_gameServerInfo.IsPeerToPeer)
         {
             this.serverCounts[2]--;
         }
-        if (a.IsFriends)
+        if (_gameServerInfo.IsFriends)
         {
             this.serverCounts[3]--;
         }
-        if (a.IsFavoriteHistory)
+        if (_gameServerInfo.IsFavoriteHistory)
         {
             this.serverCounts[4]--;
         }
-        if (a.IsLAN)
+        if (_gameServerInfo.IsLAN)
         {
             this.serverCounts[5]--;
         }
@@ -546,14 +537,14 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         this.markListDirty();
     }
 
-    private void deltaPage(int a)
+    private void deltaPage(int _pageButtonIdx)
     {
-        if (this.currentPage != this.firstPage + a)
+        if (this.currentPage != this.firstPage + _pageButtonIdx)
         {
-            this.currentPage = this.firstPage + a;
+            this.currentPage = this.firstPage + _pageButtonIdx;
             this.firstPage = Utils.FastMax(this.currentPage - 2, 0);
-            int b = Utils.FastMin(this.currentPage + 2, this.pageCount - 1);
-            this.firstPage = Utils.FastMax(0, Utils.FastMin(this.firstPage, b - 4));
+            int lastPage = Utils.FastMin(this.currentPage + 2, this.pageCount - 1);
+            this.firstPage = Utils.FastMax(0, Utils.FastMin(this.firstPage, lastPage - 4));
             this.updatePages(-1);
             this.markListDirty();
         }
@@ -704,15 +695,15 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         this.markListDirty();
     }
 
-    private void selectServer(GameServerInfo a)
+    private void selectServer(GameServerInfo _gameServerInfo)
     {
         this.fillingConnectionFields = true;
-        this.ipInput.value = a.GetValue(GameInfoString.IP);
-        this.portInput.value = a.GetValue(GameInfoInt.Port).ToString();
+        this.ipInput.value = _gameServerInfo.GetValue(GameInfoString.IP);
+        this.portInput.value = _gameServerInfo.GetValue(GameInfoInt.Port).ToString();
         this.fillingConnectionFields = false;
         this.favoriteButton.enabled = true;
         this.showServerInfo(null);
-        Client.GetGameServerInfo(a);
+        Client.GetGameServerInfo(_gameServerInfo);
     }
 
     private void unselectServer()
@@ -804,19 +795,19 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         this.markListDirty();
     }
 
-    private void showServerInfo(GameServerInfo a)
+    private void showServerInfo(GameServerInfo _gameServerInfo)
     {
         this.hostLabel.text = string.Empty;
         this.descriptionLabel.text = string.Empty;
         this.websiteLabel.text = string.Empty;
         this.websiteButton.url = string.Empty;
-        if (a != null)
+        if (_gameServerInfo != null)
         {
-            this.hostLabel.text = a.GetValue(GameInfoString.GameHost);
-            this.descriptionLabel.text = a.GetValue(GameInfoString.ServerDescription);
-            this.websiteLabel.text = a.GetValue(GameInfoString.ServerWebsiteURL);
-            this.websiteButton.url = a.GetValue(GameInfoString.ServerWebsiteURL);
-            Dictionary<string, string> displayValues = a.GetDisplayValues();
+            this.hostLabel.text = _gameServerInfo.GetValue(GameInfoString.GameHost);
+            this.descriptionLabel.text = _gameServerInfo.GetValue(GameInfoString.ServerDescription);
+            this.websiteLabel.text = _gameServerInfo.GetValue(GameInfoString.ServerWebsiteURL);
+            this.websiteButton.url = _gameServerInfo.GetValue(GameInfoString.ServerWebsiteURL);
+            Dictionary<string, string> displayValues = _gameServerInfo.GetDisplayValues();
             int num = 0;
             foreach (KeyValuePair<string, string> current in this.fileEditPages)
             {
@@ -1010,9 +1001,9 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
     {
         public GameServerInfo ServerInfo;
 
-        public ServerEntry(GameServerInfo a) : base(a.GetValue(GameInfoString.GameHost), (string)null, true)
+        public ServerEntry(GameServerInfo _gameServerInfo) : base(_gameServerInfo.GetValue(GameInfoString.GameHost), (string)null, true)
         {
-            this.ServerInfo = a;
+            this.ServerInfo = _gameServerInfo;
         }
 
         public override int GetColumnCount()
@@ -1074,9 +1065,9 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
     {
         private string value;
 
-        public DetailEntry(string a, string b) : base(a, (InControl.PlayerAction)null)
+        public DetailEntry(string _text, string _value) : base(_text, (InControl.PlayerAction)null)
         {
-            this.value = b;
+            this.value = _value;
         }
 
         public override int GetColumnCount()
@@ -1095,9 +1086,9 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
             this.UpdateUI();
         }
 
-        public void setMarqText(string a)
+        public void setMarqText(string _text)
         {
-            this.value = a;
+            this.value = _text;
             this.UpdateUI();
         }
     }
