@@ -108,35 +108,35 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         this.serverCountLabels[4] = base.transform.Find(A.IT.CC(299610)).GetComponent<UILabel>();
         this.serverCountLabels[5] = base.transform.Find(A.IT.CC(299675)).GetComponent<UILabel>();
         this.pageList = base.transform.Find(A.IT.CC(299732)).GetComponent<NGuiActionList>();
-        this.pageList.Add(new NGuiAction(A.IT.CC(37994), (string)null, true).SetSelectActionDelegate(delegate (bool a)
+        this.pageList.Add(new NGuiAction(A.IT.CC(37994), null, true).SetSelectActionDelegate(delegate (bool a)
         {
             if (a)
             {
                 this.deltaPage(0);
             }
         }));
-        this.pageList.Add(new NGuiAction(A.IT.CC(37988), (string)null, true).SetSelectActionDelegate(delegate (bool a)
+        this.pageList.Add(new NGuiAction(A.IT.CC(37988), null, true).SetSelectActionDelegate(delegate (bool a)
         {
             if (a)
             {
                 this.deltaPage(1);
             }
         }));
-        this.pageList.Add(new NGuiAction(A.IT.CC(37985), (string)null, true).SetSelectActionDelegate(delegate (bool a)
+        this.pageList.Add(new NGuiAction(A.IT.CC(37985), null, true).SetSelectActionDelegate(delegate (bool a)
         {
             if (a)
             {
                 this.deltaPage(2);
             }
         }));
-        this.pageList.Add(new NGuiAction(A.IT.CC(37991), (string)null, true).SetSelectActionDelegate(delegate (bool a)
+        this.pageList.Add(new NGuiAction(A.IT.CC(37991), null, true).SetSelectActionDelegate(delegate (bool a)
         {
             if (a)
             {
                 this.deltaPage(3);
             }
         }));
-        this.pageList.Add(new NGuiAction(A.IT.CC(299799), (string)null, true).SetSelectActionDelegate(delegate (bool a)
+        this.pageList.Add(new NGuiAction(A.IT.CC(299799), null, true).SetSelectActionDelegate(delegate (bool a)
         {
             if (a)
             {
@@ -147,12 +147,12 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         this.pageList.Actions[2].SetEnabled(false);
         this.pageList.Actions[3].SetEnabled(false);
         this.pageList.Actions[4].SetEnabled(false);
-        UIButton uIButton = base.transform.Find(A.IT.CC(299802)).GetComponent<UIButton>();
-        uIButton.onClick.Add(new EventDelegate(delegate ()
+        UIButton cancelButton = base.transform.Find(A.IT.CC(299802)).GetComponent<UIButton>();
+        cancelButton.onClick.Add(new EventDelegate(delegate ()
         {
             this.cancel();
         }));
-        NGuiEventListener.Get(uIButton.gameObject).onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(cancelButton.gameObject).onTooltip = delegate (GameObject a, bool b)
         {
             NGuiTooltip.ShowText((!b) ? null : Localization.Get(A.IT.CC(302488), string.Empty));
         };
@@ -437,8 +437,8 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
     {
         if (_gameServerInfo.IsDedicatedStock)
         {
-            this.serverCounts[0]++;
-            if (this.serverTypeList.SelectedIdx == 0)
+            this.serverCounts[(int)EnumServerLists.Standard]++;
+            if (this.serverTypeList.SelectedIdx == (int)EnumServerLists.Standard)
             {
                 this.updatePages(-1);
                 this.markListDirty();
@@ -446,8 +446,8 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         }
         if (_gameServerInfo.IsDedicatedModded)
         {
-            this.serverCounts[1]++;
-            if (this.serverTypeList.SelectedIdx == 1)
+            this.serverCounts[(int)EnumServerLists.Modded]++;
+            if (this.serverTypeList.SelectedIdx == (int)EnumServerLists.Modded)
             {
                 this.updatePages(-1);
                 this.markListDirty();
@@ -455,8 +455,8 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         }
         if (_gameServerInfo.IsPeerToPeer)
         {
-            this.serverCounts[2]++;
-            if (this.serverTypeList.SelectedIdx == 2)
+            this.serverCounts[(int)EnumServerLists.Peer]++;
+            if (this.serverTypeList.SelectedIdx == (int)EnumServerLists.Peer)
             {
                 this.updatePages(-1);
                 this.markListDirty();
@@ -464,8 +464,8 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         }
         if (_gameServerInfo.IsFriends)
         {
-            this.serverCounts[3]++;
-            if (this.serverTypeList.SelectedIdx == 3)
+            this.serverCounts[(int)EnumServerLists.Friends]++;
+            if (this.serverTypeList.SelectedIdx == (int)EnumServerLists.Friends)
             {
                 this.updatePages(-1);
                 this.markListDirty();
@@ -473,8 +473,8 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         }
         if (_gameServerInfo.IsFavoriteHistory)
         {
-            this.serverCounts[4]++;
-            if (this.serverTypeList.SelectedIdx == 4)
+            this.serverCounts[(int)EnumServerLists.History]++;
+            if (this.serverTypeList.SelectedIdx == (int)EnumServerLists.History)
             {
                 this.updatePages(-1);
                 this.markListDirty();
@@ -482,8 +482,8 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         }
         if (_gameServerInfo.IsLAN)
         {
-            this.serverCounts[5]++;
-            if (this.serverTypeList.SelectedIdx == 5)
+            this.serverCounts[(int)EnumServerLists.LAN]++;
+            if (this.serverTypeList.SelectedIdx == (int)EnumServerLists.LAN)
             {
                 this.updatePages(-1);
                 this.markListDirty();
@@ -495,27 +495,27 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
     {
         if (_gameServerInfo.IsDedicatedStock)
         {
-            this.serverCounts[0]--;
+            this.serverCounts[(int)EnumServerLists.Standard]--;
         }
         if (_gameServerInfo.IsDedicatedModded)
         {
-            this.serverCounts[1]--;
+            this.serverCounts[(int)EnumServerLists.Modded]--;
         }
         if (_gameServerInfo.IsPeerToPeer)
         {
-            this.serverCounts[2]--;
+            this.serverCounts[(int)EnumServerLists.Peer]--;
         }
         if (_gameServerInfo.IsFriends)
         {
-            this.serverCounts[3]--;
+            this.serverCounts[(int)EnumServerLists.Friends]--;
         }
         if (_gameServerInfo.IsFavoriteHistory)
         {
-            this.serverCounts[4]--;
+            this.serverCounts[(int)EnumServerLists.History]--;
         }
         if (_gameServerInfo.IsLAN)
         {
-            this.serverCounts[5]--;
+            this.serverCounts[(int)EnumServerLists.LAN]--;
         }
     }
 
@@ -580,18 +580,18 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         }
         else
         {
-            string value = this.ipInput.value;
+            string host = this.ipInput.value;
             long num = 0L;
-            if (!long.TryParse(value.Replace(A.IT.CC(21686), string.Empty), out num))
+            if (!long.TryParse(host.Replace(A.IT.CC(21686), string.Empty), out num))
             {
                 IPHostEntry hostEntry;
                 try
                 {
-                    hostEntry = Dns.GetHostEntry(value);
+                    hostEntry = Dns.GetHostEntry(host);
                 }
-                catch (SocketException arg)
+                catch (SocketException ex)
                 {
-                    Log.Out(A.IT.CC(302742) + value + A.IT.CC(302781) + arg);
+                    Log.Out(A.IT.CC(302742) + host + A.IT.CC(302781) + ex);
                     return;
                 }
                 if (hostEntry.AddressList.Length <= 0)
@@ -599,10 +599,10 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
                     Log.Out(A.IT.CC(302685));
                     return;
                 }
-                value = hostEntry.AddressList[0].ToString();
+                host = hostEntry.AddressList[0].ToString();
             }
             gameServerInfo = new GameServerInfo();
-            gameServerInfo.SetValue(GameInfoString.IP, value);
+            gameServerInfo.SetValue(GameInfoString.IP, host);
             gameServerInfo.SetValue(GameInfoInt.Port, int.Parse(this.portInput.value));
         }
         SingletonMonoBehaviour<ConnectionManager>.Instance.LastGameServerInfo = gameServerInfo;
@@ -653,9 +653,9 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         {
             this.unselectServer();
         }
-        int num = -1;
-        int.TryParse(this.portInput.value, out num);
-        this.connectButton.enabled = (this.ipInput.value.Length > 0 && num > 0 && num <= 65535);
+        int port = -1;
+        int.TryParse(this.portInput.value, out port);
+        this.connectButton.enabled = (this.ipInput.value.Length > 0 && port > 0 && port <= 65535);
     }
 
     public void connectToServer(string _password)
@@ -808,16 +808,16 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
             this.websiteLabel.text = _gameServerInfo.GetValue(GameInfoString.ServerWebsiteURL);
             this.websiteButton.url = _gameServerInfo.GetValue(GameInfoString.ServerWebsiteURL);
             Dictionary<string, string> displayValues = _gameServerInfo.GetDisplayValues();
-            int num = 0;
+            int detailIdx = 0;
             foreach (KeyValuePair<string, string> current in this.fileEditPages)
             {
-                DetailEntry detail = (DetailEntry) this.detailsList.Actions[num];
+                DetailEntry detail = (DetailEntry) this.detailsList.Actions[detailIdx];
                 if (displayValues.ContainsKey(current.Key))
                 {
                     if (current.Key.Equals(A.IT.CC(300947)))
                     {
-                        ulong num2 = ulong.Parse(displayValues[current.Key]);
-                        detail.setMarqText(string.Format(A.IT.CC(130772), GameUtils.WorldTimeToDays(num2), GameUtils.WorldTimeToHours(num2), GameUtils.WorldTimeToMinutes(num2)));
+                        ulong worldTime = ulong.Parse(displayValues[current.Key]);
+                        detail.setMarqText(string.Format(A.IT.CC(130772), GameUtils.WorldTimeToDays(worldTime), GameUtils.WorldTimeToHours(worldTime), GameUtils.WorldTimeToMinutes(worldTime)));
                     }
                     else
                     {
@@ -828,7 +828,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
                 {
                     detail.clearText();
                 }
-                num++;
+                detailIdx++;
             }
         }
         else
@@ -876,12 +876,12 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         {
             this.refreshing = false;
         }
-        TweenColor component = this.refreshButton.GetComponent<TweenColor>();
-        component.style = ((!this.refreshing) ? UITweener.Style.Once : UITweener.Style.PingPong);
+        TweenColor refreshTween = this.refreshButton.GetComponent<TweenColor>();
+        refreshTween.style = ((!this.refreshing) ? UITweener.Style.Once : UITweener.Style.PingPong);
         if (this.refreshing)
         {
-            component.duration = 1f;
-            component.enabled = true;
+            refreshTween.duration = 1f;
+            refreshTween.enabled = true;
         }
     }
 
@@ -891,7 +891,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         {
             lastListUpdate = Time.realtimeSinceStartup;
             listDirty = false;
-            int num = currentPage * ServersPerPage;
+            int firstIdx = currentPage * ServersPerPage;
             List<ServerEntry> list = servers.Values.ToList();
             EnumServerLists serverType = (EnumServerLists)serverTypeList.SelectedIdx;
             Func<ServerEntry, bool> typeFilter;
@@ -952,11 +952,11 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
             }
             for (int i = 0; i < ServersPerPage; i++)
             {
-                if (i + num < list.Count)
+                if (i + firstIdx < list.Count)
                 {
-                    if ((object)this.serverList.Actions[i] != list[i + num])
+                    if (this.serverList.Actions[i] != list[i + firstIdx])
                     {
-                        this.serverList.SetAt(i, list[i + num]);
+                        this.serverList.SetAt(i, list[i + firstIdx]);
                     }
                     else
                     {
@@ -1001,7 +1001,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
     {
         public GameServerInfo ServerInfo;
 
-        public ServerEntry(GameServerInfo _gameServerInfo) : base(_gameServerInfo.GetValue(GameInfoString.GameHost), (string)null, true)
+        public ServerEntry(GameServerInfo _gameServerInfo) : base(_gameServerInfo.GetValue(GameInfoString.GameHost), null, true)
         {
             this.ServerInfo = _gameServerInfo;
         }
@@ -1065,7 +1065,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
     {
         private string value;
 
-        public DetailEntry(string _text, string _value) : base(_text, (InControl.PlayerAction)null)
+        public DetailEntry(string _text, string _value) : base(_text, null)
         {
             this.value = _value;
         }
