@@ -179,9 +179,9 @@ public class NGuiMapBase : MonoBehaviour, INGuiButtonOnClick
 		OnScrollWheel(_delta);
 	}
 
-	protected virtual void OnScrollWheel(float v)
+	protected virtual void OnScrollWheel(float _delta)
 	{
-		targetZoomScale = Mathf.Clamp(zoomScale - v, 0.1f, 2f);
+		targetZoomScale = Mathf.Clamp(zoomScale - _delta, 0.1f, 2f);
 	}
 
 	public void NGuiButtonOnClick(Transform _t)
