@@ -35,7 +35,7 @@ public class NGuiMapTiling : NGuiMapBase
 	private const float MIN_ZOOM = 0.7f;
 	private const float MAX_ZOOM = 2f;
 	private volatile float mapVisitedTimer;
-	private bool hasFOV;
+	private bool hasFOW;
 	private bool MapMaskUpdated;
 	private Vector2 middleChunk;
 	private Vector2 middlePosition;
@@ -49,7 +49,7 @@ public class NGuiMapTiling : NGuiMapBase
 		}
 		if (this.mapTexture == null)
 		{
-			this.mapTexture = new Texture2D(2080, 2080, TextureFormat.ARGB32, false);
+			this.mapTexture = new Texture2D(TEXSIZE, TEXSIZE, TextureFormat.ARGB32, false);
 		}
 		if (this.colors == null)
 		{
@@ -68,13 +68,13 @@ public class NGuiMapTiling : NGuiMapBase
 			this.FOW_COLORS[2] = this.mapData.fowMasks[2].GetPixels32();
 			this.FOW_COLORS[3] = this.mapData.fowMasks[3].GetPixels32();
 			this.FOW_COLORS[4] = this.mapData.fowMasks[4].GetPixels32();
-			this.hasFOV = true;
+			this.hasFOW = true;
 		}
 		this.resetToDefaultZoomScale();
 		this.centerMapOnPlayer();
 		this.middlePosition = this.mapMiddlePos;
-		((Component)this.mapData.btnZoomIn).gameObject.SetActive(false);
-		((Component)this.mapData.btnZoomOut).gameObject.SetActive(false);
+		this.mapData.btnZoomIn.gameObject.SetActive(false);
+		this.mapData.btnZoomOut.gameObject.SetActive(false);
 		this.mapVisitedTimer = 0.5f;
 		if (this.gameManager.World.IsRemote())
 		{
@@ -133,7 +133,7 @@ public class NGuiMapTiling : NGuiMapBase
 	{
 		if (this.maskTexture == null)
 		{
-			this.maskTexture = new Texture2D(2080, 2080);
+			this.maskTexture = new Texture2D(TEXSIZE, TEXSIZE);
 		}
 		if (this.maskColors == null)
 		{
@@ -143,37 +143,37 @@ public class NGuiMapTiling : NGuiMapBase
 		{
 			this.maskColors[i] = default(Color32);
 		}
-		int num = (int)this.middleChunk.x - 1040;
-		int num2 = (int)this.middleChunk.y - 1040;
-		for (int j = 0; j < 2080; j += 16)
+		int originX = (int)this.middleChunk.x - 1040;
+		int originZ = (int)this.middleChunk.y - 1040;
+		for (int j = 0; j < TEXSIZE; j += 16)
 		{
-			for (int k = 0; k < 2080; k += 16)
+			for (int k = 0; k < TEXSIZE; k += 16)
 			{
-				int num3 = World.toChunkXZ(num + j);
-				int num4 = World.toChunkXZ(num2 + k);
-				if (this.localPlayer.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(num3, num4)))
+				int chunkX = World.toChunkXZ(originX + j);
+				int chunkZ = World.toChunkXZ(originZ + k);
+				if (this.localPlayer.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkX, chunkZ)))
 				{
-					int num5 = 0;
-					if (this.hasFOV && this.localPlayer.ChunkObserver.mapDatabase != null)
+					int fowMaskIdx = 0;
+					if (this.hasFOW && this.localPlayer.ChunkObserver.mapDatabase != null)
 					{
-						num5 |= (this.localPlayer.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(num3 + 1, num4)) ? 1 : 0);
-						num5 |= (this.localPlayer.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(num3, num4 + 1)) ? 2 : 0);
-						if (num5 == 3)
+						fowMaskIdx |= (this.localPlayer.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkX + 1, chunkZ)) ? 1 : 0);
+						fowMaskIdx |= (this.localPlayer.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkX, chunkZ + 1)) ? 2 : 0);
+						if (fowMaskIdx == 3)
 						{
-							num5 = (this.localPlayer.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(num3 + 1, num4 + 1)) ? 4 : num5);
+							fowMaskIdx = (this.localPlayer.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkX + 1, chunkZ + 1)) ? 4 : fowMaskIdx);
 						}
 						for (int l = 0; l < this.FOW_SIZE; l++)
 						{
-							if (j + l < 2080)
+							if (j + l < TEXSIZE)
 							{
 								for (int m = 0; m < this.FOW_SIZE; m++)
 								{
-									if (k + m < 2080)
+									if (k + m < TEXSIZE)
 									{
-										Color32 color = this.maskColors[j + l + (k + m) * 2080];
-										byte b = Utils.FastMax(color.a, this.FOW_COLORS[num5][l + m * this.FOW_SIZE].r);
-										b = (byte)Utils.FastMin((int)b, 190);
-										this.maskColors[j + l + (k + m) * 2080].a = b;
+										Color32 color = this.maskColors[j + l + (k + m) * TEXSIZE];
+										byte alpha = Utils.FastMax(color.a, this.FOW_COLORS[fowMaskIdx][l + m * this.FOW_SIZE].r);
+										alpha = (byte)Utils.FastMin((int)alpha, 190);
+										this.maskColors[j + l + (k + m) * TEXSIZE].a = alpha;
 									}
 								}
 							}
@@ -183,10 +183,10 @@ public class NGuiMapTiling : NGuiMapBase
 					{
 						for (int n = 0; n < 16; n++)
 						{
-							for (int num6 = 0; num6 < 16; num6++)
+							for (int dz = 0; dz < 16; dz++)
 							{
-								int num7 = j + n + (k + num6) * 2080;
-								this.maskColors[num7] = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, 190);
+								int pixelIdx = j + n + (k + dz) * TEXSIZE;
+								this.maskColors[pixelIdx] = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, 190);
 							}
 						}
 					}
@@ -201,27 +201,27 @@ public class NGuiMapTiling : NGuiMapBase
 	// Token: 0x06005A34 RID: 23092 RVA: 0x00233D90 File Offset: 0x00231F90
 	private void updateMapTextures()
 	{
-		int num = (int)this.middleChunk.x - 1040;
-		int num2 = (int)this.middleChunk.y - 1040;
-		bool flag = false;
-		for (int i = 0; i < 2080; i += 16)
+		int originX = (int)this.middleChunk.x - 1040;
+		int originZ = (int)this.middleChunk.y - 1040;
+		bool anyTileDrawn = false;
+		for (int i = 0; i < TEXSIZE; i += 16)
 		{
-			for (int j = 0; j < 2080; j += 16)
+			for (int j = 0; j < TEXSIZE; j += 16)
 			{
-				int num3 = World.toChunkXZ(num + i);
-				int num4 = World.toChunkXZ(num2 + j);
-				if (this.localPlayer.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(num3, num4)))
+				int chunkX = World.toChunkXZ(originX + i);
+				int chunkZ = World.toChunkXZ(originZ + j);
+				if (this.localPlayer.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkX, chunkZ)))
 				{
-					long num5 = WorldChunkCache.MakeChunkKey(num3, num4);
-					if (!this.tilesDrawn.Contains(num5))
+					long chunkKey = WorldChunkCache.MakeChunkKey(chunkX, chunkZ);
+					if (!this.tilesDrawn.Contains(chunkKey))
 					{
-						this.addMapForChunk(i, j, num5);
-						flag = true;
+						this.addMapForChunk(i, j, chunkKey);
+						anyTileDrawn = true;
 					}
 				}
 			}
 		}
-		if (flag)
+		if (anyTileDrawn)
 		{
 			this.mapTexture.SetPixels32(this.colors);
 			this.mapTexture.Apply();
@@ -238,8 +238,8 @@ public class NGuiMapTiling : NGuiMapBase
 		}
 		for (int i = 0; i < mapColors.Length; i++)
 		{
-			int num = _xTo + i % 16 + (_yTo + i / 16) * 2080;
-			this.colors[num] = Utils.FromColor5To32(mapColors[i]);
+			int pixelIdx = _xTo + i % 16 + (_yTo + i / 16) * TEXSIZE;
+			this.colors[pixelIdx] = Utils.FromColor5To32(mapColors[i]);
 		}
 		this.tilesDrawn.Add(key);
 	}
@@ -287,8 +287,8 @@ public class NGuiMapTiling : NGuiMapBase
 	// Token: 0x06005A37 RID: 23095 RVA: 0x002340C8 File Offset: 0x002322C8
 	protected override void teleportPlayerOnMap(Vector3 _screenPosition)
 	{
-		Vector3 vector = this.screenPosToWorldPos(_screenPosition);
-		this.localPlayer.SetPosition(new Vector3(vector.x, 180f, vector.z));
+		Vector3 worldPos = this.screenPosToWorldPos(_screenPosition);
+		this.localPlayer.SetPosition(new Vector3(worldPos.x, 180f, worldPos.z));
 		this.localPlayer.Respawn(RespawnType.Teleport);
 		this.tilesDrawn.Clear();
 	}
@@ -296,46 +296,46 @@ public class NGuiMapTiling : NGuiMapBase
 	// Token: 0x06005A38 RID: 23096 RVA: 0x00234118 File Offset: 0x00232318
 	protected override void positionMap()
 	{
-		float num = (2080f - 336f * this.zoomScale) / 2f;
-		float x = (num + (this.mapMiddlePos.x - this.middleChunk.x)) / 2080f;
-		float y = (num + (this.mapMiddlePos.y - this.middleChunk.y)) / 2080f;
-		Vector3 v = new Vector3(x, y, 0f);
-		float num2 = 336f * this.zoomScale / 2080f;
-		Vector3 vector = new Vector3(num2, num2, 0f);
-		this.setShaderParameters(v, Vector3.zero, vector);
-		num = (2080f - 336f * this.zoomScale) / 2f;
-		x = (num + (this.mapMiddlePos.x - this.middlePosition.x)) / 2080f;
-		y = (num + (this.mapMiddlePos.y - this.middlePosition.y)) / 2080f;
-		v = new Vector3(x, y, 0f);
-		Shader.SetGlobalVector("_ParamTex", new Vector4(v.x, v.y, vector.x, vector.y));
+		float border = (2080f - 336f * this.zoomScale) / 2f;
+		float x = (border + (this.mapMiddlePos.x - this.middleChunk.x)) / 2080f;
+		float y = (border + (this.mapMiddlePos.y - this.middleChunk.y)) / 2080f;
+		Vector3 offset = new Vector3(x, y, 0f);
+		float shownFraction = 336f * this.zoomScale / 2080f;
+		Vector3 scale = new Vector3(shownFraction, shownFraction, 0f);
+		this.setShaderParameters(offset, Vector3.zero, scale);
+		border = (2080f - 336f * this.zoomScale) / 2f;
+		x = (border + (this.mapMiddlePos.x - this.middlePosition.x)) / 2080f;
+		y = (border + (this.mapMiddlePos.y - this.middlePosition.y)) / 2080f;
+		offset = new Vector3(x, y, 0f);
+		Shader.SetGlobalVector("_ParamTex", new Vector4(offset.x, offset.y, scale.x, scale.y));
 	}
 
 	// Token: 0x06005A39 RID: 23097 RVA: 0x00234278 File Offset: 0x00232478
 	protected override void OnDrag(Vector2 delta)
 	{
 		base.OnDrag(delta);
-		bool flag = false;
+		bool middleChunkMoved = false;
 		while (this.middleChunk.x - this.mapMiddlePos.x >= 16f)
 		{
 			this.middleChunk.x -= 16f;
-			flag = true;
+			middleChunkMoved = true;
 		}
 		while (this.middleChunk.x - this.mapMiddlePos.x <= -16f)
 		{
 			this.middleChunk.x += 16f;
-			flag = true;
+			middleChunkMoved = true;
 		}
 		while (this.middleChunk.y - this.mapMiddlePos.y >= 16f)
 		{
 			this.middleChunk.y -= 16f;
-			flag = true;
+			middleChunkMoved = true;
 		}
 		while (this.middleChunk.y - this.mapMiddlePos.y <= -16f)
 		{
 			this.middleChunk.y += 16f;
-			flag = true;
+			middleChunkMoved = true;
 		}
-		if (flag)
+		if (middleChunkMoved)
 		{
 			this.tilesDrawn.Clear();
 			this.updateMapMask();
@@ -348,9 +348,9 @@ public class NGuiMapTiling : NGuiMapBase
 	}
 
 	// Token: 0x06005A3A RID: 23098 RVA: 0x000023C2 File Offset: 0x000005C2
-	protected override void OnScrollWheel(float v)
+	protected override void OnScrollWheel(float _delta)
 	{
-		this.targetZoomScale = Utils.FastClamp(this.zoomScale - v * 3f, 0.7f, 2f);
+		this.targetZoomScale = Utils.FastClamp(this.zoomScale - _delta * 3f, MIN_ZOOM, MAX_ZOOM);
 	}
 
 	// Token: 0x06005A3B RID: 23099 RVA: 0x00234454 File Offset: 0x00232654
