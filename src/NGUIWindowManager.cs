@@ -22,9 +22,9 @@ public class NGUIWindowManager : MonoBehaviour {
 
             string _sWindowName = _transform.name.Substring(3); // gets rid of "Wdw" from start of name
 
-            EnumNGUIWindow _x = (EnumNGUIWindow)System.Enum.Parse(typeof(EnumNGUIWindow), _sWindowName); // converts to enum type
+            EnumNGUIWindow _eWindow = (EnumNGUIWindow)System.Enum.Parse(typeof(EnumNGUIWindow), _sWindowName); // converts to enum type
 
-            mdicWindows[_x] = _transform; // places this transform in mdicWindows for easy retrieval
+            mdicWindows[_eWindow] = _transform; // places this transform in mdicWindows for easy retrieval
         }
 
         // there is some initialization that needs to happen externally for specific windows...
@@ -58,20 +58,20 @@ public class NGUIWindowManager : MonoBehaviour {
 
         if (_bShow == false)
         {
-            mlstOpenWindows.Clear();
+            msetOpenWindows.Clear();
 
             foreach (EnumNGUIWindow _windowEnum in mdicWindows.Keys)
             {
                 if (IsShowing(_windowEnum))
                 {
-                    bool _bAdd = mlstOpenWindows.Add(_windowEnum);
+                    bool _bAdd = msetOpenWindows.Add(_windowEnum);
                     Transform _window = Show(_windowEnum, false);
                 }
             }
         }
         else
         {
-            foreach (EnumNGUIWindow _windowEnum in mlstOpenWindows)
+            foreach (EnumNGUIWindow _windowEnum in msetOpenWindows)
             {
                 Transform _window = Show(_windowEnum, true);
             }
@@ -167,7 +167,7 @@ public class NGUIWindowManager : MonoBehaviour {
 
     #region private members
     private Dictionary<EnumNGUIWindow, Transform> mdicWindows = new Dictionary<EnumNGUIWindow, Transform>();
-    private HashSet<EnumNGUIWindow> mlstOpenWindows = new HashSet<EnumNGUIWindow>();
+    private HashSet<EnumNGUIWindow> msetOpenWindows = new HashSet<EnumNGUIWindow>();
 
     private bool mbInitialized = false;
 
