@@ -52,7 +52,7 @@ public class NetPackagePlayerStats : NetPackage
 
 	private int ExpToNextLvl;
 
-	private int CLevel;
+	private int Level;
 
 	private int Died;
 
@@ -138,7 +138,7 @@ public class NetPackagePlayerStats : NetPackage
 		this.holdingItemIdx = (byte)_entity.inventory.holdingItemIdx;
 		this.HealthAmount = _entity.Health;
 		this.DeathHealth = _entity.DeathHealth;
-		this.TeamNumber = (int)_entity.TeamNumber;
+		this.TeamNumber = _entity.TeamNumber;
 		this.inventorySlots = _entity.equipment.CloneForSerialize();
 		this.FlashlightOn = _entity.inventory.IsFlashlightOn;
 		if (GameManager.Instance.World.GetLocalPlayer() == _entity)
@@ -162,8 +162,8 @@ public class NetPackagePlayerStats : NetPackage
 		{
 			EntityPlayer entityPlayer = _entity as EntityPlayer;
 			this.ExpToNextLvl = entityPlayer.ExpToNextLevel;
-			this.CLevel = entityPlayer.Level;
-			(_entity as EntityPlayer).Skills.Write(new BinaryWriter(this.m_stream));
+			this.Level = entityPlayer.Level;
+			entityPlayer.Skills.Write(new BinaryWriter(this.m_stream));
 			this.distanceWalked = entityPlayer.distanceWalked;
 			this.totalItemsCrafted = entityPlayer.totalItemsCrafted;
 			this.longestLife = entityPlayer.longestLife;
@@ -171,7 +171,7 @@ public class NetPackagePlayerStats : NetPackage
 			return;
 		}
 		this.ExpToNextLvl = 0;
-		this.CLevel = 1;
+		this.Level = 1;
 		this.distanceWalked = 0f;
 		this.totalItemsCrafted = 0u;
 		this.longestLife = 0f;
@@ -222,11 +222,11 @@ public class NetPackagePlayerStats : NetPackage
 		this.FlashlightOn = _reader.ReadBoolean();
 		this.inventorySlots = Equipment.Read(_reader);
 		this.favoritInventorySlots = Equipment.Read(_reader);
-		byte b = _reader.ReadByte();
-		if (b > 0)
+		byte pointCount = _reader.ReadByte();
+		if (pointCount > 0)
 		{
-			this.points = new Vector3i[(int)b];
-			for (int i = 0; i < (int)b; i++)
+			this.points = new Vector3i[(int)pointCount];
+			for (int i = 0; i < (int)pointCount; i++)
 			{
 				this.points[i] = new Vector3i(_reader.ReadInt32(), _reader.ReadInt32(), _reader.ReadInt32());
 			}
@@ -238,7 +238,7 @@ public class NetPackagePlayerStats : NetPackage
 		this.attachedToEntityId = _reader.ReadInt32();
 		this.entityName = _reader.ReadString();
 		this.ExpToNextLvl = _reader.ReadInt32();
-		this.CLevel = _reader.ReadInt32();
+		this.Level = _reader.ReadInt32();
 		int count = (int)_reader.ReadUInt32();
 		this.m_stream = new MemoryStream(_reader.ReadBytes(count));
 		this.totalItemsCrafted = _reader.ReadUInt32();
@@ -302,7 +302,7 @@ public class NetPackagePlayerStats : NetPackage
 		_writer.Write(this.attachedToEntityId);
 		_writer.Write(this.entityName);
 		_writer.Write(this.ExpToNextLvl);
-		_writer.Write(this.CLevel);
+		_writer.Write(this.Level);
 		byte[] buffer = this.m_stream.ToArray();
 		_writer.Write((uint)buffer.Length);
 		_writer.Write(buffer);
@@ -352,7 +352,7 @@ public class NetPackagePlayerStats : NetPackage
 			entityAlive.KilledPlayers = this.KilledPlayers;
 			entityAlive.Health = this.HealthAmount;
 			entityAlive.DeathHealth = this.DeathHealth;
-			entityAlive.TeamNumber = (int)this.TeamNumber;
+			entityAlive.TeamNumber = this.TeamNumber;
 			entityAlive.speedForward = this.speedForward;
 			entityAlive.speedStrafe = this.speedStrafe;
 			if (entityAlive.isEntityRemote)
@@ -393,7 +393,7 @@ public class NetPackagePlayerStats : NetPackage
 			{
 				EntityPlayer entityPlayer = entityAlive as EntityPlayer;
 				entityPlayer.ExpToNextLevel = this.ExpToNextLvl;
-				entityPlayer.Level = this.CLevel;
+				entityPlayer.Level = this.Level;
 				entityPlayer.Skills.Read(new BinaryReader(this.m_stream), 255u);
 				entityPlayer.totalItemsCrafted = this.totalItemsCrafted;
 				entityPlayer.distanceWalked = this.distanceWalked;
