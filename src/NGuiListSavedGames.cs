@@ -5,9 +5,9 @@ using UnityEngine;
 
 public class NGuiListSavedGames : NGuiList
 {
-	public void SetDirectory(string _directoy)
+	public void SetDirectory(string _directory)
 	{
-		this.directoy = _directoy;
+		this.directory = _directory;
 		this.updateDirectoryList();
 	}
 
@@ -49,68 +49,67 @@ public class NGuiListSavedGames : NGuiList
 
 	protected virtual void updateDirectoryList()
 	{
-		List<NGuiListItem> list = new List<NGuiListItem>();
-		List<string> list2 = new List<string>();
-		List<string> list3 = new List<string>();
-		DirectoryInfo directoryInfo = new DirectoryInfo(this.directoy);
+		List<NGuiListItem> listItems = new List<NGuiListItem>();
+		List<string> levelNames = new List<string>();
+		List<string> gameNames = new List<string>();
+		DirectoryInfo directoryInfo = new DirectoryInfo(this.directory);
 		DirectoryInfo[] directories = directoryInfo.GetDirectories();
-		List<NGuiListSavedGames.SaveGameEntry> list4 = new List<NGuiListSavedGames.SaveGameEntry>();
-		foreach (DirectoryInfo directoryInfo2 in directories)
+		List<NGuiListSavedGames.SaveGameEntry> entries = new List<NGuiListSavedGames.SaveGameEntry>();
+		foreach (DirectoryInfo levelDir in directories)
 		{
-			string text = directoryInfo2.FullName + "/Saves";
-			if (Directory.Exists(text))
+			string savesDir = levelDir.FullName + "/Saves";
+			if (Directory.Exists(savesDir))
 			{
-				DirectoryInfo[] directories2 = new DirectoryInfo(text).GetDirectories();
-				foreach (DirectoryInfo directoryInfo3 in directories2)
+				DirectoryInfo[] directories2 = new DirectoryInfo(savesDir).GetDirectories();
+				foreach (DirectoryInfo saveDir in directories2)
 				{
-					string text2 = directoryInfo3.FullName + "/main.ttw";
-					if (Utils.FileExists(text2))
+					string worldStatePath = saveDir.FullName + "/main.ttw";
+					if (Utils.FileExists(worldStatePath))
 					{
 						try
 						{
 							WorldState worldState = new WorldState();
-							bool flag = worldState.Load(text2);
-							string text3 = string.Format("{0}\n{1}\nDays:{2} Hours:{3:00} Min:{4:00}\nSaved {5} {6}", new object[]
+							bool flag = worldState.Load(worldStatePath);
+							string displayText = string.Format("{0}\n{1}\nDays:{2} Hours:{3:00} Min:{4:00}\nSaved {5} {6}", new object[]
 							{
-								directoryInfo2.Name,
-								directoryInfo3.Name,
+								levelDir.Name,
+								saveDir.Name,
 								GameUtils.WorldTimeToDays(worldState.worldTime),
 								GameUtils.WorldTimeToHours(worldState.worldTime),
 								GameUtils.WorldTimeToMinutes(worldState.worldTime),
-								File.GetLastWriteTimeUtc(text2).ToShortDateString(),
-								File.GetLastWriteTimeUtc(text2).ToShortTimeString()
+								File.GetLastWriteTimeUtc(worldStatePath).ToShortDateString(),
+								File.GetLastWriteTimeUtc(worldStatePath).ToShortTimeString()
 							});
-							list4.Add(new NGuiListSavedGames.SaveGameEntry(File.GetLastWriteTimeUtc(text2), text3, directoryInfo2.Name, directoryInfo3.Name));
+							entries.Add(new NGuiListSavedGames.SaveGameEntry(File.GetLastWriteTimeUtc(worldStatePath), displayText, levelDir.Name, saveDir.Name));
 						}
 						catch (Exception ex)
 						{
-							Log.Warning("Error reading world info " + text2 + ":\n" + ex.Message);
+							Log.Warning("Error reading world info " + worldStatePath + ":\n" + ex.Message);
 						}
 					}
 				}
 			}
 		}
-		List<NGuiListSavedGames.SaveGameEntry> list5 = list4;
-		list5.Sort(NGuiListSavedGames.CompareNewestFirst);
+		entries.Sort(NGuiListSavedGames.CompareNewestFirst);
 		{
-			List<NGuiListSavedGames.SaveGameEntry>.Enumerator enumerator = list4.GetEnumerator();
+			List<NGuiListSavedGames.SaveGameEntry>.Enumerator enumerator = entries.GetEnumerator();
 			try
 			{
 				while (enumerator.MoveNext())
 				{
 					NGuiListSavedGames.SaveGameEntry entry = enumerator.Current;
-					list.Add(new NGuiListItem(entry.displayText, Color.white));
-					list2.Add(entry.levelName);
-					list3.Add(entry.gameName);
+					listItems.Add(new NGuiListItem(entry.displayText, Color.white));
+					levelNames.Add(entry.levelName);
+					gameNames.Add(entry.gameName);
 				}
 			}
 			finally
 			{
 				enumerator.Dispose();
 			}
-			this.arrDirectories = list2.ToArray();
-			this.arrGames = list3.ToArray();
-			this.SetContent(list.ToArray());
+			this.arrDirectories = levelNames.ToArray();
+			this.arrGames = gameNames.ToArray();
+			this.SetContent(listItems.ToArray());
 		}
 	}
 
@@ -121,7 +120,7 @@ public class NGuiListSavedGames : NGuiList
 
 	protected GUICompList listBox;
 
-	protected string directoy;
+	protected string directory;
 
 	protected string[] arrDirectories;
 

@@ -4,16 +4,16 @@ using UnityEngine;
 
 public class NGuiListWorlds : NGuiList
 {
-	public void SetDirectory(string _directoy)
+	public void SetDirectory(string _directory)
 	{
-		this.directoy = _directoy;
+		this.directory = _directory;
 		this.updateDirectoryList();
 	}
 
 	protected virtual void updateDirectoryList()
 	{
 		List<NGuiListItem> list = new List<NGuiListItem>();
-		DirectoryInfo directoryInfo = new DirectoryInfo(this.directoy);
+		DirectoryInfo directoryInfo = new DirectoryInfo(this.directory);
 		DirectoryInfo[] directories = directoryInfo.GetDirectories();
 		foreach (DirectoryInfo directoryInfo2 in directories)
 		{
@@ -24,5 +24,5 @@ public class NGuiListWorlds : NGuiList
 
 	protected GUICompList listBox;
 
-	protected string directoy;
+	protected string directory;
 }
