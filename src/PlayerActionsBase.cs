@@ -66,9 +66,9 @@ public abstract class PlayerActionsBase : PlayerActionSet
 
 		// Runs before a captured binding is accepted; a binding the action already has ends the
 		// listen and returns false.
-		ListenOptions.OnBindingFound = ( action, unoundBinding ) =>
+		ListenOptions.OnBindingFound = ( action, unboundBinding ) =>
 		{
-			if (action.IsBindingExisting( unoundBinding ))
+			if (action.IsBindingExisting( unboundBinding ))
 			{
 				UnityEngine.Debug.Log( "This binding is already in use on this channel.  Please use a different key." );
 				action.StopListeningForBinding();
