@@ -6,7 +6,7 @@ public class NGuiWdwConnectToServer : MonoBehaviour, IGamePrefsChangedListener, 
 {
 	protected void Awake()
 	{
-		this.nguiWindowManager = (GUIWindowManager)UnityEngine.Object.FindObjectOfType(typeof(GUIWindowManager));
+		this.windowManager = (GUIWindowManager)UnityEngine.Object.FindObjectOfType(typeof(GUIWindowManager));
 		this.mainLogo = GameObject.Find("UI_Main/MainMenu_LOGO").transform;
 		Transform window = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.ConnectToServer);
 		this.passwordWindow = window.Find("DlgPassword");
@@ -112,10 +112,10 @@ public class NGuiWdwConnectToServer : MonoBehaviour, IGamePrefsChangedListener, 
 	{
 		this.mainLogo.gameObject.SetActive(true);
 		GamePrefs.RemoveChangeListener(this);
-		int num = 0;
-		if (int.TryParse(this.serverPortInput.value, out num))
+		int port = 0;
+		if (int.TryParse(this.serverPortInput.value, out port))
 		{
-			GamePrefs.Set(EnumGamePrefs.ConnectToServerPort, num);
+			GamePrefs.Set(EnumGamePrefs.ConnectToServerPort, port);
 		}
 	}
 
@@ -175,7 +175,7 @@ public class NGuiWdwConnectToServer : MonoBehaviour, IGamePrefsChangedListener, 
 			this.eacWindow.gameObject.SetActive(true);
 			return;
 		}
-		this.nguiWindowManager.Close(EnumNGUIWindow.ConnectToServer.ToString());
+		this.windowManager.Close(EnumNGUIWindow.ConnectToServer.ToString());
 		SingletonMonoBehaviour<ConnectionManager>.Instance.Connect(SingletonMonoBehaviour<ConnectionManager>.Instance.LastGameServerInfo);
 	}
 
@@ -183,11 +183,11 @@ public class NGuiWdwConnectToServer : MonoBehaviour, IGamePrefsChangedListener, 
 	{
 		if (this.switchServerListViewButtonLabel.text == "Custom Server List")
 		{
-			this.activeLST = this.officalServerListView.gameObject.GetComponent<MonoGameBrowserServerList>();
+			this.activeServerList = this.officalServerListView.gameObject.GetComponent<MonoGameBrowserServerList>();
 		}
 		else
 		{
-			this.activeLST = this.customServerListView.gameObject.GetComponent<MonoGameBrowserServerList>();
+			this.activeServerList = this.customServerListView.gameObject.GetComponent<MonoGameBrowserServerList>();
 		}
 		if (this.connectToServerButton.gameObject.activeSelf && _t == this.connectToServerButton)
 		{
@@ -227,12 +227,12 @@ public class NGuiWdwConnectToServer : MonoBehaviour, IGamePrefsChangedListener, 
 		}
 		else if (_t == this.backButton)
 		{
-			this.activeLST.RefreshButtonEnable();
+			this.activeServerList.RefreshButtonEnable();
 			this.officalServerListView.gameObject.SetActive(true);
 			this.customServerListView.gameObject.SetActive(false);
 			this.switchServerListViewButtonLabel.text = "Custom Server List";
-			this.nguiWindowManager.Close(EnumNGUIWindow.ConnectToServer.ToString());
-			this.nguiWindowManager.Open(EnumNGUIWindow.TitleMenu.ToString(), true, false, true);
+			this.windowManager.Close(EnumNGUIWindow.ConnectToServer.ToString());
+			this.windowManager.Open(EnumNGUIWindow.TitleMenu.ToString(), true, false, true);
 		}
 		else if (_t == this.switchServerListViewButton)
 		{
@@ -258,29 +258,29 @@ public class NGuiWdwConnectToServer : MonoBehaviour, IGamePrefsChangedListener, 
 		else if (_t == this.refreshButton)
 		{
 			this.serverNameInput.value = string.Empty;
-			this.activeLST.RefreshServerList();
+			this.activeServerList.RefreshServerList();
 		}
 		else if (_t == this.nextPageButton)
 		{
-			if (this.activeLST.CurrentPage < this.activeLST.TotalPageCount - 1)
+			if (this.activeServerList.CurrentPage < this.activeServerList.TotalPageCount - 1)
 			{
-				this.activeLST.CurrentPage++;
+				this.activeServerList.CurrentPage++;
 			}
 		}
 		else if (_t == this.prevPageButton)
 		{
-			if (this.activeLST.CurrentPage > 0)
+			if (this.activeServerList.CurrentPage > 0)
 			{
-				this.activeLST.CurrentPage--;
+				this.activeServerList.CurrentPage--;
 			}
 		}
 		else if (_t == this.firstPageButton)
 		{
-			this.activeLST.CurrentPage = 0;
+			this.activeServerList.CurrentPage = 0;
 		}
 		else if (_t == this.lastPageButton)
 		{
-			this.activeLST.CurrentPage = this.activeLST.TotalPageCount - 1;
+			this.activeServerList.CurrentPage = this.activeServerList.TotalPageCount - 1;
 		}
 		else if (_t == this.favouriteButton)
 		{
@@ -291,12 +291,12 @@ public class NGuiWdwConnectToServer : MonoBehaviour, IGamePrefsChangedListener, 
 			gameServerInfo.SetValue(GameInfoInt.Port, port);
 			gameServerInfo.SetValue(GameInfoString.GameName, gameServerInfo.GetValue(GameInfoString.IP) + ":" + gameServerInfo.GetValue(GameInfoInt.Port));
 			gameServerInfo.SetValue(GameInfoString.GameHost, "custom");
-			this.activeLST.SaveServerAsFavorite(gameServerInfo);
-			this.activeLST.RefreshServerList();
+			this.activeServerList.SaveServerAsFavorite(gameServerInfo);
+			this.activeServerList.RefreshServerList();
 		}
 		else if (_t == this.searchButton)
 		{
-			this.activeLST.FilterGameServers(this.serverNameInput.value);
+			this.activeServerList.FilterGameServers(this.serverNameInput.value);
 		}
 		else if (_t == this.eacDontAskAgainButton)
 		{
@@ -304,7 +304,7 @@ public class NGuiWdwConnectToServer : MonoBehaviour, IGamePrefsChangedListener, 
 		}
 	}
 
-	private GUIWindowManager nguiWindowManager;
+	private GUIWindowManager windowManager;
 
 	private Transform connectToServerButton;
 
@@ -358,5 +358,5 @@ public class NGuiWdwConnectToServer : MonoBehaviour, IGamePrefsChangedListener, 
 
 	public Transform mainLogo;
 
-	private MonoGameBrowserServerList activeLST;
+	private MonoGameBrowserServerList activeServerList;
 }
