@@ -335,8 +335,7 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
     public void OnViewDistValueChanged()
     {
         GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, 4);
-        float _v = UIProgressBar.current.value;
-        this.OnSliderViewDistanceChange(_v);
+        this.OnSliderViewDistanceChange(UIProgressBar.current.value);
     }
 
     public void OnCustomValueChanged()
@@ -346,46 +345,39 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 
     public void OnGlobalOpacityBackgroundChanged()
     {
-        float _v = UIProgressBar.current.value;
-        this.OnGlobalOpacityBackgroundChange(_v);
+        this.OnGlobalOpacityBackgroundChange(UIProgressBar.current.value);
     }
 
     public void OnGammaChanged()
     {
-        float _v = UIProgressBar.current.value;
-        this.OnGammaChange(_v);
+        this.OnGammaChange(UIProgressBar.current.value);
     }
 
     public void OnWaterParticleLimiterChanged()
     {
-        float _v = UIProgressBar.current.value;
-        this.OnWaterParticleLimiterChange(_v);
+        this.OnWaterParticleLimiterChange(UIProgressBar.current.value);
     }
 
     public void OnGlobalOpacityForegroundChanged()
     {
-        float _v = UIProgressBar.current.value;
-        this.OnGlobalOpacityForegroundChange(_v);
+        this.OnGlobalOpacityForegroundChange(UIProgressBar.current.value);
     }
 
     public void OnLODDistValueChanged()
     {
         GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, 4);
-        float _v = UIProgressBar.current.value;
-        this.OnSliderLODDistChange(_v);
+        this.OnSliderLODDistChange(UIProgressBar.current.value);
     }
 
     public void OnHudOpacityValueChanged()
     {
-        float _v = UIProgressBar.current.value;
-        this.OnSliderHudOpacityChange(_v);
+        this.OnSliderHudOpacityChange(UIProgressBar.current.value);
     }
 
     public void OnFOVValueChanged()
     {
         GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, 4);
-        float _v = UIProgressBar.current.value;
-        this.OnSliderFOVChange(_v);
+        this.OnSliderFOVChange(UIProgressBar.current.value);
     }
 
     protected void OnSliderViewDistanceChange(float _v)
@@ -450,9 +442,9 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
     public void OnTextureQualityChanged()
     {
         GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, 4);
-        for (int iii = 0; iii < this.textureQualityOptions.Length; iii++)
+        for (int i = 0; i < this.textureQualityOptions.Length; i++)
         {
-            if (this.textureQualityOptions[iii].Equals(this.textureQualityPopup.value))
+            if (this.textureQualityOptions[i].Equals(this.textureQualityPopup.value))
             {
                 break;
             }
@@ -462,11 +454,11 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
     public void OnUMATextureQualityChanged()
     {
         GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, 4);
-        for (int iii = 0; iii < this.umaTextureQualityOptions.Length; iii++)
+        for (int i = 0; i < this.umaTextureQualityOptions.Length; i++)
         {
-            if (this.umaTextureQualityOptions[iii].Equals(this.umaTextureQualityPopup.value))
+            if (this.umaTextureQualityOptions[i].Equals(this.umaTextureQualityPopup.value))
             {
-                this.textureWarningLabel.gameObject.SetActive((iii < 2) ? Constants.Is32BitOs : false);
+                this.textureWarningLabel.gameObject.SetActive((i < 2) ? Constants.Is32BitOs : false);
                 break;
             }
         }
@@ -491,78 +483,78 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
             this.windowManager.RecenterAllWindows(width, height);
             PlayerPrefs.SetInt(A.IT.CC(276499), this.fullscreenCheckbox.isChecked ? 1 : 0);
         }
-        for (int iii = 0; iii < this.vsyncOptions.Length; iii++)
+        for (int i = 0; i < this.vsyncOptions.Length; i++)
         {
-            if (this.vsyncOptions[iii].Equals(this.vsyncPopup.value))
+            if (this.vsyncOptions[i].Equals(this.vsyncPopup.value))
             {
-                GamePrefs.Set(EnumGamePrefs.OptionsVsync, iii);
-                QualitySettings.vSyncCount = iii;
+                GamePrefs.Set(EnumGamePrefs.OptionsVsync, i);
+                QualitySettings.vSyncCount = i;
                 break;
             }
         }
-        for (int iii = 0; iii < this.antiAliasingOptions.Length; iii++)
+        for (int i = 0; i < this.antiAliasingOptions.Length; i++)
         {
-            if (this.antiAliasingOptions[iii].Equals(this.antiAliasingPopup.value))
+            if (this.antiAliasingOptions[i].Equals(this.antiAliasingPopup.value))
             {
-                GamePrefs.Set(EnumGamePrefs.OptionsAA, iii);
+                GamePrefs.Set(EnumGamePrefs.OptionsAA, i);
                 break;
             }
         }
-        for (int iii = 0; iii < this.shadowDistanceOptions.Length; iii++)
+        for (int i = 0; i < this.shadowDistanceOptions.Length; i++)
         {
-            if (this.shadowDistanceOptions[iii].Equals(this.shadowDistancePopup.value))
+            if (this.shadowDistanceOptions[i].Equals(this.shadowDistancePopup.value))
             {
-                GamePrefs.Set(EnumGamePrefs.OptionsShadowDistance, iii);
+                GamePrefs.Set(EnumGamePrefs.OptionsShadowDistance, i);
                 break;
             }
         }
-        for (int iii = 0; iii < this.textureQualityOptions.Length; iii++)
+        for (int i = 0; i < this.textureQualityOptions.Length; i++)
         {
-            if (this.textureQualityOptions[iii].Equals(this.textureQualityPopup.value))
+            if (this.textureQualityOptions[i].Equals(this.textureQualityPopup.value))
             {
-                GamePrefs.Set(EnumGamePrefs.OptionsTextureQuality, iii);
+                GamePrefs.Set(EnumGamePrefs.OptionsTextureQuality, i);
                 break;
             }
         }
-        for (int iii = 0; iii < this.umaTextureQualityOptions.Length; iii++)
+        for (int i = 0; i < this.umaTextureQualityOptions.Length; i++)
         {
-            if (this.umaTextureQualityOptions[iii].Equals(this.umaTextureQualityPopup.value))
+            if (this.umaTextureQualityOptions[i].Equals(this.umaTextureQualityPopup.value))
             {
-                GamePrefs.Set(EnumGamePrefs.OptionsUMATextureQuality, iii);
+                GamePrefs.Set(EnumGamePrefs.OptionsUMATextureQuality, i);
                 break;
             }
         }
-        for (int iii = 0; iii < this.reflectionQualityOptions.Length; iii++)
+        for (int i = 0; i < this.reflectionQualityOptions.Length; i++)
         {
-            if (this.reflectionQualityOptions[iii].Equals(this.reflectionQualityPopup.value))
+            if (this.reflectionQualityOptions[i].Equals(this.reflectionQualityPopup.value))
             {
-                GamePrefs.Set(EnumGamePrefs.OptionsReflectionQuality, iii);
+                GamePrefs.Set(EnumGamePrefs.OptionsReflectionQuality, i);
                 bool flag = GamePrefs.GetBool(EnumGamePrefs.OptionsReflectedShadows);
                 PlayerReflectionProbe.SetReflectionSettings(GamePrefs.GetInt(EnumGamePrefs.OptionsReflectionQuality), flag);
                 break;
             }
         }
-        for (int iii = 0; iii < this.treeQualityOptions.Length; iii++)
+        for (int i = 0; i < this.treeQualityOptions.Length; i++)
         {
-            if (this.treeQualityOptions[iii].Equals(this.treeQualityPopup.value))
+            if (this.treeQualityOptions[i].Equals(this.treeQualityPopup.value))
             {
-                GamePrefs.Set(EnumGamePrefs.OptionsTreeQuality, iii);
+                GamePrefs.Set(EnumGamePrefs.OptionsTreeQuality, i);
                 break;
             }
         }
-        for (int iii = 0; iii < this.grassDistanceOptions.Length; iii++)
+        for (int i = 0; i < this.grassDistanceOptions.Length; i++)
         {
-            if (this.grassDistanceOptions[iii].Equals(this.grassDistancePopup.value))
+            if (this.grassDistanceOptions[i].Equals(this.grassDistancePopup.value))
             {
-                GamePrefs.Set(EnumGamePrefs.OptionsGrassDistance, iii);
+                GamePrefs.Set(EnumGamePrefs.OptionsGrassDistance, i);
                 break;
             }
         }
-        for (int iii = 0; iii < this.motionBlurOptions.Length; iii++)
+        for (int i = 0; i < this.motionBlurOptions.Length; i++)
         {
-            if (this.motionBlurOptions[iii].Equals(this.motionBlurPopup.value))
+            if (this.motionBlurOptions[i].Equals(this.motionBlurPopup.value))
             {
-                GamePrefs.Set(EnumGamePrefs.OptionsMotionBlur, iii);
+                GamePrefs.Set(EnumGamePrefs.OptionsMotionBlur, i);
                 if (Camera.main != null)
                 {
                     AmplifyMotionEffect effect = Camera.main.GetComponent<AmplifyMotionEffect>();
@@ -574,20 +566,20 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
                 break;
             }
         }
-        for (int iii = 0; iii < this.qualityPresetOptions.Length; iii++)
+        for (int i = 0; i < this.qualityPresetOptions.Length; i++)
         {
-            if (this.qualityPresetOptions[iii].Equals(this.qualityPresetPopup.value))
+            if (this.qualityPresetOptions[i].Equals(this.qualityPresetPopup.value))
             {
-                GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, iii);
+                GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, i);
                 break;
             }
         }
-        for (int iii = 0; iii < this.waterQualityOptions.Length; iii++)
+        for (int i = 0; i < this.waterQualityOptions.Length; i++)
         {
-            if (this.waterQualityOptions[iii].Equals(this.waterQualityPopup.value))
+            if (this.waterQualityOptions[i].Equals(this.waterQualityPopup.value))
             {
-                GamePrefs.Set(EnumGamePrefs.OptionsWaterQuality, iii);
-                MeshDescription.SetWaterQuality((MeshDescription) null, iii);
+                GamePrefs.Set(EnumGamePrefs.OptionsWaterQuality, i);
+                MeshDescription.SetWaterQuality((MeshDescription) null, i);
                 break;
             }
         }
@@ -598,11 +590,11 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
         GamePrefs.Set(EnumGamePrefs.OptionsDOF, this.dofCheckbox.isChecked);
         GamePrefs.Set(EnumGamePrefs.OptionsReflectedShadows, this.reflectedShadowsCheckbox.isChecked);
         GamePrefs.Set(EnumGamePrefs.OptionsSunShafts, this.sunShaftsCheckbox.isChecked);
-        for (int iii = 0; iii < this.hudSizeOptions.Length; iii++)
+        for (int i = 0; i < this.hudSizeOptions.Length; i++)
         {
-            if (this.hudSizeOptions[iii].Equals(this.hudSizePopup.value))
+            if (this.hudSizeOptions[i].Equals(this.hudSizePopup.value))
             {
-                GamePrefs.Set(EnumGamePrefs.OptionsHudSize, iii);
+                GamePrefs.Set(EnumGamePrefs.OptionsHudSize, i);
                 break;
             }
         }
@@ -652,11 +644,11 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
         }
         else if (_t == this.presetButton)
         {
-            for (int iii = 0; iii < this.qualityPresetOptions.Length; iii++)
+            for (int i = 0; i < this.qualityPresetOptions.Length; i++)
             {
-                if (this.qualityPresetOptions[iii].Equals(this.qualityPresetPopup.value))
+                if (this.qualityPresetOptions[i].Equals(this.qualityPresetPopup.value))
                 {
-                    GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, iii);
+                    GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, i);
                     break;
                 }
             }
