@@ -195,7 +195,7 @@ public class NGuiWdwCharacter : MonoBehaviour, IEntityBuffsChanged, INGuiButtonO
 				if(currentBuffs[i].IsOverriden || currentBuffs[i].Icon == null || currentBuffs[i].Description == null) continue;
 
 				//Add to Grid
-				Transform newIconTransform = (Transform)Instantiate(buffGrid.transform.GetChild(0));
+				Transform newIconTransform = Instantiate(buffGrid.transform.GetChild(0));
 				NguiBuffIcon buffIcon = newIconTransform.GetComponent<NguiBuffIcon>();
 				buffIcon.buff = currentBuffs[i];
 
@@ -300,7 +300,7 @@ public class NGuiWdwCharacter : MonoBehaviour, IEntityBuffsChanged, INGuiButtonO
 				if(buffs.Contains(currentBuffs[i])) continue;
 
 				//Add new icon
-				Transform newIconTransform = (Transform)Instantiate(buffGrid.transform.GetChild(0));
+				Transform newIconTransform = Instantiate(buffGrid.transform.GetChild(0));
 				NguiBuffIcon buffIcon = newIconTransform.GetComponent<NguiBuffIcon>();
 				UISprite uiIcon = newIconTransform.GetComponent<UISprite>();
 				uiIcon.spriteName = currentBuffs[i].Icon;
@@ -344,7 +344,7 @@ public class NGuiWdwCharacter : MonoBehaviour, IEntityBuffsChanged, INGuiButtonO
 	protected void CalcDisplayProtectionValues()
 	{
 		// For ArmorTypes 0-9
-		for(int i=0; i<10; i++)
+		for(int i=0; i<(int)EnumArmorTypes.Count; i++)
 		{
 			float totalProtection = 0f;
 			for(int j=0; j< 8; j++)
@@ -384,7 +384,7 @@ public class NGuiWdwCharacter : MonoBehaviour, IEntityBuffsChanged, INGuiButtonO
 		if(_buff.IsOverriden || _buff.Icon == null || _buff.Description == null || buffs.Contains(_buff)) 
 			return;
 
-		Transform newIconTransform = (Transform)Instantiate(buffGrid.transform.GetChild(0));
+		Transform newIconTransform = Instantiate(buffGrid.transform.GetChild(0));
 		NguiBuffIcon buffIcon = newIconTransform.GetComponent<NguiBuffIcon>();
 		UISprite uiIcon = newIconTransform.GetComponent<UISprite>();
 
@@ -410,7 +410,7 @@ public class NGuiWdwCharacter : MonoBehaviour, IEntityBuffsChanged, INGuiButtonO
 		if(buff != null)
 		{
 			Destroy(buff.gameObject);
-			bool exit = buffIcons.Remove(buff as NguiBuffIcon);
+			bool exit = buffIcons.Remove(buff);
 			exit = buffs.Remove(buff.buff);
 			buffGrid.Reposition();
 		}
@@ -529,8 +529,8 @@ public class NGuiWdwCharacter : MonoBehaviour, IEntityBuffsChanged, INGuiButtonO
 			dress();
 			UpdatePreview();
 		} else if(_t == btnFavorite) {
-			EntityPlayerLocal epl = GameManager.World.GetLocalPlayer();
-			epl.favoriteEquipment = epl.equipment.CloneForSerialize();
+			EntityPlayerLocal localPlayer = GameManager.World.GetLocalPlayer();
+			localPlayer.favoriteEquipment = localPlayer.equipment.CloneForSerialize();
 		} else if(_t == btnProtection) {
 			hideAllSubWindows();
 			showSubWindow(wdwProtection, btnProtection);		
@@ -545,12 +545,12 @@ public class NGuiWdwCharacter : MonoBehaviour, IEntityBuffsChanged, INGuiButtonO
 	}
 
 	protected bool hasEquipmentInFavorites() {
-		EntityPlayerLocal epl = GameManager.World.GetLocalPlayer();
-		int addtlArmorSlots = epl.favoriteEquipment.GetSlotCount();
+		EntityPlayerLocal localPlayer = GameManager.World.GetLocalPlayer();
+		int favoriteSlotCount = localPlayer.favoriteEquipment.GetSlotCount();
 		bool hasEquipment = false;
-		for (int i = 0; i < addtlArmorSlots; i++)
+		for (int i = 0; i < favoriteSlotCount; i++)
 		{
-			if(!epl.favoriteEquipment.GetSlotItem(i).IsEmpty()) {
+			if(!localPlayer.favoriteEquipment.GetSlotItem(i).IsEmpty()) {
 				hasEquipment = true;
 				break;
 			}			
@@ -560,25 +560,25 @@ public class NGuiWdwCharacter : MonoBehaviour, IEntityBuffsChanged, INGuiButtonO
 
 	protected void dress() {
 
-		EntityPlayerLocal epl = GameManager.World.GetLocalPlayer();
-		int addtlArmorSlots = epl.favoriteEquipment.GetSlotCount();
-		ItemStack[] bag = epl.bag.GetSlots();
+		EntityPlayerLocal localPlayer = GameManager.World.GetLocalPlayer();
+		int favoriteSlotCount = localPlayer.favoriteEquipment.GetSlotCount();
+		ItemStack[] bag = localPlayer.bag.GetSlots();
 		bool hasEquipment = hasEquipmentInFavorites();
 
 		if(!hasEquipment) return;
 
 		// Step 1: put equipment from favorite into the grids
-		for (int i = 0; i < addtlArmorSlots; i++) {
+		for (int i = 0; i < favoriteSlotCount; i++) {
 			for(int j = 0; j < EquipmentSlots.Length; j++) {
 
 				// look in the bag first
 				bool found = false;
 				for(int k = 0; k < bag.Length; k++) {
-					if(bag[k].itemValue.type == epl.favoriteEquipment.GetSlotItem(i).type) {
+					if(bag[k].itemValue.type == localPlayer.favoriteEquipment.GetSlotItem(i).type) {
 						if(EquipmentSlots[j].UISlotName.ToLower() == NGuiInvGridEquipment.GetUISlot(bag[k].itemValue.type).ToLower()) {
 							EquipmentSlots[j].SetItemInSlot(0, bag[k]);
 							EquipmentSlots[j].OnItemAdded(0, bag[k]);
-							bool succ = epl.equipment.SetSlotItem(i, bag[k].itemValue, true);
+							bool succ = localPlayer.equipment.SetSlotItem(i, bag[k].itemValue, true);
 							bag[k] = new ItemStack(ItemValue.None, 0);
 							found = true;
 							break;
@@ -588,12 +588,12 @@ public class NGuiWdwCharacter : MonoBehaviour, IEntityBuffsChanged, INGuiButtonO
 				// if it wasnt found in the bag, search the inventory
 				if(!found) {
 					for(int k = 0; k < 8; k++) {
-						if(epl.inventory.GetItem(k).itemValue.type == epl.favoriteEquipment.GetSlotItem(i).type) {
-							if(EquipmentSlots[j].UISlotName.ToLower() == NGuiInvGridEquipment.GetUISlot(epl.inventory.GetItem(k).itemValue.type).ToLower()) {
-								EquipmentSlots[j].SetItemInSlot(0, epl.inventory.GetItem(k));
-								EquipmentSlots[j].OnItemAdded(0, epl.inventory.GetItem(k));
-								bool succ = epl.equipment.SetSlotItem(i, epl.inventory.GetItem(k).itemValue, true);
-								epl.inventory.SetItem(k, ItemStack.Empty.Clone());
+						if(localPlayer.inventory.GetItem(k).itemValue.type == localPlayer.favoriteEquipment.GetSlotItem(i).type) {
+							if(EquipmentSlots[j].UISlotName.ToLower() == NGuiInvGridEquipment.GetUISlot(localPlayer.inventory.GetItem(k).itemValue.type).ToLower()) {
+								EquipmentSlots[j].SetItemInSlot(0, localPlayer.inventory.GetItem(k));
+								EquipmentSlots[j].OnItemAdded(0, localPlayer.inventory.GetItem(k));
+								bool succ = localPlayer.equipment.SetSlotItem(i, localPlayer.inventory.GetItem(k).itemValue, true);
+								localPlayer.inventory.SetItem(k, ItemStack.Empty.Clone());
 								break;
 							}
 						}
@@ -603,7 +603,7 @@ public class NGuiWdwCharacter : MonoBehaviour, IEntityBuffsChanged, INGuiButtonO
 		}
 
 		// Step 2: update state and visuals of windows
-		epl.bag.SetSlots(bag);
+		localPlayer.bag.SetSlots(bag);
 
 		for(int j = 0; j < EquipmentSlots.Length; j++) {
 			EquipmentSlots[j].UpdateContent();
