@@ -109,7 +109,7 @@ public class NGUIItemContextMenuLevelCraftCategoryItems : ContextMenuLevel
 		{
 			list = ContextMenuLevel.CraftData.craftableRecipes;
 		}
-		int num = 0;
+		int craftableCount = 0;
 		for (int i = 0; i < list.Count; i++)
 		{
 			ContextMenuLevel.CraftData.RecipeInfo recipeInfo = list[i];
@@ -122,9 +122,9 @@ public class NGUIItemContextMenuLevelCraftCategoryItems : ContextMenuLevel
 					if (count > 0)
 					{
 						int type = recipeInfo.recipeIngredients[j].itemValue.type;
-						int num2 = (!ContextMenuLevel.CraftData.inventoryItems.ContainsKey(type)) ? 0 : ContextMenuLevel.CraftData.inventoryItems[type];
-						int num3 = (int)Math.Truncate((double)((float)num2 / (float)count));
-						if (num3 > 0)
+						int heldCount = (!ContextMenuLevel.CraftData.inventoryItems.ContainsKey(type)) ? 0 : ContextMenuLevel.CraftData.inventoryItems[type];
+						int craftTimes = (int)Math.Truncate((double)((float)heldCount / (float)count));
+						if (craftTimes > 0)
 						{
 							if (recipeInfo.maxCraftCount == -1)
 							{
@@ -134,12 +134,12 @@ public class NGUIItemContextMenuLevelCraftCategoryItems : ContextMenuLevel
 								}
 								else
 								{
-									recipeInfo.maxCraftCount = num3;
+									recipeInfo.maxCraftCount = craftTimes;
 								}
 							}
-							else if (num3 < recipeInfo.maxCraftCount)
+							else if (craftTimes < recipeInfo.maxCraftCount)
 							{
-								recipeInfo.maxCraftCount = num3;
+								recipeInfo.maxCraftCount = craftTimes;
 							}
 						}
 						else
@@ -161,14 +161,14 @@ public class NGUIItemContextMenuLevelCraftCategoryItems : ContextMenuLevel
 			}, recipeInfo.canCraft)));
 			if (recipeInfo.canCraft)
 			{
-				num++;
+				craftableCount++;
 			}
 		}
-		if (num > 0)
+		if (craftableCount > 0)
 		{
 			result.Sort(new NGUIItemContextMenuLevelCraftCategoryItems.CraftableRecipesComparer());
-			result.Sort(0, num, new NGUIItemContextMenuLevelCraftCategoryItems.ItemNameComparer());
-			result.Sort(num, result.Count - num, new NGUIItemContextMenuLevelCraftCategoryItems.ItemNameComparer());
+			result.Sort(0, craftableCount, new NGUIItemContextMenuLevelCraftCategoryItems.ItemNameComparer());
+			result.Sort(craftableCount, result.Count - craftableCount, new NGUIItemContextMenuLevelCraftCategoryItems.ItemNameComparer());
 		}
 		else
 		{

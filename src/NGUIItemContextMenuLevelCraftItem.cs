@@ -38,8 +38,8 @@ public class NGUIItemContextMenuLevelCraftItem : NGUIItemContextMenuLevelCountIn
 			if (count > 0)
 			{
 				int type = recipeIngredients[i].itemValue.type;
-				int num = (!ContextMenuLevel.CraftData.inventoryItems.ContainsKey(type)) ? 0 : ContextMenuLevel.CraftData.inventoryItems[type];
-				result.Add(new ContextMenuLevel.ContextMenuItemData(typeof(NGUIContextMenuItemCraftIngredient), new ContextMenuItemMetaData(this.GetItemName(type, -1, false), num.ToString() + A.IT.CC(4007) + count.ToString(), null, null, null)));
+				int heldCount = (!ContextMenuLevel.CraftData.inventoryItems.ContainsKey(type)) ? 0 : ContextMenuLevel.CraftData.inventoryItems[type];
+				result.Add(new ContextMenuLevel.ContextMenuItemData(typeof(NGUIContextMenuItemCraftIngredient), new ContextMenuItemMetaData(this.GetItemName(type, -1, false), heldCount.ToString() + A.IT.CC(4007) + count.ToString(), null, null, null)));
 			}
 		}
 		result.Add(new ContextMenuLevel.ContextMenuItemData(typeof(NGUIContextMenuItemSpacer), default(ContextMenuItemMetaData)));

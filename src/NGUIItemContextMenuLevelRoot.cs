@@ -25,33 +25,33 @@ public class NGUIItemContextMenuLevelRoot : ContextMenuLevel
         NGuiInvGrid grid = this.contextMenuManager.GetItemContainer().grid;
         ItemStack itemStack = this.contextMenuManager.GetItemStack();
         ItemValue itemValue = itemStack.itemValue;
-        ItemClass forId = ItemClass.GetForId(itemValue.type);
+        ItemClass itemClass = ItemClass.GetForId(itemValue.type);
         int count = itemStack.count;
-        NGuiWdwCharacter component = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.Character).GetComponent<NGuiWdwCharacter>();
+        NGuiWdwCharacter characterWindow = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.Character).GetComponent<NGuiWdwCharacter>();
         bool flag = NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.Character);
         Transform window = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.Crafting);
-        NGuiInvGridCrafting component2 = window.Find("WindowPaging/Grid").GetComponent<NGuiInvGridCrafting>();
-        bool flag2 = NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.Crafting);
+        NGuiInvGridCrafting craftingGrid = window.Find("WindowPaging/Grid").GetComponent<NGuiInvGridCrafting>();
+        bool isCraftingWindowOpen = NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.Crafting);
         Transform parent = this.contextMenuManager.transform.parent.parent.Find("Context_Menu_T1_Root(Clone)");
         bool flag3 = (parent != null) && parent.gameObject.activeSelf;
         bool flag4 = flag3 && (this.contextMenuManager.GetItemContainer().grid == localPlayer.bag.invGrid);
         Recipe[] recipes = CraftingManager.GetRecipes();
-        bool flag5 = false;
-        bool flag6 = false;
-        for (int i = 0; i < forId.Actions.Length; i++)
+        bool isWeapon = false;
+        bool isRangedWeapon = false;
+        for (int i = 0; i < itemClass.Actions.Length; i++)
         {
-            if ((forId.Actions[i] is ItemActionMelee) || ((forId.Actions[i] is ItemActionRanged) || (forId.Actions[i] is ItemActionLauncher)))
+            if ((itemClass.Actions[i] is ItemActionMelee) || ((itemClass.Actions[i] is ItemActionRanged) || (itemClass.Actions[i] is ItemActionLauncher)))
             {
-                flag5 = true;
-                if (!(forId.Actions[i] is ItemActionMelee))
+                isWeapon = true;
+                if (!(itemClass.Actions[i] is ItemActionMelee))
                 {
-                    flag6 = true;
+                    isRangedWeapon = true;
                 }
                 break;
             }
         }
-        bool flag7 = false;
-        if (!component2.IsCrafting())
+        bool addSpacer = false;
+        if (!craftingGrid.IsCrafting())
         {
             if (grid.gameObject.name.Equals("QuickStackItems") || (grid is NGuiInvGridQuickAccess))
             {
@@ -61,16 +61,16 @@ public class NGUIItemContextMenuLevelRoot : ContextMenuLevel
                 {
                     if (recipes[k].craftingArea.Equals(string.Empty) && ((!recipes[k].wildcardForgeCategory && !recipes[k].wildcardCampfireCategory) && recipes[k].ContainsIngredients(itemValues)))
                     {
-                        bool flag8 = false;
+                        bool isBasicMaterial = false;
                         string[] groups = ItemClass.GetForId(recipes[k].itemValueType).Groups;
-                        foreach (string str2 in groups)
+                        foreach (string group in groups)
                         {
-                            if (str2.Equals("basicMaterials"))
+                            if (group.Equals("basicMaterials"))
                             {
-                                flag8 = true;
+                                isBasicMaterial = true;
                             }
                         }
-                        if (!flag8)
+                        if (!isBasicMaterial)
                         {
                             ContextMenuLevel.CraftData.craftableRecipes.Add(new ContextMenuLevel.CraftData.RecipeInfo(recipes[k]));
                         }
@@ -79,71 +79,71 @@ public class NGUIItemContextMenuLevelRoot : ContextMenuLevel
                 if (ContextMenuLevel.CraftData.craftableRecipes.Count > 0)
                 {
                     list.Add(new ContextMenuLevel.ContextMenuItemData(typeof(NGUIContextMenuItemNavigator), new ContextMenuItemMetaData(typeof(NGUIItemContextMenuLevelCraftCategories), string.Empty, "Show crafting recipes.", null, null)));
-                    flag7 = true;
+                    addSpacer = true;
                 }
             }
             if (itemValue.MaxUseTimes > 0)
             {
-                if ((itemValue.UseTimes > 0) && ((forId.RepairTools != null) && (forId.RepairTools.Length > 0)))
+                if ((itemValue.UseTimes > 0) && ((itemClass.RepairTools != null) && (itemClass.RepairTools.Length > 0)))
                 {
-                    if (forId.RepairTools[0].Value.Length > 0)
+                    if (itemClass.RepairTools[0].Value.Length > 0)
                     {
                         if ((((grid.gameObject.name.Equals("QuickStackItems") || ((grid is NGuiInvGridQuickAccess) || (grid is NGuiInvGridCrafting))) || grid is NGuiInvGridCrafted)))
                         {
-                            list.Add(new ContextMenuLevel.ContextMenuItemData(typeof(NGUIContextMenuItemRepair), new ContextMenuItemMetaData(flag2, null, null, null, null)));
-                            flag7 = true;
+                            list.Add(new ContextMenuLevel.ContextMenuItemData(typeof(NGUIContextMenuItemRepair), new ContextMenuItemMetaData(isCraftingWindowOpen, null, null, null, null)));
+                            addSpacer = true;
                         }
                     }
                 }
             }
-            NGuiInvGridCrafting component3 = window.Find("WindowPaging/Grid").GetComponent<NGuiInvGridCrafting>();
-            ItemStack[] stackArray = new ItemStack[component3.col * component3.row];
+            NGuiInvGridCrafting craftingGridForScrap = window.Find("WindowPaging/Grid").GetComponent<NGuiInvGridCrafting>();
+            ItemStack[] stackArray = new ItemStack[craftingGridForScrap.col * craftingGridForScrap.row];
             for (int j = 0; j < stackArray.Length; j++)
             {
                 stackArray[j] = ItemStack.Empty.Clone();
             }
             stackArray[(int)(stackArray.Length * 0.5f)] = itemStack.Clone();
-            int num9;
-            Recipe craftableRecipe = CraftingManager.GetCraftableRecipe(new CraftingGrid(stackArray, component3.col, component3.row), out num9);
-            if ((craftableRecipe != null) && (num9 > 0))
+            int scrapCount;
+            Recipe craftableRecipe = CraftingManager.GetCraftableRecipe(new CraftingGrid(stackArray, craftingGridForScrap.col, craftingGridForScrap.row), out scrapCount);
+            if ((craftableRecipe != null) && (scrapCount > 0))
             {
-                list.Add(new ContextMenuLevel.ContextMenuItemData(typeof(NGUIContextMenuItemScrap), new ContextMenuItemMetaData(craftableRecipe, flag2, null, null, null)));
-                flag7 = true;
+                list.Add(new ContextMenuLevel.ContextMenuItemData(typeof(NGUIContextMenuItemScrap), new ContextMenuItemMetaData(craftableRecipe, isCraftingWindowOpen, null, null, null)));
+                addSpacer = true;
             }
         }
-        if (flag7)
+        if (addSpacer)
         {
             list.Add(new ContextMenuLevel.ContextMenuItemData(typeof(NGUIContextMenuItemSpacer), new ContextMenuItemMetaData()));
-            flag7 = false;
+            addSpacer = false;
         }
-        if (flag5)
+        if (isWeapon)
         {
             if (!this.contextMenuManager.GetItemStack().Equals(GameManager.Instance.World.GetLocalPlayer().inventory.GetItem(GameManager.Instance.World.GetLocalPlayer().inventory.GetFocusedItemIdx())))
             {
                 list.Add(new ContextMenuLevel.ContextMenuItemData(typeof(NGUIContextMenuItemEquip), new ContextMenuItemMetaData()));
             }
         }
-        if ((forId.EquipSlot != XMLData.Item.EnumEquipmentSlot.Count) && (forId.EquipSlot != XMLData.Item.EnumEquipmentSlot.Count))
+        if ((itemClass.EquipSlot != XMLData.Item.EnumEquipmentSlot.Count) && (itemClass.EquipSlot != XMLData.Item.EnumEquipmentSlot.Count))
         {
-            bool flag9 = true;
-            for (int m = 0; m < component.EquipmentSlots.Length; m++)
+            bool isNotInEquipmentSlot = true;
+            for (int m = 0; m < characterWindow.EquipmentSlots.Length; m++)
             {
-                if (component.EquipmentSlots[m] == grid)
+                if (characterWindow.EquipmentSlots[m] == grid)
                 {
-                    flag9 = false;
+                    isNotInEquipmentSlot = false;
                     break;
                 }
             }
-            if (flag9)
+            if (isNotInEquipmentSlot)
             {
                 list.Add(new ContextMenuLevel.ContextMenuItemData(typeof(NGUIContextMenuItemWear), new ContextMenuItemMetaData()));
             }
         }
-        for (int index = 0; index < forId.Actions.Length; index++)
+        for (int index = 0; index < itemClass.Actions.Length; index++)
         {
             NGUIContextMenuItemConsume.ConsumeType consumeType = NGUIContextMenuItemConsume.ConsumeType.None;
 
-            ItemActionEat eat = forId.Actions[index] as ItemActionEat;
+            ItemActionEat eat = itemClass.Actions[index] as ItemActionEat;
             if (eat != null)
             {
                 if (eat.GainFood > 0)
@@ -160,7 +160,7 @@ public class NGUIItemContextMenuLevelRoot : ContextMenuLevel
                 }
             }
 
-            ItemActionLearnRecipe learnRecipe = forId.Actions[index] as ItemActionLearnRecipe;
+            ItemActionLearnRecipe learnRecipe = itemClass.Actions[index] as ItemActionLearnRecipe;
             if (learnRecipe != null)
             {
                 consumeType = NGUIContextMenuItemConsume.ConsumeType.Read;
@@ -179,47 +179,47 @@ public class NGUIItemContextMenuLevelRoot : ContextMenuLevel
             list.Add(new ContextMenuLevel.ContextMenuItemData(typeof(NGUIContextMenuItemNavigator), new ContextMenuItemMetaData(typeof(NGUIItemContextMenuLevelSplitItem), "Split_Item", "Split up item.", null, null)));
         }
         list.Add(new ContextMenuLevel.ContextMenuItemData(typeof(NGUIContextMenuItemSpacer), new ContextMenuItemMetaData()));
-        if (flag6)
+        if (isRangedWeapon)
         {
-            for (int n = 0; n < forId.Actions.Length; n++)
+            for (int n = 0; n < itemClass.Actions.Length; n++)
             {
-                if (forId.Actions[n] is ItemActionAttack)
+                if (itemClass.Actions[n] is ItemActionAttack)
                 {
-                    string[] magazineItemNames = ((ItemActionAttack)forId.Actions[n]).MagazineItemNames;
+                    string[] magazineItemNames = ((ItemActionAttack)itemClass.Actions[n]).MagazineItemNames;
                     if ((magazineItemNames != null) && (magazineItemNames.Length > 1))
                     {
                         list.Add(new ContextMenuLevel.ContextMenuItemData(typeof(NGUIContextMenuItemNavigator), new ContextMenuItemMetaData(typeof(NGUIItemContextMenuLevelLoad), "Load", "Load ammo.", null, null)));
-                        flag7 = true;
+                        addSpacer = true;
                     }
                     break;
                 }
             }
-            if ((forId.Attachments != null) && (forId.Attachments.Length > 0))
+            if ((itemClass.Attachments != null) && (itemClass.Attachments.Length > 0))
             {
-                if (forId.PartTypes != null)
+                if (itemClass.PartTypes != null)
                 {
-                    bool flag11 = false;
+                    bool hasRecipe = false;
                     for (int num7 = 0; num7 < recipes.Length; num7++)
                     {
-                        ItemClass itemClass = ItemClass.GetItemClass(recipes[num7].GetName());
-                        if (itemClass == forId)
+                        ItemClass recipeItemClass = ItemClass.GetItemClass(recipes[num7].GetName());
+                        if (recipeItemClass == itemClass)
                         {
-                            flag11 = true;
+                            hasRecipe = true;
                             break;
                         }
                     }
-                    if (flag11)
+                    if (hasRecipe)
                     {
                         list.Add(new ContextMenuLevel.ContextMenuItemData(typeof(NGUIContextMenuItemNavigator), new ContextMenuItemMetaData(typeof(NGUIItemContextMenuLevelAttach), "Attach", "Attach/Modify.", null, null)));
-                        flag7 = true;
+                        addSpacer = true;
                     }
                 }
             }
         }
-        if (flag7)
+        if (addSpacer)
         {
             list.Add(new ContextMenuLevel.ContextMenuItemData(typeof(NGUIContextMenuItemSpacer), new ContextMenuItemMetaData()));
-            flag7 = false;
+            addSpacer = false;
         }
         list.Add(new ContextMenuLevel.ContextMenuItemData(typeof(NGUIContextMenuItemNavigator), new ContextMenuItemMetaData(typeof(NGUIItemContextMenuLevelExamineInfo), "Examine", "Examine item.", null, null)));
         return list;
