@@ -188,13 +188,7 @@ public class NGUIItemContextMenuLevelCraftCategories : ContextMenuLevel
 			}
 			else
 			{
-				Dictionary<int, int> inventoryItems = ContextMenuLevel.CraftData.inventoryItems;
-				int key;
-				Dictionary<int, int> dictionary = inventoryItems;
-				int itemValue = itemStack[i].itemValue.type;
-				key = itemValue;
-				key = dictionary[key];
-				inventoryItems[itemValue] = key + itemStack[i].count;
+				ContextMenuLevel.CraftData.inventoryItems[itemStack[i].itemValue.type] += itemStack[i].count;
 			}
 		}
 		for (int j = 0; j < itemStack2.Length; j++)
@@ -205,13 +199,7 @@ public class NGUIItemContextMenuLevelCraftCategories : ContextMenuLevel
 			}
 			else
 			{
-				Dictionary<int, int> inventoryItems = ContextMenuLevel.CraftData.inventoryItems;
-				int key;
-				Dictionary<int, int> dictionary = inventoryItems;
-				int itemValue = itemStack2[j].itemValue.type;
-				key = itemValue;
-				key = dictionary[key];
-				inventoryItems[itemValue] = key + itemStack2[j].count;
+				ContextMenuLevel.CraftData.inventoryItems[itemStack2[j].itemValue.type] += itemStack2[j].count;
 			}
 		}
 	}
