@@ -23,8 +23,7 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 			lblInfoFuel = transform.Find("InfoFuelCount");
 			lblInfoFuel.gameObject.SetActive(false);
 			spFuelProgressBar = transform.Find("FuelProgressBar");
-			Transform lblFuelCount = transform.Find("InfoFuelLabel");
-			txtLblInfoFuel = lblFuelCount.GetComponent<UILabel>();
+			txtLblInfoFuel = transform.Find("InfoFuelLabel").GetComponent<UILabel>();
 			spFuelProgress = transform.Find("FuelProgress").GetComponent<UISprite>();
 			spFuelProgress.gameObject.SetActive(false);
 		}
@@ -34,11 +33,9 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 		}
 		else if (GridType == EnumCampfireGridType.Utensil)
 		{
-			Transform lblCookingTool = transform.Find("CookingToolName");
-			cookingToolTitle = lblCookingTool.GetComponent<UILabel>();
+			cookingToolTitle = transform.Find("CookingToolName").GetComponent<UILabel>();
 		}
-		Transform transform2 = transform.Find("ProcessedName");
-		processedName = transform2.GetComponent<UILabel>();
+		processedName = transform.Find("ProcessedName").GetComponent<UILabel>();
 		processedIcon = transform.Find("ProcessedIcon").GetComponent<UISprite>();
 		spinningIcon = transform.Find("SpinningIcon").GetComponent<UISprite>();
 		progressIcon = transform.Find("ProgressIcon").GetComponent<UISprite>();
@@ -109,7 +106,7 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 
 	public void SetInputGrid(NGuiInvGridCampfire _grid)
 	{
-		grid = _grid.transform.FindChild("Grid").GetComponent<UIGrid>();
+		cookingGrid = _grid.transform.FindChild("Grid").GetComponent<UIGrid>();
 	}
 
 	public override bool IsDragEnabled()
@@ -164,10 +161,10 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 		{
 		case EnumCampfireGridType.Fuel:
 		{
-			int num = te.GetFuelLeft(GameTimer.Instance.ticks) + te.GetFuelInStorage();
-			txtLblInfoFuel.text = string.Format(Localization.Get("lblCampfireFuelCount", string.Empty), num / 60, (num % 60).ToString("00"));
+			int totalFuel = te.GetFuelLeft(GameTimer.Instance.ticks) + te.GetFuelInStorage();
+			txtLblInfoFuel.text = string.Format(Localization.Get("lblCampfireFuelCount", string.Empty), totalFuel / 60, (totalFuel % 60).ToString("00"));
 			int fuelLeft = te.GetFuelLeft(GameTimer.Instance.ticks);
-			if (num <= 0)
+			if (totalFuel <= 0)
 			{
 				spFuelProgress.fillAmount = 0f;
 				spFuelProgress.color = new Color(0f, 0f, 0f, 1f);
@@ -212,49 +209,49 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 		case EnumCampfireGridType.Output:
 		{
 			float cookingTimeLeft = te.GetCookingTimeLeft();
-			Recipe currentRecipe2 = te.GetCurrentRecipe();
-			if (currentRecipe2 != null)
+			Recipe recipe = te.GetCurrentRecipe();
+			if (recipe != null)
 			{
-				this.updateOutputPreview(currentRecipe2.itemValueType);
+				this.updateOutputPreview(recipe.itemValueType);
 			}
 			else
 			{
 				te.isCooking = false;
 			}
-			if (currentRecipe2 != null)
+			if (recipe != null)
 			{
-				this.updateOutputPreview(currentRecipe2.itemValueType);
-				float num2 = cookingTimeLeft / currentRecipe2.craftingTime;
-				num2 = 1f - num2;
+				this.updateOutputPreview(recipe.itemValueType);
+				float progress = cookingTimeLeft / recipe.craftingTime;
+				progress = 1f - progress;
 				if (te.isCooking)
 				{
-					if (this.spinningIcon.fillAmount <= num2)
+					if (this.spinningIcon.fillAmount <= progress)
 					{
-						this.spinningIcon.fillAmount = Mathf.Lerp(this.spinningIcon.fillAmount, num2, Time.deltaTime * 0.5f);
+						this.spinningIcon.fillAmount = Mathf.Lerp(this.spinningIcon.fillAmount, progress, Time.deltaTime * 0.5f);
 					}
 					else
 					{
 						this.spinningIcon.fillAmount = 0f;
 					}
 					this.progressIcon.fillAmount = this.spinningIcon.fillAmount;
-					float num3 = (float)currentRecipe2.RemoveRecipeFromItemStack(ItemStack.Clone(te.GetInput()), 1000);
-					float num4 = num3 * currentRecipe2.craftingTime;
-					num3 *= (float)currentRecipe2.count;
-					num4 -= this.spinningIcon.fillAmount * currentRecipe2.craftingTime;
-					if (num4 < 0f)
+					float outputCount = (float)recipe.RemoveRecipeFromItemStack(ItemStack.Clone(te.GetInput()), 1000);
+					float secondsLeft = outputCount * recipe.craftingTime;
+					outputCount *= (float)recipe.count;
+					secondsLeft -= this.spinningIcon.fillAmount * recipe.craftingTime;
+					if (secondsLeft < 0f)
 					{
-						num4 = 0f;
+						secondsLeft = 0f;
 					}
-					this.processedCount.text = num3.ToString();
-					this.processedTime.text = string.Format("{0}:{1}{2}", (int)num4 / 60, (((int)num4 % 60) >= 10) ? string.Empty : "0", (int)num4 % 60);
+					this.processedCount.text = outputCount.ToString();
+					this.processedTime.text = string.Format("{0}:{1}{2}", (int)secondsLeft / 60, (((int)secondsLeft % 60) >= 10) ? string.Empty : "0", (int)secondsLeft % 60);
 				}
 				else
 				{
-					float num5 = (float)currentRecipe2.RemoveRecipeFromItemStack(ItemStack.Clone(te.GetInput()), 1000);
-					float num6 = num5 * currentRecipe2.craftingTime;
-					num5 *= (float)currentRecipe2.count;
-					this.processedCount.text = num5.ToString();
-					this.processedTime.text = string.Format("{0}:{1}{2}", (int)num6 / 60, (((int)num6 % 60) >= 10) ? string.Empty : "0", (int)num6 % 60);
+					float outputCount = (float)recipe.RemoveRecipeFromItemStack(ItemStack.Clone(te.GetInput()), 1000);
+					float secondsLeft = outputCount * recipe.craftingTime;
+					outputCount *= (float)recipe.count;
+					this.processedCount.text = outputCount.ToString();
+					this.processedTime.text = string.Format("{0}:{1}{2}", (int)secondsLeft / 60, (((int)secondsLeft % 60) >= 10) ? string.Empty : "0", (int)secondsLeft % 60);
 				}
 			}
 			else
@@ -520,84 +517,84 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 
 	protected void syncCookingGrid(ItemStack _itemStack)
 	{
-		if (grid.transform.childCount == 0)
+		if (cookingGrid.transform.childCount == 0)
 		{
 			return;
 		}
-		ItemClass forId = ItemClass.GetForId(_itemStack.itemValue.type);
-		string text = string.Empty;
-		if (forId != null)
+		ItemClass utensilClass = ItemClass.GetForId(_itemStack.itemValue.type);
+		string utensilName = string.Empty;
+		if (utensilClass != null)
 		{
-			text = forId.GetItemName();
-			if (text == null)
+			utensilName = utensilClass.GetItemName();
+			if (utensilName == null)
 			{
-				text = string.Empty;
+				utensilName = string.Empty;
 			}
-			if (text.Equals("casserolePan"))
+			if (utensilName.Equals("casserolePan"))
 			{
-				grid.maxPerLine = 2;
-				grid.transform.GetChild(0).gameObject.SetActive(true);
-				grid.transform.GetChild(1).gameObject.SetActive(true);
-				grid.transform.GetChild(2).gameObject.SetActive(true);
-				grid.transform.GetChild(3).gameObject.SetActive(true);
-				grid.transform.localPosition = Vector3.zero;
+				cookingGrid.maxPerLine = 2;
+				cookingGrid.transform.GetChild(0).gameObject.SetActive(true);
+				cookingGrid.transform.GetChild(1).gameObject.SetActive(true);
+				cookingGrid.transform.GetChild(2).gameObject.SetActive(true);
+				cookingGrid.transform.GetChild(3).gameObject.SetActive(true);
+				cookingGrid.transform.localPosition = Vector3.zero;
 			}
-			else if (text.Equals("knife"))
+			else if (utensilName.Equals("knife"))
 			{
-				grid.maxPerLine = 2;
-				grid.transform.GetChild(0).gameObject.SetActive(true);
-				grid.transform.GetChild(1).gameObject.SetActive(false);
-				grid.transform.GetChild(2).gameObject.SetActive(false);
-				grid.transform.GetChild(3).gameObject.SetActive(false);
-				grid.transform.localPosition = new Vector3(71f, -45f, 0f);
+				cookingGrid.maxPerLine = 2;
+				cookingGrid.transform.GetChild(0).gameObject.SetActive(true);
+				cookingGrid.transform.GetChild(1).gameObject.SetActive(false);
+				cookingGrid.transform.GetChild(2).gameObject.SetActive(false);
+				cookingGrid.transform.GetChild(3).gameObject.SetActive(false);
+				cookingGrid.transform.localPosition = new Vector3(71f, -45f, 0f);
 			}
-			else if (text.Equals("pot"))
+			else if (utensilName.Equals("pot"))
 			{
-				grid.maxPerLine = 2;
-				grid.transform.GetChild(0).gameObject.SetActive(true);
-				grid.transform.GetChild(1).gameObject.SetActive(true);
-				grid.transform.GetChild(2).gameObject.SetActive(true);
-				grid.transform.GetChild(3).gameObject.SetActive(true);
-				grid.transform.localPosition = Vector3.zero;
+				cookingGrid.maxPerLine = 2;
+				cookingGrid.transform.GetChild(0).gameObject.SetActive(true);
+				cookingGrid.transform.GetChild(1).gameObject.SetActive(true);
+				cookingGrid.transform.GetChild(2).gameObject.SetActive(true);
+				cookingGrid.transform.GetChild(3).gameObject.SetActive(true);
+				cookingGrid.transform.localPosition = Vector3.zero;
 			}
-			else if (text.Equals("pie_maker"))
+			else if (utensilName.Equals("pie_maker"))
 			{
-				grid.maxPerLine = 2;
-				grid.transform.GetChild(0).gameObject.SetActive(true);
-				grid.transform.GetChild(1).gameObject.SetActive(true);
-				grid.transform.GetChild(2).gameObject.SetActive(true);
-				grid.transform.GetChild(3).gameObject.SetActive(true);
-				grid.transform.localPosition = new Vector3(0f, 0f, 0f);
+				cookingGrid.maxPerLine = 2;
+				cookingGrid.transform.GetChild(0).gameObject.SetActive(true);
+				cookingGrid.transform.GetChild(1).gameObject.SetActive(true);
+				cookingGrid.transform.GetChild(2).gameObject.SetActive(true);
+				cookingGrid.transform.GetChild(3).gameObject.SetActive(true);
+				cookingGrid.transform.localPosition = new Vector3(0f, 0f, 0f);
 			}
-			else if (forId.bCraftingTool)
+			else if (utensilClass.bCraftingTool)
 			{
-				grid.maxPerLine = 2;
-				grid.transform.GetChild(0).gameObject.SetActive(true);
-				grid.transform.GetChild(1).gameObject.SetActive(true);
-				grid.transform.GetChild(2).gameObject.SetActive(true);
-				grid.transform.GetChild(3).gameObject.SetActive(true);
-				grid.transform.localPosition = new Vector3(0f, 0f, 0f);
+				cookingGrid.maxPerLine = 2;
+				cookingGrid.transform.GetChild(0).gameObject.SetActive(true);
+				cookingGrid.transform.GetChild(1).gameObject.SetActive(true);
+				cookingGrid.transform.GetChild(2).gameObject.SetActive(true);
+				cookingGrid.transform.GetChild(3).gameObject.SetActive(true);
+				cookingGrid.transform.localPosition = new Vector3(0f, 0f, 0f);
 			}
 			else
 			{
-				grid.maxPerLine = 2;
-				grid.transform.GetChild(0).gameObject.SetActive(false);
-				grid.transform.GetChild(1).gameObject.SetActive(false);
-				grid.transform.GetChild(2).gameObject.SetActive(false);
-				grid.transform.GetChild(3).gameObject.SetActive(false);
-				grid.transform.localPosition = Vector3.zero;
+				cookingGrid.maxPerLine = 2;
+				cookingGrid.transform.GetChild(0).gameObject.SetActive(false);
+				cookingGrid.transform.GetChild(1).gameObject.SetActive(false);
+				cookingGrid.transform.GetChild(2).gameObject.SetActive(false);
+				cookingGrid.transform.GetChild(3).gameObject.SetActive(false);
+				cookingGrid.transform.localPosition = Vector3.zero;
 			}
 		}
 		else
 		{
-			grid.maxPerLine = 2;
-			grid.transform.GetChild(0).gameObject.SetActive(false);
-			grid.transform.GetChild(1).gameObject.SetActive(false);
-			grid.transform.GetChild(2).gameObject.SetActive(false);
-			grid.transform.GetChild(3).gameObject.SetActive(false);
-			grid.transform.localPosition = Vector3.zero;
+			cookingGrid.maxPerLine = 2;
+			cookingGrid.transform.GetChild(0).gameObject.SetActive(false);
+			cookingGrid.transform.GetChild(1).gameObject.SetActive(false);
+			cookingGrid.transform.GetChild(2).gameObject.SetActive(false);
+			cookingGrid.transform.GetChild(3).gameObject.SetActive(false);
+			cookingGrid.transform.localPosition = Vector3.zero;
 		}
-		grid.Reposition();
+		cookingGrid.Reposition();
 		this.SetContent(new ItemStack[]
 		{
 			_itemStack
@@ -609,11 +606,11 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 	{
 		if (_outputItemType != 0)
 		{
-			ItemClass forId = ItemClass.GetForId(_outputItemType);
-			processedName.text = Localization.Get(forId.Name, string.Empty);
-			processedIcon.spriteName = forId.GetIconName();
+			ItemClass outputClass = ItemClass.GetForId(_outputItemType);
+			processedName.text = Localization.Get(outputClass.Name, string.Empty);
+			processedIcon.spriteName = outputClass.GetIconName();
 			processedIcon.color = ItemClass.GetForId(_outputItemType).GetIconTint();
-			spinningIcon.spriteName = forId.GetIconName();
+			spinningIcon.spriteName = outputClass.GetIconName();
 			spinningIcon.color = ItemClass.GetForId(_outputItemType).GetIconTint();
 			processedIcon.alpha = 0.5f;
 			spinningIcon.alpha = 1f;
@@ -638,15 +635,15 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 		{
 		case EnumCampfireGridType.Fuel:
 		{
-			int num = te.GetFuelLeft(0uL) + te.GetFuelInStorage();
-			if (num > 0)
+			int totalFuel = te.GetFuelLeft(0uL) + te.GetFuelInStorage();
+			if (totalFuel > 0)
 			{
 				if (!lblInfoFuel.gameObject.activeSelf)
 				{
 					lblInfoFuel.gameObject.SetActive(true);
 				}
 			}
-			else if (num == 0 && lblInfoFuel.gameObject.activeSelf)
+			else if (totalFuel == 0 && lblInfoFuel.gameObject.activeSelf)
 			{
 				lblInfoFuel.gameObject.SetActive(false);
 				Manager.PlayInsidePlayerHead("ui_game_item_removed");
@@ -833,7 +830,7 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 
 	private Transform btnCook;
 
-	private UIGrid grid;
+	private UIGrid cookingGrid;
 
 	private float curVolume;
 
