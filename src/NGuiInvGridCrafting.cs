@@ -105,9 +105,9 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 		}
 		else
 		{
-			float num = this.timeToNextCraft;
+			float savedTimeToNextCraft = this.timeToNextCraft;
 			this.UpdateCraftedItem(NGuiInvGridCrafting.UpdateCraftedItemReason.None);
-			this.timeToNextCraft = num;
+			this.timeToNextCraft = savedTimeToNextCraft;
 		}
 		this.updateGridBackgroundForRecipe(false);
 	}
@@ -275,8 +275,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 
 	protected bool checkOutputMatchesAndCanStack()
 	{
-		bool flag = this.currRecipe.itemValueType == this.uiInvGridCraftedItem.GetItemStack()[0].itemValue.type;
-		return flag && ItemClass.list[this.currRecipe.itemValueType].CanStack();
+		return this.currRecipe.itemValueType == this.uiInvGridCraftedItem.GetItemStack()[0].itemValue.type && ItemClass.list[this.currRecipe.itemValueType].CanStack();
 	}
 
 	protected void setRecipeName()
@@ -301,10 +300,10 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 			if (this.gameManager.World.GetLocalPlayer().Skills != null)
 			{
 				Skill skill = this.gameManager.World.GetLocalPlayer().Skills.GetSkill(itemValue.type, false);
-				ItemClass forId = ItemClass.GetForId(itemValue.type);
-				if (skill != null && forId != null)
+				ItemClass itemClass = ItemClass.GetForId(itemValue.type);
+				if (skill != null && itemClass != null)
 				{
-					skill.AddExperience(forId.CraftingSkillExp, true, -1, true);
+					skill.AddExperience(itemClass.CraftingSkillExp, true, -1, true);
 				}
 			}
 		}
@@ -338,13 +337,13 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 							ItemStack itemStack = this.currRecipe.ingredients[l];
 							if (itemStack.itemValue.type == itemValue3.type && itemStack.count == 0)
 							{
-								int num = itemValue.Attachments.Length;
-								ItemValue[] array = new ItemValue[num + 1];
-								for (int m = 0; m < num; m++)
+								int attachmentCount = itemValue.Attachments.Length;
+								ItemValue[] array = new ItemValue[attachmentCount + 1];
+								for (int m = 0; m < attachmentCount; m++)
 								{
 									array[m] = itemValue.Attachments[m].Clone();
 								}
-								array[num] = this.items[k].itemValue.Clone();
+								array[attachmentCount] = this.items[k].itemValue.Clone();
 								itemValue.Attachments = array;
 								this.items[k].count--;
 								if (this.items[k].count == 0)
@@ -360,66 +359,66 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 			else if (ItemClass.GetForId(itemValue.type).HasQuality)
 			{
 				Skill skill2 = this.gameManager.World.GetLocalPlayer().Skills.GetSkill(itemValue.type, false);
-				ItemClass forId2 = ItemClass.GetForId(itemValue.type);
-				float num2 = 0f;
-				if (skill2 != null && forId2 != null)
+				ItemClass itemClass = ItemClass.GetForId(itemValue.type);
+				float quality = 0f;
+				if (skill2 != null && itemClass != null)
 				{
-					num2 = (float)((skill2.Level - 1) * 6 + (int)(skill2.PercentThisLevel * 6f));
-					skill2.AddExperience(forId2.CraftingSkillExp, true, -1, true);
+					quality = (float)((skill2.Level - 1) * 6 + (int)(skill2.PercentThisLevel * 6f));
+					skill2.AddExperience(itemClass.CraftingSkillExp, true, -1, true);
 				}
 				else
 				{
-					num2 = (float)(this.gameManager.World.GetLocalPlayer().GetLevel() * 10 + UnityEngine.Random.Range(0, 50));
+					quality = (float)(this.gameManager.World.GetLocalPlayer().GetLevel() * 10 + UnityEngine.Random.Range(0, 50));
 				}
-				itemValue.Quality = Mathf.Clamp((int)num2, 1, 600);
+				itemValue.Quality = Mathf.Clamp((int)quality, 1, Constants.cItemMaxQuality);
 			}
 		}
-		int num3;
+		int craftCount;
 		if (this.GetModifiedRecipeTime() == 0f)
 		{
-			num3 = this.TotalLeftToCraft;
+			craftCount = this.TotalLeftToCraft;
 		}
 		else
 		{
-			num3 = 1;
-			num3 += (int)Math.Truncate((double)(Mathf.Abs(this.timeToNextCraft) / this.GetModifiedRecipeTime()));
-			num3 = Mathf.Clamp(num3, 0, this.TotalLeftToCraft);
+			craftCount = 1;
+			craftCount += (int)Math.Truncate((double)(Mathf.Abs(this.timeToNextCraft) / this.GetModifiedRecipeTime()));
+			craftCount = Mathf.Clamp(craftCount, 0, this.TotalLeftToCraft);
 		}
 		CraftingGrid craftingGrid = new CraftingGrid(this.items, this.col, this.row);
-		craftingGrid.Remove(this.currRecipe, num3);
+		craftingGrid.Remove(this.currRecipe, craftCount);
 		this.SetContent(this.items);
-		int num4 = num3 * this.currRecipe.count;
-		int value = ItemClass.GetForId(this.currRecipe.itemValueType).Stacknumber.Value;
-		while (num4 > value)
+		int itemsLeft = craftCount * this.currRecipe.count;
+		int stackSize = ItemClass.GetForId(this.currRecipe.itemValueType).Stacknumber.Value;
+		while (itemsLeft > stackSize)
 		{
-			this.putItemStackInBagOrQuickAccess(new ItemStack(itemValue.Clone(), value));
-			num4 -= value;
+			this.putItemStackInBagOrQuickAccess(new ItemStack(itemValue.Clone(), stackSize));
+			itemsLeft -= stackSize;
 			if (ItemClass.GetForId(itemValue.type).HasQuality)
 			{
 				Skill skill3 = this.gameManager.World.GetLocalPlayer().Skills.GetSkill(itemValue.type, false);
-				ItemClass forId3 = ItemClass.GetForId(itemValue.type);
-				float num5 = 0f;
-				if (skill3 != null && forId3 != null)
+				ItemClass itemClass = ItemClass.GetForId(itemValue.type);
+				float quality = 0f;
+				if (skill3 != null && itemClass != null)
 				{
-					num5 = (float)((skill3.Level - 1) * 6 + (int)(skill3.PercentThisLevel * 6f));
-					skill3.AddExperience(forId3.CraftingSkillExp, true, -1, true);
+					quality = (float)((skill3.Level - 1) * 6 + (int)(skill3.PercentThisLevel * 6f));
+					skill3.AddExperience(itemClass.CraftingSkillExp, true, -1, true);
 				}
 				else
 				{
-					num5 = (float)(this.gameManager.World.GetLocalPlayer().GetLevel() * 10 + UnityEngine.Random.Range(0, 50));
+					quality = (float)(this.gameManager.World.GetLocalPlayer().GetLevel() * 10 + UnityEngine.Random.Range(0, 50));
 				}
-				itemValue.Quality = Mathf.Clamp((int)num5, 1, 600);
+				itemValue.Quality = Mathf.Clamp((int)quality, 1, Constants.cItemMaxQuality);
 			}
 		}
-		if (num4 > 0)
+		if (itemsLeft > 0)
 		{
-			this.putItemStackInBagOrQuickAccess(new ItemStack(itemValue.Clone(), num4));
+			this.putItemStackInBagOrQuickAccess(new ItemStack(itemValue.Clone(), itemsLeft));
 		}
-		this.TotalLeftToCraft -= num3;
-		if (num3 > 0)
+		this.TotalLeftToCraft -= craftCount;
+		if (craftCount > 0)
 		{
 			Manager.BroadcastPlay("UIForgeItemCrafted");
-			this.updateExp(num3);
+			this.updateExp(craftCount);
 			this.uiCraftableList.RefreshCraftableItems();
 		}
 		if (this.TotalLeftToCraft > 0)
@@ -731,39 +730,39 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 			this.currRecipe = CraftingManager.GetCraftableRecipe(new CraftingGrid(ItemStack.Clone(this.items), this.col, this.row), out num);
 		}
 		this.TotalLeftToCraft = 0;
-		float num2 = 0f;
-		float num3 = 0f;
+		float totalTime = 0f;
+		float scrapCount = 0f;
 		if (this.breakDownType == NGuiInvGridCrafting.BreakdownType.None)
 		{
 			if (this.repairItemUsingTool())
 			{
 				this.TotalLeftToCraft = 1;
-				num2 = (float)this.TotalLeftToCraft * this.GetModifiedRecipeTime();
+				totalTime = (float)this.TotalLeftToCraft * this.GetModifiedRecipeTime();
 				this.timeToNextCraft = this.GetModifiedRecipeTime();
 			}
 			else if (this.currRecipe != null)
 			{
 				this.TotalLeftToCraft = ((!this.currRecipe.wildcardForgeCategory) ? this.currRecipe.RemoveRecipeFromItemStack(ItemStack.Clone(this.items), -1) : 0);
-				if (this.TotalLeftToCraft <= 0 && this.breakDownItemToScrap(ref num3, ref num2))
+				if (this.TotalLeftToCraft <= 0 && this.breakDownItemToScrap(ref scrapCount, ref totalTime))
 				{
 					this.TotalLeftToCraft = 1;
 					this.timeToNextCraft = this.GetModifiedRecipeTime();
-					num2 = this.timeToNextCraft;
+					totalTime = this.timeToNextCraft;
 				}
 				else if (this.TotalLeftToCraft > 0)
 				{
-					num2 = (float)this.TotalLeftToCraft * this.GetModifiedRecipeTime();
+					totalTime = (float)this.TotalLeftToCraft * this.GetModifiedRecipeTime();
 					if (!this.isCrafting)
 					{
 						this.timeToNextCraft = this.GetModifiedRecipeTime();
 					}
 				}
 			}
-			else if (this.breakDownItemToScrap(ref num3, ref num2))
+			else if (this.breakDownItemToScrap(ref scrapCount, ref totalTime))
 			{
 				this.TotalLeftToCraft = 1;
 				this.timeToNextCraft = this.GetModifiedRecipeTime();
-				num2 = this.timeToNextCraft;
+				totalTime = this.timeToNextCraft;
 			}
 		}
 		if (this.currRecipe == null)
@@ -792,13 +791,13 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 			this.uiSprPreviewPercentage.fillAmount = 0f;
 			this.timeToNextCraft = 0f;
 			this.TotalLeftToCraft = 0;
-			num2 = 0f;
+			totalTime = 0f;
 		}
-		num2 = ((num2 < 0f) ? 0f : num2);
+		totalTime = ((totalTime < 0f) ? 0f : totalTime);
 		if (!this.isCrafting)
 		{
 			this.uiLblCountValue.text = ((this.currRecipe == null) ? 0 : (this.TotalLeftToCraft * this.currRecipe.count)).ToString();
-			this.uiLblTimeValue.text = string.Format("{0:00}:{1:00}", (int)num2 / 60, (int)num2 % 60);
+			this.uiLblTimeValue.text = string.Format("{0:00}:{1:00}", (int)totalTime / 60, (int)totalTime % 60);
 		}
 		if (this.currRecipe != null)
 		{
@@ -1051,8 +1050,8 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 		}
 		CraftingGrid craftingGrid = new CraftingGrid(this.items, this.col, this.row);
 		ItemValue itemValue = new ItemValue(this.currRecipe.itemValueType, false);
-		float num = this.GetModifiedRecipeTime() * 0.2f;
-		bool flag = false;
+		float timePerUnit = this.GetModifiedRecipeTime() * 0.2f;
+		bool hasWeightlessItem = false;
 		this.currRecipe = this.createRecipeStub(0, false, string.Empty, 0, false);
 		this.currRecipe.itemValueType = itemValue.type;
 		for (int i = 0; i < this.items.Length; i++)
@@ -1071,13 +1070,13 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 				}
 				else
 				{
-					flag = true;
+					hasWeightlessItem = true;
 				}
 			}
 		}
-		if (!flag)
+		if (!hasWeightlessItem)
 		{
-			totalTimeLeft += (int)leftToCraft * num;
+			totalTimeLeft += (int)leftToCraft * timePerUnit;
 			this.currRecipe.count = (int)leftToCraft;
 			this.currRecipe.craftingTime = (int)totalTimeLeft;
 			return true;
@@ -1094,14 +1093,14 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 		}
 		ItemValue itemValue = this.uiInvGridCraftedItem.GetItemStack()[0].itemValue.Clone();
 		this.uiInvGridCraftedItem.ClearItemStack();
-		int meta = itemValue.Meta;
+		int ammoCount = itemValue.Meta;
 		itemValue.Meta = 0;
-		ItemValue itemValue2 = ItemClass.GetItem((ItemClass.list[itemValue.type].Actions[0] as ItemActionAttack).MagazineItemNames[itemValue.SelectedAmmoTypeIndex]).Clone();
-		ItemStack itemStack = new ItemStack(itemValue2, meta);
+		ItemValue ammoItemValue = ItemClass.GetItem((ItemClass.list[itemValue.type].Actions[0] as ItemActionAttack).MagazineItemNames[itemValue.SelectedAmmoTypeIndex]).Clone();
+		ItemStack itemStack = new ItemStack(ammoItemValue, ammoCount);
 		ItemActionRanged itemActionRanged = ItemClass.list[itemValue.type].Actions[0] as ItemActionRanged;
-		if (itemActionRanged.IsSingleMagazineUsage() && meta == itemActionRanged.BulletsPerMagazine)
+		if (itemActionRanged.IsSingleMagazineUsage() && ammoCount == itemActionRanged.BulletsPerMagazine)
 		{
-			this.putItemStackInBagOrQuickAccess(new ItemStack(itemValue2, 1));
+			this.putItemStackInBagOrQuickAccess(new ItemStack(ammoItemValue, 1));
 		}
 		else if (!itemActionRanged.IsSingleMagazineUsage())
 		{
@@ -1112,21 +1111,21 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 			new ItemStack(itemValue, 1)
 		});
 		this.uiInvGridCraftedItem.UpdateContent();
-		int num = 0;
+		int slotIdx = 0;
 		for (int i = 0; i < itemValue.Parts.Length; i++)
 		{
 			if (itemValue.Parts[i] != null)
 			{
-				this.items[num] = new ItemStack(itemValue.Parts[i].Clone(), 1);
-				num++;
+				this.items[slotIdx] = new ItemStack(itemValue.Parts[i].Clone(), 1);
+				slotIdx++;
 			}
 		}
 		for (int j = 0; j < itemValue.Attachments.Length; j++)
 		{
 			if (itemValue.Attachments[j] != null)
 			{
-				this.items[num] = new ItemStack(itemValue.Attachments[j].Clone(), 1);
-				num++;
+				this.items[slotIdx] = new ItemStack(itemValue.Attachments[j].Clone(), 1);
+				slotIdx++;
 			}
 		}
 		this.SetContent(this.items);
@@ -1136,55 +1135,55 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 	protected bool repairItemUsingTool()
 	{
 		this.craftedItemValue = ItemValue.None.Clone();
-		bool flag = false;
-		bool flag2 = false;
-		int num = 0;
+		bool hasRepairableItem = false;
+		bool hasRepairTool = false;
+		int repairedAmount = 0;
 		for (int i = 0; i < this.items.Length; i++)
 		{
 			ItemStack itemStack = this.items[i];
 			if (!itemStack.IsEmpty() && ItemClass.GetForId(itemStack.itemValue.type).RepairTools != null && ItemClass.GetForId(itemStack.itemValue.type).RepairTools.Length > 0 && itemStack.itemValue.UseTimes != 0)
 			{
 				this.craftedItemValue = itemStack.itemValue.Clone();
-				flag = true;
+				hasRepairableItem = true;
 				break;
 			}
 		}
-		if (!flag)
+		if (!hasRepairableItem)
 		{
 			return false;
 		}
-		int num2 = 0;
-		while (num2 < ItemClass.GetForId(this.craftedItemValue.type).RepairTools.Length && !flag2)
+		int toolIdx = 0;
+		while (toolIdx < ItemClass.GetForId(this.craftedItemValue.type).RepairTools.Length && !hasRepairTool)
 		{
 			for (int j = 0; j < this.items.Length; j++)
 			{
 				ItemStack itemStack2 = this.items[j].Clone();
-				if (!itemStack2.IsEmpty() && ItemClass.GetForId(this.craftedItemValue.type).RepairTools[num2].Equals(ItemClass.GetForId(itemStack2.itemValue.type).Name))
+				if (!itemStack2.IsEmpty() && ItemClass.GetForId(this.craftedItemValue.type).RepairTools[toolIdx].Equals(ItemClass.GetForId(itemStack2.itemValue.type).Name))
 				{
-					flag2 = true;
+					hasRepairTool = true;
 					break;
 				}
 			}
-			num2++;
+			toolIdx++;
 		}
-		if (!flag2)
+		if (!hasRepairTool)
 		{
 			this.craftedItemValue = ItemValue.None.Clone();
 			return false;
 		}
 		this.currRecipe = this.createRepairRecipeStub();
-		int num3 = this.craftedItemValue.UseTimes;
-		int num4 = 0;
+		int useTimesToRepair = this.craftedItemValue.UseTimes;
+		int maxPartUseTimes = 0;
 		if (ItemClass.list[this.craftedItemValue.type].HasParts)
 		{
 			for (int k = 0; k < this.craftedItemValue.Parts.Length; k++)
 			{
-				if (this.craftedItemValue.Parts[k] != null && num4 < this.craftedItemValue.Parts[k].UseTimes)
+				if (this.craftedItemValue.Parts[k] != null && maxPartUseTimes < this.craftedItemValue.Parts[k].UseTimes)
 				{
-					num4 = this.craftedItemValue.Parts[k].UseTimes;
+					maxPartUseTimes = this.craftedItemValue.Parts[k].UseTimes;
 				}
 			}
-			num3 = num4;
+			useTimesToRepair = maxPartUseTimes;
 		}
 		for (int l = 0; l < this.items.Length; l++)
 		{
@@ -1201,17 +1200,17 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 					{
 						if (ItemClass.GetItem(ItemClass.GetForId(this.craftedItemValue.type).RepairTools[m].Value).type == itemStack3.itemValue.type)
 						{
-							int num5 = 0;
+							int toolsUsed = 0;
 							for (int n = 0; n < itemStack3.count; n++)
 							{
-								if (num3 > num)
+								if (useTimesToRepair > repairedAmount)
 								{
-									num += ItemClass.GetForId(itemStack3.itemValue.type).RepairAmount.Value;
+									repairedAmount += ItemClass.GetForId(itemStack3.itemValue.type).RepairAmount.Value;
 									this.currRecipe.craftingTime += ItemClass.GetForId(itemStack3.itemValue.type).RepairTime.Value;
-									num5++;
+									toolsUsed++;
 								}
 							}
-							this.currRecipe.AddIngredient(this.items[l].itemValue.Clone(), num5);
+							this.currRecipe.AddIngredient(this.items[l].itemValue.Clone(), toolsUsed);
 						}
 					}
 				}
@@ -1227,13 +1226,13 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 				{
 					if (this.craftedItemValue.Parts[num6] != null && this.craftedItemValue.Parts[num6].UseTimes > 0)
 					{
-						this.craftedItemValue.Parts[num6].UseTimes = Mathf.Clamp(this.craftedItemValue.Parts[num6].UseTimes - num, 0, this.craftedItemValue.Parts[num6].MaxUseTimes);
+						this.craftedItemValue.Parts[num6].UseTimes = Mathf.Clamp(this.craftedItemValue.Parts[num6].UseTimes - repairedAmount, 0, this.craftedItemValue.Parts[num6].MaxUseTimes);
 					}
 				}
 			}
 			else
 			{
-				this.craftedItemValue.UseTimes = Mathf.Clamp(this.craftedItemValue.UseTimes - num, 0, this.craftedItemValue.MaxUseTimes);
+				this.craftedItemValue.UseTimes = Mathf.Clamp(this.craftedItemValue.UseTimes - repairedAmount, 0, this.craftedItemValue.MaxUseTimes);
 			}
 			return true;
 		}
@@ -1289,46 +1288,46 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 		if (this.GetModifiedRecipeTime() == 0f)
 		{
 			EntityPlayerLocal localPlayer = this.gameManager.World.GetLocalPlayer();
-			int num = this.TotalLeftToCraft * this.currRecipe.count;
-			int value = ItemClass.GetForId(this.currRecipe.itemValueType).Stacknumber.Value;
+			int itemsToPlace = this.TotalLeftToCraft * this.currRecipe.count;
+			int stackSize = ItemClass.GetForId(this.currRecipe.itemValueType).Stacknumber.Value;
 			ItemStack[] slots = localPlayer.bag.GetSlots();
 			for (int i = 0; i < slots.Length; i++)
 			{
 				if (slots[i] != null && !slots[i].IsEmpty() && slots[i].CanStackWith(new ItemStack(new ItemValue(this.currRecipe.itemValueType, false), 1)))
 				{
-					int room = value - slots[i].count;
-					num -= ((num >= room) ? room : num);
+					int room = stackSize - slots[i].count;
+					itemsToPlace -= ((itemsToPlace >= room) ? room : itemsToPlace);
 				}
 				else if (slots[i] == null || slots[i].IsEmpty())
 				{
-					num -= ((num <= value) ? num : value);
+					itemsToPlace -= ((itemsToPlace <= stackSize) ? itemsToPlace : stackSize);
 				}
-				if (num == 0)
+				if (itemsToPlace == 0)
 				{
 					break;
 				}
 			}
-			if (num > 0)
+			if (itemsToPlace > 0)
 			{
 				for (int j = 0; j < 7; j++)
 				{
 					ItemStack item = localPlayer.inventory.GetItem(j);
 					if (item != null && !item.IsEmpty() && item.CanStackWith(new ItemStack(new ItemValue(this.currRecipe.itemValueType, false), 1)))
 					{
-						int room2 = value - item.count;
-						num -= ((num >= room2) ? room2 : num);
+						int room2 = stackSize - item.count;
+						itemsToPlace -= ((itemsToPlace >= room2) ? room2 : itemsToPlace);
 					}
 					else if (item == null || item.IsEmpty())
 					{
-						num -= ((num <= value) ? num : value);
+						itemsToPlace -= ((itemsToPlace <= stackSize) ? itemsToPlace : stackSize);
 					}
-					if (num == 0)
+					if (itemsToPlace == 0)
 					{
 						break;
 					}
 				}
 			}
-			if (num > 0)
+			if (itemsToPlace > 0)
 			{
 				this.gameManager.ShowTooltip(string.Format(Localization.Get("ttNoRoomFor", string.Empty), ItemClass.GetForId(this.currRecipe.itemValueType).Name));
 				this.isCrafting = false;
