@@ -43,8 +43,7 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
             this.BurnRateBg = transform.Find("BurnFu");
             this.BurnRateBg.gameObject.SetActive(false);
             this.ForgedFe = transform.Find("unit");
-            Transform transform2 = transform.Find("OutputWeight");
-            this.FuelLabel = transform2.GetComponent<UILabel>();
+            this.FuelLabel = transform.Find("OutputWeight").GetComponent<UILabel>();
         }
         else if (this.GridType == EnumForgeGridType.Input)
         {
@@ -53,8 +52,7 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
         }
         else if (this.GridType == EnumForgeGridType.Mold)
         {
-            Transform transform3 = transform.Find("forgeContent");
-            this.MoldTargetWeightLabel = transform3.GetComponent<UILabel>();
+            this.MoldTargetWeightLabel = transform.Find("forgeContent").GetComponent<UILabel>();
             this.MoldProgress = transform.Find("ModProgressBg").GetComponent<UISprite>();
             this.MoldProgress.gameObject.SetActive(false);
             this.Mold = transform.Find("ModProgress").GetComponent<UISprite>();
@@ -150,8 +148,8 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
                 {
                     this.ctUpdateGuiFuel.Reset();
                 }
-                int num = this.teForge.GetFuelLeft(GameTimer.Instance.ticks) + this.teForge.GetFuelInStorage();
-                this.FuelLabel.text = string.Format(Localization.Get("dynamicItemFuelMinutes", string.Empty), num / 60, (num % 60).ToString("00"));
+                int fuelTime = this.teForge.GetFuelLeft(GameTimer.Instance.ticks) + this.teForge.GetFuelInStorage();
+                this.FuelLabel.text = string.Format(Localization.Get("dynamicItemFuelMinutes", string.Empty), fuelTime / 60, (fuelTime % 60).ToString("00"));
                 break;
             case EnumForgeGridType.Input:
                 {
@@ -169,8 +167,8 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
                     {
                         text = string.Empty;
                     }
-                    float num2 = (float)(this.teForge.GetInputWeight() + this.teForge.GetCurrentMetalInForge(GameTimer.Instance.ticks)) / 16f;
-                    this.ForgedWeightLabel.text = string.Format(Localization.Get("RMForgedSoFar", string.Empty), num2.ToString());
+                    float forgedWeight = (float)(this.teForge.GetInputWeight() + this.teForge.GetCurrentMetalInForge(GameTimer.Instance.ticks)) / 16f;
+                    this.ForgedWeightLabel.text = string.Format(Localization.Get("RMForgedSoFar", string.Empty), forgedWeight.ToString());
                     this.ForgingTimeLabel.text = string.Format(Localization.Get("RMForJobType", string.Empty), (text == null) ? string.Empty : ((!Localization.Exists(text)) ? string.Empty : Localization.Get(text, string.Empty)));
                 }
                 break;
@@ -185,20 +183,20 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
                 }
                 this.fuelLevel = this.teForge.GetFuelLeft(GameTimer.Instance.ticks);
                 this.MoldProgress.fillAmount = Mathf.Lerp(this.MoldProgress.fillAmount, (float)this.teForge.GetFuelLeft(GameTimer.Instance.ticks) / (float)this.totalFuel, Time.deltaTime);
-                float num3 = 0f;
+                float moldFill = 0f;
                 if (this.teForge.GetOutputWeight() != 0)
                 {
                     if (this.teForge.GetMetalForgedSoFar(GameTimer.Instance.ticks) < this.metalForgedSoFar)
                     {
-                        this.MoldProgress2.fillAmount = num3;
+                        this.MoldProgress2.fillAmount = moldFill;
                     }
                     this.metalForgedSoFar = this.teForge.GetMetalForgedSoFar(GameTimer.Instance.ticks);
-                    num3 = (float)this.teForge.GetMetalForgedSoFar(GameTimer.Instance.ticks) / (float)this.teForge.GetOutputWeight();
-                    this.MoldProgress2.fillAmount = Mathf.Lerp(this.MoldProgress2.fillAmount, num3, Time.deltaTime);
+                    moldFill = (float)this.teForge.GetMetalForgedSoFar(GameTimer.Instance.ticks) / (float)this.teForge.GetOutputWeight();
+                    this.MoldProgress2.fillAmount = Mathf.Lerp(this.MoldProgress2.fillAmount, moldFill, Time.deltaTime);
                     this.MoldModeLabel.text = string.Format(Localization.Get("forgerContents", string.Empty), ((float)this.teForge.GetOutputWeight() / 16f).ToString("0.#"));
                     this.MoldModeLabel.gameObject.SetActive(true);
-                    int num4 = Mathf.RoundToInt(this.teForge.GetMoldTimeNeeded(GameTimer.Instance.ticks));
-                    this.ModTimeLabel.text = string.Format(Localization.Get("forgerModTime", string.Empty), num4 / 60, (num4 % 60).ToString("00"));
+                    int moldSecondsLeft = Mathf.RoundToInt(this.teForge.GetMoldTimeNeeded(GameTimer.Instance.ticks));
+                    this.ModTimeLabel.text = string.Format(Localization.Get("forgerModTime", string.Empty), moldSecondsLeft / 60, (moldSecondsLeft % 60).ToString("00"));
                     this.ModTimeLabel.gameObject.SetActive(true);
                 }
                 else
@@ -207,7 +205,7 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
                     this.MoldModeLabel.gameObject.SetActive(false);
                     this.ModTimeLabel.gameObject.SetActive(false);
                 }
-                this.Output.fillAmount = num3;
+                this.Output.fillAmount = moldFill;
                 break;
         }
     }
@@ -216,13 +214,13 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
     {
         ItemStack mold = this.teForge.GetMold();
         ItemValue itemValue = mold.itemValue;
-        ItemClass forId = ItemClass.GetForId(itemValue.type);
-        if (forId != null && forId.MoldTarget != null)
+        ItemClass moldClass = ItemClass.GetForId(itemValue.type);
+        if (moldClass != null && moldClass.MoldTarget != null)
         {
-            ItemClass forId2 = ItemClass.GetForId(ItemClass.list[itemValue.type].MoldTarget.Id);
-            if (forId2.MadeOfMaterial != null)
+            ItemClass targetClass = ItemClass.GetForId(ItemClass.list[itemValue.type].MoldTarget.Id);
+            if (targetClass.MadeOfMaterial != null)
             {
-                return forId2.MadeOfMaterial.ForgeCategory;
+                return targetClass.MadeOfMaterial.ForgeCategory;
             }
         }
         return null;
@@ -248,12 +246,12 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
         {
             ItemStack[] input = this.teForge.GetInput();
             EntityPlayer localPlayer = this.GameManager.World.GetLocalPlayer();
-            Vector3 b = localPlayer.GetPosition() + (this.teForge.ToWorldPos().ToVector3() - localPlayer.GetPosition()) / 2f;
+            Vector3 dropPos = localPlayer.GetPosition() + (this.teForge.ToWorldPos().ToVector3() - localPlayer.GetPosition()) / 2f;
             for (int i = 0; i < input.Length; i++)
             {
                 if (!input[i].IsEmpty())
                 {
-                    this.GameManager.ItemDropServer(input[i], b, Vector3.zero, localPlayer.entityId, 60f);
+                    this.GameManager.ItemDropServer(input[i], dropPos, Vector3.zero, localPlayer.entityId, 60f);
                     input[i].Clear();
                 }
             }
@@ -263,8 +261,8 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
         {
             ItemStack output = this.teForge.GetOutput();
             EntityPlayer localPlayer2 = this.GameManager.World.GetLocalPlayer();
-            Vector3 b2 = localPlayer2.GetPosition() + (this.teForge.ToWorldPos().ToVector3() - localPlayer2.GetPosition()) / 2f;
-            this.GameManager.ItemDropServer(output, b2, Vector3.zero, localPlayer2.entityId, 60f);
+            Vector3 dropPos = localPlayer2.GetPosition() + (this.teForge.ToWorldPos().ToVector3() - localPlayer2.GetPosition()) / 2f;
+            this.GameManager.ItemDropServer(output, dropPos, Vector3.zero, localPlayer2.entityId, 60f);
             output.Clear();
             this.teForge.SetOutput(output, false);
         }
@@ -369,18 +367,16 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
 
             case EnumForgeGridType.Mold:
                 {
-                    ItemStack alink_item = this.teForge.GetMold();
                     this.SetContent(new ItemStack[]
                     {
-                        alink_item
+                        this.teForge.GetMold()
                     });
                     this.SetupMoldDisplay(this.teForge.GetMold().itemValue);
                     ItemValue burningItemValue = this.teForge.GetBurningItemValue();
                     if (!burningItemValue.IsEmpty())
                     {
                         this.MoldProgress.spriteName = ItemClass.GetForId(burningItemValue.type).GetIconName();
-                        Color iconTint = ItemClass.GetForId(burningItemValue.type).GetIconTint();
-                        this.MoldProgress.color = iconTint;
+                        this.MoldProgress.color = ItemClass.GetForId(burningItemValue.type).GetIconTint();
                         this.MoldProgress.gameObject.SetActive(true);
                         this.totalFuel = ItemClass.GetFuelValue(burningItemValue);
                         return;
