@@ -45,7 +45,7 @@ public class NGuiInvGridEquipment : NGuiInvGrid
         this.slot = (int)this.Slot;
         this.slotcount = 8;
         this.uiSlotName = base.gameObject.name.ToLower();
-        this.fDefenseValues = new float[10];
+        this.fDefenseValues = new float[(int)EnumArmorTypes.Count];
     }
 
     protected void OnEnable()
@@ -66,11 +66,10 @@ public class NGuiInvGridEquipment : NGuiInvGrid
             return false;
         }
         int type = NGuiDragAndDropItemRoot.item.GetItemStack().itemValue.type;
-        string uISlot = NGuiInvGridEquipment.GetUISlot(type);
+        string uiSlot = NGuiInvGridEquipment.GetUISlot(type);
         string[] mutedUISlots = NGuiInvGridEquipment.GetMutedUISlots(type);
-        bool flag = !(from i in mutedUISlots
-            select i.ToLower()).ToList<string>().Contains(this.uiSlotName.ToLower());
-        return flag && uISlot.ToLower() == this.uiSlotName.ToLower();
+        return !(from i in mutedUISlots
+            select i.ToLower()).ToList<string>().Contains(this.uiSlotName.ToLower()) && uiSlot.ToLower() == this.uiSlotName.ToLower();
     }
 
     public static string GetUISlot(int _itemType)
@@ -129,8 +128,8 @@ public class NGuiInvGridEquipment : NGuiInvGrid
             {
                 for (int j = 0; j < mutedUISlots.Length; j++)
                 {
-                    string text = mutedUISlots[j];
-                    if (equipmentSlots[i].UISlotName.ToLower() == text)
+                    string mutedSlot = mutedUISlots[j];
+                    if (equipmentSlots[i].UISlotName.ToLower() == mutedSlot)
                     {
                         if (!_showSlots)
                         {
@@ -204,7 +203,7 @@ public class NGuiInvGridEquipment : NGuiInvGrid
 
     protected void updateDefenseValues()
     {
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < (int)EnumArmorTypes.Count; i++)
         {
             EnumDamageSourceType damageSourceFromArmorType = Equipment.GetDamageSourceFromArmorType((EnumArmorTypes)i);
             this.fDefenseValues[i] = 0f;
