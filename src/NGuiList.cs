@@ -47,52 +47,51 @@ public class NGuiList : MonoBehaviour
         }
         for (int j = 0; j < _content.Length; j++)
         {
-            NGuiListItem NGuiListItem = content[j];
-            GameObject gameObject = NGUITools.AddChild(goItemsParent, prefabListItem.gameObject);
-            NGuiListItem.OnGameObjectCreated(gameObject);
-            gameObject.GetComponent<BoxCollider>().center = new Vector3(gridItems.cellWidth/2f, 0f, 0f);
-            gameObject.GetComponent<BoxCollider>().size = new Vector3(gridItems.cellWidth, gridItems.cellHeight, 0f);
-            UICheckbox component = gameObject.GetComponent<UICheckbox>();
-            component.radioButtonRoot = goSelectableItemsParent.transform;
-            component.gameObject.AddComponent<NGuiListEventReceiver>();
-            for (int k = 0; k < gameObject.transform.childCount; k++)
+            NGuiListItem listItem = content[j];
+            GameObject itemObject = NGUITools.AddChild(goItemsParent, prefabListItem.gameObject);
+            listItem.OnGameObjectCreated(itemObject);
+            itemObject.GetComponent<BoxCollider>().center = new Vector3(gridItems.cellWidth/2f, 0f, 0f);
+            itemObject.GetComponent<BoxCollider>().size = new Vector3(gridItems.cellWidth, gridItems.cellHeight, 0f);
+            UICheckbox checkbox = itemObject.GetComponent<UICheckbox>();
+            checkbox.radioButtonRoot = goSelectableItemsParent.transform;
+            checkbox.gameObject.AddComponent<NGuiListEventReceiver>();
+            for (int k = 0; k < itemObject.transform.childCount; k++)
             {
-                Transform transform = gameObject.transform.GetChild(k);
-                if (transform.name.Equals("Background") || transform.name.Equals("Highlight"))
+                Transform child = itemObject.transform.GetChild(k);
+                if (child.name.Equals("Background") || child.name.Equals("Highlight"))
                 {
-                    UISprite component2 = transform.GetComponent<UISprite>();
-                    component2.depth = 0;
+                    child.GetComponent<UISprite>().depth = 0;
                 }
-                UILabel component3 = transform.GetComponent<UILabel>();
-                if (component3 != null)
+                UILabel label = child.GetComponent<UILabel>();
+                if (label != null)
                 {
-                    component3.text = NGuiListItem.text;
-                    component3.color = NGuiListItem.color;
-                    component3.depth = 1;
-                    component3.effectStyle = (!bShadowed ? UILabel.Effect.None : UILabel.Effect.Shadow);
-                    component3.alignment = NGuiListItem.alignment;
-                    component3.overflowMethod = UILabel.Overflow.ClampContent;
-                    component3.width = (int) gridItems.cellWidth;
-                    NGuiListItem.uiLabel = component3;
+                    label.text = listItem.text;
+                    label.color = listItem.color;
+                    label.depth = 1;
+                    label.effectStyle = (!bShadowed ? UILabel.Effect.None : UILabel.Effect.Shadow);
+                    label.alignment = listItem.alignment;
+                    label.overflowMethod = UILabel.Overflow.ClampContent;
+                    label.width = (int) gridItems.cellWidth;
+                    listItem.uiLabel = label;
                     if (IsLocalized)
                     {
-                        UILocalize uilocalize = transform.gameObject.AddComponent<UILocalize>();
+                        UILocalize uilocalize = child.gameObject.AddComponent<UILocalize>();
                     }
                 }
             }
             if (_content[j].text.Equals(SelectedListEntry))
             {
-                component.isChecked = true;
+                checkbox.isChecked = true;
                 SelectedListIndex = j;
             }
             else
             {
-                component.isChecked = false;
+                checkbox.isChecked = false;
             }
-            NGuiListEventReceiver component4 = component.gameObject.GetComponent<NGuiListEventReceiver>();
-            component4.parentList = this;
-            component4.itemIdx = j;
-            component4.text = NGuiListItem.text;
+            NGuiListEventReceiver eventReceiver = checkbox.gameObject.GetComponent<NGuiListEventReceiver>();
+            eventReceiver.parentList = this;
+            eventReceiver.itemIdx = j;
+            eventReceiver.text = listItem.text;
         }
         gridItems.Reposition();
         if (SelectedListIndex == -1)
