@@ -88,8 +88,7 @@ public class NGuiListEditableRecipes : NGuiList, INGuiButtonOnClick, IInvGridCha
 		{
 			this.listItems.Insert(0, new NGuiListItem("creative_new_recipe", Color.yellow));
 		}
-		List<NGuiListItem> list = this.listItems;
-		list.Sort(delegate(NGuiListItem a, NGuiListItem b)
+		this.listItems.Sort(delegate(NGuiListItem a, NGuiListItem b)
 		{
 			if (a.userData == null)
 			{
@@ -101,8 +100,7 @@ public class NGuiListEditableRecipes : NGuiList, INGuiButtonOnClick, IInvGridCha
 			}
 			return a.text.CompareTo(b.text);
 		});
-		NGuiListItem[] list2 = this.listItems.ToArray();
-		this.SetContent(list2);
+		this.SetContent(this.listItems.ToArray());
 		int i = 0;
 		while (this.selectedRecipe != null)
 		{
@@ -132,47 +130,47 @@ public class NGuiListEditableRecipes : NGuiList, INGuiButtonOnClick, IInvGridCha
 		}
 		this.selectedRecipe.ingredients.Clear();
 		CraftingGrid craftingGrid = new CraftingGrid(this.ingredientGrid.GetItemStack(), this.ingredientGrid.col, this.ingredientGrid.row);
-		int num = 0;
-		int num2 = 0;
+		int slotIdx = 0;
+		int ingredientIdx = 0;
 		foreach (ItemStack itemStack in this.ingredientGrid.GetItemStack())
 		{
 			if (!itemStack.IsEmpty())
 			{
-				Vector2i vector2i = craftingGrid.IdxToGridPos(num);
-				if (num2 < this.selectedRecipe.ingredients.Count)
+				Vector2i vector2i = craftingGrid.IdxToGridPos(slotIdx);
+				if (ingredientIdx < this.selectedRecipe.ingredients.Count)
 				{
-					this.selectedRecipe.ingredients[num2] = itemStack;
-					num2++;
+					this.selectedRecipe.ingredients[ingredientIdx] = itemStack;
+					ingredientIdx++;
 				}
 				else
 				{
 					this.selectedRecipe.ingredients.Add(itemStack);
 				}
 			}
-			num++;
+			slotIdx++;
 		}
 		if (this.inputCraftTime.value.Length > 0)
 		{
-			float num3;
-			if (Utils.TryParseFloat(this.inputCraftTime.value, out num3))
+			float parsed;
+			if (Utils.TryParseFloat(this.inputCraftTime.value, out parsed))
 			{
-				this.selectedRecipe.craftingTime = num3;
+				this.selectedRecipe.craftingTime = parsed;
 			}
 		}
 		if (this.inputLearnExp.value.Length > 0)
 		{
-			float num3;
-			if (Utils.TryParseFloat(this.inputLearnExp.value, out num3))
+			float parsed;
+			if (Utils.TryParseFloat(this.inputLearnExp.value, out parsed))
 			{
-				this.selectedRecipe.unlockExpGain = (int)num3;
+				this.selectedRecipe.unlockExpGain = (int)parsed;
 			}
 		}
 		if (this.inputCraftExp.value.Length > 0)
 		{
-			float num3;
-			if (Utils.TryParseFloat(this.inputCraftExp.value, out num3))
+			float parsed;
+			if (Utils.TryParseFloat(this.inputCraftExp.value, out parsed))
 			{
-				this.selectedRecipe.craftExpGain = (int)num3;
+				this.selectedRecipe.craftExpGain = (int)parsed;
 			}
 		}
 	}
@@ -287,38 +285,38 @@ public class NGuiListEditableRecipes : NGuiList, INGuiButtonOnClick, IInvGridCha
 				{
 					if (recipe.ingredients.Count != 0 || recipe.wildcardForgeCategory)
 					{
-						foreach (Recipe recipe2 in CraftingManager.GetAllRecipes())
+						foreach (Recipe existingRecipe in CraftingManager.GetAllRecipes())
 						{
-							if (!recipe2.Equals(recipe, true))
+							if (!existingRecipe.Equals(recipe, true))
 							{
-								if (recipe.ingredients.Count == recipe2.ingredients.Count)
+								if (recipe.ingredients.Count == existingRecipe.ingredients.Count)
 								{
-									if (!object.ReferenceEquals(recipe, recipe2))
+									if (!object.ReferenceEquals(recipe, existingRecipe))
 									{
-										if (recipe.craftingArea == recipe2.craftingArea)
+										if (recipe.craftingArea == existingRecipe.craftingArea)
 										{
-											if (recipe.craftingToolType == recipe2.craftingToolType)
+											if (recipe.craftingToolType == existingRecipe.craftingToolType)
 											{
-												if (recipe.craftingTime == recipe2.craftingTime)
+												if (recipe.craftingTime == existingRecipe.craftingTime)
 												{
-													if (recipe.unlockExpGain == recipe2.unlockExpGain)
+													if (recipe.unlockExpGain == existingRecipe.unlockExpGain)
 													{
-														if (recipe.craftExpGain == recipe2.craftExpGain)
+														if (recipe.craftExpGain == existingRecipe.craftExpGain)
 														{
-															if (recipe.GetName() == recipe2.GetName())
+															if (recipe.GetName() == existingRecipe.GetName())
 															{
-																bool flag = true;
-																for (int j = 0; j < recipe2.ingredients.Count; j++)
+																bool sameIngredients = true;
+																for (int j = 0; j < existingRecipe.ingredients.Count; j++)
 																{
-																	if (!recipe.ingredients[j].Equals(recipe2.ingredients[j]))
+																	if (!recipe.ingredients[j].Equals(existingRecipe.ingredients[j]))
 																	{
-																		flag = false;
+																		sameIngredients = false;
 																		break;
 																	}
 																}
-																if (flag)
+																if (sameIngredients)
 																{
-																	Log.Error("A recipe for " + recipe.GetName() + " already exists with name " + recipe2.GetName());
+																	Log.Error("A recipe for " + recipe.GetName() + " already exists with name " + existingRecipe.GetName());
 																}
 															}
 														}
