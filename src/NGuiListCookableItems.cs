@@ -23,7 +23,7 @@ public class NGuiListCookableItems : NGuiList, IInvGridChangedListener
 	Color whiteColor = Color.white;
   	Color yellowColor = new Color(225.0f/255.0f,1.0f,0.4862745f,255.0f/255.0f);
 	List<string> sortedList = new List<string>();
-	Dictionary<string, Recipe> sortedKey = new Dictionary<string, Recipe>();
+	Dictionary<string, Recipe> recipesByName = new Dictionary<string, Recipe>();
   public HashSet<string> AlreadyCraftedList = new HashSet<string>();
 
   protected override void Awake()
@@ -147,7 +147,7 @@ public class NGuiListCookableItems : NGuiList, IInvGridChangedListener
     }
 
     sortedList.Clear();
-  	sortedKey.Clear();
+  	recipesByName.Clear();
 
     foreach (Recipe recipe in CraftingManager.GetRecipes())
     {
@@ -155,42 +155,42 @@ public class NGuiListCookableItems : NGuiList, IInvGridChangedListener
       {
         break;//quickfix
       }
-      if (sortedKey.ContainsKey(recipe.GetName()) == false && recipe.craftingArea.Equals(CraftingArea) && recipe.craftingToolType == craftingTool.type)
+      if (recipesByName.ContainsKey(recipe.GetName()) == false && recipe.craftingArea.Equals(CraftingArea) && recipe.craftingToolType == craftingTool.type)
       {
         if (recipe.CanBeCraftedWith(itemValueCountMapping) == true)
         {
       	  sortedList.Add(recipe.GetName());
-          sortedKey.Add(recipe.GetName(), recipe);
+          recipesByName.Add(recipe.GetName(), recipe);
         }
       }
     }
 
     sortedList.Sort();
-  	List<NGuiListItem> tmp = new List<NGuiListItem>();
+  	List<NGuiListItem> listItems = new List<NGuiListItem>();
   	for (int i = 0; i < sortedList.Count; i++) {
       string name = sortedList[i];
       bool alreadyCrafted = CraftingManager.AlreadyCraftedList.Contains(name);
-  		Recipe r = sortedKey[name];
-      if(r.craftingArea.Equals(CraftingArea)){
+  		Recipe recipe = recipesByName[name];
+      if(recipe.craftingArea.Equals(CraftingArea)){
     	  NGuiListItem tmpItem = new NGuiListItem(name, alreadyCrafted ? greenColor : whiteColor);
         tmpItem.userData = alreadyCrafted;
-    	  tmp.Add(tmpItem);
+    	  listItems.Add(tmpItem);
       }
     }
 
-    SetContent(tmp.ToArray());
+    SetContent(listItems.ToArray());
   }
 
   public void AddRecipe(Recipe _r)
   {
-    String luaName = _r.GetName();
-    if(!CraftingManager.AlreadyCraftedList.Contains(luaName)){
-      CraftingManager.AlreadyCraftedList.Add(luaName);
+    String recipeName = _r.GetName();
+    if(!CraftingManager.AlreadyCraftedList.Contains(recipeName)){
+      CraftingManager.AlreadyCraftedList.Add(recipeName);
       myGameManager.World.GetLocalPlayer().AddExp(_r.unlockExpGain);
     }
 
     for (int i = 0; i < content.Length; i++) {
-      if (content[i].text.Equals(Localization.Get(luaName, string.Empty)) || content[i].text.Equals(luaName)) {
+      if (content[i].text.Equals(Localization.Get(recipeName, string.Empty)) || content[i].text.Equals(recipeName)) {
         content[i].color = greenColor;
         if (content[i].uiLabel) {
           content[i].uiLabel.color = greenColor;

@@ -77,9 +77,9 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
     StartCoroutine (updateUtensilPosition ());
   }
   protected void GetRecipeList(){
-    Recipe[] tmp = CraftingManager.GetAllRecipes ();
+    Recipe[] allRecipes = CraftingManager.GetAllRecipes ();
     Recipes = new List<NGuiListItem>();
-    foreach(Recipe r in tmp){
+    foreach(Recipe r in allRecipes){
       if (r.craftingArea != CraftingArea)
       {
         continue;
@@ -143,12 +143,12 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
     }
     //clear out existing recipe
     currentRecipe.ingredients.Clear();
-    CraftingGrid g = new CraftingGrid(CraftingGridRef.GetItemStack (),CraftingGridRef.col,CraftingGridRef.row);
+    CraftingGrid craftingGrid = new CraftingGrid(CraftingGridRef.GetItemStack (),CraftingGridRef.col,CraftingGridRef.row);
     int i = 0;
     foreach (ItemStack _itemStack in CraftingGridRef.GetItemStack ())
     {
       if(!_itemStack.IsEmpty()){
-        Vector2i pos = g.IdxToGridPos(i);
+        Vector2i pos = craftingGrid.IdxToGridPos(i);
         currentRecipe.ingredients.Add(_itemStack);
       }
       i++;
@@ -157,10 +157,10 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
       currentRecipe.craftingToolType = craftingTool.type;
     }
     if(CraftTime.value.Length > 0){
-      float dr = 0f;
-      bool result = Utils.TryParseFloat(CraftTime.value,out dr);
+      float craftTime = 0f;
+      bool result = Utils.TryParseFloat(CraftTime.value,out craftTime);
       if(result){
-        currentRecipe.craftingTime = dr;
+        currentRecipe.craftingTime = craftTime;
       }
     }
   }
@@ -236,10 +236,10 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
       idx = -1;
       CraftingGridRef.ClearItemStack();
       CraftedItemGridRef.ClearItemStack();
-      ItemStack[] _itemStack = UtensilGridRef.GetItemStack();
-      if(_itemStack != null && _itemStack.Length > 0)
+      ItemStack[] utensilStacks = UtensilGridRef.GetItemStack();
+      if(utensilStacks != null && utensilStacks.Length > 0)
       {
-        craftingTool = _itemStack[0].itemValue;
+        craftingTool = utensilStacks[0].itemValue;
       }
 
       StartCoroutine (updateUtensilPosition ());
@@ -341,12 +341,12 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
   public void NGuiButtonOnClick (Transform _t){
     updateRecipe ();
     CraftingManager.ClearCraftAreaRecipes (CraftingArea, craftingTool);
-    foreach(NGuiListItem _itemStack in content){
-      if (_itemStack.userData == null)
+    foreach(NGuiListItem listItem in content){
+      if (listItem.userData == null)
       {
         continue;
       }
-      Recipe found = (Recipe)_itemStack.userData;
+      Recipe found = (Recipe)listItem.userData;
       if (found.ingredients.Count == 0 && found.wildcardForgeCategory == false)
       {
         continue;
@@ -355,34 +355,34 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
       bool existsAlready = false;
 
       // duplicate search
-      foreach (Recipe _r in CraftingManager.GetAllRecipes())
+      foreach (Recipe existing in CraftingManager.GetAllRecipes())
       {
-        if (found.ingredients.Count != _r.ingredients.Count)
+        if (found.ingredients.Count != existing.ingredients.Count)
         {
           continue;
         }
-        if (found.craftingArea != _r.craftingArea)
+        if (found.craftingArea != existing.craftingArea)
         {
           continue;
         }
-        if((found.craftingToolType != _r.craftingToolType))
+        if((found.craftingToolType != existing.craftingToolType))
         {
           continue;
         }
-        if((found.craftingTime != _r.craftingTime))
+        if((found.craftingTime != existing.craftingTime))
         {
           continue;
         }
-        if((found.GetName() != _r.GetName()))
+        if((found.GetName() != existing.GetName()))
         {
           continue;
         }
 
         bool isEqual = true;
 
-        for (int i = 0; i < _r.ingredients.Count; i++)
+        for (int i = 0; i < existing.ingredients.Count; i++)
         {
-          if (!found.ingredients[i].Equals(_r.ingredients[i]))
+          if (!found.ingredients[i].Equals(existing.ingredients[i]))
           {
             isEqual = false;
             break;
@@ -402,12 +402,12 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
       CraftingManager.AddRecipe(found);
     }
 
-    bool ret = RecipesFromXml.SaveRecipes (Utils.GetGameDir(ModPaths.USER_PATH_MODS) + ModPaths.FILE_RECIPES);
-    if(ret)
-    foreach(NGuiListItem _itemStack in Recipes){
-      if(_itemStack.userData != null) {
-        _itemStack.color = Color.white;
-        _itemStack.uiLabel.color = _itemStack.color;
+    bool saved = RecipesFromXml.SaveRecipes (Utils.GetGameDir(ModPaths.USER_PATH_MODS) + ModPaths.FILE_RECIPES);
+    if(saved)
+    foreach(NGuiListItem listItem in Recipes){
+      if(listItem.userData != null) {
+        listItem.color = Color.white;
+        listItem.uiLabel.color = listItem.color;
       }
     }
 
