@@ -51,20 +51,20 @@ public class NGuiWdwVehicle : MonoBehaviour, INGuiButtonOnClick
             GameManager.Instance.windowManager.Close(GUIWindowVehicle.ID);
             return;
         }
-        int num1 = 0;
-        while (num1 < this.partStatusEntries.Count)
+        int i = 0;
+        while (i < this.partStatusEntries.Count)
         {
-            NGuiVehiclePartStatusEntry entry1 = this.partStatusEntries[num1];
-            if (entry1.part.GetItemValue().MaxUseTimes != 0)
+            NGuiVehiclePartStatusEntry entry = this.partStatusEntries[i];
+            if (entry.part.GetItemValue().MaxUseTimes != 0)
             {
-                entry1.sprite.fillAmount = entry1.part.GetHealthPercentage();
-                entry1.sprite.Update();
+                entry.sprite.fillAmount = entry.part.GetHealthPercentage();
+                entry.sprite.Update();
             }
             else
             {
-                entry1.sprite.fillAmount = 0f;
+                entry.sprite.fillAmount = 0f;
             }
-            num1 += 1;
+            i += 1;
         }
         this.sprCondition.fillAmount = this.vehicle.GetVehicleDurabilityPercentage();
         this.lblDurability.text = (this.vehicle.GetVehicleMaxDurability() - this.vehicle.GetVehicleCurrentDurability()).ToString() + "/" + this.vehicle.GetVehicleMaxDurability().ToString();
@@ -82,39 +82,39 @@ public class NGuiWdwVehicle : MonoBehaviour, INGuiButtonOnClick
         this.partStatusEntries = new List<NGuiVehiclePartStatusEntry>();
         this.setupVehiclePreview();
         this.clearTransformChildren(this.PartStatusList.transform);
-        bool flag1 = true;
-        List<VehiclePart> list = this.vehicle.GetParts();
-        int num1 = 0;
+        bool allRequiredPartsFitted = true;
+        List<VehiclePart> parts = this.vehicle.GetParts();
+        int i = 0;
         int num2;
         float single2;
-        while (num1 < list.Count)
+        while (i < parts.Count)
         {
             num2 = 0;
             single2 = 0f;
-            this.SetUpPartInteraction(this.SetUpPartInformation(list[num1], out num2, out single2));
-            if ((list[num1].GetSlotType() != string.Empty) && (list[num1].IsRequired() && (list[num1].GetItemValue().type == 0)))
+            this.SetUpPartInteraction(this.SetUpPartInformation(parts[i], out num2, out single2));
+            if ((parts[i].GetSlotType() != string.Empty) && (parts[i].IsRequired() && (parts[i].GetItemValue().type == 0)))
             {
-                flag1 = false;
+                allRequiredPartsFitted = false;
             }
-            num1 += 1;
+            i += 1;
         }
         this.PartStatusList.repositionNow = true;
-        int num3 = this.vehicle.GetVehicleQuality();
+        int quality = this.vehicle.GetVehicleQuality();
         this.sprCondition.fillAmount = this.vehicle.GetVehicleDurabilityPercentage();
-        this.sprCondition.color = QualityInfo.GetQualityColor(num3);
-        this.lblQuality.text = num3.ToString();
+        this.sprCondition.color = QualityInfo.GetQualityColor(quality);
+        this.lblQuality.text = quality.ToString();
         this.lblDurability.text = (this.vehicle.GetVehicleMaxDurability() - this.vehicle.GetVehicleCurrentDurability()).ToString() + "/" + this.vehicle.GetVehicleMaxDurability().ToString();
-        if (flag1)
+        if (allRequiredPartsFitted)
         {
-            this.lblHeader.text = string.Format(QualityInfo.GetQualityLevelName(num3, false), Localization.Get(this.vehicle.GetName(), string.Empty));
+            this.lblHeader.text = string.Format(QualityInfo.GetQualityLevelName(quality, false), Localization.Get(this.vehicle.GetName(), string.Empty));
         }
         else
         {
             this.lblHeader.text = string.Format("{0} {1}", Localization.Get("lblBroken", string.Empty), Localization.Get(this.vehicle.GetName(), string.Empty));
         }
         float fuel = this.vehicle.GetFuelNrm();
-        float single1 = Mathf.Lerp(93f, -93f, fuel);
-        this.FuelGaugeNeedle.parent.localRotation = Quaternion.Euler(0f, 0f, single1);
+        float needleAngle = Mathf.Lerp(93f, -93f, fuel);
+        this.FuelGaugeNeedle.parent.localRotation = Quaternion.Euler(0f, 0f, needleAngle);
         this.lblSpeed.text = "0";
         this.lblNoise.text = "0";
         this.lblProtection.text = "0";
@@ -131,21 +131,21 @@ public class NGuiWdwVehicle : MonoBehaviour, INGuiButtonOnClick
         this.vehicleMeshRoot = UnityEngine.Object.Instantiate<Transform>(this.vehicle.GetRootTransform());
         this.vehicleMeshRoot.parent = this.VehiclePreview;
         Bounds bounds1 = new Bounds(Vector3.zero, Vector3.zero);
-        SkinnedMeshRenderer[] rendererArray1 = this.vehicleMeshRoot.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
-        foreach (SkinnedMeshRenderer renderer1 in rendererArray1)
+        SkinnedMeshRenderer[] renderers = this.vehicleMeshRoot.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
+        foreach (SkinnedMeshRenderer meshRenderer in renderers)
         {
-            bounds1.Encapsulate(renderer1.sharedMesh.bounds);
+            bounds1.Encapsulate(meshRenderer.sharedMesh.bounds);
         }
         this.vehicleMeshRoot.localScale = new Vector3(600f, 600f, 600f);
         this.vehicleMeshRoot.localPosition = Vector3.zero;
         this.vehicleMeshRoot.localRotation = Quaternion.LookRotation(Vector3.right);
         Utils.SetLayerRecursively(this.vehicleMeshRoot.gameObject, 12);
-        List<string> list1 = this.vehicle.GetParticleTransformPaths();
-        int num1 = 0;
-        while (num1 < list1.Count)
+        List<string> particlePaths = this.vehicle.GetParticleTransformPaths();
+        int i = 0;
+        while (i < particlePaths.Count)
         {
-            this.vehicleMeshRoot.Find(list1[num1]).gameObject.SetActive(false);
-            num1 += 1;
+            this.vehicleMeshRoot.Find(particlePaths[i]).gameObject.SetActive(false);
+            i += 1;
         }
         return;
     }
@@ -159,33 +159,33 @@ public class NGuiWdwVehicle : MonoBehaviour, INGuiButtonOnClick
             return null;
         }
         _quality = _part.GetItemValue().Quality;
-        Transform transformRef1 = UnityEngine.Object.Instantiate<Transform>(this.PartStatusEntryPrefab);
-        this.PartStatusList.AddChild(transformRef1);
-        transformRef1.parent = this.PartStatusList.transform;
-        transformRef1.localScale = Vector3.one;
-        NGuiVehiclePartStatusEntry entry1 = transformRef1.GetComponent<NGuiVehiclePartStatusEntry>();
-        string text1 = _part.GetTag();
+        Transform entryTransform = UnityEngine.Object.Instantiate<Transform>(this.PartStatusEntryPrefab);
+        this.PartStatusList.AddChild(entryTransform);
+        entryTransform.parent = this.PartStatusList.transform;
+        entryTransform.localScale = Vector3.one;
+        NGuiVehiclePartStatusEntry entry = entryTransform.GetComponent<NGuiVehiclePartStatusEntry>();
+        string partName = _part.GetTag();
         if (_part.GetItemValue().type != 0)
         {
-            text1 = string.Format(QualityInfo.GetQualityLevelName(_part.GetItemValue().Quality, false), Localization.Get(ItemClass.list[_part.GetItemValue().type].GetItemName(), string.Empty));
+            partName = string.Format(QualityInfo.GetQualityLevelName(_part.GetItemValue().Quality, false), Localization.Get(ItemClass.list[_part.GetItemValue().type].GetItemName(), string.Empty));
         }
-        entry1.lblPartName.text = text1;
-        entry1.lblPartQuality.text = _quality.ToString();
-        entry1.part = _part;
+        entry.lblPartName.text = partName;
+        entry.lblPartQuality.text = _quality.ToString();
+        entry.part = _part;
         if (_part.GetItemValue().MaxUseTimes != 0)
         {
-            entry1.sprite.fillAmount = 1f - ((float) _part.GetItemValue().UseTimes) / ((float) _part.GetItemValue().MaxUseTimes);
-            entry1.sprite.Update();
+            entry.sprite.fillAmount = 1f - ((float) _part.GetItemValue().UseTimes) / ((float) _part.GetItemValue().MaxUseTimes);
+            entry.sprite.Update();
         }
         else
         {
-            entry1.sprite.fillAmount = 0f;
+            entry.sprite.fillAmount = 0f;
         }
-        _healthPercent = entry1.sprite.fillAmount;
-        entry1.sprite.color = this.getHealthColor(_part.GetItemValue());
-        transformRef1.gameObject.SetActive(true);
-        this.partStatusEntries.Add(entry1);
-        return entry1;
+        _healthPercent = entry.sprite.fillAmount;
+        entry.sprite.color = this.getHealthColor(_part.GetItemValue());
+        entryTransform.gameObject.SetActive(true);
+        this.partStatusEntries.Add(entry);
+        return entry;
     }
 
     protected void SetUpPartInteraction(NGuiVehiclePartStatusEntry _statusEntry)
@@ -194,15 +194,15 @@ public class NGuiWdwVehicle : MonoBehaviour, INGuiButtonOnClick
         {
             return;
         }
-        Transform transform1 = this.vehicleMeshRoot.Find(_statusEntry.part.GetProperty("bone"));
-        if (transform1 != null)
+        Transform boneTransform = this.vehicleMeshRoot.Find(_statusEntry.part.GetProperty("bone"));
+        if (boneTransform != null)
         {
-            NGuiVehiclePartHighlight component = transform1.gameObject.GetComponent<NGuiVehiclePartHighlight>();
-            if (component == null)
+            NGuiVehiclePartHighlight highlight = boneTransform.gameObject.GetComponent<NGuiVehiclePartHighlight>();
+            if (highlight == null)
             {
-                component = transform1.gameObject.AddComponent<NGuiVehiclePartHighlight>();
+                highlight = boneTransform.gameObject.AddComponent<NGuiVehiclePartHighlight>();
             }
-            _statusEntry.vehiclePartHighlight = component;
+            _statusEntry.vehiclePartHighlight = highlight;
         }
     }
 
@@ -210,24 +210,24 @@ public class NGuiWdwVehicle : MonoBehaviour, INGuiButtonOnClick
     {
         if (_t == this.btnRepairKit)
         {
-            EntityPlayerLocal local4 = GameManager.Instance.World.GetLocalPlayer();
-            ItemValue value1 = ItemClass.GetItem("drinkJarBoiledWater");
-            ItemClass class1 = ItemClass.GetForId(value1.type);
-            if (class1 != null)
+            EntityPlayerLocal localPlayer = GameManager.Instance.World.GetLocalPlayer();
+            ItemValue repairItem = ItemClass.GetItem("drinkJarBoiledWater");
+            ItemClass repairItemClass = ItemClass.GetForId(repairItem.type);
+            if (repairItemClass != null)
             {
-                int num1 = local4.bag.GetItemCount(value1);
-                int num2 = local4.inventory.GetItemCount(value1);
-                int num3 = this.vehicle.GetRepairAmountNeeded();
-                if (((num1 + num2) > 0) && (num3 > 0))
+                int bagCount = localPlayer.bag.GetItemCount(repairItem);
+                int beltCount = localPlayer.inventory.GetItemCount(repairItem);
+                int repairNeeded = this.vehicle.GetRepairAmountNeeded();
+                if (((bagCount + beltCount) > 0) && (repairNeeded > 0))
                 {
-                    this.vehicle.RepairParts(class1.RepairAmount.Value);
-                    if (num2 > 0)
+                    this.vehicle.RepairParts(repairItemClass.RepairAmount.Value);
+                    if (beltCount > 0)
                     {
-                        local4.inventory.DecItem(value1, 1);
+                        localPlayer.inventory.DecItem(repairItem, 1);
                     }
                     else
                     {
-                        local4.bag.DecItem(value1, 1);
+                        localPlayer.bag.DecItem(repairItem, 1);
                     }
                 }
             }
@@ -267,10 +267,10 @@ public class NGuiWdwVehicle : MonoBehaviour, INGuiButtonOnClick
     {
         if (_transform.childCount > 0)
         {
-            int num1 = _transform.childCount;
-            for (int num2 = 0; num2 < num1; num2++)
+            int childCount = _transform.childCount;
+            for (int i = 0; i < childCount; i++)
             {
-                UnityEngine.Object.Destroy(_transform.GetChild(num2).gameObject);
+                UnityEngine.Object.Destroy(_transform.GetChild(i).gameObject);
             }
         }
     }
@@ -283,12 +283,12 @@ public class NGuiWdwVehicle : MonoBehaviour, INGuiButtonOnClick
         }
         if (ItemClass.list[_itemValue.type].HasQuality)
         {
-            int num1 = 0;
+            int quality = 0;
             if (_itemValue.Quality > 0)
             {
-                num1 = _itemValue.Quality;
+                quality = _itemValue.Quality;
             }
-            return QualityInfo.GetQualityColor(num1);
+            return QualityInfo.GetQualityColor(quality);
         }
         return Color.yellow;
     }
