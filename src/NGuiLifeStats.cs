@@ -128,7 +128,7 @@ public class NGuiLifeStats : MonoBehaviour
         {
             wellnessTime = Mathf.Lerp(wellnessTime, 0f, lerpSpeed*0.35f);
         }
-        float glowPulse = -Mathf.Pow(Mathf.Cos(wellnessTime*3.1415927f), 4f) + 1f;
+        float glowPulse = -Mathf.Pow(Mathf.Cos(wellnessTime*Mathf.PI), 4f) + 1f;
         spriteHealthBackingGlow.alpha = glowPulse*0.6f;
         spriteStaminaBackingGlow.alpha = glowPulse;
         lastWellness = Mathf.Lerp(lastWellness, (float) player.Stats.Wellness.Value/player.Stats.Wellness.Max, lerpSpeed);
