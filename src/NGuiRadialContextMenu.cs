@@ -155,36 +155,36 @@ public class NGuiRadialContextMenu : MonoBehaviour
 		}
 		BlockActivationCommand[] blockActivationCommands = Block.list[_blockValue.type].GetBlockActivationCommands(_world, _blockValue, _cIdx, _blockPos, _entityFocusing);
 		this.CommandIndex = 0;
-		int num = 0;
-		int num2 = 0;
+		int buttonCount = 0;
+		int enabledCount = 0;
 		for (int j = 0; j < blockActivationCommands.Length; j++)
 		{
 			if (blockActivationCommands[j].enabled)
 			{
-				num2++;
+				enabledCount++;
 			}
 		}
 		for (int k = 0; k < blockActivationCommands.Length; k++)
 		{
 			if (blockActivationCommands[k].enabled)
 			{
-				this.createRadialButton(k, num, blockActivationCommands[k].icon, num2);
-				num++;
+				this.createRadialButton(k, buttonCount, blockActivationCommands[k].icon, enabledCount);
+				buttonCount++;
 			}
 			else
 			{
-				this.itemIsActive[num] = false;
+				this.itemIsActive[buttonCount] = false;
 			}
-			if (num == this.menuItem.Count)
+			if (buttonCount == this.menuItem.Count)
 			{
 				break;
 			}
 		}
-		if (num == 0)
+		if (buttonCount == 0)
 		{
 			this.currentWorld.GetGameManager().GetWindowManager().Close(GUIWindowRadialMenu.ID);
 		}
-		for (int l = num; l < this.menuItem.Count; l++)
+		for (int l = buttonCount; l < this.menuItem.Count; l++)
 		{
 			this.menuItem[l].gameObject.SetActive(false);
 		}
@@ -206,32 +206,32 @@ public class NGuiRadialContextMenu : MonoBehaviour
 		}
 		EntityActivationCommand[] activationCommands = _entity.GetActivationCommands(this.currentBlockPos, _entityFocusing);
 		this.CommandIndex = 0;
-		int num = 0;
-		int num2 = 0;
+		int buttonCount = 0;
+		int enabledCount = 0;
 		for (int j = 0; j < activationCommands.Length; j++)
 		{
 			if (activationCommands[j].enabled)
 			{
-				num2++;
+				enabledCount++;
 			}
 		}
 		for (int k = 0; k < activationCommands.Length; k++)
 		{
 			if (activationCommands[k].enabled)
 			{
-				this.createRadialButton(k, num, activationCommands[k].icon, num2);
-				num++;
+				this.createRadialButton(k, buttonCount, activationCommands[k].icon, enabledCount);
+				buttonCount++;
 			}
-			if (num == this.menuItem.Count)
+			if (buttonCount == this.menuItem.Count)
 			{
 				break;
 			}
 		}
-		if (num == 0)
+		if (buttonCount == 0)
 		{
 			this.currentWorld.GetGameManager().GetWindowManager().Close(GUIWindowRadialMenu.ID);
 		}
-		for (int l = num; l < this.menuItem.Count; l++)
+		for (int l = buttonCount; l < this.menuItem.Count; l++)
 		{
 			this.menuItem[l].gameObject.SetActive(false);
 		}
@@ -245,9 +245,9 @@ public class NGuiRadialContextMenu : MonoBehaviour
 		this.itemIsActive[_menuItemIndex] = true;
 		this.menuItem[_menuItemIndex].GetComponent<NGuiRadialButton>().CommandIndex = _idx;
 		this.menuItem[_menuItemIndex].FindChild("Drawing").GetComponent<UISprite>().spriteName = string.Format("Radial_{0}", _icon);
-		int num = (_listLength <= 1) ? 0 : 50;
-		float x = ((float)(-_listLength) * 12.5f - (float)num) * Mathf.Cos(-1.5707964f - 2f * (1f / (float)_listLength) * (float)_menuItemIndex * 3.1415927f);
-		float y = ((float)(-_listLength) * 12.5f - (float)num) * Mathf.Sin(-1.5707964f - 2f * (1f / (float)_listLength) * (float)_menuItemIndex * 3.1415927f);
+		int radiusPadding = (_listLength <= 1) ? 0 : 50;
+		float x = ((float)(-_listLength) * 12.5f - (float)radiusPadding) * Mathf.Cos(-1.5707964f - 2f * (1f / (float)_listLength) * (float)_menuItemIndex * Mathf.PI);
+		float y = ((float)(-_listLength) * 12.5f - (float)radiusPadding) * Mathf.Sin(-1.5707964f - 2f * (1f / (float)_listLength) * (float)_menuItemIndex * Mathf.PI);
 		this.menuItem[_menuItemIndex].localPosition = new Vector3(x, y, 0f);
 		if (_menuItemIndex == 0)
 		{
@@ -260,8 +260,7 @@ public class NGuiRadialContextMenu : MonoBehaviour
 	protected void SetHoveredItem(object[] _data)
 	{
 		Transform transform = (Transform)_data[0];
-		int commandIndex = (int)_data[1];
-		this.CommandIndex = commandIndex;
+		this.CommandIndex = (int)_data[1];
 		this.backgroundHighlight.transform.localPosition = transform.localPosition + new Vector3(0f, 0f, -1f);
 	}
 }
