@@ -33,9 +33,9 @@ public class NetConnectionRPC : INetConnection
 
 	protected Stream readerStream;
 
-	private int[] packagesPerTypeReceived = new int[84];
+	private int[] packagesPerTypeReceived = new int[(int)NetPackageType.Last];
 
-	private int[] packagesPerTypeSent = new int[84];
+	private int[] packagesPerTypeSent = new int[(int)NetPackageType.Last];
 
 	private RingBuffer<SNetPackageInfo> rbLastPackagesSent = new RingBuffer<SNetPackageInfo>(30);
 
@@ -73,11 +73,11 @@ public class NetConnectionRPC : INetConnection
 
 	protected byte[] buffer = new byte[4096];
 
-	private byte[] sendChunkBuffer = new byte[1350];
+	private byte[] sendChunkBuffer = new byte[c_maxBufSize];
 
 	private static readonly List<NetPackage> EmptyPackageList = new List<NetPackage>();
 
-	private static string sReaderEntryName = "sdfdsf";
+	private static string sZipEntryName = "sdfdsf";
 
 	private bool bInProgress;
 
@@ -269,7 +269,7 @@ public class NetConnectionRPC : INetConnection
 				{
 					long position = binaryReader.BaseStream.Position;
 					NetPackage netPackage = NetPackage.Parse(binaryReader, cInfo);
-					int num = (int)(binaryReader.BaseStream.Position - position);
+					int packageSize = (int)(binaryReader.BaseStream.Position - position);
 					if (onPackageReceived(netPackage.GetPackageId(), netPackage))
 					{
 						lock (receivedPackagesSyncObj)
@@ -279,7 +279,7 @@ public class NetConnectionRPC : INetConnection
 					}
 					NetPackageType packageId = netPackage.GetPackageId();
 					packagesPerTypeReceived[(int)((byte)packageId)]++;
-					rbLastPackagesReceived.Add(new SNetPackageInfo(packageId, num));
+					rbLastPackagesReceived.Add(new SNetPackageInfo(packageId, packageSize));
 				}
 			}
 		}
@@ -306,12 +306,12 @@ public class NetConnectionRPC : INetConnection
 		{
 			while (!bDisconnected)
 			{
-				int num = 0;
+				int pendingCount = 0;
 				lock (sendPackagesSyncObj)
 				{
-					num = sendPackages.Count;
+					pendingCount = sendPackages.Count;
 				}
-				if (num == 0)
+				if (pendingCount == 0)
 				{
 					break;
 				}
@@ -331,26 +331,26 @@ public class NetConnectionRPC : INetConnection
 				streamCompressed_writer.Position = 0L;
 				streamCompressed_writer.SetLength(0L);
 				BinaryWriter binaryWriter = new BinaryWriter(streamCompressed_writer);
-				int num2 = 0;
+				int packageCount = 0;
 				for (int i = 0; i < sendPackages_writer.Count; i++)
 				{
 					long position = binaryWriter.BaseStream.Position;
 					sendPackages_writer[i].write(binaryWriter);
-					int num3 = (int)(binaryWriter.BaseStream.Position - position);
-					num2++;
+					int packageSize = (int)(binaryWriter.BaseStream.Position - position);
+					packageCount++;
 					NetPackageType packageId = sendPackages_writer[i].GetPackageId();
 					packagesPerTypeSent[(int)((byte)packageId)]++;
-					rbLastPackagesSent.Add(new SNetPackageInfo(packageId, num3));
+					rbLastPackagesSent.Add(new SNetPackageInfo(packageId, packageSize));
 				}
 				sendPackages_writer.Clear();
 				streamCompressed_writer.Position = 0L;
-				bool flag = streamCompressed_writer.Length > 500L;
+				bool compress = streamCompressed_writer.Length > 500L;
 				Stream stream = streamCompressed_writer;
-				if (flag)
+				if (compress)
 				{
 					MemoryStream memoryStream = new MemoryStream();
 					ZipOutputStream zipOutputStream = new ZipOutputStream(memoryStream);
-					ZipEntry entry = new ZipEntry(sReaderEntryName);
+					ZipEntry entry = new ZipEntry(sZipEntryName);
 					zipOutputStream.PutNextEntry(entry);
 					Utils.StreamCopy(streamCompressed_writer, zipOutputStream, buffer_writer, true);
 					zipOutputStream.IsStreamOwner = false;
@@ -359,10 +359,10 @@ public class NetConnectionRPC : INetConnection
 					stream = memoryStream;
 				}
 				bytesPerSecondSent += (int)stream.Length;
-				packagesPerSecondSent += num2;
+				packagesPerSecondSent += packageCount;
 				NetworkUtils.Write(writerStream, (int)stream.Length);
-				NetworkUtils.Write(writerStream, (byte)(flag ? 1 : 0));
-				NetworkUtils.Write(writerStream, (ushort)num2);
+				NetworkUtils.Write(writerStream, (byte)(compress ? 1 : 0));
+				NetworkUtils.Write(writerStream, (ushort)packageCount);
 				Utils.StreamCopy(stream, writerStream, buffer_writer, true);
 				onWriterStreamFinished();
 			}
@@ -487,27 +487,27 @@ public class NetConnectionRPC : INetConnection
 		{
 			while (bufsToSend.Count > 0)
 			{
-				byte[] array;
+				byte[] data;
 				lock (bufsToSend)
 				{
 					if (bufsToSend.Count == 0)
 					{
 						break;
 					}
-					array = bufsToSend.First.Value;
+					data = bufsToSend.First.Value;
 					bufsToSend.RemoveFirst();
 				}
-				if (array.Length < 1350)
+				if (data.Length < c_maxBufSize)
 				{
 					if (!bDisconnected)
 					{
 						if (isServer)
 						{
-							error = cInfo.network.SendData(cInfo, channel, array);
+							error = cInfo.network.SendData(cInfo, channel, data);
 						}
 						else
 						{
-							error = netClient.SendData(channel, array);
+							error = netClient.SendData(channel, data);
 						}
 					}
 					if (error != NetworkError.NoResources)
@@ -516,42 +516,42 @@ public class NetConnectionRPC : INetConnection
 					}
 					lock (bufsToSend)
 					{
-						LinkedListNode<byte[]> last = bufsToSend.AddFirst(array);
+						LinkedListNode<byte[]> last = bufsToSend.AddFirst(data);
 					}
 					return false;
 				}
-				int num = 0;
-				while (num < array.Length)
+				int offset = 0;
+				while (offset < data.Length)
 				{
-					int num2 = Utils.FastMin(1350, array.Length - num);
-					byte[] array2 = sendChunkBuffer;
-					if (num2 < 1350)
+					int chunkSize = Utils.FastMin(c_maxBufSize, data.Length - offset);
+					byte[] chunk = sendChunkBuffer;
+					if (chunkSize < c_maxBufSize)
 					{
-						array2 = new byte[num2];
+						chunk = new byte[chunkSize];
 					}
-					Array.Copy(array, num, array2, 0, num2);
+					Array.Copy(data, offset, chunk, 0, chunkSize);
 					if (!bDisconnected)
 					{
 						if (isServer)
 						{
-							error = cInfo.network.SendData(cInfo, channel, array2);
+							error = cInfo.network.SendData(cInfo, channel, chunk);
 						}
 						else
 						{
-							error = netClient.SendData(channel, array2);
+							error = netClient.SendData(channel, chunk);
 						}
 					}
 					if (error == NetworkError.NoResources)
 					{
-						byte[] array3 = new byte[array.Length - num];
-						Array.Copy(array, num, array3, 0, array.Length - num);
+						byte[] rest = new byte[data.Length - offset];
+						Array.Copy(data, offset, rest, 0, data.Length - offset);
 						lock (bufsToSend)
 						{
-							LinkedListNode<byte[]> last2 = bufsToSend.AddFirst(array3);
+							LinkedListNode<byte[]> last2 = bufsToSend.AddFirst(rest);
 						}
 						return false;
 					}
-					num += num2;
+					offset += chunkSize;
 				}
 			}
 		}
