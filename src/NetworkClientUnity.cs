@@ -16,22 +16,22 @@ public class NetworkClientUnity : INetworkClient
 
 	public void Connect(GameServerInfo _gsi)
 	{
-		string value = _gsi.GetValue(GameInfoString.IP);
-		int value2 = _gsi.GetValue(GameInfoInt.Port);
-		string text = _gsi.GetPassword();
-		if (string.IsNullOrEmpty(value))
+		string ip = _gsi.GetValue(GameInfoString.IP);
+		int port = _gsi.GetValue(GameInfoInt.Port);
+		string password = _gsi.GetPassword();
+		if (string.IsNullOrEmpty(ip))
 		{
 			Log.Out("NetworkClientUnity connection failed! No IP provided!");
 			return;
 		}
-		Log.Out("NetworkClientUnity connecting to: " + value + ":" + value2);
-		if (!string.IsNullOrEmpty(text))
+		Log.Out("NetworkClientUnity connecting to: " + ip + ":" + port);
+		if (!string.IsNullOrEmpty(password))
 		{
-			Network.Connect(value, value2, text);
+			Network.Connect(ip, port, password);
 		}
 		else
 		{
-			NetworkConnectionError networkConnectionError = Network.Connect(value, value2);
+			NetworkConnectionError networkConnectionError = Network.Connect(ip, port);
 		}
 	}
 
@@ -79,21 +79,16 @@ public class NetworkClientUnity : INetworkClient
 
 	protected void OnFailedToConnect(NetworkConnectionError _error)
 	{
-		NetworkCommon network = Steam.Network;
-		bool isClient = network.IsClient;
-		if (isClient)
+		if (Steam.Network.IsClient)
 		{
 			this.Disconnect();
 			if (_error == NetworkConnectionError.InvalidPassword)
 			{
-				NetworkCommon network2 = Steam.Network;
-				network2.InvalidPasswordEv();
+				Steam.Network.InvalidPasswordEv();
 			}
 			else
 			{
-				NetworkCommon network3 = Steam.Network;
-				string text = _error.ToString();
-				network3.ConnectionFailedEv(text);
+				Steam.Network.ConnectionFailedEv(_error.ToString());
 			}
 		}
 	}
