@@ -16,24 +16,24 @@ public class NetworkClientUNET : INetworkClient
 
 	public void Connect(GameServerInfo _gsi)
 	{
-		string value = _gsi.GetValue(GameInfoString.IP);
-		int value2 = _gsi.GetValue(GameInfoInt.Port);
+		string ip = _gsi.GetValue(GameInfoString.IP);
+		int port = _gsi.GetValue(GameInfoInt.Port);
 		this.mPassword = _gsi.GetPassword();
 
-		if (string.IsNullOrEmpty(value))
+		if (string.IsNullOrEmpty(ip))
 		{
 			Log.Out("NetworkClientUNET connection failed! No IP provided!");
 			return;
 		}
 
-		Log.Out("NetworkClientUNET connecting to: " + value + ":" + value2);
+		Log.Out("NetworkClientUNET connecting to: " + ip + ":" + port);
 
 		if (!mConnected)
 		{
 			NetworkCommonUNET.InitNetwork(false);
 
 			byte error;
-			mConnectionId = NetworkTransport.Connect(NetworkCommonUNET.UdpSocket, value, value2 + 3, 0, out error);
+			mConnectionId = NetworkTransport.Connect(NetworkCommonUNET.UdpSocket, ip, port + 3, 0, out error);
 
 			NetworkError networkError = NetworkCommonUNET.GetNetError(error);
 
@@ -103,16 +103,16 @@ public class NetworkClientUNET : INetworkClient
 		{
 			if (NetworkCommonUNET.UdpSocket >= 0 && mConnectionId >= 0)
 			{
-				int num;
-				int num2;
+				int hostId;
+				int connectionId;
 				int channelId;
-				int num3;
-				byte b;
+				int receivedSize;
+				byte error;
 				NetworkError networkError;
 				for (;;)
 				{
-					NetworkEventType networkEventType = NetworkTransport.Receive(out num, out num2, out channelId, bufferData, BUFFER_SIZE, out num3, out b);
-					networkError = NetworkCommonUNET.GetNetError(b);
+					NetworkEventType networkEventType = NetworkTransport.Receive(out hostId, out connectionId, out channelId, bufferData, BUFFER_SIZE, out receivedSize, out error);
+					networkError = NetworkCommonUNET.GetNetError(error);
 
 					if (networkEventType == NetworkEventType.Nothing)
 					{
@@ -156,7 +156,7 @@ public class NetworkClientUNET : INetworkClient
 						case NetworkEventType.DataEvent:
 							if (networkError == NetworkError.Ok)
 							{
-								DataReceived(channelId, num3, networkError);
+								DataReceived(channelId, receivedSize, networkError);
 							}
 							break;
 						case NetworkEventType.BroadcastEvent:
@@ -259,5 +259,5 @@ public class NetworkClientUNET : INetworkClient
 
 	private int mConnectionId = -1;
 
-	private byte[] bufferData = new byte[32768];
+	private byte[] bufferData = new byte[BUFFER_SIZE];
 }
