@@ -52,13 +52,13 @@ public class NetworkServerUNET : INetworkServer
 		{
 			Log.Out("NetworkServerUNET Player with connectionId disconnected from server:" + _clientInfo.unetConnectionId);
 
-			NetworkServerUNET.ClientStats clientInfo = this.Clients[_clientInfo.unetConnectionId];
+			NetworkServerUNET.ClientStats stats = this.Clients[_clientInfo.unetConnectionId];
 			Log.Out("Stats Size:{0}, Sent:{1}, BadSize:{2}, BadSent:{3}", new object[]
 			{
-				clientInfo.SentSize,
-				clientInfo.SentCount,
-				clientInfo.BadSentSize,
-				clientInfo.BadSentCount
+				stats.SentSize,
+				stats.SentCount,
+				stats.BadSentSize,
+				stats.BadSentCount
 			});
 
 			this.Clients[_clientInfo.unetConnectionId].State = NetworkServerUNET.EClientState.Disconnected;
