@@ -25,7 +25,7 @@ public class NetworkCommonUNET
 
 	static NetworkCommonUNET()
 	{
-		NetworkCommonUNET.Channels = new int[3];
+		NetworkCommonUNET.Channels = new int[(int)NetworkCommonUNET.EUnetChannels.COUNT];
 		NetworkCommonUNET.UdpSocket = -1;
 	}
 
@@ -78,7 +78,7 @@ public class NetworkCommonUNET
 
 	public static NetworkCommonUNET.EUnetChannels GetChannelById(int _channelId)
 	{
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < (int)NetworkCommonUNET.EUnetChannels.COUNT; i++)
 		{
 			if (NetworkCommonUNET.Channels[i] == _channelId)
 			{
