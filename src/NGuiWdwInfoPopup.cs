@@ -141,24 +141,24 @@ public class NGuiWdwInfoPopup : SingletonMonoBehaviour<NGuiWdwInfoPopup>
 			uiContent.transform.localPosition = new Vector3(12f, -8f, uiContent.transform.localPosition.z);
 		}
 		Vector3 localPosition = uiHeader.transform.localPosition;
-		int num = uiContent.height + (int)uiContent.transform.localPosition.y * -1 + 10;
-		int num2 = (uiContent.width <= uiHeader.width) ? (uiHeader.width + 32) : (uiContent.width + (int)uiContent.transform.localPosition.x * 2 + 4);
+		int height = uiContent.height + (int)uiContent.transform.localPosition.y * -1 + 10;
+		int width = (uiContent.width <= uiHeader.width) ? (uiHeader.width + 32) : (uiContent.width + (int)uiContent.transform.localPosition.x * 2 + 4);
 		if (uiHeader.text == null || uiHeader.text.Length == 0 || uiHeader.text.Equals(string.Empty))
 		{
-			num += (int)uiContent.transform.localPosition.y + 8;
-			num2 -= 6;
+			height += (int)uiContent.transform.localPosition.y + 8;
+			width -= 6;
 		}
 		else if (uiContent.text == null || uiContent.text.Length == 0 || uiContent.text.Equals(string.Empty))
 		{
-			num = uiHeader.height + 10;
-			num2 = uiHeader.width + 16;
+			height = uiHeader.height + 10;
+			width = uiHeader.width + 16;
 			localPosition.y = -19f;
 		}
-		uiBackground.width = num2;
-		uiBackground.height = num;
+		uiBackground.width = width;
+		uiBackground.height = height;
 		uiDivider.gameObject.SetActive(uiHeader.text.Length > 0 && uiContent.text.Length > 0);
-		uiDivider.width = num2 - (int)uiDivider.transform.localPosition.x * 2;
-		localPosition.x = (float)num2 * 0.5f;
+		uiDivider.width = width - (int)uiDivider.transform.localPosition.x * 2;
+		localPosition.x = (float)width * 0.5f;
 		uiHeader.transform.localPosition = localPosition;
 	}
 	
@@ -170,14 +170,14 @@ public class NGuiWdwInfoPopup : SingletonMonoBehaviour<NGuiWdwInfoPopup>
 		}
 		else
 		{
-			base.transform.localPosition = new Vector3(((float)Input.mousePosition.x - (float)(Screen.width / 2) + 32f) * GetPixelRatioFactor(), ((float)Input.mousePosition.y - (float)(Screen.height / 2) - 32f) * GetPixelRatioFactor(), -50f);
-			float num = (float)uiBackground.width + base.transform.localPosition.x;
-			float num2 = base.transform.localPosition.y - (float)uiBackground.height;
-			if (num > (float)(Screen.width / 2))
+			base.transform.localPosition = new Vector3((Input.mousePosition.x - (float)(Screen.width / 2) + 32f) * GetPixelRatioFactor(), (Input.mousePosition.y - (float)(Screen.height / 2) - 32f) * GetPixelRatioFactor(), -50f);
+			float rightEdge = (float)uiBackground.width + base.transform.localPosition.x;
+			float bottomEdge = base.transform.localPosition.y - (float)uiBackground.height;
+			if (rightEdge > (float)(Screen.width / 2))
 			{
 				base.transform.localPosition = new Vector3(base.transform.localPosition.x - (float)uiBackground.width * base.transform.localScale.y, base.transform.localPosition.y, base.transform.localPosition.z);
 			}
-			if (num2 < (float)(-(Screen.height / 2)))
+			if (bottomEdge < (float)(-(Screen.height / 2)))
 			{
 				base.transform.localPosition = new Vector3(base.transform.localPosition.x, base.transform.localPosition.y + (float)uiBackground.height * base.transform.localScale.y, base.transform.localPosition.z);
 			}
