@@ -45,7 +45,7 @@ public class NGuiDragAndDropItemRoot : MonoBehaviour
 			// The cursor is measured from the screen centre, shifted 30 pixels down and then
 			// scaled. For example, a mouse at (960,600) on a 1920x1080 screen with a factor of 1
 			// gives (0,30,-3).
-			NGuiDragAndDropItemRoot.item.transform.localPosition = new Vector3(((float)(Input.mousePosition.x - (float)(Screen.width / 2))) * NGuiDragAndDropItemRoot.GetPixelRatioFactor(NGuiDragAndDropItemRoot.uiRoot), ((float)(Input.mousePosition.y - (float)(Screen.height / 2) - 30f)) * NGuiDragAndDropItemRoot.GetPixelRatioFactor(NGuiDragAndDropItemRoot.uiRoot), -3f);
+			NGuiDragAndDropItemRoot.item.transform.localPosition = new Vector3((Input.mousePosition.x - (float)(Screen.width / 2)) * NGuiDragAndDropItemRoot.GetPixelRatioFactor(NGuiDragAndDropItemRoot.uiRoot), (Input.mousePosition.y - (float)(Screen.height / 2) - 30f) * NGuiDragAndDropItemRoot.GetPixelRatioFactor(NGuiDragAndDropItemRoot.uiRoot), -3f);
 		}
 	}
 }
