@@ -19,7 +19,7 @@ public class ParticleLifetimeSwitch : MonoBehaviour
   protected void Start()
   {
     this.entityRoot = RootTransformRefEntity.FindEntityUpwards(this.transform);
-    this.m_Emitter = ((Component) this.transform).GetComponent<ParticleSystem>();
+    this.m_Emitter = this.transform.GetComponent<ParticleSystem>();
   }
 
   protected void Update()
@@ -27,31 +27,31 @@ public class ParticleLifetimeSwitch : MonoBehaviour
     if (this.bInit)
     {
       this.bInit = false;
-      this.entity = (Object) this.entityRoot != (Object) null ? ((Component) this.entityRoot).GetComponent<Entity>() : (Entity) null;
-      if ((bool) (Object) this.entity && this.entity.IsDead())
+      this.entity = this.entityRoot != null ? this.entityRoot.GetComponent<Entity>() : null;
+      if ((bool) this.entity && this.entity.IsDead())
       {
-        if ((Object) this.m_Emitter != (Object) null)
+        if (this.m_Emitter != null)
         {
           this.m_Emitter.enableEmission = false;
-          this.m_Emitter = (ParticleSystem) null;
+          this.m_Emitter = null;
         }
-        this.entity = (Entity) null;
+        this.entity = null;
       }
     }
     // A live emitter with no entity means the countdown is under way.
-    if ((bool) (Object) this.m_Emitter && !(bool) (Object) this.entity)
+    if ((bool) this.m_Emitter && !(bool) this.entity)
     {
       this.TurnOffTime -= Time.deltaTime;
       if ((double) this.TurnOffTime <= 0.0)
       {
         this.m_Emitter.enableEmission = false;
-        this.m_Emitter = (ParticleSystem) null;
+        this.m_Emitter = null;
       }
     }
-    if (!(bool) (Object) this.entity || !this.entity.IsDead())
+    if (!(bool) this.entity || !this.entity.IsDead())
       return;
     // Death clears entity, so the countdown starts on the next frame.
     this.TurnOffTime = this.TurnOffDelayAfterEntityDies;
-    this.entity = (Entity) null;
+    this.entity = null;
   }
 }

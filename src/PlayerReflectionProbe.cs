@@ -23,7 +23,7 @@ public class PlayerReflectionProbe : MonoBehaviour
     PlayerReflectionProbe.probe = this.GetComponent<ReflectionProbe>();
     if (!SystemInfo.supportsRenderToCubemap)
     {
-      ((Behaviour) PlayerReflectionProbe.probe).enabled = false;
+      PlayerReflectionProbe.probe.enabled = false;
       PlayerReflectionProbe._disableProbeImage = true;
     }
     PlayerReflectionProbe.instance = this;
@@ -40,7 +40,7 @@ public class PlayerReflectionProbe : MonoBehaviour
 
   protected void Update()
   {
-    if ((Object) PlayerReflectionProbe.probe == (Object) null || PlayerReflectionProbe._disableProbeImage)
+    if (PlayerReflectionProbe.probe == null || PlayerReflectionProbe._disableProbeImage)
       return;
     // A renderId of -1 means no render is pending, so the first check does not wait on the probe.
     if ((double) Time.realtimeSinceStartup > (double) this.nextRenderTime && (this.renderId == -1 || PlayerReflectionProbe.probe.IsFinishedRendering(this.renderId)))
@@ -54,7 +54,7 @@ public class PlayerReflectionProbe : MonoBehaviour
 
   public static void SetReflectionSettings(int qualityLevel, bool bReflectedShadows)
   {
-    if ((Object) PlayerReflectionProbe.probe == (Object) null || (Object) PlayerReflectionProbe.instance == (Object) null || !SystemInfo.supportsRenderToCubemap)
+    if (PlayerReflectionProbe.probe == null || PlayerReflectionProbe.instance == null || !SystemInfo.supportsRenderToCubemap)
       return;
     // Resetting renderId lets the next Update render at once instead of waiting on a render
     // started under the old settings.
@@ -63,7 +63,7 @@ public class PlayerReflectionProbe : MonoBehaviour
     PlayerReflectionProbe.probe.refreshMode = ReflectionProbeRefreshMode.ViaScripting;
     // Quality 0 disables both the probe and the Update rendering.
     PlayerReflectionProbe._disableProbeImage = qualityLevel == 0;
-    ((Behaviour) PlayerReflectionProbe.probe).enabled = qualityLevel != 0;
+    PlayerReflectionProbe.probe.enabled = qualityLevel != 0;
     Shader.SetGlobalFloat(A.IT.CC(175032), qualityLevel == 0 ? 0.0f : 1f);
     switch (qualityLevel)
     {
