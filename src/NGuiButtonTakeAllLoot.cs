@@ -14,7 +14,7 @@ public class NGuiButtonTakeAllLoot : MonoBehaviour
         {
             if (InvGridLootContainer.GetComponent<NGuiInvGridLootContainer>() != null)
             {
-                ((NGuiInvGridLootContainer)InvGridLootContainer.GetComponent<NGuiInvGridLootContainer>()).TakeAll();
+                InvGridLootContainer.GetComponent<NGuiInvGridLootContainer>().TakeAll();
             }
         }
     }

@@ -100,7 +100,7 @@ public class NGuiDragAndDropContainerUMA : MonoBehaviour
 	
 	protected NGuiInvGridEquipment GetInvGridFromItem(int _itemType){
 		for(int i=0; i<characterWindow.EquipmentSlots.Length; i++){
-			NGuiInvGridEquipment curInvGrid = (NGuiInvGridEquipment) characterWindow.EquipmentSlots[i];
+			NGuiInvGridEquipment curInvGrid = characterWindow.EquipmentSlots[i];
 			if(NGuiInvGridEquipment.GetUISlot(_itemType).ToLower().Equals(curInvGrid.UISlotName.ToLower()))
 				return curInvGrid;
 		}

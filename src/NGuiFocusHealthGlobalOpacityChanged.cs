@@ -27,7 +27,7 @@ public class NGuiFocusHealthGlobalOpacityChanged : MonoBehaviour
 
 	protected void Update()
 	{
-		if ((float)this.lastOpacity != XUi.Instance.BackgroundGlobalOpacity)
+		if (this.lastOpacity != XUi.Instance.BackgroundGlobalOpacity)
 		{
 			float backgroundGlobalOpacity = XUi.Instance.BackgroundGlobalOpacity;
 			this.lastOpacity = backgroundGlobalOpacity;

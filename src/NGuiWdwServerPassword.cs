@@ -19,10 +19,10 @@ public class NGuiWdwServerPassword : MonoBehaviour, INGuiButtonOnClick
         guiWindowManager = (GUIWindowManager)FindObjectOfType(typeof(GUIWindowManager));
 
         okButton = transform.Find("primaryButton");
-        ((NGuiButtonOnClickHandler)okButton.GetComponent<NGuiButtonOnClickHandler>()).OnClickDelegate = this;
+        okButton.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
 
         cancelButton = transform.Find("secondaryButton");
-        ((NGuiButtonOnClickHandler)cancelButton.GetComponent<NGuiButtonOnClickHandler>()).OnClickDelegate = this;
+        cancelButton.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
 
         IncorrectPasswordLabel = this.transform.Find("label_de");
         InputPasswordLabel = this.transform.Find("label_am");

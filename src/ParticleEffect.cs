@@ -149,6 +149,6 @@ public class ParticleEffect
         _bw.Write(this.id);
         NetworkUtils.Write(_bw, this.pos);
         NetworkUtils.WriteColor32(_bw, this.color);
-        _bw.Write(this.soundName != null ? (string)this.soundName : string.Empty);
+        _bw.Write(this.soundName != null ? this.soundName : string.Empty);
     }
 }
