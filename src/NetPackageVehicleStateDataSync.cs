@@ -25,8 +25,8 @@ public class NetPackageVehicleStateDataSync : NetPackage
 		vehicleEntityId = _vehicle.entityId;
 		senderEntityId = _senderEntityId;
 		isLocked = _vehicle.isLocked;
-		ownerId = (int)_vehicle.GetVehicle().OwnerId;
-		passwordHash = (int)_vehicle.GetVehicle().PasswordHash;
+		ownerId = _vehicle.GetVehicle().OwnerId;
+		passwordHash = _vehicle.GetVehicle().PasswordHash;
 	}
 
 	public override NetPackageType GetPackageId()
