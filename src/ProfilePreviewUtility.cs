@@ -85,16 +85,16 @@ public class ProfilePreviewUtility
             return name;
         }
 
-        string rc = (isMale ? malePrefix : femalePrefix) + name;
-        if (!slotLibrary.ContainsSlot(rc))
+        string meshName = (isMale ? malePrefix : femalePrefix) + name;
+        if (!slotLibrary.ContainsSlot(meshName))
         {
-            rc = unisexPrefix + name;
+            meshName = unisexPrefix + name;
         }
-        if (!slotLibrary.ContainsSlot(rc))
+        if (!slotLibrary.ContainsSlot(meshName))
         {
-            rc = string.Empty;
+            meshName = string.Empty;
         }
-        return rc;
+        return meshName;
     }
 
     protected string getOverlayName(bool isMale, string name)
@@ -105,16 +105,16 @@ public class ProfilePreviewUtility
             return name;
         }
 
-        string rc = (isMale ? malePrefix : femalePrefix) + name;
-        if (!overlayLibrary.ContainsOverlay(rc))
+        string overlayName = (isMale ? malePrefix : femalePrefix) + name;
+        if (!overlayLibrary.ContainsOverlay(overlayName))
         {
-            rc = unisexPrefix + name;
+            overlayName = unisexPrefix + name;
         }
-        if (!overlayLibrary.ContainsOverlay(rc))
+        if (!overlayLibrary.ContainsOverlay(overlayName))
         {
-            rc = string.Empty;
+            overlayName = string.Empty;
         }
-        return rc;
+        return overlayName;
     }
 
     private void GenerateArchetypePreview(bool isNew = true)
@@ -129,25 +129,25 @@ public class ProfilePreviewUtility
         uma = new GameObject();
         uma.transform.parent = RotateTable.transform;
         umaDynamicAvatar = uma.AddComponent<UMADynamicAvatar>();
-        ((UMAAvatarBase)umaDynamicAvatar).Initialize();
+        umaDynamicAvatar.Initialize();
 
-        UMAData umaDat = ((UMAAvatarBase)umaDynamicAvatar).umaData;
-        ((UMAAvatarBase)umaDynamicAvatar).umaGenerator = generator;
+        UMAData umaDat = umaDynamicAvatar.umaData;
+        umaDynamicAvatar.umaGenerator = generator;
         umaDat.umaGenerator = generator;
         umaDat.umaRecipe.slotDataList = new SlotData[32];
 
-        ((UMAAvatarBase)umaDynamicAvatar).Initialize();
-        ((UMAAvatarBase)umaDynamicAvatar).umaGenerator = generator;
-        ((UMAAvatarBase)umaDynamicAvatar).umaData.umaGenerator = generator;
+        umaDynamicAvatar.Initialize();
+        umaDynamicAvatar.umaGenerator = generator;
+        umaDynamicAvatar.umaData.umaGenerator = generator;
 
-        UMAData.UMARecipe umarecipe = ((UMAAvatarBase)umaDynamicAvatar).umaData.umaRecipe;
+        UMAData.UMARecipe umarecipe = umaDynamicAvatar.umaData.umaRecipe;
 
-        PlayerProfile profile = PlayerProfile.LoadProfile(this.profile);
+        PlayerProfile playerProfile = PlayerProfile.LoadProfile(this.profile);
 
-        Archetype archetype = Archetypes.Instance.GetArchetype(profile.Archetype);
+        Archetype archetype = Archetypes.Instance.GetArchetype(playerProfile.Archetype);
         if (archetype == null)
         {
-            archetype = Archetypes.Instance.GetArchetype(profile.IsMale ? "UnisexNaked" : "FNaked");
+            archetype = Archetypes.Instance.GetArchetype(playerProfile.IsMale ? "UnisexNaked" : "FNaked");
         }
 
         bool isMale = archetype.IsMale;
@@ -166,21 +166,21 @@ public class ProfilePreviewUtility
             umarecipe.SetRace(raceLibrary.GetRace("fMeshHead"));
         }
 
-        Archetypes.BuildUMA(archetype, ((UMAAvatarBase)umaDynamicAvatar).umaData, slotLibrary, overlayLibrary, null,
+        Archetypes.BuildUMA(archetype, umaDynamicAvatar.umaData, slotLibrary, overlayLibrary, null,
             ProfileSDF.CurrentProfileName(), ShowClothing);
 
         UMAGeneratorBuiltin generatorBuiltIn = generator as UMAGeneratorBuiltin;
         if (archetype.Type == ArchetypeType.Bear)
         {
-            ((UMAAvatarBase)umaDynamicAvatar).animationController = generatorBuiltIn.bearPreviewController;
+            umaDynamicAvatar.animationController = generatorBuiltIn.bearPreviewController;
         }
         else
         {
-            ((UMAAvatarBase)umaDynamicAvatar).animationController = generatorBuiltIn.characterPreviewController;
+            umaDynamicAvatar.animationController = generatorBuiltIn.characterPreviewController;
         }
 
-        ((UMAAvatarBase)umaDynamicAvatar).umaData.OnCharacterCreated += UmaData_OnCharacterCreated;
-        ((UMAAvatarBase)umaDynamicAvatar).UpdateNewRace(true);
+        umaDynamicAvatar.umaData.OnCharacterCreated += UmaData_OnCharacterCreated;
+        umaDynamicAvatar.UpdateNewRace(true);
     }
 
     private void UmaData_OnCharacterCreated(UMAData umaData)
