@@ -31,9 +31,8 @@ public class NGuiListProfiles : NGuiList
 		ProfileSDF profileSDF = new ProfileSDF();
 		string selectedProfile = profileSDF.GetSelectedProfile();
 		string[] profiles = profileSDF.GetProfiles();
-		int num = -1;
-		string[] array = profiles;
-		IOrderedEnumerable<string> orderedEnumerable = Enumerable.OrderByDescending<string, bool>(array, delegate(string a)
+		int selectedIdx = -1;
+		IOrderedEnumerable<string> orderedEnumerable = Enumerable.OrderByDescending<string, bool>(profiles, delegate(string a)
 		{
 			return Archetypes.Instance.GetArchetype(a) != null;
 		});
@@ -51,14 +50,14 @@ public class NGuiListProfiles : NGuiList
 			list.Add(new NGuiListItem(profiles[i], new Color(222f / 255f, 206f / 255f, 163f / 255f)));
 			if (selectedProfile == profiles[i])
 			{
-				num = list.Count - 1;
+				selectedIdx = list.Count - 1;
 			}
 		}
-		if (num == -1)
+		if (selectedIdx == -1)
 		{
-			num = 0;
+			selectedIdx = 0;
 		}
 		this.SetContent(list.ToArray());
-		this.Select(num);
+		this.Select(selectedIdx);
 	}
 }
