@@ -53,34 +53,34 @@ public class NGuiEditEntityMove : MonoBehaviour
 		{
 			// Each held key adds 0.025 to motion per frame, or 0.25 with Left Shift. Opposite keys
 			// cancel each other out, and Space and C change only the vertical part.
-			float num = 0.025f;
+			float step = 0.025f;
 			if (Input.GetKey(KeyCode.LeftShift))
 			{
-				num = 0.25f;
+				step = 0.25f;
 			}
 			if (Input.GetKey(KeyCode.W))
 			{
-				this.entity.motion += this.entity.transform.forward * num;
+				this.entity.motion += this.entity.transform.forward * step;
 			}
 			if (Input.GetKey(KeyCode.S))
 			{
-				this.entity.motion -= this.entity.transform.forward * num;
+				this.entity.motion -= this.entity.transform.forward * step;
 			}
 			if (Input.GetKey(KeyCode.A))
 			{
-				this.entity.motion -= this.entity.transform.right * num;
+				this.entity.motion -= this.entity.transform.right * step;
 			}
 			if (Input.GetKey(KeyCode.D))
 			{
-				this.entity.motion += this.entity.transform.right * num;
+				this.entity.motion += this.entity.transform.right * step;
 			}
 			if (Input.GetKey(KeyCode.Space))
 			{
-				this.entity.motion.y = this.entity.motion.y + num;
+				this.entity.motion.y = this.entity.motion.y + step;
 			}
 			if (Input.GetKey(KeyCode.C))
 			{
-				this.entity.motion.y = this.entity.motion.y - num;
+				this.entity.motion.y = this.entity.motion.y - step;
 			}
 		}
 	}

@@ -19,7 +19,7 @@ public class NGuiLanguageSelection : MonoBehaviour
         {
             list.items.Clear();
             int i = 0;
-            for (int num = Localization.knownLanguages.Length; i < num; i++)
+            for (int count = Localization.knownLanguages.Length; i < count; i++)
             {
                 list.items.Add(Localization.knownLanguages[i]);
             }

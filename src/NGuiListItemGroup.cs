@@ -32,28 +32,28 @@ public class NGuiListItemGroup : NGuiList
 	private void LoadGroups()
 	{
 		this.groups.Clear();
-		string text = string.Empty;
+		string fileName = string.Empty;
 		try
 		{
 			object[] directory = Utils.GetDirectory(Utils.GetGameDir("Data"), "/Groups/");
 			foreach (object obj in directory)
 			{
 				FileInfo fileInfo = (FileInfo)obj;
-				text = fileInfo.Name;
+				fileName = fileInfo.Name;
 				try
 				{
-					GroupBlock item = GroupBlock.FromXml(text, this.creativeGrid.col, this.creativeGrid.row);
-					this.groups.Add(item);
+					GroupBlock group = GroupBlock.FromXml(fileName, this.creativeGrid.col, this.creativeGrid.row);
+					this.groups.Add(group);
 				}
 				catch (Exception ex2)
 				{
-					Log.Error("Failed loading group " + text + ": " + ex2.Message);
+					Log.Error("Failed loading group " + fileName + ": " + ex2.Message);
 				}
 			}
 		}
 		catch (Exception ex)
 		{
-			Log.Error("Failed loading group " + text + ": " + ex.Message);
+			Log.Error("Failed loading group " + fileName + ": " + ex.Message);
 		}
 		List<string> list = new List<string>();
 		list.Add("All");

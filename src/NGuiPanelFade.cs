@@ -87,10 +87,10 @@ public class NGuiPanelFade : MonoBehaviour
 	// Token: 0x06005A52 RID: 23122 RVA: 0x002348C8 File Offset: 0x00232AC8
 	protected void Update()
 	{
-		float num = 0f;
+		float fade = 0f;
 		if (this.fadeIn)
 		{
-			num = ((this.duration <= 0f) ? 1f : Mathf.Clamp01((Time.time - this.time) / this.duration));
+			fade = ((this.duration <= 0f) ? 1f : Mathf.Clamp01((Time.time - this.time) / this.duration));
 		}
 		else
 		{
@@ -98,21 +98,21 @@ public class NGuiPanelFade : MonoBehaviour
 			{
 				return;
 			}
-			num = ((this.duration <= 0f) ? 0f : (1f - Mathf.Clamp01((Time.realtimeSinceStartup - this.time) / this.duration)));
+			fade = ((this.duration <= 0f) ? 0f : (1f - Mathf.Clamp01((Time.realtimeSinceStartup - this.time) / this.duration)));
 		}
 		for (int i = 0; i < this.children.Length; i++)
 		{
 			Color color = this.children[i].color;
-			color.a = num * this.alphas[i];
+			color.a = fade * this.alphas[i];
 			this.children[i].color = color;
 		}
-		if (this.isClosing && num <= 0.001f)
+		if (this.isClosing && fade <= 0.001f)
 		{
 			this.ResetChildAlpha();
 			base.gameObject.SetActive(false);
 			this.isClosing = false;
 		}
-		if (this.fadeIn && num >= 1f)
+		if (this.fadeIn && fade >= 1f)
 		{
 			this.fadeIn = false;
 		}

@@ -10,10 +10,10 @@ public class NGuiRandomlyCycleUITexture : MonoBehaviour
 	// Token: 0x06005A7A RID: 23162 RVA: 0x00235760 File Offset: 0x00233960
 	protected void Awake()
 	{
-		UITexture component = base.transform.GetComponent<UITexture>();
-		if (component != null && this.textures.Length > 0)
+		UITexture uiTexture = base.transform.GetComponent<UITexture>();
+		if (uiTexture != null && this.textures.Length > 0)
 		{
-			component.mainTexture = this.textures[UnityEngine.Random.Range(0, this.textures.Length)];
+			uiTexture.mainTexture = this.textures[UnityEngine.Random.Range(0, this.textures.Length)];
 		}
 	}
 }

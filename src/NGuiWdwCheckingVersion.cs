@@ -16,19 +16,19 @@ public class NGuiWdwCheckingVersion : MonoBehaviour, INGuiButtonOnClick
 		mainMenu = (MainMenuMono)FindObjectOfType(typeof(MainMenuMono));
 		guiManager = (GUIWindowManager)FindObjectOfType(typeof(GUIWindowManager));
 
-		Transform _t = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.CheckingVersion);
+		Transform window = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.CheckingVersion);
 
-		containerButtonOK = _t.Find("ButtonOK");
+		containerButtonOK = window.Find("ButtonOK");
 		if(containerButtonOK) {
 			NGuiButtonOnClickHandler btn = containerButtonOK.GetComponent<NGuiButtonOnClickHandler>();
 			btn.OnClickDelegate = this;
 		}
-		containerButtonURL = _t.Find("ButtonURL");
+		containerButtonURL = window.Find("ButtonURL");
 		if(containerButtonURL) {
 			NGuiButtonWWW btn = containerButtonURL.GetComponent<NGuiButtonWWW>();
 			btn.url = Constants.cURLHelp;
 		}
-		labelActualVersion = _t.Find("LabelActualVersion").GetComponent<UILabel>();
+		labelActualVersion = window.Find("LabelActualVersion").GetComponent<UILabel>();
     }
 	
     protected void Update() 

@@ -171,16 +171,16 @@ public class NGuiWdwCreateWorld : MonoBehaviour, IGamePrefsChangedListener, INGu
 
 	private void checkForCreate()
 	{
-		bool flag = true;
+		bool canCreate = true;
 		if (this.btnRegular.isChecked)
 		{
-			flag = (this.cbWorlds.SelectedListIndex >= 0);
+			canCreate = (this.cbWorlds.SelectedListIndex >= 0);
 		}
 		else
 		{
-			int num;
-			flag = (this.gameInput.value.Length > 0 && !Directory.Exists(Utils.GetGameDir("GeneratedWorlds")+"/"+ this.gameInput.value ) && int.TryParse(this.flatInput.value, out num) && num > 7);
+			int flatSize;
+			canCreate = (this.gameInput.value.Length > 0 && !Directory.Exists(Utils.GetGameDir("GeneratedWorlds")+"/"+ this.gameInput.value ) && int.TryParse(this.flatInput.value, out flatSize) && flatSize > 7);
 		}
-		this.btnCreate.gameObject.SetActive(flag);
+		this.btnCreate.gameObject.SetActive(canCreate);
 	}
 }

@@ -24,38 +24,38 @@ public class NGuiWdwTitleMenu : MonoBehaviour, INGuiButtonOnClick
     protected void Awake()
     {
         this.windowManager = UnityEngine.Object.FindObjectOfType(typeof(GUIWindowManager)) as GUIWindowManager;
-        Transform transform = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.TitleMenu);
-        this.btnStartGame = transform.Find("BTN_NewGame").transform;
+        Transform window = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.TitleMenu);
+        this.btnStartGame = window.Find("BTN_NewGame").transform;
         if (this.btnStartGame != null)
         {
             this.btnStartGame.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
         }
-        this.btnContinueGame = transform.Find("BTN_ContinueGame").transform;
+        this.btnContinueGame = window.Find("BTN_ContinueGame").transform;
         if (this.btnContinueGame != null)
         {
             this.btnContinueGame.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
         }
-        this.btnLoadGame = transform.Find("BTN_LoadGame").transform;
+        this.btnLoadGame = window.Find("BTN_LoadGame").transform;
         if (this.btnLoadGame != null)
         {
             this.btnLoadGame.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
         }
-        this.btnCreateWorld = transform.Find("BTN_CreateWorld").transform;
+        this.btnCreateWorld = window.Find("BTN_CreateWorld").transform;
         if (this.btnCreateWorld != null)
         {
             this.btnCreateWorld.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
         }
-        this.btnQuitGame = transform.Find("BTN_QuitGame").transform;
+        this.btnQuitGame = window.Find("BTN_QuitGame").transform;
         if (this.btnQuitGame != null)
         {
             this.btnQuitGame.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
         }
-        this.btnCredits = transform.Find("BTN_Credits").transform;
+        this.btnCredits = window.Find("BTN_Credits").transform;
         if (this.btnCredits != null)
         {
             this.btnCredits.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
         }
-        this.btnOptions = transform.Find("BTN_Options").transform;
+        this.btnOptions = window.Find("BTN_Options").transform;
         if (this.btnOptions != null)
         {
             this.btnOptions.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;

@@ -87,13 +87,13 @@ public class NGuiWindowChat : MonoBehaviour
 
     public void OnChatInput()
     {
-        string text1 = UIInput.current.value;
-        text1 = Utils.FilterBbCode(text1, false);
-        if (text1.Length > 0)
+        string message = UIInput.current.value;
+        message = Utils.FilterBbCode(message, false);
+        if (message.Length > 0)
         {
-            if (text1 != "/")
+            if (message != "/")
             {
-                this.gameManager.GameMessage(EnumGameMessages.Chat, text1.Replace('\n', ' '), this.gameManager.World.GetLocalPlayer());
+                this.gameManager.GameMessage(EnumGameMessages.Chat, message.Replace('\n', ' '), this.gameManager.World.GetLocalPlayer());
             }
         }
         this.gameManager.windowManager.Close(GUIWindowChatInputLine.ID);

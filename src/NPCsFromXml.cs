@@ -39,17 +39,17 @@ public partial class NPCsFromXml
         {
             throw new Exception("NPCInfo has no _name");
         }
-        string attribute = _elemNPC.GetAttribute("name");
+        string npcName = _elemNPC.GetAttribute("name");
         // A repeated name throws instead of replacing the first entry, and that exception ends
         // this file's load.
-        if (NPCInfo.npcInfoList.ContainsKey(attribute))
+        if (NPCInfo.npcInfoList.ContainsKey(npcName))
         {
-            throw new Exception("The named NPCInfo has already been created: " + attribute);
+            throw new Exception("The named NPCInfo has already been created: " + npcName);
         }
         NPCInfo npcInfo = new NPCInfo();
-        npcInfo.Id =attribute;
+        npcInfo.Id =npcName;
         // The entry is registered before its optional attributes are read.
-        NPCInfo.npcInfoList.Add(attribute, npcInfo);
+        NPCInfo.npcInfoList.Add(npcName, npcInfo);
         if (_elemNPC.HasAttribute("faction"))
         {
             npcInfo.Faction =_elemNPC.GetAttribute("faction");
