@@ -40,7 +40,7 @@ public class NGUIServerGrid : MonoBehaviour
 		List<Transform> children = new List<Transform>();
 		Transform myTrans = transform;
 
-		int maxPerLine = 0;
+		int line = 0;
 		int x = 0;
 
 		int i;
@@ -62,13 +62,13 @@ public class NGUIServerGrid : MonoBehaviour
 			if (!NGUITools.GetActive(t.gameObject) && hideInactive) continue;
 			float depth = t.localPosition.z;
 			t.localPosition = (arrangement == Arrangement.Horizontal) ?
-				new Vector3(cellWidth * x, -cellHeight * maxPerLine, depth): 
-                new Vector3(cellWidth * maxPerLine, -cellHeight * x, depth);
+				new Vector3(cellWidth * x, -cellHeight * line, depth): 
+                new Vector3(cellWidth * line, -cellHeight * x, depth);
 
 			if (++x >= this.maxPerLine && this.maxPerLine > 0)
 			{
 				x = 0;
-				++maxPerLine;
+				++line;
 			}
 		}
 
