@@ -118,11 +118,11 @@ public class NGuiActionButtonUI : NGuiActionUIInterface
             UISprite uiSprite = columnControls[i].GetComponent<UISprite>();
             if (uiSprite != null)
             {
-                string iconColumnTest = action.GetColumnIcon(i + 1);
+                string columnIcon = action.GetColumnIcon(i + 1);
                 // A null column icon or text hides that widget instead of clearing it.
-                if (iconColumnTest != null)
+                if (columnIcon != null)
                 {
-                    uiSprite.spriteName = iconColumnTest;
+                    uiSprite.spriteName = columnIcon;
                     uiSprite.enabled = true;
                 }
                 else
