@@ -21,7 +21,7 @@ public class NGuiEdtItemFulltextSearch : MonoBehaviour
 
 	private UIInput input;
 
-	private List<ItemStack> miscStack;
+	private List<ItemStack> searchPool;
 
 	private UICheckbox checkbox;
 
@@ -50,13 +50,13 @@ public class NGuiEdtItemFulltextSearch : MonoBehaviour
 			// change.
 			ItemStack[] allBlocks = this.igrInvGridCreativeMenu.GetAllBlocks(this.checkbox.isChecked);
 			ItemStack[] allItems = this.igrInvGridCreativeMenu.GetAllItems(this.checkbox.isChecked);
-			this.miscStack = new List<ItemStack>();
-			this.miscStack.AddRange(allBlocks);
-			this.miscStack.AddRange(allItems);
+			this.searchPool = new List<ItemStack>();
+			this.searchPool.AddRange(allBlocks);
+			this.searchPool.AddRange(allItems);
 		}
 		string search = this.input.value.ToLower();
 		List<ItemStack> list = new List<ItemStack>();
-		using (List<ItemStack>.Enumerator enumerator = this.miscStack.GetEnumerator())
+		using (List<ItemStack>.Enumerator enumerator = this.searchPool.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
@@ -85,7 +85,7 @@ public class NGuiEdtItemFulltextSearch : MonoBehaviour
 	{
 		if (world == null)
 		{
-			this.miscStack = null;
+			this.searchPool = null;
 		}
 	}
 
