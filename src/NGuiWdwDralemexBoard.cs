@@ -14,7 +14,7 @@ public class NGuiWdwDralemexBoard : MonoBehaviour, INGuiButtonOnClick
     private UILabel gameMode; // bottom (under player list)
     private DralemexListMono playerRows; // player list
 
-    private int interval = 0; // remaining round time last shown
+    private int shownRoundTime = 0; // remaining round time last shown
     private List<EntityPlayer> sortedPlayers = new List<EntityPlayer>(); // players sorted by descending dralemex
 
     private CountdownTimer updateTimer = new CountdownTimer(0.1f, true); // wait interval before scoreboard updates
@@ -40,16 +40,16 @@ public class NGuiWdwDralemexBoard : MonoBehaviour, INGuiButtonOnClick
             return;
 
         // show the time remaining in this round
-        if (GameStats.GetInt(EnumGameStats.GameState) == 2 && GameStats.GetInt(EnumGameStats.TimeLimitThisRound) < interval)
+        if (GameStats.GetInt(EnumGameStats.GameState) == (int)EnumGameState.Game && GameStats.GetInt(EnumGameStats.TimeLimitThisRound) < shownRoundTime)
         {
-            interval = Utils.FastMax(GameStats.GetInt(EnumGameStats.TimeLimitThisRound), 0);
-            if(interval > 0)
-                roundCounter.text = string.Format("{0}", interval);
+            shownRoundTime = Utils.FastMax(GameStats.GetInt(EnumGameStats.TimeLimitThisRound), 0);
+            if(shownRoundTime > 0)
+                roundCounter.text = string.Format("{0}", shownRoundTime);
             else
-                roundCounter.text = string.Format("{0}!!!", interval);
+                roundCounter.text = string.Format("{0}!!!", shownRoundTime);
         }
 
-        if (!gm.gameStateManager.IsGameStarted() || GameStats.GetInt(EnumGameStats.GameState) == 0)
+        if (!gm.gameStateManager.IsGameStarted() || GameStats.GetInt(EnumGameStats.GameState) == (int)EnumGameState.NotStarted)
             return;
 
         // refresh the scoreboard
@@ -82,14 +82,14 @@ public class NGuiWdwDralemexBoard : MonoBehaviour, INGuiButtonOnClick
         // play the start music, but only when the game is really is at the start
         if (!GameManager.IsDedicatedServer)
         {
-            if (GameStats.GetInt(EnumGameStats.GameState) == 2)
+            if (GameStats.GetInt(EnumGameStats.GameState) == (int)EnumGameState.Game)
             {
                 gameObject.GetComponent<AudioSource>().Play();
             }
         }
 
         // reset the counter to indicate the length of time to be counting down from
-        interval = int.MaxValue;
+        shownRoundTime = int.MaxValue;
     }
 
     protected void OnClose()
