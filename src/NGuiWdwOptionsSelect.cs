@@ -59,12 +59,12 @@ public class NGuiWdwOptionsSelect : MonoBehaviour, INGuiButtonOnClick
 	{
 		if(buttonPlayer != null)
 		{
-			buttonPlayer.gameObject.SetActive(GameStats.GetInt(EnumGameStats.GameState) == 0);
+			buttonPlayer.gameObject.SetActive(GameStats.GetInt(EnumGameStats.GameState) == (int)EnumGameState.NotStarted);
 		}
 
 		if(buttonLogOut != null)
 		{
-			buttonLogOut.gameObject.SetActive(GameStats.GetInt(EnumGameStats.GameState) == 0);
+			buttonLogOut.gameObject.SetActive(GameStats.GetInt(EnumGameStats.GameState) == (int)EnumGameState.NotStarted);
 		}
 
 		// log out is disabled all together
@@ -106,14 +106,14 @@ public class NGuiWdwOptionsSelect : MonoBehaviour, INGuiButtonOnClick
 		
 		if(_t == buttonReturn)
 		{
-			if(GameStats.GetInt(EnumGameStats.GameState) == 2)
+			if(GameStats.GetInt(EnumGameStats.GameState) == (int)EnumGameState.Game)
 			{
 				GameManager.Instance.Pause(false);
 			}
 
 			guiWindowManager.Close(EnumNGUIWindow.OptionsSelect.ToString());
 			
-			if(GameStats.GetInt(EnumGameStats.GameState) == 0)
+			if(GameStats.GetInt(EnumGameStats.GameState) == (int)EnumGameState.NotStarted)
 			{
 				guiWindowManager.Open(EnumNGUIWindow.TitleMenu.ToString(), true, false, true);
 			}
