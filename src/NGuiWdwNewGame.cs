@@ -72,7 +72,7 @@ public class NGuiWdwNewGame : MonoBehaviour, IGamePrefsChangedListener, INGuiBut
 			gameOptionPanel.SaveGameOptions();
 			WeatherManager.InitForNewGame();
 			NetworkConnectionError networkConnectionError = Steam.Network.StartServers(GamePrefs.GetString(EnumGamePrefs.ServerPassword));
-			if (networkConnectionError != 0)
+			if (networkConnectionError != NetworkConnectionError.NoError)
 			{
 				GUIWindowMessageBox guiwindowMessageBox = (GUIWindowMessageBox)windowManager.GetWindow(GUIWindowMessageBox.ID);
 				guiwindowMessageBox.header = "FGUI_MB_SERVER_NOT_STARTED";
