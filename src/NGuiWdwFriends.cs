@@ -50,11 +50,11 @@ public class NGuiWdwFriends : MonoBehaviour, INGuiButtonOnClick
 
 	public int playerUpdateCount;
 
-	private PersistentPlayerData acceptPlayer;
+	private PersistentPlayerData selectedInvite;
 
-	private PersistentPlayerData defaultPlayer;
+	private PersistentPlayerData selectedFriend;
 
-	private PersistentPlayerData invitePlayer;
+	private PersistentPlayerData selectedPlayer;
 
 	private List<string> pendingInvites = new List<string>();
 
@@ -107,44 +107,44 @@ public class NGuiWdwFriends : MonoBehaviour, INGuiButtonOnClick
 
 	public void NGuiButtonOnClick(Transform _t)
 	{
-		if (_t == this.btnAccept && this.acceptPlayer != null)
+		if (_t == this.btnAccept && this.selectedInvite != null)
 		{
-			this.gameManager.ReplyToPlayerACLInvite(this.acceptPlayer.PlayerId, true);
-			this.pendingInvites.Remove(this.acceptPlayer.PlayerId);
-			this.gameManager.ShowTooltip("xuiPLAccepted", this.getPlayerName(this.acceptPlayer));
-			this.acceptPlayer = null;
+			this.gameManager.ReplyToPlayerACLInvite(this.selectedInvite.PlayerId, true);
+			this.pendingInvites.Remove(this.selectedInvite.PlayerId);
+			this.gameManager.ShowTooltip("xuiPLAccepted", this.getPlayerName(this.selectedInvite));
+			this.selectedInvite = null;
 		}
-		else if (_t == this.btnDecline && this.acceptPlayer != null)
+		else if (_t == this.btnDecline && this.selectedInvite != null)
 		{
-			this.gameManager.ReplyToPlayerACLInvite(this.acceptPlayer.PlayerId, false);
-			this.pendingInvites.Remove(this.acceptPlayer.PlayerId);
-			this.gameManager.ShowTooltip("xuiPLDeclined", this.getPlayerName(this.acceptPlayer));
-			this.acceptPlayer = null;
+			this.gameManager.ReplyToPlayerACLInvite(this.selectedInvite.PlayerId, false);
+			this.pendingInvites.Remove(this.selectedInvite.PlayerId);
+			this.gameManager.ShowTooltip("xuiPLDeclined", this.getPlayerName(this.selectedInvite));
+			this.selectedInvite = null;
 		}
-		else if (_t == this.btnInvite && this.invitePlayer != null)
+		else if (_t == this.btnInvite && this.selectedPlayer != null)
 		{
-			this.gameManager.SendPlayerACLInvite(this.invitePlayer);
-			this.gameManager.ShowTooltip("xuiPLInvited", this.getPlayerName(this.invitePlayer));
-			this.invitePlayer = null;
+			this.gameManager.SendPlayerACLInvite(this.selectedPlayer);
+			this.gameManager.ShowTooltip("xuiPLInvited", this.getPlayerName(this.selectedPlayer));
+			this.selectedPlayer = null;
 		}
-		else if (_t == this.btnRemove && this.defaultPlayer != null)
+		else if (_t == this.btnRemove && this.selectedFriend != null)
 		{
-			this.gameManager.RemovePlayerFromACL(this.defaultPlayer);
-			this.gameManager.ShowTooltip("xuiPLRemoved", this.getPlayerName(this.defaultPlayer));
-			this.defaultPlayer = null;
+			this.gameManager.RemovePlayerFromACL(this.selectedFriend);
+			this.gameManager.ShowTooltip("xuiPLRemoved", this.getPlayerName(this.selectedFriend));
+			this.selectedFriend = null;
 		}
-		else if (_t == this.btnTrack && this.defaultPlayer != null)
+		else if (_t == this.btnTrack && this.selectedFriend != null)
 		{
 			EntityPlayerLocal localPlayer = this.gameManager.World.GetLocalPlayer();
-			if (localPlayer != null && !localPlayer.trackedFriendEntityIds.Contains(this.defaultPlayer.EntityId))
+			if (localPlayer != null && !localPlayer.trackedFriendEntityIds.Contains(this.selectedFriend.EntityId))
 			{
-				localPlayer.trackedFriendEntityIds.Add(this.defaultPlayer.EntityId);
-				this.gameManager.ShowTooltip("xuiPLTracked", this.getPlayerName(this.defaultPlayer));
+				localPlayer.trackedFriendEntityIds.Add(this.selectedFriend.EntityId);
+				this.gameManager.ShowTooltip("xuiPLTracked", this.getPlayerName(this.selectedFriend));
 			}
 			else if (localPlayer != null)
 			{
-				localPlayer.trackedFriendEntityIds.Remove(this.defaultPlayer.EntityId);
-				this.gameManager.ShowTooltip("xuiPLUntracked", this.getPlayerName(this.defaultPlayer));
+				localPlayer.trackedFriendEntityIds.Remove(this.selectedFriend.EntityId);
+				this.gameManager.ShowTooltip("xuiPLUntracked", this.getPlayerName(this.selectedFriend));
 			}
 		}
 		this.updateFriendsList();
@@ -185,8 +185,7 @@ public class NGuiWdwFriends : MonoBehaviour, INGuiButtonOnClick
 
 	protected void OnPlayerEventHandler(PersistentPlayerData ppData, PersistentPlayerData otherPlayer, EnumPersistentPlayerDataReason reason)
 	{
-		EnumPersistentPlayerDataReason enumPersistentPlayerDataReason = reason;
-		if (enumPersistentPlayerDataReason == EnumPersistentPlayerDataReason.ACL_AcceptedInvite)
+		if (reason == EnumPersistentPlayerDataReason.ACL_AcceptedInvite)
 		{
 			List<NGuiListItem> list = new List<NGuiListItem>();
 			if (this.listFriends.GetContent() != null && this.listFriends.GetContent().Length > 0)
@@ -202,12 +201,12 @@ public class NGuiWdwFriends : MonoBehaviour, INGuiButtonOnClick
 			this.updateInviteList();
 			return;
 		}
-		if (enumPersistentPlayerDataReason == EnumPersistentPlayerDataReason.ACL_DeclinedInvite)
+		if (reason == EnumPersistentPlayerDataReason.ACL_DeclinedInvite)
 		{
 			this.gameManager.ShowTooltip("xuiPLDeclinedInvite", this.getPlayerName(otherPlayer));
 			return;
 		}
-		if (enumPersistentPlayerDataReason != EnumPersistentPlayerDataReason.ACL_Removed)
+		if (reason != EnumPersistentPlayerDataReason.ACL_Removed)
 		{
 			return;
 		}
@@ -230,16 +229,16 @@ public class NGuiWdwFriends : MonoBehaviour, INGuiButtonOnClick
 
 	protected void OnInviteSelected()
 	{
-		this.acceptPlayer = (this.listInvites.GetContent()[this.listInvites.SelectedListIndex].userData as PersistentPlayerData);
+		this.selectedInvite = (this.listInvites.GetContent()[this.listInvites.SelectedListIndex].userData as PersistentPlayerData);
 	}
 
 	protected void OnFriendSelected()
 	{
-		this.defaultPlayer = (this.listFriends.GetContent()[this.listFriends.SelectedListIndex].userData as PersistentPlayerData);
+		this.selectedFriend = (this.listFriends.GetContent()[this.listFriends.SelectedListIndex].userData as PersistentPlayerData);
 	}
 
 	protected void OnPlayerSelected()
 	{
-		this.invitePlayer = (this.listPlayers.GetContent()[this.listPlayers.SelectedListIndex].userData as PersistentPlayerData);
+		this.selectedPlayer = (this.listPlayers.GetContent()[this.listPlayers.SelectedListIndex].userData as PersistentPlayerData);
 	}
 }
