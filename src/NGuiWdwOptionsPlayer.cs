@@ -6,7 +6,7 @@ public class NGuiWdwOptionsPlayer : MonoBehaviour, INGuiButtonOnClick
 
 	private Transform buttonReturn;	
 	private Transform buttonCreateProfile;
-	private Transform buttonLoadProfile;
+	private Transform buttonAskDeleteProfile;
 	private Transform buttonDeleteProfile;
 	private Transform panelDeleteAreYouSure;
 	private Transform buttonNo_DeleteProfile;
@@ -44,10 +44,10 @@ public class NGuiWdwOptionsPlayer : MonoBehaviour, INGuiButtonOnClick
 		}
 
 		// delete profile callbacks
-		buttonLoadProfile = window.Find(ProfBank_GUI.GUI_3.SB("buttonDeleteProfile")).transform;
-		if(buttonLoadProfile != null)
+		buttonAskDeleteProfile = window.Find(ProfBank_GUI.GUI_3.SB("buttonDeleteProfile")).transform;
+		if(buttonAskDeleteProfile != null)
 		{
-			buttonLoadProfile.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
+			buttonAskDeleteProfile.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
 		}
 		
 		// delete profile callbacks
@@ -85,8 +85,8 @@ public class NGuiWdwOptionsPlayer : MonoBehaviour, INGuiButtonOnClick
 
 
         // set select label here
-        ProfileSDF detector = new ProfileSDF();
-        bool haveProfile = detector.GetSelectedProfile().Length == 0? false: true;
+        ProfileSDF profileStore = new ProfileSDF();
+        bool haveProfile = profileStore.GetSelectedProfile().Length == 0? false: true;
         bool haveListSelection = profileList.SelectedListEntry != string.Empty;
 
 		buttonReturn.gameObject.SetActive( haveProfile && haveListSelection );
@@ -103,9 +103,9 @@ public class NGuiWdwOptionsPlayer : MonoBehaviour, INGuiButtonOnClick
 			buttonEditProfile.gameObject.SetActive(bEdit);
 		}
 
-		if( buttonLoadProfile.gameObject.activeInHierarchy != bEdit )
+		if( buttonAskDeleteProfile.gameObject.activeInHierarchy != bEdit )
 		{
-			buttonLoadProfile.gameObject.SetActive(bEdit);
+			buttonAskDeleteProfile.gameObject.SetActive(bEdit);
 		}
 	}
 
@@ -135,9 +135,9 @@ public class NGuiWdwOptionsPlayer : MonoBehaviour, INGuiButtonOnClick
 
     public void OnListSelected()
     {
-        ProfileSDF detector = new ProfileSDF();
-        detector.SetSelectedProfile(profileList.SelectedListEntry);
-        detector.Save();
+        ProfileSDF profileStore = new ProfileSDF();
+        profileStore.SetSelectedProfile(profileList.SelectedListEntry);
+        profileStore.Save();
 
         PlayerProfile prof = PlayerProfile.LoadLocalProfile();
         playerArchetype = Archetypes.Instance.GetArchetype(prof.Archetype);
@@ -173,7 +173,7 @@ public class NGuiWdwOptionsPlayer : MonoBehaviour, INGuiButtonOnClick
 			guiWindowManager.Open(EnumNGUIWindow.ProfileCreator.ToString(), true, false, true);
 		}
 		
-		if(_t == buttonLoadProfile)
+		if(_t == buttonAskDeleteProfile)
 		{
 			panelDeleteAreYouSure.gameObject.SetActive(true);
 		}
@@ -189,14 +189,14 @@ public class NGuiWdwOptionsPlayer : MonoBehaviour, INGuiButtonOnClick
 		if(_t == buttonDeleteProfile)
 		{
 			// actual deletion of profile here
-			ProfileSDF detector = new ProfileSDF();
-			detector.DeleteProfile(profileList.SelectedListEntry);
+			ProfileSDF profileStore = new ProfileSDF();
+			profileStore.DeleteProfile(profileList.SelectedListEntry);
 
 			// test if we deleted our currently selected profile
-			if(profileList.SelectedListEntry == detector.GetSelectedProfile())
+			if(profileList.SelectedListEntry == profileStore.GetSelectedProfile())
 			{
 				// if so, we need to set our persistent select profile to something new
-				string[] profiles = detector.GetProfiles();
+				string[] profiles = profileStore.GetProfiles();
 				string newSelectedProfile = string.Empty;
 
 				// set to first profile in the save file
@@ -206,8 +206,8 @@ public class NGuiWdwOptionsPlayer : MonoBehaviour, INGuiButtonOnClick
 				}
 
 				// advance the persistent selection forwards
-				detector.SetSelectedProfile(newSelectedProfile);
-				detector.Save();
+				profileStore.SetSelectedProfile(newSelectedProfile);
+				profileStore.Save();
 			}
 
             bRefreshList = true;
