@@ -13,7 +13,7 @@ public class NGuiWdwProfileCreator : MonoBehaviour, INGuiButtonOnClick
 	Transform buttonRandomize;
     public UIInput uiInputProfileName;
 
-	ProfileSDF profDetector;	
+	ProfileSDF profileStore;	
 	bool bIsMale = false;
 
 	bool bHaveTakenScreenshot = false;
@@ -24,7 +24,7 @@ public class NGuiWdwProfileCreator : MonoBehaviour, INGuiButtonOnClick
 
 	public void Awake ()
 	{
-		profDetector = new ProfileSDF();
+		profileStore = new ProfileSDF();
 		screenWidth = Screen.width;
 		bIsFullscreen = Screen.fullScreen;
 		guiWindowManager = (GUIWindowManager)FindObjectOfType(typeof(GUIWindowManager));
@@ -101,7 +101,7 @@ public class NGuiWdwProfileCreator : MonoBehaviour, INGuiButtonOnClick
         bool bHaveNameAndAvailable = true;
         string name = uiInputProfileName.value;
         bHaveNameAndAvailable &= name.Length > 0;
-        bHaveNameAndAvailable &= !profDetector.ProfileExists(name) || NGuiWdwOptionsPlayer.isEditMode;
+        bHaveNameAndAvailable &= !profileStore.ProfileExists(name) || NGuiWdwOptionsPlayer.isEditMode;
 
         return bHaveNameAndAvailable;
     }
@@ -110,7 +110,7 @@ public class NGuiWdwProfileCreator : MonoBehaviour, INGuiButtonOnClick
     {
         if (NGuiWdwOptionsPlayer.isEditMode)
         {
-            string selProfile = profDetector.GetSelectedProfile();          
+            string selProfile = profileStore.GetSelectedProfile();          
             uiInputProfileName.value = selProfile;
         }
         else
@@ -158,7 +158,7 @@ public class NGuiWdwProfileCreator : MonoBehaviour, INGuiButtonOnClick
 		if(_t == buttonSave_playerOptions)
 		{
             string name = uiInputProfileName.value;
-			profDetector.SaveProfile(name, customization.HairColor, customization.SkinColor, customization.EyeColor,
+			profileStore.SaveProfile(name, customization.HairColor, customization.SkinColor, customization.EyeColor,
 			                         customization.HairSlot != null? customization.HairSlot.slotName: string.Empty,
                                      customization.BeardSlot != null ? customization.BeardSlot.slotName : string.Empty,
 			                         customization.umaDna,
