@@ -59,7 +59,7 @@ public class NetPackageQuestGotoPoint : NetPackage
 		}
 		if (!_world.IsRemote())
 		{
-			Vector2 pos = Vector2.zero;
+			Vector2 poiPos = Vector2.zero;
 			for (int i = 0; i < 5; i++)
 			{
 				EntityPlayer entityPlayer;
@@ -68,10 +68,10 @@ public class NetPackageQuestGotoPoint : NetPackage
 					return;
 				}
 				float posOnly;
-				pos = GameManager.Instance.World.ChunkClusters[0].ChunkProvider.GetDynamicPrefabDecorator().GetClosestPOIToWorldPos(out posOnly, new Vector2(entityPlayer.position.x, entityPlayer.position.z), this.filter, -1);
-				if (pos.x != 0.1f && pos.y != 0.1f)
+				poiPos = GameManager.Instance.World.ChunkClusters[0].ChunkProvider.GetDynamicPrefabDecorator().GetClosestPOIToWorldPos(out posOnly, new Vector2(entityPlayer.position.x, entityPlayer.position.z), this.filter, -1);
+				if (poiPos.x != 0.1f && poiPos.y != 0.1f)
 				{
-					SingletonMonoBehaviour<ConnectionManager>.Instance.SendPackage(new NetPackageQuestGotoPoint(this.playerId, this.filter, this.questID, (int)pos.x, (int)pos.y, posOnly), new IPackageDestinationFilter[]
+					SingletonMonoBehaviour<ConnectionManager>.Instance.SendPackage(new NetPackageQuestGotoPoint(this.playerId, this.filter, this.questID, (int)poiPos.x, (int)poiPos.y, posOnly), new IPackageDestinationFilter[]
 					{
 						new PackageDestinationSingleEntityID(this.playerId)
 					});
