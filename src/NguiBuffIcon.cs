@@ -238,31 +238,31 @@ public class NguiBuffIcon : MonoBehaviour
 		NGuiWdwInfoPopup.Instance.Content = sContent;
 	}
 
-	string GetTimeNice(int _Seconds)
+	string GetTimeNice(int _worldTime)
 	{
-		int days = _Seconds / 24000;
-		_Seconds -= (days * 24000);
+		int days = _worldTime / 24000;
+		_worldTime -= (days * 24000);
 		if (days > 0)
 		{
-			if (_Seconds >= 23000)
+			if (_worldTime >= 23000)
 			{
 				return string.Format("{0}d {1}h", days, 23);
 			}
 			else
 			{
-				return string.Format("{0}d {1}h", days, (int)Mathf.Floor(_Seconds / 1000.0f + 0.5f));
+				return string.Format("{0}d {1}h", days, (int)Mathf.Floor(_worldTime / 1000.0f + 0.5f));
 			}
 		}
 
-		int hours = _Seconds / 1000;
-		_Seconds -= (hours * 1000);
-		if (_Seconds >= 990)
+		int hours = _worldTime / 1000;
+		_worldTime -= (hours * 1000);
+		if (_worldTime >= 990)
 		{
 			return string.Format("{0}h {1}m", hours, 59);
 		}
 		else
 		{
-			return string.Format("{0}h {1}m", hours, (int)Mathf.Floor((_Seconds / 1000.0f) * 60.0f + 0.5f));
+			return string.Format("{0}h {1}m", hours, (int)Mathf.Floor((_worldTime / 1000.0f) * 60.0f + 0.5f));
 		}
 	}
 
