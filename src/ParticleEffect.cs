@@ -89,25 +89,25 @@ public class ParticleEffect
         color = _color;
     }
 
-    private static Dictionary<int, Transform> entityGameObjects = new Dictionary<int, Transform>();
+    private static Dictionary<int, Transform> particlePrefabs = new Dictionary<int, Transform>();
     public static void LoadParticleEffects()
     {
         // Clearing first lets a repeated call rebuild the index instead of reporting every prefab
         // as a duplicate.
-        entityGameObjects.Clear();
+        particlePrefabs.Clear();
         var loadAll = Resources.LoadAll("prefabs/ParticleEffects", typeof(Transform));
-        foreach (var entity in loadAll)
+        foreach (var prefab in loadAll)
         {
-            var entityGameObjectName = ((Transform)entity).gameObject.name;
-            if (entityGameObjectName.StartsWith(cPrefix))
+            var prefabName = ((Transform)prefab).gameObject.name;
+            if (prefabName.StartsWith(cPrefix))
             {
-                entityGameObjectName = entityGameObjectName.Substring(cPrefix.Length);
+                prefabName = prefabName.Substring(cPrefix.Length);
                 // On a duplicate name the first prefab loaded is kept and later ones are only
                 // logged.
-                if (entityGameObjects.ContainsKey(entityGameObjectName.GetHashCode()))
-                    Log.Error(string.Format("ParticleEffect '{0}' twice in Resources folder!", entityGameObjectName));
+                if (particlePrefabs.ContainsKey(prefabName.GetHashCode()))
+                    Log.Error(string.Format("ParticleEffect '{0}' twice in Resources folder!", prefabName));
                 else
-                    entityGameObjects.Add(entityGameObjectName.GetHashCode(), (Transform)entity);
+                    particlePrefabs.Add(prefabName.GetHashCode(), (Transform)prefab);
             }
         }
     }
@@ -115,7 +115,7 @@ public class ParticleEffect
     public static Transform GetDynamicParticleEffect(ParticleEffect _pe)
     {
         Transform particleObject;
-        if (entityGameObjects.TryGetValue(_pe.id, out particleObject))
+        if (particlePrefabs.TryGetValue(_pe.id, out particleObject))
         {
             return particleObject;
         }
@@ -127,7 +127,7 @@ public class ParticleEffect
 
     public static bool IsAvailable(string _name)
     {
-        return entityGameObjects.ContainsKey(_name.GetHashCode());
+        return particlePrefabs.ContainsKey(_name.GetHashCode());
     }
 
     /// <summary>
