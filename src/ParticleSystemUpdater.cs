@@ -9,7 +9,7 @@ using UnityEngine;
 
 public class ParticleSystemUpdater
 {
-    List<HudGameObject> particles = new List<HudGameObject>();
+    List<TrackedParticle> particles = new List<TrackedParticle>();
 
     /// <summary>
     /// Registers a particle, updated in the Update method.
@@ -27,11 +27,11 @@ public class ParticleSystemUpdater
             return;
         }
 
-        particles.Add(new HudGameObject(_newParticle, _bUpdateOnlyOnce));
+        particles.Add(new TrackedParticle(_newParticle, _bUpdateOnlyOnce));
         _newParticle.GetComponent<ParticleSystem>().Emit(10);
     }
 
-    List<HudGameObject> toRemove = new List<HudGameObject>();
+    List<TrackedParticle> toRemove = new List<TrackedParticle>();
     public void Update(UnityEngine.Vector3 _pos, UnityEngine.Quaternion _rot)
     {
         // Prepare a list so we can remove finished or unlinked particles
@@ -39,27 +39,27 @@ public class ParticleSystemUpdater
 
         for (int i = particles.Count - 1; i >= 0; i--)
         {
-            HudGameObject particle = particles[i];
+            TrackedParticle particle = particles[i];
 
             // Unity treats a destroyed Transform as null, so entries destroyed elsewhere are
             // dropped here.
-            if (particle.go == null || particle.go.GetComponent<ParticleSystem>() == null)
+            if (particle.transform == null || particle.transform.GetComponent<ParticleSystem>() == null)
             {
-                if (particle.go != null) { if (particle.go.gameObject != null) { GameObject.Destroy(particle.go.gameObject); } }
+                if (particle.transform != null) { if (particle.transform.gameObject != null) { GameObject.Destroy(particle.transform.gameObject); } }
                 toRemove.Add(particle);
                 continue;
             }
 
-            if (particle.go.GetComponent<ParticleSystem>().IsAlive() == false)
+            if (particle.transform.GetComponent<ParticleSystem>().IsAlive() == false)
             {
-                if (particle.go != null) { if (particle.go.gameObject != null) { GameObject.Destroy(particle.go.gameObject); } }
+                if (particle.transform != null) { if (particle.transform.gameObject != null) { GameObject.Destroy(particle.transform.gameObject); } }
                 toRemove.Add(particle);
             }
             else
             {
                 // Every live entry gets the same pose, with no per-particle offset.
-                particle.go.position = _pos;
-                particle.go.rotation = _rot;
+                particle.transform.position = _pos;
+                particle.transform.rotation = _rot;
             }
 
             // Such an entry leaves the list after this call even when still alive, so it is no
@@ -75,13 +75,13 @@ public class ParticleSystemUpdater
         }
     }
 
-    struct HudGameObject
+    struct TrackedParticle
     {
-        public Transform go;
+        public Transform transform;
         public bool bUpdateOnlyOnce;
-        public HudGameObject(Transform _go, bool _bUpdateOnlyOnce)
+        public TrackedParticle(Transform _transform, bool _bUpdateOnlyOnce)
         {
-            go = _go;
+            transform = _transform;
             bUpdateOnlyOnce = _bUpdateOnlyOnce;
         }
 
@@ -90,12 +90,12 @@ public class ParticleSystemUpdater
         /// </summary>
         public override bool Equals(object _other)
         {
-            return _other is HudGameObject && object.ReferenceEquals(((HudGameObject)_other).go, go);
+            return _other is TrackedParticle && object.ReferenceEquals(((TrackedParticle)_other).transform, transform);
         }
 
         public override int GetHashCode()
         {
-            return go.GetHashCode();
+            return transform.GetHashCode();
         }
     }
 }
