@@ -64,8 +64,7 @@ public partial class NGuiWdwOptionsControls : MonoBehaviour, INGuiButtonOnClick
     {
         get
         {
-            List<ControlEntry> c = new List<ControlEntry>(Controls.Values);
-            return c.ToArray();
+            return new List<ControlEntry>(Controls.Values).ToArray();
         }
     }
 
