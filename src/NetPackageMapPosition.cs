@@ -1,8 +1,7 @@
 using System.IO;
 
 /// <summary>
-/// The map position a client's player looks at (in blocks). The server would answer with the
-/// map around it, but src/ has no package that carries map data, so nothing is sent back.
+/// The map position a client's player looks at (in blocks). The server sends nothing back.
 /// </summary>
 public class NetPackageMapPosition : NetPackage
 {
