@@ -4,7 +4,7 @@
 /// </summary>
 public class XUiC_ToolbeltWindow : XUiController {
 
-	private EntityPlayer PPC;
+	private EntityPlayer player;
 
 	public XUiC_ToolbeltWindow() {}
 
@@ -12,8 +12,8 @@ public class XUiC_ToolbeltWindow : XUiController {
 		base.Update(_dt);
 		XUiView xuiView = this.ViewComponent;
 		bool isVisible;
-		if (PPC.AttachedToEntity == null || !(PPC.AttachedToEntity is EntityVehicle)) {
-            isVisible = !PPC.IsDead();
+		if (player.AttachedToEntity == null || !(player.AttachedToEntity is EntityVehicle)) {
+            isVisible = !player.IsDead();
         }
 		else {
             isVisible = false;
@@ -23,8 +23,8 @@ public class XUiC_ToolbeltWindow : XUiController {
 
 	public override void OnOpen() {
 		base.OnOpen();
-		if (this.PPC == null) {
-			this.PPC = XUiM_Player.GetPlayer(-1);
+		if (this.player == null) {
+			this.player = XUiM_Player.GetPlayer(-1);
 		}
 	}
 }
