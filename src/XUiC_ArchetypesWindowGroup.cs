@@ -24,49 +24,49 @@ public class XUiC_ArchetypesWindowGroup : XUiController
 
         ArchetypePreviewWindow = (XUiC_ArchetypePreviewWindow)GetChildByType<XUiC_ArchetypePreviewWindow>();
 
-        XUiController var = GetChildByType<XUiC_SlotSelector>();
-        if (var != null)
+        XUiController child = GetChildByType<XUiC_SlotSelector>();
+        if (child != null)
         {
-            slotSelector = var as XUiC_SlotSelector;
+            slotSelector = child as XUiC_SlotSelector;
             slotSelector.OnSelectedSlotChanged += onSelectedSlotChanged;
         }
 
-        var = GetChildByType<XUiC_LayerSelector>();
-        if (var != null)
+        child = GetChildByType<XUiC_LayerSelector>();
+        if (child != null)
         {
-            layerSelector = var as XUiC_LayerSelector;
+            layerSelector = child as XUiC_LayerSelector;
             layerSelector.OnSelectedLayerChanged += onSelectedLayerChanged;
         }
 
-        var = GetChildById("colorSelected");
-        if (var != null)
+        child = GetChildById("colorSelected");
+        if (child != null)
         {
-            if (var is XUiC_Selector)
+            if (child is XUiC_Selector)
             {
-                colorSelector = var as XUiC_Selector;
+                colorSelector = child as XUiC_Selector;
                 colorSelector.OnSelectedIndexChanged += onSelectedColorIndexChanged;
             }
         }
 
-        var = GetChildByType<XUiC_ColorPicker>();
-        if (var != null)
+        child = GetChildByType<XUiC_ColorPicker>();
+        if (child != null)
         {
-            colorPicker = var as XUiC_ColorPicker;
+            colorPicker = child as XUiC_ColorPicker;
             colorPicker.OnSelectedColorChanged += onSelectedColorChanged;
         }
 
-        var = GetChildById("archVTextLabel");
-        if (var != null && var.ViewComponent is XUiV_Label)
+        child = GetChildById("archVTextLabel");
+        if (child != null && child.ViewComponent is XUiV_Label)
         {
-            textureLabel = var.ViewComponent as XUiV_Label;
+            textureLabel = child.ViewComponent as XUiV_Label;
         }
 
-        var = GetChildById("archVTexName");
-        if (var != null)
+        child = GetChildById("archVTexName");
+        if (child != null)
         {
-            if (var.ViewComponent is XUiV_Label)
+            if (child.ViewComponent is XUiV_Label)
             {
-                textureNameLabel = var.ViewComponent as XUiV_Label;
+                textureNameLabel = child.ViewComponent as XUiV_Label;
             }
         }
     }
