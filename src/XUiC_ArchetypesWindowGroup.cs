@@ -22,7 +22,7 @@ public class XUiC_ArchetypesWindowGroup : XUiController
     {
         base.Init();
 
-        ArchetypePreviewWindow = (XUiC_ArchetypePreviewWindow)GetChildByType<XUiC_ArchetypePreviewWindow>();
+        ArchetypePreviewWindow = GetChildByType<XUiC_ArchetypePreviewWindow>();
 
         XUiController child = GetChildByType<XUiC_SlotSelector>();
         if (child != null)

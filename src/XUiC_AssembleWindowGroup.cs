@@ -29,9 +29,9 @@ public class XUiC_AssembleWindowGroup : XUiController
   public override void Init()
   {
     base.Init();
-    this.assembleWindow = (XUiC_AssembleWindow) this.GetChildByType<XUiC_AssembleWindow>();
-    this.partGrid = (XUiC_ItemPartStackGrid) this.GetChildByType<XUiC_ItemPartStackGrid>();
-    this.header = (XUiC_WindowNonPagingHeader) this.GetChildByType<XUiC_WindowNonPagingHeader>();
+    this.assembleWindow = this.GetChildByType<XUiC_AssembleWindow>();
+    this.partGrid = this.GetChildByType<XUiC_ItemPartStackGrid>();
+    this.header = this.GetChildByType<XUiC_WindowNonPagingHeader>();
   }
 
   public override bool OpenBackpackOnOpen()
@@ -49,7 +49,7 @@ public class XUiC_AssembleWindowGroup : XUiController
       GameManager.Instance.windowManager.Close("windowpaging");
     if (GameManager.Instance.windowManager.IsWindowOpen("selection"))
       GameManager.Instance.windowManager.Close("selection");
-    XUiC_ItemInfoWindow childByType = (XUiC_ItemInfoWindow) XUi.Instance.GetChildByType<XUiC_ItemInfoWindow>();
+    XUiC_ItemInfoWindow childByType = XUi.Instance.GetChildByType<XUiC_ItemInfoWindow>();
     XUi.Instance.AssembleItem.CurrentItemStackController.Selected = true;
   }
 

@@ -4,7 +4,7 @@ public partial class XUiC_CharacterSheetWindowGroup : XUiController
     {
         base.Init();
         // The buff list is found by type and may be absent, which OnOpen checks.
-        this.activeBuffList = (XUiC_ActiveBuffList)base.GetChildByType<XUiC_ActiveBuffList>();
+        this.activeBuffList = base.GetChildByType<XUiC_ActiveBuffList>();
     }
     public override bool OpenBackpackOnOpen()
     {

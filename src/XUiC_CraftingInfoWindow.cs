@@ -70,7 +70,7 @@ public class XUiC_CraftingInfoWindow : XUiC_InfoWindow
         
         // The craft count control is looked up among this window's own children, while the recipe
         // list and the category list below are looked up across the whole window group.
-        this.craftCount = (XUiC_RecipeCraftCount)base.GetChildByType<XUiC_RecipeCraftCount>();
+        this.craftCount = base.GetChildByType<XUiC_RecipeCraftCount>();
         if (this.craftCount != null)
         {
             // Count changes only store the value and mark the window dirty; the work happens in
@@ -78,14 +78,14 @@ public class XUiC_CraftingInfoWindow : XUiC_InfoWindow
             this.craftCount.OnCountChanged += new XUiEvent_OnCountChanged(this.CraftCount_OnCountChanged);
         }
 
-        this.recipeList = (XUiC_RecipeList)this.windowGroup.Controller.GetChildByType<XUiC_RecipeList>();
+        this.recipeList = this.windowGroup.Controller.GetChildByType<XUiC_RecipeList>();
         if (this.recipeList != null)
         {
             this.recipeList.RecipeChanged += new XUiEvent_RecipeChangedEventHandler(this.RecipeList_RecipeChanged);
         }
 
-        this.categoryList = (XUiC_CategoryList)this.windowGroup.Controller.GetChildByType<XUiC_CategoryList>();
-        this.ingredientList = (XUiC_IngredientList)base.GetChildByType<XUiC_IngredientList>();
+        this.categoryList = this.windowGroup.Controller.GetChildByType<XUiC_CategoryList>();
+        this.ingredientList = base.GetChildByType<XUiC_IngredientList>();
     }
 
     /// <summary>
@@ -180,7 +180,7 @@ public class XUiC_CraftingInfoWindow : XUiC_InfoWindow
             // is passed either way and may be null.
             this.itemActions.SetCraftingActionList((!flag) ? XUiC_ItemActionList.ItemActionListTypes.Item : XUiC_ItemActionList.ItemActionListTypes.Crafting, this.recipeEntry);
 
-            XUiC_WorkstationToolGrid childByType = (XUiC_WorkstationToolGrid)this.windowGroup.Controller.GetChildByType<XUiC_WorkstationToolGrid>();
+            XUiC_WorkstationToolGrid childByType = this.windowGroup.Controller.GetChildByType<XUiC_WorkstationToolGrid>();
             // Set only when every condition below holds; otherwise the check after the block hides
             // the workstation line.
             bool workstationShown = false;

@@ -190,7 +190,7 @@ public class XUiC_CreativeWindow : XUiController
 		btnColorSwap.OnHover += BtnColorSwap_OnHover;
 		// The grid is a sibling found through Parent and the search box is looked up in the window
 		// group, so both lookups depend on the layout.
-		creativeStackGrid = (XUiC_CreativeStackGrid)Parent.GetChildByType<XUiC_CreativeStackGrid>();
+		creativeStackGrid = Parent.GetChildByType<XUiC_CreativeStackGrid>();
 		foreach (XUiController obj in creativeStackGrid.GetChildrenByType<XUiC_CreativeStack>())
 		{
 			obj.OnScroll += OnScroll;

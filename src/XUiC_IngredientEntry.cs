@@ -77,12 +77,12 @@ public class XUiC_IngredientEntry : XUiController
                 value = hasEntry ? ItemClass.GetForId(this.m_Ingredient.itemValue.type).GetIconName() : "";
                 return true;
             case "itemcount":
-                XUiC_WorkstationMaterialInputGrid workstationMaterialInputGrid = (XUiC_WorkstationMaterialInputGrid)this.windowGroup.Controller.GetChildByType<XUiC_WorkstationMaterialInputGrid>();
+                XUiC_WorkstationMaterialInputGrid workstationMaterialInputGrid = this.windowGroup.Controller.GetChildByType<XUiC_WorkstationMaterialInputGrid>();
                 if(workstationMaterialInputGrid != null){
                     value = hasEntry ? workstationMaterialInputGrid.GetWeight(this.materialCategory).ToString("0") : "";
                 }
                 else{
-                    XUiC_WorkstationInputGrid workstationInputGrid = (XUiC_WorkstationInputGrid)this.windowGroup.Controller.GetChildByType<XUiC_WorkstationInputGrid>();
+                    XUiC_WorkstationInputGrid workstationInputGrid = this.windowGroup.Controller.GetChildByType<XUiC_WorkstationInputGrid>();
                     if(workstationInputGrid != null){
                         value = hasEntry ? workstationInputGrid.GetItemCount(this.m_Ingredient.itemValue).ToString() : "";
                     }

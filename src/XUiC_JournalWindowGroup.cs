@@ -7,7 +7,7 @@ public class XUiC_JournalWindowGroup : XUiController
 	public override void Init()
 	{
 		base.Init();
-		this.journalEntryDescription = (XUiC_JournalEntryDescriptionWindow)base.GetChildByType<XUiC_JournalEntryDescriptionWindow>();
+		this.journalEntryDescription = base.GetChildByType<XUiC_JournalEntryDescriptionWindow>();
 	}
 
 	public void SetEntry(XUiC_JournalEntry je)

@@ -13,7 +13,7 @@ public class XUiC_LootWindow : XUiController
 	public override void Init()
 	{
 		base.Init();
-		this.lootContainer = (XUiC_LootContainer)base.GetChildByType<XUiC_LootContainer>();
+		this.lootContainer = base.GetChildByType<XUiC_LootContainer>();
 		this.windowNameLabel = (XUiV_Label)this.GetChildById("windowName").ViewComponent;
 		this.windowNamePanel = (XUiV_Panel)this.GetChildById("windowNamePanel").ViewComponent;
 		this.windowNameIcon = (XUiV_Sprite)this.GetChildById("windowNameIcon").ViewComponent;

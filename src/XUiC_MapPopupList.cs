@@ -43,7 +43,7 @@ public class XUiC_MapPopupList : XUiController
 				window2.Position = new Vector2i(window2.Position.x, -(ViewComponent.Size.y - 16));
 			}
 			window2.IsVisible = true;
-			((XUiC_MapSubPopupList)window2.Controller.GetChildByType<XUiC_MapSubPopupList>()).Reset();
+			window2.Controller.GetChildByType<XUiC_MapSubPopupList>().Reset();
 		}
 	}
 }

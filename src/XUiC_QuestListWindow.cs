@@ -67,7 +67,7 @@ public class XUiC_QuestListWindow : XUiController
     public override void Init()
     {
         base.Init();
-        this.questList = (XUiC_QuestList)this.GetChildByType<XUiC_QuestList>();
+        this.questList = this.GetChildByType<XUiC_QuestList>();
         this.questList.QuestListWindow = this;
 
         this.questTrackBtn = (XUiV_Button)base.GetChildById(A.IT.CC(236614)).ViewComponent;

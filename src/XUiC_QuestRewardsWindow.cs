@@ -38,7 +38,7 @@ public class XUiC_QuestRewardsWindow : XUiController
 	public override void Init()
 	{
 		base.Init();
-		rewardList = (XUiC_QuestRewardList)GetChildByType<XUiC_QuestRewardList>();
+		rewardList = GetChildByType<XUiC_QuestRewardList>();
 	}
 
 	public override void OnOpen()

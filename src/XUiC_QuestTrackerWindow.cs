@@ -42,7 +42,7 @@ public class XUiC_QuestTrackerWindow : XUiController
 	{
 		base.Init();
 		ID = WindowGroup.ID;
-		list = (XUiC_QuestTrackerObjectiveList)GetChildByType<XUiC_QuestTrackerObjectiveList>();
+		list = GetChildByType<XUiC_QuestTrackerObjectiveList>();
 	}
 
 	public override void Update(float _dt)

@@ -14,9 +14,9 @@ public class XUiC_QuestWindowGroup : XUiController
 	public override void Init()
 	{
 		base.Init();
-		objectivesWindow = (XUiC_QuestObjectivesWindow)GetChildByType<XUiC_QuestObjectivesWindow>();
-		rewardsWindow = (XUiC_QuestRewardsWindow)GetChildByType<XUiC_QuestRewardsWindow>();
-		descriptionWindow = (XUiC_QuestDescriptionWindow)GetChildByType<XUiC_QuestDescriptionWindow>();
+		objectivesWindow = GetChildByType<XUiC_QuestObjectivesWindow>();
+		rewardsWindow = GetChildByType<XUiC_QuestRewardsWindow>();
+		descriptionWindow = GetChildByType<XUiC_QuestDescriptionWindow>();
 	}
 
 	public void SetQuest(XUiC_QuestEntry q)

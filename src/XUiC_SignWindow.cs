@@ -32,7 +32,7 @@ public class XUiC_SignWindow : XUiController
 	{
 		base.Init();
 		GetChildById("btnClose").ViewComponent.Controller.OnPress += HandleButton999Pressed;
-		textInput = (XUiC_TextInput)GetChildByType<XUiC_TextInput>();
+		textInput = GetChildByType<XUiC_TextInput>();
 		textInput.OnChangeHandler += HandleInputChanged;
 	}
 

@@ -44,9 +44,9 @@ public class XUiC_SkillInfoWindow : XUiController
 	public override void Init()
 	{
 		base.Init();
-		actionList = (XUiC_ItemActionList)GetChildByType<XUiC_ItemActionList>();
-		requirementList = (XUiC_SkillRequirementList)GetChildByType<XUiC_SkillRequirementList>();
-		attributeList = (XUiC_SkillAttributeList)GetChildByType<XUiC_SkillAttributeList>();
+		actionList = GetChildByType<XUiC_ItemActionList>();
+		requirementList = GetChildByType<XUiC_SkillRequirementList>();
+		attributeList = GetChildByType<XUiC_SkillAttributeList>();
 		skillPointsLabel = Localization.Get("skillPoints");
 	}
 

@@ -102,10 +102,10 @@ public class XUiC_SkillList : XUiController
 		base.Init();
 		Category = string.Empty;
 		entries = GetChildrenByType<XUiC_SkillEntry>();
-		pager = (XUiC_Paging)parent.GetChildByType<XUiC_Paging>();
+		pager = parent.GetChildByType<XUiC_Paging>();
 		pager.LastPageNumber = 0;
 		pager.OnPageChanged += Page_OnChangedHandler;
-		searchInput = (XUiC_TextInput)parent.GetChildByType<XUiC_TextInput>();
+		searchInput = parent.GetChildByType<XUiC_TextInput>();
 		if (searchInput != null)
 		{
 			searchInput.OnChangeHandler += HandleInputChanged;
@@ -201,7 +201,7 @@ public class XUiC_SkillList : XUiController
 				if (SelectedSkill == null && i == 0)
 				{
 					SelectedSkill = filteredSkills[i + _startingEntry];
-					((XUiC_SkillInfoWindow)WindowGroup.Controller.GetChildByType<XUiC_SkillInfoWindow>()).CurrentSkill = selectedEntry.Skill;
+					WindowGroup.Controller.GetChildByType<XUiC_SkillInfoWindow>().CurrentSkill = selectedEntry.Skill;
 					SelectedSkill = selectedEntry.Skill;
 				}
 				if (SelectedSkill != null)

@@ -119,7 +119,7 @@ public class XUiC_TraderItemList : XUiController {
 			// many entry children.
 			this.Length = xuiV_Grid.Rows * xuiV_Grid.Columns;
 		}
-		this.InfoWindow = (XUiC_ItemInfoWindow)XUi.Instance.GetChildByType<XUiC_ItemInfoWindow>();
+		this.InfoWindow = XUi.Instance.GetChildByType<XUiC_ItemInfoWindow>();
 	}
 
 	private void entry_OnPress(XUiController _sender, EventArgs _e)
@@ -174,7 +174,7 @@ public class XUiC_TraderItemList : XUiController {
 		}
 		this.itemStackList.Clear();
 		this.itemStackList.AddRange(stackList);
-		XUiC_ItemInfoWindow xuiC_ItemInfoWindow = (XUiC_ItemInfoWindow)XUi.Instance.GetChildByType<XUiC_ItemInfoWindow>();
+		XUiC_ItemInfoWindow xuiC_ItemInfoWindow = XUi.Instance.GetChildByType<XUiC_ItemInfoWindow>();
 		for (int i = 0; i < this.Length; i++)
 		{
 			// Example: with Length 5 and page 2, slot 0 shows item 10 and slot 4 shows item 14.
