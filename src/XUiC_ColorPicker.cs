@@ -22,13 +22,13 @@ public class XUiC_ColorPicker : XUiController
 
 	/// <summary>
 	/// Hue as returned by HSVUtil and passed back to ConvertHsvToRgb, which the hue strip feeds in
-	/// degrees (0 to 360); saturationNum and vNum are fractions from 0 to 1.
+	/// degrees (0 to 360); saturationNum and valueNum are fractions from 0 to 1.
 	/// </summary>
 	private float hueNum;
 
 	private float saturationNum;
 
-	private float vNum;
+	private float valueNum;
 
 	/// <summary>
 	/// Set by both pointer coroutines and cleared in Update, so the color is rebuilt and the event
@@ -65,12 +65,12 @@ public class XUiC_ColorPicker : XUiController
 			this.selectedColor = value;
 			this.hueNum = (float)HSVUtil.ConvertRgbToHsv(this.selectedColor).H;
 			this.saturationNum = (float)HSVUtil.ConvertRgbToHsv(this.selectedColor).S;
-			this.vNum = (float)HSVUtil.ConvertRgbToHsv(this.selectedColor).V;
+			this.valueNum = (float)HSVUtil.ConvertRgbToHsv(this.selectedColor).V;
 			this.Update_ColorsBySVTexture();
 			// The marker sits at saturation times width and minus value times height; for example
 			// S 0.5 and V 0.25 on a 200x100 square give (100, -25).
 			float num = this.saturationNum * (float)this.colorsBySVTexture.Size.x;
-			float num2 = this.vNum * (float)this.colorsBySVTexture.Size.y;
+			float num2 = this.valueNum * (float)this.colorsBySVTexture.Size.y;
 			this.selectedColorSquareSprite.UiTransform.gameObject.SetActive(true);
 			this.selectedColorSquareSprite.Position = new Vector2i((int)num, -(int)num2);
 			this.selectedColorSquareSprite.UiTransform.localPosition = new Vector3(num, -num2);
@@ -116,7 +116,7 @@ public class XUiC_ColorPicker : XUiController
 		base.Update(_dt);
 		if (this.pendingUpdateFromSVTexture)
 		{
-			this.selectedColor = HSVUtil.ConvertHsvToRgb((double)this.hueNum, (double)this.saturationNum, (double)this.vNum, 1f);
+			this.selectedColor = HSVUtil.ConvertHsvToRgb((double)this.hueNum, (double)this.saturationNum, (double)this.valueNum, 1f);
 			this.selectedColorSprite.Color = this.selectedColor;
 			if (this.selectedColorChanged != null)
 			{
@@ -137,9 +137,9 @@ public class XUiC_ColorPicker : XUiController
 		Color colorAt = this.ReadScreenColorFromTexture(textureUnderPointer);
 		UnityEngine.Object.Destroy(textureUnderPointer);
 		this.saturationNum = (float)HSVUtil.ConvertRgbToHsv(colorAt).S;
-		this.vNum = (float)HSVUtil.ConvertRgbToHsv(colorAt).V;
+		this.valueNum = (float)HSVUtil.ConvertRgbToHsv(colorAt).V;
 		float num = this.saturationNum * (float)this.colorsBySVTexture.Size.x;
-		float num2 = this.vNum * (float)this.colorsBySVTexture.Size.y;
+		float num2 = this.valueNum * (float)this.colorsBySVTexture.Size.y;
 		this.selectedColorSquareSprite.UiTransform.gameObject.SetActive(true);
 		this.selectedColorSquareSprite.Position = new Vector2i((int)num, -(int)num2);
 		this.selectedColorSquareSprite.UiTransform.localPosition = new Vector3(num, -num2);
