@@ -88,7 +88,7 @@ public class XUiC_MapArea : XUiController
 		uIPanel.sortingOrder = 1;
 		this.uiTransformEntriesHolder = base.GetChildById("entries").ViewComponent.UiTransform;
 		XUiController childById2 = base.GetChildById("clicklayer");
-		childById2.OnDrag += this.OnMapViewByPlayerDrug;
+		childById2.OnDrag += this.OnMapViewByPlayerDrag;
 		childById2.OnScroll += this.OnMapViewByPlayerScrolled;
 		childById2.OnPress += this.OnMapClickedWithLeftButton;
 		childById2.OnRightPress += this.OnMapClickedWithRightButton;
@@ -119,7 +119,7 @@ public class XUiC_MapArea : XUiController
 	public override void OnOpen()
 	{
 		base.OnOpen();
-		this.wandActivateWindow();
+		this.hideMapPopups();
 		if (this.isInitialized)
 		{
 			return;
@@ -203,8 +203,8 @@ public class XUiC_MapArea : XUiController
 		{
 			string format = "{0} {1}";
 			Vector3 vector2 = this.player.position - this.player.markerPosition.ToVector3();
-			float num = vector2.magnitude / 1000f;
-			text = string.Format(format, num.ToString("0.00"), this.distanceFormat);
+			float distanceKm = vector2.magnitude / 1000f;
+			text = string.Format(format, distanceKm.ToString("0.00"), this.distanceFormat);
 		}
 		this.lblDistance.Text = text;
 		this.zoomFactor = Mathf.Lerp(this.zoomFactor, this.zoom, 5f * Time.deltaTime);
@@ -240,14 +240,14 @@ public class XUiC_MapArea : XUiController
 	private void fowForceColorToChunks()
 	{
 		Array.Clear(this.pixelsFow, 0, this.pixelsFow.Length);
-		int num = (int)this.worldPosCenter.x - 1040;
-		int num2 = (int)this.worldPosCenter.y - 1040;
+		int originX = (int)this.worldPosCenter.x - 1040;
+		int originZ = (int)this.worldPosCenter.y - 1040;
 		for (int i = 0; i < 2080; i += 16)
 		{
 			for (int j = 0; j < 2080; j += 16)
 			{
-				int chunkXZ = World.toChunkXZ(num + i);
-				int chunkXZ2 = World.toChunkXZ(num2 + j);
+				int chunkXZ = World.toChunkXZ(originX + i);
+				int chunkXZ2 = World.toChunkXZ(originZ + j);
 				if (this.player.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkXZ, chunkXZ2)))
 				{
 					if (!this.typeTextureAvail)
@@ -256,21 +256,21 @@ public class XUiC_MapArea : XUiController
 						{
 							for (int l = 0; l < 16; l++)
 							{
-								int num3 = i + k + (j + l) * 2080;
-								this.pixelsFow[num3] = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, 190);
+								int pixelIndex = i + k + (j + l) * 2080;
+								this.pixelsFow[pixelIndex] = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, 190);
 							}
 						}
 					}
 					else
 					{
-						int num4 = 0;
-						num4 |= (this.player.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkXZ + 1, chunkXZ2)) ? 1 : 0);
-						num4 |= (this.player.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkXZ, chunkXZ2 + 1)) ? 2 : 0);
-						if (num4 == 3)
+						int borderState = 0;
+						borderState |= (this.player.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkXZ + 1, chunkXZ2)) ? 1 : 0);
+						borderState |= (this.player.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkXZ, chunkXZ2 + 1)) ? 2 : 0);
+						if (borderState == 3)
 						{
-							num4 = ((!this.player.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkXZ + 1, chunkXZ2 + 1))) ? num4 : 4);
+							borderState = ((!this.player.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkXZ + 1, chunkXZ2 + 1))) ? borderState : 4);
 						}
-						Color32[] array = this._borderStatePixels[num4];
+						Color32[] array = this._borderStatePixels[borderState];
 						for (int m = 0; m < this.fowSize; m++)
 						{
 							if (i + m >= 2080)
@@ -300,27 +300,27 @@ public class XUiC_MapArea : XUiController
 	}
 	private void fowClearSurroundingFields()
 	{
-		int num = (int)this.worldPosCenter.x - 1040;
-		int num2 = (int)this.worldPosCenter.y - 1040;
-		bool flag = false;
+		int originX = (int)this.worldPosCenter.x - 1040;
+		int originZ = (int)this.worldPosCenter.y - 1040;
+		bool anyChunkDrawn = false;
 		for (int i = 0; i < 2080; i += 16)
 		{
 			for (int j = 0; j < 2080; j += 16)
 			{
-				int chunkXZ = World.toChunkXZ(num + i);
-				int chunkXZ2 = World.toChunkXZ(num2 + j);
+				int chunkXZ = World.toChunkXZ(originX + i);
+				int chunkXZ2 = World.toChunkXZ(originZ + j);
 				if (this.player.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkXZ, chunkXZ2)))
 				{
-					long item = WorldChunkCache.MakeChunkKey(chunkXZ, chunkXZ2);
-					if (!this.activeChunks.Contains(item))
+					long chunkKey = WorldChunkCache.MakeChunkKey(chunkXZ, chunkXZ2);
+					if (!this.activeChunks.Contains(chunkKey))
 					{
-						this.drawChunkColorsToTexture(i, j, item);
-						flag = true;
+						this.drawChunkColorsToTexture(i, j, chunkKey);
+						anyChunkDrawn = true;
 					}
 				}
 			}
 		}
-		if (flag)
+		if (anyChunkDrawn)
 		{
 			if (this.typeTexture != null && this.pixelsType != null)
 			{
@@ -342,58 +342,58 @@ public class XUiC_MapArea : XUiController
 		}
 		for (int i = 0; i < mapColors.Length; i++)
 		{
-			int num = posX + i % 16 + (posY + i / 16) * 2080;
-			this.pixelsType[num] = Utils.FromColor5To32(mapColors[i]);
+			int pixelIndex = posX + i % 16 + (posY + i / 16) * 2080;
+			this.pixelsType[pixelIndex] = Utils.FromColor5To32(mapColors[i]);
 		}
 		this.activeChunks.Add(chunkKey);
 	}
 	private void updateMapShader()
 	{
-		Vector3 ps;
-		float num = (2080f - 336f * this.zoomFactor) / 2f;
-		float num2 = 336f * this.zoomFactor / 2080f;
-		Vector3 ps2 = new Vector3(num2, num2, 0f);
-		float x = (num + (this.prevMapPos.x - this.worldPosCenter.x)) / 2080f;
-		float y = (num + (this.prevMapPos.y - this.worldPosCenter.y)) / 2080f;
+		Vector3 bgPosition;
+		float offset = (2080f - 336f * this.zoomFactor) / 2f;
+		float visibleFraction = 336f * this.zoomFactor / 2080f;
+		Vector3 viewScale = new Vector3(visibleFraction, visibleFraction, 0f);
+		float x = (offset + (this.prevMapPos.x - this.worldPosCenter.x)) / 2080f;
+		float y = (offset + (this.prevMapPos.y - this.worldPosCenter.y)) / 2080f;
 		Vector3 vector = new Vector3(x, y, 0f);
-		Shader.SetGlobalVector("_fowPlayerPosition", new Vector4(vector.x, vector.y, ps2.x, ps2.y));
-		x = (num + this.prevMapPos.x) / 2080f;
-		y = (num + this.prevMapPos.y) / 2080f;
-		ps = new Vector3(x, y, 0f);
-		Shader.SetGlobalVector("_fowBgPos", new Vector4(ps.x, ps.y, ps2.x, ps2.y));
+		Shader.SetGlobalVector("_fowPlayerPosition", new Vector4(vector.x, vector.y, viewScale.x, viewScale.y));
+		x = (offset + this.prevMapPos.x) / 2080f;
+		y = (offset + this.prevMapPos.y) / 2080f;
+		bgPosition = new Vector3(x, y, 0f);
+		Shader.SetGlobalVector("_fowBgPos", new Vector4(bgPosition.x, bgPosition.y, viewScale.x, viewScale.y));
 	}
-	private void OnMapViewByPlayerDrug(XUiController _sender, OnDragEventArgs _args)
+	private void OnMapViewByPlayerDrag(XUiController _sender, OnDragEventArgs _args)
 	{
 		Vector2 mousePositionDelta = _args.MousePositionDelta;
 		float pixelRatioFactor = XUi.GetPixelRatioFactor();
 		this.prevMapPos -= mousePositionDelta * pixelRatioFactor * 0.47191012f * this.zoomFactor;
 		this.prevMapPos = GameManager.Instance.World.ClampToValidWorldPosForMap(this.prevMapPos);
-		bool flag = false;
+		bool centerMoved = false;
 		while (this.worldPosCenter.x - this.prevMapPos.x >= 16f)
 		{
 			this.worldPosCenter.x -= 16f;
-			flag = true;
+			centerMoved = true;
 		}
 		while (this.worldPosCenter.x - this.prevMapPos.x <= -16f)
 		{
 			this.worldPosCenter.x += 16f;
-			flag = true;
+			centerMoved = true;
 		}
 		while (this.worldPosCenter.y - this.prevMapPos.y >= 16f)
 		{
 			this.worldPosCenter.y -= 16f;
-			flag = true;
+			centerMoved = true;
 		}
 		while (this.worldPosCenter.y - this.prevMapPos.y <= -16f)
 		{
 			this.worldPosCenter.y += 16f;
-			flag = true;
+			centerMoved = true;
 		}
-		if (flag)
+		if (centerMoved)
 		{
 			this.updateFog();
 		}
-		this.wandActivateWindow();
+		this.hideMapPopups();
 	}
 	private void OnMapViewByPlayerScrolled(XUiController _sender, OnScrollEventArgs _args)
 	{
@@ -406,7 +406,7 @@ public class XUiC_MapArea : XUiController
 		{
 			Audio.Manager.PlayInsidePlayerHead("twitch_vote_card_28");
 		}
-		this.wandActivateWindow();
+		this.hideMapPopups();
 	}
 	private void createOrUpdateMapObject(EnumMapObjectType type, long key, string _name, Vector3 _objectPosition, Vector3 _size, UnityEngine.Transform _prefabSprite)
 	{
@@ -444,28 +444,28 @@ public class XUiC_MapArea : XUiController
 	}
 	private void createOrUpdateMapObject(List<MapObject> mapObjectEntityList, bool _hasLookAt = false)
 	{
-		bool flag = false;
+		bool cursorOverObject = false;
 		for (int i = 0; i < mapObjectEntityList.Count; i++)
 		{
 			MapObject mapObject = mapObjectEntityList[i];
-			long num = (long)((int)mapObject.type) << 32 | (long)mapObject.key;
+			long objectKey = (long)((int)mapObject.type) << 32 | mapObject.key;
 			if (mapObject.IsMapIconEnabled())
 			{
 				UnityEngine.GameObject gameObject = null;
 				UISprite uISprite = null;
-				if (!this.mapObjectSprites.ContainsKey(num))
+				if (!this.mapObjectSprites.ContainsKey(objectKey))
 				{
 					gameObject = NGUITools.AddChild(this.uiTransformEntriesHolder.gameObject, this.prefabSpriteMapIcon);
 					uISprite = gameObject.transform.Find("Sprite").GetComponent<UISprite>();
 					uISprite.spriteName = mapObject.GetMapIcon();
 					uISprite.depth = mapObject.GetLayerForMapIcon();
 					uISprite.gameObject.GetComponent<TweenAlpha>().enabled = mapObject.IsMapIconBlinking();
-					this.mapObjects[num] = mapObject;
-					this.mapObjectSprites[num] = gameObject;
+					this.mapObjects[objectKey] = mapObject;
+					this.mapObjectSprites[objectKey] = gameObject;
 				}
 				else
 				{
-					gameObject = this.mapObjectSprites[num];
+					gameObject = this.mapObjectSprites[objectKey];
 				}
 				string text = (!mapObject.IsShowName()) ? null : mapObject.GetName();
 				if (text != null)
@@ -511,13 +511,13 @@ public class XUiC_MapArea : XUiController
 								}
 							}
 						}
-						flag = true;
+						cursorOverObject = true;
 					}
 				}
-				bool flag2 = this.mapObjectsLookedAt.Add(num);
+				bool flag2 = this.mapObjectsLookedAt.Add(objectKey);
 			}
 		}
-		if (_hasLookAt && !flag && this.isCursorSet)
+		if (_hasLookAt && !cursorOverObject && this.isCursorSet)
 		{
 			this.isCursorSet = false;
 			Cursor.SetCursor(this.cursorMapNormal, Vector2.zero, CursorMode.Auto);
@@ -577,11 +577,11 @@ public class XUiC_MapArea : XUiController
 	}
 	private void OnMapClickedWithLeftButton(XUiController _sender, OnPressEventArgs _args)
 	{
-		this.wandActivateWindow();
+		this.hideMapPopups();
 	}
 	private void OnMapClickedWithRightButton(XUiController _sender, EventArgs e)
 	{
-		this.wandActivateWindow();
+		this.hideMapPopups();
 		if (Input.GetKey(KeyCode.LeftControl))
 		{
 			if (GameStats.GetBool(EnumGameStats.IsTeleportEnabled) || GamePrefs.GetBool(EnumGamePrefs.DebugMenuEnabled))
@@ -607,17 +607,17 @@ public class XUiC_MapArea : XUiController
 			return;
 		}
 		this.PositionMapAt(this.player.SpawnPoints[0].ToVector3());
-		this.wandActivateWindow();
+		this.hideMapPopups();
 	}
 	private void btnSetWaypoint_OnPress(XUiController _sender, EventArgs e)
 	{
 		this.PositionMapAt(this.player.GetPosition());
-		this.wandActivateWindow();
+		this.hideMapPopups();
 	}
 	public void OnSetWaypoint()
 	{
 		this.player.markerPosition = World.worldToBlockPos(this.ScreenPosToWorldPos(this.screenPositionWhenClickedRightButton));
-		this.wandActivateWindow();
+		this.hideMapPopups();
 	}
 	public void OnWaypointEntryChosen(string _iconName)
 	{
@@ -631,7 +631,7 @@ public class XUiC_MapArea : XUiController
 		waypoint.name = _name;
 		EntityPlayer localPlayer = GameManager.Instance.World.GetLocalPlayer();
 		localPlayer.Waypoints.List.Add(waypoint);
-		this.wandActivateWindow();
+		this.hideMapPopups();
 		XUiC_MapWaypointList childByType = this.Parent.GetChildByType<XUiC_MapWaypointList>();
 		childByType.UpdateWaypointsList(null);
 		MapObjectWaypoint item = new MapObjectWaypoint(localPlayer.Waypoints.List.Count, waypoint);
@@ -656,7 +656,7 @@ public class XUiC_MapArea : XUiController
 		XUiC_MapWaypointList childByType = this.Parent.GetChildByType<XUiC_MapWaypointList>();
 		childByType.SelectWaypoint(_waypoint);
 	}
-	private void wandActivateWindow()
+	private void hideMapPopups()
 	{
 		XUi.Instance.GetWindow("mapContextMenu").IsVisible = false;
 		XUi.Instance.GetWindow("mapSetMarkerContextMenu").IsVisible = false;
@@ -665,9 +665,9 @@ public class XUiC_MapArea : XUiController
 	}
 	public void PositionMapAt(Vector3 _worldPos)
 	{
-		int num = (int)_worldPos.x;
-		int num2 = (int)_worldPos.z;
-		this.worldPosCenter = new Vector2((float)(World.toChunkXZ(num - 1040) * 16 + 1040), (float)(World.toChunkXZ(num2 - 1040) * 16 + 1040));
+		int x = (int)_worldPos.x;
+		int z = (int)_worldPos.z;
+		this.worldPosCenter = new Vector2((float)(World.toChunkXZ(x - 1040) * 16 + 1040), (float)(World.toChunkXZ(z - 1040) * 16 + 1040));
 		this.prevMapPos = this.worldPosCenter;
 		this.prevMapPos = GameManager.Instance.World.ClampToValidWorldPosForMap(this.prevMapPos);
 		this.updateFog();
