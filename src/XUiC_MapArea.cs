@@ -221,7 +221,7 @@ public class XUiC_MapArea : XUiController
 		this.windowIsOpen = true;
 		this.sprBg.Material.SetTexture("_fowBorderStates", this.typeTexture);
 		this.sprBg.Material.SetTexture("_fowTexture", this.fowTexture);
-		this.sprBg.Size = new Vector2i(712, 712);
+		this.sprBg.Size = new Vector2i(MapViewSize, MapViewSize);
 	}
 	private void updateFog()
 	{
@@ -242,9 +242,9 @@ public class XUiC_MapArea : XUiController
 		Array.Clear(this.pixelsFow, 0, this.pixelsFow.Length);
 		int originX = (int)this.worldPosCenter.x - 1040;
 		int originZ = (int)this.worldPosCenter.y - 1040;
-		for (int i = 0; i < 2080; i += 16)
+		for (int i = 0; i < TextureSize; i += 16)
 		{
-			for (int j = 0; j < 2080; j += 16)
+			for (int j = 0; j < TextureSize; j += 16)
 			{
 				int chunkXZ = World.toChunkXZ(originX + i);
 				int chunkXZ2 = World.toChunkXZ(originZ + j);
@@ -256,7 +256,7 @@ public class XUiC_MapArea : XUiController
 						{
 							for (int l = 0; l < 16; l++)
 							{
-								int pixelIndex = i + k + (j + l) * 2080;
+								int pixelIndex = i + k + (j + l) * TextureSize;
 								this.pixelsFow[pixelIndex] = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, 190);
 							}
 						}
@@ -273,21 +273,21 @@ public class XUiC_MapArea : XUiController
 						Color32[] array = this._borderStatePixels[borderState];
 						for (int m = 0; m < this.fowSize; m++)
 						{
-							if (i + m >= 2080)
+							if (i + m >= TextureSize)
 							{
 								break;
 							}
 							for (int n = 0; n < this.fowSize; n++)
 							{
-								if (j + n >= 2080)
+								if (j + n >= TextureSize)
 								{
 									break;
 								}
-								float a = (float)this.pixelsFow[i + m + (j + n) * 2080].a;
+								float a = (float)this.pixelsFow[i + m + (j + n) * TextureSize].a;
 								float r = (float)array[m + n * this.fowSize].r;
 								byte b = (byte)((!(a > r)) ? r : a);
 								b = ((b < 190) ? b : (byte)190);
-								this.pixelsFow[i + m + (j + n) * 2080].a = b;
+								this.pixelsFow[i + m + (j + n) * TextureSize].a = b;
 							}
 						}
 					}
@@ -303,9 +303,9 @@ public class XUiC_MapArea : XUiController
 		int originX = (int)this.worldPosCenter.x - 1040;
 		int originZ = (int)this.worldPosCenter.y - 1040;
 		bool anyChunkDrawn = false;
-		for (int i = 0; i < 2080; i += 16)
+		for (int i = 0; i < TextureSize; i += 16)
 		{
-			for (int j = 0; j < 2080; j += 16)
+			for (int j = 0; j < TextureSize; j += 16)
 			{
 				int chunkXZ = World.toChunkXZ(originX + i);
 				int chunkXZ2 = World.toChunkXZ(originZ + j);
@@ -342,7 +342,7 @@ public class XUiC_MapArea : XUiController
 		}
 		for (int i = 0; i < mapColors.Length; i++)
 		{
-			int pixelIndex = posX + i % 16 + (posY + i / 16) * 2080;
+			int pixelIndex = posX + i % 16 + (posY + i / 16) * TextureSize;
 			this.pixelsType[pixelIndex] = Utils.FromColor5To32(mapColors[i]);
 		}
 		this.activeChunks.Add(chunkKey);
@@ -366,7 +366,7 @@ public class XUiC_MapArea : XUiController
 	{
 		Vector2 mousePositionDelta = _args.MousePositionDelta;
 		float pixelRatioFactor = XUi.GetPixelRatioFactor();
-		this.prevMapPos -= mousePositionDelta * pixelRatioFactor * 0.47191012f * this.zoomFactor;
+		this.prevMapPos -= mousePositionDelta * pixelRatioFactor * DragFactor * this.zoomFactor;
 		this.prevMapPos = GameManager.Instance.World.ClampToValidWorldPosForMap(this.prevMapPos);
 		bool centerMoved = false;
 		while (this.worldPosCenter.x - this.prevMapPos.x >= 16f)
@@ -553,7 +553,7 @@ public class XUiC_MapArea : XUiController
 	}
 	private Vector3 WorldPosToScreenPos(Vector3 _worldPos)
 	{
-		return new Vector3((_worldPos.x - this.prevMapPos.x) * 2.1190476f / this.zoomFactor + (float)this.mapPosition.x, (_worldPos.z - this.prevMapPos.y) * 2.1190476f / this.zoomFactor - (float)this.mapPosition.y, 0f);
+		return new Vector3((_worldPos.x - this.prevMapPos.x) * WorldToScreenFactor / this.zoomFactor + (float)this.mapPosition.x, (_worldPos.z - this.prevMapPos.y) * WorldToScreenFactor / this.zoomFactor - (float)this.mapPosition.y, 0f);
 	}
 	private Vector3 ScreenRawPosToScreenPos(Vector3 _screenPos)
 	{
@@ -566,7 +566,7 @@ public class XUiC_MapArea : XUiController
 	private Vector3 ScreenPosToWorldPos(Vector3 _screenPos)
 	{
 		Vector3 vector = this.ScreenRawPosToScreenPos(_screenPos);
-		return new Vector3((vector.x - (float)this.mapPosition.x) / 2.1190476f * this.zoomFactor + this.prevMapPos.x, 0f, -(vector.y - (float)this.mapPosition.y) / 2.1190476f * this.zoomFactor + this.prevMapPos.y);
+		return new Vector3((vector.x - (float)this.mapPosition.x) / WorldToScreenFactor * this.zoomFactor + this.prevMapPos.x, 0f, -(vector.y - (float)this.mapPosition.y) / WorldToScreenFactor * this.zoomFactor + this.prevMapPos.y);
 	}
 	private void setPlayerPos(Vector3 _screenPos)
 	{
