@@ -79,10 +79,8 @@ public class XUiC_MapArea : XUiController
 		{
 			this.pixelsFow = new Color32[4326400];
 		}
-		XUiController childById = base.GetChildById("mapview");
-		this.sprBg = (XUiV_Texture)childById.ViewComponent;
-		UnityEngine.Transform uiTransform = base.GetChildById("entries").ViewComponent.UiTransform;
-		UIPanel uIPanel = uiTransform.gameObject.AddComponent<UIPanel>();
+		this.sprBg = (XUiV_Texture)base.GetChildById("mapview").ViewComponent;
+		UIPanel uIPanel = base.GetChildById("entries").ViewComponent.UiTransform.gameObject.AddComponent<UIPanel>();
 		uIPanel.clipping = UIDrawCall.Clipping.SoftClip;
 		uIPanel.baseClipRegion = new Vector4(356f, -356f, 712f, 712f);
 		uIPanel.sortingOrder = 1;
@@ -103,15 +101,12 @@ public class XUiC_MapArea : XUiController
 		this.texBorderState[4] = Resources.Load("Textures/UI/fow_1100", typeof(Texture2D)) as Texture2D;
 		this.cursorMapPOI = (Resources.Load("Textures/UI/wand_incursor", typeof(Texture2D)) as Texture2D);
 		this.cursorMapNormal = (Resources.Load("Textures/UI/defaultcursor", typeof(Texture2D)) as Texture2D);
-		XUiController childById3 = base.GetChildById("btnSetWaypoint");
-		childById3.OnPress += this.btnSetWaypoint_OnPress;
+		base.GetChildById("btnSetWaypoint").OnPress += this.btnSetWaypoint_OnPress;
 		this.lblLatLongPlayer = (XUiV_Label)base.GetChildById("playerlatlong").ViewComponent;
 		this.lblLatLongCursor = (XUiV_Label)base.GetChildById("cursorlatlong").ViewComponent;
-		XUiController childById4 = base.GetChildById("btnShowSpawn");
-		childById4.OnPress += this.btnShowSpawn_OnPress;
+		base.GetChildById("btnShowSpawn").OnPress += this.btnShowSpawn_OnPress;
 		this.lblLatLongSpawn = (XUiV_Label)base.GetChildById("spawnlatlong").ViewComponent;
-		XUiController childById5 = base.GetChildById("wpQuestTrack");
-		childById5.OnPress += this.wpTrackForQuest_OnPress;
+		base.GetChildById("wpQuestTrack").OnPress += this.wpTrackForQuest_OnPress;
 		this.lblDistance = (XUiV_Label)base.GetChildById("distance").ViewComponent;
 		this.createMapArea();
 		this.distanceFormat = Localization.Get("xuiPartymapMarkerDistanceFmt", string.Empty);
@@ -632,8 +627,7 @@ public class XUiC_MapArea : XUiController
 		EntityPlayer localPlayer = GameManager.Instance.World.GetLocalPlayer();
 		localPlayer.Waypoints.List.Add(waypoint);
 		this.hideMapPopups();
-		XUiC_MapWaypointList childByType = this.Parent.GetChildByType<XUiC_MapWaypointList>();
-		childByType.UpdateWaypointsList(null);
+		this.Parent.GetChildByType<XUiC_MapWaypointList>().UpdateWaypointsList(null);
 		MapObjectWaypoint item = new MapObjectWaypoint(localPlayer.Waypoints.List.Count, waypoint);
 		GameManager.Instance.World.objectsOnMap.Add(item);
 		this.showWaypointWindow(item.waypoint);
@@ -653,8 +647,7 @@ public class XUiC_MapArea : XUiController
 	}
 	private void showWaypointWindow(Waypoint _waypoint)
 	{
-		XUiC_MapWaypointList childByType = this.Parent.GetChildByType<XUiC_MapWaypointList>();
-		childByType.SelectWaypoint(_waypoint);
+		this.Parent.GetChildByType<XUiC_MapWaypointList>().SelectWaypoint(_waypoint);
 	}
 	private void hideMapPopups()
 	{
