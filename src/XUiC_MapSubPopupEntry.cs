@@ -40,8 +40,7 @@ public class XUiC_MapSubPopupEntry : XUiController
 			XUiView viewComponent = Parent.Children[i].ViewComponent;
 			if (viewComponent.ID.ToLower() == "waypointicon")
 			{
-				XUiV_Sprite xUiV_Sprite = (XUiV_Sprite)viewComponent;
-				xUiV_Sprite.SpriteName = _s;
+				((XUiV_Sprite)viewComponent).SpriteName = _s;
 			}
 		}
 	}
@@ -80,9 +79,7 @@ public class XUiC_MapSubPopupEntry : XUiController
 		XUiV_Sprite xUiV_Sprite = (XUiV_Sprite)viewComponent;
 		if (xUiV_Sprite != null)
 		{
-			XUiV_Sprite xUiV_Sprite2 = xUiV_Sprite;
-			Color32 color = (_bSelected ? new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue) : new Color32(64, 64, 64, byte.MaxValue));
-			xUiV_Sprite2.Color = color;
+			xUiV_Sprite.Color = (_bSelected ? new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue) : new Color32(64, 64, 64, byte.MaxValue));
 			xUiV_Sprite.SpriteName = (_bSelected ? "ui_game_symbol_marker" : "menu_empty3px");
 		}
 	}
