@@ -31,7 +31,7 @@ public class XUiC_SignWindow : XUiController
 	public override void Init()
 	{
 		base.Init();
-		GetChildById("btnClose").ViewComponent.Controller.OnPress += HandleButton999Pressed;
+		GetChildById("btnClose").ViewComponent.Controller.OnPress += HandleCloseButtonPressed;
 		textInput = GetChildByType<XUiC_TextInput>();
 		textInput.OnChangeHandler += HandleInputChanged;
 	}
@@ -41,7 +41,7 @@ public class XUiC_SignWindow : XUiController
 		SignText = _text;
 	}
 
-	private void HandleButton999Pressed(XUiController _sender, OnPressEventArgs _e)
+	private void HandleCloseButtonPressed(XUiController _sender, OnPressEventArgs _e)
 	{
 		GameManager.Instance.windowManager.Close(base.WindowGroup.ID);
 	}
