@@ -66,7 +66,7 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
 	private XUiController btnGeneratePreview;
 	private int mapSize = 1;
 	private Vector2i captureCellDelta = Vector2i.zero;
-	private float pathHeightOffset = 0.1f;
+	private float previewScale = 0.1f;
 	public Dictionary<string, int> BiomeCounts = new Dictionary<string, int>();
 	private int totalBiomesCount;
 	private int m_iSeed;
@@ -113,12 +113,12 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
 
 		if (this.RenderTextureSystem.ParentGO == null)
 		{
-		  this.RenderTextureSystem.Create("RenderTextureSystem", previewGameObject, new Vector3(0, -32f, 10000f * pathHeightOffset), new Vector3(0, 0, 3), this.previewTexture.Size, false, 1f);
+		  this.RenderTextureSystem.Create("RenderTextureSystem", previewGameObject, new Vector3(0, -32f, 10000f * previewScale), new Vector3(0, 0, 3), this.previewTexture.Size, false, 1f);
 			this.previewGameObject.transform.localEulerAngles = new Vector3(-90, 0, 0);
 		}
 		else
 		{
-		  this.RenderTextureSystem.SetTarget(previewGameObject, new Vector3(0, -32f, 20000f * pathHeightOffset), true, 1f);
+		  this.RenderTextureSystem.SetTarget(previewGameObject, new Vector3(0, -32f, 20000f * previewScale), true, 1f);
 		}
 
 		this.RenderTextureSystem.SetEnabled(false);
@@ -222,9 +222,9 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
 		
 		mapCamera.farClipPlane = 20000f;
 
-		GLPathRenderer.m = m_GLMaterial;
-		GLCaveRenderer.m = m_GLMaterial;
-		GLLotRenderer.m = m_GLMaterial;
+		GLPathRenderer.material = m_GLMaterial;
+		GLCaveRenderer.material = m_GLMaterial;
+		GLLotRenderer.material = m_GLMaterial;
 
 		CreateCombinedMesh ();
 	  CreatePathNetwork();
@@ -237,14 +237,14 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
   {
     if(previewGameObject != null)
     {
-      RWGSurfaceCreator surfaceCreater = previewGameObject.GetComponent<RWGSurfaceCreator> ();
-      if (surfaceCreater == null)
+      RWGSurfaceCreator surfaceCreator = previewGameObject.GetComponent<RWGSurfaceCreator> ();
+      if (surfaceCreator == null)
       {
-        surfaceCreater = previewGameObject.AddComponent<RWGSurfaceCreator> ();
+        surfaceCreator = previewGameObject.AddComponent<RWGSurfaceCreator> ();
       }
-      if (surfaceCreater != null)
+      if (surfaceCreator != null)
       {
-        surfaceCreater.CreateGrid (mapSize);
+        surfaceCreator.CreateGrid (mapSize);
       }
     }
     
@@ -294,7 +294,7 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
 
 	  glRenderer.PathList = new List<RWG2.PathGenerators.CaveAbstract>();
 	  
-	  glRenderer.Scale = pathHeightOffset;
+	  glRenderer.Scale = previewScale;
 	  glRenderer.worldTransform = this.previewGameObject.transform;
 
 	  for (int x = -mapSize; x <= mapSize; x++)
@@ -321,7 +321,7 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
 
 	  glRenderer.PathList = new List<RWG2.PathGenerators.PathAbstract>();
 	  
-	  glRenderer.Scale = pathHeightOffset;
+	  glRenderer.Scale = previewScale;
 	  glRenderer.worldTransform = this.previewGameObject.transform;
 
 	  for (int x = -mapSize; x <= mapSize; x++)
@@ -348,12 +348,12 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
 
 		glRenderer.Lots = new List<HubCell.Lot>();
 
-		glRenderer.Scale = pathHeightOffset;
+		glRenderer.Scale = previewScale;
 		glRenderer.worldTransform = this.previewGameObject.transform;
 
-		int children = previewGameObject.transform.childCount;
+		int childCount = previewGameObject.transform.childCount;
 
-		for (int c = 0; c < children; ++c)
+		for (int c = 0; c < childCount; ++c)
 		{
 			UnityEngine.Object.DestroyImmediate(previewGameObject.transform.GetChild(0).gameObject);
 		}
@@ -371,10 +371,10 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
 		{
 			GameObject go = new GameObject(glRenderer.Lots[i].PrefabName);
 			go.transform.parent = (previewGameObject.transform);
-			go.transform.localScale = new Vector3(pathHeightOffset * 5f, pathHeightOffset * 5f, pathHeightOffset * 5f);
+			go.transform.localScale = new Vector3(previewScale * 5f, previewScale * 5f, previewScale * 5f);
 			go.transform.localRotation = Quaternion.Euler(90f, 0, 0);
-			float height = (glRenderer.Lots[i].Height - RWGRules.Instance.CurrentTerrainGenerator.BaseHeight) * pathHeightOffset;
-			go.transform.localPosition = new Vector3(glRenderer.Lots[i].Area.center.x * pathHeightOffset, height + 0.25f, glRenderer.Lots[i].Area.center.y * pathHeightOffset);
+			float height = (glRenderer.Lots[i].Height - RWGRules.Instance.CurrentTerrainGenerator.BaseHeight) * previewScale;
+			go.transform.localPosition = new Vector3(glRenderer.Lots[i].Area.center.x * previewScale, height + 0.25f, glRenderer.Lots[i].Area.center.y * previewScale);
 			if (glRenderer.Lots[i].Area.width == 0 || glRenderer.Lots[i].Area.height == 0)
 			{
 				Debug.Log("Lot size is 0");
@@ -406,7 +406,7 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
 			return;
 		}
 
-		glRenderer.Scale = pathHeightOffset;
+		glRenderer.Scale = previewScale;
 		glRenderer.worldTransform = this.previewGameObject.transform;
 		glRenderer.PathNodes = new List<HubCell.HubPathNode>();
 
@@ -475,7 +475,7 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
 			
 	public class GLCaveRenderer : MonoBehaviour
 	{
-		public static Material m;
+		public static Material material;
 		public List<CaveAbstract> PathList;
 		public Color PathColor;
 		public float Scale;
@@ -491,7 +491,7 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
 			{
 				GL.Begin (GL.LINES);
 		
-				m.SetPass (0);
+				material.SetPass (0);
 				GL.Color (Color.magenta);
 				for (int j = 0; j < PathList[i].Points.Count - 1; j++)
 				{
@@ -509,7 +509,7 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
 
 	public class GLPathRenderer : MonoBehaviour
 	{
-		public static Material m;
+		public static Material material;
 		public List<PathAbstract> PathList;
 		public Color PathColor;
 		public float Scale;
@@ -528,7 +528,7 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
 			{
 				GL.Begin (GL.LINES);
 		
-				m.SetPass (0);
+				material.SetPass (0);
 				GL.Color (PathList[i] is PathFoot ? Color.yellow : Color.white);
 				for (int j = 0; j < PathList[i].Points.Count - 1; j++)
 				{
@@ -547,7 +547,7 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
 
 	public class GLLotRenderer : MonoBehaviour
 	{
-		public static Material m;
+		public static Material material;
 		public List<HubCell.Lot> Lots;
 		public Color PathColor;
 		public float Scale;
@@ -566,7 +566,7 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
 				GL.Begin (GL.LINES);
 			
 				
-				m.SetPass (0);
+				material.SetPass (0);
 
 				Color lineColor = Color.green;
 				
@@ -593,7 +593,7 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
 
 	public class GLNodeRenderer : MonoBehaviour
 	{
-		public static Material m;
+		public static Material material;
 		public List<HubCell.HubPathNode> PathNodes;
 		public Color PathColor;
 		public float Scale;
@@ -614,7 +614,7 @@ public class XUiC_WorldGenerationPreviewWindow : XUiController
 				GL.Begin (GL.LINES);
 
 
-				m.SetPass (0);
+				material.SetPass (0);
 
 				Color lineColor = Color.green;
 				switch (PathNodes[i].BlockedType)
