@@ -38,27 +38,26 @@ public class XUiC_JournalEntryListWindow : XUiController
 		this.journalEntryList = base.GetChildByType<XUiC_JournalEntryList>();
 		this.journalEntryList.JournalEntryListWindow = this;
 		// The filter field is looked up in the window group, not among this window's own children.
-		this.textInput_InpurField = (XUiC_TextInput)this.windowGroup.Controller.GetChildById("filter");
-		if (this.textInput_InpurField != null)
+		this.textInput_InputField = (XUiC_TextInput)this.windowGroup.Controller.GetChildById("filter");
+		if (this.textInput_InputField != null)
 		{
-			this.textInput_InpurField.OnChangeHandler += this.textInput_InpurField_OnChangeHandler;
-			this.textInput_InpurField.Text = string.Empty;
+			this.textInput_InputField.OnChangeHandler += this.textInput_InputField_OnChangeHandler;
+			this.textInput_InputField.Text = string.Empty;
 		}
 		XUiController childById = base.GetChildById("btnPageDown");
 		// The button with id btnPageDown moves forward through HandlePageUp, and btnPageUp moves
 		// back through HandlePageDown.
 		childById.OnPress += this.HandlePageUp;
-		XUiController childById2 = base.GetChildById("btnPageUp");
-		childById2.OnPress += this.HandlePageDown;
+		base.GetChildById("btnPageUp").OnPress += this.HandlePageDown;
 		this.label_TotalPageNumber = (XUiV_Label)base.GetChildById("totalPageNumber").ViewComponent;
 		this.maxEntry = this.journalEntryList.Length;
 	}
 
-	private void textInput_InpurField_OnChangeHandler(XUiController _sender, string text)
+	private void textInput_InputField_OnChangeHandler(XUiController _sender, string text)
 	{
 		// A new filter restarts both this window and the slot list at the first page.
 		this.Page = 0;
-		this.inpuFilterText = text;
+		this.inputFilterText = text;
 		this.journalEntryList.Page = 0;
 		this.IsDirty = true;
 	}
@@ -94,7 +93,7 @@ public class XUiC_JournalEntryListWindow : XUiController
 			return;
 		}
 		this.filteredAndOrderedEntries = (from p in this.thePlayer.PlayerJournal.List
-		where this.entryIsFiltered(p)
+		where this.entryMatchesFilter(p)
 		orderby p.TimeStamp descending
 		select p).ToList<JournalEntry>();
 		this.journalEntryList.SetJournalEntryList(this.filteredAndOrderedEntries);
@@ -133,14 +132,14 @@ public class XUiC_JournalEntryListWindow : XUiController
 		}
 	}
 
-	private bool entryIsFiltered(JournalEntry entry)
+	private bool entryMatchesFilter(JournalEntry entry)
 	{
 		// A case-sensitive prefix match. An empty filter keeps every entry, and the filter "Tr"
 		// keeps "Trader" but not "trader".
-		return this.inpuFilterText == string.Empty || entry.Title.StartsWith(this.inpuFilterText);
+		return this.inputFilterText == string.Empty || entry.Title.StartsWith(this.inputFilterText);
 	}
 
-	private string inpuFilterText = string.Empty;
+	private string inputFilterText = string.Empty;
 
 	private EntityPlayerLocal thePlayer;
 
@@ -158,7 +157,7 @@ public class XUiC_JournalEntryListWindow : XUiController
 
 	private XUiV_Button button_GroupFilterQuests;
 
-	private XUiC_TextInput textInput_InpurField;
+	private XUiC_TextInput textInput_InputField;
 
 	private List<JournalEntry> filteredAndOrderedEntries;
 }
