@@ -3,7 +3,7 @@
  * into one list in a fixed order: sell value, durability, attack damage and range or recipe and
  * skill grants, food effects, repair amount, armor defense, insulation, waterproofing, burn time,
  * block data, repair tools, part or quality attributes, and then the player's matching skills. It
- * then joins the non-blank lines seven to a page. getActions adds buff and debuff lines for an
+ * then joins the non-blank lines seven to a page. addBuffLines adds buff and debuff lines for an
  * attack or eat action to the same list. formatString and formatValue produce the "key: value"
  * text, and formatValue colors signed numbers and drops zeros.
  */
@@ -41,33 +41,33 @@ public class XUiM_ItemStack : XUiModel
 
         // Blocks take bundle size and value from the Block entry at the same type index as the
         // item, and other items take them from their ItemClass. The value is truncated to int.
-        int num = !itemClass.IsBlock() ? itemClass.EconomicBundleSize : Block.list[itemStack.itemValue.type].EconomicBundleSize;
-        int num2 = (int)(!itemClass.IsBlock() ? itemClass.EconomicValue : Block.list[itemStack.itemValue.type].EconomicValue);
+        int bundleSize = !itemClass.IsBlock() ? itemClass.EconomicBundleSize : Block.list[itemStack.itemValue.type].EconomicBundleSize;
+        int sellValue = (int)(!itemClass.IsBlock() ? itemClass.EconomicValue : Block.list[itemStack.itemValue.type].EconomicValue);
         // A bundle of one shows just the value. Any other size passes both the value and the
         // bundle size to the details format.
-        if (num == 1)
+        if (bundleSize == 1)
         {
-            sList.Add(formatString(Localization.Get("xuiSellValue"), num2));
+            sList.Add(formatString(Localization.Get("xuiSellValue"), sellValue));
         }
         else
         {
-            sList.Add(formatString(Localization.Get("xuiSellValue"), string.Format(Localization.Get("xuiSellValueWithDetails"), num2, num)));
+            sList.Add(formatString(Localization.Get("xuiSellValue"), string.Format(Localization.Get("xuiSellValueWithDetails"), sellValue, bundleSize)));
         }
 
-        // num3 is the fraction of uses left, and stays 1 for items without durability. It also
+        // usesLeftFraction is the fraction of uses left, and stays 1 for items without durability. It also
         // scales every damage figure through DegradationModifier. For example, MaxUseTimes 200 and
         // UseTimes 50 give 0.75, shown as 150/200.
         int maxUseTimes = itemStack.itemValue.MaxUseTimes;
-        float num3 = 1f;
+        float usesLeftFraction = 1f;
         if (maxUseTimes > 0)
         {
-            num3 = (maxUseTimes - (float)itemStack.itemValue.UseTimes) / maxUseTimes;
-            sList.Add(formatString(Localization.Get("xuiDurability"), string.Format("{0}/{1}", num3 * maxUseTimes, maxUseTimes)));
+            usesLeftFraction = (maxUseTimes - (float)itemStack.itemValue.UseTimes) / maxUseTimes;
+            sList.Add(formatString(Localization.Get("xuiDurability"), string.Format("{0}/{1}", usesLeftFraction * maxUseTimes, maxUseTimes)));
         }
 
         // Set when the item has an attack action. The quality-attribute section later uses it to
         // hide every attribute of attack items.
-        bool flag = false;
+        bool isAttackItem = false;
         // Attack, recipe and skill actions are each looked up in action slot 0 first, then in slot
         // 1.
         if (itemClass.Actions[0] != null || itemClass.Actions[1] != null)
@@ -80,35 +80,35 @@ public class XUiM_ItemStack : XUiModel
 
             if (itemActionAttack != null)
             {
-                float num4 = 0f;
+                float difficultyMultiplier = 0f;
                 // Damage multiplier for game difficulties 0 to 5, with 1 for any other value. For
                 // example, difficulty 3 shows 1.5 times the damage the action reports.
                 switch (GameStats.GetInt(EnumGameStats.Difficulty))
                 {
                     case 0:
-                        num4 = 0.5f;
+                        difficultyMultiplier = 0.5f;
                         break;
                     case 1:
-                        num4 = 0.75f;
+                        difficultyMultiplier = 0.75f;
                         break;
                     case 2:
-                        num4 = 1f;
+                        difficultyMultiplier = 1f;
                         break;
                     case 3:
-                        num4 = 1.5f;
+                        difficultyMultiplier = 1.5f;
                         break;
                     case 4:
-                        num4 = 2f;
+                        difficultyMultiplier = 2f;
                         break;
                     case 5:
-                        num4 = 2.5f;
+                        difficultyMultiplier = 2.5f;
                         break;
                     default:
-                        num4 = 1f;
+                        difficultyMultiplier = 1f;
                         break;
                 }
 
-                flag = true;
+                isAttackItem = true;
                 // Damage lines appear only when the item itself does not take its quality from a
                 // weapon.
                 if (!itemClass.GetQualityFromWeapon)
@@ -117,12 +117,12 @@ public class XUiM_ItemStack : XUiModel
                     // count and the ammo class.
                     if (itemActionAttack.MagazineItemNames != null && itemActionAttack.MagazineItemNames.Length > 0)
                     {
-                        float num6 = 1f;
+                        float rayCount = 1f;
                         // A positive ray count later multiplies the displayed damage, so a shot of
                         // several rays shows their combined damage; otherwise the factor stays 1.
                         if (itemActionAttack.MagazineItemRayCount != null && itemActionAttack.MagazineItemRayCount[(int)itemStack.itemValue.SelectedAmmoTypeIndex] > 0)
                         {
-                            num6 = (float)itemActionAttack.MagazineItemRayCount[(int)itemStack.itemValue.SelectedAmmoTypeIndex];
+                            rayCount = (float)itemActionAttack.MagazineItemRayCount[(int)itemStack.itemValue.SelectedAmmoTypeIndex];
                         }
                         ItemClass itemClass2 = ItemClass.GetItemClass(itemActionAttack.MagazineItemNames[(int)itemStack.itemValue.SelectedAmmoTypeIndex], false);
                         if (itemClass2 != null)
@@ -135,32 +135,32 @@ public class XUiM_ItemStack : XUiModel
                             if (itemClass2.GetQualityFromWeapon)
                             {
                                 itemValue.Quality = itemStack.itemValue.Quality;
-                                sList.Add(formatString(Localization.Get("xuiDamageEntity"), (ItemActionAttack.DegradationModifier(itemActionAttack.GetDamageEntity(itemValue, player) * num4, num3) * num6).ToString("0.0")));
-                                sList.Add(formatString(Localization.Get("xuiDamageBlock"), (ItemActionAttack.DegradationModifier(itemActionAttack.GetDamageBlock(itemValue, player) * num4, num3) * num6).ToString("0.0")));
+                                sList.Add(formatString(Localization.Get("xuiDamageEntity"), (ItemActionAttack.DegradationModifier(itemActionAttack.GetDamageEntity(itemValue, player) * difficultyMultiplier, usesLeftFraction) * rayCount).ToString("0.0")));
+                                sList.Add(formatString(Localization.Get("xuiDamageBlock"), (ItemActionAttack.DegradationModifier(itemActionAttack.GetDamageBlock(itemValue, player) * difficultyMultiplier, usesLeftFraction) * rayCount).ToString("0.0")));
                             }
                             else
                             {
-                                sList.Add(formatString(Localization.Get("xuiDamageEntity"), ItemActionAttack.DegradationModifier(itemActionAttack.GetDamageEntity(itemStack.itemValue, player) * num4, num3).ToString("0.0")));
-                                sList.Add(formatString(Localization.Get("xuiDamageBlock"), ItemActionAttack.DegradationModifier(itemActionAttack.GetDamageBlock(itemStack.itemValue, player) * num4, num3).ToString("0.0")));
+                                sList.Add(formatString(Localization.Get("xuiDamageEntity"), ItemActionAttack.DegradationModifier(itemActionAttack.GetDamageEntity(itemStack.itemValue, player) * difficultyMultiplier, usesLeftFraction).ToString("0.0")));
+                                sList.Add(formatString(Localization.Get("xuiDamageBlock"), ItemActionAttack.DegradationModifier(itemActionAttack.GetDamageBlock(itemStack.itemValue, player) * difficultyMultiplier, usesLeftFraction).ToString("0.0")));
                             }
                         }
                         else
                         {
                             // When no ammo class is found for the name, the weapon's own damage is
                             // shown.
-                            sList.Add(formatString(Localization.Get("xuiDamageEntity"), ItemActionAttack.DegradationModifier(itemActionAttack.GetDamageEntity(itemStack.itemValue, player) * num4, num3).ToString("0.0")));
-                            sList.Add(formatString(Localization.Get("xuiDamageBlock"), ItemActionAttack.DegradationModifier(itemActionAttack.GetDamageBlock(itemStack.itemValue, player) * num4, num3).ToString("0.0")));
+                            sList.Add(formatString(Localization.Get("xuiDamageEntity"), ItemActionAttack.DegradationModifier(itemActionAttack.GetDamageEntity(itemStack.itemValue, player) * difficultyMultiplier, usesLeftFraction).ToString("0.0")));
+                            sList.Add(formatString(Localization.Get("xuiDamageBlock"), ItemActionAttack.DegradationModifier(itemActionAttack.GetDamageBlock(itemStack.itemValue, player) * difficultyMultiplier, usesLeftFraction).ToString("0.0")));
                         }
                     }
                     else
                     {
-                        sList.Add(formatString(Localization.Get("xuiDamageEntity"), ItemActionAttack.DegradationModifier(itemActionAttack.GetDamageEntity(itemStack.itemValue, player) * num4, num3).ToString("0.0")));
-                        sList.Add(formatString(Localization.Get("xuiDamageBlock"), ItemActionAttack.DegradationModifier(itemActionAttack.GetDamageBlock(itemStack.itemValue, player) * num4, num3).ToString("0.0")));
+                        sList.Add(formatString(Localization.Get("xuiDamageEntity"), ItemActionAttack.DegradationModifier(itemActionAttack.GetDamageEntity(itemStack.itemValue, player) * difficultyMultiplier, usesLeftFraction).ToString("0.0")));
+                        sList.Add(formatString(Localization.Get("xuiDamageBlock"), ItemActionAttack.DegradationModifier(itemActionAttack.GetDamageBlock(itemStack.itemValue, player) * difficultyMultiplier, usesLeftFraction).ToString("0.0")));
                     }
                 }
 
                 // Appends this attack action's buff and debuff lines to sList.
-                string actions_str = getActions(itemActionAttack, sList);
+                string actions_str = addBuffLines(itemActionAttack, sList);
 
                 if (itemActionAttack != null && itemActionAttack is ItemActionRanged)
                 {
@@ -168,24 +168,24 @@ public class XUiM_ItemStack : XUiModel
                     // The loop swaps in the audio table key that matches it ignoring case, so the
                     // lookups below use the table's own spelling. If several keys match, the last
                     // one wins.
-                    string Tkey = itemActionAttack.GetSoundStart().Substring(itemActionAttack.GetSoundStart().LastIndexOf('/') + 1).ToLower();
+                    string soundKey = itemActionAttack.GetSoundStart().Substring(itemActionAttack.GetSoundStart().LastIndexOf('/') + 1).ToLower();
                     List<string> allKeys = Audio.Manager.audioData.Keys.ToList<string>();
 
                     allKeys.ForEach(o =>
                     {
-                        if (o.ToLower() == Tkey.ToLower())
+                        if (o.ToLower() == soundKey.ToLower())
                         {
-                            Tkey = o;
+                            soundKey = o;
                         }
                     });
 
                     double aud_range = 0;
 
-                    if (Audio.Manager.audioData.ContainsKey(Tkey))
+                    if (Audio.Manager.audioData.ContainsKey(soundKey))
                     {
-                        if (Audio.Manager.audioData[Tkey].noiseData != null)
+                        if (Audio.Manager.audioData[soundKey].noiseData != null)
                         {
-                            aud_range = Audio.Manager.audioData[Tkey].noiseData.range;
+                            aud_range = Audio.Manager.audioData[soundKey].noiseData.range;
                         }
                     }
 
@@ -254,16 +254,16 @@ public class XUiM_ItemStack : XUiModel
                 // Zero stats produce empty strings, which the pager drops.
                 if (!itemClass.HasQuality)
                 {
-                    float num7;
+                    float healthGain;
 
-                    num7 = itemActionEat.GainHealth;
+                    healthGain = itemActionEat.GainHealth;
 
-                    if (num7 > 0f)
+                    if (healthGain > 0f)
                     {
-                        player.Skills.ModifyValue(Skill.Effects.HealthGain, ref num7, itemStack.itemValue.type, false);
+                        player.Skills.ModifyValue(Skill.Effects.HealthGain, ref healthGain, itemStack.itemValue.type, false);
                     }
 
-                    sList.Add(formatValue(Localization.Get("xuiHealth"), (int)(num7)));
+                    sList.Add(formatValue(Localization.Get("xuiHealth"), (int)(healthGain)));
                     sList.Add(formatValue(Localization.Get("xuiStamina"), itemActionEat.GainStamina));
                     sList.Add(formatValue(Localization.Get("xuiFood"), itemActionEat.GainFood));
                     sList.Add(formatValue(Localization.Get("xuiWater"), itemActionEat.GainWater));
@@ -283,7 +283,7 @@ public class XUiM_ItemStack : XUiModel
                 }
 
                 // Appends the eat action's buff and debuff lines.
-                string act_str = getActions(itemActionEat, sList);
+                string act_str = addBuffLines(itemActionEat, sList);
             }
 
             var itemActionRepair = itemClass.Actions[1] as ItemActionRepair;
@@ -299,7 +299,7 @@ public class XUiM_ItemStack : XUiModel
             // Of armor type indexes 0 to 9, only concussive, puncture, radiation and fire are
             // shown. Each absorption value passes through the player's ArmorDefense skill modifier
             // and is listed with two decimals when nonzero.
-            for (int j = 0; j < 10; j++)
+            for (int j = 0; j < (int)EnumArmorTypes.Count; j++)
             {
                 EnumArmorTypes enumArmorTypes = (EnumArmorTypes)j;
                 switch (enumArmorTypes)
@@ -309,11 +309,11 @@ public class XUiM_ItemStack : XUiModel
                     case EnumArmorTypes.Radiation:
                     case EnumArmorTypes.Fire:
                         {
-                            float num8 = Equipment.CalcAbsorbtion(itemStack.itemValue, Equipment.GetDamageSourceFromArmorType((EnumArmorTypes)j), EnumArmorDamageModifier.ItemDegradation);
-                            player.Skills.ModifyValue(Skill.Effects.ArmorDefense, ref num8, itemStack.itemValue.type, false);
-                            if (num8 != 0f)
+                            float absorption = Equipment.CalcAbsorbtion(itemStack.itemValue, Equipment.GetDamageSourceFromArmorType((EnumArmorTypes)j), EnumArmorDamageModifier.ItemDegradation);
+                            player.Skills.ModifyValue(Skill.Effects.ArmorDefense, ref absorption, itemStack.itemValue.type, false);
+                            if (absorption != 0f)
                             {
-                                sList.Add(formatString(Localization.Get(string.Format("xuiItemArmorDefense_{0}", ((EnumArmorTypes)j).ToString())), num8.ToString("0.00")));
+                                sList.Add(formatString(Localization.Get(string.Format("xuiItemArmorDefense_{0}", ((EnumArmorTypes)j).ToString())), absorption.ToString("0.00")));
                             }
                             break;
                         }
@@ -326,14 +326,14 @@ public class XUiM_ItemStack : XUiModel
         if (itemClass.Insulation != 0f)
         {
             char c = 'F';
-            float num9 = itemClass.Insulation;
-            bool flag3 = GamePrefs.GetBool(EnumGamePrefs.OptionsTempCelsius);
-            if (flag3)
+            float insulation = itemClass.Insulation;
+            bool useCelsius = GamePrefs.GetBool(EnumGamePrefs.OptionsTempCelsius);
+            if (useCelsius)
             {
-                num9 = Utils.ToRelativeCelsius(num9);
+                insulation = Utils.ToRelativeCelsius(insulation);
                 c = 'C';
             }
-            sList.Add(formatString(Localization.Get("xuiItemInsulation"), string.Format("{0}{1:0}°{2}", num9 > 0f ? "+" : string.Empty, num9, c)));
+            sList.Add(formatString(Localization.Get("xuiItemInsulation"), string.Format("{0}{1:0}°{2}", insulation > 0f ? "+" : string.Empty, insulation, c)));
         }
 
         if (itemClass.WaterProof != 0f)
@@ -389,21 +389,21 @@ public class XUiM_ItemStack : XUiModel
         {
             if (itemClass.RepairTools.Length > 0)
             {
-                var repiar_str = new StringBuilder();
+                var repair_str = new StringBuilder();
                 if (itemClass.RepairTools.Length > 1)
                 {
-                    repiar_str.Append(Localization.Get("xuiRepairTools"));
+                    repair_str.Append(Localization.Get("xuiRepairTools"));
                 }
                 else
                 {
-                    repiar_str.Append(Localization.Get("xuiRepairTool"));
+                    repair_str.Append(Localization.Get("xuiRepairTool"));
                 }
                 for (int i = 0; i < itemClass.RepairTools.Length; i++)
                 {
-                    repiar_str.Append(string.Format("\n    [{0}]", Localization.Get(itemClass.RepairTools[i].Value)));
+                    repair_str.Append(string.Format("\n    [{0}]", Localization.Get(itemClass.RepairTools[i].Value)));
                 }
 
-                sList.Add(repiar_str.ToString());
+                sList.Add(repair_str.ToString());
             }
         }
 
@@ -487,7 +487,7 @@ public class XUiM_ItemStack : XUiModel
                 // show only attributes of non-attack items that are not displayed by the preceding mechanic.
                 if
                 (
-                    !flag &&
+                    !isAttackItem &&
                     !(
                         attr is AttributeDegradationMax ||
                         attr is AttributeEntityDamage ||
@@ -573,11 +573,11 @@ public class XUiM_ItemStack : XUiModel
     }
 
     /// <summary>
-    /// Appends one line per buff action to LV. Debuffs show their class name, and other buffs with
+    /// Appends one line per buff action to lines. Debuffs show their class name, and other buffs with
     /// a name show it plus their chance as a whole percent, so a chance of 0.25 shows (25%).
     /// Nothing is added when BuffActions is null or empty, and the returned string is always empty.
     /// </summary>
-    private static string getActions(ItemAction action, List<string> LV)
+    private static string addBuffLines(ItemAction action, List<string> lines)
     {
 
         if (action.BuffActions == null || action.BuffActions.IsEmpty())
@@ -590,13 +590,13 @@ public class XUiM_ItemStack : XUiModel
         {
             if (buff_cls.IsDebuffAction)
             {
-                LV.Add(formatString(Localization.Get("debuff"), buff_cls.Class.Name));
+                lines.Add(formatString(Localization.Get("debuff"), buff_cls.Class.Name));
             }
             else
             {
                 if (string.IsNullOrEmpty(buff_cls.Class.Name) == false)
                 {
-                    LV.Add(formatString(Localization.Get("buffWithChance"),
+                    lines.Add(formatString(Localization.Get("buffWithChance"),
                             string.Format("{0} ({1}%)", buff_cls.Class.Name, (int)(buff_cls.Chance * 100)).ToString()
                         )
                     );
