@@ -49,7 +49,7 @@ public class BackgroundMusicMono : SingletonMonoBehaviour<BackgroundMusicMono>
 
 	protected void Update()
 	{
-		int @int = GameStats.GetInt(EnumGameStats.GameState);
+		int gameState = GameStats.GetInt(EnumGameStats.GameState);
 		// A dedicated server unloads the clip and destroys this object on its first frame, before
 		// any fading.
 		if (GameManager.IsDedicatedServer)
@@ -58,7 +58,7 @@ public class BackgroundMusicMono : SingletonMonoBehaviour<BackgroundMusicMono>
 			UnityEngine.Object.Destroy(base.gameObject);
 			return;
 		}
-		if (@int == 1 && !GameManager.Instance.IsPaused())
+		if (gameState == (int)EnumGameState.Menu && !GameManager.Instance.IsPaused())
 		{
 			fadeState = FadeState.FadingOut;
 		}
