@@ -62,23 +62,23 @@ public class vp_Message : vp_Event
 	}
 
 
-	public override void Register(object t, string m, int v)
+	public override void Register(object _target, string _method, int _variant)
 	{
-		// CreateDelegate binds the method named m on instance t to delegate type slot v, and only
-		// slot 0 exists. If t has no parameterless void method of that name, CreateDelegate
+		// CreateDelegate binds the method named _method on instance _target to delegate type slot _variant, and only
+		// slot 0 exists. If _target has no parameterless void method of that name, CreateDelegate
 		// throws. The += keeps earlier methods, so every registered method runs in registration
 		// order.
-		Send += (Sender)Delegate.CreateDelegate(m_DelegateTypes[v], t, m);
+		Send += (Sender)Delegate.CreateDelegate(m_DelegateTypes[_variant], _target, _method);
 		Refresh();
 
 	}
 
 
-	public override void Unregister(object t)
+	public override void Unregister(object _target)
 	{
 		// Always works on m_Fields[0], the Send field, because this message has only one delegate
 		// field.
-		RemoveExternalMethodFromField(t, m_Fields[0]);
+		RemoveExternalMethodFromField(_target, m_Fields[0]);
 		Refresh();
 
 	}

@@ -71,22 +71,22 @@ public class vp_Message<V> : vp_Message
 	}
 
 
-	public override void Register(object t, string m, int v)
+	public override void Register(object _target, string _method, int _variant)
 	{
 		// A null method name is ignored silently, so it never reaches the reflection helpers.
-		if (m == null) return;
+		if (_method == null) return;
 
-		// v indexes both m_Fields and m_DelegateTypes, which hold one entry each, so 0 is the only
+		// _variant indexes both m_Fields and m_DelegateTypes, which hold one entry each, so 0 is the only
 		// valid value.
-		AddExternalMethodToField(t, m_Fields[v], m, MakeGenericType(m_DelegateTypes[v]));	// add new external method
+		AddExternalMethodToField(_target, m_Fields[_variant], _method, MakeGenericType(m_DelegateTypes[_variant]));	// add new external method
 		Refresh();
 
 	}
 
 
-	public override void Unregister(object t)
+	public override void Unregister(object _target)
 	{
-		RemoveExternalMethodFromField(t, m_Fields[0]);
+		RemoveExternalMethodFromField(_target, m_Fields[0]);
 		Refresh();
 
 	}

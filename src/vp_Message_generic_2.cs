@@ -67,22 +67,22 @@ public class vp_Message<V, VResult> : vp_Message
 	}
 
 
-	public override void Register(object t, string m, int v)
+	public override void Register(object _target, string _method, int _variant)
 	{
 		// A null method name is ignored silently.
-		if (m == null) return;
+		if (_method == null) return;
 	
-		// Field and delegate-type slot 0 are used whatever v is passed, so the index argument has
+		// Field and delegate-type slot 0 are used whatever _variant is passed, so the index argument has
 		// no effect here.
-		AddExternalMethodToField(t, m_Fields[0], m, MakeGenericType(m_DelegateTypes[0]));	// add new external method
+		AddExternalMethodToField(_target, m_Fields[0], _method, MakeGenericType(m_DelegateTypes[0]));	// add new external method
 		Refresh();
 
 	}
 
 
-	public override void Unregister(object t)
+	public override void Unregister(object _target)
 	{
-		RemoveExternalMethodFromField(t, m_Fields[0]);
+		RemoveExternalMethodFromField(_target, m_Fields[0]);
 		Refresh();
 
 	}
