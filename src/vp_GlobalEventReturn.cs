@@ -40,17 +40,17 @@ public static class vp_GlobalEventReturn<T, U, V, R>
 		if (callback == null)
 			throw new ArgumentNullException("Parameter callback is null.");
 
-		List<vp_GlobalCallbackReturn<T, U, V, R>> re = (List<vp_GlobalCallbackReturn<T, U, V, R>>)(m_Callbacks[name]);
+		List<vp_GlobalCallbackReturn<T, U, V, R>> callbackList = (List<vp_GlobalCallbackReturn<T, U, V, R>>)(m_Callbacks[name]);
 		// The first Register for a name creates its list. Every later Register for that name
 		// appends to the same list.
-		if (re == null)
+		if (callbackList == null)
 		{
-			re = new List<vp_GlobalCallbackReturn<T, U, V, R>>();
-			m_Callbacks.Add(name, re);
+			callbackList = new List<vp_GlobalCallbackReturn<T, U, V, R>>();
+			m_Callbacks.Add(name, callbackList);
 		}
 		// There is no duplicate check. Registering the same callback twice stores it twice, and
 		// Send then calls it twice.
-		re.Add(callback);
+		callbackList.Add(callback);
 	}
 
 
@@ -65,12 +65,12 @@ public static class vp_GlobalEventReturn<T, U, V, R>
 		if (callback == null)
 			throw new ArgumentNullException("Parameter callback is null.");
 
-		List<vp_GlobalCallbackReturn<T, U, V, R>> re = (List<vp_GlobalCallbackReturn<T, U, V, R>>)(m_Callbacks[name]);
+		List<vp_GlobalCallbackReturn<T, U, V, R>> callbackList = (List<vp_GlobalCallbackReturn<T, U, V, R>>)(m_Callbacks[name]);
 		// List.Remove drops only the first matching entry. The list stays in the table even after
 		// it is emptied. A later Send then finds an empty list, returns default(R), and does not
 		// throw under REQUIRE_LISTENER.
-		if (re != null)
-			re.Remove(callback);
+		if (callbackList != null)
+			callbackList.Remove(callback);
 		else
 			throw new ArgumentException("Parameter callback can't be removed because '" + name + "' event has no registered callbacks.");
 
@@ -107,13 +107,13 @@ public static class vp_GlobalEventReturn<T, U, V, R>
 		if (arg3 == null)
 			throw new ArgumentNullException("Parameter arg3 is null.");
 
-		List<vp_GlobalCallbackReturn<T, U, V, R>> re = (List<vp_GlobalCallbackReturn<T, U, V, R>>)(m_Callbacks[name]);
-		if (re != null)
+		List<vp_GlobalCallbackReturn<T, U, V, R>> callbackList = (List<vp_GlobalCallbackReturn<T, U, V, R>>)(m_Callbacks[name]);
+		if (callbackList != null)
 		{
 			R retval = default(R);
 			// Each call overwrites retval. With two callbacks returning 3 and then 7, Send returns
 			// 7 and the 3 is discarded.
-			foreach (vp_GlobalCallbackReturn<T, U, V, R> callback in re)
+			foreach (vp_GlobalCallbackReturn<T, U, V, R> callback in callbackList)
 				retval = callback(arg1, arg2, arg3);
 			return retval;
 		}
