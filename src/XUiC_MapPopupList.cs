@@ -27,23 +27,23 @@ public class XUiC_MapPopupList : XUiController
 		{
 			XUiV_Window window = XUi.Instance.GetWindow("mapContextMenu");
 			float pixelRatioFactor = NGuiDragAndDropItemRoot.GetPixelRatioFactor(NGuiDragAndDropItemRoot.uiRoot);
-			XUiV_Window window2 = XUi.Instance.GetWindow("windowMapSubPopupList");
-			int value = 46;
-			window2.Position = window.Position + new Vector2i(199, -value);
+			XUiV_Window subPopupWindow = XUi.Instance.GetWindow("windowMapSubPopupList");
+			int yOffset = 46;
+			subPopupWindow.Position = window.Position + new Vector2i(199, -yOffset);
 			// Half the screen height in UI units; for example, 1080 pixels at a pixel ratio of 1
 			// gives 540.
-			float num = (float)Screen.height / pixelRatioFactor / 2f;
+			float halfScreenHeight = (float)Screen.height / pixelRatioFactor / 2f;
 			// With a sub-menu y of -146 and a list height of 300, this gives 446; adding 46 gives
 			// 492, which is under 540, so the position is kept.
-			float num2 = Mathf.Abs(window2.Position.y - ViewComponent.Size.y);
-			if (num2 + (float)value > num)
+			float subMenuBottom = Mathf.Abs(subPopupWindow.Position.y - ViewComponent.Size.y);
+			if (subMenuBottom + (float)yOffset > halfScreenHeight)
 			{
 				// Realigns the sub-menu to this list's own height, minus 16, while keeping its x
 				// position.
-				window2.Position = new Vector2i(window2.Position.x, -(ViewComponent.Size.y - 16));
+				subPopupWindow.Position = new Vector2i(subPopupWindow.Position.x, -(ViewComponent.Size.y - 16));
 			}
-			window2.IsVisible = true;
-			window2.Controller.GetChildByType<XUiC_MapSubPopupList>().Reset();
+			subPopupWindow.IsVisible = true;
+			subPopupWindow.Controller.GetChildByType<XUiC_MapSubPopupList>().Reset();
 		}
 	}
 }
