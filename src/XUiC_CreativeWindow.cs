@@ -43,13 +43,13 @@ public class XUiC_CreativeWindow : XUiController
 	/// Toggled by the un_unlockhidden button and pushed to every stack as SimpleClick; it does not
 	/// change which entries are listed.
 	/// </summary>
-	private bool showUserHidden;
+	private bool simpleClickMode;
 
 	/// <summary>
 	/// Toggled by the un_colorswap button and passed as the show-hidden flag to the list builders,
 	/// so when true the user-hidden blocks and items are listed too.
 	/// </summary>
-	private bool shiftModifier;
+	private bool includeUserHidden;
 
 	private XUiC_TextInput txtSearch;
 
@@ -163,17 +163,14 @@ public class XUiC_CreativeWindow : XUiController
 		pageHighlight = GetChildById("pageHighlight");
 		lblDocs = (XUiV_Label)GetChildById("lblCatSearchResults").ViewComponent;
 		lblResults = (XUiV_Label)GetChildById("lblCatResults").ViewComponent;
-		XUiController childById = GetChildById("btnPageDown");
-		childById.OnPress += BtnPageDown_OnPress;
-		XUiController childById2 = GetChildById("btnPageUp");
-		childById2.OnPress += BtnPageUp_OnPress;
+		GetChildById("btnPageDown").OnPress += BtnPageDown_OnPress;
+		GetChildById("btnPageUp").OnPress += BtnPageUp_OnPress;
 		lblPageNumber = (XUiV_Label)GetChildById("lblPageNumber").ViewComponent;
 		// Scroll handlers go on this window, its children and every stack in the grid, so the
 		// wheel pages the list wherever the pointer is.
 		for (int i = 0; i < children.Count; i++)
 		{
-			XUiController val = children[i];
-			val.OnScroll += OnScroll;
+			children[i].OnScroll += OnScroll;
 		}
 		base.OnScroll += OnScroll;
 		un_cat_all = GetChildById("un_cat_all");
@@ -184,7 +181,7 @@ public class XUiC_CreativeWindow : XUiController
 		un_cat_blocks.OnPress += BtnBlocks_OnPress;
 		btnUnlockHidden = GetChildById("un_unlockhidden");
 		btnUnlockHidden.OnPress += BtnUnlockHidden_OnPress;
-		btnUnlockHidden.OnHover += ShiftModifier_OnHover;
+		btnUnlockHidden.OnHover += BtnUnlockHidden_OnHover;
 		btnColorSwap = GetChildById("un_colorswap");
 		btnColorSwap.OnPress += BtnColorSwap_OnPress;
 		btnColorSwap.OnHover += BtnColorSwap_OnHover;
@@ -212,7 +209,7 @@ public class XUiC_CreativeWindow : XUiController
 		strLblResults = Localization.Get("xuiSearchResultsTotal", string.Empty);
 	}
 
-	private void ShiftModifier_OnHover(XUiController _sender, OnHoverEventArgs _e)
+	private void BtnUnlockHidden_OnHover(XUiController _sender, OnHoverEventArgs _e)
 	{
 		XUiC_ToolTip obj = XUiC_ToolTip.Current;
 		string toolTip;
@@ -277,18 +274,18 @@ public class XUiC_CreativeWindow : XUiController
 
 	private void BtnUnlockHidden_OnPress(XUiController _sender, EventArgs _e)
 	{
-		((XUiV_Button)btnUnlockHidden.ViewComponent).Selected = !showUserHidden;
-		showUserHidden = !showUserHidden;
-		foreach (XUiC_CreativeStack childrenByType in creativeStackGrid.GetChildrenByType<XUiC_CreativeStack>())
+		((XUiV_Button)btnUnlockHidden.ViewComponent).Selected = !simpleClickMode;
+		simpleClickMode = !simpleClickMode;
+		foreach (XUiC_CreativeStack stack in creativeStackGrid.GetChildrenByType<XUiC_CreativeStack>())
 		{
-			childrenByType.SimpleClick = showUserHidden;
+			stack.SimpleClick = simpleClickMode;
 		}
 	}
 
 	private void BtnColorSwap_OnPress(XUiController _sender, EventArgs _e)
 	{
-		((XUiV_Button)btnColorSwap.ViewComponent).Selected = !shiftModifier;
-		shiftModifier = !shiftModifier;
+		((XUiV_Button)btnColorSwap.ViewComponent).Selected = !includeUserHidden;
+		includeUserHidden = !includeUserHidden;
 		// A rebuild is needed because this flag decides which entries are listed.
 		UpdateFilteredItems(txtSearch.Text);
 	}
@@ -337,13 +334,13 @@ public class XUiC_CreativeWindow : XUiController
 		switch (searchType)
 		{
 		case SearchTypes.All:
-			allItems.AddRange(GetAllItemsAndBlocks(shiftModifier));
+			allItems.AddRange(GetAllItemsAndBlocks(includeUserHidden));
 			break;
 		case SearchTypes.Blocks:
-			allItems.AddRange(GetAllBlocks(shiftModifier));
+			allItems.AddRange(GetAllBlocks(includeUserHidden));
 			break;
 		case SearchTypes.Items:
-			allItems.AddRange(GetAllItems(shiftModifier));
+			allItems.AddRange(GetAllItems(includeUserHidden));
 			break;
 		}
 		// Read on each rebuild, so the page size follows the grid's current slot count.
@@ -392,8 +389,7 @@ public class XUiC_CreativeWindow : XUiController
 								{
 									continue;
 								}
-								int num = allItems[i].itemValue.type - Block.ItemsStartHere;
-								if (num.ToString() != _name.Trim())
+								if ((allItems[i].itemValue.type - Block.ItemsStartHere).ToString() != _name.Trim())
 								{
 									continue;
 								}
