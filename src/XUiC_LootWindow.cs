@@ -73,28 +73,28 @@ public class XUiC_LootWindow : XUiController
 			Vector2i unitGridSize = this.te.GetContainerSize();
 			// Each grid cell is 75 units. A 5 by 4 container gives 375 by 300, making the window
 			// 375 by 343, the frame 378 by 303, the title bar 378 by 43 and the label 265 wide.
-			Vector2i _size = new Vector2i(unitGridSize.x * 75, this.te.GetContainerSize().y * 75);
-			this.ViewComponent.Size = _size + new Vector2i(0, 43);
-			this.windowNameIcon.Size = _size + unitPadding + new Vector2i(0, 46);
-			this.windowFrame.Size = _size + unitPadding;
+			Vector2i contentSize = new Vector2i(unitGridSize.x * 75, this.te.GetContainerSize().y * 75);
+			this.ViewComponent.Size = contentSize + new Vector2i(0, 43);
+			this.windowNameIcon.Size = contentSize + unitPadding + new Vector2i(0, 46);
+			this.windowFrame.Size = contentSize + unitPadding;
 			XUiV_Sprite xuiV_Sprite = this.windowBackground;
 			Vector2i size;
-			this.windowNamePanel.Size = (size = new Vector2i(_size.x + 3, 43));
+			this.windowNamePanel.Size = (size = new Vector2i(contentSize.x + 3, 43));
 			xuiV_Sprite.Size = size;
-			this.windowNameLabel.Size = new Vector2i(_size.x - 110, 43);
+			this.windowNameLabel.Size = new Vector2i(contentSize.x - 110, 43);
 			this.lootContainer.SetSlots(this.te, this.te.GetItems());
 			if (this.autoStackFillButton != null)
 			{
 				// The buttons show only when the grid is wider than 210 units: two columns (150)
 				// hide them and three columns (225) show them. They are placed 70 and 40 units
 				// left of the right edge.
-				this.autoStackFillButton.ViewComponent.IsVisible = (_size.x > 210);
-				this.autoStackFillButton.ViewComponent.UiTransform.localPosition = new Vector3((float)(_size.x - 70), (float)this.autoStackFillButton.ViewComponent.Position.y, 0f);
+				this.autoStackFillButton.ViewComponent.IsVisible = (contentSize.x > 210);
+				this.autoStackFillButton.ViewComponent.UiTransform.localPosition = new Vector3((float)(contentSize.x - 70), (float)this.autoStackFillButton.ViewComponent.Position.y, 0f);
 			}
 			if (this.autoSortButton != null)
 			{
-				this.autoSortButton.ViewComponent.IsVisible = (_size.x > 210);
-				this.autoSortButton.ViewComponent.Position = new Vector2i(_size.x - 40, this.autoSortButton.ViewComponent.Position.y);
+				this.autoSortButton.ViewComponent.IsVisible = (contentSize.x > 210);
+				this.autoSortButton.ViewComponent.Position = new Vector2i(contentSize.x - 40, this.autoSortButton.ViewComponent.Position.y);
 				((XUiV_Label)this.autoSortButton.ViewComponent).ForcePositionUpdate = true;
 			}
 		}
