@@ -51,10 +51,10 @@ public class XUiM_LootContainer : XUiModel
         {
             if (!items[i].IsEmpty())
             {
-                ItemStack _itemStack = items[i].Clone();
-                if (!playerInventory.AddItem(_itemStack, true))
+                ItemStack stack = items[i].Clone();
+                if (!playerInventory.AddItem(stack, true))
                 {
-                    playerInventory.DropItem(_itemStack);
+                    playerInventory.DropItem(stack);
                     result = false;
                 }
 
@@ -96,8 +96,8 @@ public class XUiM_LootContainer : XUiModel
             if (!items[i].IsEmpty())
             {
                 ItemClass forId = ItemClass.GetForId(items[i].itemValue.type);
-                int num = forId.Stacknumber.Value - items[i].count;
-                if (forId.HasQuality || num == 0)
+                int spaceLeft = forId.Stacknumber.Value - items[i].count;
+                if (forId.HasQuality || spaceLeft == 0)
                 {
                     continue;
                 }
@@ -105,16 +105,16 @@ public class XUiM_LootContainer : XUiModel
                 {
                     if (items[i].itemValue.type == items[k].itemValue.type)
                     {
-                        int num2 = Utils.FastMin(items[k].count, num);
-                        items[i].count += num2;
-                        items[k].count -= num2;
-                        num -= num2;
+                        int moved = Utils.FastMin(items[k].count, spaceLeft);
+                        items[i].count += moved;
+                        items[k].count -= moved;
+                        spaceLeft -= moved;
                         if (items[k].count == 0)
                         {
                             items[k] = ItemStack.Empty.Clone();
                         }
                     }
-                    if (num == 0)
+                    if (spaceLeft == 0)
                     {
                         break;
                     }
