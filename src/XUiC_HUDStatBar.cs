@@ -198,37 +198,37 @@ public class XUiC_HUDStatBar : XUiController{
     {
         if(this.barSprite == null || (  this.LocalPlayer == null || (this.StatGroup == HUDStatGroups.Vehicle && this.Vehicle == null)  ))
             return;
-        float num = Time.deltaTime * 3f;
-        float num2 = 0f;
+        float lerpStep = Time.deltaTime * 3f;
+        float targetFill = 0f;
         switch(this.StatType){
             case HUDStatTypes.Health:
-                num2 = (float)LocalPlayer.Health / (float)LocalPlayer.GetMaxHealth();
+                targetFill = (float)LocalPlayer.Health / (float)LocalPlayer.GetMaxHealth();
                 break;
             case HUDStatTypes.Stamina:
-                num2 = (float)LocalPlayer.Stamina / (float)LocalPlayer.GetMaxStamina();
+                targetFill = (float)LocalPlayer.Stamina / (float)LocalPlayer.GetMaxStamina();
                 break;
             case HUDStatTypes.Water:
-                num2 = LocalPlayer.drinkStat.GetLifeLevelFraction();
+                targetFill = LocalPlayer.drinkStat.GetLifeLevelFraction();
                 break;
             case HUDStatTypes.Food:
-                num2 = LocalPlayer.foodStat.GetLifeLevelFraction();
+                targetFill = LocalPlayer.foodStat.GetLifeLevelFraction();
                 break;
             case HUDStatTypes.ActiveItem:
-                num2 = (float)LocalPlayer.inventory.holdingItemItemValue.Meta / (float)this.gunAction.BulletsPerMagazine;
+                targetFill = (float)LocalPlayer.inventory.holdingItemItemValue.Meta / (float)this.gunAction.BulletsPerMagazine;
                 break;
             case HUDStatTypes.VehicleHealth:
-                num2 = this.Vehicle.GetVehicle().GetVehicleDurabilityPercentage();
+                targetFill = this.Vehicle.GetVehicle().GetVehicleDurabilityPercentage();
                 break;
             case HUDStatTypes.VehicleFuel:
-                num2 = this.Vehicle.GetVehicle().GetFuelNrm();
+                targetFill = this.Vehicle.GetVehicle().GetFuelNrm();
                 break;
             case HUDStatTypes.VehicleBattery:
-                num2 = this.Vehicle.GetVehicle().GetBatteryLevel();
+                targetFill = this.Vehicle.GetVehicle().GetBatteryLevel();
                 break;
         }  
         
         float fill = Math.Max(this.fill_current, 0f) * 1.01f;
-        this.fill_current = Mathf.Lerp(this.fill_current, num2, num);
+        this.fill_current = Mathf.Lerp(this.fill_current, targetFill, lerpStep);
         this.barSprite.Fill = fill;
     }
     public override bool GetBindingValue(ref string value, BindingItem binding){
@@ -309,38 +309,38 @@ public class XUiC_HUDStatBar : XUiController{
                     return true;
                 }
                 
-                float num = Time.deltaTime * 3f;
-                float num2 = 0f;
+                float lerpStep = Time.deltaTime * 3f;
+                float targetFill = 0f;
                 switch(this.StatType){
                     case HUDStatTypes.Health:
-                        num2 = (float)LocalPlayer.Health / (float)LocalPlayer.GetMaxHealth();
+                        targetFill = (float)LocalPlayer.Health / (float)LocalPlayer.GetMaxHealth();
                         break;
                     case HUDStatTypes.Stamina:
-                        num2 = (float)LocalPlayer.Stamina / (float)LocalPlayer.GetMaxStamina();
+                        targetFill = (float)LocalPlayer.Stamina / (float)LocalPlayer.GetMaxStamina();
                         break;
                     case HUDStatTypes.Water:
-                        num2 = LocalPlayer.drinkStat.GetLifeLevelFraction();
+                        targetFill = LocalPlayer.drinkStat.GetLifeLevelFraction();
                         break;
                     case HUDStatTypes.Food:
-                        num2 = LocalPlayer.foodStat.GetLifeLevelFraction();
+                        targetFill = LocalPlayer.foodStat.GetLifeLevelFraction();
                         break;
                     case HUDStatTypes.ActiveItem:
                         if (this.gunAction != null)
-                            num2 = (float)LocalPlayer.inventory.holdingItemItemValue.Meta / (float)this.gunAction.BulletsPerMagazine;
+                            targetFill = (float)LocalPlayer.inventory.holdingItemItemValue.Meta / (float)this.gunAction.BulletsPerMagazine;
                         break;
                     case HUDStatTypes.VehicleHealth:
-                        num2 = this.Vehicle.GetVehicle().GetVehicleDurabilityPercentage();
+                        targetFill = this.Vehicle.GetVehicle().GetVehicleDurabilityPercentage();
                         break;
                     case HUDStatTypes.VehicleFuel:
-                        num2 = this.Vehicle.GetVehicle().GetFuelNrm();
+                        targetFill = this.Vehicle.GetVehicle().GetFuelNrm();
                         break;
                     case HUDStatTypes.VehicleBattery:
-                        num2 = this.Vehicle.GetVehicle().GetBatteryLevel();
+                        targetFill = this.Vehicle.GetVehicle().GetBatteryLevel();
                         break;
                 }     
                 float fill = Math.Max(this.fill_current, 0f) * 1.01f;
                 value = fill.ToString();
-                this.fill_current = Mathf.Lerp(this.fill_current, num2, num);
+                this.fill_current = Mathf.Lerp(this.fill_current, targetFill, lerpStep);
                 return true;
             case "itemicon":
                 if(this.StatType == HUDStatTypes.ActiveItem)
@@ -352,16 +352,16 @@ public class XUiC_HUDStatBar : XUiController{
                 value = label_tooltip;
                 return true;
             case "itemcolor":
-                Color32 _color = Color.white;
+                Color32 color = Color.white;
                 if (this.StatType == HUDStatTypes.ActiveItem){
-                    _color = weaponItemClass == null ? Color.white : weaponItemClass.GetIconTint();
+                    color = weaponItemClass == null ? Color.white : weaponItemClass.GetIconTint();
                 }
                 value = string.Format("{0},{1},{2},{3}", new object[]
                 {
-                    _color.r,
-                    _color.g,
-                    _color.b,
-                    _color.a
+                    color.r,
+                    color.g,
+                    color.b,
+                    color.a
                 });
                 return true;
             case "itemstate1":
@@ -396,7 +396,7 @@ public class XUiC_HUDStatBar : XUiController{
         if (!flag){
             string text = name;
             if (text != null && text == "type"){
-                this.StatType = (HUDStatTypes)((int) Enum.Parse(typeof(HUDStatTypes), value, true));
+                this.StatType = (HUDStatTypes)Enum.Parse(typeof(HUDStatTypes), value, true);
                 return true;
             }
             return false;
