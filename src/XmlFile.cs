@@ -39,8 +39,8 @@ public class XmlFile
         // "A.XML" stays; null is kept so Get picks a file.
         Filename = _file != null && !_file.ToLower().EndsWith(".xml") ? _file + ".xml" : _file;
 
-        byte[] _stream = Get(_directory, Filename);
-        Init(_stream);
+        byte[] data = Get(_directory, Filename);
+        Init(data);
         }
 
 
@@ -51,14 +51,14 @@ public class XmlFile
 
 
     //Stream Data
-    private void Init(byte[] _str)
+    private void Init(byte[] _data)
     {
         try
         {
             this.XmlDoc = new XmlDocument();
             // With no resolver, external entities and DTDs are not fetched.
             XmlDoc.XmlResolver = null;
-            string xml = System.Text.Encoding.UTF8.GetString(_str).TrimStart('\uFEFF');
+            string xml = System.Text.Encoding.UTF8.GetString(_data).TrimStart('\uFEFF');
             XmlDoc.LoadXml(xml);
         }
         catch (Exception e)
@@ -75,17 +75,17 @@ public class XmlFile
         if (_file == null)
         {
             // get a list of xml files in the directory
-            object[] _flist = Utils.GetDirectory(_dir, "xml");
+            object[] files = Utils.GetDirectory(_dir, "xml");
 
             // No files, fail out
-            if (_flist.Length == 0)
+            if (files.Length == 0)
                 return null;
 
             // Use first file
             if (Constants.IsWebPlayer)
-                _file = ((UnityEngine.Object) _flist[0]).name;
+                _file = ((UnityEngine.Object) files[0]).name;
             else
-                _file = ((FileInfo) _flist[0]).Name;
+                _file = ((FileInfo) files[0]).Name;
         }
 
         return File.ReadAllBytes(_dir + "/" + _file);
