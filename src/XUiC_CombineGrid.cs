@@ -94,8 +94,8 @@ public class XUiC_CombineGrid : XUiC_ItemStackGrid
 		{
 			ItemStack current;
 			ItemStack consumable;
-			bool flag = false;
-			bool flag2 = false;
+			bool repaired = false;
+			bool qualityRaised = false;
 			// The kept item is the one with higher quality; on equal quality it is the one with
 			// fewer UseTimes, and on a full tie it is input1.
 			if (this.input0.ItemStack.itemValue.Quality > this.input1.ItemStack.itemValue.Quality)
@@ -122,36 +122,36 @@ public class XUiC_CombineGrid : XUiC_ItemStackGrid
 			// taken.
 			ItemStack itemStack = current.Clone();
 			this.output_Exp = 0f;
-			int num = 0;
+			int repairedUses = 0;
 			if (current.itemValue.UseTimes != 0)
 			{
 				// Repair moves the consumable's remaining uses onto the kept item's wear. With
-				// consumable Max 100 and Used 30, there are 70 left; kept UseTimes 40 gives num
+				// consumable Max 100 and Used 30, there are 70 left; kept UseTimes 40 gives repairedUses
 				// 40, so wear drops to 0 and experience is 100/60, about 1.67.
-				int num2 = consumable.itemValue.MaxUseTimes - consumable.itemValue.UseTimes;
-				num = Mathf.Min(num2, itemStack.itemValue.UseTimes);
-				itemStack.itemValue.UseTimes -= num;
-				this.output_Exp += (float)itemStack.itemValue.MaxUseTimes / (float)(itemStack.itemValue.MaxUseTimes - num);
-				flag = true;
+				int usesLeft = consumable.itemValue.MaxUseTimes - consumable.itemValue.UseTimes;
+				repairedUses = Mathf.Min(usesLeft, itemStack.itemValue.UseTimes);
+				itemStack.itemValue.UseTimes -= repairedUses;
+				this.output_Exp += (float)itemStack.itemValue.MaxUseTimes / (float)(itemStack.itemValue.MaxUseTimes - repairedUses);
+				repaired = true;
 			}
 			// Quality rises only if the consumable still has uses left after the repair. In the
 			// example, 30 + 40 = 70 < 100, and consumable quality 300 gives 300 * 0.7 * 0.05 =
 			// 10.5, so quality rises by 10 (at least 1, capped at cItemMaxQuality). Experience is
 			// multiplied by the untruncated 10.5, so with no repair it stays 0.
-			if (consumable.itemValue.UseTimes + num < consumable.itemValue.MaxUseTimes && current.itemValue.Quality < Constants.cItemMaxQuality)
+			if (consumable.itemValue.UseTimes + repairedUses < consumable.itemValue.MaxUseTimes && current.itemValue.Quality < Constants.cItemMaxQuality)
 			{
-				float num3 = (float)(consumable.itemValue.MaxUseTimes - consumable.itemValue.UseTimes) / (float)consumable.itemValue.MaxUseTimes;
-				float num4 = Math.Max(1f, (float)consumable.itemValue.Quality * num3 * 0.05f);
-				itemStack.itemValue.Quality += (int)num4;
+				float usesLeftFraction = (float)(consumable.itemValue.MaxUseTimes - consumable.itemValue.UseTimes) / (float)consumable.itemValue.MaxUseTimes;
+				float qualityGain = Math.Max(1f, (float)consumable.itemValue.Quality * usesLeftFraction * 0.05f);
+				itemStack.itemValue.Quality += (int)qualityGain;
 				if (itemStack.itemValue.Quality > Constants.cItemMaxQuality)
 				{
 					itemStack.itemValue.Quality = Constants.cItemMaxQuality;
 				}
-				this.output_Exp *= num4;
-				flag2 = true;
+				this.output_Exp *= qualityGain;
+				qualityRaised = true;
 			}
 			// The preview is published and unlocked only when a repair or a quality raise applies.
-			if (flag || flag2)
+			if (repaired || qualityRaised)
 			{
 				this.output.ItemStack = itemStack;
 				this.output.HiddenLock = false;
