@@ -148,11 +148,11 @@ public class XUiC_CraftingInfoWindow : XUiC_InfoWindow
                 this.itemInfo = (XUiC_ItemInfoWindow)XUi.Instance.FindWindowGroupByName("genericInfo").GetChildById("windowItemInfo");
             }
             this.recipe = this.recipeEntry == null ? null : this.recipeEntry.Recipe;
-            bool flag = !(this.recipe == null);
+            bool hasRecipe = !(this.recipe == null);
 
             // With no recipe, the generic info window is shown, but only if the item info window
             // is not already visible.
-            if(this.genericInfo != null && !flag)
+            if(this.genericInfo != null && !hasRecipe)
             {
                 if (!(this.itemInfo.ViewComponent.IsVisible))
                 {
@@ -178,7 +178,7 @@ public class XUiC_CraftingInfoWindow : XUiC_InfoWindow
 
             // Crafting actions when a recipe is selected, plain item actions otherwise; the entry
             // is passed either way and may be null.
-            this.itemActions.SetCraftingActionList((!flag) ? XUiC_ItemActionList.ItemActionListTypes.Item : XUiC_ItemActionList.ItemActionListTypes.Crafting, this.recipeEntry);
+            this.itemActions.SetCraftingActionList((!hasRecipe) ? XUiC_ItemActionList.ItemActionListTypes.Item : XUiC_ItemActionList.ItemActionListTypes.Crafting, this.recipeEntry);
 
             XUiC_WorkstationToolGrid childByType = this.windowGroup.Controller.GetChildByType<XUiC_WorkstationToolGrid>();
             // Set only when every condition below holds; otherwise the check after the block hides
@@ -265,11 +265,11 @@ public class XUiC_CraftingInfoWindow : XUiC_InfoWindow
                                     float recipeCraftTime = XUiM_Recipes.GetRecipeCraftTime(this.recipe);
                                     // Equals the recipe time times the count: a 10 second recipe
                                     // crafted 3 times gives 10*2+10 = 30 seconds.
-                                    float num = recipeCraftTime * (float)(this.craftingCount - 1) + recipeCraftTime;
+                                    float totalTime = recipeCraftTime * (float)(this.craftingCount - 1) + recipeCraftTime;
                                     // The added 0.5 makes the integer truncation in
                                     // GetTimeStringFromSeconds round to the nearest second: 29.6
                                     // becomes 30.1, then 30.
-                                    value = this.GetTimeStringFromSeconds(num + 0.5f);
+                                    value = this.GetTimeStringFromSeconds(totalTime + 0.5f);
                                 }
                                 return true;
                             }
@@ -358,10 +358,10 @@ public class XUiC_CraftingInfoWindow : XUiC_InfoWindow
         string format = Localization.Get("xuiRecipeTime", string.Empty);
         // Truncating division gives whole minutes and the remainder gives whole seconds, each
         // padded to two digits: 125.3 seconds gives "02" and "05".
-        int num = (int)(totalSec / 60f);
-        string arg = num.ToString("0").PadLeft(2, '0');
-        int num2 = (int)(totalSec % 60f);
-        return string.Format(format, arg, num2.ToString("0").PadLeft(2, '0'));
+        int minutes = (int)(totalSec / 60f);
+        string arg = minutes.ToString("0").PadLeft(2, '0');
+        int seconds = (int)(totalSec % 60f);
+        return string.Format(format, arg, seconds.ToString("0").PadLeft(2, '0'));
     }
 
     public void SetRecipe(XUiC_RecipeEntry _recipeEntry)
@@ -403,8 +403,7 @@ public class XUiC_CraftingInfoWindow : XUiC_InfoWindow
             return true;
         }
 
-        string key;
-        switch (key = attribute)
+        switch (attribute)
         {
             case "line_availcolor":
                 this.hasReqColor = Utils.ParseColor32(value);
