@@ -55,15 +55,15 @@ public class XUiC_JournalEntryDescriptionWindow : XUiController
 			if (this.currentJournalEntry != null && this.currentJournalEntry.TimeStamp > 0UL)
 			{
 				ulong timeStamp = this.currentJournalEntry.TimeStamp;
-				int num2 = GameUtils.WorldTimeToDays(timeStamp);
-				int num3 = GameUtils.WorldTimeToHours(timeStamp);
-				int num4 = GameUtils.WorldTimeToMinutes(timeStamp);
+				int days = GameUtils.WorldTimeToDays(timeStamp);
+				int hours = GameUtils.WorldTimeToHours(timeStamp);
+				int minutes = GameUtils.WorldTimeToMinutes(timeStamp);
 				value = string.Format("{0} {1}, {2:00}:{3:00}", new object[]
 				{
 					Localization.Get("ui_journal_signature", string.Empty),
-					num2,
-					num3,
-					num4
+					days,
+					hours,
+					minutes
 				});
 			}
 			return true;

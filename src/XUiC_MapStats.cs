@@ -63,8 +63,8 @@ public class XUiC_MapStats : XUiController
 										// level 60 this gives 16, shown as "+16". A value below
 										// sea level shows its own minus sign, and zero shows as
 										// "0".
-										int num = Mathf.RoundToInt(GameManager.Instance.World.GetLocalPlayer().GetPosition().y - WeatherManager.SeaLevel());
-										value = string.Format("{0}{1}", (num <= 0) ? string.Empty : "+", num);
+										int heightAboveSea = Mathf.RoundToInt(GameManager.Instance.World.GetLocalPlayer().GetPosition().y - WeatherManager.SeaLevel());
+										value = string.Format("{0}{1}", (heightAboveSea <= 0) ? string.Empty : "+", heightAboveSea);
 									}
 									return true;
 								}
@@ -118,10 +118,10 @@ public class XUiC_MapStats : XUiController
 				{
 					ulong worldTime = GameManager.Instance.World.worldTime;
 					// Splits the single world time counter into day, hour and minute.
-					int num2 = GameUtils.WorldTimeToDays(worldTime);
-					int num3 = GameUtils.WorldTimeToHours(worldTime);
-					int num4 = GameUtils.WorldTimeToMinutes(worldTime);
-					value = string.Format(Localization.Get("xuiMapDateTimeLabel", string.Empty), num2, num3, num4);
+					int days = GameUtils.WorldTimeToDays(worldTime);
+					int hours = GameUtils.WorldTimeToHours(worldTime);
+					int minutes = GameUtils.WorldTimeToMinutes(worldTime);
+					value = string.Format(Localization.Get("xuiMapDateTimeLabel", string.Empty), days, hours, minutes);
 				}
 				return true;
 			}

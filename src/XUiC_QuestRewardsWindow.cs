@@ -65,10 +65,10 @@ public class XUiC_QuestRewardsWindow : XUiController
 				{ "finishOn", 4 }
 			};
 		}
-		int value2;
-		if (s_bindingIDs.TryGetValue(fieldName, out value2))
+		int bindingIndex;
+		if (s_bindingIDs.TryGetValue(fieldName, out bindingIndex))
 		{
-			switch (value2)
+			switch (bindingIndex)
 			{
 			case 0:
 				value = ((currentQuest == null) ? string.Empty : currentQuestClass.Name);
@@ -89,13 +89,13 @@ public class XUiC_QuestRewardsWindow : XUiController
 				if (currentQuest != null && currentQuest.FinishTime > 0)
 				{
 					ulong finishTime = currentQuest.FinishTime;
-					int num = GameUtils.WorldTimeToDays(finishTime);
-					int num2 = GameUtils.WorldTimeToHours(finishTime);
-					int num3 = GameUtils.WorldTimeToMinutes(finishTime);
+					int days = GameUtils.WorldTimeToDays(finishTime);
+					int hours = GameUtils.WorldTimeToHours(finishTime);
+					int minutes = GameUtils.WorldTimeToMinutes(finishTime);
 					// The first line uses the xuiCompletedIn string until the quest state is
 					// Completed, then xuiCompletedOn. Numbers are not padded, so day 3, hour 14,
 					// minute 5 gives "<day label> 3:14:5".
-					value = string.Format("{0}\n{1} {2}:{3}:{4}", (currentQuest.CurrentState != Quest.QuestState.Completed) ? Localization.Get("xuiCompletedIn", Localization.QuestPrefix) : Localization.Get("xuiCompletedOn", Localization.QuestPrefix), Localization.Get("xuiDay", string.Empty), num, num2, num3);
+					value = string.Format("{0}\n{1} {2}:{3}:{4}", (currentQuest.CurrentState != Quest.QuestState.Completed) ? Localization.Get("xuiCompletedIn", Localization.QuestPrefix) : Localization.Get("xuiCompletedOn", Localization.QuestPrefix), Localization.Get("xuiDay", string.Empty), days, hours, minutes);
 				}
 				return true;
 			}

@@ -121,10 +121,10 @@ public class XUiC_QuestTrackerWindow : XUiController
 				{ "questheight", 5 }
 			};
 		}
-		int value2;
-		if (s_bindingIDs.TryGetValue(fieldName, out value2))
+		int bindingIndex;
+		if (s_bindingIDs.TryGetValue(fieldName, out bindingIndex))
 		{
-			switch (value2)
+			switch (bindingIndex)
 			{
 			case 0:
 				value = ((currentQuest == null) ? string.Empty : currentQuestClass.Name);
