@@ -22,17 +22,17 @@ public class XUiC_QuestEntry : XUiController
 
 	private XUiC_QuestWindowGroup questUIHandler;
 
-	private string completedSpriteName;
+	private string completedColor;
 
-	private string failedSpriteName;
+	private string failedColor;
 
-	private string progressSpriteName;
+	private string progressColor;
 
 	private string spriteFailed;
 
-	private string spriteNormalSelected;
+	private string colorNormalSelected;
 
-	private string spriteHoveredSelected;
+	private string colorHoveredSelected;
 
 	private bool tracked;
 
@@ -76,21 +76,21 @@ public class XUiC_QuestEntry : XUiController
 
 	public override bool GetBindingValue(ref string value, BindingItem binding)
 	{
-		// flag tells whether a quest is bound. Without one, every field falls back to an empty or
+		// hasQuest tells whether a quest is bound. Without one, every field falls back to an empty or
 		// white value.
-		bool flag = this.quest != null;
+		bool hasQuest = this.quest != null;
 		string fieldName = binding.FieldName;
 		if (fieldName != null)
 		{
 			switch (fieldName)
 			{
 			case "title":
-				value = ((!flag) ? string.Empty : this.questClass.Name);
+				value = ((!hasQuest) ? string.Empty : this.questClass.Name);
 				return true;
 			case "icon":
 				// ICON
 				value = string.Empty;
-				if (flag)
+				if (hasQuest)
 				{
 					// Failed quests show the sprite set by result_sprite_for_failed_quest instead
 					// of their class icon.
@@ -99,53 +99,53 @@ public class XUiC_QuestEntry : XUiController
 				return true;
 			case "icon_color":
 				value = "255,255,255,255";
-				if (flag)
+				if (hasQuest)
 				{
 					// Any state not listed keeps the opaque white default.
 					switch (this.quest.CurrentState)
 					{
 					case Quest.QuestState.InProgress:
-						value = this.completedSpriteName;
+						value = this.completedColor;
 						break;
 					case Quest.QuestState.Completed:
-						value = this.progressSpriteName;
+						value = this.progressColor;
 						break;
 					case Quest.QuestState.Failed:
-						value = this.failedSpriteName;
+						value = this.failedColor;
 						break;
 					}
 				}
 				return true;
 			case "name_color":
 				value = "255,255,255,255";
-				if (flag)
+				if (hasQuest)
 				{
 					Quest.QuestState currentState = this.quest.CurrentState;
 					// Only InProgress uses the completed_color value; every other state uses
 					// progress_color.
 					if (currentState != Quest.QuestState.InProgress)
 					{
-						value = this.progressSpriteName;
+						value = this.progressColor;
 					}
 					else
 					{
-						value = this.completedSpriteName;
+						value = this.completedColor;
 					}
 				}
 				return true;
 			case "background_color":
 				// Selection wins over hover: a selected row is opaque white, otherwise hover picks
 				// hovered_selected over normal_selected.
-				value = ((!this.Selected) ? ((!this.IsHovered) ? this.spriteNormalSelected : this.spriteHoveredSelected) : "255,255,255,255");
+				value = ((!this.Selected) ? ((!this.IsHovered) ? this.colorNormalSelected : this.colorHoveredSelected) : "255,255,255,255");
 				return true;
 			case "background_sprite":
 				value = ((!this.Selected) ? "ui_game_symbol_quest" : "ui_game_symbol_quest_daily");
 				return true;
 			case "tracked":
-				value = ((!flag) ? "false" : this.quest.Tracked.ToString());
+				value = ((!hasQuest) ? "false" : this.quest.Tracked.ToString());
 				return true;
 			case "locationdistance":
-				if (flag && this.quest.Active)
+				if (hasQuest && this.quest.Active)
 				{
 					if (this.quest.HasPosition)
 					{
@@ -154,26 +154,26 @@ public class XUiC_QuestEntry : XUiController
 						// Height is dropped, so the distance is measured on the ground plane only.
 						position.y = 0f;
 						position2.y = 0f;
-						float num2 = (position - position2).magnitude;
-						// num3 keeps the raw metres for the radius checks, because num2 may be
+						float distance = (position - position2).magnitude;
+						// distanceMeters keeps the raw metres for the radius checks, because distance may be
 						// rescaled to kilometres.
-						float num3 = num2;
+						float distanceMeters = distance;
 						string arg = "m";
 						// Example: 1500 m becomes "1.5 km", while 250 m stays "250.0 m".
-						if (num2 >= 1000f)
+						if (distance >= 1000f)
 						{
-							num2 /= 1000f;
+							distance /= 1000f;
 							arg = "km";
 						}
 						// Near the objective the number is hidden. The player's TreasureRadius
 						// skill adjusts the initial radius, the result is clamped to 0–13, and
 						// inside that radius only the unit is shown.
-						if (num3 < ObjectiveTreasureChest.TreasureRadiusInitial)
+						if (distanceMeters < ObjectiveTreasureChest.TreasureRadiusInitial)
 						{
-							float num4 = ObjectiveTreasureChest.TreasureRadiusInitial;
-							XUiM_Player.GetPlayer(-1).Skills.ModifyValue(Skill.Effects.TreasureRadius, ref num4, null);
-							num4 = Mathf.Clamp(num4, 0f, 13f);
-							if (num3 < num4)
+							float treasureRadius = ObjectiveTreasureChest.TreasureRadiusInitial;
+							XUiM_Player.GetPlayer(-1).Skills.ModifyValue(Skill.Effects.TreasureRadius, ref treasureRadius, null);
+							treasureRadius = Mathf.Clamp(treasureRadius, 0f, 13f);
+							if (distanceMeters < treasureRadius)
 							{
 								value = string.Format("{0}", arg);
 							}
@@ -181,7 +181,7 @@ public class XUiC_QuestEntry : XUiController
 							{
 								value = string.Format("{0} {1}", new object[]
 								{
-									num2.ToString("0.0"),
+									distance.ToString("0.0"),
 									arg
 								});
 							}
@@ -190,7 +190,7 @@ public class XUiC_QuestEntry : XUiController
 						{
 							value = string.Format("{0} {1}", new object[]
 							{
-								num2.ToString("0.0"),
+								distance.ToString("0.0"),
 								arg
 							});
 						}
@@ -265,19 +265,19 @@ public class XUiC_QuestEntry : XUiController
 			switch (text)
 			{
 			case "completed_color":
-				this.completedSpriteName = value;
+				this.completedColor = value;
 				return true;
 			case "progress_color":
-				this.progressSpriteName = value;
+				this.progressColor = value;
 				return true;
 			case "failed_color":
-				this.failedSpriteName = value;
+				this.failedColor = value;
 				return true;
 			case "normal_selected":
-				this.spriteNormalSelected = value;
+				this.colorNormalSelected = value;
 				return true;
 			case "hovered_selected":
-				this.spriteHoveredSelected = value;
+				this.colorHoveredSelected = value;
 				return true;
 			case "result_sprite_for_failed_quest":
 				this.spriteFailed = value;
