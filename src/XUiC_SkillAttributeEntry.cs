@@ -96,7 +96,7 @@ public class XUiC_SkillAttributeEntry : XUiController
 					float pValue = 1f;
 					// The modifier is applied at the skill's level plus its progress into that
 					// level, starting from 1, so pValue comes back relative to one.
-					Skill.IModifier modifier = effect.ModifyValue(effect.Parent.Level + (float)effect.Parent.PercentThisLevel, ref pValue);
+					Skill.IModifier modifier = effect.ModifyValue(effect.Parent.Level + effect.Parent.PercentThisLevel, ref pValue);
 					// Enum.Parse throws if the effect name is not a Skill.Effects name (case is
 					// ignored), and the cache must already hold the parsed value.
 					string arg = AttributeNameCache[(Skill.Effects)Enum.Parse(typeof(Skill.Effects), effect.Name, ignoreCase: true)];
@@ -116,29 +116,29 @@ public class XUiC_SkillAttributeEntry : XUiController
 					}
 					else if (modifier is Skill.Addition)
 					{
-						bool flag = false;
+						bool asPercent = false;
 						pValue -= 1f;
 						// Results below one are shown as percentages: 1.25 becomes 0.25, then
 						// "+25%"; 6 becomes "+5" with no percent sign.
 						if (pValue < 1f)
 						{
 							pValue *= 100f;
-							flag = true;
+							asPercent = true;
 						}
-						value = $"{arg}: +{pValue.ToString("0.#")}{(flag ? "%" : string.Empty)}";
+						value = $"{arg}: +{pValue.ToString("0.#")}{(asPercent ? "%" : string.Empty)}";
 					}
 					else if (modifier is Skill.Subtraction)
 					{
-						bool flag2 = false;
+						bool asPercent = false;
 						pValue -= 1f;
 						// Only results strictly between -1 and 1 become percentages: 0.8 gives
 						// "-20%", while 6 gives "5".
 						if (pValue < 1f && pValue > -1f)
 						{
 							pValue *= 100f;
-							flag2 = true;
+							asPercent = true;
 						}
-						value = $"{arg}: {pValue.ToString("0.#")}{(flag2 ? "%" : string.Empty)}";
+						value = $"{arg}: {pValue.ToString("0.#")}{(asPercent ? "%" : string.Empty)}";
 					}
 					else if (modifier is Skill.SetValue)
 					{
