@@ -57,21 +57,21 @@ public class XUiC_SkillInfoWindow : XUiController
 		{
 			actionList.SetCraftingActionList(XUiC_ItemActionList.ItemActionListTypes.Skill, this);
 		}
-		XUiEventManager.Instance.OnSkillExperienceAdded += HandleNewSkillPoints;
+		XUiEventManager.Instance.OnSkillExperienceAdded += HandleSkillExperienceAdded;
 		RefreshBindings();
 	}
 
 	public override void OnClose()
 	{
 		base.OnClose();
-		XUiEventManager.Instance.OnSkillExperienceAdded -= HandleNewSkillPoints;
+		XUiEventManager.Instance.OnSkillExperienceAdded -= HandleSkillExperienceAdded;
 	}
 
-	private void HandleNewSkillPoints(Skill _skill, int _currentExp)
+	private void HandleSkillExperienceAdded(Skill _skill, int _experience)
 	{
 		// Reference equality: only the very Skill object on display triggers a refresh, not
 		// another object with the same id.
-		if ((object)currentSkill == _skill)
+		if (currentSkill == _skill)
 		{
 			RefreshBindings();
 			if (requirementList != null)
@@ -128,11 +128,11 @@ public class XUiC_SkillInfoWindow : XUiController
 			// Stays "xuiResearched" unless GetNextMissingRequirement reports, through its out
 			// flag, that a requirement is still missing.
 			value = Localization.Get("xuiResearched");
-			bool flag = false;
+			bool hasMissingRequirement = false;
 			if (currentSkill != null)
 			{
-				Skill.Requirement nextMissingRequirement = currentSkill.GetNextMissingRequirement(out flag);
-				if (flag)
+				Skill.Requirement nextMissingRequirement = currentSkill.GetNextMissingRequirement(out hasMissingRequirement);
+				if (hasMissingRequirement)
 				{
 					// An empty required-skill name is shown as the localized unknown text,
 					// followed by the required level.
