@@ -188,8 +188,7 @@ public class XUiC_ItemInfoWindow : XUiC_InfoWindow
 	{
 		// Returns true for every field name handled here, even when the value ends up empty;
 		// unknown names return false.
-		string fieldName = binding.FieldName;
-		string text = fieldName;
+		string text = binding.FieldName;
 		if (text != null)
 		{
 			switch (text)
@@ -235,9 +234,9 @@ public class XUiC_ItemInfoWindow : XUiC_InfoWindow
 				{
 					// Blocks take the sellable flag from their block definition rather than the
 					// item class; when it is false the price stays empty.
-					bool flag = true;
-					flag = ((!itemClass.IsBlock()) ? itemClass.SellableToTrader : Block.list[itemStack.itemValue.type].SellableToTrader);
-					if (!flag)
+					bool sellable = true;
+					sellable = ((!itemClass.IsBlock()) ? itemClass.SellableToTrader : Block.list[itemStack.itemValue.type].SellableToTrader);
+					if (!sellable)
 					{
 						return true;
 					}
@@ -268,9 +267,9 @@ public class XUiC_ItemInfoWindow : XUiC_InfoWindow
 				value = string.Empty;
 				if (itemClass != null)
 				{
-					bool flag2 = true;
-					flag2 = ((!itemClass.IsBlock()) ? itemClass.SellableToTrader : Block.list[itemStack.itemValue.type].SellableToTrader);
-					if (!flag2)
+					bool sellable = true;
+					sellable = ((!itemClass.IsBlock()) ? itemClass.SellableToTrader : Block.list[itemStack.itemValue.type].SellableToTrader);
+					if (!sellable)
 					{
 						return true;
 					}
@@ -356,8 +355,7 @@ public class XUiC_ItemInfoWindow : XUiC_InfoWindow
 				// and an item with no groups gives an empty value.
 				if (itemClass != null && itemClass.Groups.Length > 0)
 				{
-					string group = itemClass.Groups[0];
-					string groupKey = group.ToLower();
+					string groupKey = itemClass.Groups[0].ToLower();
 					switch (groupKey)
 					{
 					case "parts":
@@ -564,7 +562,7 @@ public class XUiC_ItemInfoWindow : XUiC_InfoWindow
 		// The stack is stored before anything else because every binding and the part list read it
 		// from this field.
 		itemStack = stack;
-		bool flag = itemStack != null && !itemStack.IsEmpty();
+		bool hasItem = itemStack != null && !itemStack.IsEmpty();
 		if (stack == null)
 		{
 			if (emptyInfoWindow == null)
@@ -584,14 +582,14 @@ public class XUiC_ItemInfoWindow : XUiC_InfoWindow
 			itemClass = null;
 			// Defaults to 1 so the counter steps one at a time when no item class is found.
 			int bundleSize = 1;
-			if (flag)
+			if (hasItem)
 			{
 				itemClass = ItemClass.GetForId(itemStack.itemValue.type);
 				// Blocks take their bundle size from the block definition, as they do for the
 				// sellable flag.
 				bundleSize = ((!itemClass.IsBlock()) ? itemClass.EconomicBundleSize : Block.list[itemStack.itemValue.type].EconomicBundleSize);
 			}
-			if (flag)
+			if (hasItem)
 			{
 				List<string> itemStats = XUiM_ItemStack.GetItemStats(itemStack);
 				string text = Utils.ColorToHex(valueColor);
@@ -647,7 +645,7 @@ public class XUiC_ItemInfoWindow : XUiC_InfoWindow
 			}
 			// The part list is shown only for items with a parts array; the attachment slot takes
 			// the first attachment or ItemValue.None.
-			if (flag && itemStack.itemValue.Parts != null)
+			if (hasItem && itemStack.itemValue.Parts != null)
 			{
 				partList.SetMainItem(itemStack);
 				partList.SetSlots(itemStack.itemValue.Parts);
