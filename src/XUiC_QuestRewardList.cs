@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 public class XUiC_QuestRewardList : XUiController
 {
-	private bool isUpdateObjectives;
+	private bool isUpdateRewards;
 
 	private Quest quest;
 
@@ -22,7 +22,7 @@ public class XUiC_QuestRewardList : XUiController
 		set
 		{
 			quest = value;
-			isUpdateObjectives = true;
+			isUpdateRewards = true;
 		}
 	}
 
@@ -41,22 +41,22 @@ public class XUiC_QuestRewardList : XUiController
 
 	public override void Update(float _dt)
 	{
-		if (isUpdateObjectives)
+		if (isUpdateRewards)
 		{
 			if (quest != null)
 			{
 				List<BaseReward> list = new List<BaseReward>();
-				Quest quest2;
+				Quest nextQuest;
 				// Follows the chain: each quest's last RewardQuest becomes the next quest to scan,
 				// so quest A granting B, which grants C, yields rewards from all three.
-				for (Quest quest = this.quest; quest != null; quest = quest2)
+				for (Quest quest = this.quest; quest != null; quest = nextQuest)
 				{
-					quest2 = null;
+					nextQuest = null;
 					for (int i = 0; i < quest.Rewards.Count; i++)
 					{
 						if (quest.Rewards[i] is RewardQuest)
 						{
-							quest2 = QuestClass.CreateQuest(quest.Rewards[i].ID);
+							nextQuest = QuestClass.CreateQuest(quest.Rewards[i].ID);
 						}
 						// Chain links are listed only for the first quest. Later quests add only
 						// their visible non-quest rewards that are received at completion.
@@ -97,7 +97,7 @@ public class XUiC_QuestRewardList : XUiController
 					}
 				}
 			}
-			isUpdateObjectives = false;
+			isUpdateRewards = false;
 		}
 		base.Update(_dt);
 	}
