@@ -25,38 +25,38 @@ namespace XMLData.Parsers
 			Match match = ColorParser.rgbColor.Match(_value);
 			if (match.Success)
 			{
-				float scaleFactor;
-				if (!Utils.TryParseFloat(match.Groups[1].Value, out scaleFactor))
+				float redFraction;
+				if (!Utils.TryParseFloat(match.Groups[1].Value, out redFraction))
 				{
 					throw new InvalidValueException("'" + match.Groups[1].Value + "' is not a valid number.", -1);
 				}
-				if (scaleFactor < 0f || scaleFactor > 1f)
+				if (redFraction < 0f || redFraction > 1f)
 				{
-					throw new InvalidValueException("Color component outside the valid range [0..1]: " + scaleFactor, -1);
+					throw new InvalidValueException("Color component outside the valid range [0..1]: " + redFraction, -1);
 				}
-				float scaleFactor2;
-				if (!Utils.TryParseFloat(match.Groups[2].Value, out scaleFactor2))
+				float greenFraction;
+				if (!Utils.TryParseFloat(match.Groups[2].Value, out greenFraction))
 				{
 					throw new InvalidValueException("'" + match.Groups[2].Value + "' is not a valid number.", -1);
 				}
-				if (scaleFactor2 < 0f || scaleFactor2 > 1f)
+				if (greenFraction < 0f || greenFraction > 1f)
 				{
-					throw new InvalidValueException("Color component outside the valid range [0..1]: " + scaleFactor2, -1);
+					throw new InvalidValueException("Color component outside the valid range [0..1]: " + greenFraction, -1);
 				}
-				float scaleFactor3;
-				if (!Utils.TryParseFloat(match.Groups[3].Value, out scaleFactor3))
+				float blueFraction;
+				if (!Utils.TryParseFloat(match.Groups[3].Value, out blueFraction))
 				{
 					throw new InvalidValueException("'" + match.Groups[3].Value + "' is not a valid number.", -1);
 				}
-				if (scaleFactor3 < 0f || scaleFactor3 > 1f)
+				if (blueFraction < 0f || blueFraction > 1f)
 				{
-					throw new InvalidValueException("Color component outside the valid range [0..1]: " + scaleFactor3, -1);
+					throw new InvalidValueException("Color component outside the valid range [0..1]: " + blueFraction, -1);
 				}
 				// Scaling by 256 and then clamping keeps the top value in byte range: 1 gives 256,
 				// clamped to 255, and 0 gives 0.
-				byte r = (byte)Math.Min((int)(scaleFactor * 256f), 255);
-				byte g = (byte)Math.Min((int)(scaleFactor2 * 256f), 255);
-				byte b = (byte)Math.Min((int)(scaleFactor3 * 256f), 255);
+				byte r = (byte)Math.Min((int)(redFraction * 256f), 255);
+				byte g = (byte)Math.Min((int)(greenFraction * 256f), 255);
+				byte b = (byte)Math.Min((int)(blueFraction * 256f), 255);
 				return new Color32(r, g, b, 255);
 			}
 			return Utils.HexToColor(_value);
