@@ -44,7 +44,7 @@ public class XUiC_ArchetypePreviewWindow : XUiController
 		XUiController childById = GetChildById("buttonSetPlayer");
 		if (childById != null)
 		{
-			childById.OnPress += buttonConfirmBottom_OnPress;
+			childById.OnPress += buttonSetPlayer_OnPress;
 		}
 		windowGroupController = windowGroup.Controller as XUiC_ArchetypesWindowGroup;
 		archetypePreview = new ArchetypePreviewUtility(renderTexture.Size);
@@ -53,7 +53,7 @@ public class XUiC_ArchetypePreviewWindow : XUiController
 		archetypePreview.RenderTextureSystem.ParentGO.SetActive(value: false);
 	}
 
-	private void buttonConfirmBottom_OnPress(XUiController _sender, OnPressEventArgs _e)
+	private void buttonSetPlayer_OnPress(XUiController _sender, OnPressEventArgs _e)
 	{
 		ReloadData();
 	}
