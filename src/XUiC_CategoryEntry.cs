@@ -31,7 +31,7 @@ public class XUiC_CategoryEntry : XUiController
 
 	private static Dictionary<string, int> bindingFieldMap;
 
-    public XUiV_Button icoCategory
+    public XUiV_Button CategoryButton
 	{
 		get
 		{
@@ -103,18 +103,18 @@ public class XUiC_CategoryEntry : XUiController
 		set
 		{
 			this.selected = value;
-			// icoCategory is null until Init has run, so setting Selected earlier throws.
-			this.icoCategory.Selected = this.selected;
+			// CategoryButton is null until Init has run, so setting Selected earlier throws.
+			this.CategoryButton.Selected = this.selected;
 		}
 	}
 
 	public override void Init()
 	{
 		base.Init();
-		this.icoCategory = (XUiV_Button)base.GetChildById("categoryButton").ViewComponent;
+		this.CategoryButton = (XUiV_Button)base.GetChildById("categoryButton").ViewComponent;
 		this.bNeedsUpdate = true;
 		// CategoryList must be assigned before the first press that reaches OnClick.
-		this.icoCategory.Controller.OnPress += this.OnClick;
+		this.CategoryButton.Controller.OnPress += this.OnClick;
 	}
 
 	private void OnClick(XUiController _sender, EventArgs _e)
