@@ -59,9 +59,9 @@ public class XUiC_CraftingListInfo : XUiController
         this.isDirty = true;
     }
 
-    private void CategoryList_CategoryChanged(string _categoryName, string _oldValue, string _icon)
+    private void CategoryList_CategoryChanged(string _categoryName, string _categoryDisplayName, string _icon)
     {
-        this.CategoryName = _oldValue;
+        this.CategoryName = _categoryDisplayName;
         this.categoryIconName = _icon;
     }
 

@@ -12,7 +12,7 @@ public class XUiC_SkillListWindow : XUiController
     private string availSkillPointsFormatString = string.Empty;
     private XUiC_CategoryList categoryList;
     private string currCategory = "xuiAll";
-    private string barBackColor = string.Empty;
+    private string barBackSpriteName = string.Empty;
     private XUiC_SkillList skillList;
 
     public override void Init()
@@ -33,10 +33,10 @@ public class XUiC_SkillListWindow : XUiController
 
     }
 
-    private void CategoryList_CategoryChanged(string _categoryName, string _displayName, string _categoryColor)
+    private void CategoryList_CategoryChanged(string _categoryName, string _displayName, string _spriteName)
     {
         currCategory = _displayName;
-        barBackColor = _categoryColor;
+        barBackSpriteName = _spriteName;
         availSkillPoints = XUiM_Player.GetPlayer().SkillPoints;
     }
 
@@ -55,7 +55,7 @@ public class XUiC_SkillListWindow : XUiController
                 value = currCategory;
                 return true;
             case "barBackColor":
-                value = barBackColor;
+                value = barBackSpriteName;
                 return true;
         }
         return false;

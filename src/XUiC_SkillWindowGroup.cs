@@ -37,7 +37,7 @@ public class XUiC_SkillWindowGroup : XUiController
         }
     }
 
-    private void CategoryList_CategoryChanged(string _categoryName, string _displayName, string _categoryColor)
+    private void CategoryList_CategoryChanged(string _categoryName, string _displayName, string _spriteName)
     {
         this.skillList.Category = _categoryName;
         this.skillList.RefreshSkillList();
