@@ -5,11 +5,11 @@
 public class XUiC_InGameHUD : XUiController
 {
     // Instances of our UiController setups.
-    private XUiController[] Children;
+    private XUiController[] statBars;
     // Init
     public override void Init(){ 
         base.Init();
-        Children = GetChildrenByType<XUiC_HUDStatBar>();
+        statBars = GetChildrenByType<XUiC_HUDStatBar>();
         this.IsDirty = true;
     }
     public override void Update(float _dt)
