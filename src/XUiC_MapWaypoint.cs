@@ -4,11 +4,11 @@
 /// </summary>
 public class XUiC_MapWaypoint : XUiController
 {
-	private new XUiC_MapWaypointList parent;
+	private XUiC_MapWaypointList waypointList;
 
 	public override void Init()
 	{
 		base.Init();
-		parent = (XUiC_MapWaypointList)Parent.GetChildById("waypoints");
+		waypointList = (XUiC_MapWaypointList)Parent.GetChildById("waypoints");
 	}
 }
