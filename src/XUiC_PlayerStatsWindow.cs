@@ -18,7 +18,7 @@ public class XUiC_PlayerStatsWindow : XUiController
     /// Holds the earliest Time.time at which the next refresh may run, not the time of the last
     /// one.
     /// </summary>
-    private float lastTimeBindingsUpdated;
+    private float nextBindingsUpdateTime;
     /// <summary>
     /// Static, so one table built by the first lookup serves every instance of this window; it maps
     /// 26 field names to switch cases 0 to 25.
@@ -170,8 +170,8 @@ public class XUiC_PlayerStatsWindow : XUiController
         // Example: at Time.time 10.0 with a stored 9.9 the refresh runs and the next is due at
         // 10.25, so frames at 10.1 and 10.2 skip it. While hidden, the stored time stays put, so
         // the first visible frame refreshes at once.
-        if (ViewComponent.IsVisible && Time.time > lastTimeBindingsUpdated) {
-            lastTimeBindingsUpdated = Time.time + 0.25f;
+        if (ViewComponent.IsVisible && Time.time > nextBindingsUpdateTime) {
+            nextBindingsUpdateTime = Time.time + 0.25f;
             // IsDirty is true only on the first refresh after OnOpen; it is cleared straight
             // after, so later refreshes pass false.
             this.RefreshBindings(this.IsDirty);
