@@ -25,11 +25,11 @@ public class XUiC_RecipeEntry : XUiC_SelectableEntry
 
 	private bool bDirty;
 
-	private bool hasIngredientsChanged;
+	private bool hasIngredients;
 
 	private XUiV_Label labelName;
 
-	private XUiV_Sprite spriteIcon;
+	private XUiV_Sprite spriteMissingMaterials;
 
 	private XUiV_Sprite spriteIsFavorite;
 
@@ -56,11 +56,11 @@ public class XUiC_RecipeEntry : XUiC_SelectableEntry
 	{
 		get
 		{
-			return this.hasIngredientsChanged;
+			return this.hasIngredients;
 		}
 		set
 		{
-			this.hasIngredientsChanged = value;
+			this.hasIngredients = value;
 			this.RefreshBindings(false);
 		}
 	}
@@ -146,7 +146,7 @@ public class XUiC_RecipeEntry : XUiC_SelectableEntry
 			}
 			else if (viewComponent.ID.ToLower() == "recipe_missing_materials")
 			{
-				this.spriteIcon = (viewComponent as XUiV_Sprite);
+				this.spriteMissingMaterials = (viewComponent as XUiV_Sprite);
 			}
 			else if (viewComponent.ID.ToLower() == "recipe_missing_crafting")
 			{
