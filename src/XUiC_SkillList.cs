@@ -2,7 +2,7 @@
  * Skill browser page. On open it loads the player's skills, filters them by a lower-cased name
  * search and an optional category, sorts them, and shows one page of the result in a fixed set of
  * entry rows. The pager and the search box are found on the parent controller. Page changes and
- * presses end in RefreshRecipeList, which refills the rows starting from the page's first index.
+ * presses end in RefreshSkillEntries, which refills the rows starting from the page's first index.
  * The chosen skill is kept in the static SelectedSkill, which other panels read, and the first row
  * is selected automatically when nothing is selected.
  */
@@ -126,7 +126,7 @@ public class XUiC_SkillList : XUiController
 	private void HandleEntryPressed(XUiController _sender, EventArgs _e)
 	{
 		SelectedEntry = (XUiC_SkillEntry)_sender;
-		RefreshRecipeList(entries.Length * pager.CurrentPageNumber);
+		RefreshSkillEntries(entries.Length * pager.CurrentPageNumber);
 	}
 
 	private void HandleInputChanged(XUiController _sender, string _text)
@@ -138,7 +138,7 @@ public class XUiC_SkillList : XUiController
 
 	private void Page_OnChangedHandler()
 	{
-		RefreshRecipeList(entries.Length * pager.CurrentPageNumber);
+		RefreshSkillEntries(entries.Length * pager.CurrentPageNumber);
 	}
 
 	private void HandleScrolled(XUiController _sender, OnScrollEventArgs _e)
@@ -176,10 +176,10 @@ public class XUiC_SkillList : XUiController
 	public void RefreshSkillList()
 	{
 		pager.Reset();
-		RefreshRecipeList(entries.Length * pager.CurrentPageNumber);
+		RefreshSkillEntries(entries.Length * pager.CurrentPageNumber);
 	}
 
-	private void RefreshRecipeList(int _startingEntry)
+	private void RefreshSkillEntries(int _startingEntry)
 	{
 		// Rebuilt from allSkills on every refresh, so the starting index always refers to the
 		// current filtered and sorted order.
@@ -235,7 +235,7 @@ public class XUiC_SkillList : XUiController
 		// window was closed.
 		allSkills = XUiM_Player.GetPlayer().Skills.GetAllSkills();
 		pager.LastPageNumber = allSkills.Count / entries.Length;
-		RefreshRecipeList(entries.Length * pager.CurrentPageNumber);
+		RefreshSkillEntries(entries.Length * pager.CurrentPageNumber);
 	}
 
 	private bool MatchesFilter(Skill _skill)
