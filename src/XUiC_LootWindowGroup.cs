@@ -30,7 +30,7 @@ public class XUiC_LootWindowGroup : XUiController
 
 	private string strOpening;
 
-	private float loopTime;
+	private float openTime;
 
 	public override void Init()
 	{
@@ -102,7 +102,7 @@ public class XUiC_LootWindowGroup : XUiController
 			}
 			if (this.lootTimer != null)
 			{
-				float barValue = this.delayTime / this.loopTime;
+				float barValue = this.delayTime / this.openTime;
 				this.lootTimer.UpdateTimer(this.delayTime, barValue);
 			}
 			this.delayTime -= Time.deltaTime;
@@ -120,7 +120,7 @@ public class XUiC_LootWindowGroup : XUiController
 		EntityPlayer localPlayer = GameManager.Instance.World.GetLocalPlayer();
 		this.delayTime = (!localPlayer.IsCrouching) ? this.te.GetOpenTime() : (this.te.GetOpenTime() * 1.5f);
 		localPlayer.Skills.ModifyValue(Skill.Effects.LootTime, ref this.delayTime, null);
-		this.loopTime = this.delayTime;
+		this.openTime = this.delayTime;
 		if (this.header != null)
 		{
 			this.header.SetHeader("lootLooting");
