@@ -158,22 +158,22 @@ internal static class vp_TargetEventHandler
 		if (target == null)
 			return;
 
-		Dictionary<string, Delegate> getType;
-		if (Callbacks[eventDataType].TryGetValue(target, out getType))
+		Dictionary<string, Delegate> callbacksByName;
+		if (Callbacks[eventDataType].TryGetValue(target, out callbacksByName))
 			Callbacks[eventDataType].Remove(target);
 
 		// Callbacks whose Target is the component may be stored under its transform as the key, so
 		// that table is searched too.
-		object gameObject = target.transform;
-		if (gameObject == null)
+		object transformKey = target.transform;
+		if (transformKey == null)
 			return;
 		
 		// get all callbacks from this event data type and the target's transform
-		if (!Callbacks[eventDataType].TryGetValue(gameObject, out getType))
+		if (!Callbacks[eventDataType].TryGetValue(transformKey, out callbacksByName))
 			return;
 
 		// store all the registered callback names
-		List<string> eventNames = new List<string>(getType.Keys);
+		List<string> eventNames = new List<string>(callbacksByName.Keys);
 
 		// iterate through all callbacks attached to the transform and remove any that match the UnityEngine.Component we're now unregistering
 		foreach (string eventName in eventNames)
@@ -183,7 +183,7 @@ internal static class vp_TargetEventHandler
 			
 			// fetch the list of callbacks with the current event name
 			Delegate callbackList;
-			if (!getType.TryGetValue(eventName, out callbackList))
+			if (!callbacksByName.TryGetValue(eventName, out callbackList))
 				continue;
 
 			// safety
@@ -203,13 +203,13 @@ internal static class vp_TargetEventHandler
 				if (callbacks[i].Target != target)
 					continue;
 				// remove the entire list and create a new one that only contains the remaining callbacks
-				getType.Remove(eventName);
+				callbacksByName.Remove(eventName);
 				var newList = Delegate.Remove(callbackList, callbacks[i]);
 				callbackList = newList;
 				// When nothing remains, the name is left out. The transform's entry itself stays
 				// even if it ends up empty.
 				if (newList != null && newList.GetInvocationList().Length > 0)
-					getType.Add(eventName, newList);
+					callbacksByName.Add(eventName, newList);
 			}
 		}
 	}
@@ -219,9 +219,9 @@ internal static class vp_TargetEventHandler
 	{
 		if (target == null) 
 			return;
-		Dictionary<string, Delegate> getType;
+		Dictionary<string, Delegate> callbacksByName;
 		// Returns early when the target has no table, a null table or an empty one.
-		if (!Callbacks[eventDataType].TryGetValue(target, out getType) || getType == null || getType.Count == 0)
+		if (!Callbacks[eventDataType].TryGetValue(target, out callbacksByName) || callbacksByName == null || callbacksByName.Count == 0)
 			return;
 
 		// remove all callbacks that our target object is registered to listen to
@@ -234,25 +234,25 @@ internal static class vp_TargetEventHandler
 		Delegate existing;
 		// eventName is matched exactly, so a callback filed under a '_'-suffixed name must be
 		// removed using that suffixed name.
-		if (getType.TryGetValue(eventName, out existing))
+		if (callbacksByName.TryGetValue(eventName, out existing))
 		{
 			if (existing != null)
 			{
-				getType.Remove(eventName);
+				callbacksByName.Remove(eventName);
 				// Delegate.Remove takes out the last occurrence of callback. If nothing is left
 				// the result is null, and the name stays removed.
 				existing = Delegate.Remove(existing, callback);
 				if (existing != null)
 					if (existing.GetInvocationList() != null)
-						getType.Add(eventName, existing);
+						callbacksByName.Add(eventName, existing);
 			}
 			else
 			{
-				getType.Remove(eventName);
+				callbacksByName.Remove(eventName);
 			}
 
 			// if the lookup dictionary is now empty, remove the target entry
-			if (getType.Count <= 0)
+			if (callbacksByName.Count <= 0)
 				Callbacks[eventDataType].Remove(target);
 		}
 
@@ -449,9 +449,9 @@ internal static class vp_TargetEventHandler
 			if (key == null)
 				continue;
 			retval += key.ToString() + ":";
-			string getCallback;
-			if (registeredCallbacks.TryGetValue(key, out getCallback))
-				retval += getCallback;
+			string callbackText;
+			if (registeredCallbacks.TryGetValue(key, out callbackText))
+				retval += callbackText;
 		}
 		return retval;
 	}
