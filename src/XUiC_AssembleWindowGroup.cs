@@ -57,14 +57,14 @@ public class XUiC_AssembleWindowGroup : XUiController
   {
     base.OnClose();
     XUiM_AssembleItem assembleItem = XUi.Instance.AssembleItem;
-    assembleItem.CurrentItem = (ItemStack) null;
-    assembleItem.CurrentItemStackController = (XUiC_ItemStack) null;
+    assembleItem.CurrentItem = null;
+    assembleItem.CurrentItemStackController = null;
     Coroutine coroutine = GameManager.Instance.StartCoroutine(this.showCraftingLater());
   }
 
   protected IEnumerator showCraftingLater()
   {
-    yield return (object) new WaitForEndOfFrame();
+    yield return new WaitForEndOfFrame();
     XUiC_WindowSelector.OpenSelectorAndWindow("crafting");
     XUiC_WindowSelector.OverrideClose = true;
   }

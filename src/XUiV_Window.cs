@@ -43,7 +43,7 @@ public class XUiV_Window : XUiView
 	public override void InitView()
 	{
 		base.InitView();
-		this.Panel = ((Component)this.uiTransform).gameObject.AddComponent<UIPanel>();
+		this.Panel = this.uiTransform.gameObject.AddComponent<UIPanel>();
 		// The panel draws one depth above the view's own Depth.
 		this.Panel.depth = base.Depth + 1;
 		this.Panel.alpha = 0f;
@@ -60,12 +60,12 @@ public class XUiV_Window : XUiView
 		else if (this.uiTransform != null)
 		{
 			this.uiTransform.parent = this.rootNode;
-			if (((Component)this.rootNode).GetComponent<UITable>() != null)
+			if (this.rootNode.GetComponent<UITable>() != null)
 			{
-				((Component)this.rootNode).GetComponent<UITable>().repositionNow = true;
+				this.rootNode.GetComponent<UITable>().repositionNow = true;
 			}
 			this.IsVisible = true;
-			((Component)this.uiTransform).gameObject.layer = 12;
+			this.uiTransform.gameObject.layer = 12;
 			this.uiTransform.localScale = Vector3.one;
 			this.uiTransform.localPosition = new Vector3(this.position.x, (float)this.position.y, 0f);
 		}

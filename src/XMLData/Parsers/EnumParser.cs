@@ -10,7 +10,7 @@ namespace XMLData.Parsers
 	{
 		public static TEnum Parse<TEnum>(string _value)
 		{
-			return (TEnum)((object)Enum.Parse(typeof(TEnum), _value));
+			return (TEnum)Enum.Parse(typeof(TEnum), _value);
 		}
 
 		public static string Unparse<TEnum>(TEnum _value)
