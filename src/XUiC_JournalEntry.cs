@@ -156,8 +156,7 @@ public class XUiC_JournalEntry : XUiController
 
 	public override bool ParseAttribute(string name, string value, XUiController _parent)
 	{
-		string text = name;
-		switch (text)
+		switch (name)
 		{
 		case "hover_color":
 			this.colorActive = value;

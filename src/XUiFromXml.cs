@@ -155,11 +155,7 @@ public partial class XUiFromXml
 
     private static XUiView ProcessView(XmlNode node, XUiWindowGroup _windowGroup, XUiController _parentController = null, string _id = "")
     {
-        XUiView result;
-
-        result = XUiFromXml.CreateViewWithController(node, _parentController, _windowGroup, _id);
-
-        return result;
+        return XUiFromXml.CreateViewWithController(node, _parentController, _windowGroup, _id);
     }
 
     /// <summary>

@@ -196,17 +196,14 @@ public class XUiM_PlayerEquipment : XUiModel
 
 	public static EquipmentSlots GetSlotFromStack(ItemStack stack)
 	{
-		string uISlot = GetUISlot(stack.itemValue.type);
-		return GetEquipSlotFromSlotName(uISlot);
+		return GetEquipSlotFromSlotName(GetUISlot(stack.itemValue.type));
 	}
 
 	public static EquipmentSlots GetEquipSlotFromSlotName(string slotName)
 	{
 		// The name is lower-cased before the switch; any unlisted name, including the empty string
 		// GetUISlot returns for items that cannot be worn, yields None.
-		string text = slotName.ToLower();
-
-		switch (text)
+		switch (slotName.ToLower())
 		{
 			case "headgear":
 				return EquipmentSlots.Headgear;
@@ -237,9 +234,7 @@ public class XUiM_PlayerEquipment : XUiModel
 	{
 		// Shirt, jacket and chest armour names all map to Chest, and both leg names map to Legs;
 		// Count is returned when nothing matches.
-		string text = slotName.ToLower();
-
-		switch (text)
+		switch (slotName.ToLower())
 		{
 			case "headgear":
 				return XMLData.Item.EnumEquipmentSlot.Head;

@@ -71,8 +71,7 @@ namespace XMLData.Item
         public List<IDataItem> GetDisplayValues(bool _recursive = true)
         {
             // A fresh list is built on every call, so no two callers share one.
-            List<IDataItem> items = new List<IDataItem>();
-            return items;
+            return new List<IDataItem>();
         }
     }
 }

@@ -69,8 +69,7 @@ namespace XMLData.Item
         public List<IDataItem> GetDisplayValues(bool _recursive = true)
         {
             // Built anew on each call, as in the other item data classes.
-            List<IDataItem> items = new List<IDataItem>();
-            return items;
+            return new List<IDataItem>();
         }
     }
 }

@@ -88,8 +88,7 @@ namespace XMLData.Item
         public List<IDataItem> GetDisplayValues(bool _recursive = true)
         {
             // A new list is returned on each call.
-            List<IDataItem> items = new List<IDataItem>();
-            return items;
+            return new List<IDataItem>();
         }
     }
 }
