@@ -28,8 +28,7 @@ public class XUiC_CreativeWindowGroup : XUiController
 		{
 			GameManager.Instance.windowManager.Open("backpack", false, false, true);
 		}
-		XUiC_WindowSelector childByType = (XUiC_WindowSelector)XUi.Instance.FindWindowGroupByName("backpack").GetChildByType<XUiC_WindowSelector>();
-		childByType.SetSelected("creative");
+		XUi.Instance.FindWindowGroupByName("backpack").GetChildByType<XUiC_WindowSelector>().SetSelected("creative");
 	}
 
 	public override void OnClose()

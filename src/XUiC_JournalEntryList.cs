@@ -68,8 +68,7 @@ public class XUiC_JournalEntryList : XUiController
 		{
 			this.SelectedEntry = null;
 		}
-		XUiC_JournalWindowGroup xuiC_JournalWindowGroup = (XUiC_JournalWindowGroup)this.WindowGroup.Controller;
-		xuiC_JournalWindowGroup.SetEntry(this.selectedEntry);
+		((XUiC_JournalWindowGroup)this.WindowGroup.Controller).SetEntry(this.selectedEntry);
 	}
 
 	public override void Init()

@@ -92,8 +92,7 @@ public class XUiC_QuestList : XUiController
 		{
 			this.SelectedEntry = null;
 		}
-		XUiC_QuestWindowGroup xUiC_QuestWindowGroup = (XUiC_QuestWindowGroup)this.WindowGroup.Controller;
-		xUiC_QuestWindowGroup.SetQuest(this.selectedEntry);
+		((XUiC_QuestWindowGroup)this.WindowGroup.Controller).SetQuest(this.selectedEntry);
 	}
 
 	public override void Init()
