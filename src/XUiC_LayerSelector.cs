@@ -29,7 +29,7 @@ public class XUiC_LayerSelector : XUiC_Selector
 	{
 		if (this.selectedIndex < 0)
 		{
-			this.selectedIndex = 3;
+			this.selectedIndex = (int)EquipmentLayers.Outer;
 		}
 		this.currentValue.Text = ((EquipmentLayers)this.selectedIndex).ToString();
 		if (this.selectedValueChanged != null)
@@ -40,7 +40,7 @@ public class XUiC_LayerSelector : XUiC_Selector
 
 	public override void ForwardPressed()
 	{
-		if (this.selectedIndex > 3)
+		if (this.selectedIndex > (int)EquipmentLayers.Outer)
 		{
 			this.selectedIndex = 0;
 		}
