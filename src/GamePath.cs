@@ -1,4 +1,4 @@
-// The game's path-finding namespace: AIHordeSpawner names it in a using and takes nothing from it yet.
+// The game's path-finding namespace: AIHordeSpawner names it in a using and takes nothing from it.
 namespace GamePath
 {
 }
