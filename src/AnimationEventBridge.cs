@@ -1,6 +1,6 @@
 /*
  * Sits on a character's model, where the animator raises its animation events, so that the events
- * reach the model's scripts; the stand-in animator raises none.
+ * reach the model's scripts.
  */
 using UnityEngine;
 
