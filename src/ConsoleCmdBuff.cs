@@ -39,7 +39,7 @@ public class ConsoleCmdBuff : ConsoleCmdAbstract
                 EntityPlayer localPlayer = GameManager.Instance.World.GetLocalPlayer();
                 if (localPlayer != null)
                 {
-                    bool flag = multiBuffClassAction.Execute(localPlayer.entityId, localPlayer, false, EnumBodyPartHit.None, null);
+                    bool executed = multiBuffClassAction.Execute(localPlayer.entityId, localPlayer, false, EnumBodyPartHit.None, null);
                 }
             }
             else

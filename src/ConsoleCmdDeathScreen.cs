@@ -30,8 +30,8 @@ public class ConsoleCmdDeathScreen : ConsoleCmdAbstract
         if (_params[0].ToLower().Equals("on"))
         {
             EntityPlayerLocal.deathScreenLocked = true;
-            bool flag = ImageEffectManager.SetEffect("SepiaColor", 0, 1f);
-            bool flag2 = ImageEffectManager.SetEffect("SepiaColor", 1, 1f);
+            bool firstEffectSet = ImageEffectManager.SetEffect("SepiaColor", 0, 1f);
+            bool secondEffectSet = ImageEffectManager.SetEffect("SepiaColor", 1, 1f);
             SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Death screen enabled.");
             return;
         }
@@ -39,7 +39,7 @@ public class ConsoleCmdDeathScreen : ConsoleCmdAbstract
         {
             EntityPlayerLocal.deathScreenLocked = false;
             ImageEffectManager.SetEffect("SepiaColor", 0, 0f);
-            bool flag3 = ImageEffectManager.SetEffect("SepiaColor", 1, 0f);
+            bool secondEffectCleared = ImageEffectManager.SetEffect("SepiaColor", 1, 0f);
             SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Death screen disabled.");
             return;
         }

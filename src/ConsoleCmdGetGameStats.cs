@@ -7,12 +7,12 @@ public class ConsoleCmdGetGameStats : ConsoleCmdAbstract
 
     private bool IsTypeAllowed(EnumGameStats ggst)
     {
-        string text = ggst.ToString().ToLower();
-        string[] array = this.disallowedPrefSubstrings;
-        for (int i = 0; i < array.Length; i++)
+        string statName = ggst.ToString().ToLower();
+        string[] substrings = this.disallowedPrefSubstrings;
+        for (int i = 0; i < substrings.Length; i++)
         {
-            string value = array[i];
-            if (text.Contains(value))
+            string value = substrings[i];
+            if (statName.Contains(value))
             {
                 return false;
             }

@@ -22,7 +22,7 @@ public class ConsoleCmdListGameObjects : ConsoleCmdAbstract
 	public override void Execute(List<string> _params, CommandSenderInfo _senderInfo)
 	{
 		MicroStopwatch microStopwatch = new MicroStopwatch();
-		int num = Object.FindObjectsOfType<Object>().Length;
-		SdtdConsole.Instance.Output($"Total of {num} objects in game, search took {microStopwatch.ElapsedMilliseconds}ms.");
+		int objectCount = Object.FindObjectsOfType<Object>().Length;
+		SdtdConsole.Instance.Output($"Total of {objectCount} objects in game, search took {microStopwatch.ElapsedMilliseconds}ms.");
 	}
 }

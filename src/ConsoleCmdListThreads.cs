@@ -17,10 +17,10 @@ public class ConsoleCmdListThreads : ConsoleCmdAbstract
 	public override void Execute(List<string> _params, CommandSenderInfo _senderInfo)
 	{
 		SdtdConsole.Instance.Output("Active threads:");
-		int num = 0;
+		int threadNumber = 0;
 		foreach (string key in ThreadManager.ActiveThreads.Keys)
 		{
-			SdtdConsole.Instance.Output(string.Concat("", ++num, ". ", key));
+			SdtdConsole.Instance.Output(string.Concat("", ++threadNumber, ". ", key));
 		}
 	}
 

@@ -32,15 +32,15 @@ public class ConsoleCmdSelfExp : ConsoleCmdAbstract
 			return;
 		}
 		EntityPlayerLocal localPlayer = GameManager.Instance.World.GetLocalPlayer();
-		int num;
-		if (int.TryParse(_params[0], out num))
+		int expAmount;
+		if (int.TryParse(_params[0], out expAmount))
 		{
-			if (num < 0)
+			if (expAmount < 0)
 			{
 				SingletonMonoBehaviour<SdtdConsole>.Instance.Output("The amount must be 0 or greater.");
 				return;
 			}
-			localPlayer.AddExp(num);
+			localPlayer.AddExp(expAmount);
 		}
 		else
 		{

@@ -33,26 +33,26 @@ public class ConsoleCmdSelfSkillExp : ConsoleCmdAbstract
 		}
 		EntityPlayerLocal localPlayer = GameManager.Instance.World.GetLocalPlayer();
 		int lastIndex = _params.Count - 2;
-		string text = _params[0];
+		string skillName = _params[0];
 		for (int i = 1; i <= lastIndex; i++)
 		{
-			text = text + " " + _params[i];
+			skillName = skillName + " " + _params[i];
 		}
-		Skill skillByName = localPlayer.Skills.GetSkillByName(text);
+		Skill skillByName = localPlayer.Skills.GetSkillByName(skillName);
 		if (skillByName == null)
 		{
-			SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Skill '" + text + "' does not exit.");
+			SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Skill '" + skillName + "' does not exit.");
 			return;
 		}
-		int num;
-		if (int.TryParse(_params[lastIndex + 1], out num))
+		int expAmount;
+		if (int.TryParse(_params[lastIndex + 1], out expAmount))
 		{
-			if (num < 0)
+			if (expAmount < 0)
 			{
 				SingletonMonoBehaviour<SdtdConsole>.Instance.Output("The amount must be 0 or greater.");
 				return;
 			}
-			skillByName.AddExperience(num, true, localPlayer.entityId, true);
+			skillByName.AddExperience(expAmount, true, localPlayer.entityId, true);
 		}
 		else
 		{

@@ -24,12 +24,12 @@ public class ConsoleCmdStarve : ConsoleCmdAbstract
 		EntityPlayer localPlayer = GameManager.Instance.World.GetLocalPlayer();
 		if (localPlayer != null)
 		{
-			float num = 0f;
+			float hungerPercent = 0f;
 			if (_params.Count > 0)
 			{
-				num = Utils.ParseFloat(_params[0]);
+				hungerPercent = Utils.ParseFloat(_params[0]);
 			}
-			localPlayer.foodStat.SetLifeLevel(Mathf.CeilToInt(num / 100f * localPlayer.foodStat.GetMaxLifeLevel()));
+			localPlayer.foodStat.SetLifeLevel(Mathf.CeilToInt(hungerPercent / 100f * localPlayer.foodStat.GetMaxLifeLevel()));
 		}
 	}
 
