@@ -23,10 +23,10 @@ public class NetPackagePlayerStealthState : NetPackage
 
 	public override void read(BinaryReader _reader)
 	{
-		int num = (int)_reader.ReadByte();
-		int num2 = (int)_reader.ReadByte();
-		this.state = (AIDirector.StealthState)num;
-		this.reason = (AIDirector.StealthReason)num2;
+		int stateValue = _reader.ReadByte();
+		int reasonValue = _reader.ReadByte();
+		this.state = (AIDirector.StealthState)stateValue;
+		this.reason = (AIDirector.StealthReason)reasonValue;
 	}
 
 	public override void write(BinaryWriter _writer)

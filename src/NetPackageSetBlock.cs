@@ -32,9 +32,9 @@ public class NetPackageSetBlock : NetPackage
 		{
 			this.persistentPlayerId = null;
 		}
-		int num = (int)_br.ReadInt16();
+		int changeCount = _br.ReadInt16();
 		this.BlockChanges = new List<BlockChangeInfo>();
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < changeCount; i++)
 		{
 			BlockChangeInfo blockChangeInfo = new BlockChangeInfo();
 			blockChangeInfo.Read(_br);
