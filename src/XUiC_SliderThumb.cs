@@ -31,10 +31,10 @@ public class XUiC_SliderThumb : XUiController
 		{
 			oldMousePos = XUi.GetMouseXUIPosition();
 		}
-		float num = ViewComponent.UiTransform.localPosition.x + (float)(mouseXUIPosition.x - oldMousePos.x);
-		num = Mathf.Clamp(num, 100f, 300f);
+		float thumbX = ViewComponent.UiTransform.localPosition.x + (mouseXUIPosition.x - oldMousePos.x);
+		thumbX = Mathf.Clamp(thumbX, 100f, 300f);
 		oldMousePos = mouseXUIPosition;
-		ViewComponent.UiTransform.localPosition = new Vector3(num, ViewComponent.UiTransform.localPosition.y, ViewComponent.UiTransform.localPosition.z);
-		ViewComponent.Position = new Vector2i((int)num, ViewComponent.Position.y);
+		ViewComponent.UiTransform.localPosition = new Vector3(thumbX, ViewComponent.UiTransform.localPosition.y, ViewComponent.UiTransform.localPosition.z);
+		ViewComponent.Position = new Vector2i((int)thumbX, ViewComponent.Position.y);
 	}
 }
