@@ -54,10 +54,10 @@ public class EntityFlying : EntityEnemy
                     friction = Mathf.Clamp(Block.list[blockType].blockMaterial.Friction, 0.01f, 1f);
                 }
             }
-            // On ground with friction 0.55, the cube is about 0.166, num2 is about 0.98 and thrust
-            // is about 0.098. In the air num2 is not used.
-            float num2 = 0.163f / (friction * friction * friction);
-            Move(_direction, !onGround ? 0.02f : 0.1f * num2, 1f);
+            // On ground with friction 0.55, the cube is about 0.166, thrustScale is about 0.98 and thrust
+            // is about 0.098. In the air thrustScale is not used.
+            float thrustScale = 0.163f / (friction * friction * friction);
+            Move(_direction, !onGround ? 0.02f : 0.1f * thrustScale, 1f);
             entityCollision(motion);
             motion *= friction;
         }

@@ -26,10 +26,10 @@ public class NGuiInvGridCrafted : NGuiInvGrid
 		{
 			return false;
 		}
-		bool flag = false;
-		flag |= (CraftingManager.GetFirstScrapableRecipe(NGuiDragAndDropItemRoot.item.GetItemStack().itemValue) != null);
-		flag |= (CraftingManager.GetFirstWeaponPartRecipe(NGuiDragAndDropItemRoot.item.GetItemStack().itemValue) != null);
-		return flag || (this.craftingGrid as NGuiInvGridCrafting).ItemBreakDownType == NGuiInvGridCrafting.BreakdownType.Recipe;
+		bool hasBreakdownRecipe = false;
+		hasBreakdownRecipe |= (CraftingManager.GetFirstScrapableRecipe(NGuiDragAndDropItemRoot.item.GetItemStack().itemValue) != null);
+		hasBreakdownRecipe |= (CraftingManager.GetFirstWeaponPartRecipe(NGuiDragAndDropItemRoot.item.GetItemStack().itemValue) != null);
+		return hasBreakdownRecipe || (this.craftingGrid as NGuiInvGridCrafting).ItemBreakDownType == NGuiInvGridCrafting.BreakdownType.Recipe;
 	}
 
 	public override void OnItemRemoved(int _idx)

@@ -59,7 +59,7 @@ public class RewardItem : BaseReward
 				}
 			}
 		}
-		bool flag = XUi.Instance.PlayerInventory.AddItem(new ItemStack(itemValue, count), true);
+		bool added = XUi.Instance.PlayerInventory.AddItem(new ItemStack(itemValue, count), true);
 	}
 
 	public override BaseReward Clone()
