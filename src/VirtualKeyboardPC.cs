@@ -55,7 +55,7 @@ public class VirtualKeyboardPC : VirtualKeyboard
     {
         m_textReceivedCallback = _onTextRecieved;
 
-        Log.Out("Calling Show gamepad text input: " + SteamUtils.ShowGamepadTextInput(EGamepadTextInputMode.k_EGamepadTextInputModeNormal, EGamepadTextInputLineMode.k_EGamepadTextInputLineModeSingleLine, _title, (uint)200, _defaultText));
+        Log.Out("Calling Show gamepad text input: " + SteamUtils.ShowGamepadTextInput(EGamepadTextInputMode.k_EGamepadTextInputModeNormal, EGamepadTextInputLineMode.k_EGamepadTextInputLineModeSingleLine, _title, 200, _defaultText));
     }
 
 
@@ -63,13 +63,13 @@ public class VirtualKeyboardPC : VirtualKeyboard
     {
         Action<bool, string> textReceived = m_textReceivedCallback;
         m_textReceivedCallback = null;
-        string text;
-        bool recievedTextResult = SteamUtils.GetEnteredGamepadTextInput(out text, SteamUtils.GetEnteredGamepadTextLength() + 1);
-        Log.Out("Recieved text result: " + recievedTextResult + " Submitted: " + _result.m_bSubmitted + " with value: " + text);
+        string enteredText;
+        bool recievedTextResult = SteamUtils.GetEnteredGamepadTextInput(out enteredText, SteamUtils.GetEnteredGamepadTextLength() + 1);
+        Log.Out("Recieved text result: " + recievedTextResult + " Submitted: " + _result.m_bSubmitted + " with value: " + enteredText);
 
         if (textReceived != null)
         {
-            textReceived(_result.m_bSubmitted, text);
+            textReceived(_result.m_bSubmitted, enteredText);
         }
     }
 
