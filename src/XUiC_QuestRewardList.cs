@@ -45,7 +45,7 @@ public class XUiC_QuestRewardList : XUiController
 		{
 			if (quest != null)
 			{
-				List<BaseReward> list = new List<BaseReward>();
+				List<BaseReward> rewardList = new List<BaseReward>();
 				Quest nextQuest;
 				// Follows the chain: each quest's last RewardQuest becomes the next quest to scan,
 				// so quest A granting B, which grants C, yields rewards from all three.
@@ -62,34 +62,34 @@ public class XUiC_QuestRewardList : XUiController
 						// their visible non-quest rewards that are received at completion.
 						if (!quest.Rewards[i].HiddenReward && quest.Rewards[i].ReceiveStage == BaseReward.ReceiveStages.QuestCompletion && (quest == this.quest || !(quest.Rewards[i] is RewardQuest)))
 						{
-							list.Add(quest.Rewards[i]);
+							rewardList.Add(quest.Rewards[i]);
 						}
 					}
 				}
-				int count = entryList.Count;
-				int count2 = list.Count;
-				int num = 0;
-				for (int j = 0; j < count; j++)
+				int entryCount = entryList.Count;
+				int rewardCount = rewardList.Count;
+				int entryIndex = 0;
+				for (int j = 0; j < entryCount; j++)
 				{
-					if (!(entryList[num] is XUiC_QuestRewardEntry))
+					if (!(entryList[entryIndex] is XUiC_QuestRewardEntry))
 					{
 						continue;
 					}
-					if (j < count2)
+					if (j < rewardCount)
 					{
-						((XUiC_QuestRewardEntry)entryList[num]).Reward = list[j];
-						((XUiC_QuestRewardEntry)entryList[num]).ChainQuest = list[j].OwnerQuest != Quest;
-						num++;
+						((XUiC_QuestRewardEntry)entryList[entryIndex]).Reward = rewardList[j];
+						((XUiC_QuestRewardEntry)entryList[entryIndex]).ChainQuest = rewardList[j].OwnerQuest != Quest;
+						entryIndex++;
 						continue;
 					}
-					((XUiC_QuestRewardEntry)entryList[num]).Reward = null;
-					num++;
+					((XUiC_QuestRewardEntry)entryList[entryIndex]).Reward = null;
+					entryIndex++;
 				}
 			}
 			else
 			{
-				int count3 = entryList.Count;
-				for (int k = 0; k < count3; k++)
+				int entryCount = entryList.Count;
+				for (int k = 0; k < entryCount; k++)
 				{
 					if (entryList[k] is XUiC_QuestRewardEntry)
 					{

@@ -49,20 +49,20 @@ public class XUiC_SkillAttributeList : XUiController
 			items.Clear();
 			if (skill != null)
 			{
-				foreach (Skill.Effect current in skill.effects.Values)
+				foreach (Skill.Effect effect in skill.effects.Values)
 				{
-					items.Add(current);
+					items.Add(effect);
 				}
 				if (skill.LockedRecipes != null)
 				{
-					foreach (Skill.LockedRecipe current2 in skill.LockedRecipes)
+					foreach (Skill.LockedRecipe lockedRecipe in skill.LockedRecipes)
 					{
-						items.Add(current2);
+						items.Add(lockedRecipe);
 					}
 				}
-				int count = entries.Count;
-				int count2 = items.Count;
-				for (int i = 0; i < count; i++)
+				int entryCount = entries.Count;
+				int itemCount = items.Count;
+				for (int i = 0; i < entryCount; i++)
 				{
 					if (!(entries[i] is XUiC_SkillAttributeEntry))
 					{
@@ -70,7 +70,7 @@ public class XUiC_SkillAttributeList : XUiController
 					}
 					// For example, with 5 rows, 3 effects and 1 recipe, rows 0-2 get the effects,
 					// row 3 gets the recipe and row 4 is cleared.
-					if (i < count2)
+					if (i < itemCount)
 					{
 						if (items[i] is Skill.Effect)
 						{
@@ -89,8 +89,8 @@ public class XUiC_SkillAttributeList : XUiController
 			}
 			else
 			{
-				int count3 = entries.Count;
-				for (int j = 0; j < count3; j++)
+				int entryCount = entries.Count;
+				for (int j = 0; j < entryCount; j++)
 				{
 					if (entries[j] is XUiC_SkillAttributeEntry)
 					{
