@@ -26,7 +26,7 @@ namespace RWG2 {
 #region Methods
 
     public override void DecorateChunk(World _world, Chunk _chunk, System.Random _random) {
-      bool flag = true;
+      bool overwriteExistingBlocks = true;
 
       Vector3i chunkPos = _chunk.GetWorldPos();
 
@@ -63,14 +63,14 @@ namespace RWG2 {
           }
           
           // Spawn Prefab into chunk
-          CopyPrefabIntoChunk(ref lot, _world, _chunk, _random, flag);
+          CopyPrefabIntoChunk(ref lot, _world, _chunk, _random, overwriteExistingBlocks);
         }
         lots [i] = lot;
       }
     }   
     
     private void CopyPrefabIntoChunk(ref HubCell.Lot lot, World _world, Chunk _chunk, System.Random _random, bool _bOverwriteExistingBlocks) {
-      if ((float)(lot.PrefabSpawnPos.y + lot.Prefab.yOffset) <= 5f || (float)(lot.PrefabSpawnPos.y + lot.Prefab.yOffset + lot.Prefab.size.y) > 250f) {
+      if (lot.PrefabSpawnPos.y + lot.Prefab.yOffset <= 5f || lot.PrefabSpawnPos.y + lot.Prefab.yOffset + lot.Prefab.size.y > 250f) {
         return;
       }
 
