@@ -187,17 +187,17 @@ public class NGuiWdwFriends : MonoBehaviour, INGuiButtonOnClick
 	{
 		if (reason == EnumPersistentPlayerDataReason.ACL_AcceptedInvite)
 		{
-			List<NGuiListItem> list = new List<NGuiListItem>();
+			List<NGuiListItem> friendItems = new List<NGuiListItem>();
 			if (this.listFriends.GetContent() != null && this.listFriends.GetContent().Length > 0)
 			{
-				list.AddRange(this.listFriends.GetContent());
+				friendItems.AddRange(this.listFriends.GetContent());
 			}
 			NGuiListItem nGuiListItem = new NGuiListItem(this.getPlayerName(otherPlayer), NGuiWdwFriends.white);
 			nGuiListItem.userData = otherPlayer;
-			list.Add(nGuiListItem);
-			this.listFriends.SetContent(list.ToArray());
+			friendItems.Add(nGuiListItem);
+			this.listFriends.SetContent(friendItems.ToArray());
 			this.gameManager.ShowTooltip("xuiPLNowFriend", this.getPlayerName(otherPlayer));
-			bool flag = this.pendingInvites.Remove(otherPlayer.PlayerId);
+			bool wasPending = this.pendingInvites.Remove(otherPlayer.PlayerId);
 			this.updateInviteList();
 			return;
 		}

@@ -57,7 +57,7 @@ public class XUiC_LootWindow : XUiController
 		{
 			this.activateButtonPressed = false;
 			this.CloseContainer();
-			bool flag = GameManager.Instance.windowManager.CloseAllOpenWindows(null);
+			bool closedAny = GameManager.Instance.windowManager.CloseAllOpenWindows(null);
 		}
 	}
 
