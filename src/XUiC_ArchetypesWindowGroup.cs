@@ -241,7 +241,7 @@ public class XUiC_ArchetypesWindowGroup : XUiController
 
     private void refreshTextureLabels()
     {
-        string text = "";
+        string slotName = "";
         string textureValue = "";
         bool usesTexture = false;
         if (ArchetypePreviewWindow.archetypePreview.ShowClothing)
@@ -253,7 +253,7 @@ public class XUiC_ArchetypesWindowGroup : XUiController
                     if (selectedLayer == (int)SelectedArchetype.PreviewSlots[i].EquipmentLayer)
                     {
                         usesTexture = true;
-                        text = SelectedArchetype.PreviewSlots[i].Name;
+                        slotName = SelectedArchetype.PreviewSlots[i].Name;
                         if (selectedColorIndex < SelectedArchetype.PreviewSlots[i].Textures.Count)
                         {
                             textureValue = SelectedArchetype.PreviewSlots[i].Textures[selectedColorIndex];
@@ -271,7 +271,7 @@ public class XUiC_ArchetypesWindowGroup : XUiController
                 {
                     if (selectedLayer == (int)SelectedArchetype.BaseSlots[i].EquipmentLayer)
                     {
-                        text = SelectedArchetype.BaseSlots[i].Name;
+                        slotName = SelectedArchetype.BaseSlots[i].Name;
                         if (selectedColorIndex < SelectedArchetype.BaseSlots[i].Textures.Count)
                         {
                             textureValue = SelectedArchetype.BaseSlots[i].Textures[selectedColorIndex];
@@ -280,7 +280,7 @@ public class XUiC_ArchetypesWindowGroup : XUiController
                 }
             }
         }
-        textureLabel.Text = text;
+        textureLabel.Text = slotName;
         textureNameLabel.Text = textureValue;
     }
 

@@ -90,8 +90,8 @@ public class XUiC_ServiceInfoWindow : XUiC_InfoWindow
 		case "UIColor":
 		{
 			// Always white, so this binding always reads "255,255,255,255".
-			Color32 val = Color.white;
-			value = $"{val.r},{val.g},{val.b},{val.a}";
+			Color32 color = Color.white;
+			value = $"{color.r},{color.g},{color.b},{color.a}";
 			return true;
 		}
 		case "description":
@@ -125,10 +125,10 @@ public class XUiC_ServiceInfoWindow : XUiC_InfoWindow
 		// bindings keep whatever the previous service left.
 		if (!(moreInfo == null))
 		{
-			string text = Utils.ColorToHex(valueColor);
+			string valueColorHex = Utils.ColorToHex(valueColor);
 			// Every occurrence of the bracketed tag is swapped for valueColor's hex, so stat
 			// values are drawn in that color.
-			serviceStats = XUiM_InGameService.GetServiceStats(currentService).Replace("[ad9ca3]", text);
+			serviceStats = XUiM_InGameService.GetServiceStats(currentService).Replace("[ad9ca3]", valueColorHex);
 			actionList.SetServiceActionList(currentService, controller);
 			RefreshBindings();
 		}

@@ -321,11 +321,11 @@ public class XUiView
 	/// </summary>
 	protected static Color32 ParseColor(string _value)
 	{
-		string text = _value.Trim().TrimStart('[').TrimEnd(']');
-		if (text.Contains(","))
+		string colorText = _value.Trim().TrimStart('[').TrimEnd(']');
+		if (colorText.Contains(","))
 		{
-			return Utils.ParseColor32(text);
+			return Utils.ParseColor32(colorText);
 		}
-		return Utils.HexToColor(text);
+		return Utils.HexToColor(colorText);
 	}
 }
