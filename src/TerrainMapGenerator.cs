@@ -101,20 +101,20 @@ public class TerrainMapGenerator
 
                 // The chunk getters below take coordinates converted by World.toBlockXZ, not the
                 // world coordinates used for the key.
-                int blockX2 = World.toBlockXZ(blockX);
-                int blockZ2 = World.toBlockXZ(blockZ);
-                BiomeDefinition biome = GameManager.Instance.World.Biomes.GetBiome(chunk.GetBiomeId(blockX2, blockZ2));
+                int localX = World.toBlockXZ(blockX);
+                int localZ = World.toBlockXZ(blockZ);
+                BiomeDefinition biome = GameManager.Instance.World.Biomes.GetBiome(chunk.GetBiomeId(localX, localZ));
                 biomes[x + (z * (WIDTH + 1))] = biome;
-                heightmap[x + (z * (WIDTH + 1))] = chunk.GetHeight(blockX2, blockZ2);
+                heightmap[x + (z * (WIDTH + 1))] = chunk.GetHeight(localX, localZ);
                 // The surface block and the density are both read at the column's height, so they
                 // describe the top block.
-                bvs[x + (z * (WIDTH + 1))] = chunk.GetBlock(blockX2, heightmap[x + (z * (WIDTH + 1))], blockZ2);
+                bvs[x + (z * (WIDTH + 1))] = chunk.GetBlock(localX, heightmap[x + (z * (WIDTH + 1))], localZ);
                 
                 sbyte d;
-                d = chunk.GetDensity(blockX2, heightmap[x + (z * (WIDTH + 1))], blockZ2);
+                d = chunk.GetDensity(localX, heightmap[x + (z * (WIDTH + 1))], localZ);
                 // Maps the signed density to 1 + d/128: d = -128 gives 0, d = 0 gives 1, and d =
                 // 64 gives 1.5. GetNormal subtracts this value from the height.
-                groundDensitiesAvg[x + (z * (WIDTH + 1))] = 1.0f - (float)d / -128.0f; 
+                groundDensitiesAvg[x + (z * (WIDTH + 1))] = 1.0f - d / -128.0f; 
                 localBiomes[x + (z * (WIDTH + 1))] = biome.m_Id; 
             }
         }
