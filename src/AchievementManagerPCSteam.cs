@@ -69,21 +69,21 @@ public class AchievementManagerPCSteam : AchievementManager
                 for (int i = 0; i < (int)EnumAchievementDataStat.Last; i++)
                 {
                     EnumAchievementDataStat stat = (EnumAchievementDataStat)i;
-                    bool result2 = false;
+                    bool gotStat = false;
                     switch (AchievementData.GetStatType(stat))
                     {
                         case EnumStatType.Int:
                             int valueInt = 0;
-                            result2 = Steamworks.SteamUserStats.GetStat(stat.ToString(), out valueInt);
-                            if (result2)
+                            gotStat = Steamworks.SteamUserStats.GetStat(stat.ToString(), out valueInt);
+                            if (gotStat)
                             {
                                 m_stats[stat] = new StatData(stat.ToString(), valueInt, 0f);
                             }
                             break;
                         case EnumStatType.Float:
                             float valueFloat = 0;
-                            result2 = Steamworks.SteamUserStats.GetStat(stat.ToString(), out valueFloat);
-                            if (result2)
+                            gotStat = Steamworks.SteamUserStats.GetStat(stat.ToString(), out valueFloat);
+                            if (gotStat)
                             {
                                 m_stats[stat] = new StatData(stat.ToString(), 0, valueFloat);
                             }
@@ -148,7 +148,7 @@ public class AchievementManagerPCSteam : AchievementManager
             AchievementRecord data = m_achievements[_achievement];
             bool result = Steamworks.SteamUserStats.SetAchievement(data.name);
             m_achievements[_achievement] = new AchievementRecord(m_achievements[_achievement].name, true);
-            bool result2 = Steamworks.SteamUserStats.StoreStats();
+            bool statsStored = Steamworks.SteamUserStats.StoreStats();
         }
     }
 

@@ -122,7 +122,7 @@ public class NGuiWdwConnectToServer : MonoBehaviour, IGamePrefsChangedListener, 
 	public void OnGamePrefChanged(EnumGamePrefs _gamePrefEnum)
 	{
 		int port = 0;
-		bool flag = int.TryParse(this.serverPortInput.value, out port);
+		bool portParsed = int.TryParse(this.serverPortInput.value, out port);
 		if (SingletonMonoBehaviour<ConnectionManager>.Instance.LastGameServerInfo == null || SingletonMonoBehaviour<ConnectionManager>.Instance.LastGameServerInfo.ToString().Length == 0)
 		{
 			this.RefreshConnectButton();
