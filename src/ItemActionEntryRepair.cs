@@ -109,7 +109,7 @@ public class ItemActionEntryRepair : BaseItemActionEntry
 				}
 				// Kits needed rounds up, so a wear of 250 with a kit repair amount of 100 gives
 				// 2.5 and then 3 kits.
-				int toolsNeeded = Convert.ToInt32(Math.Ceiling((double)((float)useTimes / (float)repairToolClass.RepairAmount.Value)));
+				int toolsNeeded = Convert.ToInt32(Math.Ceiling((float)useTimes / (float)repairToolClass.RepairAmount.Value));
 				int toolsUsed = Mathf.Min(XUi.Instance.PlayerInventory.GetItemCount(new ItemValue(repairToolClass.Id, false)), toolsNeeded);
 				int repairAmount = toolsUsed * repairToolClass.RepairAmount.Value;
 				// The kit count is capped by the kits owned: owning 2 of 3 gives a partial repair
@@ -158,7 +158,7 @@ public class ItemActionEntryRepair : BaseItemActionEntry
 			}
 			useTimes = maxPartUseTimes;
 		}
-		int toolsNeeded = Convert.ToInt32(Math.Ceiling((double)((float)useTimes / (float)repairToolClass.RepairAmount.Value)));
+		int toolsNeeded = Convert.ToInt32(Math.Ceiling((float)useTimes / (float)repairToolClass.RepairAmount.Value));
 		int toolsUsed = Mathf.Min(XUi.Instance.PlayerInventory.GetItemCount(new ItemValue(repairToolClass.Id, false)), toolsNeeded);
 		int repairAmount = toolsUsed * repairToolClass.RepairAmount.Value;
 		// When the crafting window group is not found or the repair amount is 0, nothing is queued
@@ -173,7 +173,7 @@ public class ItemActionEntryRepair : BaseItemActionEntry
 			recipe.craftExpGain = 5 * toolsUsed;
 			recipe.ingredients.Add(new ItemStack(new ItemValue(repairToolClass.Id, false), toolsUsed));
 			recipe.itemValueType = itemValue.type;
-			recipe.craftingTime = repairToolClass.RepairTime.Value * (float)toolsUsed;
+			recipe.craftingTime = repairToolClass.RepairTime.Value * toolsUsed;
 			// The queue gets a clone of the item and the repair amount; if it refuses, the slot
 			// and kits stay untouched and a tooltip and sound report it.
 			if (!craftingWindowGroup.AddRepairItemToQueue(recipe, itemValue.Clone(), repairAmount))
@@ -214,13 +214,13 @@ public class ItemActionEntryRepair : BaseItemActionEntry
 	// Shows the repair failure message.
 	private void ShowRepairFailed()
 	{
-		string text = A.IT.CC(223867);
+		string message = A.IT.CC(223867);
 		// Uses the localized text when its key exists, otherwise the fallback string.
 		if (Localization.dictionary.ContainsKey(A.IT.CC(223902)))
 		{
-			text = Localization.Get(A.IT.CC(223902), string.Empty);
+			message = Localization.Get(A.IT.CC(223902), string.Empty);
 		}
-		GameManager.Instance.ShowTooltip(text);
+		GameManager.Instance.ShowTooltip(message);
 		Audio.Manager.PlayInsidePlayerHead(A.IT.CC(109912));
 	}
 }
