@@ -30,7 +30,7 @@ public class EAIApproachSpot : EAIBase
 
     public override bool CanExecute()
     {
-        bool flag = false;
+        bool hasSpot = false;
         this.aiDirectorMarker = this.theEntity.CurrentDirectorMarker;
         if (this.theEntity.HasInvestigatePosition)
         {
@@ -38,7 +38,7 @@ public class EAIApproachSpot : EAIBase
             this.followingInvestigatePos = true;
             this.investigatePos = this.theEntity.InvestigatePosition;
             this.approachSpot = this.investigatePos;
-            flag = true;
+            hasSpot = true;
         }
         else if (this.aiDirectorMarker != null)
         {
@@ -49,8 +49,8 @@ public class EAIApproachSpot : EAIBase
                 {
                     // Spot radius is 60 percent of the marker's max radius, at least 1. For
                     // example, a max radius of 10 gives 6.
-                    int b = (int)Mathf.Max(this.aiDirectorMarker.MaxRadius * 0.6f, 1f);
-                    this.approachSpot = global::RandomPositionGenerator.CalcNear(this.theEntity, this.aiDirectorMarker.TargetPosition, b, 0);
+                    int spotRadius = (int)Mathf.Max(this.aiDirectorMarker.MaxRadius * 0.6f, 1f);
+                    this.approachSpot = global::RandomPositionGenerator.CalcNear(this.theEntity, this.aiDirectorMarker.TargetPosition, spotRadius, 0);
                 }
                 else
                 {
@@ -59,11 +59,11 @@ public class EAIApproachSpot : EAIBase
 
                 // This reference is released in Reset.
                 this.aiDirectorMarker.Reference();
-                flag = true;
+                hasSpot = true;
             }
         }
 
-        return flag;
+        return hasSpot;
     }
 
     public override bool Continue()
@@ -107,10 +107,10 @@ public class EAIApproachSpot : EAIBase
         if (v.sqrMagnitude <= 100f && this.theEntity.getNavigator().getPath() != null && this.theEntity.getNavigator().getPath().isFinished())
         {
             Legacy.PathEntity path = this.theEntity.getNavigator().getPath();
-            Vector3 pathEnd = new Vector3((float)path.getFinalPathPoint().xCoord, (float)path.getFinalPathPoint().yCoord, (float)path.getFinalPathPoint().zCoord);
-            Vector3 a = this.approachSpot - pathEnd;
-            a.y = 0f;
-            if (a.sqrMagnitude < 1.3 * 1.3)
+            Vector3 pathEnd = new Vector3(path.getFinalPathPoint().xCoord, path.getFinalPathPoint().yCoord, path.getFinalPathPoint().zCoord);
+            Vector3 spotOffset = this.approachSpot - pathEnd;
+            spotOffset.y = 0f;
+            if (spotOffset.sqrMagnitude < 1.3 * 1.3)
             {
                 if (this.followingInvestigatePos)
                 {
