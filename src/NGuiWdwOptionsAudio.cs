@@ -53,10 +53,10 @@ public class NGuiWdwOptionsAudio : MonoBehaviour, INGuiButtonOnClick
 	
 	protected void OnDestroy()
 	{
-		bool flag = EventDelegate.Remove(sldOverall.onChange, new EventDelegate.Callback(OnSliderOverallAudioChange));
+		bool overallRemoved = EventDelegate.Remove(sldOverall.onChange, new EventDelegate.Callback(OnSliderOverallAudioChange));
 		EventDelegate.Remove(sldAmbient.onChange, new EventDelegate.Callback(OnSliderAmbientAudioChange));
 		EventDelegate.Remove(sldMusic.onChange, new EventDelegate.Callback(OnSliderMusicAudioChange));
-		bool flag2 = EventDelegate.Remove(sldMic.onChange, new EventDelegate.Callback(OnSliderMicAudioChange));
+		bool micRemoved = EventDelegate.Remove(sldMic.onChange, new EventDelegate.Callback(OnSliderMicAudioChange));
 		EventDelegate.Remove(sldVoice.onChange, new EventDelegate.Callback(OnSliderVoiceAudioChange));
 		chkVoiceChat.onStateChange -= new UICheckbox.OnStateChange(OnVoiceChatEnableChange);
 	}
@@ -75,8 +75,8 @@ public class NGuiWdwOptionsAudio : MonoBehaviour, INGuiButtonOnClick
 		originalMicVolume = micVolume;
 		originalVoiceVolume = voiceVolume;
 		originalVoiceChatEnabled = voiceChatEnabled;
-		bool flag = GameManager.Instance.World == null;
-		float alpha = (!flag) ? 0.35f : 1f;
+		bool noWorldLoaded = GameManager.Instance.World == null;
+		float alpha = (!noWorldLoaded) ? 0.35f : 1f;
 		UpdateLabels();
 		sldOverall.value = overallVolume;
 		sldAmbient.value = ambientVolume;
@@ -84,12 +84,12 @@ public class NGuiWdwOptionsAudio : MonoBehaviour, INGuiButtonOnClick
 		sldMic.value = micVolume;
 		sldVoice.value = voiceVolume;
 		chkVoiceChat.isChecked = voiceChatEnabled;
-		sldMic.transform.GetComponent<BoxCollider>().enabled = flag;
-		sldMic.thumb.GetComponent<UISprite>().enabled = flag;
-		sldVoice.transform.GetComponent<BoxCollider>().enabled = flag;
-		sldVoice.thumb.GetComponent<UISprite>().enabled = flag;
-		chkVoiceChat.transform.GetComponent<BoxCollider>().enabled = flag;
-		chkVoiceChat.enabled = flag;
+		sldMic.transform.GetComponent<BoxCollider>().enabled = noWorldLoaded;
+		sldMic.thumb.GetComponent<UISprite>().enabled = noWorldLoaded;
+		sldVoice.transform.GetComponent<BoxCollider>().enabled = noWorldLoaded;
+		sldVoice.thumb.GetComponent<UISprite>().enabled = noWorldLoaded;
+		chkVoiceChat.transform.GetComponent<BoxCollider>().enabled = noWorldLoaded;
+		chkVoiceChat.enabled = noWorldLoaded;
 		sldMic.alpha = alpha;
 		sldVoice.alpha = alpha;
 		chkVoiceChat.transform.GetComponent<UIButton>().enabled = false;
@@ -192,7 +192,7 @@ public class NGuiWdwOptionsAudio : MonoBehaviour, INGuiButtonOnClick
 		}
 		else if (_t == btnDefaults)
 		{
-			bool flag = GameOptionsManager.ResetGameOptions(GameOptionsManager.ResetType.Audio);
+			bool optionsReset = GameOptionsManager.ResetGameOptions(GameOptionsManager.ResetType.Audio);
 			OnEnable();
 			SaveCurrentSettings();
 		}

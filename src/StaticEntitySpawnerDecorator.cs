@@ -85,9 +85,9 @@ public class StaticEntitySpawnerDecorator : ISelectionBoxCallback, IDynamicDecor
 			if (chunk != null)
 			{
 				chunk.GetEntitySpawners().Add(_es);
-				string text = string.Empty + _es.position;
-				Transform transform = SelectionBoxManager.Instance.AddSelectionBox("spawners", text, _es.position - _es.size * 0.5f, _es.size, false);
-				return text;
+				string boxName = string.Empty + _es.position;
+				Transform transform = SelectionBoxManager.Instance.AddSelectionBox("spawners", boxName, _es.position - _es.size * 0.5f, _es.size, false);
+				return boxName;
 			}
 		}
 		return null;
@@ -162,23 +162,23 @@ public class StaticEntitySpawnerDecorator : ISelectionBoxCallback, IDynamicDecor
 		{
 			return;
 		}
-		Vector3i position = entitySpawner.position;
+		Vector3i oldPosition = entitySpawner.position;
 		entitySpawner.position += new Vector3i(_moveVector);
 		SelectionBoxManager.Instance.SetPositionAndScale(_category, _name, entitySpawner.position - entitySpawner.size * 0.5f, entitySpawner.size);
 		SelectionBoxManager.Instance.Rename(_category, _name, string.Empty + entitySpawner.position);
-		Vector3i _size = new Vector3i(entitySpawner.triggerDiameter, entitySpawner.size.y + 2, entitySpawner.triggerDiameter);
-		SelectionBoxManager.Instance.SetPositionAndScale("spawnertriggers", _name, entitySpawner.position - _size * 0.5f, _size);
+		Vector3i triggerSize = new Vector3i(entitySpawner.triggerDiameter, entitySpawner.size.y + 2, entitySpawner.triggerDiameter);
+		SelectionBoxManager.Instance.SetPositionAndScale("spawnertriggers", _name, entitySpawner.position - triggerSize * 0.5f, triggerSize);
 		SelectionBoxManager.Instance.Rename("spawnertriggers", _name, string.Empty + entitySpawner.position);
-		long key = WorldChunkCache.MakeChunkKey(World.toChunkXZ(position.x), World.toChunkXZ(position.z));
-		long key2 = WorldChunkCache.MakeChunkKey(World.toChunkXZ(entitySpawner.position.x), World.toChunkXZ(entitySpawner.position.z));
-		if (key2 != key)
+		long oldChunkKey = WorldChunkCache.MakeChunkKey(World.toChunkXZ(oldPosition.x), World.toChunkXZ(oldPosition.z));
+		long newChunkKey = WorldChunkCache.MakeChunkKey(World.toChunkXZ(entitySpawner.position.x), World.toChunkXZ(entitySpawner.position.z));
+		if (newChunkKey != oldChunkKey)
 		{
-			Chunk chunk = (Chunk)world.GetChunkFromWorldPos(position);
-			bool flag = chunk.GetEntitySpawners().Remove(entitySpawner);
-			Chunk chunk2 = (Chunk)world.GetChunkFromWorldPos(entitySpawner.position);
-			chunk2.GetEntitySpawners().Add(entitySpawner);
+			Chunk oldChunk = (Chunk)world.GetChunkFromWorldPos(oldPosition);
+			bool removed = oldChunk.GetEntitySpawners().Remove(entitySpawner);
+			Chunk newChunk = (Chunk)world.GetChunkFromWorldPos(entitySpawner.position);
+			newChunk.GetEntitySpawners().Add(entitySpawner);
 			EntitySpawnerList entitySpawnerList = null;
-			if (spawnerGroups.TryGetValue(key, out entitySpawnerList))
+			if (spawnerGroups.TryGetValue(oldChunkKey, out entitySpawnerList))
 			{
 				for (int i = 0; i < entitySpawnerList.Count; i++)
 				{
@@ -187,13 +187,13 @@ public class StaticEntitySpawnerDecorator : ISelectionBoxCallback, IDynamicDecor
 						entitySpawnerList.RemoveAt(i);
 						if (entitySpawnerList.Count == 0)
 						{
-							spawnerGroups.Remove(key);
+							spawnerGroups.Remove(oldChunkKey);
 						}
 						break;
 					}
 				}
 			}
-			string item = Add(entitySpawner, false);
+			string boxName = Add(entitySpawner, false);
 		}
 	}
 
@@ -227,7 +227,7 @@ public class StaticEntitySpawnerDecorator : ISelectionBoxCallback, IDynamicDecor
 			return false;
 		}
 		Chunk chunk = (Chunk)world.GetChunkFromWorldPos(entitySpawner.position);
-		bool flag = chunk.GetEntitySpawners().Remove(entitySpawner);
+		bool removed = chunk.GetEntitySpawners().Remove(entitySpawner);
 		long key = WorldChunkCache.MakeChunkKey(World.toChunkXZ(entitySpawner.position.x), World.toChunkXZ(entitySpawner.position.z));
 		EntitySpawnerList entitySpawnerList = null;
 		if (spawnerGroups.TryGetValue(key, out entitySpawnerList))
@@ -239,7 +239,7 @@ public class StaticEntitySpawnerDecorator : ISelectionBoxCallback, IDynamicDecor
 					entitySpawnerList.RemoveAt(i);
 					if (entitySpawnerList.Count == 0)
 					{
-						bool flag2 = spawnerGroups.Remove(key);
+						bool groupRemoved = spawnerGroups.Remove(key);
 					}
 					break;
 				}
@@ -265,11 +265,11 @@ public class StaticEntitySpawnerDecorator : ISelectionBoxCallback, IDynamicDecor
 
 	public List<EntitySpawner> GetSpawners()
 	{
-		List<EntitySpawner> list = new List<EntitySpawner>();
+		List<EntitySpawner> spawners = new List<EntitySpawner>();
 		foreach (EntitySpawnerList value in spawnerGroups.Values)
 		{
-			list.AddRange(value);
+			spawners.AddRange(value);
 		}
-		return list;
+		return spawners;
 	}
 }
