@@ -27,60 +27,60 @@ public class NGUIItemContextMenuLevelCraftCategories : ContextMenuLevel
 			ContextMenuLevel.CraftData.miscellaneousRecipes = new List<ContextMenuLevel.CraftData.RecipeInfo>();
 			for (int i = 0; i < ContextMenuLevel.CraftData.craftableRecipes.Count; i++)
 			{
-				var text = (!ItemClass.GetForId(ContextMenuLevel.CraftData.craftableRecipes[i].recipe.itemValueType).IsBlock()) ? ItemClass.GetForId(ContextMenuLevel.CraftData.craftableRecipes[i].recipe.itemValueType).Groups : Block.list[Block.GetBlockValue(ContextMenuLevel.CraftData.craftableRecipes[i].recipe.GetName()).type].GroupNames;
-				for (int j = 0; j < text.Length; j++)
+				var groupNames = (!ItemClass.GetForId(ContextMenuLevel.CraftData.craftableRecipes[i].recipe.itemValueType).IsBlock()) ? ItemClass.GetForId(ContextMenuLevel.CraftData.craftableRecipes[i].recipe.itemValueType).Groups : Block.list[Block.GetBlockValue(ContextMenuLevel.CraftData.craftableRecipes[i].recipe.GetName()).type].GroupNames;
+				for (int j = 0; j < groupNames.Length; j++)
 				{
-					if (text[j].Equals(A.IT.CC(229062)))
+					if (groupNames[j].Equals(A.IT.CC(229062)))
 					{
 						ContextMenuLevel.CraftData.basicsRecipes.Add(ContextMenuLevel.CraftData.craftableRecipes[i]);
 					}
-					else if (text[j].Equals(A.IT.CC(228803)))
+					else if (groupNames[j].Equals(A.IT.CC(228803)))
 					{
 						ContextMenuLevel.CraftData.buildingRecipes.Add(ContextMenuLevel.CraftData.craftableRecipes[i]);
 					}
-					else if (text[j].Equals(A.IT.CC(228869)))
+					else if (groupNames[j].Equals(A.IT.CC(228869)))
 					{
 						ContextMenuLevel.CraftData.resourcesRecipes.Add(ContextMenuLevel.CraftData.craftableRecipes[i]);
 					}
-					else if (text[j].Equals(A.IT.CC(228935)))
+					else if (groupNames[j].Equals(A.IT.CC(228935)))
 					{
 						ContextMenuLevel.CraftData.ammoWeaponsRecipes.Add(ContextMenuLevel.CraftData.craftableRecipes[i]);
 					}
-					else if (text[j].Equals(A.IT.CC(229075)))
+					else if (groupNames[j].Equals(A.IT.CC(229075)))
 					{
 						ContextMenuLevel.CraftData.toolsTrapsRecipes.Add(ContextMenuLevel.CraftData.craftableRecipes[i]);
 					}
-					else if (text[j].Equals(A.IT.CC(229020)))
+					else if (groupNames[j].Equals(A.IT.CC(229020)))
 					{
 						ContextMenuLevel.CraftData.foodCookingRecipes.Add(ContextMenuLevel.CraftData.craftableRecipes[i]);
 					}
-					else if (text[j].Equals(A.IT.CC(229045)))
+					else if (groupNames[j].Equals(A.IT.CC(229045)))
 					{
 						ContextMenuLevel.CraftData.medicineRecipes.Add(ContextMenuLevel.CraftData.craftableRecipes[i]);
 					}
-					else if (text[j].Equals(A.IT.CC(229137)))
+					else if (groupNames[j].Equals(A.IT.CC(229137)))
 					{
 						ContextMenuLevel.CraftData.clothingRecipes.Add(ContextMenuLevel.CraftData.craftableRecipes[i]);
 					}
-					else if (text[j].Equals(A.IT.CC(291513)))
+					else if (groupNames[j].Equals(A.IT.CC(291513)))
 					{
 						ContextMenuLevel.CraftData.forgingMoldsRecipes.Add(ContextMenuLevel.CraftData.craftableRecipes[i]);
 					}
-					else if (text[j].Equals(A.IT.CC(291540)))
+					else if (groupNames[j].Equals(A.IT.CC(291540)))
 					{
 						ContextMenuLevel.CraftData.furnitureDecorRecipes.Add(ContextMenuLevel.CraftData.craftableRecipes[i]);
 					}
-					else if (text[j].Equals(A.IT.CC(291571)))
+					else if (groupNames[j].Equals(A.IT.CC(291571)))
 					{
 						ContextMenuLevel.CraftData.miscellaneousRecipes.Add(ContextMenuLevel.CraftData.craftableRecipes[i]);
 					}
 				}
 			}
 		}
-		int num = 0;
+		int sortStart = 0;
 		if (ContextMenuLevel.CraftData.basicsRecipes.Count > 0)
 		{
-			num = 1;
+			sortStart = 1;
 			result.Add(new ContextMenuLevel.ContextMenuItemData(typeof(NGUIContextMenuItemNavigator), new ContextMenuItemMetaData(typeof(NGUIItemContextMenuLevelCraftCategoryItems), A.IT.CC(291598), A.IT.CC(231262), delegate()
 			{
 				ContextMenuLevel.CraftData.selectedCategory = A.IT.CC(229062);
@@ -160,7 +160,7 @@ public class NGUIItemContextMenuLevelCraftCategories : ContextMenuLevel
 		{
 			if (result.Count > 1)
 			{
-				result.Sort(num, result.Count - num, new NGUIItemContextMenuLevelCraftCategories.ItemNameComparer());
+				result.Sort(sortStart, result.Count - sortStart, new NGUIItemContextMenuLevelCraftCategories.ItemNameComparer());
 			}
 			result.Add(new ContextMenuLevel.ContextMenuItemData(typeof(NGUIContextMenuItemSpacer), default(ContextMenuItemMetaData)));
 		}
