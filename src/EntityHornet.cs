@@ -69,11 +69,11 @@ public class EntityHornet : EntityFlying
             {
                 if (!isWithinHomeDistanceCurrentPosition())
                 {
-                    Vector3 vector2 = RandomPositionGenerator.CalcTowards(this, 2 * getMaximumHomeDistance(), 2 * getMaximumHomeDistance(), getHomePosition().position.ToVector3());
+                    Vector3 homeTarget = RandomPositionGenerator.CalcTowards(this, 2 * getMaximumHomeDistance(), 2 * getMaximumHomeDistance(), getHomePosition().position.ToVector3());
                     // A zero result means no point was found, so the old target stays.
-                    if (!vector2.Equals(UnityEngine.Vector3.zero))
+                    if (!homeTarget.Equals(UnityEngine.Vector3.zero))
                     {
-                        currentFlyPosition = vector2;
+                        currentFlyPosition = homeTarget;
                         isReturningHome = true;
                     }
                 }
@@ -107,9 +107,9 @@ public class EntityHornet : EntityFlying
             if (courseChangeCooldown-- <= 0)
             {
                 courseChangeCooldown += rand.Next(5) + 2;
-                if (isCourseTraversable(currentFlyPosition, out float num2))
+                if (isCourseTraversable(currentFlyPosition, out float targetDistance))
                 {
-                    motion += v / num2 * 0.1f;
+                    motion += v / targetDistance * 0.1f;
                 }
                 else
                 {
@@ -149,7 +149,7 @@ public class EntityHornet : EntityFlying
             if ((numTicksAttackCooldown <= 0) && (targetDistanceSq < 2.8f) && (position.y >= GetRevengeTarget().position.y) && (position.y <= GetRevengeTarget().getHeadPosition().y) && Attack(false))
             {
                 numTicksAttackCooldown = GetAttackTimeoutTicks();
-                bool flag = Attack(true);
+                bool attacked = Attack(true);
             }
         }
         else
@@ -165,23 +165,23 @@ public class EntityHornet : EntityFlying
     /// </summary>
     private bool isCourseTraversable(Vector3 _targetPos, out float _targetDist)
     {
-        float num = _targetPos.x - position.x;
-        float num2 = _targetPos.y - position.y;
-        float num3 = _targetPos.z - position.z;
-        _targetDist = Mathf.Sqrt((((num * num) + (num2 * num2)) + (num3 * num3)));
+        float dx = _targetPos.x - position.x;
+        float dy = _targetPos.y - position.y;
+        float dz = _targetPos.z - position.z;
+        _targetDist = Mathf.Sqrt((((dx * dx) + (dy * dy)) + (dz * dz)));
         if (_targetDist < 1.5f)
         {
             return true;
         }
-        num /= _targetDist;
-        num2 /= _targetDist;
-        num3 /= _targetDist;
+        dx /= _targetDist;
+        dy /= _targetDist;
+        dz /= _targetDist;
         Bounds bounds = boundingBox;
         // Any hit returns at once, so clearing once is enough for the loop.
         bufferedBounds.Clear();
         for (int i = 1; i < (_targetDist - 1f); i++)
         {
-            bounds.center = (bounds.center + new Vector3(num, num2, num3));
+            bounds.center = (bounds.center + new Vector3(dx, dy, dz));
             world.GetCollidingBounds(this, bounds, bufferedBounds);
             if (bufferedBounds.Count > 0)
             {
