@@ -57,7 +57,7 @@ public partial class ConsoleCmdLogGameState : ConsoleCmdAbstract
             SdtdConsole.Instance.Output("Wrong number of arguments, expected 1, found " + _params.Count + ".");
             return;
         }
-        string text = _params[0];
+        string location = _params[0];
         bool writeFlag = false;
         if (_params.Count == 2)
         {
@@ -78,11 +78,11 @@ public partial class ConsoleCmdLogGameState : ConsoleCmdAbstract
                 SdtdConsole.Instance.Output("Logging to file is not supported for non-client connected instances of the game");
                 return;
             }
-            _senderInfo.RemoteClientInfo.SendPackage(new NetPackageConsoleCmdClient("lgs " + text + " True", true));
+            _senderInfo.RemoteClientInfo.SendPackage(new NetPackageConsoleCmdClient("lgs " + location + " True", true));
             return;
         }
         MicroStopwatch microStopwatch = new MicroStopwatch();
-        BeginLocationText(text);
+        BeginLocationText(location);
         LogGameStateData();
         LogGameStateGameObjects();
         LogGameStateEntities();
@@ -90,8 +90,8 @@ public partial class ConsoleCmdLogGameState : ConsoleCmdAbstract
         LogGameStateThreads();
         LogGameStateGameObjectDetailsByType();
         ShowGameObjectTreeList();
-        EndLocationText(text);
-        SdtdConsole.Instance.Output($"Logging game state at '{text}', took {microStopwatch.ElapsedMilliseconds}ms.");
+        EndLocationText(location);
+        SdtdConsole.Instance.Output($"Logging game state at '{location}', took {microStopwatch.ElapsedMilliseconds}ms.");
     }
 
     private void LogGameStateData()
@@ -130,62 +130,61 @@ public partial class ConsoleCmdLogGameState : ConsoleCmdAbstract
     private void LogGameStateEntities()
     {
         StartNewSectionLabel("ENTITIES");
-        int num = 0;
-        for (int num2 = GameManager.Instance.World.Entities.list.Count - 1; num2 >= 0; num2--)
+        int entityNumber = 0;
+        for (int index = GameManager.Instance.World.Entities.list.Count - 1; index >= 0; index--)
         {
-            Entity entity = GameManager.Instance.World.Entities.list[num2];
-            SimpleLog("{0}: id={1}, type={2}, pos={3}, lifetime={4}, remote={5}, dead={6}", ++num, entity.entityId, entity.ToString(), entity.GetPosition().ToString(), entity.lifetime, entity.isEntityRemote, entity.IsDead());
+            Entity entity = GameManager.Instance.World.Entities.list[index];
+            SimpleLog("{0}: id={1}, type={2}, pos={3}, lifetime={4}, remote={5}, dead={6}", ++entityNumber, entity.entityId, entity.ToString(), entity.GetPosition().ToString(), entity.lifetime, entity.isEntityRemote, entity.IsDead());
         }
     }
 
     private void LogGameStatePlayers()
     {
         StartNewSectionLabel("PLAYERS");
-        int num = 0;
-        foreach (KeyValuePair<int, EntityPlayer> item in GameManager.Instance.World.Players.dict)
+        int playerNumber = 0;
+        foreach (KeyValuePair<int, EntityPlayer> playerEntry in GameManager.Instance.World.Players.dict)
         {
             string ip = "???";
             string steamId = "???";
-            ClientInfo clientInfoForEntityId = ConnectionManager.Instance.GetClientInfoForEntityId(item.Key);
+            ClientInfo clientInfoForEntityId = ConnectionManager.Instance.GetClientInfoForEntityId(playerEntry.Key);
             if (clientInfoForEntityId != null)
             {
                 ip = clientInfoForEntityId.ip;
                 steamId = clientInfoForEntityId.playerId;
             }
-            SimpleLog("{0}: id={1}, name={2}, pos={3}, remote={4}, steamid={5}, ip={6}, ping={7}", ++num, item.Value.entityId, item.Value.EntityName, item.Value.position.ToString(), item.Value.isEntityRemote, steamId, ip, item.Value.pingToServer);
+            SimpleLog("{0}: id={1}, name={2}, pos={3}, remote={4}, steamid={5}, ip={6}, ping={7}", ++playerNumber, playerEntry.Value.entityId, playerEntry.Value.EntityName, playerEntry.Value.position.ToString(), playerEntry.Value.isEntityRemote, steamId, ip, playerEntry.Value.pingToServer);
         }
     }
 
     private void LogGameStateThreads()
     {
         StartNewSectionLabel("THREADS");
-        int num = 0;
+        int threadNumber = 0;
         foreach (string key in ThreadManager.ActiveThreads.Keys)
         {
-            SimpleLog("{0}: {1}", ++num, key);
+            SimpleLog("{0}: {1}", ++threadNumber, key);
         }
     }
 
     private void LogGameStateGameObjectDetailsByType()
     {
-        SortedDictionary<string, int> sortedDictionary = new SortedDictionary<string, int>();
-        UnityEngine.Object[] array = UnityEngine.Object.FindObjectsOfType<UnityEngine.Object>();
-        foreach (UnityEngine.Object obj in array)
+        SortedDictionary<string, int> countByTypeName = new SortedDictionary<string, int>();
+        foreach (UnityEngine.Object sceneObject in UnityEngine.Object.FindObjectsOfType<UnityEngine.Object>())
         {
-            string fullName = obj.GetType().FullName;
-            if (sortedDictionary.ContainsKey(fullName))
+            string fullName = sceneObject.GetType().FullName;
+            if (countByTypeName.ContainsKey(fullName))
             {
-                sortedDictionary[fullName] = sortedDictionary[fullName] + 1;
+                countByTypeName[fullName] = countByTypeName[fullName] + 1;
             }
             else
             {
-                sortedDictionary[fullName] = 1;
+                countByTypeName[fullName] = 1;
             }
         }
         StartNewSectionLabel("GAME OBJECT DETAILS BY TYPE");
-        foreach (KeyValuePair<string, int> current in sortedDictionary)
+        foreach (KeyValuePair<string, int> typeCount in countByTypeName)
         {
-            SimpleLog("{0}\t {1}", current.Value, current.Key);
+            SimpleLog("{0}\t {1}", typeCount.Value, typeCount.Key);
         }
     }
 
@@ -193,8 +192,7 @@ public partial class ConsoleCmdLogGameState : ConsoleCmdAbstract
     {
         StartNewSectionLabel("GAME OBJECT HIERARCHY BY REFERENCE");
         DisplayTreeNode displayTreeNode = new DisplayTreeNode("ROOT_SCENE", _isLeaf: true);
-        GameObject[] array = UnityEngine.Object.FindObjectsOfType<GameObject>();
-        foreach (GameObject gameObject in array)
+        foreach (GameObject gameObject in UnityEngine.Object.FindObjectsOfType<GameObject>())
         {
             if ((bool)gameObject.transform.parent)
             {
@@ -212,8 +210,8 @@ public partial class ConsoleCmdLogGameState : ConsoleCmdAbstract
             SimpleLog("{0}{1} {2} Instances GameObjects Shown", offSet, treeNode.DisplayText, treeNode.NumInstances);
             if (!displayPaddingByLevel.ContainsKey(levelDepth + 1))
             {
-                string value = ((levelDepth == 0) ? (offSet + levelOnePadding) : (levelTwoPadding + offSet));
-                displayPaddingByLevel[levelDepth + 1] = value;
+                string padding = ((levelDepth == 0) ? (offSet + levelOnePadding) : (levelTwoPadding + offSet));
+                displayPaddingByLevel[levelDepth + 1] = padding;
             }
             foreach (DisplayTreeNode child in treeNode.ChildList)
             {
