@@ -85,17 +85,17 @@ public class AIWanderingHordeSpawner
 			// spawn.
 			return !aggressive;
 		}
-		List<Entity> list = new List<Entity>();
+		List<Entity> spawnedEntities = new List<Entity>();
 		spawner.SpawnManually(world, day, _showSpawnWarnings: true, (checkSpawnPrecondition != null) ? checkSpawnPrecondition : (checkSpawnPrecondition = AlwaysAllowSpawn), delegate(EntitySpawner _spawner, EntityPlayer _player, out EntityPlayer _targetPlayer, out Vector3 _position)
 		{
 			_targetPlayer = null;
 			// Both branches spawn 2 to 6 units from the start point, so time of day and the
 			// running setting change nothing here.
 			return (!world.IsDaytime() && GamePrefs.GetInt(EnumGamePrefs.ZombiesRun) != 1) ? world.GetRandomSpawnPositionMinMaxToPosition(startPos, 2, 6, _useFlightAreas: true, out _position) : world.GetRandomSpawnPositionMinMaxToPosition(startPos, 2, 6, _useFlightAreas: true, out _position);
-		}, (modifySpawnCount != null) ? modifySpawnCount : (modifySpawnCount = KeepSpawnCount), list);
-		foreach (Entity item in list)
+		}, (modifySpawnCount != null) ? modifySpawnCount : (modifySpawnCount = KeepSpawnCount), spawnedEntities);
+		foreach (Entity spawned in spawnedEntities)
 		{
-			EntityEnemy entityEnemy = item as EntityEnemy;
+			EntityEnemy entityEnemy = spawned as EntityEnemy;
 			if (entityEnemy != null && !(entityEnemy is EntityFlying))
 			{
 				entityEnemy.IsHordeZombie = true;
@@ -103,14 +103,14 @@ public class AIWanderingHordeSpawner
 				entityEnemy.bIsChunkObserver = true;
 				// Aggressive hordes aim 6 units from the pit stop; calm ones head straight for the
 				// end point.
-				HordeZombie item2 = new HordeZombie
+				HordeZombie hordeZombie = new HordeZombie
 				{
 					zombie = entityEnemy,
 					target = RandomPos(aggressive ? pitStop : endPos, 6f),
 					state = ((!aggressive) ? HordeZombieState.ToEndPos : HordeZombieState.ToPitStop)
 				};
-				entityEnemy.SetInvestigatePosition(item2.target, 6000);
-				hordeZombies.Add(item2);
+				entityEnemy.SetInvestigatePosition(hordeZombie.target, 6000);
+				hordeZombies.Add(hordeZombie);
 				Log.Out("Horde zombie spawned: " + entityEnemy + "  Feral: ");
 			}
 		}
@@ -125,8 +125,8 @@ public class AIWanderingHordeSpawner
 			HordeZombie hordeZombie = hordeZombies[i];
 			// Enemies that died, were drawn to a marker, or have an attack target drop out of the
 			// horde.
-			bool flag = hordeZombie.zombie.IsDead() || hordeZombie.zombie.CurrentDirectorMarker != null || hordeZombie.zombie.GetAttackTarget() != null;
-			if (!flag)
+			bool leavesHorde = hordeZombie.zombie.IsDead() || hordeZombie.zombie.CurrentDirectorMarker != null || hordeZombie.zombie.GetAttackTarget() != null;
+			if (!leavesHorde)
 			{
 				if (hordeZombie.state == HordeZombieState.ToPitStop || hordeZombie.state == HordeZombieState.ToEndPos)
 				{
@@ -137,7 +137,7 @@ public class AIWanderingHordeSpawner
 						// again to keep it current.
 						if (hordeZombie.zombie.InvestigatePosition != hordeZombie.target)
 						{
-							flag = true;
+							leavesHorde = true;
 							hordeZombie.zombie.IsHordeZombie = false;
 							hordeZombie.zombie.bIsChunkObserver = false;
 							if (AIDirectorConstants.DebugOutput)
@@ -164,7 +164,7 @@ public class AIWanderingHordeSpawner
 					else
 					{
 						// Arriving at the end point ends the enemy's part in the horde.
-						flag = true;
+						leavesHorde = true;
 					}
 				}
 				else
@@ -187,7 +187,7 @@ public class AIWanderingHordeSpawner
 					}
 				}
 			}
-			if (flag)
+			if (leavesHorde)
 			{
 				if (AIDirectorConstants.DebugOutput)
 				{
