@@ -17,22 +17,22 @@ public class EAIBreakBlock : EAIBase
         this.probeCooldown = 30;
     }
 
-    private static bool IsBlockBreakable(EntityAlive a, int x, int y, int z, out BlockValue outBlock)
+    private static bool IsBlockBreakable(EntityAlive entity, int x, int y, int z, out BlockValue outBlock)
     {
-        outBlock = a.world.GetBlock(x, y, z);
+        outBlock = entity.world.GetBlock(x, y, z);
         // A cell counts as breakable when its block type reports movement blocked at that
         // position, with no particular face.
-        return Block.list[outBlock.type].IsMovementBlocked(a.world, new Vector3i(x, y, z), outBlock, BlockFace.None);
+        return Block.list[outBlock.type].IsMovementBlocked(entity.world, new Vector3i(x, y, z), outBlock, BlockFace.None);
     }
 
     public static bool CanAttackBlocks(EntityAlive theEntity)
     {
-        float a;
-        Vector3i b;
-        BlockValue c;
+        float attackAngle;
+        Vector3i attackAddPos;
+        BlockValue attackBlockValue;
         // Discards the angle, offset and block, and only reports whether any probed cell blocks
         // movement.
-        return EAIBreakBlock.CanAttackBlocks(theEntity, EAIBreakBlock.YawForBreaking(theEntity), out a, out b, out c);
+        return EAIBreakBlock.CanAttackBlocks(theEntity, EAIBreakBlock.YawForBreaking(theEntity), out attackAngle, out attackAddPos, out attackBlockValue);
     }
 
     /// <summary>
@@ -47,103 +47,103 @@ public class EAIBreakBlock : EAIBase
         int y = Utils.Fastfloor(theEntity.position.y + 0.5f);
         int z = Utils.Fastfloor(theEntity.position.z);
         attackAddPos = new Vector3i(0, 1, 0);
-        bool flag = EAIBreakBlock.IsBlockBreakable(theEntity, x, y + 1, z, out attackBlockValue);
+        bool found = EAIBreakBlock.IsBlockBreakable(theEntity, x, y + 1, z, out attackBlockValue);
         attackAngle = 0f;
-        if (!flag)
+        if (!found)
         {
             attackAddPos = new Vector3i(0, 0, 0);
-            flag = EAIBreakBlock.IsBlockBreakable(theEntity, x, y, z, out attackBlockValue);
+            found = EAIBreakBlock.IsBlockBreakable(theEntity, x, y, z, out attackBlockValue);
             attackAngle = -65f;
         }
 
-        if (!flag)
+        if (!found)
         {
             int x2 = 0;
             int z2 = 0;
-            // 0.0175 turns degrees to radians. For yaw 0, num is about 0 and num2 is 1, giving x2
+            // 0.0175 turns degrees to radians. For yaw 0, dirX is about 0 and dirZ is 1, giving x2
             // 0 and z2 1. For yaw 45 both are about 0.71, giving x2 1 and z2 1.
-            float num = -UnityEngine.Mathf.Sin(yawAngle * 0.0175f - UnityEngine.Mathf.PI);
-            float num2 = -UnityEngine.Mathf.Cos(yawAngle * 0.0175f - UnityEngine.Mathf.PI);
+            float dirX = -UnityEngine.Mathf.Sin(yawAngle * 0.0175f - UnityEngine.Mathf.PI);
+            float dirZ = -UnityEngine.Mathf.Cos(yawAngle * 0.0175f - UnityEngine.Mathf.PI);
             // Components of 0.1 or less leave that axis at 0, so when facing along one axis the
             // other offset stays 0.
-            if (UnityEngine.Mathf.Abs(num) > 0.1f)
+            if (UnityEngine.Mathf.Abs(dirX) > 0.1f)
             {
-                x2 = (int)UnityEngine.Mathf.Sign(num);
+                x2 = (int)UnityEngine.Mathf.Sign(dirX);
             }
 
-            if (UnityEngine.Mathf.Abs(num2) > 0.1f)
+            if (UnityEngine.Mathf.Abs(dirZ) > 0.1f)
             {
-                z2 = (int)UnityEngine.Mathf.Sign(num2);
+                z2 = (int)UnityEngine.Mathf.Sign(dirZ);
             }
 
             attackAddPos = new Vector3i(x2, 1, z2);
-            flag = EAIBreakBlock.IsBlockBreakable(theEntity, x + x2, y + 1, z + z2, out attackBlockValue);
+            found = EAIBreakBlock.IsBlockBreakable(theEntity, x + x2, y + 1, z + z2, out attackBlockValue);
             attackAngle = 0f;
-            if (!flag)
+            if (!found)
             {
                 attackAddPos = new Vector3i(x2, 0, z2);
-                flag = EAIBreakBlock.IsBlockBreakable(theEntity, x + x2, y, z + z2, out attackBlockValue);
+                found = EAIBreakBlock.IsBlockBreakable(theEntity, x + x2, y, z + z2, out attackBlockValue);
                 attackAngle = -45f;
             }
 
-            if (!flag)
+            if (!found)
             {
                 attackAddPos = new Vector3i(2 * x2, 1, 2 * z2);
-                flag = EAIBreakBlock.IsBlockBreakable(theEntity, x + 2 * x2, y + 1, z + 2 * z2, out attackBlockValue);
+                found = EAIBreakBlock.IsBlockBreakable(theEntity, x + 2 * x2, y + 1, z + 2 * z2, out attackBlockValue);
                 attackAngle = 0f;
             }
 
-            if (!flag)
+            if (!found)
             {
                 attackAddPos = new Vector3i(2 * x2, 0, 2 * z2);
-                flag = EAIBreakBlock.IsBlockBreakable(theEntity, x + 2 * x2, y, z + 2 * z2, out attackBlockValue);
+                found = EAIBreakBlock.IsBlockBreakable(theEntity, x + 2 * x2, y, z + 2 * z2, out attackBlockValue);
                 attackAngle = -45f;
             }
 
             // The last four probes split a diagonal facing into single-axis cells next to or two
             // ahead of the entity.
-            if (!flag)
+            if (!found)
             {
                 attackAddPos = new Vector3i(x2, 0, 0);
-                flag = EAIBreakBlock.IsBlockBreakable(theEntity, x + x2, y, z, out attackBlockValue);
+                found = EAIBreakBlock.IsBlockBreakable(theEntity, x + x2, y, z, out attackBlockValue);
                 attackAngle = -45f;
             }
 
-            if (!flag)
+            if (!found)
             {
                 attackAddPos = new Vector3i(2 * x2, 1, 0);
-                flag = EAIBreakBlock.IsBlockBreakable(theEntity, x + 2 * x2, y + 1, z, out attackBlockValue);
+                found = EAIBreakBlock.IsBlockBreakable(theEntity, x + 2 * x2, y + 1, z, out attackBlockValue);
                 attackAngle = 0f;
             }
 
-            if (!flag)
+            if (!found)
             {
                 attackAddPos = new Vector3i(0, 0, z2);
-                flag = EAIBreakBlock.IsBlockBreakable(theEntity, x, y, z + z2, out attackBlockValue);
+                found = EAIBreakBlock.IsBlockBreakable(theEntity, x, y, z + z2, out attackBlockValue);
                 attackAngle = -45f;
             }
 
-            if (!flag)
+            if (!found)
             {
                 attackAddPos = new Vector3i(0, 1, 2 * z2);
-                flag = EAIBreakBlock.IsBlockBreakable(theEntity, x, y + 1, z + 2 * z2, out attackBlockValue);
+                found = EAIBreakBlock.IsBlockBreakable(theEntity, x, y + 1, z + 2 * z2, out attackBlockValue);
                 attackAngle = 0f;
             }
         }
 
-        return flag;
+        return found;
     }
 
-    private static float YawForBreaking(EntityAlive a)
+    private static float YawForBreaking(EntityAlive entity)
     {
         // Faces the attack target if there is one, otherwise the position EAIBase reports as the
         // target.
-        if (a.GetAttackTarget() != null)
+        if (entity.GetAttackTarget() != null)
         {
-            return a.YawForTarget(a.GetAttackTarget());
+            return entity.YawForTarget(entity.GetAttackTarget());
         }
 
-        return a.YawForTarget(EAIBase.GetTargetPos(a));
+        return entity.YawForTarget(EAIBase.GetTargetPos(entity));
     }
 
     public override bool CanExecute()
@@ -184,8 +184,8 @@ public class EAIBreakBlock : EAIBase
 
         this.probeCooldown = 30;
         float yaw = EAIBreakBlock.YawForBreaking(this.theEntity);
-        bool flag = EAIBreakBlock.CanAttackBlocks(this.theEntity, yaw, out this.targetAngle, out this.pos, out this.blockValueBreaked);
-        if (flag)
+        bool found = EAIBreakBlock.CanAttackBlocks(this.theEntity, yaw, out this.targetAngle, out this.pos, out this.blockValueBreaked);
+        if (found)
         {
             // Success sets the counter to 0, so Continue's call back into CanExecute probes again
             // at once, and the entity turns toward the yaw.
@@ -193,7 +193,7 @@ public class EAIBreakBlock : EAIBase
             this.theEntity.SeekYaw(yaw, 0.2f, false);
         }
 
-        return flag;
+        return found;
     }
 
     public override bool Continue()
@@ -235,10 +235,10 @@ public class EAIBreakBlock : EAIBase
         }
 
         Vector3 targetPos = EAIBase.GetTargetPos(this.theEntity);
-        Vector3i vector3i = World.worldToBlockPos(targetPos);
+        Vector3i targetBlockPos = World.worldToBlockPos(targetPos);
         // The final path point within a squared distance of 2.1, about 1.45 blocks, of the
         // target's block keeps the path usable.
-        float distanceSq = _path.getFinalPathPoint().GetDistanceSq(vector3i.x, vector3i.y, vector3i.z);
+        float distanceSq = _path.getFinalPathPoint().GetDistanceSq(targetBlockPos.x, targetBlockPos.y, targetBlockPos.z);
         if (distanceSq < 2.1f)
         {
             return false;
