@@ -37,8 +37,7 @@ public abstract class ContextMenuLevel : MonoBehaviour
             this.itemTabel = base.transform.Find("ItemTable").GetComponent<UITable>();
             this.levelCollider = base.transform.Find("LevelColliderParent").Find("LevelCollider").GetComponent<BoxCollider>();
             base.transform.parent = contextMenuManager.transform;
-            UIPanel component = base.gameObject.GetComponent<UIPanel>();
-            int depth = component.depth;
+            int depth = base.gameObject.GetComponent<UIPanel>().depth;
             UIPanel panel = this.levelCollider.transform.parent.gameObject.GetComponent<UIPanel>();
             panel.depth = depth + 1;
             panel.sortingOrder = 100 + (depth + 1);
@@ -54,17 +53,17 @@ public abstract class ContextMenuLevel : MonoBehaviour
                 menuWidth = (this.lblHeader.width + this.GetMenuHeaderExtraWidth()) <= menuWidth ? menuWidth : (this.lblHeader.width + this.GetMenuHeaderExtraWidth());
                 if (!this.IgnoreItemSizeMaxLimits() && (menuWidth > 240)) // Max menu level size.
                 {
-                    string text;
+                    string headerText;
                     if (ContextMenuLevel.headerEllipsisWidth == 0)
                     {
-                        text = this.lblHeader.text;
+                        headerText = this.lblHeader.text;
                         this.lblHeader.text = "...";
                         ContextMenuLevel.headerEllipsisWidth = this.lblHeader.width;
-                        this.lblHeader.text = text;
+                        this.lblHeader.text = headerText;
                     }
-                    int num4 = menuWidth - 240;
-                    int num5 = this.lblHeader.width / this.lblHeader.text.Length;
-                    int length = (num4 + ContextMenuLevel.headerEllipsisWidth) / num5;
+                    int excessWidth = menuWidth - 240;
+                    int charWidth = this.lblHeader.width / this.lblHeader.text.Length;
+                    int length = (excessWidth + ContextMenuLevel.headerEllipsisWidth) / charWidth;
                     this.lblHeader.text = this.lblHeader.text.Remove(this.lblHeader.text.Length - length, length) + "...";
                     menuWidth = this.lblHeader.width + this.GetMenuHeaderExtraWidth();
                 }
@@ -74,14 +73,14 @@ public abstract class ContextMenuLevel : MonoBehaviour
                 this.lblHeader.gameObject.SetActive(false);
                 this.divider.gameObject.SetActive(false);
             }
-            List<ContextMenuItemData> list = this.GetMenuItems();
-            this.contextMenuItems = new List<ContextMenuItem>(list.Count);
-            for (int i = 0; i < list.Count; i++)
+            List<ContextMenuItemData> menuItems = this.GetMenuItems();
+            this.contextMenuItems = new List<ContextMenuItem>(menuItems.Count);
+            for (int i = 0; i < menuItems.Count; i++)
             {
-                ContextMenuItem item = (ContextMenuItem)UnityEngine.Object.Instantiate<GameObject>(this.prefabContextMenuItem).AddComponent(list[i].type);
-                item.name = list[i].type.Name + "_" + (i + 1).ToString("00");
+                ContextMenuItem item = (ContextMenuItem)UnityEngine.Object.Instantiate<GameObject>(this.prefabContextMenuItem).AddComponent(menuItems[i].type);
+                item.name = menuItems[i].type.Name + "_" + (i + 1).ToString("00");
                 item.transform.parent = this.itemTabel.transform;
-                item.Initialize(this.contextMenuManager, this, list[i].metaData);
+                item.Initialize(this.contextMenuManager, this, menuItems[i].metaData);
                 this.contextMenuItems.Add(item);
                 if (item.GetContentLabel().text.Length > 0)
                 {
@@ -90,34 +89,34 @@ public abstract class ContextMenuLevel : MonoBehaviour
                     {
                         if (ContextMenuLevel.itemEllipsisWidth == 0)
                         {
-                            string text2 = item.GetContentLabel().text;
+                            string itemText = item.GetContentLabel().text;
                             item.GetContentLabel().text = "...";
                             ContextMenuLevel.itemEllipsisWidth = item.GetContentLabel().width;
-                            item.GetContentLabel().text = text2;
+                            item.GetContentLabel().text = itemText;
                         }
-                        int num7 = menuWidth - 240;
-                        int num8 = item.GetContentLabel().width / item.GetContentLabel().text.Length;
-                        int num9 = (num7 + ContextMenuLevel.itemEllipsisWidth) / num8;
-                        item.GetContentLabel().text = item.GetContentLabel().text.Remove(item.GetContentLabel().text.Length - num9, num9) + "...";
+                        int excessWidth = menuWidth - 240;
+                        int charWidth = item.GetContentLabel().width / item.GetContentLabel().text.Length;
+                        int trimLength = (excessWidth + ContextMenuLevel.itemEllipsisWidth) / charWidth;
+                        item.GetContentLabel().text = item.GetContentLabel().text.Remove(item.GetContentLabel().text.Length - trimLength, trimLength) + "...";
                         menuWidth = item.GetItemWidth() + this.GetMenuItemExtraWidth();
                     }
                 }
             }
-            int num3 = 0;
+            int itemsHeight = 0;
             for (int j = 0; j < this.contextMenuItems.Count; j++)
             {
-                num3 += this.contextMenuItems[j].GetContentLabel().height + (((int) this.itemTabel.padding.y) * 2);
+                itemsHeight += this.contextMenuItems[j].GetContentLabel().height + (((int) this.itemTabel.padding.y) * 2);
             }
-            this.background.height = (this.UseHeader() ? 48 : 8) + num3 + 8;
+            this.background.height = (this.UseHeader() ? 48 : 8) + itemsHeight + 8;
             int width = this.background.width;
             this.background.width = menuWidth;
             this.background.width = (this.background.width % 2f) != 0f ? (this.background.width - 1) : this.background.width;
             this.background.width = !this.IgnoreItemSizeMinLimits() ? ((this.background.width >= 180) ? this.background.width : 180) : this.background.width;
             width = this.background.width - width;
             this.levelCollider.gameObject.AddComponent<UIInputRelay>().receiver = this;
-            this.levelCollider.center = new Vector3(0f, ((float) this.background.height) * 0.5f * -1f, 0f);
-            this.levelCollider.size = new Vector3((float) this.background.width, (float) this.background.height, 1f);
-            this.itemTabel.transform.localPosition = new Vector3((((float) this.background.width) * 0.5f) * -1f + 4f, this.UseHeader() ? this.itemTabel.transform.localPosition.y : ((float) -8), 0f);
+            this.levelCollider.center = new Vector3(0f, this.background.height * 0.5f * -1f, 0f);
+            this.levelCollider.size = new Vector3(this.background.width, this.background.height, 1f);
+            this.itemTabel.transform.localPosition = new Vector3((this.background.width * 0.5f) * -1f + 4f, this.UseHeader() ? this.itemTabel.transform.localPosition.y : -8, 0f);
             this.divider.width = this.divider.width + width;
             for (int k = 0; k < this.contextMenuItems.Count; k++)
             {
@@ -137,16 +136,16 @@ public abstract class ContextMenuLevel : MonoBehaviour
 
     public string GetItemName(int _itemValueType, int _quality = -1, bool _useQualityColoring = false)
     {
-        ItemClass forId = ItemClass.GetForId(_itemValueType);
-        if (forId.IsBlock())
+        ItemClass itemClass = ItemClass.GetForId(_itemValueType);
+        if (itemClass.IsBlock())
         {
-            int type = Block.GetBlockValue(forId.GetItemName()).type;
+            int type = Block.GetBlockValue(itemClass.GetItemName()).type;
             return Block.list[type].GetLocalizedBlockName();
         }
-        string localizedItemName = forId.GetLocalizedItemName();
+        string localizedItemName = itemClass.GetLocalizedItemName();
         if (_quality != -1)
         {
-            if (forId.HasQuality)
+            if (itemClass.HasQuality)
             {
                 localizedItemName = string.Format(QualityInfo.GetQualityLevelName(_quality, _useQualityColoring), localizedItemName);
             }
@@ -160,9 +159,9 @@ public abstract class ContextMenuLevel : MonoBehaviour
 
     protected Vector3 RepositionMenuInsideScreen(Vector3 _menuLevelPosition, Vector2 _flipOffsets = new Vector2())
     {
-        Vector3 vector = new Vector3(((float) Screen.width) * 0.5f * UIContextMenuManager.GetPixelRatioFactor(), ((float) Screen.height) * 0.5f * UIContextMenuManager.GetPixelRatioFactor() * -1f, 0f);
-        UISprite component = (this.contextMenuManager.GetMenuLevelCount() <= 1) ? null : this.contextMenuManager.GetSecondTopMostMenuLevel().transform.Find("Background").GetComponent<UISprite>();
-        return new Vector3((_menuLevelPosition.x + this.background.width) <= vector.x ? _menuLevelPosition.x : (((_menuLevelPosition.x - this.background.width) - ((component != null) ? component.width : 0)) + _flipOffsets.x), (_menuLevelPosition.y - this.background.height) >= vector.y ? _menuLevelPosition.y : ((_menuLevelPosition.y + this.background.height) + _flipOffsets.y), _menuLevelPosition.z);
+        Vector3 screenCorner = new Vector3(Screen.width * 0.5f * UIContextMenuManager.GetPixelRatioFactor(), Screen.height * 0.5f * UIContextMenuManager.GetPixelRatioFactor() * -1f, 0f);
+        UISprite parentBackground = (this.contextMenuManager.GetMenuLevelCount() <= 1) ? null : this.contextMenuManager.GetSecondTopMostMenuLevel().transform.Find("Background").GetComponent<UISprite>();
+        return new Vector3((_menuLevelPosition.x + this.background.width) <= screenCorner.x ? _menuLevelPosition.x : (((_menuLevelPosition.x - this.background.width) - ((parentBackground != null) ? parentBackground.width : 0)) + _flipOffsets.x), (_menuLevelPosition.y - this.background.height) >= screenCorner.y ? _menuLevelPosition.y : ((_menuLevelPosition.y + this.background.height) + _flipOffsets.y), _menuLevelPosition.z);
     }
 
     protected virtual void ResetMenuItemsHoverTimer()
@@ -200,7 +199,7 @@ public abstract class ContextMenuLevel : MonoBehaviour
     protected virtual Vector3 GetMenuOpenPoint()
     {
         Vector3 localPosition = base.transform.InverseTransformPoint(this.openPoint);
-        localPosition.x += ((float) this.background.width) * 0.5f;
+        localPosition.x += this.background.width * 0.5f;
         return this.RepositionMenuInsideScreen(localPosition, this.openPointFlipOffsets);
     }
 
