@@ -182,8 +182,8 @@ public class XUiC_MapArea : XUiController
 			this.player.ChunkObserver.mapDatabase.ResetNetworkDataAvail();
 		}
 		this.lblLatLongPlayer.Text = string.Format("{0} {1}", GameUtils.WorldPosLatToStr(GameManager.Instance.World.GetLocalPlayer().GetPosition()), GameUtils.WorldPosLongToStr(GameManager.Instance.World.GetLocalPlayer().GetPosition()));
-		Vector3 vector = this.ScreenPosToWorldPos(Input.mousePosition);
-		this.lblLatLongCursor.Text = string.Format("{0} {1}", GameUtils.WorldPosLatToStr(vector), GameUtils.WorldPosLongToStr(vector));
+		Vector3 cursorWorldPos = this.ScreenPosToWorldPos(Input.mousePosition);
+		this.lblLatLongCursor.Text = string.Format("{0} {1}", GameUtils.WorldPosLatToStr(cursorWorldPos), GameUtils.WorldPosLongToStr(cursorWorldPos));
 		this.lblLatLongCursor.UiTransform.gameObject.SetActive(this.isOver);
 		if (this.player.SpawnPoints.Count > 0)
 		{
@@ -193,15 +193,15 @@ public class XUiC_MapArea : XUiController
 		{
 			this.lblLatLongSpawn.Text = string.Empty;
 		}
-		string text = string.Empty;
+		string distanceText = string.Empty;
 		if (this.player.markerPosition != Vector3i.zero)
 		{
 			string format = "{0} {1}";
-			Vector3 vector2 = this.player.position - this.player.markerPosition.ToVector3();
-			float distanceKm = vector2.magnitude / 1000f;
-			text = string.Format(format, distanceKm.ToString("0.00"), this.distanceFormat);
+			Vector3 toMarker = this.player.position - this.player.markerPosition.ToVector3();
+			float distanceKm = toMarker.magnitude / 1000f;
+			distanceText = string.Format(format, distanceKm.ToString("0.00"), this.distanceFormat);
 		}
-		this.lblDistance.Text = text;
+		this.lblDistance.Text = distanceText;
 		this.zoomFactor = Mathf.Lerp(this.zoomFactor, this.zoom, 5f * Time.deltaTime);
 		this.updateMapShader();
 		this.updateMapObjects();
@@ -241,9 +241,9 @@ public class XUiC_MapArea : XUiController
 		{
 			for (int j = 0; j < TextureSize; j += 16)
 			{
-				int chunkXZ = World.toChunkXZ(originX + i);
-				int chunkXZ2 = World.toChunkXZ(originZ + j);
-				if (this.player.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkXZ, chunkXZ2)))
+				int chunkX = World.toChunkXZ(originX + i);
+				int chunkZ = World.toChunkXZ(originZ + j);
+				if (this.player.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkX, chunkZ)))
 				{
 					if (!this.typeTextureAvail)
 					{
@@ -259,13 +259,13 @@ public class XUiC_MapArea : XUiController
 					else
 					{
 						int borderState = 0;
-						borderState |= (this.player.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkXZ + 1, chunkXZ2)) ? 1 : 0);
-						borderState |= (this.player.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkXZ, chunkXZ2 + 1)) ? 2 : 0);
+						borderState |= (this.player.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkX + 1, chunkZ)) ? 1 : 0);
+						borderState |= (this.player.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkX, chunkZ + 1)) ? 2 : 0);
 						if (borderState == 3)
 						{
-							borderState = ((!this.player.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkXZ + 1, chunkXZ2 + 1))) ? borderState : 4);
+							borderState = ((!this.player.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkX + 1, chunkZ + 1))) ? borderState : 4);
 						}
-						Color32[] array = this._borderStatePixels[borderState];
+						Color32[] borderPixels = this._borderStatePixels[borderState];
 						for (int m = 0; m < this.fowSize; m++)
 						{
 							if (i + m >= TextureSize)
@@ -278,11 +278,11 @@ public class XUiC_MapArea : XUiController
 								{
 									break;
 								}
-								float a = (float)this.pixelsFow[i + m + (j + n) * TextureSize].a;
-								float r = (float)array[m + n * this.fowSize].r;
-								byte b = (byte)((!(a > r)) ? r : a);
-								b = ((b < 190) ? b : (byte)190);
-								this.pixelsFow[i + m + (j + n) * TextureSize].a = b;
+								float fowAlpha = this.pixelsFow[i + m + (j + n) * TextureSize].a;
+								float borderAlpha = borderPixels[m + n * this.fowSize].r;
+								byte alpha = (byte)((!(fowAlpha > borderAlpha)) ? borderAlpha : fowAlpha);
+								alpha = ((alpha < 190) ? alpha : (byte)190);
+								this.pixelsFow[i + m + (j + n) * TextureSize].a = alpha;
 							}
 						}
 					}
@@ -350,8 +350,8 @@ public class XUiC_MapArea : XUiController
 		Vector3 viewScale = new Vector3(visibleFraction, visibleFraction, 0f);
 		float x = (offset + (this.prevMapPos.x - this.worldPosCenter.x)) / 2080f;
 		float y = (offset + (this.prevMapPos.y - this.worldPosCenter.y)) / 2080f;
-		Vector3 vector = new Vector3(x, y, 0f);
-		Shader.SetGlobalVector("_fowPlayerPosition", new Vector4(vector.x, vector.y, viewScale.x, viewScale.y));
+		Vector3 fowPlayerPos = new Vector3(x, y, 0f);
+		Shader.SetGlobalVector("_fowPlayerPosition", new Vector4(fowPlayerPos.x, fowPlayerPos.y, viewScale.x, viewScale.y));
 		x = (offset + this.prevMapPos.x) / 2080f;
 		y = (offset + this.prevMapPos.y) / 2080f;
 		bgPosition = new Vector3(x, y, 0f);
@@ -425,12 +425,12 @@ public class XUiC_MapArea : XUiController
 		if (gameObject != null)
 		{
 			float multFactorForScale = this.getMultFactorForScale();
-			UISprite component = gameObject.GetComponent<UISprite>();
-			component.width = (int)(_size.x * multFactorForScale);
-			component.height = (int)(_size.y * multFactorForScale);
+			UISprite sprite = gameObject.GetComponent<UISprite>();
+			sprite.width = (int)(_size.x * multFactorForScale);
+			sprite.height = (int)(_size.y * multFactorForScale);
 			gameObject.transform.localPosition = this.WorldPosToScreenPos(_objectPosition);
 			gameObject.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
-			bool flag = this.mapObjectsLookedAt.Add(key);
+			bool added = this.mapObjectsLookedAt.Add(key);
 		}
 	}
 	private float getMultFactorForScale()
@@ -462,19 +462,19 @@ public class XUiC_MapArea : XUiController
 				{
 					gameObject = this.mapObjectSprites[objectKey];
 				}
-				string text = (!mapObject.IsShowName()) ? null : mapObject.GetName();
-				if (text != null)
+				string shownName = (!mapObject.IsShowName()) ? null : mapObject.GetName();
+				if (shownName != null)
 				{
-					UILabel component = gameObject.transform.Find("Label").GetComponent<UILabel>();
-					component.text = text;
-					component.gameObject.SetActive(true);
-					component.color = mapObject.GetMapIconColor();
+					UILabel nameLabel = gameObject.transform.Find("Label").GetComponent<UILabel>();
+					nameLabel.text = shownName;
+					nameLabel.gameObject.SetActive(true);
+					nameLabel.color = mapObject.GetMapIconColor();
 				}
 				float multFactorForScale = this.getMultFactorForScale();
 				uISprite = gameObject.transform.FindChild("Sprite").GetComponent<UISprite>();
-				Vector3 vector = mapObject.GetMapIconScale() * multFactorForScale;
-				uISprite.width = (int)((float)this.mapIconSize * vector.x);
-				uISprite.height = (int)((float)this.mapIconSize * vector.y);
+				Vector3 iconScale = mapObject.GetMapIconScale() * multFactorForScale;
+				uISprite.width = (int)(this.mapIconSize * iconScale.x);
+				uISprite.height = (int)(this.mapIconSize * iconScale.y);
 				uISprite.color = mapObject.GetMapIconColor();
 				uISprite.gameObject.transform.localEulerAngles = new Vector3(0f, 0f, -mapObject.GetRotation().y);
 				gameObject.transform.localPosition = this.WorldPosToScreenPos(mapObject.GetPosition());
@@ -484,11 +484,11 @@ public class XUiC_MapArea : XUiController
 				}
 				if (_hasLookAt)
 				{
-					Vector3 vector2 = this.WorldPosToScreenPos(mapObject.GetPosition());
-					vector2.y = -vector2.y;
-					vector2 -= new Vector3(20f, 20f, 0f);
+					Vector3 iconScreenPos = this.WorldPosToScreenPos(mapObject.GetPosition());
+					iconScreenPos.y = -iconScreenPos.y;
+					iconScreenPos -= new Vector3(20f, 20f, 0f);
 					Vector3 v = this.ScreenRawPosToScreenPos(Input.mousePosition);
-					if (Utils.FastAbs((vector2 - v).magnitude) < 30f)
+					if (Utils.FastAbs((iconScreenPos - v).magnitude) < 30f)
 					{
 						if (!this.isCursorSet)
 						{
@@ -509,7 +509,7 @@ public class XUiC_MapArea : XUiController
 						cursorOverObject = true;
 					}
 				}
-				bool flag2 = this.mapObjectsLookedAt.Add(objectKey);
+				bool added = this.mapObjectsLookedAt.Add(objectKey);
 			}
 		}
 		if (_hasLookAt && !cursorOverObject && this.isCursorSet)
@@ -534,12 +534,12 @@ public class XUiC_MapArea : XUiController
 		{
 			this.createOrUpdateMapObject(world.objectsOnMap.GetList(EnumMapObjectType.SupplyDrop), false);
 		}
-		foreach (long current in this.mapObjects.Keys)
+		foreach (long objectKey in this.mapObjects.Keys)
 		{
-			if (!this.mapObjectsLookedAt.Contains(current))
+			if (!this.mapObjectsLookedAt.Contains(objectKey))
 			{
-				this.mapObjects.MarkToRemove(current);
-				this.mapObjectSprites.MarkToRemove(current);
+				this.mapObjects.MarkToRemove(objectKey);
+				this.mapObjectSprites.MarkToRemove(objectKey);
 			}
 		}
 		this.mapObjects.RemoveAllMarked(new DictionarySave<long, MapObject>.DictionaryRemoveCallback(this.RemoveMapObject));
@@ -548,25 +548,25 @@ public class XUiC_MapArea : XUiController
 	}
 	private Vector3 WorldPosToScreenPos(Vector3 _worldPos)
 	{
-		return new Vector3((_worldPos.x - this.prevMapPos.x) * WorldToScreenFactor / this.zoomFactor + (float)this.mapPosition.x, (_worldPos.z - this.prevMapPos.y) * WorldToScreenFactor / this.zoomFactor - (float)this.mapPosition.y, 0f);
+		return new Vector3((_worldPos.x - this.prevMapPos.x) * WorldToScreenFactor / this.zoomFactor + this.mapPosition.x, (_worldPos.z - this.prevMapPos.y) * WorldToScreenFactor / this.zoomFactor - this.mapPosition.y, 0f);
 	}
 	private Vector3 ScreenRawPosToScreenPos(Vector3 _screenPos)
 	{
-		Vector3 vector = new Vector3(((float)(Screen.width / 2) - _screenPos.x) * -XUi.GetPixelRatioFactor(), (_screenPos.y - (float)(Screen.height / 2)) * XUi.GetPixelRatioFactor(), 0f);
-		vector.x += 217f;
-		vector.y -= 362f;
-		vector.y = -vector.y;
-		return vector * 0.9493333f;
+		Vector3 screenPos = new Vector3(((float)(Screen.width / 2) - _screenPos.x) * -XUi.GetPixelRatioFactor(), (_screenPos.y - (float)(Screen.height / 2)) * XUi.GetPixelRatioFactor(), 0f);
+		screenPos.x += 217f;
+		screenPos.y -= 362f;
+		screenPos.y = -screenPos.y;
+		return screenPos * 0.9493333f;
 	}
 	private Vector3 ScreenPosToWorldPos(Vector3 _screenPos)
 	{
-		Vector3 vector = this.ScreenRawPosToScreenPos(_screenPos);
-		return new Vector3((vector.x - (float)this.mapPosition.x) / WorldToScreenFactor * this.zoomFactor + this.prevMapPos.x, 0f, -(vector.y - (float)this.mapPosition.y) / WorldToScreenFactor * this.zoomFactor + this.prevMapPos.y);
+		Vector3 screenPos = this.ScreenRawPosToScreenPos(_screenPos);
+		return new Vector3((screenPos.x - this.mapPosition.x) / WorldToScreenFactor * this.zoomFactor + this.prevMapPos.x, 0f, -(screenPos.y - this.mapPosition.y) / WorldToScreenFactor * this.zoomFactor + this.prevMapPos.y);
 	}
 	private void setPlayerPos(Vector3 _screenPos)
 	{
-		Vector3 vector = this.ScreenPosToWorldPos(_screenPos);
-		this.player.SetPosition(new Vector3(vector.x, 180f, vector.z));
+		Vector3 teleportPos = this.ScreenPosToWorldPos(_screenPos);
+		this.player.SetPosition(new Vector3(teleportPos.x, 180f, teleportPos.z));
 		this.player.Respawn(RespawnType.Teleport);
 		this.activeChunks.Clear();
 	}
