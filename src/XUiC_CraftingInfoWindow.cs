@@ -191,19 +191,19 @@ public class XUiC_CraftingInfoWindow : XUiC_InfoWindow
                 {
                     workstationShown = true;
                     this.workstationLine.ViewComponent.IsVisible = true;
-                    ItemClass forId = ItemClass.GetForId(this.recipeEntry.Recipe.craftingToolType);
-                    string text = string.Empty;
-                    if (forId != null)
+                    ItemClass toolClass = ItemClass.GetForId(this.recipeEntry.Recipe.craftingToolType);
+                    string workstationName = string.Empty;
+                    if (toolClass != null)
                     {
                         // Blocks take their name from Block.list at the item's id; other items use
                         // their own localized name.
-                        if (forId.IsBlock())
+                        if (toolClass.IsBlock())
                         {
-                            text = Block.list[forId.Id].GetLocalizedBlockName();
+                            workstationName = Block.list[toolClass.Id].GetLocalizedBlockName();
                         }
                         else
                         {
-                            text = forId.GetLocalizedItemName();
+                            workstationName = toolClass.GetLocalizedItemName();
                         }
                         // Fallback format, used only when the localization key is missing; {0}
                         // receives the workstation name.
@@ -212,7 +212,7 @@ public class XUiC_CraftingInfoWindow : XUiC_InfoWindow
                         {
                             format = Localization.Get("xuiRecipeWorkstationReq", string.Empty);
                         }
-                        ((XUiV_Label)this.workstationRequirementLabel.ViewComponent).Text = string.Format(format, text);
+                        ((XUiV_Label)this.workstationRequirementLabel.ViewComponent).Text = string.Format(format, workstationName);
                         // The tool grid decides whether the requirement is met, which selects the
                         // tint and sprite pair set by ParseAttribute.
                         if (childByType.HasRequirement(this.recipeEntry.Recipe))
@@ -265,7 +265,7 @@ public class XUiC_CraftingInfoWindow : XUiC_InfoWindow
                                     float recipeCraftTime = XUiM_Recipes.GetRecipeCraftTime(this.recipe);
                                     // Equals the recipe time times the count: a 10 second recipe
                                     // crafted 3 times gives 10*2+10 = 30 seconds.
-                                    float totalTime = recipeCraftTime * (float)(this.craftingCount - 1) + recipeCraftTime;
+                                    float totalTime = recipeCraftTime * (this.craftingCount - 1) + recipeCraftTime;
                                     // The added 0.5 makes the integer truncation in
                                     // GetTimeStringFromSeconds round to the nearest second: 29.6
                                     // becomes 30.1, then 30.
@@ -275,13 +275,13 @@ public class XUiC_CraftingInfoWindow : XUiC_InfoWindow
                             }
                             else
                             {
-                                string text = string.Empty;
+                                string descriptionText = string.Empty;
                                 if (this.recipe != null)
                                 {
-                                    ItemClass forId = ItemClass.GetForId(this.recipe.itemValueType);
-                                    if (forId != null)
+                                    ItemClass itemClass = ItemClass.GetForId(this.recipe.itemValueType);
+                                    if (itemClass != null)
                                     {
-                                        if (forId.IsBlock())
+                                        if (itemClass.IsBlock())
                                         {
                                             // Block descriptions come from Block.list indexed by
                                             // itemValueType; a key missing from the dictionary
@@ -289,20 +289,20 @@ public class XUiC_CraftingInfoWindow : XUiC_InfoWindow
                                             string key = Block.list[this.recipe.itemValueType].DescriptionKey;
                                             if (Localization.dictionary.ContainsKey(key))
                                             {
-                                                text = Localization.Get(key, string.Empty);
+                                                descriptionText = Localization.Get(key, string.Empty);
                                             }
                                         }
                                         else
                                         {
-                                            string itemDescriptionKey = forId.GetItemDescriptionKey();
+                                            string itemDescriptionKey = itemClass.GetItemDescriptionKey();
                                             if (Localization.dictionary.ContainsKey(itemDescriptionKey))
                                             {
-                                                text = Localization.Get(itemDescriptionKey, string.Empty);
+                                                descriptionText = Localization.Get(itemDescriptionKey, string.Empty);
                                             }
                                         }
                                     }
                                 }
-                                value = text;
+                                value = descriptionText;
                                 return true;
                             }
                         }
@@ -318,13 +318,13 @@ public class XUiC_CraftingInfoWindow : XUiC_InfoWindow
                     {
                         // White is the default when there is no recipe or no item class; Color32
                         // components are bytes, so white formats as "255,255,255,255".
-                        Color32 color = (Color32)Color.white;
+                        Color32 color = Color.white;
                         if (this.recipe != null)
                         {
-                            ItemClass forId2 = ItemClass.GetForId(this.recipe.itemValueType);
-                            if (forId2 != null)
+                            ItemClass itemClass = ItemClass.GetForId(this.recipe.itemValueType);
+                            if (itemClass != null)
                             {
-                                color = forId2.CustomIconTint;
+                                color = itemClass.CustomIconTint;
                             }
                         }
                         value = string.Format("{0},{1},{2},{3}", new object[]
