@@ -188,9 +188,9 @@ public class XUiC_CreativeWindow : XUiController
 		// The grid is a sibling found through Parent and the search box is looked up in the window
 		// group, so both lookups depend on the layout.
 		creativeStackGrid = Parent.GetChildByType<XUiC_CreativeStackGrid>();
-		foreach (XUiController obj in creativeStackGrid.GetChildrenByType<XUiC_CreativeStack>())
+		foreach (XUiController creativeStack in creativeStackGrid.GetChildrenByType<XUiC_CreativeStack>())
 		{
-			obj.OnScroll += OnScroll;
+			creativeStack.OnScroll += OnScroll;
 		}
 		txtSearch = (XUiC_TextInput)windowGroup.Controller.GetChildById("txtWindowSearch");
 		if (txtSearch != null)
@@ -211,7 +211,7 @@ public class XUiC_CreativeWindow : XUiController
 
 	private void BtnUnlockHidden_OnHover(XUiController _sender, OnHoverEventArgs _e)
 	{
-		XUiC_ToolTip obj = XUiC_ToolTip.Current;
+		XUiC_ToolTip tooltipController = XUiC_ToolTip.Current;
 		string toolTip;
 		if (_e.IsOver)
 		{
@@ -221,12 +221,12 @@ public class XUiC_CreativeWindow : XUiController
 		{
 			toolTip = string.Empty;
 		}
-		obj.ToolTip = toolTip;
+		tooltipController.ToolTip = toolTip;
 	}
 
 	private void BtnColorSwap_OnHover(XUiController _sender, OnHoverEventArgs _e)
 	{
-		XUiC_ToolTip obj = XUiC_ToolTip.Current;
+		XUiC_ToolTip tooltipController = XUiC_ToolTip.Current;
 		string toolTip;
 		if (_e.IsOver)
 		{
@@ -236,7 +236,7 @@ public class XUiC_CreativeWindow : XUiController
 		{
 			toolTip = string.Empty;
 		}
-		obj.ToolTip = toolTip;
+		tooltipController.ToolTip = toolTip;
 	}
 
 	private void TxtSearch_OnChangeHandler(XUiController _sender, string _text)
@@ -362,23 +362,23 @@ public class XUiC_CreativeWindow : XUiController
 			if (_name != string.Empty)
 			{
 				ItemClass itemClass = ItemClass.GetForId(allItems[i].itemValue.type);
-				string text = itemClass.localizedName;
+				string displayName = itemClass.localizedName;
 				if (itemClass.IsBlock())
 				{
 					// Blocks take their display name from the block table and other entries from
 					// the item class; when none is set, the internal name is looked up in
 					// localization.
-					text = Block.list[allItems[i].itemValue.type].GetLocalizedBlockName();
+					displayName = Block.list[allItems[i].itemValue.type].GetLocalizedBlockName();
 				}
-				if (text == null)
+				if (displayName == null)
 				{
-					text = Localization.Get(itemClass.Name, string.Empty);
+					displayName = Localization.Get(itemClass.Name, string.Empty);
 				}
 				if (!(_name == string.Empty))
 				{
 					if (!itemClass.Name.ToLower().Contains(_name.ToLower()))
 					{
-						if (!text.ToLower().Contains(_name.ToLower()))
+						if (!displayName.ToLower().Contains(_name.ToLower()))
 						{
 							// Blocks match on their raw type id, while items match on their type
 							// minus Block.ItemsStartHere, so an item whose type is
@@ -414,7 +414,7 @@ public class XUiC_CreativeWindow : XUiController
 		// Each list builder also sets the category heading, so the heading follows whichever
 		// builder UpdateFilteredItems calls.
 		lblDocs.Text = strLblDocsAll.ToUpper();
-		List<ItemStack> list = new List<ItemStack>();
+		List<ItemStack> stacks = new List<ItemStack>();
 		// Ids below Block.ItemsStartHere are blocks and need a non-null Block.list entry; ids from
 		// there up are items; each kind is checked against its own hidden flag.
 		for (int i = 0; i < Block.ItemsStartHere + ItemClass.list.Length; i++)
@@ -423,56 +423,56 @@ public class XUiC_CreativeWindow : XUiController
 			{
 				continue;
 			}
-			ItemClass forId = ItemClass.GetForId(i);
-			if (forId == null || (i >= Block.ItemsStartHere && forId.UserHidden.Value && !_bShowUserHidden))
+			ItemClass itemClass = ItemClass.GetForId(i);
+			if (itemClass == null || (i >= Block.ItemsStartHere && itemClass.UserHidden.Value && !_bShowUserHidden))
 			{
 				continue;
 			}
 			// Each entry is a full stack of the class's Stacknumber, carrying the class's initial
 			// metadata.
-			ItemValue val = new ItemValue(i, true);
-			val.Meta = ItemClass.GetForId(val.type).GetInitialMetadata(val);
-			list.Add(new ItemStack(val, ItemClass.GetForId(i).Stacknumber.Value));
+			ItemValue itemValue = new ItemValue(i, true);
+			itemValue.Meta = ItemClass.GetForId(itemValue.type).GetInitialMetadata(itemValue);
+			stacks.Add(new ItemStack(itemValue, ItemClass.GetForId(i).Stacknumber.Value));
 		}
-		return list.ToArray();
+		return stacks.ToArray();
 	}
 
 	public ItemStack[] GetAllItems(bool _bShowUserHidden = false)
 	{
 		lblDocs.Text = strLblDocsItems.ToUpper();
-		List<ItemStack> list = new List<ItemStack>();
+		List<ItemStack> stacks = new List<ItemStack>();
 		for (int i = Block.ItemsStartHere; i < Block.ItemsStartHere + ItemClass.list.Length; i++)
 		{
-			ItemClass forId = ItemClass.GetForId(i);
-			if (forId == null || (forId.UserHidden.Value && !_bShowUserHidden))
+			ItemClass itemClass = ItemClass.GetForId(i);
+			if (itemClass == null || (itemClass.UserHidden.Value && !_bShowUserHidden))
 			{
 				continue;
 			}
-			ItemValue val = new ItemValue(i, true);
-			val.Meta = ItemClass.GetForId(val.type).GetInitialMetadata(val);
-			list.Add(new ItemStack(val, ItemClass.GetForId(i).Stacknumber.Value));
+			ItemValue itemValue = new ItemValue(i, true);
+			itemValue.Meta = ItemClass.GetForId(itemValue.type).GetInitialMetadata(itemValue);
+			stacks.Add(new ItemStack(itemValue, ItemClass.GetForId(i).Stacknumber.Value));
 		}
-		return list.ToArray();
+		return stacks.ToArray();
 	}
 
 	public ItemStack[] GetAllBlocks(bool _bShowUserHidden = false)
 	{
 		lblDocs.Text = strLblDocsBlocks.ToUpper();
-		List<ItemStack> list = new List<ItemStack>();
+		List<ItemStack> stacks = new List<ItemStack>();
 		for (int i = 0; i < Block.ItemsStartHere; i++)
 		{
 			if (Block.list[i] != null && (!Block.list[i].bUserHidden || _bShowUserHidden))
 			{
-				ItemClass forId = ItemClass.GetForId(i);
-				if (forId != null)
+				ItemClass itemClass = ItemClass.GetForId(i);
+				if (itemClass != null)
 				{
-					ItemValue val = new ItemValue(i, true);
-					val.Meta = ItemClass.GetForId(val.type).GetInitialMetadata(val);
-					list.Add(new ItemStack(val, ItemClass.GetForId(i).Stacknumber.Value));
+					ItemValue itemValue = new ItemValue(i, true);
+					itemValue.Meta = ItemClass.GetForId(itemValue.type).GetInitialMetadata(itemValue);
+					stacks.Add(new ItemStack(itemValue, ItemClass.GetForId(i).Stacknumber.Value));
 				}
 			}
 		}
-		return list.ToArray();
+		return stacks.ToArray();
 	}
 
 	public override void OnOpen()
