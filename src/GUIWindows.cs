@@ -123,15 +123,15 @@ public class GUIWindowConsole : GUIWindow
 		int height = Screen.height / 3;
 		GUI.Box(new Rect(x, y, width, height), string.Empty);
 		scrollPosition = GUILayout.BeginScrollView(scrollPosition, GUILayout.Width(width), GUILayout.Height(height));
-		LogEntry[] array;
+		LogEntry[] logEntries;
 		lock (entries)
 		{
-			array = entries.ToArray();
+			logEntries = entries.ToArray();
 		}
 		Rect lastRect = default(Rect);
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < logEntries.Length; i++)
 		{
-			LogEntry logEntry = array[i];
+			LogEntry logEntry = logEntries[i];
 			switch (logEntry.type)
 			{
 			case LogType.Log:
@@ -147,7 +147,7 @@ public class GUIWindowConsole : GUIWindow
 				break;
 			}
 			GUILayout.Label(logEntry.message);
-			if (i == array.Length - 1 && Event.current.type == EventType.Repaint)
+			if (i == logEntries.Length - 1 && Event.current.type == EventType.Repaint)
 			{
 				lastRect = GUILayoutUtility.GetLastRect();
 			}
@@ -404,10 +404,10 @@ public class GUIWindowCrafting : GUIWindow
 			Transform transform = window.Find("Crafting");
 			if (!(transform == null))
 			{
-				NGuiInvGridCrafting component = transform.GetComponent<NGuiInvGridCrafting>();
-				if (!(component == null))
+				NGuiInvGridCrafting craftingGrid = transform.GetComponent<NGuiInvGridCrafting>();
+				if (!(craftingGrid == null))
 				{
-					component.ClearBadItems();
+					craftingGrid.ClearBadItems();
 				}
 			}
 		}
@@ -450,10 +450,10 @@ public class GUIWindowCreativeMode : GUIWindow
 		Transform transform = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.CreativeMenu).Find("Prefabs");
 		if (transform != null)
 		{
-			NGuiListItemGroup component = transform.GetComponent<NGuiListItemGroup>();
-			if (component != null)
+			NGuiListItemGroup itemGroup = transform.GetComponent<NGuiListItemGroup>();
+			if (itemGroup != null)
 			{
-				foreach (GroupBlock group in component.groups)
+				foreach (GroupBlock group in itemGroup.groups)
 				{
 					if (group.bDirty)
 					{
@@ -539,8 +539,8 @@ public class GUIWindowDynamicPrefabMenu : GUIWindow, ISelectionBoxCallback
 			}
 			y += 25;
 			GUI.enabled = hasActivePrefab && ((prefabInstance.IsBBInSyncWithPrefab() && prefabInstance.rotation == 0) || dirty);
-			string text = ((!hasActivePrefab) ? string.Empty : ("\"" + prefabInstance.prefab.filename + "\""));
-			if (GUIButton(new Rect(x, y, width, height), "Save " + text + " to file and update selection"))
+			string quotedFilename = ((!hasActivePrefab) ? string.Empty : ("\"" + prefabInstance.prefab.filename + "\""));
+			if (GUIButton(new Rect(x, y, width, height), "Save " + quotedFilename + " to file and update selection"))
 			{
 				prefabInstance.CopyFromWorld(gameManager.World);
 				prefabInstance.prefab.Save(prefabInstance.prefab.filename);
@@ -602,9 +602,9 @@ public class GUIWindowDynamicPrefabMenu : GUIWindow, ISelectionBoxCallback
 			{
 				if (gameManager.GetDynamicPrefabDecorator() != null)
 				{
-					Prefab prefab2 = new Prefab();
-					prefab2.Load(fileList.Entry);
-					gameManager.GetDynamicPrefabDecorator().ReplaceActivePrefab(gameManager.World, prefab2);
+					Prefab prefab = new Prefab();
+					prefab.Load(fileList.Entry);
+					gameManager.GetDynamicPrefabDecorator().ReplaceActivePrefab(gameManager.World, prefab);
 				}
 			}
 			y += 25;
@@ -795,10 +795,10 @@ public class GUIWindowDynamicPrefabMenu : GUIWindow, ISelectionBoxCallback
 	{
 		if (_bActivated)
 		{
-			string[] array = _name.Split('.');
-			if (array.Length > 1 && int.TryParse(array[1], out var result))
+			string[] nameParts = _name.Split('.');
+			if (nameParts.Length > 1 && int.TryParse(nameParts[1], out var prefabId))
 			{
-				selectedPrefab = ((gameManager.GetDynamicPrefabDecorator() == null) ? null : gameManager.GetDynamicPrefabDecorator().GetPrefab(result));
+				selectedPrefab = ((gameManager.GetDynamicPrefabDecorator() == null) ? null : gameManager.GetDynamicPrefabDecorator().GetPrefab(prefabId));
 			}
 		}
 		else
