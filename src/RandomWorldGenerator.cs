@@ -258,7 +258,7 @@ public class RandomWorldGenerator
         int x = pos.x > 0 ? (int)pos.x : (int)pos.x - 1;
         int y = pos.y > 0 ? (int)pos.y : (int)pos.y - 1;
 
-        float num = 1;
+        float nearestDistSq = 1;
         int _nearestX = 0;
         int _nearestY = 0;
         UnityEngine.Vector2 nearestOffset = UnityEngine.Vector2.zero;
@@ -276,9 +276,9 @@ public class RandomWorldGenerator
                 dX = _offsetX - pos.x;
                 dY = _offsetY - pos.y;
                 float sum = (dX * dX) + (dY * dY);
-                if (sum < num)
+                if (sum < nearestDistSq)
                 {
-                    num = sum;
+                    nearestDistSq = sum;
                     _nearestX = _X;
                     _nearestY = _Y;
                     nearestOffset = new UnityEngine.Vector2(_offsetX, _offsetY);
@@ -309,7 +309,7 @@ public class RandomWorldGenerator
         int _x = x > 0 ? (int)x : (int)x - 1;
         int _y = y > 0 ? (int)y : (int)y - 1;
 
-        float num = 1;
+        float nearestDistSq = 1;
         int _nearestX = 0;
         int _nearestY = 0;
         UnityEngine.Vector2 nearestOffset = UnityEngine.Vector2.zero;
@@ -328,9 +328,9 @@ public class RandomWorldGenerator
                 dX = _offsetX - x;
                 dY = _offsetY - y;
                 float sum = (dX * dX) + (dY * dY);
-                if (sum < num)
+                if (sum < nearestDistSq)
                 {
-                    num = sum;
+                    nearestDistSq = sum;
                     _nearestX = _X;
                     _nearestY = _Y;
                     nearestOffset = new UnityEngine.Vector2(_offsetX, _offsetY);
@@ -388,7 +388,7 @@ public class RandomWorldGenerator
         int _x = x > 0 ? (int)x : (int)x - 1;
         int _y = y > 0 ? (int)y : (int)y - 1;
         
-        float num = 1;
+        float nearestDistSq = 1;
         int _nearestX = 0;
         int _nearestY = 0;
         UnityEngine.Vector2 nearestOffset = UnityEngine.Vector2.zero;
@@ -406,9 +406,9 @@ public class RandomWorldGenerator
                 dX = _offsetX - x;
                 dY = _offsetY - y;
                 float sum = (dX * dX) + (dY * dY);
-                if (sum < num)
+                if (sum < nearestDistSq)
                 {
-                    num = sum;
+                    nearestDistSq = sum;
                     _nearestX = _X;
                     _nearestY = _Y;
                     nearestOffset = new UnityEngine.Vector2(_offsetX, _offsetY);
