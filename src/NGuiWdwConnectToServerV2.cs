@@ -57,44 +57,44 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         this.serverList = base.transform.Find(A.IT.CC(298733)).GetComponent<NGuiActionList>();
         this.detailsList = base.transform.Find(A.IT.CC(298780)).GetComponent<NGuiActionList>();
         this.serverTypeList = base.transform.Find(A.IT.CC(298835)).GetComponent<NGuiActionList>();
-        this.serverTypeList.Add(new NGuiAction(A.IT.CC(298900), A.IT.CC(298913), true).SetTooltip(A.IT.CC(298938)).SetSelectActionDelegate(delegate (bool a)
+        this.serverTypeList.Add(new NGuiAction(A.IT.CC(298900), A.IT.CC(298913), true).SetTooltip(A.IT.CC(298938)).SetSelectActionDelegate(delegate (bool _selected)
         {
-            if (a)
+            if (_selected)
             {
                 this.onServerTypeClicked(EnumServerLists.Standard);
             }
         }));
-        this.serverTypeList.Add(new NGuiAction(A.IT.CC(298983), A.IT.CC(298996), true).SetTooltip(A.IT.CC(299023)).SetSelectActionDelegate(delegate (bool a)
+        this.serverTypeList.Add(new NGuiAction(A.IT.CC(298983), A.IT.CC(298996), true).SetTooltip(A.IT.CC(299023)).SetSelectActionDelegate(delegate (bool _selected)
         {
-            if (a)
+            if (_selected)
             {
                 this.onServerTypeClicked(EnumServerLists.Modded);
             }
         }));
-        this.serverTypeList.Add(new NGuiAction(A.IT.CC(299064), A.IT.CC(299077), true).SetTooltip(A.IT.CC(299100)).SetSelectActionDelegate(delegate (bool a)
+        this.serverTypeList.Add(new NGuiAction(A.IT.CC(299064), A.IT.CC(299077), true).SetTooltip(A.IT.CC(299100)).SetSelectActionDelegate(delegate (bool _selected)
         {
-            if (a)
+            if (_selected)
             {
                 this.onServerTypeClicked(EnumServerLists.Peer);
             }
         }));
-        this.serverTypeList.Add(new NGuiAction(A.IT.CC(299135), A.IT.CC(299148), true).SetTooltip(A.IT.CC(299177)).SetSelectActionDelegate(delegate (bool a)
+        this.serverTypeList.Add(new NGuiAction(A.IT.CC(299135), A.IT.CC(299148), true).SetTooltip(A.IT.CC(299177)).SetSelectActionDelegate(delegate (bool _selected)
         {
-            if (a)
+            if (_selected)
             {
                 this.onServerTypeClicked(EnumServerLists.Friends);
             }
         }));
-        this.serverTypeList.Add(new NGuiAction(A.IT.CC(299218), A.IT.CC(299231), true).SetTooltip(A.IT.CC(299260)).SetSelectActionDelegate(delegate (bool a)
+        this.serverTypeList.Add(new NGuiAction(A.IT.CC(299218), A.IT.CC(299231), true).SetTooltip(A.IT.CC(299260)).SetSelectActionDelegate(delegate (bool _selected)
         {
-            if (a)
+            if (_selected)
             {
                 this.onServerTypeClicked(EnumServerLists.History);
             }
         }));
-        this.serverTypeList.Add(new NGuiAction(A.IT.CC(299307), A.IT.CC(299320), true).SetTooltip(A.IT.CC(299341)).SetSelectActionDelegate(delegate (bool a)
+        this.serverTypeList.Add(new NGuiAction(A.IT.CC(299307), A.IT.CC(299320), true).SetTooltip(A.IT.CC(299341)).SetSelectActionDelegate(delegate (bool _selected)
         {
-            if (a)
+            if (_selected)
             {
                 this.onServerTypeClicked(EnumServerLists.LAN);
             }
@@ -108,37 +108,37 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         this.serverCountLabels[4] = base.transform.Find(A.IT.CC(299610)).GetComponent<UILabel>();
         this.serverCountLabels[5] = base.transform.Find(A.IT.CC(299675)).GetComponent<UILabel>();
         this.pageList = base.transform.Find(A.IT.CC(299732)).GetComponent<NGuiActionList>();
-        this.pageList.Add(new NGuiAction(A.IT.CC(37994), null, true).SetSelectActionDelegate(delegate (bool a)
+        this.pageList.Add(new NGuiAction(A.IT.CC(37994), null, true).SetSelectActionDelegate(delegate (bool _selected)
         {
-            if (a)
+            if (_selected)
             {
                 this.deltaPage(0);
             }
         }));
-        this.pageList.Add(new NGuiAction(A.IT.CC(37988), null, true).SetSelectActionDelegate(delegate (bool a)
+        this.pageList.Add(new NGuiAction(A.IT.CC(37988), null, true).SetSelectActionDelegate(delegate (bool _selected)
         {
-            if (a)
+            if (_selected)
             {
                 this.deltaPage(1);
             }
         }));
-        this.pageList.Add(new NGuiAction(A.IT.CC(37985), null, true).SetSelectActionDelegate(delegate (bool a)
+        this.pageList.Add(new NGuiAction(A.IT.CC(37985), null, true).SetSelectActionDelegate(delegate (bool _selected)
         {
-            if (a)
+            if (_selected)
             {
                 this.deltaPage(2);
             }
         }));
-        this.pageList.Add(new NGuiAction(A.IT.CC(37991), null, true).SetSelectActionDelegate(delegate (bool a)
+        this.pageList.Add(new NGuiAction(A.IT.CC(37991), null, true).SetSelectActionDelegate(delegate (bool _selected)
         {
-            if (a)
+            if (_selected)
             {
                 this.deltaPage(3);
             }
         }));
-        this.pageList.Add(new NGuiAction(A.IT.CC(299799), null, true).SetSelectActionDelegate(delegate (bool a)
+        this.pageList.Add(new NGuiAction(A.IT.CC(299799), null, true).SetSelectActionDelegate(delegate (bool _selected)
         {
-            if (a)
+            if (_selected)
             {
                 this.deltaPage(4);
             }
@@ -152,18 +152,18 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         {
             this.cancel();
         }));
-        NGuiEventListener.Get(cancelButton.gameObject).onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(cancelButton.gameObject).onTooltip = delegate (GameObject _go, bool _show)
         {
-            NGuiTooltip.ShowText((!b) ? null : Localization.Get(A.IT.CC(302488), string.Empty));
+            NGuiTooltip.ShowText((!_show) ? null : Localization.Get(A.IT.CC(302488), string.Empty));
         };
         this.refreshButton = base.transform.Find(A.IT.CC(299861));
         this.refreshButton.GetComponent<UIButton>().onClick.Add(new EventDelegate(delegate ()
         {
             this.actionSearchRefresh();
         }));
-        NGuiEventListener.Get(this.refreshButton.gameObject).onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(this.refreshButton.gameObject).onTooltip = delegate (GameObject _go, bool _show)
         {
-            if (!b)
+            if (!_show)
             {
                 NGuiTooltip.ShowText(null);
             }
@@ -181,9 +181,9 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         {
             this.actionManualConnect();
         }));
-        NGuiEventListener.Get(this.connectButton.gameObject).onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(this.connectButton.gameObject).onTooltip = delegate (GameObject _go, bool _show)
         {
-            NGuiTooltip.ShowText((!b) ? null : Localization.Get(A.IT.CC(302788), string.Empty));
+            NGuiTooltip.ShowText((!_show) ? null : Localization.Get(A.IT.CC(302788), string.Empty));
         };
         this.favoriteButton = base.transform.Find(A.IT.CC(299991)).GetComponent<UIButton>();
         this.favoriteButton.onClick.Add(new EventDelegate(delegate ()
@@ -191,12 +191,12 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
             this.actionFavorite();
         }));
         this.favoriteButton.enabled = false;
-        NGuiEventListener.Get(this.favoriteButton.gameObject).onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(this.favoriteButton.gameObject).onTooltip = delegate (GameObject _go, bool _show)
         {
             if (this.serverList.Selected != null)
             {
                 GameServerInfo gameServerInfo = ((ServerEntry) this.serverList.Selected).ServerInfo;
-                if (!b)
+                if (!_show)
                 {
                     NGuiTooltip.ShowText(null);
                 }
@@ -267,41 +267,41 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         {
             this.sort(EnumColumns.World);
         }));
-        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300427)).gameObject).onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300427)).gameObject).onTooltip = delegate (GameObject _go, bool _show)
         {
-            NGuiTooltip.ShowText((!b) ? null : Localization.Get(A.IT.CC(302817), string.Empty));
+            NGuiTooltip.ShowText((!_show) ? null : Localization.Get(A.IT.CC(302817), string.Empty));
         };
-        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300506)).gameObject).onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300506)).gameObject).onTooltip = delegate (GameObject _go, bool _show)
         {
-            NGuiTooltip.ShowText((!b) ? null : Localization.Get(A.IT.CC(302866), string.Empty));
+            NGuiTooltip.ShowText((!_show) ? null : Localization.Get(A.IT.CC(302866), string.Empty));
         };
-        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300648)).gameObject).onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300648)).gameObject).onTooltip = delegate (GameObject _go, bool _show)
         {
-            NGuiTooltip.ShowText((!b) ? null : Localization.Get(A.IT.CC(302905), string.Empty));
+            NGuiTooltip.ShowText((!_show) ? null : Localization.Get(A.IT.CC(302905), string.Empty));
         };
-        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300575)).gameObject).onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300575)).gameObject).onTooltip = delegate (GameObject _go, bool _show)
         {
-            NGuiTooltip.ShowText((!b) ? null : Localization.Get(A.IT.CC(302942), string.Empty));
+            NGuiTooltip.ShowText((!_show) ? null : Localization.Get(A.IT.CC(302942), string.Empty));
         };
-        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300354)).gameObject).onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300354)).gameObject).onTooltip = delegate (GameObject _go, bool _show)
         {
-            NGuiTooltip.ShowText((!b) ? null : Localization.Get(A.IT.CC(302985), string.Empty));
+            NGuiTooltip.ShowText((!_show) ? null : Localization.Get(A.IT.CC(302985), string.Empty));
         };
-        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300062)).gameObject).onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300062)).gameObject).onTooltip = delegate (GameObject _go, bool _show)
         {
-            NGuiTooltip.ShowText((!b) ? null : Localization.Get(A.IT.CC(303040), string.Empty));
+            NGuiTooltip.ShowText((!_show) ? null : Localization.Get(A.IT.CC(303040), string.Empty));
         };
-        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300289)).gameObject).onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300289)).gameObject).onTooltip = delegate (GameObject _go, bool _show)
         {
-            NGuiTooltip.ShowText((!b) ? null : Localization.Get(A.IT.CC(303089), string.Empty));
+            NGuiTooltip.ShowText((!_show) ? null : Localization.Get(A.IT.CC(303089), string.Empty));
         };
-        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300218)).gameObject).onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300218)).gameObject).onTooltip = delegate (GameObject _go, bool _show)
         {
-            NGuiTooltip.ShowText((!b) ? null : Localization.Get(A.IT.CC(303124), string.Empty));
+            NGuiTooltip.ShowText((!_show) ? null : Localization.Get(A.IT.CC(303124), string.Empty));
         };
-        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300141)).gameObject).onTooltip = delegate (GameObject a, bool b)
+        NGuiEventListener.Get(base.transform.Find(A.IT.CC(300141)).gameObject).onTooltip = delegate (GameObject _go, bool _show)
         {
-            NGuiTooltip.ShowText((!b) ? null : Localization.Get(A.IT.CC(303169), string.Empty));
+            NGuiTooltip.ShowText((!_show) ? null : Localization.Get(A.IT.CC(303169), string.Empty));
         };
         this.ipInput = base.transform.Find(A.IT.CC(300715)).GetComponent<UIInput>();
         this.ipInput.onChange.Add(new EventDelegate(delegate ()
@@ -348,7 +348,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         {
             this.detailsList.Add(new NGuiWdwConnectToServerV2.DetailEntry(item, string.Empty));
         }
-        this.historySort = ((ServerEntry a) => (!a.ServerInfo.IsFavorite) ? a.ServerInfo.LastPlayedLinux : int.MaxValue);
+        this.historySort = ((ServerEntry _entry) => (!_entry.ServerInfo.IsFavorite) ? _entry.ServerInfo.LastPlayedLinux : int.MaxValue);
         this.serverList.AddEmpty(ServersPerPage);
     }
 
@@ -386,9 +386,9 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         Client.Disconnect();
         this.servers.Clear();
         this.filters.Clear();
-        foreach (NGuiAction current in this.detailsList.Actions)
+        foreach (NGuiAction action in this.detailsList.Actions)
         {
-            DetailEntry detail = (DetailEntry) current;
+            DetailEntry detail = (DetailEntry) action;
             detail.clearText();
         }
         if (this.connectButton.enabled)
@@ -415,9 +415,9 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         else
         {
             ServerEntry entry = new ServerEntry(_gameServerInfo);
-            entry.SetSelectActionDelegate(delegate (bool a)
+            entry.SetSelectActionDelegate(delegate (bool _selected)
             {
-                if (a)
+                if (_selected)
                 {
                     this.selectServer(_gameServerInfo);
                 }
@@ -581,8 +581,8 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         else
         {
             string host = this.ipInput.value;
-            long num = 0L;
-            if (!long.TryParse(host.Replace(A.IT.CC(21686), string.Empty), out num))
+            long hostAsNumber = 0L;
+            if (!long.TryParse(host.Replace(A.IT.CC(21686), string.Empty), out hostAsNumber))
             {
                 IPHostEntry hostEntry;
                 try
@@ -614,9 +614,9 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         if (gameServerInfo.GetValue(GameInfoBool.IsPasswordProtected) || gameServerInfo.IsPasswordCached())
         {
             Transform window = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.ServerPassword);
-            NGuiWdwServerPassword component = window.GetComponent<NGuiWdwServerPassword>();
+            NGuiWdwServerPassword passwordWindow = window.GetComponent<NGuiWdwServerPassword>();
             this.windowManager.Open(EnumNGUIWindow.ServerPassword.ToString(), false, false, true);
-            component.SetPasswordWindow(false, gameServerInfo.GetPassword(), new Action<string>(this.connectToServer), delegate
+            passwordWindow.SetPasswordWindow(false, gameServerInfo.GetPassword(), new Action<string>(this.connectToServer), delegate
             {
             });
             return;
@@ -683,7 +683,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         if (this.searchInput.value.Length > 0)
         {
             string search = this.searchInput.value.ToLower();
-            this.filters[A.IT.CC(177828)] = ((ServerEntry a) => a.ServerInfo.GetValue(GameInfoString.GameHost).ToLower().Contains(search));
+            this.filters[A.IT.CC(177828)] = ((ServerEntry _entry) => _entry.ServerInfo.GetValue(GameInfoString.GameHost).ToLower().Contains(search));
         }
         else
         {
@@ -745,40 +745,40 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         switch (_column)
         {
             case EnumColumns.ServerName:
-                this.stringSort = ((ServerEntry a) => a.ServerInfo.GetValue(GameInfoString.GameHost));
+                this.stringSort = ((ServerEntry _entry) => _entry.ServerInfo.GetValue(GameInfoString.GameHost));
                 this.intSort = null;
                 break;
             case EnumColumns.World:
-                this.stringSort = ((ServerEntry a) => a.ServerInfo.GetValue(GameInfoString.LevelName));
+                this.stringSort = ((ServerEntry _entry) => _entry.ServerInfo.GetValue(GameInfoString.LevelName));
                 this.intSort = null;
                 break;
             case EnumColumns.Password:
                 this.stringSort = null;
-                this.intSort = ((ServerEntry a) => (!a.ServerInfo.GetValue(GameInfoBool.IsPasswordProtected)) ? 0 : 1);
+                this.intSort = ((ServerEntry _entry) => (!_entry.ServerInfo.GetValue(GameInfoBool.IsPasswordProtected)) ? 0 : 1);
                 break;
             case EnumColumns.EAC:
                 this.stringSort = null;
-                this.intSort = ((ServerEntry a) => (!a.ServerInfo.GetValue(GameInfoBool.EACEnabled)) ? 0 : 1);
+                this.intSort = ((ServerEntry _entry) => (!_entry.ServerInfo.GetValue(GameInfoBool.EACEnabled)) ? 0 : 1);
                 break;
             case EnumColumns.ZombiesRun:
                 this.stringSort = null;
-                this.intSort = ((ServerEntry a) => a.ServerInfo.GetValue(GameInfoInt.ZombiesRun));
+                this.intSort = ((ServerEntry _entry) => _entry.ServerInfo.GetValue(GameInfoInt.ZombiesRun));
                 break;
             case EnumColumns.Difficulty:
                 this.stringSort = null;
-                this.intSort = ((ServerEntry a) => a.ServerInfo.GetValue(GameInfoInt.GameDifficulty));
+                this.intSort = ((ServerEntry _entry) => _entry.ServerInfo.GetValue(GameInfoInt.GameDifficulty));
                 break;
             case EnumColumns.Feral:
                 this.stringSort = null;
-                this.intSort = ((ServerEntry a) => a.ServerInfo.GetValue(GameInfoInt.EnemyDifficulty));
+                this.intSort = ((ServerEntry _entry) => _entry.ServerInfo.GetValue(GameInfoInt.EnemyDifficulty));
                 break;
             case EnumColumns.Players:
                 this.stringSort = null;
-                this.intSort = ((ServerEntry a) => a.ServerInfo.GetValue(GameInfoInt.CurrentPlayers));
+                this.intSort = ((ServerEntry _entry) => _entry.ServerInfo.GetValue(GameInfoInt.CurrentPlayers));
                 break;
             case EnumColumns.Ping:
                 this.stringSort = null;
-                this.intSort = ((ServerEntry a) => a.ServerInfo.GetValue(GameInfoInt.Ping));
+                this.intSort = ((ServerEntry _entry) => _entry.ServerInfo.GetValue(GameInfoInt.Ping));
                 break;
         }
         if (this.sortColumn == (int)_column)
@@ -809,19 +809,19 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
             this.websiteButton.url = _gameServerInfo.GetValue(GameInfoString.ServerWebsiteURL);
             Dictionary<string, string> displayValues = _gameServerInfo.GetDisplayValues();
             int detailIdx = 0;
-            foreach (KeyValuePair<string, string> current in this.fileEditPages)
+            foreach (KeyValuePair<string, string> page in this.fileEditPages)
             {
                 DetailEntry detail = (DetailEntry) this.detailsList.Actions[detailIdx];
-                if (displayValues.ContainsKey(current.Key))
+                if (displayValues.ContainsKey(page.Key))
                 {
-                    if (current.Key.Equals(A.IT.CC(300947)))
+                    if (page.Key.Equals(A.IT.CC(300947)))
                     {
-                        ulong worldTime = ulong.Parse(displayValues[current.Key]);
+                        ulong worldTime = ulong.Parse(displayValues[page.Key]);
                         detail.setMarqText(string.Format(A.IT.CC(130772), GameUtils.WorldTimeToDays(worldTime), GameUtils.WorldTimeToHours(worldTime), GameUtils.WorldTimeToMinutes(worldTime)));
                     }
                     else
                     {
-                        detail.setMarqText(displayValues[current.Key]);
+                        detail.setMarqText(displayValues[page.Key]);
                     }
                 }
                 else
@@ -833,9 +833,9 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         }
         else
         {
-            foreach (NGuiAction current2 in this.detailsList.Actions)
+            foreach (NGuiAction action in this.detailsList.Actions)
             {
-                DetailEntry detail = (DetailEntry) current2;
+                DetailEntry detail = (DetailEntry) action;
                 detail.clearText();
             }
         }
@@ -892,71 +892,71 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
             lastListUpdate = Time.realtimeSinceStartup;
             listDirty = false;
             int firstIdx = currentPage * ServersPerPage;
-            List<ServerEntry> list = servers.Values.ToList();
+            List<ServerEntry> shownServers = servers.Values.ToList();
             EnumServerLists serverType = (EnumServerLists)serverTypeList.SelectedIdx;
             Func<ServerEntry, bool> typeFilter;
             switch (serverType)
             {
                 case EnumServerLists.Standard:
-                    typeFilter = ((ServerEntry a) => a.ServerInfo.IsDedicatedStock);
+                    typeFilter = ((ServerEntry _entry) => _entry.ServerInfo.IsDedicatedStock);
                     break;
                 case EnumServerLists.Modded:
-                    typeFilter = ((ServerEntry a) => a.ServerInfo.IsDedicatedModded);
+                    typeFilter = ((ServerEntry _entry) => _entry.ServerInfo.IsDedicatedModded);
                     break;
                 case EnumServerLists.Peer:
-                    typeFilter = ((ServerEntry a) => a.ServerInfo.IsPeerToPeer);
+                    typeFilter = ((ServerEntry _entry) => _entry.ServerInfo.IsPeerToPeer);
                     break;
                 case EnumServerLists.Friends:
-                    typeFilter = ((ServerEntry a) => a.ServerInfo.IsFriends);
+                    typeFilter = ((ServerEntry _entry) => _entry.ServerInfo.IsFriends);
                     break;
                 case EnumServerLists.History:
-                    typeFilter = ((ServerEntry a) => a.ServerInfo.IsFavoriteHistory);
+                    typeFilter = ((ServerEntry _entry) => _entry.ServerInfo.IsFavoriteHistory);
                     break;
                 case EnumServerLists.LAN:
-                    typeFilter = ((ServerEntry a) => a.ServerInfo.IsLAN);
+                    typeFilter = ((ServerEntry _entry) => _entry.ServerInfo.IsLAN);
                     break;
                 default:
                     typeFilter = null;
                     break;
             }
-            list = list.Where(typeFilter).ToList();
+            shownServers = shownServers.Where(typeFilter).ToList();
             foreach (Func<ServerEntry, bool> filter in this.filters.Values)
             {
-                list = list.Where(filter).ToList();
+                shownServers = shownServers.Where(filter).ToList();
             }
             if (serverType == EnumServerLists.History && this.intSort == null && this.stringSort == null)
             {
-                list = list.OrderByDescending(this.historySort).ToList();
+                shownServers = shownServers.OrderByDescending(this.historySort).ToList();
             }
             if (this.intSort != null)
             {
                 if (this.sortAscending)
                 {
-                    list = list.OrderBy(this.intSort).ToList();
+                    shownServers = shownServers.OrderBy(this.intSort).ToList();
                 }
                 else
                 {
-                    list = list.OrderByDescending(this.intSort).ToList();
+                    shownServers = shownServers.OrderByDescending(this.intSort).ToList();
                 }
             }
             if (this.stringSort != null)
             {
                 if (this.sortAscending)
                 {
-                    list = list.OrderBy(this.stringSort).ToList();
+                    shownServers = shownServers.OrderBy(this.stringSort).ToList();
                 }
                 else
                 {
-                    list = list.OrderByDescending(this.stringSort).ToList();
+                    shownServers = shownServers.OrderByDescending(this.stringSort).ToList();
                 }
             }
             for (int i = 0; i < ServersPerPage; i++)
             {
-                if (i + firstIdx < list.Count)
+                if (i + firstIdx < shownServers.Count)
                 {
-                    if (this.serverList.Actions[i] != list[i + firstIdx])
+                    if (this.serverList.Actions[i] != shownServers[i + firstIdx])
                     {
-                        this.serverList.SetAt(i, list[i + firstIdx]);
+                        this.serverList.SetAt(i, shownServers[i + firstIdx]);
                     }
                     else
                     {
@@ -969,7 +969,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
                 }
             }
             this.serverList.Reposition();
-            this.updatePages(list.Count);
+            this.updatePages(shownServers.Count);
         }
     }
 
@@ -1023,8 +1023,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
                     return this.ServerInfo.GetValue(GameInfoString.LevelName);
                 case 5:
                     {
-                        int num = this.ServerInfo.GetValue(GameInfoInt.GameDifficulty) + 1;
-                        return num.ToString();
+                        return (this.ServerInfo.GetValue(GameInfoInt.GameDifficulty) + 1).ToString();
                     }
                 case 7:
                     return string.Format(A.IT.CC(303216), this.ServerInfo.GetValue(GameInfoInt.CurrentPlayers), this.ServerInfo.GetValue(GameInfoInt.MaxPlayers));
