@@ -2147,13 +2147,13 @@ public abstract class EntityAlive : Entity
 			}
 		}
 
-		float f4 = 0.163f / (blockFriction * blockFriction * blockFriction);
+		float thrustScale = 0.163f / (blockFriction * blockFriction * blockFriction);
 
 		float temp;
 		if (onGround)
 		{
 			temp = landMovementFactor;
-			temp *= f4;
+			temp *= thrustScale;
 		}
 		else
 		{
@@ -2177,22 +2177,22 @@ public abstract class EntityAlive : Entity
 			{
 				if (!RootMotion)
 				{
-					float num = 0.15f;
-					if (motion.x < -num)
+					float maxElevatorSpeed = 0.15f;
+					if (motion.x < -maxElevatorSpeed)
 					{
-						motion.x = -num;
+						motion.x = -maxElevatorSpeed;
 					}
-					if (motion.x > num)
+					if (motion.x > maxElevatorSpeed)
 					{
-						motion.x = num;
+						motion.x = maxElevatorSpeed;
 					}
-					if (motion.z < -num)
+					if (motion.z < -maxElevatorSpeed)
 					{
-						motion.z = -num;
+						motion.z = -maxElevatorSpeed;
 					}
-					if (motion.z > num)
+					if (motion.z > maxElevatorSpeed)
 					{
-						motion.z = num;
+						motion.z = maxElevatorSpeed;
 					}
 				}
 				fallDistance = 0.0f;
@@ -2700,7 +2700,7 @@ public abstract class EntityAlive : Entity
 			return 0;
 		}
 
-		DamageResponse dmResponse = damageEntityLocal(_damageSource, (int)((float) _strength * _damageSource.DamageMultiplier), _criticalHit, _impulseScale);
+		DamageResponse dmResponse = damageEntityLocal(_damageSource, (int)(_strength * _damageSource.DamageMultiplier), _criticalHit, _impulseScale);
 
 		NetPackage package = new NetPackageDamageEntity(this.entityId, dmResponse);
 		if (this.world.IsRemote())
@@ -2771,7 +2771,7 @@ public abstract class EntityAlive : Entity
 
 		if (EnumDamageSourceExtensions.AffectedByArmor(_damageSource.GetName()))
 		{
-			_strength = Mathf.FloorToInt(equipment.CalcDamage((float) _strength, ref slot,
+			_strength = Mathf.FloorToInt(equipment.CalcDamage(_strength, ref slot,
 				_damageSource.GetName(), EnumArmorDamageModifier.ItemDegradation, ref armorDamage) + 0.5f);
 		}
 
@@ -2806,7 +2806,7 @@ public abstract class EntityAlive : Entity
 			if (GetWalkType() != 4)
 			{
 				EntityClass entityClass = EntityClass.list[this.entityClass];
-				if (this.GetHealthFraction((float) bodyDamageProneTotal) >= entityClass.KnockdownProneDamageThreshold &&
+				if (this.GetHealthFraction(bodyDamageProneTotal) >= entityClass.KnockdownProneDamageThreshold &&
 				    entityClass.KnockdownProneDamageThreshold > 0f)
 				{
 					if (this.bodyDamage.CurrentStun == EnumEntityStunType.None)
@@ -2816,7 +2816,7 @@ public abstract class EntityAlive : Entity
 							entityClass.KnockdownProneStunDuration.y);
 					}
 				}
-				else if (this.GetHealthFraction((float) bodyDamageKneeTotal) >= entityClass.KnockdownKneelDamageThreshold &&
+				else if (this.GetHealthFraction(bodyDamageKneeTotal) >= entityClass.KnockdownKneelDamageThreshold &&
 				         entityClass.KnockdownKneelDamageThreshold > 0f &&
 				         this.bodyDamage.CurrentStun == EnumEntityStunType.None)
 				{
@@ -2846,9 +2846,9 @@ public abstract class EntityAlive : Entity
 					EntityAlive target = this.world.GetEntity(_damageSource.getEntityId()) as EntityAlive;
 					if (target is EntityPlayer)
 					{
-						float num = Mathf.Clamp01((target.Stats.Stamina.Value / target.Stats.Stamina.BaseMax * 100f +
-						                           9f + (float) _strength) / 200f);
-						if (num < 1f && UnityEngine.Random.value > num)
+						float painChance = Mathf.Clamp01((target.Stats.Stamina.Value / target.Stats.Stamina.BaseMax * 100f +
+						                           9f + _strength) / 200f);
+						if (painChance < 1f && UnityEngine.Random.value > painChance)
 						{
 							pain = false;
 						}
@@ -4515,7 +4515,7 @@ public abstract class EntityAlive : Entity
     /// <param name="damage"></param>
     private float GetHealthFraction(float damage)
     {
-        return damage / (float)GetMaxHealth();
+        return damage / GetMaxHealth();
     }
 
     private float GetHealthFractionAboveThreshold(float damage, float threshold)
@@ -4596,7 +4596,7 @@ public abstract class EntityAlive : Entity
                 }
                 break;
         }
-        chance = (thresholdReached ? (chance + baseDismemberChance + (float)overkill * dismemberBonus) : 0f);
+        chance = (thresholdReached ? (chance + baseDismemberChance + overkill * dismemberBonus) : 0f);
         return chance;
     }
 
@@ -4688,16 +4688,16 @@ public abstract class EntityAlive : Entity
 
         if (dmResponse.HitBodyPart.IsLeg())
         {
-            dmResponse.TurnIntoCrawler = (dmResponse.TurnIntoCrawler || (entityClass.LegCrawlerThreshold > 0f && this.GetHealthFraction((float)(this.bodyDamage.TotalLegs + dmResponse.Strength)) >= entityClass.LegCrawlerThreshold));
+            dmResponse.TurnIntoCrawler = (dmResponse.TurnIntoCrawler || (entityClass.LegCrawlerThreshold > 0f && this.GetHealthFraction(this.bodyDamage.TotalLegs + dmResponse.Strength) >= entityClass.LegCrawlerThreshold));
         }
         bool isCrawler = this.bodyDamage.ShouldBeCrawler || dmResponse.TurnIntoCrawler;
         if (dmResponse.HitBodyPart.IsLeg() && !isCrawler && entityClass.LegCrippleThreshold > 0f)
         {
-            if (!this.bodyDamage.CrippledLeftLeg && dmResponse.HitBodyPart.IsLeftLeg() && this.GetHealthFraction((float)this.bodyDamage.TotalLeftLeg) >= entityClass.LegCrippleThreshold)
+            if (!this.bodyDamage.CrippledLeftLeg && dmResponse.HitBodyPart.IsLeftLeg() && this.GetHealthFraction(this.bodyDamage.TotalLeftLeg) >= entityClass.LegCrippleThreshold)
             {
                 dmResponse.CrippleLegs = true;
             }
-            else if (!this.bodyDamage.CrippledRightLeg && dmResponse.HitBodyPart.IsRightLeg() && this.GetHealthFraction((float)this.bodyDamage.TotalRightLeg) >= entityClass.LegCrippleThreshold)
+            else if (!this.bodyDamage.CrippledRightLeg && dmResponse.HitBodyPart.IsRightLeg() && this.GetHealthFraction(this.bodyDamage.TotalRightLeg) >= entityClass.LegCrippleThreshold)
             {
                 dmResponse.CrippleLegs = true;
             }
