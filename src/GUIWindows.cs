@@ -157,7 +157,7 @@ public class GUIWindowConsole : GUIWindow
 		GUILayout.EndScrollView();
 		if (Event.current.type == EventType.Repaint)
 		{
-			autoScroll = scrollPosition.y > lastRect.y - (float)height + 10f;
+			autoScroll = scrollPosition.y > lastRect.y - height + 10f;
 		}
 		GUI.color = Color.white;
 		GUI.SetNextControlName("GUIWindowConsole");

@@ -89,7 +89,7 @@ public class XUiC_LootWindow : XUiController
 				// hide them and three columns (225) show them. They are placed 70 and 40 units
 				// left of the right edge.
 				this.autoStackFillButton.ViewComponent.IsVisible = (contentSize.x > 210);
-				this.autoStackFillButton.ViewComponent.UiTransform.localPosition = new Vector3((float)(contentSize.x - 70), (float)this.autoStackFillButton.ViewComponent.Position.y, 0f);
+				this.autoStackFillButton.ViewComponent.UiTransform.localPosition = new Vector3(contentSize.x - 70, this.autoStackFillButton.ViewComponent.Position.y, 0f);
 			}
 			if (this.autoSortButton != null)
 			{

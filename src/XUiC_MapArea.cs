@@ -660,7 +660,7 @@ public class XUiC_MapArea : XUiController
 	{
 		int x = (int)_worldPos.x;
 		int z = (int)_worldPos.z;
-		this.worldPosCenter = new Vector2((float)(World.toChunkXZ(x - 1040) * 16 + 1040), (float)(World.toChunkXZ(z - 1040) * 16 + 1040));
+		this.worldPosCenter = new Vector2(World.toChunkXZ(x - 1040) * 16 + 1040, World.toChunkXZ(z - 1040) * 16 + 1040);
 		this.prevMapPos = this.worldPosCenter;
 		this.prevMapPos = GameManager.Instance.World.ClampToValidWorldPosForMap(this.prevMapPos);
 		this.updateFog();
