@@ -166,11 +166,11 @@ public class XUiC_CraftingInfoWindow : XUiC_InfoWindow
             {
                 return;
             }
-            XUiV_Sprite xuiV_Sprite = this.ingredientEntries.ViewComponent as XUiV_Sprite;
-            XUiV_Label xuiV_Label = this.craftCountLine.ViewComponent as XUiV_Label;
-            XUiV_Sprite xuiV_Sprite2 = this.personalAvailLabel.ViewComponent as XUiV_Sprite;
-            XUiV_Label xuiV_Label2 = this.craftCountLabel.ViewComponent as XUiV_Label;
-            XUiV_Label xuiV_Label3 = this.craftingTime.ViewComponent as XUiV_Label;
+            XUiV_Sprite ingredientEntriesView = this.ingredientEntries.ViewComponent as XUiV_Sprite;
+            XUiV_Label craftCountLineView = this.craftCountLine.ViewComponent as XUiV_Label;
+            XUiV_Sprite personalAvailView = this.personalAvailLabel.ViewComponent as XUiV_Sprite;
+            XUiV_Label craftCountLabelView = this.craftCountLabel.ViewComponent as XUiV_Label;
+            XUiV_Label craftingTimeView = this.craftingTime.ViewComponent as XUiV_Label;
             if (this.ingredientList != null)
             {
                 this.ingredientList.Recipe = this.recipe;
@@ -180,11 +180,11 @@ public class XUiC_CraftingInfoWindow : XUiC_InfoWindow
             // is passed either way and may be null.
             this.itemActions.SetCraftingActionList((!hasRecipe) ? XUiC_ItemActionList.ItemActionListTypes.Item : XUiC_ItemActionList.ItemActionListTypes.Crafting, this.recipeEntry);
 
-            XUiC_WorkstationToolGrid childByType = this.windowGroup.Controller.GetChildByType<XUiC_WorkstationToolGrid>();
+            XUiC_WorkstationToolGrid toolGrid = this.windowGroup.Controller.GetChildByType<XUiC_WorkstationToolGrid>();
             // Set only when every condition below holds; otherwise the check after the block hides
             // the workstation line.
             bool workstationShown = false;
-            if (childByType != null && this.recipeEntry != null && this.recipeEntry.Recipe != null)
+            if (toolGrid != null && this.recipeEntry != null && this.recipeEntry.Recipe != null)
             {
                 // A craftingToolType of 0 means the recipe gets no workstation line.
                 if (this.recipeEntry.Recipe.craftingToolType != 0)
@@ -215,7 +215,7 @@ public class XUiC_CraftingInfoWindow : XUiC_InfoWindow
                         ((XUiV_Label)this.workstationRequirementLabel.ViewComponent).Text = string.Format(format, workstationName);
                         // The tool grid decides whether the requirement is met, which selects the
                         // tint and sprite pair set by ParseAttribute.
-                        if (childByType.HasRequirement(this.recipeEntry.Recipe))
+                        if (toolGrid.HasRequirement(this.recipeEntry.Recipe))
                         {
                             ((XUiV_Sprite)this.workstationLine2.ViewComponent).Color = this.hasReqColor;
                             ((XUiV_Sprite)this.workstationLine2.ViewComponent).SpriteName = this.hasReqSprite;
