@@ -80,17 +80,17 @@ public class XUiC_MapArea : XUiController
 			this.pixelsFow = new Color32[4326400];
 		}
 		this.sprBg = (XUiV_Texture)base.GetChildById("mapview").ViewComponent;
-		UIPanel uIPanel = base.GetChildById("entries").ViewComponent.UiTransform.gameObject.AddComponent<UIPanel>();
-		uIPanel.clipping = UIDrawCall.Clipping.SoftClip;
-		uIPanel.baseClipRegion = new Vector4(356f, -356f, 712f, 712f);
-		uIPanel.sortingOrder = 1;
+		UIPanel entriesPanel = base.GetChildById("entries").ViewComponent.UiTransform.gameObject.AddComponent<UIPanel>();
+		entriesPanel.clipping = UIDrawCall.Clipping.SoftClip;
+		entriesPanel.baseClipRegion = new Vector4(356f, -356f, 712f, 712f);
+		entriesPanel.sortingOrder = 1;
 		this.uiTransformEntriesHolder = base.GetChildById("entries").ViewComponent.UiTransform;
-		XUiController childById2 = base.GetChildById("clicklayer");
-		childById2.OnDrag += this.OnMapViewByPlayerDrag;
-		childById2.OnScroll += this.OnMapViewByPlayerScrolled;
-		childById2.OnPress += this.OnMapClickedWithLeftButton;
-		childById2.OnRightPress += this.OnMapClickedWithRightButton;
-		childById2.OnHover += this.OnMapHover;
+		XUiController clickLayer = base.GetChildById("clicklayer");
+		clickLayer.OnDrag += this.OnMapViewByPlayerDrag;
+		clickLayer.OnScroll += this.OnMapViewByPlayerScrolled;
+		clickLayer.OnPress += this.OnMapClickedWithLeftButton;
+		clickLayer.OnRightPress += this.OnMapClickedWithRightButton;
+		clickLayer.OnHover += this.OnMapHover;
 		this.zoomFactor = 1f;
 		this.zoom = 1f;
 		this.prefabSpriteMapIcon = Resources.Load("UI/Prefabs/MapIcon", typeof(GameObject)) as GameObject;
@@ -302,11 +302,11 @@ public class XUiC_MapArea : XUiController
 		{
 			for (int j = 0; j < TextureSize; j += 16)
 			{
-				int chunkXZ = World.toChunkXZ(originX + i);
-				int chunkXZ2 = World.toChunkXZ(originZ + j);
-				if (this.player.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkXZ, chunkXZ2)))
+				int chunkX = World.toChunkXZ(originX + i);
+				int chunkZ = World.toChunkXZ(originZ + j);
+				if (this.player.ChunkObserver.mapDatabase.Contains(WorldChunkCache.MakeChunkKey(chunkX, chunkZ)))
 				{
-					long chunkKey = WorldChunkCache.MakeChunkKey(chunkXZ, chunkXZ2);
+					long chunkKey = WorldChunkCache.MakeChunkKey(chunkX, chunkZ);
 					if (!this.activeChunks.Contains(chunkKey))
 					{
 						this.drawChunkColorsToTexture(i, j, chunkKey);
