@@ -432,13 +432,13 @@ public class GUIWindowCreativeMode : GUIWindow
 	public override void OnOpen()
 	{
 		Transform transform = NGUIWindowManager.Instance.Open(EnumNGUIWindow.CreativeMenu);
-		NGuiEdtItemFulltextSearch componentInChildren = transform.gameObject.GetComponentInChildren<NGuiEdtItemFulltextSearch>();
-		if (componentInChildren)
+		NGuiEdtItemFulltextSearch fulltextSearch = transform.gameObject.GetComponentInChildren<NGuiEdtItemFulltextSearch>();
+		if (fulltextSearch)
 		{
-			if (componentInChildren.transform.GetComponent<UIInput>())
+			if (fulltextSearch.transform.GetComponent<UIInput>())
 			{
-				componentInChildren.transform.GetComponent<UIInput>().isSelected = true;
-				componentInChildren.transform.GetComponent<UIInput>().value = string.Empty;
+				fulltextSearch.transform.GetComponent<UIInput>().isSelected = true;
+				fulltextSearch.transform.GetComponent<UIInput>().value = string.Empty;
 			}
 		}
 		Audio.Manager.BroadcastPlay("open_item_inventory");

@@ -77,10 +77,10 @@ public class XUiC_LootWindow : XUiController
 			this.ViewComponent.Size = contentSize + new Vector2i(0, 43);
 			this.windowNameIcon.Size = contentSize + unitPadding + new Vector2i(0, 46);
 			this.windowFrame.Size = contentSize + unitPadding;
-			XUiV_Sprite xuiV_Sprite = this.windowBackground;
+			XUiV_Sprite backgroundSprite = this.windowBackground;
 			Vector2i size;
 			this.windowNamePanel.Size = (size = new Vector2i(contentSize.x + 3, 43));
-			xuiV_Sprite.Size = size;
+			backgroundSprite.Size = size;
 			this.windowNameLabel.Size = new Vector2i(contentSize.x - 110, 43);
 			this.lootContainer.SetSlots(this.te, this.te.GetItems());
 			if (this.autoStackFillButton != null)

@@ -447,14 +447,14 @@ public class XUiC_MapArea : XUiController
 			if (mapObject.IsMapIconEnabled())
 			{
 				UnityEngine.GameObject gameObject = null;
-				UISprite uISprite = null;
+				UISprite iconSprite = null;
 				if (!this.mapObjectSprites.ContainsKey(objectKey))
 				{
 					gameObject = NGUITools.AddChild(this.uiTransformEntriesHolder.gameObject, this.prefabSpriteMapIcon);
-					uISprite = gameObject.transform.Find("Sprite").GetComponent<UISprite>();
-					uISprite.spriteName = mapObject.GetMapIcon();
-					uISprite.depth = mapObject.GetLayerForMapIcon();
-					uISprite.gameObject.GetComponent<TweenAlpha>().enabled = mapObject.IsMapIconBlinking();
+					iconSprite = gameObject.transform.Find("Sprite").GetComponent<UISprite>();
+					iconSprite.spriteName = mapObject.GetMapIcon();
+					iconSprite.depth = mapObject.GetLayerForMapIcon();
+					iconSprite.gameObject.GetComponent<TweenAlpha>().enabled = mapObject.IsMapIconBlinking();
 					this.mapObjects[objectKey] = mapObject;
 					this.mapObjectSprites[objectKey] = gameObject;
 				}
@@ -471,16 +471,16 @@ public class XUiC_MapArea : XUiController
 					nameLabel.color = mapObject.GetMapIconColor();
 				}
 				float multFactorForScale = this.getMultFactorForScale();
-				uISprite = gameObject.transform.FindChild("Sprite").GetComponent<UISprite>();
+				iconSprite = gameObject.transform.FindChild("Sprite").GetComponent<UISprite>();
 				Vector3 iconScale = mapObject.GetMapIconScale() * multFactorForScale;
-				uISprite.width = (int)(this.mapIconSize * iconScale.x);
-				uISprite.height = (int)(this.mapIconSize * iconScale.y);
-				uISprite.color = mapObject.GetMapIconColor();
-				uISprite.gameObject.transform.localEulerAngles = new Vector3(0f, 0f, -mapObject.GetRotation().y);
+				iconSprite.width = (int)(this.mapIconSize * iconScale.x);
+				iconSprite.height = (int)(this.mapIconSize * iconScale.y);
+				iconSprite.color = mapObject.GetMapIconColor();
+				iconSprite.gameObject.transform.localEulerAngles = new Vector3(0f, 0f, -mapObject.GetRotation().y);
 				gameObject.transform.localPosition = this.WorldPosToScreenPos(mapObject.GetPosition());
 				if (mapObject.IsCenterOnLeftBottomCorner())
 				{
-					gameObject.transform.localPosition += new Vector3((float)(uISprite.width / 2), (float)(uISprite.height / 2), 0f);
+					gameObject.transform.localPosition += new Vector3((float)(iconSprite.width / 2), (float)(iconSprite.height / 2), 0f);
 				}
 				if (_hasLookAt)
 				{
