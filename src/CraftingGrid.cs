@@ -26,18 +26,18 @@ public class RecipeQueueItem
 
     public void Write(BinaryWriter _bw, uint version)
     {
-        bool flag = this.Recipe != null;
-        _bw.Write(flag);
-        if (flag)
+        bool hasRecipe = this.Recipe != null;
+        _bw.Write(hasRecipe);
+        if (hasRecipe)
         {
             this.Recipe.Write(_bw);
         }
         _bw.Write(this.CraftingTimeLeft);
         _bw.Write(this.Multiplier);
         _bw.Write(this.IsCrafting);
-        bool flag2 = this.RepairItem != null && !this.RepairItem.Equals(ItemValue.None);
-        _bw.Write(flag2);
-        if (flag2)
+        bool hasRepairItem = this.RepairItem != null && !this.RepairItem.Equals(ItemValue.None);
+        _bw.Write(hasRepairItem);
+        if (hasRepairItem)
         {
             this.RepairItem.Write(_bw);
             _bw.Write(this.AmountToRepair);
@@ -48,8 +48,7 @@ public class RecipeQueueItem
 
     public void Read(BinaryReader _br, uint version)
     {
-        bool flag = _br.ReadBoolean();
-        if (flag)
+        if (_br.ReadBoolean())
         {
             this.Recipe = new Recipe();
             this.Recipe.Read(_br);
@@ -57,8 +56,7 @@ public class RecipeQueueItem
         this.CraftingTimeLeft = _br.ReadSingle();
         this.Multiplier = _br.ReadInt32();
         this.IsCrafting = _br.ReadBoolean();
-        bool flag2 = _br.ReadBoolean();
-        if (flag2)
+        if (_br.ReadBoolean())
         {
             this.RepairItem = ItemValue.None.Clone();
             this.RepairItem.Read(_br);
@@ -76,9 +74,9 @@ public class RecipeQueueItem
 
     internal void WriteDelta(BinaryWriter _bw, RecipeQueueItem _lastItem)
     {
-        bool flag = this.Recipe != null;
-        _bw.Write(flag);
-        if (flag)
+        bool hasRecipe = this.Recipe != null;
+        _bw.Write(hasRecipe);
+        if (hasRecipe)
         {
             this.Recipe.Write(_bw);
         }
@@ -92,9 +90,9 @@ public class RecipeQueueItem
         _bw.Write(this.Multiplier - _lastItem.Multiplier);
         _lastItem.Multiplier += this.Multiplier - _lastItem.Multiplier;
         _bw.Write(this.IsCrafting);
-        bool flag2 = this.RepairItem != null && !this.RepairItem.Equals(ItemValue.None);
-        _bw.Write(flag2);
-        if (flag2)
+        bool hasRepairItem = this.RepairItem != null && !this.RepairItem.Equals(ItemValue.None);
+        _bw.Write(hasRepairItem);
+        if (hasRepairItem)
         {
             this.RepairItem.Write(_bw);
             _bw.Write(this.AmountToRepair);
@@ -103,19 +101,17 @@ public class RecipeQueueItem
 
     internal void ReadDelta(BinaryReader _br, RecipeQueueItem _lastItem)
     {
-        bool flag = _br.ReadBoolean();
-        if (flag)
+        if (_br.ReadBoolean())
         {
             this.Recipe = new Recipe();
             this.Recipe.Read(_br);
         }
-        float num = _br.ReadSingle();
-        this.CraftingTimeLeft = _lastItem.CraftingTimeLeft + num;
-        int num2 = _br.ReadInt32();
-        this.Multiplier = _lastItem.Multiplier + num2;
+        float timeDelta = _br.ReadSingle();
+        this.CraftingTimeLeft = _lastItem.CraftingTimeLeft + timeDelta;
+        int multiplierDelta = _br.ReadInt32();
+        this.Multiplier = _lastItem.Multiplier + multiplierDelta;
         this.IsCrafting = _br.ReadBoolean();
-        bool flag2 = _br.ReadBoolean();
-        if (flag2)
+        if (_br.ReadBoolean())
         {
             this.RepairItem = ItemValue.None.Clone();
             this.RepairItem.Read(_br);
@@ -160,7 +156,7 @@ public class CraftingGrid
                 {
                     continue;
                 }
-                bool flag = false;
+                bool found = false;
                 for (int j = 0; j < this.items.Length; j++)
                 {
                     if (this.items[j] == null)
@@ -173,15 +169,15 @@ public class CraftingGrid
                     }
                     if (i.count == 0)
                     {
-                        flag = true;
+                        found = true;
                     }
                     if (i.itemValue.type == this.items[j].itemValue.type && this.items[j].count >= i.count)
                     {
-                        flag = true;
+                        found = true;
                         break;
                     }
                 }
-                if (!flag)
+                if (!found)
                 {
                     return false;
                 }
@@ -192,7 +188,7 @@ public class CraftingGrid
 
     public int GetWeightForForgeCategory(string _forgeCategory)
     {
-        int num = 0;
+        int weight = 0;
         for (int i = 0; i < this.items.Length; i++)
         {
             if (this.items[i].IsEmpty())
@@ -204,24 +200,24 @@ public class CraftingGrid
             {
                 if (_forgeCategory.Equals(materialBlock.ForgeCategory))
                 {
-                    num += ItemClass.GetForId(this.items[i].itemValue.type).GetWeight() * this.items[i].count;
+                    weight += ItemClass.GetForId(this.items[i].itemValue.type).GetWeight() * this.items[i].count;
                     continue;
                 }
             }
             return 0;
         }
-        return num;
+        return weight;
     }
 
     public void Add(Recipe _recipe, int _craftCount)
     {
-        int num = 0;
+        int slot = 0;
         foreach (ItemStack i in _recipe.ingredients)
         {
             ItemStack itemStack = i.Clone();
             itemStack.count = i.count * _craftCount;
-            this.items[num] = itemStack;
-            num++;
+            this.items[slot] = itemStack;
+            slot++;
         }
     }
 
@@ -234,24 +230,24 @@ public class CraftingGrid
                 while (enumerator.MoveNext())
                 {
                     ItemStack current = enumerator.Current;
-                    int num = current.count * _craftCount;
+                    int countLeft = current.count * _craftCount;
                     for (int i = 0; i < this.items.Length; i++)
                     {
                         ItemStack itemStack = this.items[i];
                         if (current.itemValue.type == this.items[i].itemValue.type)
                         {
-                            if (num > itemStack.count)
+                            if (countLeft > itemStack.count)
                             {
-                                num -= itemStack.count;
+                                countLeft -= itemStack.count;
                                 itemStack.count = 0;
                             }
                             else
                             {
-                                itemStack.count -= num;
+                                itemStack.count -= countLeft;
                             }
                             this.items[i] = ((itemStack.count > 0) ? itemStack : ItemStack.Empty.Clone());
                         }
-                        if (num <= 0)
+                        if (countLeft <= 0)
                         {
                             break;
                         }
@@ -261,7 +257,7 @@ public class CraftingGrid
             }
         }
 
-        int num2 = ItemClass.GetForId(_recipe.itemValueType).GetWeight() * _craftCount;
+        int weightLeft = ItemClass.GetForId(_recipe.itemValueType).GetWeight() * _craftCount;
         for (int j = 0; j < this.items.Length; j++)
         {
             if (this.items[j].IsEmpty())
@@ -273,19 +269,19 @@ public class CraftingGrid
             {
                 if (materialBlock.ForgeCategory.Equals(ItemClass.GetForId(_recipe.itemValueType).MadeOfMaterial.ForgeCategory))
                 {
-                    int num3 = ItemClass.GetForId(this.items[j].itemValue.type).GetWeight();
-                    while (num3 > 0 && num2 > 0 && !this.items[j].IsEmpty())
+                    int itemWeight = ItemClass.GetForId(this.items[j].itemValue.type).GetWeight();
+                    while (itemWeight > 0 && weightLeft > 0 && !this.items[j].IsEmpty())
                     {
-                        num2 -= ItemClass.GetForId(this.items[j].itemValue.type).GetWeight();
+                        weightLeft -= ItemClass.GetForId(this.items[j].itemValue.type).GetWeight();
                         this.items[j].count--;
                         if (this.items[j].count == 0)
                         {
                             this.items[j].Clear();
                         }
                     }
-                    if (num2 <= 0)
+                    if (weightLeft <= 0)
                     {
-                        num2 = 0;
+                        weightLeft = 0;
                         break;
                     }
                 }
