@@ -198,20 +198,20 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 
 	protected float GetModifiedRecipeTime()
 	{
-		float num = -1f;
+		float craftTime = -1f;
 		if (this.currRecipe != null)
 		{
-			num = this.currRecipe.craftingTime;
+			craftTime = this.currRecipe.craftingTime;
 			if (GameStats.GetInt(EnumGameStats.CraftTimer) == 0)
 			{
-				num = 0f;
+				craftTime = 0f;
 			}
 			else if (GameStats.GetInt(EnumGameStats.CraftTimer) == 2)
 			{
-				num /= 2f;
+				craftTime /= 2f;
 			}
 		}
-		return num;
+		return craftTime;
 	}
 
 	protected void resetTimers()
@@ -318,10 +318,10 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 					{
 						if (!this.items[j].IsEmpty())
 						{
-							ItemValue itemValue2 = this.items[j].itemValue;
-							if ((int)ItemClass.GetForId(itemValue2.type).Part == i)
+							ItemValue partValue = this.items[j].itemValue;
+							if ((int)ItemClass.GetForId(partValue.type).Part == i)
 							{
-								itemValue.Parts[i] = itemValue2.Clone();
+								itemValue.Parts[i] = partValue.Clone();
 								break;
 							}
 						}
@@ -331,20 +331,20 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 				{
 					if (!this.items[k].IsEmpty())
 					{
-						ItemValue itemValue3 = this.items[k].itemValue;
+						ItemValue slotValue = this.items[k].itemValue;
 						for (int l = 0; l < this.currRecipe.ingredients.Count; l++)
 						{
 							ItemStack itemStack = this.currRecipe.ingredients[l];
-							if (itemStack.itemValue.type == itemValue3.type && itemStack.count == 0)
+							if (itemStack.itemValue.type == slotValue.type && itemStack.count == 0)
 							{
 								int attachmentCount = itemValue.Attachments.Length;
-								ItemValue[] array = new ItemValue[attachmentCount + 1];
+								ItemValue[] attachments = new ItemValue[attachmentCount + 1];
 								for (int m = 0; m < attachmentCount; m++)
 								{
-									array[m] = itemValue.Attachments[m].Clone();
+									attachments[m] = itemValue.Attachments[m].Clone();
 								}
-								array[attachmentCount] = this.items[k].itemValue.Clone();
-								itemValue.Attachments = array;
+								attachments[attachmentCount] = this.items[k].itemValue.Clone();
+								itemValue.Attachments = attachments;
 								this.items[k].count--;
 								if (this.items[k].count == 0)
 								{
@@ -358,17 +358,17 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 			}
 			else if (ItemClass.GetForId(itemValue.type).HasQuality)
 			{
-				Skill skill2 = this.gameManager.World.GetLocalPlayer().Skills.GetSkill(itemValue.type, false);
+				Skill skill = this.gameManager.World.GetLocalPlayer().Skills.GetSkill(itemValue.type, false);
 				ItemClass itemClass = ItemClass.GetForId(itemValue.type);
 				float quality = 0f;
-				if (skill2 != null && itemClass != null)
+				if (skill != null && itemClass != null)
 				{
-					quality = (float)((skill2.Level - 1) * 6 + (int)(skill2.PercentThisLevel * 6f));
-					skill2.AddExperience(itemClass.CraftingSkillExp, true, -1, true);
+					quality = (skill.Level - 1) * 6 + (int)(skill.PercentThisLevel * 6f);
+					skill.AddExperience(itemClass.CraftingSkillExp, true, -1, true);
 				}
 				else
 				{
-					quality = (float)(this.gameManager.World.GetLocalPlayer().GetLevel() * 10 + UnityEngine.Random.Range(0, 50));
+					quality = this.gameManager.World.GetLocalPlayer().GetLevel() * 10 + UnityEngine.Random.Range(0, 50);
 				}
 				itemValue.Quality = Mathf.Clamp((int)quality, 1, Constants.cItemMaxQuality);
 			}
@@ -381,11 +381,10 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 		else
 		{
 			craftCount = 1;
-			craftCount += (int)Math.Truncate((double)(Mathf.Abs(this.timeToNextCraft) / this.GetModifiedRecipeTime()));
+			craftCount += (int)Math.Truncate(Mathf.Abs(this.timeToNextCraft) / this.GetModifiedRecipeTime());
 			craftCount = Mathf.Clamp(craftCount, 0, this.TotalLeftToCraft);
 		}
-		CraftingGrid craftingGrid = new CraftingGrid(this.items, this.col, this.row);
-		craftingGrid.Remove(this.currRecipe, craftCount);
+		new CraftingGrid(this.items, this.col, this.row).Remove(this.currRecipe, craftCount);
 		this.SetContent(this.items);
 		int itemsLeft = craftCount * this.currRecipe.count;
 		int stackSize = ItemClass.GetForId(this.currRecipe.itemValueType).Stacknumber.Value;
@@ -395,17 +394,17 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 			itemsLeft -= stackSize;
 			if (ItemClass.GetForId(itemValue.type).HasQuality)
 			{
-				Skill skill3 = this.gameManager.World.GetLocalPlayer().Skills.GetSkill(itemValue.type, false);
+				Skill skill = this.gameManager.World.GetLocalPlayer().Skills.GetSkill(itemValue.type, false);
 				ItemClass itemClass = ItemClass.GetForId(itemValue.type);
 				float quality = 0f;
-				if (skill3 != null && itemClass != null)
+				if (skill != null && itemClass != null)
 				{
-					quality = (float)((skill3.Level - 1) * 6 + (int)(skill3.PercentThisLevel * 6f));
-					skill3.AddExperience(itemClass.CraftingSkillExp, true, -1, true);
+					quality = (skill.Level - 1) * 6 + (int)(skill.PercentThisLevel * 6f);
+					skill.AddExperience(itemClass.CraftingSkillExp, true, -1, true);
 				}
 				else
 				{
-					quality = (float)(this.gameManager.World.GetLocalPlayer().GetLevel() * 10 + UnityEngine.Random.Range(0, 50));
+					quality = this.gameManager.World.GetLocalPlayer().GetLevel() * 10 + UnityEngine.Random.Range(0, 50);
 				}
 				itemValue.Quality = Mathf.Clamp((int)quality, 1, Constants.cItemMaxQuality);
 			}
@@ -530,9 +529,9 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 
 	protected void updateTotalTimeLeft()
 	{
-		float num = (this.GetModifiedRecipeTime() != 0f) ? ((float)(this.getTotalLeftToCraft() - 1) * this.GetModifiedRecipeTime() + this.timeToNextCraft) : 0f;
-		num = ((num > 0f) ? num : 0f);
-		this.uiLblTimeValue.text = string.Format("{0:00}:{1:00}", (int)num / 60, (int)num % 60);
+		float timeLeft = (this.GetModifiedRecipeTime() != 0f) ? ((this.getTotalLeftToCraft() - 1) * this.GetModifiedRecipeTime() + this.timeToNextCraft) : 0f;
+		timeLeft = ((timeLeft > 0f) ? timeLeft : 0f);
+		this.uiLblTimeValue.text = string.Format("{0:00}:{1:00}", (int)timeLeft / 60, (int)timeLeft % 60);
 	}
 
 	protected void updateOutputCount()
@@ -636,17 +635,17 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 			CraftingGrid craftingGrid = new CraftingGrid(this.items, this.col, this.row);
 			for (int j = 0; j < this.items.Length; j++)
 			{
-				bool flag2 = false;
+				bool isIngredient = false;
 				for (int k = 0; k < this.currRecipe.ingredients.Count; k++)
 				{
 					ItemStack itemStack = this.currRecipe.ingredients[k];
 					if (itemStack.itemValue.type == this.items[j].itemValue.type)
 					{
-						flag2 = true;
+						isIngredient = true;
 						break;
 					}
 				}
-				if (!flag2)
+				if (!isIngredient)
 				{
 					if (this.items[j].IsEmpty())
 					{
@@ -654,7 +653,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 					}
 					else
 					{
-						bool flag = NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(this.uiBag, this.uiQuickAccess, ref this.items[j], null, null);
+						bool transferred = NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(this.uiBag, this.uiQuickAccess, ref this.items[j], null, null);
 						if (!this.items[j].IsEmpty())
 						{
 							this.dropItemStackOnGround(this.items[j].Clone());
@@ -680,7 +679,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 				}
 				else
 				{
-					bool flag = NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(this.uiBag, this.uiQuickAccess, ref this.items[l], null, null);
+					bool transferred = NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(this.uiBag, this.uiQuickAccess, ref this.items[l], null, null);
 					if (!this.items[l].IsEmpty())
 					{
 						this.dropItemStackOnGround(this.items[l].Clone());
@@ -720,14 +719,14 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 		{
 			return;
 		}
-		int num = 0;
+		int outputCount = 0;
 		if (this.preventAutoRecipeSelectionOnNextUpdate || this.isCrafting)
 		{
 			this.preventAutoRecipeSelectionOnNextUpdate = false;
 		}
 		else
 		{
-			this.currRecipe = CraftingManager.GetCraftableRecipe(new CraftingGrid(ItemStack.Clone(this.items), this.col, this.row), out num);
+			this.currRecipe = CraftingManager.GetCraftableRecipe(new CraftingGrid(ItemStack.Clone(this.items), this.col, this.row), out outputCount);
 		}
 		this.TotalLeftToCraft = 0;
 		float totalTime = 0f;
@@ -737,7 +736,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 			if (this.repairItemUsingTool())
 			{
 				this.TotalLeftToCraft = 1;
-				totalTime = (float)this.TotalLeftToCraft * this.GetModifiedRecipeTime();
+				totalTime = this.TotalLeftToCraft * this.GetModifiedRecipeTime();
 				this.timeToNextCraft = this.GetModifiedRecipeTime();
 			}
 			else if (this.currRecipe != null)
@@ -751,7 +750,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 				}
 				else if (this.TotalLeftToCraft > 0)
 				{
-					totalTime = (float)this.TotalLeftToCraft * this.GetModifiedRecipeTime();
+					totalTime = this.TotalLeftToCraft * this.GetModifiedRecipeTime();
 					if (!this.isCrafting)
 					{
 						this.timeToNextCraft = this.GetModifiedRecipeTime();
@@ -887,18 +886,18 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 		}
 		if (_showMessage)
 		{
-			string text = string.Empty;
-			ItemClass forId = ItemClass.GetForId(_itemStack.itemValue.type);
-			if (forId.IsBlock())
+			string itemName = string.Empty;
+			ItemClass itemClass = ItemClass.GetForId(_itemStack.itemValue.type);
+			if (itemClass.IsBlock())
 			{
-				int type = Block.GetBlockValue(forId.GetItemName()).type;
-				text = Block.list[type].GetLocalizedBlockName();
+				int type = Block.GetBlockValue(itemClass.GetItemName()).type;
+				itemName = Block.list[type].GetLocalizedBlockName();
 			}
 			else
 			{
-				text = forId.GetLocalizedItemName();
+				itemName = itemClass.GetLocalizedItemName();
 			}
-			this.gameManager.ShowTooltip(string.Format(Localization.Get("ttNoRoomFor", string.Empty), text));
+			this.gameManager.ShowTooltip(string.Format(Localization.Get("ttNoRoomFor", string.Empty), itemName));
 		}
 		return false;
 	}
@@ -908,14 +907,14 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 		ItemStack[] itemStack = this.uiInvGridCraftedItem.GetItemStack();
 		for (int i = 0; i < itemStack.Length; i++)
 		{
-			ItemStack itemStack2 = itemStack[i];
-			if (!itemStack2.IsEmpty())
+			ItemStack outputStack = itemStack[i];
+			if (!outputStack.IsEmpty())
 			{
-				bool flag = NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(this.uiBag, this.uiQuickAccess, ref itemStack2, null, null);
+				bool transferred = NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(this.uiBag, this.uiQuickAccess, ref outputStack, null, null);
 			}
-			if (!itemStack2.IsEmpty())
+			if (!outputStack.IsEmpty())
 			{
-				this.dropItemStackOnGround(itemStack2);
+				this.dropItemStackOnGround(outputStack);
 			}
 		}
 		this.uiInvGridCraftedItem.SetContent(itemStack, true);
@@ -931,12 +930,12 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 		{
 			EntityPlayerLocal localPlayer = GameManager.Instance.World.GetLocalPlayer();
 			ItemStack[] itemStack = this.GetItemStack();
-			foreach (ItemStack itemStack2 in itemStack)
+			foreach (ItemStack slotStack in itemStack)
 			{
-				ItemStack itemStack3 = itemStack2.Clone();
-				if (!itemStack3.IsEmpty() && !localPlayer.bag.AddItem(itemStack3) && !localPlayer.inventory.AddItem(itemStack3))
+				ItemStack stackCopy = slotStack.Clone();
+				if (!stackCopy.IsEmpty() && !localPlayer.bag.AddItem(stackCopy) && !localPlayer.inventory.AddItem(stackCopy))
 				{
-					GameManager.Instance.ItemDropServer(itemStack3, localPlayer.GetPosition(), new Vector3(0.5f, 0f, 0.5f), -1, 60f);
+					GameManager.Instance.ItemDropServer(stackCopy, localPlayer.GetPosition(), new Vector3(0.5f, 0f, 0.5f), -1, 60f);
 				}
 			}
 			this.ClearItemStack();
@@ -948,7 +947,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 	{
 		if (!item.IsEmpty())
 		{
-			bool flag = NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(this.uiBag, this.uiQuickAccess, ref item, null, null);
+			bool transferred = NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(this.uiBag, this.uiQuickAccess, ref item, null, null);
 		}
 		if (!item.IsEmpty())
 		{
@@ -975,9 +974,9 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 				return true;
 			}
 		}
-		foreach (ItemStack itemStack2 in this.uiQuickAccess.GetItemStack())
+		foreach (ItemStack itemStack in this.uiQuickAccess.GetItemStack())
 		{
-			if (itemStack2.itemValue.type == _itemType)
+			if (itemStack.itemValue.type == _itemType)
 			{
 				return true;
 			}
@@ -1157,8 +1156,8 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 		{
 			for (int j = 0; j < this.items.Length; j++)
 			{
-				ItemStack itemStack2 = this.items[j].Clone();
-				if (!itemStack2.IsEmpty() && ItemClass.GetForId(this.craftedItemValue.type).RepairTools[toolIdx].Equals(ItemClass.GetForId(itemStack2.itemValue.type).Name))
+				ItemStack toolStack = this.items[j].Clone();
+				if (!toolStack.IsEmpty() && ItemClass.GetForId(this.craftedItemValue.type).RepairTools[toolIdx].Equals(ItemClass.GetForId(toolStack.itemValue.type).Name))
 				{
 					hasRepairTool = true;
 					break;
@@ -1189,24 +1188,24 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 		{
 			if (!this.items[l].IsEmpty())
 			{
-				ItemStack itemStack3 = this.items[l];
-				if (itemStack3.itemValue.type == this.craftedItemValue.type)
+				ItemStack slotStack = this.items[l];
+				if (slotStack.itemValue.type == this.craftedItemValue.type)
 				{
 					this.currRecipe.AddIngredient(this.items[l].itemValue.Clone(), this.items[l].count);
 				}
-				else if (ItemClass.GetForId(itemStack3.itemValue.type).RepairAmount != null && ItemClass.GetForId(itemStack3.itemValue.type).RepairAmount.Value > 0)
+				else if (ItemClass.GetForId(slotStack.itemValue.type).RepairAmount != null && ItemClass.GetForId(slotStack.itemValue.type).RepairAmount.Value > 0)
 				{
 					for (int m = 0; m < ItemClass.GetForId(this.craftedItemValue.type).RepairTools.Length; m++)
 					{
-						if (ItemClass.GetItem(ItemClass.GetForId(this.craftedItemValue.type).RepairTools[m].Value).type == itemStack3.itemValue.type)
+						if (ItemClass.GetItem(ItemClass.GetForId(this.craftedItemValue.type).RepairTools[m].Value).type == slotStack.itemValue.type)
 						{
 							int toolsUsed = 0;
-							for (int n = 0; n < itemStack3.count; n++)
+							for (int n = 0; n < slotStack.count; n++)
 							{
 								if (useTimesToRepair > repairedAmount)
 								{
-									repairedAmount += ItemClass.GetForId(itemStack3.itemValue.type).RepairAmount.Value;
-									this.currRecipe.craftingTime += ItemClass.GetForId(itemStack3.itemValue.type).RepairTime.Value;
+									repairedAmount += ItemClass.GetForId(slotStack.itemValue.type).RepairAmount.Value;
+									this.currRecipe.craftingTime += ItemClass.GetForId(slotStack.itemValue.type).RepairTime.Value;
 									toolsUsed++;
 								}
 							}
@@ -1222,11 +1221,11 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 			this.currRecipe.craftExpGain = 1;
 			if (ItemClass.list[this.craftedItemValue.type].HasParts)
 			{
-				for (int num6 = 0; num6 < this.craftedItemValue.Parts.Length; num6++)
+				for (int partIdx = 0; partIdx < this.craftedItemValue.Parts.Length; partIdx++)
 				{
-					if (this.craftedItemValue.Parts[num6] != null && this.craftedItemValue.Parts[num6].UseTimes > 0)
+					if (this.craftedItemValue.Parts[partIdx] != null && this.craftedItemValue.Parts[partIdx].UseTimes > 0)
 					{
-						this.craftedItemValue.Parts[num6].UseTimes = Mathf.Clamp(this.craftedItemValue.Parts[num6].UseTimes - repairedAmount, 0, this.craftedItemValue.Parts[num6].MaxUseTimes);
+						this.craftedItemValue.Parts[partIdx].UseTimes = Mathf.Clamp(this.craftedItemValue.Parts[partIdx].UseTimes - repairedAmount, 0, this.craftedItemValue.Parts[partIdx].MaxUseTimes);
 					}
 				}
 			}
@@ -1314,8 +1313,8 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 					ItemStack item = localPlayer.inventory.GetItem(j);
 					if (item != null && !item.IsEmpty() && item.CanStackWith(new ItemStack(new ItemValue(this.currRecipe.itemValueType, false), 1)))
 					{
-						int room2 = stackSize - item.count;
-						itemsToPlace -= ((itemsToPlace >= room2) ? room2 : itemsToPlace);
+						int room = stackSize - item.count;
+						itemsToPlace -= ((itemsToPlace >= room) ? room : itemsToPlace);
 					}
 					else if (item == null || item.IsEmpty())
 					{
