@@ -14,86 +14,86 @@ public class ConsoleCmdSpawnEntity : ConsoleCmdAbstract
 
 	public override void Execute(List<string> _params, CommandSenderInfo _senderInfo)
 	{
-		int num = 1;
+		int entityNumber = 1;
 		if (_params.Count != 2)
 		{
 			SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Available players:");
-			foreach (int num2 in GameManager.Instance.World.Players.dict.Keys)
+			foreach (int entityId in GameManager.Instance.World.Players.dict.Keys)
 			{
 				SingletonMonoBehaviour<SdtdConsole>.Instance.Output(string.Concat(new object[]
 				{
 					"  ",
-					num2,
+					entityId,
 					" - ",
-					GameManager.Instance.World.Players.dict[num2].EntityName
+					GameManager.Instance.World.Players.dict[entityId].EntityName
 				}));
 			}
 			SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Available entities:");
-			foreach (int num3 in EntityClass.list.Keys)
+			foreach (int classId in EntityClass.list.Keys)
 			{
-				if (EntityClass.list[num3].bAllowUserInstantiate)
+				if (EntityClass.list[classId].bAllowUserInstantiate)
 				{
 					SingletonMonoBehaviour<SdtdConsole>.Instance.Output(string.Concat(new object[]
 					{
 						"  ",
-						num,
+						entityNumber,
 						" - ",
-						EntityClass.list[num3].entityClassName
+						EntityClass.list[classId].entityClassName
 					}));
-					num++;
+					entityNumber++;
 				}
 			}
 			return;
 		}
-		int num4;
-		if (!int.TryParse(_params[0], out num4))
+		int playerId;
+		if (!int.TryParse(_params[0], out playerId))
 		{
-			num4 = -1;
-			int num5 = 0;
-			while (num4 == -1 && num5 < GameManager.Instance.World.Players.list.Count)
+			playerId = -1;
+			int playerIndex = 0;
+			while (playerId == -1 && playerIndex < GameManager.Instance.World.Players.list.Count)
 			{
-				if (GameManager.Instance.World.Players.list[num5].EntityName.ToLower().Equals(_params[0].ToLower()))
+				if (GameManager.Instance.World.Players.list[playerIndex].EntityName.ToLower().Equals(_params[0].ToLower()))
 				{
-					num4 = GameManager.Instance.World.Players.list[num5].entityId;
+					playerId = GameManager.Instance.World.Players.list[playerIndex].entityId;
 				}
-				num5++;
+				playerIndex++;
 			}
 		}
 		EntityPlayer entityPlayer = null;
-		if (num4 == -1 || !GameManager.Instance.World.Players.dict.TryGetValue(num4, out entityPlayer))
+		if (playerId == -1 || !GameManager.Instance.World.Players.dict.TryGetValue(playerId, out entityPlayer))
 		{
 			SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Player '" + _params[0] + "' not found.");
 			return;
 		}
-		int num6 = -1;
-		bool flag = int.TryParse(_params[1], out num6);
-		num = 1;
-		foreach (int num7 in EntityClass.list.Keys)
+		int requestedNumber = -1;
+		bool isNumber = int.TryParse(_params[1], out requestedNumber);
+		entityNumber = 1;
+		foreach (int classId in EntityClass.list.Keys)
 		{
-			if (EntityClass.list[num7].bAllowUserInstantiate)
+			if (EntityClass.list[classId].bAllowUserInstantiate)
 			{
-				if (num == num6 || EntityClass.list[num7].entityClassName.Equals(_params[1]))
+				if (entityNumber == requestedNumber || EntityClass.list[classId].entityClassName.Equals(_params[1]))
 				{
-					int num8;
-					int num9;
-					int num10;
-					if (!GameManager.Instance.World.FindRandomSpawnPointNearPlayer(entityPlayer, 15, out num8, out num9, out num10, 10))
+					int x;
+					int y;
+					int z;
+					if (!GameManager.Instance.World.FindRandomSpawnPointNearPlayer(entityPlayer, 15, out x, out y, out z, 10))
 					{
 						SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Could not spawn entity this time.");
 						return;
 					}
-					Entity entity = EntityFactory.CreateEntity(num7, new UnityEngine.Vector3((float)num8, (float)num9, (float)num10));
+					Entity entity = EntityFactory.CreateEntity(classId, new UnityEngine.Vector3(x, y, z));
 					if (entity is EntityVehicle)
 					{
 						((EntityVehicle)entity).PopulatePartData();
 					}
 					GameManager.Instance.World.SpawnEntityInWorld(entity);
-					SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Spawned entity " + EntityClass.list[num7].entityClassName);
+					SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Spawned entity " + EntityClass.list[classId].entityClassName);
 					return;
 				}
 				else
 				{
-					num++;
+					entityNumber++;
 				}
 			}
 		}
