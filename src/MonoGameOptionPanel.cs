@@ -382,8 +382,7 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
   }
 
   protected void LevelChanged(GameObject levelListItem) {
-    string text = levelListItem.GetComponent<UILabel>().text;
-    LevelChanged(text);
+    LevelChanged(levelListItem.GetComponent<UILabel>().text);
   }
   protected void LevelChanged(string selectedItem) {
     if (selectedItem != null) {
@@ -412,7 +411,7 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
               (levelListParent.parent.FindChild("LevelSelectButton").FindChild("InputLabel").GetComponent<UILabel>()).text = selectedItem;
             }
 
-            bool flag = ValidateGameName();
+            bool isGameNameValid = ValidateGameName();
             LevelTitle.text = selectedItem;
             LevelInfo levelInfo = LevelNames[selectedItem];
             if (levelInfo.CustName != null) {
@@ -465,19 +464,18 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
   }
 
   public void SaveGameOptions() {
-    string text = GameUtils.GetSaveGameDir() + "/serverconfig.xml";
+    string configPath = GameUtils.GetSaveGameDir() + "/serverconfig.xml";
 
     List<EnumGamePrefs> gamePrefs = new List<EnumGamePrefs>();
     foreach (EnumGamePrefs enumGamePrefs in GameOptions.Keys) {
       gamePrefs.Add(enumGamePrefs);
     }
 
-    GamePrefs.Instance.Save(text, gamePrefs);
+    GamePrefs.Instance.Save(configPath, gamePrefs);
   }
 
   public void LoadGameOptions() {
-    string text = GameUtils.GetSaveGameDir() + "/serverconfig.xml";
-    GamePrefs.Instance.Load(text);
+    GamePrefs.Instance.Load(GameUtils.GetSaveGameDir() + "/serverconfig.xml");
 
     foreach (EnumGamePrefs enumGamePrefs in GameOptions.Keys) {
       MonoGameOptionRow monoGameOptionRow;
@@ -526,11 +524,11 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
     
     bool isLegacySave = true;
     foreach (DirectoryInfo di in directories) {
-      string text = di.FullName + "/";
-      if (Directory.Exists(text)) {
+      string worldDir = di.FullName + "/";
+      if (Directory.Exists(worldDir)) {
         List<DirectoryInfo> list = new List<DirectoryInfo>();
-        list.AddRange(new DirectoryInfo(text).GetDirectories());
-        DirectoryInfo[] gameDirs = new DirectoryInfo(text).GetDirectories();
+        list.AddRange(new DirectoryInfo(worldDir).GetDirectories());
+        DirectoryInfo[] gameDirs = new DirectoryInfo(worldDir).GetDirectories();
         foreach (DirectoryInfo gameDir in gameDirs) {
           if (gameDir.Name.Contains("dedi")) {
             continue;
@@ -568,11 +566,11 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
       directoryInfo = new DirectoryInfo(GamePrefs.GetString(EnumGamePrefs.SaveGameFolder));
       directories = directoryInfo.GetDirectories();
       foreach (DirectoryInfo di in directories) {
-        string text = di.FullName;
-        if (Directory.Exists(text)) {
+        string worldDir = di.FullName;
+        if (Directory.Exists(worldDir)) {
           List<DirectoryInfo> list = new List<DirectoryInfo>();
-          list.AddRange(new DirectoryInfo(text).GetDirectories());
-          DirectoryInfo[] gameDirs = new DirectoryInfo(text).GetDirectories();
+          list.AddRange(new DirectoryInfo(worldDir).GetDirectories());
+          DirectoryInfo[] gameDirs = new DirectoryInfo(worldDir).GetDirectories();
           foreach (DirectoryInfo gameDir in gameDirs) {
             if (gameDir.Name.Contains("dedi")) {
               continue;
@@ -716,9 +714,9 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
     CurrentGameMode.ResetGamePrefs();
     foreach (GameOptionInfo gameOptionInfo in GameOptions.Values) {
         if (gameOptionInfo.GameOptionObject != null) {
-          MonoGameOptionRow component = gameOptionInfo.GameOptionObject.GetComponent<MonoGameOptionRow>();
-          if (component != null) {
-            component.SetDefaultValue();
+          MonoGameOptionRow optionRow = gameOptionInfo.GameOptionObject.GetComponent<MonoGameOptionRow>();
+          if (optionRow != null) {
+            optionRow.SetDefaultValue();
           }
         }
     }
@@ -776,8 +774,7 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
     }
 
     // Show the existing game option object, if any.
-    GameOptionInfo gameOptionInfo2 = GameOptions[gamePref];
-    if (gameOptionInfo2.GameOptionObject != null) {
+    if (GameOptions[gamePref].GameOptionObject != null) {
       GameOptions[gamePref].GameOptionObject.SetActive(true);
     }
 
