@@ -69,11 +69,11 @@ public class XUiC_ColorPicker : XUiController
 			this.Update_ColorsBySVTexture();
 			// The marker sits at saturation times width and minus value times height; for example
 			// S 0.5 and V 0.25 on a 200x100 square give (100, -25).
-			float num = this.saturationNum * (float)this.colorsBySVTexture.Size.x;
-			float num2 = this.valueNum * (float)this.colorsBySVTexture.Size.y;
+			float markerX = this.saturationNum * this.colorsBySVTexture.Size.x;
+			float markerY = this.valueNum * this.colorsBySVTexture.Size.y;
 			this.selectedColorSquareSprite.UiTransform.gameObject.SetActive(true);
-			this.selectedColorSquareSprite.Position = new Vector2i((int)num, -(int)num2);
-			this.selectedColorSquareSprite.UiTransform.localPosition = new Vector3(num, -num2);
+			this.selectedColorSquareSprite.Position = new Vector2i((int)markerX, -(int)markerY);
+			this.selectedColorSquareSprite.UiTransform.localPosition = new Vector3(markerX, -markerY);
 			this.selectedColorSprite.Color = this.selectedColor;
 		}
 	}
@@ -83,29 +83,29 @@ public class XUiC_ColorPicker : XUiController
 		base.Init();
 		// The hue strip's texture comes from the child "downArrowHue", and both gradients are
 		// built at the end of Init from the sizes of the found textures.
-		XUiController childById = base.GetChildById("colorsBySV");
-		XUiController childById2 = base.GetChildById("downArrowHue");
-		XUiController childById3 = base.GetChildById("selectedColorSquare");
-		if (childById != null && childById.ViewComponent is XUiV_Texture)
+		XUiController svChild = base.GetChildById("colorsBySV");
+		XUiController hueChild = base.GetChildById("downArrowHue");
+		XUiController squareChild = base.GetChildById("selectedColorSquare");
+		if (svChild != null && svChild.ViewComponent is XUiV_Texture)
 		{
-			this.colorsBySVTexture = (childById.ViewComponent as XUiV_Texture);
-			childById.OnPress += this.pickColorBySV;
-			childById.OnDrag += this.DragColorBySV;
+			this.colorsBySVTexture = (svChild.ViewComponent as XUiV_Texture);
+			svChild.OnPress += this.pickColorBySV;
+			svChild.OnDrag += this.DragColorBySV;
 		}
-		if (childById2 != null && childById2.ViewComponent is XUiV_Texture)
+		if (hueChild != null && hueChild.ViewComponent is XUiV_Texture)
 		{
-			this.colorsByHueTexture = (childById2.ViewComponent as XUiV_Texture);
-			childById2.OnPress += this.pickColorByHue;
-			childById2.OnDrag += this.DragColorByHue;
+			this.colorsByHueTexture = (hueChild.ViewComponent as XUiV_Texture);
+			hueChild.OnPress += this.pickColorByHue;
+			hueChild.OnDrag += this.DragColorByHue;
 		}
-		XUiController childById4 = base.GetChildById("selectedColor");
-		if (childById4 != null && childById4.ViewComponent is XUiV_Sprite)
+		XUiController colorChild = base.GetChildById("selectedColor");
+		if (colorChild != null && colorChild.ViewComponent is XUiV_Sprite)
 		{
-			this.selectedColorSprite = (childById4.ViewComponent as XUiV_Sprite);
+			this.selectedColorSprite = (colorChild.ViewComponent as XUiV_Sprite);
 		}
-		if (childById3 != null && childById3.ViewComponent is XUiV_Sprite)
+		if (squareChild != null && squareChild.ViewComponent is XUiV_Sprite)
 		{
-			this.selectedColorSquareSprite = (childById3.ViewComponent as XUiV_Sprite);
+			this.selectedColorSquareSprite = (squareChild.ViewComponent as XUiV_Sprite);
 		}
 		this.Update_ColorsByHueTexture();
 		this.Update_ColorsBySVTexture();
@@ -116,7 +116,7 @@ public class XUiC_ColorPicker : XUiController
 		base.Update(_dt);
 		if (this.pendingUpdateFromSVTexture)
 		{
-			this.selectedColor = HSVUtil.ConvertHsvToRgb((double)this.hueNum, (double)this.saturationNum, (double)this.valueNum, 1f);
+			this.selectedColor = HSVUtil.ConvertHsvToRgb(this.hueNum, this.saturationNum, this.valueNum, 1f);
 			this.selectedColorSprite.Color = this.selectedColor;
 			if (this.selectedColorChanged != null)
 			{
@@ -138,11 +138,11 @@ public class XUiC_ColorPicker : XUiController
 		UnityEngine.Object.Destroy(textureUnderPointer);
 		this.saturationNum = (float)HSVUtil.ConvertRgbToHsv(colorAt).S;
 		this.valueNum = (float)HSVUtil.ConvertRgbToHsv(colorAt).V;
-		float num = this.saturationNum * (float)this.colorsBySVTexture.Size.x;
-		float num2 = this.valueNum * (float)this.colorsBySVTexture.Size.y;
+		float markerX = this.saturationNum * this.colorsBySVTexture.Size.x;
+		float markerY = this.valueNum * this.colorsBySVTexture.Size.y;
 		this.selectedColorSquareSprite.UiTransform.gameObject.SetActive(true);
-		this.selectedColorSquareSprite.Position = new Vector2i((int)num, -(int)num2);
-		this.selectedColorSquareSprite.UiTransform.localPosition = new Vector3(num, -num2);
+		this.selectedColorSquareSprite.Position = new Vector2i((int)markerX, -(int)markerY);
+		this.selectedColorSquareSprite.UiTransform.localPosition = new Vector3(markerX, -markerY);
 		this.pendingUpdateFromSVTexture = true;
 		yield break;
 	}
@@ -170,8 +170,7 @@ public class XUiC_ColorPicker : XUiController
 
 	private void Update_ColorsBySVTexture()
 	{
-		Vector2i size = this.colorsBySVTexture.Size;
-		Texture2D texture2D = new Texture2D(size.x, this.colorsBySVTexture.Size.y);
+		Texture2D texture2D = new Texture2D(this.colorsBySVTexture.Size.x, this.colorsBySVTexture.Size.y);
 		for (int i = 0; i < this.colorsBySVTexture.Size.y; i++)
 		{
 			// Rows run from v = 1 - 1/height at row 0 down to 0 at the last row, and columns from
@@ -180,7 +179,7 @@ public class XUiC_ColorPicker : XUiController
 			for (int j = 0; j < this.colorsBySVTexture.Size.x; j++)
 			{
 				float s = (float)(j + 1) / (float)this.colorsBySVTexture.Size.x;
-				texture2D.SetPixel(j, i, HSVUtil.ConvertHsvToRgb((double)this.hueNum, (double)s, (double)v, 1f));
+				texture2D.SetPixel(j, i, HSVUtil.ConvertHsvToRgb(this.hueNum, s, v, 1f));
 			}
 		}
 		texture2D.Apply();
@@ -194,16 +193,15 @@ public class XUiC_ColorPicker : XUiController
 
 	private void Update_ColorsByHueTexture()
 	{
-		Vector2i size = this.colorsByHueTexture.Size;
-		Texture2D texture2D = new Texture2D(size.x, this.colorsByHueTexture.Size.y);
+		Texture2D texture2D = new Texture2D(this.colorsByHueTexture.Size.x, this.colorsByHueTexture.Size.y);
 		for (int i = 0; i < this.colorsByHueTexture.Size.y; i++)
 		{
 			// Hue rises linearly from 0 at row 0 to 360 at the last row; with a height of 256, row
 			// 255 gives 360 degrees.
-			float num = (float)i / ((float)this.colorsByHueTexture.Size.y - 1f);
+			float hueFraction = (float)i / ((float)this.colorsByHueTexture.Size.y - 1f);
 			for (int j = 0; j < this.colorsByHueTexture.Size.x; j++)
 			{
-				texture2D.SetPixel(j, i, HSVUtil.ConvertHsvToRgb((double)(num * 360f), 1.0, 1.0, 1f));
+				texture2D.SetPixel(j, i, HSVUtil.ConvertHsvToRgb(hueFraction * 360f, 1.0, 1.0, 1f));
 			}
 		}
 		texture2D.Apply();
