@@ -61,19 +61,19 @@ public class StabilityCalculator
 		Vector3i[] allDirections = Vector3i.AllDirections;
 		for (int i = 0; i < allDirections.Length; i++)
 		{
-			Vector3i vector3i = _pos + allDirections[i];
+			Vector3i neighbor = _pos + allDirections[i];
 			BlockValue block;
 			BlockValue blockValue2;
-			if ((block = (blockValue2 = this.world.GetBlock(vector3i))).type != 0 && !Block.list[block.type].blockMaterial.IsLiquid)
+			if ((block = (blockValue2 = this.world.GetBlock(neighbor))).type != 0 && !Block.list[block.type].blockMaterial.IsLiquid)
 			{
-				int stability = this.world.GetStability(vector3i);
+				int stability = this.world.GetStability(neighbor);
 				if (stability == 0)
 				{
-					this.BreakingFailedCheckStability.Enqueue(vector3i);
+					this.BreakingFailedCheckStability.Enqueue(neighbor);
 				}
 				else if (stability < 15 && this.FailedCheckStability.Count < this.m_maxIsolationFillSize)
 				{
-					this.FailedCheckStability.Enqueue(vector3i);
+					this.FailedCheckStability.Enqueue(neighbor);
 				}
 			}
 		}
@@ -109,24 +109,24 @@ public class StabilityCalculator
 			HashSet<Vector3i> hashSet = new HashSet<Vector3i>();
 			Queue<Vector3i> queue = new Queue<Vector3i>();
 			queue.Enqueue(_start);
-			bool flag = hashSet.Add(_start);
+			bool added = hashSet.Add(_start);
 			while (queue.Any<Vector3i>())
 			{
 				Vector3i current = queue.Dequeue();
 				Vector3i[] allDirections = Vector3i.AllDirections;
 				for (int i = 0; i < allDirections.Length; i++)
 				{
-					Vector3i vector3i = current + allDirections[i];
-					BlockValue block = this.world.GetBlock(vector3i);
-					if (block.type != 0 && !Block.list[block.type].blockMaterial.IsLiquid && !hashSet.Contains(vector3i) && this.world.GetStability(vector3i) <= 0)
+					Vector3i neighbor = current + allDirections[i];
+					BlockValue block = this.world.GetBlock(neighbor);
+					if (block.type != 0 && !Block.list[block.type].blockMaterial.IsLiquid && !hashSet.Contains(neighbor) && this.world.GetStability(neighbor) <= 0)
 					{
-						if (hashSet.Add(vector3i))
+						if (hashSet.Add(neighbor))
 						{
 							if (hashSet.Count >= this.m_maxFloodfillSize)
 							{
 								return null;
 							}
-							queue.Enqueue(vector3i);
+							queue.Enqueue(neighbor);
 						}
 					}
 				}
@@ -142,7 +142,7 @@ public class StabilityCalculator
 		using (ProfilerUsingFactory.Profile("StabilityCalculator.DifficultBlockCheck"))
 		{
 			HashSet<Vector3i> hashSet = new HashSet<Vector3i>();
-			bool flag = hashSet.Add(_start);
+			bool added = hashSet.Add(_start);
 			HashSet<Vector3i> prevIterationPosSet = hashSet;
 			Queue<Vector3i> queue = new Queue<Vector3i>();
 			queue.Enqueue(_start);
@@ -152,19 +152,19 @@ public class StabilityCalculator
 			for (int i = 0; i < c_iMaxSecondaries; i++)
 			{
 				int support = stableSupport;
-				foreach (Vector3i vector3i in queue)
+				foreach (Vector3i pos in queue)
 				{
-					BlockValue block = this.world.GetBlock(vector3i);
+					BlockValue block = this.world.GetBlock(pos);
 					mass += ((Block.list != null) ? Block.list[block.type].blockMaterial.Mass.Value : 0);
 					Vector3i[] allDirectionsShuffled = Vector3i.AllDirectionsShuffled;
 					for (int j = 0; j < allDirectionsShuffled.Length; j++)
 					{
-						Vector3i other = vector3i + allDirectionsShuffled[j];
-						BlockValue block2 = this.world.GetBlock(other);
+						Vector3i other = pos + allDirectionsShuffled[j];
+						BlockValue otherBlock = this.world.GetBlock(other);
 						int stability = this.world.GetStability(other);
 						if (stability == 15)
 						{
-							int forceToOtherBlock = block.GetForceToOtherBlock(block2);
+							int forceToOtherBlock = block.GetForceToOtherBlock(otherBlock);
 							if (allDirectionsShuffled[j].Equals(Vector3i.down))
 							{
 								support += 100000;
@@ -175,7 +175,7 @@ public class StabilityCalculator
 							}
 							stableSupport += forceToOtherBlock;
 						}
-						else if ((stability > 0 && Block.list[block2.type].StabilitySupport) || stability > 1)
+						else if ((stability > 0 && Block.list[otherBlock.type].StabilitySupport) || stability > 1)
 						{
 							if (hashSet.Add(other))
 							{
@@ -220,16 +220,16 @@ public class StabilityCalculator
 			return hashSet;
 		}
 		int stability = this.world.GetStability(_blocksToFallSet.First<Vector3i>());
-		foreach (Vector3i vector3i in _blocksToFallSet)
+		foreach (Vector3i pos in _blocksToFallSet)
 		{
 			Vector3i[] allDirectionsShuffled = Vector3i.AllDirectionsShuffled;
 			for (int i = 0; i < allDirectionsShuffled.Length; i++)
 			{
-				Vector3i other = vector3i + allDirectionsShuffled[i];
-				int stability2 = this.world.GetStability(other);
-				if (stability2 == stability - 1)
+				Vector3i other = pos + allDirectionsShuffled[i];
+				int otherStability = this.world.GetStability(other);
+				if (otherStability == stability - 1)
 				{
-					bool flag = hashSet.Add(other);
+					bool added = hashSet.Add(other);
 				}
 			}
 		}
@@ -246,9 +246,9 @@ public class StabilityCalculator
 		HashSet<Vector3i> hashSet = _blocksToFallSet;
 		while (hashSet.Any<Vector3i>())
 		{
-			HashSet<Vector3i> hashSet2 = this.increaseRadius(hashSet);
-			totalMass += this.getTotalMass(hashSet2);
-			hashSet = hashSet2;
+			HashSet<Vector3i> nextRing = this.increaseRadius(hashSet);
+			totalMass += this.getTotalMass(nextRing);
+			hashSet = nextRing;
 		}
 		return totalMass;
 	}
@@ -311,9 +311,9 @@ public class StabilityCalculator
 
 		public bool MoveNext()
 		{
-			uint num = (uint)this.state;
+			uint previousState = (uint)this.state;
 			this.state = -1;
-			switch (num)
+			switch (previousState)
 			{
 			case 0U:
 			case 1U:
