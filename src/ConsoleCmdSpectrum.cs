@@ -26,10 +26,10 @@ public class ConsoleCmdSpectrum : ConsoleCmdAbstract
 	{
 		if (_params.Count == 0)
 		{
-			float num = 1f - WeatherManager.sSpectrumLerp;
-			float num2 = WeatherManager.sSpectrumLerp;
-			string text = Enum.GetNames(typeof(SpectrumControl.WeatherType))[(int)WeatherManager.sourceWeatherType];
-			string text2 = Enum.GetNames(typeof(SpectrumControl.WeatherType))[(int)WeatherManager.targetWeatherType];
+			float sourceWeight = 1f - WeatherManager.sSpectrumLerp;
+			float targetWeight = WeatherManager.sSpectrumLerp;
+			string sourceName = Enum.GetNames(typeof(SpectrumControl.WeatherType))[(int)WeatherManager.sourceWeatherType];
+			string targetName = Enum.GetNames(typeof(SpectrumControl.WeatherType))[(int)WeatherManager.targetWeatherType];
 			if (WeatherManager.forceSpectrumOn)
 			{
 				SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Forced spectrum: " + Enum.GetNames(typeof(SpectrumControl.WeatherType))[(int)WeatherManager.forcedSpectrum]);
@@ -38,52 +38,52 @@ public class ConsoleCmdSpectrum : ConsoleCmdAbstract
 			SingletonMonoBehaviour<SdtdConsole>.Instance.Output(string.Concat(new object[]
 			{
 				"Spectrum is lerping at ",
-				num,
+				sourceWeight,
 				" from ",
-				text,
+				sourceName,
 				" to ",
-				num2,
+				targetWeight,
 				" from ",
-				text2
+				targetName
 			}));
 			return;
 		}
 		else
 		{
-			string text3 = _params[0].ToLower();
+			string keyword = _params[0].ToLower();
 			if (_params.Count == 1)
 			{
-				if (text3.Equals("snowy".ToLower()))
+				if (keyword.Equals("snowy".ToLower()))
 				{
 					WeatherManager.SetSpectrum(SpectrumControl.WeatherType.Snowy);
 					return;
 				}
-				if (text3.Equals("rainy".ToLower()))
+				if (keyword.Equals("rainy".ToLower()))
 				{
 					WeatherManager.SetSpectrum(SpectrumControl.WeatherType.Rainy);
 					return;
 				}
-				if (text3.Equals("stormy".ToLower()))
+				if (keyword.Equals("stormy".ToLower()))
 				{
 					WeatherManager.SetSpectrum(SpectrumControl.WeatherType.Stormy);
 					return;
 				}
-				if (text3.Equals("foggy".ToLower()))
+				if (keyword.Equals("foggy".ToLower()))
 				{
 					WeatherManager.SetSpectrum(SpectrumControl.WeatherType.Foggy);
 					return;
 				}
-				if (text3.Equals("bloodmoon".ToLower()))
+				if (keyword.Equals("bloodmoon".ToLower()))
 				{
 					WeatherManager.SetSpectrum(SpectrumControl.WeatherType.BloodMoon);
 					return;
 				}
-				if (text3.Equals("biome".ToLower()))
+				if (keyword.Equals("biome".ToLower()))
 				{
 					WeatherManager.SetSpectrum(SpectrumControl.WeatherType.Biome);
 					return;
 				}
-				if (text3.Equals("clear".ToLower()))
+				if (keyword.Equals("clear".ToLower()))
 				{
 					WeatherManager.forceSpectrumOn = false;
 				}
