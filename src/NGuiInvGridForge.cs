@@ -104,24 +104,24 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
         {
             return false;
         }
-        bool flag = false;
+        bool canDrop = false;
 
         switch (this.GridType)
         {
             case EnumForgeGridType.Fuel:
-                flag = ItemClass.GetFuelValue(NGuiDragAndDropItemRoot.item.GetItemStack().itemValue) > 0;
+                canDrop = ItemClass.GetFuelValue(NGuiDragAndDropItemRoot.item.GetItemStack().itemValue) > 0;
                 break;
             case EnumForgeGridType.Mold:
-                flag = (ItemClass.GetForId(NGuiDragAndDropItemRoot.item.GetItemStack().itemValue.type).MoldTarget != null);
+                canDrop = (ItemClass.GetForId(NGuiDragAndDropItemRoot.item.GetItemStack().itemValue.type).MoldTarget != null);
                 break;
             case EnumForgeGridType.Input:
 
                 ItemValue itemValue = NGuiDragAndDropItemRoot.item.GetItemStack().itemValue;
-                flag = (ItemClass.GetForId(itemValue.type).GetWeight() > 0 && this.ForgeCategory != null && this.ForgeCategory.Equals(ItemClass.GetForId(itemValue.type).MadeOfMaterial.ForgeCategory));
+                canDrop = (ItemClass.GetForId(itemValue.type).GetWeight() > 0 && this.ForgeCategory != null && this.ForgeCategory.Equals(ItemClass.GetForId(itemValue.type).MadeOfMaterial.ForgeCategory));
                 break;
         }
 
-        return flag;
+        return canDrop;
     }
 
     public override bool IsRMBPickupSingleItem()
@@ -153,23 +153,23 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
                 break;
             case EnumForgeGridType.Input:
                 {
-                    string text = this.GetSelectedRecipe();
-                    if (text != null)
+                    string recipeKey = this.GetSelectedRecipe();
+                    if (recipeKey != null)
                     {
-                        text = string.Concat(new object[]
+                        recipeKey = string.Concat(new object[]
                         {
                             "selectedRecipe",
-                            char.ToUpper(text[0]),
-                            text.Substring(1)
+                            char.ToUpper(recipeKey[0]),
+                            recipeKey.Substring(1)
                         });
                     }
                     else
                     {
-                        text = string.Empty;
+                        recipeKey = string.Empty;
                     }
                     float forgedWeight = (float)(this.teForge.GetInputWeight() + this.teForge.GetCurrentMetalInForge(GameTimer.Instance.ticks)) / 16f;
                     this.ForgedWeightLabel.text = string.Format(Localization.Get("RMForgedSoFar", string.Empty), forgedWeight.ToString());
-                    this.ForgingTimeLabel.text = string.Format(Localization.Get("RMForJobType", string.Empty), (text == null) ? string.Empty : ((!Localization.Exists(text)) ? string.Empty : Localization.Get(text, string.Empty)));
+                    this.ForgingTimeLabel.text = string.Format(Localization.Get("RMForJobType", string.Empty), (recipeKey == null) ? string.Empty : ((!Localization.Exists(recipeKey)) ? string.Empty : Localization.Get(recipeKey, string.Empty)));
                 }
                 break;
             case EnumForgeGridType.Mold:
@@ -230,7 +230,7 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
     {
         if (_te == null && this.teForge != null)
         {
-            bool flag = this.teForge.listeners.Remove(this);
+            bool removed = this.teForge.listeners.Remove(this);
         }
         if (_te != null && this.teForge == null)
         {
@@ -260,9 +260,9 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
         if (this.GridType == EnumForgeGridType.Mold && this.items[0].IsEmpty() && !this.teForge.GetOutput().IsEmpty())
         {
             ItemStack output = this.teForge.GetOutput();
-            EntityPlayer localPlayer2 = this.GameManager.World.GetLocalPlayer();
-            Vector3 dropPos = localPlayer2.GetPosition() + (this.teForge.ToWorldPos().ToVector3() - localPlayer2.GetPosition()) / 2f;
-            this.GameManager.ItemDropServer(output, dropPos, Vector3.zero, localPlayer2.entityId, 60f);
+            EntityPlayer localPlayer = this.GameManager.World.GetLocalPlayer();
+            Vector3 dropPos = localPlayer.GetPosition() + (this.teForge.ToWorldPos().ToVector3() - localPlayer.GetPosition()) / 2f;
+            this.GameManager.ItemDropServer(output, dropPos, Vector3.zero, localPlayer.entityId, 60f);
             output.Clear();
             this.teForge.SetOutput(output, false);
         }
@@ -314,9 +314,9 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
     {
         if (!_itemValue.IsEmpty())
         {
-            ItemClass forId = ItemClass.GetForId(ItemClass.list[_itemValue.type].MoldTarget.Id);
-            this.Mold.spriteName = forId.GetIconName();
-            this.MoldProgress2.spriteName = forId.GetIconName();
+            ItemClass targetClass = ItemClass.GetForId(ItemClass.list[_itemValue.type].MoldTarget.Id);
+            this.Mold.spriteName = targetClass.GetIconName();
+            this.MoldProgress2.spriteName = targetClass.GetIconName();
             Color iconTint = ItemClass.GetForId(_itemValue.type).GetIconTint();
             this.Mold.color = iconTint;
             this.MoldProgress2.color = iconTint;
@@ -339,15 +339,15 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
         {
             case EnumForgeGridType.Fuel:
                 {
-                    int num = this.teForge.GetFuelLeft(0uL) + this.teForge.GetFuelInStorage();
-                    if (num > 0)
+                    int fuelLeft = this.teForge.GetFuelLeft(0uL) + this.teForge.GetFuelInStorage();
+                    if (fuelLeft > 0)
                     {
                         if (!this.BurnRateBg.gameObject.activeSelf)
                         {
                             this.BurnRateBg.gameObject.SetActive(true);
                         }
                     }
-                    else if (num == 0 && this.BurnRateBg.gameObject.activeSelf)
+                    else if (fuelLeft == 0 && this.BurnRateBg.gameObject.activeSelf)
                     {
                         this.BurnRateBg.gameObject.SetActive(false);
                         Audio.Manager.PlayInsidePlayerHead("SFX/blacksmith_oven_static");
