@@ -44,19 +44,19 @@ public abstract class EntityEnemy : EntityAlive
 
 	public override void VisiblityCheck(float _distanceSqr, bool _masterIsZooming)
 	{
-		bool flag;
+		bool isVisible;
 		if (this.visibilityDelayTicks <= 0)
 		{
 			// These are squared distances, 120 units while zooming and 90 otherwise, so a creature
 			// 100 units away shows only while the viewer zooms.
-			int num = (_masterIsZooming ? 14400 : 8100);
-			flag = _distanceSqr<num;
+			int maxDistanceSqr = (_masterIsZooming ? 14400 : 8100);
+			isVisible = _distanceSqr<maxDistanceSqr;
 		}
 		else
 		{
-			flag = false;
+			isVisible = false;
 		}
-		this.emodel.SetVisible(flag, false);
+		this.emodel.SetVisible(isVisible, false);
 	}
 
 	public override void PostInit()
@@ -126,7 +126,7 @@ public abstract class EntityEnemy : EntityAlive
 			if (this.m_pendingMarker != marker)
 			{
 				bool isDistraction = this.m_pendingMarker.IsDistraction;
-				bool flag = this.m_pendingMarker.Release();
+				bool released = this.m_pendingMarker.Release();
 				this.m_pendingMarker = marker;
 				if (this.m_pendingMarker != null)
 				{
@@ -167,7 +167,7 @@ public abstract class EntityEnemy : EntityAlive
 			{
 				this.m_pendingMarker.Reference();
 				this.SetDirectorMarker(this.m_pendingMarker);
-				bool flag1 = this.m_pendingMarker.Release();
+				bool released = this.m_pendingMarker.Release();
 				this.m_pendingMarker = null;
 				return;
 			}

@@ -79,12 +79,12 @@ public class XUiC_Slider : XUiController
 			initialized = true;
 			return;
 		}
-		float num = (thumb.ViewComponent.UiTransform.localPosition.x - 100f) / 200f;
-		int num2 = (int)(num * 100f);
-		int num3 = (int)(Value * 100f);
-		if (num2 != num3)
+		float thumbValue = (thumb.ViewComponent.UiTransform.localPosition.x - 100f) / 200f;
+		int thumbPercent = (int)(thumbValue * 100f);
+		int valuePercent = (int)(Value * 100f);
+		if (thumbPercent != valuePercent)
 		{
-			Value = num;
+			Value = thumbValue;
 			if (onValueChanged != null)
 			{
 				onValueChanged(this);
