@@ -72,13 +72,13 @@ public class XUiC_HUDStatBar : XUiController{
     public override void Init(){
         base.Init();
         this.IsDirty = true;
-        XUiController childById = this.GetChildById("statBar");
-        if (childById != null){
-            this.barSprite = ((XUiV_Sprite)childById.ViewComponent);
+        XUiController barChild = this.GetChildById("statBar");
+        if (barChild != null){
+            this.barSprite = ((XUiV_Sprite)barChild.ViewComponent);
         }
-        XUiController childById2 = this.GetChildById("barText");
-        if (childById2 != null){
-            this.label = (XUiV_Label)childById2.ViewComponent;
+        XUiController labelChild = this.GetChildById("barText");
+        if (labelChild != null){
+            this.label = (XUiV_Label)labelChild.ViewComponent;
         }
         weaponItem = ItemValue.None.Clone();
     }
@@ -161,9 +161,9 @@ public class XUiC_HUDStatBar : XUiController{
                 fLastUpdate = percent;
                 break;
             case HUDStatTypes.Stamina:
-                float percent1 = (float)LocalPlayer.Stamina / (float)LocalPlayer.GetMaxStamina();
-                result = (fLastUpdate != percent1);
-                fLastUpdate = percent1;
+                float staminaPercent = (float)LocalPlayer.Stamina / (float)LocalPlayer.GetMaxStamina();
+                result = (fLastUpdate != staminaPercent);
+                fLastUpdate = staminaPercent;
                 break;
             case HUDStatTypes.Water:
                 result = (fLastUpdate != LocalPlayer.drinkStat.GetLifeLevelFraction());
@@ -392,16 +392,16 @@ public class XUiC_HUDStatBar : XUiController{
         return false;
     }
     public override bool ParseAttribute(string name, string value, XUiController _parent){
-        bool flag = base.ParseAttribute(name, value, _parent);
-        if (!flag){
-            string text = name;
-            if (text != null && text == "type"){
+        bool handled = base.ParseAttribute(name, value, _parent);
+        if (!handled){
+            string attributeName = name;
+            if (attributeName != null && attributeName == "type"){
                 this.StatType = (HUDStatTypes)Enum.Parse(typeof(HUDStatTypes), value, true);
                 return true;
             }
             return false;
         }
-        return flag;
+        return handled;
     }
     public void SetStatValues(){
         switch(this.StatType){
@@ -454,15 +454,15 @@ public class XUiC_HUDStatBar : XUiController{
         weaponItem = ItemValue.None.Clone();
         if(this.LocalPlayer != null){
             if (this.LocalPlayer.inventory.GetItemInSlot(iActiveItemIdx) != null){
-                ItemClass forId = ItemClass.GetForId(LocalPlayer.inventory.GetItem(iActiveItemIdx).itemValue.type);
-                if (forId != null){
-                    ItemActionAttack itemActionAttack = (ItemActionAttack)((!forId.IsGun()) ? null : forId.Actions[0]);
+                ItemClass itemClass = ItemClass.GetForId(LocalPlayer.inventory.GetItem(iActiveItemIdx).itemValue.type);
+                if (itemClass != null){
+                    ItemActionAttack itemActionAttack = (ItemActionAttack)((!itemClass.IsGun()) ? null : itemClass.Actions[0]);
                     if (itemActionAttack == null || itemActionAttack.BulletsPerMagazine == 0){
                         itemCount = 0;
                         XUi.Instance.CollectedItemList.SetYOffset(0);
                     }
                     else{
-                        weaponMagType = itemActionAttack.MagazineItemNames[(int)LocalPlayer.inventory.GetItem(iActiveItemIdx).itemValue.SelectedAmmoTypeIndex];
+                        weaponMagType = itemActionAttack.MagazineItemNames[LocalPlayer.inventory.GetItem(iActiveItemIdx).itemValue.SelectedAmmoTypeIndex];
                         gunAction = itemActionAttack;
                         weaponItem = ItemClass.GetItem(weaponMagType);
                         weaponItemClass = ItemClass.GetItemClass(weaponMagType);
