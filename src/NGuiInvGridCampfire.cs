@@ -39,11 +39,11 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 		processedIcon = transform.Find("ProcessedIcon").GetComponent<UISprite>();
 		spinningIcon = transform.Find("SpinningIcon").GetComponent<UISprite>();
 		progressIcon = transform.Find("ProgressIcon").GetComponent<UISprite>();
-		if ((bool)lblCountValue)
+		if (lblCountValue)
 		{
 			processedCount = lblCountValue.GetComponent<UILabel>();
 		}
-		if ((bool)lblTimeValue)
+		if (lblTimeValue)
 		{
 			processedTime = lblTimeValue.GetComponent<UILabel>();
 		}
@@ -140,8 +140,8 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 		case EnumCampfireGridType.Utensil:
 		{
 			ItemValue itemValue = NGuiDragAndDropItemRoot.item.GetItemStack().itemValue;
-			ItemClass forId = ItemClass.GetForId(itemValue.type);
-			if (forId.bCraftingTool)
+			ItemClass itemClass = ItemClass.GetForId(itemValue.type);
+			if (itemClass.bCraftingTool)
 			{
 				result = true;
 			}
@@ -234,9 +234,9 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 						this.spinningIcon.fillAmount = 0f;
 					}
 					this.progressIcon.fillAmount = this.spinningIcon.fillAmount;
-					float outputCount = (float)recipe.RemoveRecipeFromItemStack(ItemStack.Clone(te.GetInput()), 1000);
+					float outputCount = recipe.RemoveRecipeFromItemStack(ItemStack.Clone(te.GetInput()), 1000);
 					float secondsLeft = outputCount * recipe.craftingTime;
-					outputCount *= (float)recipe.count;
+					outputCount *= recipe.count;
 					secondsLeft -= this.spinningIcon.fillAmount * recipe.craftingTime;
 					if (secondsLeft < 0f)
 					{
@@ -247,9 +247,9 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 				}
 				else
 				{
-					float outputCount = (float)recipe.RemoveRecipeFromItemStack(ItemStack.Clone(te.GetInput()), 1000);
+					float outputCount = recipe.RemoveRecipeFromItemStack(ItemStack.Clone(te.GetInput()), 1000);
 					float secondsLeft = outputCount * recipe.craftingTime;
-					outputCount *= (float)recipe.count;
+					outputCount *= recipe.count;
 					this.processedCount.text = outputCount.ToString();
 					this.processedTime.text = string.Format("{0}:{1}{2}", (int)secondsLeft / 60, (((int)secondsLeft % 60) >= 10) ? string.Empty : "0", (int)secondsLeft % 60);
 				}
@@ -274,7 +274,7 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 		{
 			return;
 		}
-		bool flag = NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(this.invGridBag, this.invGridQuickAccess, ref itemStack, null, null);
+		bool transferred = NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(this.invGridBag, this.invGridQuickAccess, ref itemStack, null, null);
 		if (!itemStack.IsEmpty())
 		{
 			DropStack(itemStack);
@@ -369,7 +369,7 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 		{
 			if (this.te != null)
 			{
-				bool flag = this.te.listeners.Remove(this);
+				bool removed = this.te.listeners.Remove(this);
 			}
 		}
 		if (_te != null && this.te == null)
@@ -411,7 +411,7 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 			}
 			else
 			{
-				bool flag = NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(this.invGridBag, this.invGridQuickAccess, ref input[i], null, null);
+				bool transferred = NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(this.invGridBag, this.invGridQuickAccess, ref input[i], null, null);
 				if (input[i].IsEmpty())
 				{
 					input[i] = ItemStack.Empty.Clone();
