@@ -99,8 +99,8 @@ public abstract class EAITarget : EAIBase
             return false;
         }
 
-        bool flag = this.theEntity.CanSee(_e);
-        if (this.shouldCheckSight && !flag)
+        bool canSee = this.theEntity.CanSee(_e);
+        if (this.shouldCheckSight && !canSee)
         {
             return false;
         }
@@ -143,9 +143,9 @@ public abstract class EAITarget : EAIBase
 
         // Allows the path end to be one block off, diagonals included: end (10,5) against a target
         // floored to (11,6) gives 2, accepted; 2 blocks on one axis gives 4, rejected.
-        int num = finalPathPoint.xCoord - Utils.Fastfloor(e.position.x);
-        int num2 = finalPathPoint.zCoord - Utils.Fastfloor(e.position.z);
-        return (double)(num * num + num2 * num2) <= 2.3;
+        int dx = finalPathPoint.xCoord - Utils.Fastfloor(e.position.x);
+        int dz = finalPathPoint.zCoord - Utils.Fastfloor(e.position.z);
+        return dx * dx + dz * dz <= 2.3;
     }
 
     protected float maxXZDistance;
