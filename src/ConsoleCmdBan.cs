@@ -126,17 +126,17 @@ public class ConsoleCmdBan : ConsoleCmdAbstract
                 bannedUntilTime = bannedUntilTime.AddMinutes((double)num);
             }
         }
-        string text = string.Empty;
+        string reason = string.Empty;
         if (_params.Count > 4)
         {
-            text = _params[4];
+            reason = _params[4];
         }
         if (entityPlayer != null)
         {
-            GameUtils.KickPlayerForClientInfo(entityPlayer, "Banned" + ((!string.IsNullOrEmpty(text)) ? ": " + text : string.Empty), GameManager.Instance);
+            GameUtils.KickPlayerForClientInfo(entityPlayer, "Banned" + ((!string.IsNullOrEmpty(reason)) ? ": " + reason : string.Empty), GameManager.Instance);
         }
-        GameManager.Instance.adminTools.AddBan(userid, platformUserId, bannedUntilTime, text, true);
-        SingletonMonoBehaviour<SdtdConsole>.Instance.Output(string.Format("User '{0}' has been banned until {1} with reason: '{2}'", userid, bannedUntilTime.ToString(), text));
+        GameManager.Instance.adminTools.AddBan(userid, platformUserId, bannedUntilTime, reason, true);
+        SingletonMonoBehaviour<SdtdConsole>.Instance.Output(string.Format("User '{0}' has been banned until {1} with reason: '{2}'", userid, bannedUntilTime.ToString(), reason));
     }
 
     private void RemoveBannedUser(List<string> _params)
@@ -151,9 +151,9 @@ public class ConsoleCmdBan : ConsoleCmdAbstract
             SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Invalid user id '" + _params[1] + "', expected a string.");
             return;
         }
-        string text = _params[1];
-        GameManager.Instance.adminTools.RemoveBan(text, true);
-        SingletonMonoBehaviour<SdtdConsole>.Instance.Output(string.Format("User '{0}' was unbanned and may connect again!", text));
+        string userId = _params[1];
+        GameManager.Instance.adminTools.RemoveBan(userId, true);
+        SingletonMonoBehaviour<SdtdConsole>.Instance.Output(string.Format("User '{0}' was unbanned and may connect again!", userId));
     }
 
     private void ListBannedUsers()
