@@ -188,27 +188,27 @@ public class XUiC_RecipeEntry : XUiC_SelectableEntry
 		string fieldName = binding.FieldName;
 		if (fieldName != null)
 		{
-			Dictionary<string, int> dictionary;
+			Dictionary<string, int> fieldMap;
 			// Field names not in the map fall through to return false, leaving value untouched.
 			if (XUiC_RecipeEntry.bindingFieldMap == null)
 			{
-				dictionary = new Dictionary<string, int>(10);
-				dictionary.Add("recipecount", 0);
-				dictionary.Add("recipename", 1);
-				dictionary.Add("icontopic", 2);
-				dictionary.Add("icontint", 3);
-				dictionary.Add("isfavorite", 4);
-				dictionary.Add("hasunlockedingredients", 5);
-				dictionary.Add("hasingredients", 6);
-				dictionary.Add("namecolor", 7);
-				dictionary.Add("recipe_hasbeencrafted", 8);
-				dictionary.Add("missingcraft", 9);
-				XUiC_RecipeEntry.bindingFieldMap = dictionary;
+				fieldMap = new Dictionary<string, int>(10);
+				fieldMap.Add("recipecount", 0);
+				fieldMap.Add("recipename", 1);
+				fieldMap.Add("icontopic", 2);
+				fieldMap.Add("icontint", 3);
+				fieldMap.Add("isfavorite", 4);
+				fieldMap.Add("hasunlockedingredients", 5);
+				fieldMap.Add("hasingredients", 6);
+				fieldMap.Add("namecolor", 7);
+				fieldMap.Add("recipe_hasbeencrafted", 8);
+				fieldMap.Add("missingcraft", 9);
+				XUiC_RecipeEntry.bindingFieldMap = fieldMap;
 			}
-			int num;
-			if (XUiC_RecipeEntry.bindingFieldMap.TryGetValue(fieldName, out num))
+			int fieldIndex;
+			if (XUiC_RecipeEntry.bindingFieldMap.TryGetValue(fieldName, out fieldIndex))
 			{
-				switch (num)
+				switch (fieldIndex)
 				{
 				case 0:
 					// bool.ToString gives "True" or "False".
@@ -227,10 +227,10 @@ public class XUiC_RecipeEntry : XUiC_SelectableEntry
 					Color32 col = Color.white;
 					if (this.recipe != null)
 					{
-						ItemClass forId = ItemClass.GetForId(this.recipe.itemValueType);
-						if (forId != null)
+						ItemClass itemClass = ItemClass.GetForId(this.recipe.itemValueType);
+						if (itemClass != null)
 						{
-							col = forId.GetIconTint();
+							col = itemClass.GetIconTint();
 						}
 					}
 					value = string.Format("{0},{1},{2},{3}", new object[]
@@ -293,13 +293,13 @@ public class XUiC_RecipeEntry : XUiC_SelectableEntry
 					if (this.recipe != null)
 					{
 						// Recipes that are not unlocked are drawn grey, unlocked ones white.
-						Color32 color2 = (!XUiM_Recipes.GetRecipeIsUnlocked(this.recipe)) ? Color.gray : Color.white;
+						Color32 color = (!XUiM_Recipes.GetRecipeIsUnlocked(this.recipe)) ? Color.gray : Color.white;
 						value = string.Format("{0},{1},{2},{3}", new object[]
 						{
-							color2.r,
-							color2.g,
-							color2.b,
-							color2.a
+							color.r,
+							color.g,
+							color.b,
+							color.a
 						});
 					}
 					else
@@ -320,21 +320,21 @@ public class XUiC_RecipeEntry : XUiC_SelectableEntry
 							string craftingArea = this.recipe.craftingArea;
 							if (craftingArea != null)
 							{
-								Dictionary<string, int> dictionary2;
+								Dictionary<string, int> areaMap;
 								if (XUiC_RecipeEntry.craftingAreaMap == null)
 								{
-									dictionary2 = new Dictionary<string, int>(5);
-									dictionary2.Add("personal", 0);
-									dictionary2.Add("workbench", 1);
-									dictionary2.Add("campfire", 2);
-									dictionary2.Add("forge", 3);
-									dictionary2.Add("chemistry", 4);
-									XUiC_RecipeEntry.craftingAreaMap = dictionary2;
+									areaMap = new Dictionary<string, int>(5);
+									areaMap.Add("personal", 0);
+									areaMap.Add("workbench", 1);
+									areaMap.Add("campfire", 2);
+									areaMap.Add("forge", 3);
+									areaMap.Add("chemistry", 4);
+									XUiC_RecipeEntry.craftingAreaMap = areaMap;
 								}
-								int num2;
-								if (XUiC_RecipeEntry.craftingAreaMap.TryGetValue(craftingArea, out num2))
+								int areaIndex;
+								if (XUiC_RecipeEntry.craftingAreaMap.TryGetValue(craftingArea, out areaIndex))
 								{
-									switch (num2)
+									switch (areaIndex)
 									{
 									case 0:
 										value = "icon_personal";
