@@ -105,12 +105,12 @@ public class XUiC_ArchetypePreviewWindow : XUiController
 	public override void Update(float _dt)
 	{
 		base.Update(_dt);
-		string text = ProfileSDF.CurrentProfileName();
-		if (text != playerProfile)
+		string profileName = ProfileSDF.CurrentProfileName();
+		if (profileName != playerProfile)
 		{
-			archetypePreview.GeneratePreview(text);
+			archetypePreview.GeneratePreview(profileName);
 			renderTexture.Texture = archetypePreview.RenderTexture;
-			playerProfile = text;
+			playerProfile = profileName;
 		}
 		if (initialOrthographicSize != 0f && archetypePreview.RenderCamera.orthographicSize != initialOrthographicSize)
 		{
@@ -169,8 +169,8 @@ public class XUiC_ArchetypePreviewWindow : XUiController
 		base.OnScrolled(_e);
 		Camera renderCamera = archetypePreview.RenderCamera;
 		float orthographicSize = renderCamera.orthographicSize;
-		float num = ((!(_e.Delta < 0f)) ? (-0.05f) : 0.05f);
-		renderCamera.orthographicSize = orthographicSize + num;
+		float sizeStep = ((!(_e.Delta < 0f)) ? (-0.05f) : 0.05f);
+		renderCamera.orthographicSize = orthographicSize + sizeStep;
 		archetypePreview.RenderCamera.orthographicSize = Mathf.Max(archetypePreview.RenderCamera.orthographicSize, 0.1f);
 		archetypePreview.RenderCamera.orthographicSize = Mathf.Min(archetypePreview.RenderCamera.orthographicSize, 1f);
 		initialOrthographicSize = archetypePreview.RenderCamera.orthographicSize;
