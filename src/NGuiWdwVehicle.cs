@@ -85,13 +85,13 @@ public class NGuiWdwVehicle : MonoBehaviour, INGuiButtonOnClick
         bool allRequiredPartsFitted = true;
         List<VehiclePart> parts = this.vehicle.GetParts();
         int i = 0;
-        int num2;
-        float single2;
+        int partQuality;
+        float partHealthPercent;
         while (i < parts.Count)
         {
-            num2 = 0;
-            single2 = 0f;
-            this.SetUpPartInteraction(this.SetUpPartInformation(parts[i], out num2, out single2));
+            partQuality = 0;
+            partHealthPercent = 0f;
+            this.SetUpPartInteraction(this.SetUpPartInformation(parts[i], out partQuality, out partHealthPercent));
             if ((parts[i].GetSlotType() != string.Empty) && (parts[i].IsRequired() && (parts[i].GetItemValue().type == 0)))
             {
                 allRequiredPartsFitted = false;
@@ -130,11 +130,11 @@ public class NGuiWdwVehicle : MonoBehaviour, INGuiButtonOnClick
         this.clearTransformChildren(this.VehiclePreview);
         this.vehicleMeshRoot = UnityEngine.Object.Instantiate<Transform>(this.vehicle.GetRootTransform());
         this.vehicleMeshRoot.parent = this.VehiclePreview;
-        Bounds bounds1 = new Bounds(Vector3.zero, Vector3.zero);
+        Bounds bounds = new Bounds(Vector3.zero, Vector3.zero);
         SkinnedMeshRenderer[] renderers = this.vehicleMeshRoot.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
         foreach (SkinnedMeshRenderer meshRenderer in renderers)
         {
-            bounds1.Encapsulate(meshRenderer.sharedMesh.bounds);
+            bounds.Encapsulate(meshRenderer.sharedMesh.bounds);
         }
         this.vehicleMeshRoot.localScale = new Vector3(600f, 600f, 600f);
         this.vehicleMeshRoot.localPosition = Vector3.zero;
