@@ -201,14 +201,14 @@ public class NGuiListEditableRecipes : NGuiList, INGuiButtonOnClick, IInvGridCha
 		}
 		else
 		{
-			int num = 0;
+			int ingredientCount = 0;
 			using (List<ItemStack>.Enumerator enumerator = ((Recipe)this.content[this.selectedIdx].userData).ingredients.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
 					ItemStack itemStack = enumerator.Current;
 					this.ingredientGrid.AddItemStackNoUpdate(itemStack.Clone());
-					num++;
+					ingredientCount++;
 				}
 			}
 			this.resultGrid.SetContent(new ItemStack[]
@@ -333,23 +333,23 @@ public class NGuiListEditableRecipes : NGuiList, INGuiButtonOnClick, IInvGridCha
 				}
 			}
 		}
-		bool flag2 = RecipesFromXml.SaveRecipes(Utils.GetGameDir("Data") + "/Recipes.xml");
-		List<NGuiListItem>.Enumerator enumerator2 = this.listItems.GetEnumerator();
+		bool saved = RecipesFromXml.SaveRecipes(Utils.GetGameDir("Data") + "/Recipes.xml");
+		List<NGuiListItem>.Enumerator enumerator = this.listItems.GetEnumerator();
 		try
 		{
-			while (enumerator2.MoveNext())
+			while (enumerator.MoveNext())
 			{
-				NGuiListItem nguiListItem2 = enumerator2.Current;
-				if (nguiListItem2.userData != null)
+				NGuiListItem nguiListItem = enumerator.Current;
+				if (nguiListItem.userData != null)
 				{
-					nguiListItem2.color = Color.white;
-					nguiListItem2.uiLabel.color = nguiListItem2.color;
+					nguiListItem.color = Color.white;
+					nguiListItem.uiLabel.color = nguiListItem.color;
 				}
 			}
 		}
 		finally
 		{
-			enumerator2.Dispose();
+			enumerator.Dispose();
 		}
 	}
 
