@@ -31,7 +31,7 @@ using UnityEngine;
 			// The size is a four-pixel border on each side plus one full-texture width and a
 			// one-pixel gap per slot. For example, 5 slots of 32-pixel icons give a width of 8 + 5
 			// * 33 = 173 and a height of 8 + 32 = 40.
-			this.rect = new Rect((float) _x, (float) _y, (float) (8 + _numItems * (_textureFullItem.width + ItemSpacing)), (float) (8 + _textureFullItem.height));
+			this.rect = new Rect(_x, _y, 8 + _numItems * (_textureFullItem.width + ItemSpacing), 8 + _textureFullItem.height);
 		}
 
 		public void SetPercent(int _percent)
@@ -53,8 +53,8 @@ using UnityEngine;
 			{
 				GUI.Box(this.rect, string.Empty);
 			}
-			int num = (int) this.rect.x + BorderX;
-			int num2 = (int) this.rect.y + BorderY;
+			int x = (int) this.rect.x + BorderX;
+			int y = (int) this.rect.y + BorderY;
 			for (int i = 0; i < this.numItems; i++)
 			{
 				// Textures are drawn only on repaint, but x still advances on every event.
@@ -62,16 +62,16 @@ using UnityEngine;
 				{
 					if (i < this.itemsFull)
 					{
-						GUI.DrawTexture(new Rect((float) num, (float) num2, (float) this.textureFullItem.width, (float) this.textureFullItem.height), this.textureFullItem);
+						GUI.DrawTexture(new Rect(x, y, this.textureFullItem.width, this.textureFullItem.height), this.textureFullItem);
 					}
 					else if (this.textureEmptyItem != null)
 					{
-						GUI.DrawTexture(new Rect((float) num, (float) num2, (float) this.textureEmptyItem.width, (float) this.textureEmptyItem.height), this.textureEmptyItem);
+						GUI.DrawTexture(new Rect(x, y, this.textureEmptyItem.width, this.textureEmptyItem.height), this.textureEmptyItem);
 					}
 				}
 				// Slots always step by the full texture's width, even when the empty texture is a
 				// different size.
-				num += this.textureFullItem.width + ItemSpacing;
+				x += this.textureFullItem.width + ItemSpacing;
 			}
 		}
 	}
