@@ -124,9 +124,9 @@ public class AttributeBase
             return _default;
         }
 
-        float num = 0;
+        float total = 0;
 
-        bool flag = false;
+        bool found = false;
 
         if (tmpItemClass.HasParts)
         {
@@ -143,8 +143,8 @@ public class AttributeBase
                 {
                     if (itemClassPart.Attributes[j] != null && itemClassPart.Attributes[j].GetType().Equals(typeof(T)))
                     {
-                        num += itemClassPart.Attributes[j].GetValue(_itemValue);
-                        flag = true;
+                        total += itemClassPart.Attributes[j].GetValue(_itemValue);
+                        found = true;
                     }
                 }
             }
@@ -156,16 +156,16 @@ public class AttributeBase
 
                 if (tmpItemClass.Attributes[i] != null && tmpItemClass.Attributes[i].GetType().Equals(typeof(T)))
                 {
-                    num += tmpItemClass.Attributes[i].GetValue(_itemValue);
-                    flag = true;
+                    total += tmpItemClass.Attributes[i].GetValue(_itemValue);
+                    found = true;
                 }
             }
         }
 
-        if (!flag)
-            num = _default;
+        if (!found)
+            total = _default;
 
-        return num;
+        return total;
     }
 
     protected string formatColorBasedOnValue(string _title, int _value) 
