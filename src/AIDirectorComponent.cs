@@ -37,8 +37,8 @@ public class AIDirectorChunkData {
         int version = _stream.ReadInt32();
         activityLevel = _stream.ReadSingle();
         events.Clear();
-        int num = _stream.ReadInt32();
-        for (int i = 0; i < num; i++) {
+        int eventCount = _stream.ReadInt32();
+        for (int i = 0; i < eventCount; i++) {
             events.Add(AIDirectorChunkEvent.Read(_stream));
         }
     }
@@ -186,8 +186,8 @@ public class AIDirectorFeralHordeTimeFixupComponent : AIDirectorComponent {
         // Only save versions 2 and 3 carry this field. For other versions nothing is read, so the
         // stream position is unchanged.
         if (_version > 1 && _version < 4) {
-            ulong num = _stream.ReadUInt64();
-            base.Director.GetComponent<AIDirectorWanderingHordeComponent>().NextFeralHordeTime = num;
+            ulong nextFeralHordeTime = _stream.ReadUInt64();
+            base.Director.GetComponent<AIDirectorWanderingHordeComponent>().NextFeralHordeTime = nextFeralHordeTime;
         }
     }
 }
