@@ -148,15 +148,15 @@ public class XUiC_CategoryEntry : XUiController
 			// a "SpriteName" binding gets false.
 			if (XUiC_CategoryEntry.bindingFieldMap == null)
 			{
-				Dictionary<string, int> dictionary = new Dictionary<string, int>(2);
-				dictionary.Add("spritename", 0);
-				dictionary.Add("displayname", 1);
-				XUiC_CategoryEntry.bindingFieldMap = dictionary;
+				Dictionary<string, int> fieldMap = new Dictionary<string, int>(2);
+				fieldMap.Add("spritename", 0);
+				fieldMap.Add("displayname", 1);
+				XUiC_CategoryEntry.bindingFieldMap = fieldMap;
 			}
-			int num;
-			if (XUiC_CategoryEntry.bindingFieldMap.TryGetValue(fieldName, out num))
+			int fieldIndex;
+			if (XUiC_CategoryEntry.bindingFieldMap.TryGetValue(fieldName, out fieldIndex))
 			{
-				switch (num)
+				switch (fieldIndex)
 				{
 				case 0:
 					value = this.spriteName;

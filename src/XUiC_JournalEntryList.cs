@@ -101,7 +101,7 @@ public class XUiC_JournalEntryList : XUiController
 		{
 			// Slot i on a page shows entry i + Length * page. With 10 slots, page 2 shows entries
 			// 20 to 29.
-			int num = i + this.Length * this.page;
+			int entryIndex = i + this.Length * this.page;
 			XUiC_JournalEntry xuiC_JournalEntry = this.allEntries[i];
 			if (xuiC_JournalEntry != null)
 			{
@@ -109,9 +109,9 @@ public class XUiC_JournalEntryList : XUiController
 				// never stack duplicate handlers, and empty slots end up with no handler.
 				xuiC_JournalEntry.OnPress -= this.XuiJournalEntry_Selected;
 				xuiC_JournalEntry.Selected = false;
-				if (num < this.journalEntries.Count)
+				if (entryIndex < this.journalEntries.Count)
 				{
-					xuiC_JournalEntry.Entry = this.journalEntries[num];
+					xuiC_JournalEntry.Entry = this.journalEntries[entryIndex];
 					xuiC_JournalEntry.OnPress += this.XuiJournalEntry_Selected;
 					xuiC_JournalEntry.ViewComponent.SoundPlayOnClick = true;
 				}

@@ -150,11 +150,11 @@ public class XUiC_QuestEntry : XUiController
 					if (this.quest.HasPosition)
 					{
 						Vector3 position = this.quest.Position;
-						Vector3 position2 = XUiM_Player.GetPlayer(-1).GetPosition();
+						Vector3 playerPosition = XUiM_Player.GetPlayer(-1).GetPosition();
 						// Height is dropped, so the distance is measured on the ground plane only.
 						position.y = 0f;
-						position2.y = 0f;
-						float distance = (position - position2).magnitude;
+						playerPosition.y = 0f;
+						float distance = (position - playerPosition).magnitude;
 						// distanceMeters keeps the raw metres for the radius checks, because distance may be
 						// rescaled to kilometres.
 						float distanceMeters = distance;
@@ -259,10 +259,10 @@ public class XUiC_QuestEntry : XUiController
 
 	public override bool ParseAttribute(string name, string value, XUiController _parent)
 	{
-		string text = name;
-		if (text != null)
+		string attributeName = name;
+		if (attributeName != null)
 		{
-			switch (text)
+			switch (attributeName)
 			{
 			case "completed_color":
 				this.completedColor = value;

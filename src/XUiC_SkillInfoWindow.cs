@@ -84,7 +84,7 @@ public class XUiC_SkillInfoWindow : XUiController
 
 	public override bool GetBindingValue(ref string value, BindingItem binding)
 	{
-		string text2;
+		string prefix;
 		switch (binding.FieldName)
 		{
 		case "icon":
@@ -136,8 +136,8 @@ public class XUiC_SkillInfoWindow : XUiController
 				{
 					// An empty required-skill name is shown as the localized unknown text,
 					// followed by the required level.
-					text2 = ((!(nextMissingRequirement.SkillRequired == string.Empty)) ? nextMissingRequirement.SkillRequired : Localization.Get("xuiUnknown"));
-					value = $"{text2}: {nextMissingRequirement.SkillLevelRequired}";
+					prefix = ((!(nextMissingRequirement.SkillRequired == string.Empty)) ? nextMissingRequirement.SkillRequired : Localization.Get("xuiUnknown"));
+					value = $"{prefix}: {nextMissingRequirement.SkillLevelRequired}";
 				}
 			}
 			return true;
@@ -146,12 +146,12 @@ public class XUiC_SkillInfoWindow : XUiController
 			value = (currentSkill != null).ToString();
 			return true;
 		case "skillPointLabel":
-			text2 = skillPointsLabel;
-			value = $"{text2} {0}";
+			prefix = skillPointsLabel;
+			value = $"{prefix} {0}";
 			// Outside a running game, or without a player, the label keeps the count 0.
 			if (XUi.IsGameRunning() && XUiM_Player.GetPlayer() != null)
 			{
-				value = $"{text2} {XUiM_Player.GetPlayer().SkillPoints}";
+				value = $"{prefix} {XUiM_Player.GetPlayer().SkillPoints}";
 			}
 			return true;
 		case "perkCost":

@@ -178,17 +178,17 @@ public class XUiC_TraderItemList : XUiController {
 		for (int i = 0; i < this.Length; i++)
 		{
 			// Example: with Length 5 and page 2, slot 0 shows item 10 and slot 4 shows item 14.
-			int num = i + this.Length * this.page;
+			int entryIndex = i + this.Length * this.page;
 			// The handler is removed first so repeated SetItems calls never attach it twice. Empty
 			// slots keep no handler, so pressing them does nothing.
 			this.itemEntryList[i].OnPress -= this.entry_OnPress;
 			this.itemEntryList[i].InfoWindow = xuiC_ItemInfoWindow;
-			if (num < this.itemStackList.Count)
+			if (entryIndex < this.itemStackList.Count)
 			{
 				// indexList is read at the same index as stackList, so it must be at least as
 				// long.
-				this.itemEntryList[i].SlotIndex = indexList[num];
-				this.itemEntryList[i].Item = stackList[num];
+				this.itemEntryList[i].SlotIndex = indexList[entryIndex];
+				this.itemEntryList[i].Item = stackList[entryIndex];
 				this.itemEntryList[i].OnPress += this.entry_OnPress;
 				this.itemEntryList[i].ViewComponent.SoundPlayOnClick = true;
 			}
