@@ -30,9 +30,9 @@ public class NetPackageConsoleCmdClient : NetPackage
 
     public override void read(BinaryReader _br)
     {
-        int num = _br.ReadInt32();
+        int lineCount = _br.ReadInt32();
         List<string> list = new List<string>();
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < lineCount; i++)
         {
             list.Add(_br.ReadString());
         }

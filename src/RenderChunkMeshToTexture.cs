@@ -146,12 +146,12 @@ public class RenderChunkMeshToTexture {
             max = new Vector3(-1000f, -1000f, -1000f)
         };
         foreach (MeshFilter meshFilter in model.GetComponentsInChildren<MeshFilter>()) {
-            foreach (Vector3 vector3 in meshFilter.sharedMesh.vertices) {
+            foreach (Vector3 vertex in meshFilter.sharedMesh.vertices) {
                 // MultiplyVector applies the renderer's rotation and scale but no translation, so
                 // each mesh's vertices are placed about the origin rather than at their child
                 // offsets.
-                Vector3 vector3_1 = meshFilter.GetComponent<Renderer>().localToWorldMatrix.MultiplyVector(vector3);
-                bounds.Encapsulate(vector3_1);
+                Vector3 rotatedVertex = meshFilter.GetComponent<Renderer>().localToWorldMatrix.MultiplyVector(vertex);
+                bounds.Encapsulate(rotatedVertex);
             }
         }
 
@@ -168,26 +168,26 @@ public class RenderChunkMeshToTexture {
 
         // Fitting looks only at the screen positions of the box's min and max corners, not all
         // eight corners.
-        bool flag = false;
+        bool fovChanged = false;
         // Narrows the field of view by one degree while both corners stay more than 5 pixels
         // inside every edge. If the first check fails the loop stops; after one narrowing it runs
         // all 39 checks, narrowing whenever the margin still holds.
         for (int i = 38; i >= 0; i--) {
             Vector3 pixelMin = goCamera.GetComponent<Camera>().WorldToScreenPoint(bounds.min);
             Vector3 pixelMax = goCamera.GetComponent<Camera>().WorldToScreenPoint(bounds.max);
-            if (pixelMin.x > 5f && pixelMin.y > 5f && pixelMax.x < (float)(goCamera.GetComponent<Camera>().pixelWidth - 5) && pixelMax.y < (float)(goCamera.GetComponent<Camera>().pixelHeight - 5)) {
+            if (pixelMin.x > 5f && pixelMin.y > 5f && pixelMax.x < goCamera.GetComponent<Camera>().pixelWidth - 5 && pixelMax.y < goCamera.GetComponent<Camera>().pixelHeight - 5) {
                 Log.Out(" zoom out " + pixelMin + " " + pixelMax + " " + goCamera.GetComponent<Camera>().fieldOfView);
                 goCamera.GetComponent<Camera>().fieldOfView -= 1f;
-                flag = true;
+                fovChanged = true;
             }
-            if (!flag) {
+            if (!fovChanged) {
                 break;
             }
         }
         // Widens by one degree, undoing the last narrowing step; if narrowing stopped at 30 the
         // view returns to 31.
         goCamera.GetComponent<Camera>().fieldOfView += 1f;
-        flag = false;
+        fovChanged = false;
         // Widens by one degree while either corner falls outside the pixel area, for up to 71
         // steps, with the same stop rule as the first loop.
         for (int i = 70; i >= 0; i--) {
@@ -196,9 +196,9 @@ public class RenderChunkMeshToTexture {
             if (pixelMin.x < 0f || pixelMin.y < 0f || pixelMax.x > goCamera.GetComponent<Camera>().pixelWidth || pixelMax.y > goCamera.GetComponent<Camera>().pixelHeight) {
                 Log.Out(" zoom out " + pixelMin + " " + pixelMax + " " + goCamera.GetComponent<Camera>().fieldOfView);
                 goCamera.GetComponent<Camera>().fieldOfView += 1f;
-                flag = true;
+                fovChanged = true;
             }
-            if (!flag) {
+            if (!fovChanged) {
                 break;
             }
         }
@@ -237,7 +237,7 @@ public class RenderChunkMeshToTexture {
         else {
             // Larger zoom gives a narrower view: zoom 5 gives 30 degrees, and zoom 35 or more
             // gives a field of view of zero or less.
-            goCamera.GetComponent<Camera>().fieldOfView = (float)(35 - _zoom);
+            goCamera.GetComponent<Camera>().fieldOfView = 35 - _zoom;
             goCamera.transform.parent = null;
             // The camera looks straight down from 3 units above the origin and is then turned to a
             // yaw of -45 degrees while keeping its pitch.

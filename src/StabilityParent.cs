@@ -94,18 +94,18 @@ internal class StabilityParent
 			}
 			for (int i = stabilityQueue.Count - 1; i >= 0; i--)
 			{
-				Vector3i vector3i = stabilityQueue[i];
-				this.IncreaseStability(vector3i.x, vector3i.y, vector3i.z, 15, stabilityQueue);
+				Vector3i pos = stabilityQueue[i];
+				this.IncreaseStability(pos.x, pos.y, pos.z, 15, stabilityQueue);
 			}
 		}
 		else
 		{
 			int stability = this.GetMaxNeighborStability(_pos);
 			stability--;
-			BlockValue block2 = this.world.GetBlock(_pos);
-			if (block2.type > 0 && !Block.list[block2.type].blockMaterial.IsLiquid)
+			BlockValue block = this.world.GetBlock(_pos);
+			if (block.type > 0 && !Block.list[block.type].blockMaterial.IsLiquid)
 			{
-				if (stability > 1 && !Block.list[block2.type].StabilitySupport)
+				if (stability > 1 && !Block.list[block.type].StabilitySupport)
 				{
 					stability = 1;
 				}
@@ -143,22 +143,22 @@ internal class StabilityParent
 		Vector3i[] allDirections = Vector3i.AllDirections;
 		for (int i = 0; i < allDirections.Length; i++)
 		{
-			Vector3i vector3i = allDirections[i];
-			int nx = _x + vector3i.x;
-			int ny = _y + vector3i.y;
-			int nz = _z + vector3i.z;
+			Vector3i direction = allDirections[i];
+			int nx = _x + direction.x;
+			int ny = _y + direction.y;
+			int nz = _z + direction.z;
 			Vector3i item = new Vector3i(nx, ny, nz);
 			_stabilityQueue.Add(item);
 			BlockValue block = this.world.GetBlock(nx, ny, nz);
 			if (block.type > 0 && !Block.list[block.type].blockMaterial.IsLiquid)
 			{
 				int expectedStability = stability - 1;
-				int stability2 = this.world.GetStability(nx, ny, nz);
-				if (stability2 == 1 || stability2 == expectedStability || (vector3i.Equals(Vector3i.up) && stability2 == 15))
+				int neighborStability = this.world.GetStability(nx, ny, nz);
+				if (neighborStability == 1 || neighborStability == expectedStability || (direction.Equals(Vector3i.up) && neighborStability == 15))
 				{
 					this.DecreaseStabilityTo0(nx, ny, nz, _removeStabilityQueue, _stabilityQueue);
 				}
-				else if (stability2 > expectedStability)
+				else if (neighborStability > expectedStability)
 				{
 					_removeStabilityQueue.Add(item);
 				}
