@@ -61,19 +61,19 @@ public class GUIWindowEditEntity : GUIWindowNGUI, INGuiButtonOnClick
 
 	private void updateHealthLabel()
 	{
-		int num = 0;
+		int health = 0;
 		if (this.entity is EntityAlive)
 		{
-			num = ((EntityAlive)this.entity).Health;
+			health = ((EntityAlive)this.entity).Health;
 		}
-		this.labelHealth.text = string.Format(EncodedStrings.Get(199918), num);
+		this.labelHealth.text = string.Format(EncodedStrings.Get(199918), health);
 	}
 
 	public override void OnOpen()
 	{
 		base.OnOpen();
-		UILabel component = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.EditEntity).Find(EncodedStrings.Get(274879)).GetComponent<UILabel>();
-		component.text = this.entity.name;
+		UILabel nameLabel = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.EditEntity).Find(EncodedStrings.Get(274879)).GetComponent<UILabel>();
+		nameLabel.text = this.entity.name;
 	}
 
 	public void OnSliderYawValueChanged()

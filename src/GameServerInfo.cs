@@ -109,7 +109,7 @@ public class GameServerInfo
 		GameInfoInt i;
 		GameInfoBool b;
 		int number;
-		bool flag;
+		bool boolValue;
 		if (Enum.TryParse(_key, out s))
 		{
 			SetValue(s, _value);
@@ -118,9 +118,9 @@ public class GameServerInfo
 		{
 			SetValue(i, number);
 		}
-		else if (Enum.TryParse(_key, out b) && bool.TryParse(_value, out flag))
+		else if (Enum.TryParse(_key, out b) && bool.TryParse(_value, out boolValue))
 		{
-			SetValue(b, flag);
+			SetValue(b, boolValue);
 		}
 	}
 

@@ -64,8 +64,8 @@ public class NGuiEdtItemFulltextSearch : MonoBehaviour
 				string itemName = ItemClass.GetForId(current.itemValue.type).GetItemName();
 				// Both names are compared in lower case: the localised text here, and the raw name
 				// in the test below. So the query "wood" matches a raw name such as "woodBlock".
-				string text = Localization.Exists(itemName) ? Localization.Get(itemName, string.Empty).ToLower() : itemName;
-				if (itemName.ToLower().Contains(search) || text.Contains(search))
+				string localizedName = Localization.Exists(itemName) ? Localization.Get(itemName, string.Empty).ToLower() : itemName;
+				if (itemName.ToLower().Contains(search) || localizedName.Contains(search))
 				{
 					list.Add(current);
 				}

@@ -60,8 +60,7 @@ public class NGuiListSavedGames : NGuiList
 			string savesDir = levelDir.FullName + "/Saves";
 			if (Directory.Exists(savesDir))
 			{
-				DirectoryInfo[] directories2 = new DirectoryInfo(savesDir).GetDirectories();
-				foreach (DirectoryInfo saveDir in directories2)
+				foreach (DirectoryInfo saveDir in new DirectoryInfo(savesDir).GetDirectories())
 				{
 					string worldStatePath = saveDir.FullName + "/main.ttw";
 					if (Utils.FileExists(worldStatePath))
@@ -69,7 +68,7 @@ public class NGuiListSavedGames : NGuiList
 						try
 						{
 							WorldState worldState = new WorldState();
-							bool flag = worldState.Load(worldStatePath);
+							bool loaded = worldState.Load(worldStatePath);
 							string displayText = string.Format("{0}\n{1}\nDays:{2} Hours:{3:00} Min:{4:00}\nSaved {5} {6}", new object[]
 							{
 								levelDir.Name,
