@@ -39,12 +39,12 @@ public class BindingItem
 
 	public void Apply()
 	{
-		string text = template;
+		string attributeValue = template;
 		for (int i = 0; i < siblings.Count; i++)
 		{
-			text = text.Replace("{" + siblings[i].FieldName + "}", siblings[i].Value);
+			attributeValue = attributeValue.Replace("{" + siblings[i].FieldName + "}", siblings[i].Value);
 			siblings[i].Changed = false;
 		}
-		view.Controller.ParseAttribute(attribute, text, view.Controller.Parent);
+		view.Controller.ParseAttribute(attribute, attributeValue, view.Controller.Parent);
 	}
 }

@@ -13,12 +13,12 @@ public class ConsoleCmdGetGamePrefs : ConsoleCmdAbstract
 
     private bool IsTypeAllowed(EnumGamePrefs ggpt)
     {
-        string text = ggpt.ToString().ToLower();
-        string[] array = this.disallowedPrefSubstrings;
-        for (int i = 0; i < array.Length; i++)
+        string prefName = ggpt.ToString().ToLower();
+        string[] disallowedSubstrings = this.disallowedPrefSubstrings;
+        for (int i = 0; i < disallowedSubstrings.Length; i++)
         {
-            string value = array[i];
-            if (text.Contains(value))
+            string value = disallowedSubstrings[i];
+            if (prefName.Contains(value))
             {
                 return false;
             }

@@ -17,16 +17,16 @@ public class ConsoleCmdKickAll : ConsoleCmdAbstract
 
 	public override void Execute(List<string> _params, CommandSenderInfo _senderInfo)
 	{
-		string text = string.Empty;
+		string message = string.Empty;
 		if (_params.Count > 0)
 		{
-			text = _params[0];
+			message = _params[0];
 		}
 		for (int i = 0; i < GameManager.Instance.World.Players.list.Count; i++)
 		{
 			EntityPlayer entityPlayer = GameManager.Instance.World.Players.list[i];
-			SdtdConsole.Instance.Output($"Kicking '{entityPlayer.EntityName}' with message '{text}'.");
-			GameUtils.KickPlayerForEntityId(entityPlayer.entityId, text, GameManager.Instance);
+			SdtdConsole.Instance.Output($"Kicking '{entityPlayer.EntityName}' with message '{message}'.");
+			GameUtils.KickPlayerForEntityId(entityPlayer.entityId, message, GameManager.Instance);
 		}
 	}
 }

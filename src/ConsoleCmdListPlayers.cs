@@ -13,7 +13,7 @@ public class ConsoleCmdListPlayers : ConsoleCmdAbstract
 
 	public override void Execute(List<string> _params, CommandSenderInfo _senderInfo)
 	{
-		int num = 0;
+		int playerNumber = 0;
 		foreach (KeyValuePair<int, EntityPlayer> item in GameManager.Instance.World.Players.dict)
 		{
 			string ip = "???";
@@ -24,7 +24,7 @@ public class ConsoleCmdListPlayers : ConsoleCmdAbstract
 				ip = clientInfoForEntityId.ip;
 				playerId = clientInfoForEntityId.playerId;
 			}
-			SdtdConsole.Instance.Output("" + ++num + ". id=" + item.Value.entityId + ", " + item.Value.EntityName + ", pos=" + item.Value.GetPosition() + ", rot=" + item.Value.rotation + ", remote=" + item.Value.isEntityRemote + ", health=" + item.Value.Health + ", deaths=" + item.Value.Died + ", zombies=" + item.Value.KilledZombies + ", players=" + item.Value.KilledPlayers + ", dralemex=" + item.Value.Dralemex + ", level=" + item.Value.GetLevel() + ", steamid=" + playerId + ", ip=" + ip + ", ping=" + item.Value.pingToServer);
+			SdtdConsole.Instance.Output("" + ++playerNumber + ". id=" + item.Value.entityId + ", " + item.Value.EntityName + ", pos=" + item.Value.GetPosition() + ", rot=" + item.Value.rotation + ", remote=" + item.Value.isEntityRemote + ", health=" + item.Value.Health + ", deaths=" + item.Value.Died + ", zombies=" + item.Value.KilledZombies + ", players=" + item.Value.KilledPlayers + ", dralemex=" + item.Value.Dralemex + ", level=" + item.Value.GetLevel() + ", steamid=" + playerId + ", ip=" + ip + ", ping=" + item.Value.pingToServer);
 		}
 		SdtdConsole.Instance.Output($"Total of {GameManager.Instance.World.Players.list.Count} players in the game.");
 	}

@@ -61,7 +61,7 @@ public class ConsoleCmdRepairChunkDensity : ConsoleCmdAbstract
 				}
 				else
 				{
-					bool flag2 = chunk.CheckDensities(true);
+					bool densitiesOk = chunk.CheckDensities(true);
 				}
 			}
 		}

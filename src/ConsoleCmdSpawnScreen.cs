@@ -27,10 +27,10 @@ public class ConsoleCmdSpawnScreen : ConsoleCmdAbstract
 		EntityPlayerLocal.bPlayingSpawnIn = true;
 		if (_params.Count > 0)
 		{
-			int num = 0;
-			if (int.TryParse(_params[0], out num))
+			int speed = 0;
+			if (int.TryParse(_params[0], out speed))
 			{
-				EntityPlayerLocal.spawnInEffectSpeed = (float)num;
+				EntityPlayerLocal.spawnInEffectSpeed = speed;
 			}
 		}
 		SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Duration " + EntityPlayerLocal.spawnInEffectDuration.ToString() + " Speed " + EntityPlayerLocal.spawnInEffectSpeed.ToString());

@@ -24,12 +24,12 @@ public class ConsoleCmdThirsty : ConsoleCmdAbstract
 		EntityPlayer localPlayer = GameManager.Instance.World.GetLocalPlayer();
 		if (localPlayer != null)
 		{
-			float num = 0f;
+			float percent = 0f;
 			if (_params.Count > 0)
 			{
-				num = Utils.ParseFloat(_params[0]);
+				percent = Utils.ParseFloat(_params[0]);
 			}
-			localPlayer.drinkStat.SetLifeLevel(Mathf.CeilToInt(num / 100f * localPlayer.drinkStat.GetMaxLifeLevel()));
+			localPlayer.drinkStat.SetLifeLevel(Mathf.CeilToInt(percent / 100f * localPlayer.drinkStat.GetMaxLifeLevel()));
 		}
 	}
 

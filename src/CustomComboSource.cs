@@ -29,23 +29,23 @@ public class CustomComboSource : InputControlSource
 	public bool GetState( InputDevice inputDevice )
 	{
 		// Starts true, so an empty list always reports held.
-		bool flag = true;
+		bool isHeld = true;
 
 		for (int i = 0; i < m_KeyCodeList.Length; ++i)
 		{
 			if (m_KeyCodeList[i].KeyType == KeyCodeInfo.Type.Pressed)
 			{
 				if (!Input.GetKey( m_KeyCodeList[i].KeyCode ))
-					flag = false;
+					isHeld = false;
 			}
 			else if (m_KeyCodeList[i].KeyType == KeyCodeInfo.Type.Released)
 			{
 				if (!Input.GetKeyUp( m_KeyCodeList[i].KeyCode ))
-					flag = false;
+					isHeld = false;
 			}
 		}
 
-		return flag;
+		return isHeld;
 	}
 
 

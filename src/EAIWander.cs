@@ -18,23 +18,23 @@ public class EAIWander : EAIBase
         if (theEntity.bodyDamage.CurrentStun != EnumEntityStunType.None) return false;
         // Passes on average one call in 100, so wandering starts rarely.
         if (theEntity.GetRandom().Next(100) != 0) return false;
-        UnityEngine.Vector3 vector;
-        int num = 10;
+        UnityEngine.Vector3 targetPos;
+        int range = 10;
         if (theEntity.IsAlert)
         {
             // Alert creatures search twice as far, 20 instead of 10.
-            num = num * 2;
-            vector = RandomPositionGenerator.CalcAway(theEntity, num, num, theEntity.LastTargetPos);
+            range = range * 2;
+            targetPos = RandomPositionGenerator.CalcAway(theEntity, range, range, theEntity.LastTargetPos);
         }
         else
         {
-            vector = RandomPositionGenerator.Calc(theEntity, num, num);
+            targetPos = RandomPositionGenerator.Calc(theEntity, range, range);
         }
-        if (vector.Equals(UnityEngine.Vector3.zero))
+        if (targetPos.Equals(UnityEngine.Vector3.zero))
         {
             return false;
         }
-        this.runToPos = vector;
+        this.runToPos = targetPos;
         return true;
     }
 
