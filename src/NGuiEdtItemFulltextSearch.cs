@@ -55,7 +55,7 @@ public class NGuiEdtItemFulltextSearch : MonoBehaviour
 			this.searchPool.AddRange(allItems);
 		}
 		string search = this.input.value.ToLower();
-		List<ItemStack> list = new List<ItemStack>();
+		List<ItemStack> matches = new List<ItemStack>();
 		using (List<ItemStack>.Enumerator enumerator = this.searchPool.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
@@ -67,13 +67,13 @@ public class NGuiEdtItemFulltextSearch : MonoBehaviour
 				string localizedName = Localization.Exists(itemName) ? Localization.Get(itemName, string.Empty).ToLower() : itemName;
 				if (itemName.ToLower().Contains(search) || localizedName.Contains(search))
 				{
-					list.Add(current);
+					matches.Add(current);
 				}
 			}
 		}
 		if (this.igrInvGridCreativeMenu)
 		{
-			this.igrInvGridCreativeMenu.SetContent(list.ToArray(), true);
+			this.igrInvGridCreativeMenu.SetContent(matches.ToArray(), true);
 		}
 		if (this.nuiLstGroups)
 		{

@@ -12,33 +12,33 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 		cookableItems = base.transform.parent.FindChild("CookableItems").GetComponent<NGuiListCookableItems>();
 		gm = (GameManager)UnityEngine.Object.FindObjectOfType(typeof(GameManager));
 		currentByUtensilSet = false;
-		Transform transform = base.transform.parent;
-		btnCook = transform.Find("Cook");
+		Transform parent = base.transform.parent;
+		btnCook = parent.Find("Cook");
 		if (btnCook != null)
 		{
 			btnCook.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
 		}
 		if (GridType == EnumCampfireGridType.Fuel)
 		{
-			lblInfoFuel = transform.Find("InfoFuelCount");
+			lblInfoFuel = parent.Find("InfoFuelCount");
 			lblInfoFuel.gameObject.SetActive(false);
-			spFuelProgressBar = transform.Find("FuelProgressBar");
-			txtLblInfoFuel = transform.Find("InfoFuelLabel").GetComponent<UILabel>();
-			spFuelProgress = transform.Find("FuelProgress").GetComponent<UISprite>();
+			spFuelProgressBar = parent.Find("FuelProgressBar");
+			txtLblInfoFuel = parent.Find("InfoFuelLabel").GetComponent<UILabel>();
+			spFuelProgress = parent.Find("FuelProgress").GetComponent<UISprite>();
 			spFuelProgress.gameObject.SetActive(false);
 		}
 		else if (GridType == EnumCampfireGridType.Input)
 		{
-			lblInputName = transform.Find("InputName").GetComponent<UILabel>();
+			lblInputName = parent.Find("InputName").GetComponent<UILabel>();
 		}
 		else if (GridType == EnumCampfireGridType.Utensil)
 		{
-			cookingToolTitle = transform.Find("CookingToolName").GetComponent<UILabel>();
+			cookingToolTitle = parent.Find("CookingToolName").GetComponent<UILabel>();
 		}
-		processedName = transform.Find("ProcessedName").GetComponent<UILabel>();
-		processedIcon = transform.Find("ProcessedIcon").GetComponent<UISprite>();
-		spinningIcon = transform.Find("SpinningIcon").GetComponent<UISprite>();
-		progressIcon = transform.Find("ProgressIcon").GetComponent<UISprite>();
+		processedName = parent.Find("ProcessedName").GetComponent<UILabel>();
+		processedIcon = parent.Find("ProcessedIcon").GetComponent<UISprite>();
+		spinningIcon = parent.Find("SpinningIcon").GetComponent<UISprite>();
+		progressIcon = parent.Find("ProgressIcon").GetComponent<UISprite>();
 		if (lblCountValue)
 		{
 			processedCount = lblCountValue.GetComponent<UILabel>();
@@ -496,10 +496,10 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 	protected Recipe GetRecipeFromInputGrid()
 	{
 		Recipe result = null;
-		List<Recipe> list = new List<Recipe>();
-		list.AddRange(CraftingManager.GetCraftingAreaRecipes("campfire"));
-		list.Sort(CompareRecipes);
-		foreach (Recipe recipe in list)
+		List<Recipe> recipes = new List<Recipe>();
+		recipes.AddRange(CraftingManager.GetCraftingAreaRecipes("campfire"));
+		recipes.Sort(CompareRecipes);
+		foreach (Recipe recipe in recipes)
 		{
 			if (recipe.craftingToolType == te.GetUtensil().itemValue.type && recipe.RemoveRecipeFromItemStack(ItemStack.Clone(this.items), 1) > 0)
 			{

@@ -37,29 +37,29 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
         base.Awake();
         this.IsExchangeable = false;
         this.GameManager = (GameManager)UnityEngine.Object.FindObjectOfType(typeof(GameManager));
-        Transform transform = base.transform.parent;
+        Transform parent = base.transform.parent;
         if (this.GridType == EnumForgeGridType.Fuel)
         {
-            this.BurnRateBg = transform.Find("BurnFu");
+            this.BurnRateBg = parent.Find("BurnFu");
             this.BurnRateBg.gameObject.SetActive(false);
-            this.ForgedFe = transform.Find("unit");
-            this.FuelLabel = transform.Find("OutputWeight").GetComponent<UILabel>();
+            this.ForgedFe = parent.Find("unit");
+            this.FuelLabel = parent.Find("OutputWeight").GetComponent<UILabel>();
         }
         else if (this.GridType == EnumForgeGridType.Input)
         {
-            this.ForgedWeightLabel = transform.Find("ForgedSoFar").GetComponent<UILabel>();
-            this.ForgingTimeLabel = transform.Find("ForgingTime").GetComponent<UILabel>();
+            this.ForgedWeightLabel = parent.Find("ForgedSoFar").GetComponent<UILabel>();
+            this.ForgingTimeLabel = parent.Find("ForgingTime").GetComponent<UILabel>();
         }
         else if (this.GridType == EnumForgeGridType.Mold)
         {
-            this.MoldTargetWeightLabel = transform.Find("forgeContent").GetComponent<UILabel>();
-            this.MoldProgress = transform.Find("ModProgressBg").GetComponent<UISprite>();
+            this.MoldTargetWeightLabel = parent.Find("forgeContent").GetComponent<UILabel>();
+            this.MoldProgress = parent.Find("ModProgressBg").GetComponent<UISprite>();
             this.MoldProgress.gameObject.SetActive(false);
-            this.Mold = transform.Find("ModProgress").GetComponent<UISprite>();
-            this.MoldProgress2 = transform.Find("ModProgress2").GetComponent<UISprite>();
-            this.Output = transform.Find("FinalItem").GetComponent<UISprite>();
-            this.MoldModeLabel = transform.Find("Speed").GetComponent<UILabel>();
-            this.ModTimeLabel = transform.Find("ModTime").GetComponent<UILabel>();
+            this.Mold = parent.Find("ModProgress").GetComponent<UISprite>();
+            this.MoldProgress2 = parent.Find("ModProgress2").GetComponent<UISprite>();
+            this.Output = parent.Find("FinalItem").GetComponent<UISprite>();
+            this.MoldModeLabel = parent.Find("Speed").GetComponent<UILabel>();
+            this.ModTimeLabel = parent.Find("ModTime").GetComponent<UILabel>();
             this.MoldModeLabel.gameObject.SetActive(false);
             this.ModTimeLabel.gameObject.SetActive(false);
         }

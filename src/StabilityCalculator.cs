@@ -138,7 +138,7 @@ public class StabilityCalculator
 
 	private List<Vector3i> DifficultBlockCheck(Vector3i _start)
 	{
-		List<Vector3i> list = null;
+		List<Vector3i> fallingBlocks = null;
 		using (ProfilerUsingFactory.Profile("StabilityCalculator.DifficultBlockCheck"))
 		{
 			HashSet<Vector3i> hashSet = new HashSet<Vector3i>();
@@ -194,7 +194,7 @@ public class StabilityCalculator
 				}
 				if (mass > support)
 				{
-					list = hashSet.Except(nextQueue).ToList<Vector3i>();
+					fallingBlocks = hashSet.Except(nextQueue).ToList<Vector3i>();
 					break;
 				}
 				if (!nextQueue.Any<Vector3i>())
@@ -209,7 +209,7 @@ public class StabilityCalculator
 				nextQueue.Clear();
 			}
 		}
-		return list;
+		return fallingBlocks;
 	}
 
 	private HashSet<Vector3i> increaseRadius(HashSet<Vector3i> _blocksToFallSet)

@@ -144,8 +144,8 @@ public class XUiC_ArchetypePreviewWindow : XUiController
 
 	private void button_face_OnPress()
 	{
-		Transform transform = archetypePreview.TargetTransform.FindInChilds("Eye");
-		archetypePreview.RenderCamera.transform.LookAt(transform);
+		Transform eye = archetypePreview.TargetTransform.FindInChilds("Eye");
+		archetypePreview.RenderCamera.transform.LookAt(eye);
 		archetypePreview.RenderCamera.orthographicSize = 0.3f;
 		initialPositionRelative = archetypePreview.RenderCamera.transform.localPosition;
 		initialRotation = archetypePreview.RenderCamera.transform.localRotation;
@@ -155,8 +155,8 @@ public class XUiC_ArchetypePreviewWindow : XUiController
 
 	private void button_entire_OnPress()
 	{
-		Transform transform = archetypePreview.TargetTransform.FindInChilds("Body");
-		archetypePreview.RenderCamera.transform.LookAt(transform);
+		Transform body = archetypePreview.TargetTransform.FindInChilds("Body");
+		archetypePreview.RenderCamera.transform.LookAt(body);
 		archetypePreview.RenderCamera.orthographicSize = 1f;
 		initialPositionRelative = archetypePreview.RenderCamera.transform.localPosition;
 		initialRotation = archetypePreview.RenderCamera.transform.localRotation;
