@@ -29,9 +29,9 @@ public class ConsoleCmdEnableDebugScope : ConsoleCmdAbstract
         }
         if (_params.Count == 2)
         {
-            bool flag = _params[1].Equals("on");
-            Logger.Main.EnableScope(_params[0], flag);
-            SingletonMonoBehaviour<SdtdConsole>.Instance.Output(string.Empty + ((!flag) ? "DebugScope Removed" : "DebugScope Added") + ": " + _params[0]);
+            bool enable = _params[1].Equals("on");
+            Logger.Main.EnableScope(_params[0], enable);
+            SingletonMonoBehaviour<SdtdConsole>.Instance.Output(string.Empty + ((!enable) ? "DebugScope Removed" : "DebugScope Added") + ": " + _params[0]);
             return;
         }
         SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Wrong number of arguments, expected 1 or 2 arguments");

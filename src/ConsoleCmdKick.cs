@@ -28,12 +28,12 @@ public class ConsoleCmdKick : ConsoleCmdAbstract
 		{
 			return;
 		}
-		string text = string.Empty;
+		string message = string.Empty;
 		if (_params.Count > 1)
 		{
-			text = _params[1];
+			message = _params[1];
 		}
-		SdtdConsole.Instance.Output($"Kicking '{cInfo.playerName}' with message '{text}'.");
-		GameUtils.KickPlayerForClientInfo(cInfo, text, GameManager.Instance);
+		SdtdConsole.Instance.Output($"Kicking '{cInfo.playerName}' with message '{message}'.");
+		GameUtils.KickPlayerForClientInfo(cInfo, message, GameManager.Instance);
 	}
 }

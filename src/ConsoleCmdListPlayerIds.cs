@@ -21,10 +21,10 @@ public class ConsoleCmdListPlayerIds : ConsoleCmdAbstract
 	public override void Execute(List<string> _params, CommandSenderInfo _senderInfo)
 	{
 		World world = GameManager.Instance.World;
-		int num = 0;
-		foreach (EntityPlayer value in world.Players.dict.Values)
+		int playerNumber = 0;
+		foreach (EntityPlayer player in world.Players.dict.Values)
 		{
-			SdtdConsole.Instance.Output($"{++num}. id={value.entityId}, {value.EntityName}");
+			SdtdConsole.Instance.Output($"{++playerNumber}. id={player.entityId}, {player.EntityName}");
 		}
 		SdtdConsole.Instance.Output($"Total of {world.Players.list.Count} players in the game.");
 	}

@@ -35,11 +35,11 @@ public class ConsoleCmdLogLevel : ConsoleCmdAbstract
 			return;
 		}
 		LogType logLevel = LogType.Assert;
-		bool flag = false;
+		bool allLevels = false;
 		switch (_params[0].ToLower())
 		{
 		case "all":
-			flag = true;
+			allLevels = true;
 			break;
 		case "log":
 			logLevel = LogType.Log;
@@ -67,7 +67,7 @@ public class ConsoleCmdLogLevel : ConsoleCmdAbstract
 			SdtdConsole.Instance.Output("Invalid value for enabled : " + _params[1] + ".");
 			return;
 		}
-		if (flag)
+		if (allLevels)
 		{
 			SdtdConsole.Instance.Output(((!enabled) ? "Disabling" : "Enabling") + " logging to client for all log levels.");
 			_senderInfo.NetworkConnection.EnableLogLevel(LogType.Assert, enabled);

@@ -23,7 +23,7 @@ public class ConsoleCmdServerMessage : ConsoleCmdAbstract
 			SingletonMonoBehaviour<SdtdConsole>.Instance.Output("Wrong number of arguments, expected 1, found " + _params.Count + ".");
 			return;
 		}
-		string text = _params[0];
-		GameManager.Instance.GameMessageServer(null, EnumGameMessages.Chat, text, "${2}", false, string.Empty, false);
+		string message = _params[0];
+		GameManager.Instance.GameMessageServer(null, EnumGameMessages.Chat, message, "${2}", false, string.Empty, false);
 	}
 }

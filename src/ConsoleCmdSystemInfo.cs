@@ -61,10 +61,10 @@ public class ConsoleCmdSystemInfo : ConsoleCmdAbstract
 			SingletonMonoBehaviour<SdtdConsole>.Instance.Output("systemMemorySize: " + SystemInfo.systemMemorySize);
 			return;
 		}
-		string text = _params[0].ToLower();
+		string command = _params[0].ToLower();
 		if (_params.Count == 1)
 		{
-			if (text.Equals("help".ToLower()))
+			if (command.Equals("help".ToLower()))
 			{
 			}
 			return;

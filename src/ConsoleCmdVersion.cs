@@ -24,19 +24,17 @@ public class ConsoleCmdVersion : ConsoleCmdAbstract
 			{
 				Mod mod = enumerator.Current;
 				SdtdConsole instance = SingletonMonoBehaviour<SdtdConsole>.Instance;
-				string str = "Mod ";
-				string value = mod.ModInfo.Name.Value;
-				string str2 = ", Version ";
-				string text;
+				string modName = mod.ModInfo.Name.Value;
+				string version;
 				if (mod.ModInfo.Version != null)
 				{
-					text = mod.ModInfo.Version.Value;
+					version = mod.ModInfo.Version.Value;
 				}
 				else
 				{
-					text = "unknown";
+					version = "unknown";
 				}
-				instance.Output(str + value + str2 + text);
+				instance.Output("Mod " + modName + ", Version " + version);
 			}
 		}
 	}

@@ -27,13 +27,13 @@ public class ConsoleCmdWater : ConsoleCmdAbstract
 			SingletonMonoBehaviour<SdtdConsole>.Instance.Output("max updates per second " + BlockLiquidv2.blockUpdatesPerSecond + "; remaining updates in this second " + BlockLiquidv2.blockUpdates + ";");
 			return;
 		}
-		string text = _params[0].ToLower();
+		string command = _params[0].ToLower();
 		if (_params.Count == 1)
 		{
-			if (text.Equals("help".ToLower()))
+			if (command.Equals("help".ToLower()))
 			{
 			}
-			if (text.Equals("set".ToLower()))
+			if (command.Equals("set".ToLower()))
 			{
 			}
 			SingletonMonoBehaviour<SdtdConsole>.Instance.Output("game_water_updates_per_second param0 param1 uses two params of arg0 is set then uses arg1 as max updates");
