@@ -40,14 +40,14 @@ public partial class ArchetypesFromXml
         {
             if (bundlesToSave != altSlot.Bundle)
                 continue;
-            var text = string.Empty;
+            var overlayText = string.Empty;
             if (altSlot.AltOverlay != null && altSlot.AltOverlay != string.Empty)
             {
-                text = string.Format(A.IT.CC(218003), altSlot.AltOverlay);
+                overlayText = string.Format(A.IT.CC(218003), altSlot.AltOverlay);
             }
 
             streamWriter.WriteLine(
-                string.Format(A.IT.CC(218040), collect, altSlot.Name, text));
+                string.Format(A.IT.CC(218040), collect, altSlot.Name, overlayText));
             var slotData = altSlot.SlotData;
             streamWriter.WriteLine(string.Format(A.IT.CC(218095), collect, slotData.Name));
             for (var index = 0; index < slotData.Masks.Count; ++index)

@@ -11,13 +11,13 @@ public class EAISetNearestEntityAsTargetSorter : System.Collections.Generic.ICom
 
     private int CompareByDistance(Entity _ent0, Entity _ent1)
     {
-        float distanceSq = this.theEntity.GetDistanceSq(_ent0);
-        float distanceSq2 = this.theEntity.GetDistanceSq(_ent1);
-        if (distanceSq < distanceSq2)
+        float distanceSq0 = this.theEntity.GetDistanceSq(_ent0);
+        float distanceSq1 = this.theEntity.GetDistanceSq(_ent1);
+        if (distanceSq0 < distanceSq1)
         {
             return -1;
         }
-        if (distanceSq <= distanceSq2)
+        if (distanceSq0 <= distanceSq1)
         {
             return 0;
         }

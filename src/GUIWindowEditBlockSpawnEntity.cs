@@ -31,8 +31,8 @@ public class GUIWindowEditBlockSpawnEntity : GUIWindow
 			string entry = spawnClasses[i];
 			this.spawnClassList.AddLine(entry);
 		}
-		this.selectedSpawnClass = blockSpawnEntity.spawnClasses[(int)_bv.meta];
-		bool flag = this.spawnClassList.SelectEntry(this.selectedSpawnClass);
+		this.selectedSpawnClass = blockSpawnEntity.spawnClasses[_bv.meta];
+		bool found = this.spawnClassList.SelectEntry(this.selectedSpawnClass);
 	}
 
 	public override void OnGUI(bool _inputActive)

@@ -32,13 +32,13 @@ public class NGuiEdtGamePref : MonoBehaviour
 			return;
 		}
 		string value = base.GetComponent<UIInput>().value;
-		EnumGamePrefs enumGamePrefs = (EnumGamePrefs)((int)Enum.Parse(typeof(EnumGamePrefs), this.gamePrefEnumStr));
+		EnumGamePrefs gamePref = (EnumGamePrefs)((int)Enum.Parse(typeof(EnumGamePrefs), this.gamePrefEnumStr));
 		// The password stays in the field but is not passed to GamePrefs.
-		if (enumGamePrefs == EnumGamePrefs.PlayerPassword)
+		if (gamePref == EnumGamePrefs.PlayerPassword)
 		{
 			return;
 		}
-		GamePrefs.Set(enumGamePrefs, value);
+		GamePrefs.Set(gamePref, value);
 	}
 
 	protected void AutoClick()
@@ -59,13 +59,12 @@ public class NGuiEdtGamePref : MonoBehaviour
 		{
 			return;
 		}
-		string text = pastedInput;
 		base.GetComponent<UIInput>().value = pastedInput;
-		EnumGamePrefs enumGamePrefs = (EnumGamePrefs)((int)Enum.Parse(typeof(EnumGamePrefs), this.gamePrefEnumStr));
-		if (enumGamePrefs == EnumGamePrefs.PlayerPassword)
+		EnumGamePrefs gamePref = (EnumGamePrefs)((int)Enum.Parse(typeof(EnumGamePrefs), this.gamePrefEnumStr));
+		if (gamePref == EnumGamePrefs.PlayerPassword)
 		{
 			return;
 		}
-		GamePrefs.Set(enumGamePrefs, text);
+		GamePrefs.Set(gamePref, pastedInput);
 	}
 }
