@@ -114,10 +114,10 @@ public class NGuiWdwContinueGame : MonoBehaviour, INGuiButtonOnClick
 			{
 				this.optionPanel.SaveGameList.parent.gameObject.GetComponent<UIPanel>().alpha = 1f;
 				this.containerStart.gameObject.SetActive(false);
-				string text = Utils.GetGameDir("Saves") + "/" + GamePrefs.GetString(EnumGamePrefs.GameWorld) + "/" + GamePrefs.GetString(EnumGamePrefs.GameName);
-				if (Directory.Exists(text))
+				string saveDir = Utils.GetGameDir("Saves") + "/" + GamePrefs.GetString(EnumGamePrefs.GameWorld) + "/" + GamePrefs.GetString(EnumGamePrefs.GameName);
+				if (Directory.Exists(saveDir))
 				{	
-					Directory.Delete(text, true);
+					Directory.Delete(saveDir, true);
 				} else if (Directory.Exists(GameUtils.GetSaveGameDir()))
 				{
 					Directory.Delete(GameUtils.GetSaveGameDir(), true);

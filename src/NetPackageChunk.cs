@@ -95,7 +95,7 @@ public class NetPackageChunk : NetPackage
 			return;
 		}
 
-		bool flag = chunkCluster.AddChunkSync(this._chunk);
+		bool added = chunkCluster.AddChunkSync(this._chunk);
         this._chunk = null;
     }
 
