@@ -37,11 +37,10 @@ public class XUiC_ArchetypeEntry : XUiController
 
 	public override bool GetBindingValue(ref string value, BindingItem binding)
 	{
-		bool flag = _archetype != null;
-		string fieldName = binding.FieldName;
-		if (fieldName == "name")
+		bool hasArchetype = _archetype != null;
+		if (binding.FieldName == "name")
 		{
-			value = (flag ? _archetype.Name.ToUpper() : string.Empty);
+			value = (hasArchetype ? _archetype.Name.ToUpper() : string.Empty);
 			return true;
 		}
 		return false;

@@ -92,7 +92,7 @@ public partial class XUiC_AssembleWindow : XUiController
 
     public override bool GetBindingValue(ref string value, BindingItem binding)
     {
-        bool flag = !itemStack.IsEmpty();
+        bool hasItem = !itemStack.IsEmpty();
         string fieldName = binding.FieldName;
         if (fieldName != null)
         {
@@ -100,7 +100,7 @@ public partial class XUiC_AssembleWindow : XUiController
             {
                 case "itemicon":
                     value = string.Empty;
-                    if (flag)
+                    if (hasItem)
                     {
                         if (itemClass != null)
                         {
@@ -115,21 +115,21 @@ public partial class XUiC_AssembleWindow : XUiController
                     }
                     return true;
                 case "itemname":
-                    value = ((!flag) ? string.Empty : itemClass.localizedName);
+                    value = ((!hasItem) ? string.Empty : itemClass.localizedName);
                     return true;
                 case "itemqualitycolor":
                     value = "255,255,255,255";
-                    if (flag)
+                    if (hasItem)
                     {
                         Color32 color = QualityInfo.GetQualityColor(itemStack.itemValue.Quality);
                         value = string.Format("{0},{1},{2},{3}", color.r, color.g, color.b, color.a);
                     }
                     return true;
                 case "itemdegradation":
-                    value = ((!flag) ? "0" : (((float)itemStack.itemValue.MaxUseTimes - (float)itemStack.itemValue.UseTimes) / (float)itemStack.itemValue.MaxUseTimes).ToString());
+                    value = ((!hasItem) ? "0" : (((float)itemStack.itemValue.MaxUseTimes - (float)itemStack.itemValue.UseTimes) / (float)itemStack.itemValue.MaxUseTimes).ToString());
                     return true;
                 case "itemquality":
-                    value = ((!flag) ? "1" : itemStack.itemValue.Quality.ToString());
+                    value = ((!hasItem) ? "1" : itemStack.itemValue.Quality.ToString());
                     return true;
                 case "assembleTitle":
                     value = Localization.Get("xuiAssembleItemTitle", string.Empty);

@@ -63,33 +63,32 @@ public class XUiC_JournalEntry : XUiController
 	{
 		// Without an entry, every text binding is empty and both color bindings fall back to the
 		// fixed [FFFF00] value.
-		bool flag = this.entry != null;
-		string fieldName = binding.FieldName;
-		switch (fieldName)
+		bool hasEntry = this.entry != null;
+		switch (binding.FieldName)
 		{
 		case "title":
-			value = ((!flag) ? string.Empty : this.entry.Title);
+			value = ((!hasEntry) ? string.Empty : this.entry.Title);
 			return true;
 		case "description":
-			value = ((!flag) ? string.Empty : this.entry.Description);
+			value = ((!hasEntry) ? string.Empty : this.entry.Description);
 			return true;
 		case "timestamp":
 			value = string.Empty;
-			if (flag)
+			if (hasEntry)
 			{
 				value = "Active";
 			}
 			return true;
 		case "color":
 			value = "[FFFF00]";
-			if (flag)
+			if (hasEntry)
 			{
 				value = this.colorActive;
 			}
 			return true;
 		case "indoormapcolor":
 			value = "[FFFF00]";
-			if (flag)
+			if (hasEntry)
 			{
 				value = this.colorActive;
 			}

@@ -48,10 +48,10 @@ public class XUiC_QuestDescriptionWindow : XUiController
 	/// </summary>
 	public override bool GetBindingValue(ref string value, BindingItem binding)
 	{
-		string text = binding.FieldName;
-		if (text != null)
+		string fieldName = binding.FieldName;
+		if (fieldName != null)
 		{
-			switch (text)
+			switch (fieldName)
 			{
 			case "description":
 				value = ((this.currentQuest == null) ? string.Empty : this.questClass.Description);

@@ -57,15 +57,15 @@ public class XUiC_QuestObjectiveList : XUiController
 		{
 			if (this.quest != null)
 			{
-				int count = this.entryList.Count;
-				int count2 = this.quest.Objectives.Count;
+				int slotCount = this.entryList.Count;
+				int objectiveCount = this.quest.Objectives.Count;
 				// Slot i gets objective i and extra slots are cleared: 5 slots with 3 objectives
 				// fill slots 0 to 2 and empty 3 and 4; with 7 objectives only the first 5 appear.
-				for (int i = 0; i < count; i++)
+				for (int i = 0; i < slotCount; i++)
 				{
 					if (this.entryList[i] is XUiC_QuestObjectiveEntry)
 					{
-						if (i < count2)
+						if (i < objectiveCount)
 						{
 							((XUiC_QuestObjectiveEntry)this.entryList[i]).Objective = this.quest.Objectives[i];
 						}
@@ -78,8 +78,8 @@ public class XUiC_QuestObjectiveList : XUiController
 			}
 			else
 			{
-				int count3 = this.entryList.Count;
-				for (int j = 0; j < count3; j++)
+				int slotCount = this.entryList.Count;
+				for (int j = 0; j < slotCount; j++)
 				{
 					if (this.entryList[j] is XUiC_QuestObjectiveEntry)
 					{

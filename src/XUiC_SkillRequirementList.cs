@@ -57,14 +57,14 @@ public class XUiC_SkillRequirementList : XUiController
                         this.requirements.Add(skill.SkillRequirements[index]);
                 }
 
-                int count1 = this.m_aControllerCache.Count;
-                int count2 = this.requirements.Count;
-                for (int index = 0; index < count1; ++index)
+                int rowCount = this.m_aControllerCache.Count;
+                int requirementCount = this.requirements.Count;
+                for (int index = 0; index < rowCount; ++index)
                 {
                     if (this.m_aControllerCache[index] is XUiC_SkillRequirementEntry)
                     {
                         // Requirements beyond the number of rows are not shown.
-                        if (index < count2)
+                        if (index < requirementCount)
                             ((XUiC_SkillRequirementEntry)this.m_aControllerCache[index]).Requirement = this.requirements[index];
                         else
                             ((XUiC_SkillRequirementEntry)this.m_aControllerCache[index]).Requirement = new Skill.Requirement();
@@ -74,8 +74,8 @@ public class XUiC_SkillRequirementList : XUiController
             else
             {
                 // With no skill, every row is blanked.
-                int count1 = this.m_aControllerCache.Count;
-                for (int index = 0; index < count1; ++index)
+                int rowCount = this.m_aControllerCache.Count;
+                for (int index = 0; index < rowCount; ++index)
                 {
                     if (this.m_aControllerCache[index] is XUiC_SkillRequirementEntry)
                     {
