@@ -55,39 +55,39 @@ public class XUiC_BuffItemEntry : XUiController
 	{
         // When no item class is set, each known field still returns true, but with an empty
         // string, which blanks the slot.
-        bool flag = this.itemClass != null;
+        bool hasItemClass = this.itemClass != null;
         string fieldName = binding.FieldName;
         if (fieldName != null)
         {
             // The table is static, so it is built once on first use and shared by every entry.
             if (bindingFieldIndices == null)
             {
-                Dictionary<string, int> obj = new Dictionary<string, int>(4);
-                obj.Add(A.IT.CC(226534), 0);
-                obj.Add(A.IT.CC(227601), 1);
-                obj.Add(A.IT.CC(226551), 2);
-                obj.Add(A.IT.CC(227620), 3);
-                bindingFieldIndices = obj;
+                Dictionary<string, int> indices = new Dictionary<string, int>(4);
+                indices.Add(A.IT.CC(226534), 0);
+                indices.Add(A.IT.CC(227601), 1);
+                indices.Add(A.IT.CC(226551), 2);
+                indices.Add(A.IT.CC(227620), 3);
+                bindingFieldIndices = indices;
             }
-            int num;
-            if (bindingFieldIndices.TryGetValue(fieldName, out num))
+            int fieldIndex;
+            if (bindingFieldIndices.TryGetValue(fieldName, out fieldIndex))
             {
-                switch (num)
+                switch (fieldIndex)
                 {
                     case 0:
-                        value = ((!flag) ? string.Empty : this.itemClass.GetIconName());
+                        value = ((!hasItemClass) ? string.Empty : this.itemClass.GetIconName());
                         return true;
                     case 1:
                         // A count above zero picks addIconText, and any other count picks
                         // removeIconText. For example, a count of 2 shows the add symbol and a
                         // count of 0 shows the remove symbol.
-                        value = ((!flag) ? string.Empty : (this.itemStack.count > 0) ? this.addIconText : this.removeIconText);
+                        value = ((!hasItemClass) ? string.Empty : (this.itemStack.count > 0) ? this.addIconText : this.removeIconText);
                         return true;
                     case 2:
-                        value = ((!flag) ? string.Empty : this.itemClass.localizedName.ToUpper());
+                        value = ((!hasItemClass) ? string.Empty : this.itemClass.localizedName.ToUpper());
                         return true;
                     case 3:
-                        value = ((!flag) ? string.Empty : ((this.IsCure) ? this.cureLabel : this.causeLabel));
+                        value = ((!hasItemClass) ? string.Empty : ((this.IsCure) ? this.cureLabel : this.causeLabel));
                         return true;
                 }
             }
@@ -100,25 +100,24 @@ public class XUiC_BuffItemEntry : XUiController
 	{
 		// Attributes that the base class handles take priority, so only names it rejects are
 		// checked against the table below.
-		bool flag = base.ParseAttribute(name, value, _parent);
-		if (!flag)
+		bool handled = base.ParseAttribute(name, value, _parent);
+		if (!handled)
 		{
-			string text = name;
-            if (text != null)
+            if (name != null)
             {
                 if (attributeIndices == null)
                 {
-                    Dictionary<string, int> obj = new Dictionary<string, int>(4);
-                    obj.Add(A.IT.CC(227637), 0);
-                    obj.Add(A.IT.CC(227660), 1);
-                    obj.Add(A.IT.CC(227685), 2);
-                    obj.Add(A.IT.CC(227704), 3);
-                    attributeIndices = obj;
+                    Dictionary<string, int> indices = new Dictionary<string, int>(4);
+                    indices.Add(A.IT.CC(227637), 0);
+                    indices.Add(A.IT.CC(227660), 1);
+                    indices.Add(A.IT.CC(227685), 2);
+                    indices.Add(A.IT.CC(227704), 3);
+                    attributeIndices = indices;
                 }
-                int num2;
-                if (attributeIndices.TryGetValue(text, out num2))
+                int attributeIndex;
+                if (attributeIndices.TryGetValue(name, out attributeIndex))
                 {
-                    switch (num2)
+                    switch (attributeIndex)
                     {
                         case 0:
                             this.cureLabel = value;
@@ -137,7 +136,7 @@ public class XUiC_BuffItemEntry : XUiController
             }
 			return false;
 		}
-		return flag;
+		return handled;
 	}
 
 	public override void Init()

@@ -112,22 +112,22 @@ public class XUiC_SkillEntry : XUiController
 
             case "requirement":
 
-                string text = Localization.Get("xuiSkillRequirementsMet");
+                string requirementText = Localization.Get("xuiSkillRequirementsMet");
                 bool hasRequirements = false;
 
                 if (skill != null)
                 {
-                    // The text changes only when the out flag is set, and an empty SkillRequired
+                    // The requirementText changes only when the out flag is set, and an empty SkillRequired
                     // name falls back to a localized key.
                     Skill.Requirement requiredSkill = skill.GetNextMissingRequirement(out hasRequirements);
                     if (hasRequirements)
                     {
                         string requiredSkillName = requiredSkill.SkillRequired != string.Empty ? requiredSkill.SkillRequired : Localization.Get("xuiTraderShard");
-                        text = string.Format(Localization.Get("xuiSkillRequirementsSkill"), requiredSkillName, requiredSkill.SkillLevelRequired.ToString());
+                        requirementText = string.Format(Localization.Get("xuiSkillRequirementsSkill"), requiredSkillName, requiredSkill.SkillLevelRequired.ToString());
                     }
 
                 }
-                value = text;
+                value = requirementText;
                 return true;
 
             case "buttoncolor":

@@ -53,8 +53,8 @@ public class XUiC_TextInput : XUiController
         BoxCollider boxCollider = transform.gameObject.AddComponent<BoxCollider>();
         // The background Position is treated as its top-left corner with y growing downward.
         // Position (10,-5) with size 200x30 gives a centre of (110,-20).
-        boxCollider.center = new Vector3(background.ViewComponent.Position.x + (float)background.ViewComponent.Size.x * 0.5f, background.ViewComponent.Position.y - (float)background.ViewComponent.Size.y * 0.5f, 0f);
-        boxCollider.size = new Vector3((float)background.ViewComponent.Size.x, (float)background.ViewComponent.Size.y, 0f);
+        boxCollider.center = new Vector3(background.ViewComponent.Position.x + background.ViewComponent.Size.x * 0.5f, background.ViewComponent.Position.y - background.ViewComponent.Size.y * 0.5f, 0f);
+        boxCollider.size = new Vector3(background.ViewComponent.Size.x, background.ViewComponent.Size.y, 0f);
         input = transform.gameObject.AddComponent<UIInput>();
         // NGUI calls these delegates on submit and change, and the handlers read the text through
         // UIInput.current.
