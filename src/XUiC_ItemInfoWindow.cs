@@ -188,10 +188,10 @@ public class XUiC_ItemInfoWindow : XUiC_InfoWindow
 	{
 		// Returns true for every field name handled here, even when the value ends up empty;
 		// unknown names return false.
-		string text = binding.FieldName;
-		if (text != null)
+		string fieldName = binding.FieldName;
+		if (fieldName != null)
 		{
-			switch (text)
+			switch (fieldName)
 			{
 			case "itemterminology":
 				value = ((itemClass != null) ? Localization.Get(itemClass.GetItemName(), string.Empty).ToUpper() : string.Empty);
@@ -209,7 +209,7 @@ public class XUiC_ItemInfoWindow : XUiC_InfoWindow
 						ItemActionRanged itemActionRanged = itemClass.Actions[0] as ItemActionRanged;
 						if (itemActionRanged.MagazineItemNames.Length > 1)
 						{
-							ItemClass ammoClass = ItemClass.GetItemClass(itemActionRanged.MagazineItemNames[(int)itemStack.itemValue.SelectedAmmoTypeIndex]);
+							ItemClass ammoClass = ItemClass.GetItemClass(itemActionRanged.MagazineItemNames[itemStack.itemValue.SelectedAmmoTypeIndex]);
 							value = Localization.Get(ammoClass.GetItemName(), string.Empty);
 						}
 					}
@@ -218,8 +218,8 @@ public class XUiC_ItemInfoWindow : XUiC_InfoWindow
 						ItemActionLauncher itemActionLauncher = itemClass.Actions[0] as ItemActionLauncher;
 						if (itemActionLauncher.MagazineItemNames.Length > 1)
 						{
-							ItemClass ammoClass2 = ItemClass.GetItemClass(itemActionLauncher.MagazineItemNames[(int)itemStack.itemValue.SelectedAmmoTypeIndex]);
-							value = Localization.Get(ammoClass2.GetItemName(), string.Empty);
+							ItemClass ammoClass = ItemClass.GetItemClass(itemActionLauncher.MagazineItemNames[itemStack.itemValue.SelectedAmmoTypeIndex]);
+							value = Localization.Get(ammoClass.GetItemName(), string.Empty);
 						}
 					}
 				}
@@ -273,20 +273,20 @@ public class XUiC_ItemInfoWindow : XUiC_InfoWindow
 					{
 						return true;
 					}
-					int count2 = itemStack.count;
+					int count = itemStack.count;
 					if (IsOpenAsTrader)
 					{
-						count2 = BuySellCounter.Count;
+						count = BuySellCounter.Count;
 					}
 					// The label appears only when the price is positive; this check always passes
 					// -1 for the slot, so it ignores custom markup.
 					if (isBuying)
 					{
-						value = ((XUiM_Trader.GetBuyPrice(itemStack.itemValue, count2, itemClass, -1) > 0) ? Localization.Get("lblBuy", string.Empty) : string.Empty);
+						value = ((XUiM_Trader.GetBuyPrice(itemStack.itemValue, count, itemClass, -1) > 0) ? Localization.Get("lblBuy", string.Empty) : string.Empty);
 					}
 					else
 					{
-						value = ((XUiM_Trader.GetSellPrice(itemStack.itemValue, count2, itemClass) > 0) ? Localization.Get("lblSell", string.Empty) : string.Empty);
+						value = ((XUiM_Trader.GetSellPrice(itemStack.itemValue, count, itemClass) > 0) ? Localization.Get("lblSell", string.Empty) : string.Empty);
 					}
 				}
 				return true;
@@ -338,10 +338,10 @@ public class XUiC_ItemInfoWindow : XUiC_InfoWindow
 					}
 					else
 					{
-						string descriptionKey2 = itemClass.DescriptionKey;
-						if (Localization.dictionary.ContainsKey(descriptionKey2))
+						string descriptionKey = itemClass.DescriptionKey;
+						if (Localization.dictionary.ContainsKey(descriptionKey))
 						{
-							value = Localization.Get(descriptionKey2, string.Empty);
+							value = Localization.Get(descriptionKey, string.Empty);
 						}
 					}
 				}
@@ -401,12 +401,12 @@ public class XUiC_ItemInfoWindow : XUiC_InfoWindow
 				return true;
 			case "qualitycolor":
 			{
-				Color32 color2 = Color.white;
+				Color32 qualityColor = Color.white;
 				if (!itemStack.IsEmpty())
 				{
-					color2 = QualityInfo.GetQualityColor(itemStack.itemValue.Quality);
+					qualityColor = QualityInfo.GetQualityColor(itemStack.itemValue.Quality);
 				}
-				value = $"[{color2.r},{color2.g},{color2.b},{color2.a}]";
+				value = $"[{qualityColor.r},{qualityColor.g},{qualityColor.b},{qualityColor.a}]";
 				return true;
 			}
 			case "durabilityfill":
@@ -592,7 +592,7 @@ public class XUiC_ItemInfoWindow : XUiC_InfoWindow
 			if (hasItem)
 			{
 				List<string> itemStats = XUiM_ItemStack.GetItemStats(itemStack);
-				string text = Utils.ColorToHex(valueColor);
+				string valueColorHex = Utils.ColorToHex(valueColor);
 				// Fewer than two stat lines leave the missing lines empty, so old text from a
 				// previous item never remains.
 				if (itemStats.Count == 0)
@@ -601,13 +601,13 @@ public class XUiC_ItemInfoWindow : XUiC_InfoWindow
 				}
 				else if (itemStats.Count == 1)
 				{
-					statText1 = itemStats[0].Replace("§", text);
+					statText1 = itemStats[0].Replace("§", valueColorHex);
 					statText2 = string.Empty;
 				}
 				else
 				{
-					statText1 = itemStats[0].Replace("§", text);
-					statText2 = itemStats[1].Replace("§", text);
+					statText1 = itemStats[0].Replace("§", valueColorHex);
+					statText2 = itemStats[1].Replace("§", valueColorHex);
 				}
 			}
 			else
@@ -653,16 +653,16 @@ public class XUiC_ItemInfoWindow : XUiC_InfoWindow
 				if (itemClass.Actions[0] is ItemActionRanged)
 				{
 					ItemActionRanged itemActionRanged = itemClass.Actions[0] as ItemActionRanged;
-					ItemValue item = ItemClass.GetItem(itemActionRanged.MagazineItemNames[(int)itemStack.itemValue.SelectedAmmoTypeIndex]);
+					ItemValue ammoItem = ItemClass.GetItem(itemActionRanged.MagazineItemNames[itemStack.itemValue.SelectedAmmoTypeIndex]);
 					// The ammo slot count is the player's inventory count of the selected magazine
 					// item plus the stack's Meta value.
-					partList.SetAmmoSlot(item, XUi.Instance.PlayerInventory.GetItemCount(item) + itemStack.itemValue.Meta);
+					partList.SetAmmoSlot(ammoItem, XUi.Instance.PlayerInventory.GetItemCount(ammoItem) + itemStack.itemValue.Meta);
 				}
 				else if (itemClass.Actions[0] is ItemActionLauncher)
 				{
 					ItemActionLauncher itemActionLauncher = itemClass.Actions[0] as ItemActionLauncher;
-					ItemValue item2 = ItemClass.GetItem(itemActionLauncher.MagazineItemNames[(int)itemStack.itemValue.SelectedAmmoTypeIndex]);
-					partList.SetAmmoSlot(item2, XUi.Instance.PlayerInventory.GetItemCount(item2) + itemStack.itemValue.Meta);
+					ItemValue ammoItem = ItemClass.GetItem(itemActionLauncher.MagazineItemNames[itemStack.itemValue.SelectedAmmoTypeIndex]);
+					partList.SetAmmoSlot(ammoItem, XUi.Instance.PlayerInventory.GetItemCount(ammoItem) + itemStack.itemValue.Meta);
 				}
 				else
 				{

@@ -117,7 +117,7 @@ public class XUiC_SkillEntry : XUiController
 
                 if (skill != null)
                 {
-                    // The requirementText changes only when the out flag is set, and an empty SkillRequired
+                    // The text changes only when the out flag is set, and an empty SkillRequired
                     // name falls back to a localized key.
                     Skill.Requirement requiredSkill = skill.GetNextMissingRequirement(out hasRequirements);
                     if (hasRequirements)
