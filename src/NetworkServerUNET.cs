@@ -35,8 +35,8 @@ public class NetworkServerUNET : INetworkServer
 			{
 				if (keyValuePair.Value.State != NetworkServerUNET.EClientState.Disconnected)
 				{
-					byte b;
-					NetworkTransport.Disconnect(NetworkCommonUNET.UdpSocket, keyValuePair.Key, out b);
+					byte error;
+					NetworkTransport.Disconnect(NetworkCommonUNET.UdpSocket, keyValuePair.Key, out error);
 					keyValuePair.Value.State = NetworkServerUNET.EClientState.Disconnected;
 				}
 			}
@@ -64,9 +64,9 @@ public class NetworkServerUNET : INetworkServer
 			this.Clients[_clientInfo.unetConnectionId].State = NetworkServerUNET.EClientState.Disconnected;
 			this.OnPlayerDisconnected(_clientInfo.unetConnectionId);
 		}
-		byte b;
-		NetworkTransport.Disconnect(NetworkCommonUNET.UdpSocket, _clientInfo.unetConnectionId, out b);
-		NetworkError netError = NetworkCommonUNET.GetNetError(b);
+		byte error;
+		NetworkTransport.Disconnect(NetworkCommonUNET.UdpSocket, _clientInfo.unetConnectionId, out error);
+		NetworkError netError = NetworkCommonUNET.GetNetError(error);
 		switch (netError)
 		{
 			case NetworkError.Ok:
@@ -109,12 +109,12 @@ public class NetworkServerUNET : INetworkServer
 				_cInfo.unetConnectionId,
 				netError.ToString()
 			});
-			clientStats.BadSentSize += (long)_data.Length;
+			clientStats.BadSentSize += _data.Length;
 			clientStats.BadSentCount++;
 		}
 		else
 		{
-			clientStats.SentSize += (long)_data.Length;
+			clientStats.SentSize += _data.Length;
 			clientStats.SentCount++;
 		}
 		return netError;
@@ -126,16 +126,16 @@ public class NetworkServerUNET : INetworkServer
 		{
 			if (NetworkCommonUNET.UdpSocket >= 0)
 			{
-				int num;
-				int num2;
+				int hostId;
+				int connectionId;
 				int channelId;
-				int num3;
-				byte b;
+				int receivedSize;
+				byte error;
 				NetworkError networkError;
 				for (;;)
 				{
-					NetworkEventType networkEventType = NetworkTransport.Receive(out num, out num2, out channelId, this.bufferData, 32768, out num3, out b);
-					networkError = NetworkCommonUNET.GetNetError(b);
+					NetworkEventType networkEventType = NetworkTransport.Receive(out hostId, out connectionId, out channelId, this.bufferData, 32768, out receivedSize, out error);
+					networkError = NetworkCommonUNET.GetNetError(error);
 					if (networkEventType == NetworkEventType.Nothing)
 					{
 						break;
@@ -144,7 +144,7 @@ public class NetworkServerUNET : INetworkServer
 					{
 						Log.Warning("Error receiving data from connectionID {0}. Event type: {1} - Error: {2}", new object[]
 						{
-						num2, networkEventType.ToString(), networkError.ToString()
+						connectionId, networkEventType.ToString(), networkError.ToString()
 						});
 					}
 					switch (networkEventType)
@@ -152,32 +152,32 @@ public class NetworkServerUNET : INetworkServer
 						case NetworkEventType.ConnectEvent:
 							Log.Out("Connected ConnectionID:{0} Error: {1}", new object[]
 							{
-								num2,
+								connectionId,
 								networkError.ToString()
 							});
-							this.Clients[num2] = new NetworkServerUNET.ClientStats();
-							this.Authenticate(num2, null);
+							this.Clients[connectionId] = new NetworkServerUNET.ClientStats();
+							this.Authenticate(connectionId, null);
 							break;
 						case NetworkEventType.DisconnectEvent:
-							if (this.Clients.ContainsKey(num2))
+							if (this.Clients.ContainsKey(connectionId))
 							{
 								Log.Out("Disconnected ConnectionID:{0} Error: {1}", new object[]
 								{
-									num2,
+									connectionId,
 									networkError.ToString()
 								});
-								this.Clients[num2].State = NetworkServerUNET.EClientState.Disconnected;
+								this.Clients[connectionId].State = NetworkServerUNET.EClientState.Disconnected;
 							}
 							else
 							{
 								Log.Out("Invalid client Disconnected ConnectionID:{0}. Error: {1}", new object[]
 								{
-									num2,
+									connectionId,
 									networkError.ToString()
 								});
 							}
-							NetworkTransport.Disconnect(num, num2, out b);
-							networkError = NetworkCommonUNET.GetNetError(b);
+							NetworkTransport.Disconnect(hostId, connectionId, out error);
+							networkError = NetworkCommonUNET.GetNetError(error);
 							switch (networkError)
 							{
 								case NetworkError.Ok:
@@ -186,30 +186,30 @@ public class NetworkServerUNET : INetworkServer
 								default:
 									Log.Warning("Error disconnecting from connectionID {0}. Error: {1}", new object[]
 									{
-										num2,
+										connectionId,
 										networkError.ToString()
 									});
 									break;
 							}
-							this.OnPlayerDisconnected(num2);
+							this.OnPlayerDisconnected(connectionId);
 							break;
 						case NetworkEventType.DataEvent:
 							if (networkError == NetworkError.Ok)
 							{
-								this.DataReceived(num2, channelId, num3, networkError);
+								this.DataReceived(connectionId, channelId, receivedSize, networkError);
 							}
 							break;
 						case NetworkEventType.BroadcastEvent:
 							Log.Out("BroadcastEvent ConnectionID:{0}. Error: {1}", new object[]
 							{
-								num2,
+								connectionId,
 								networkError.ToString()
 							});
 							break;
 						default:
 							Log.Error("Unknown message received: {0} from connectionID {1}. Error type: {2}", new object[]
 							{
-								(byte)networkEventType, num2, networkError.ToString()
+								(byte)networkEventType, connectionId, networkError.ToString()
 							});
 							break;
 					}
@@ -231,8 +231,7 @@ public class NetworkServerUNET : INetworkServer
 			Log.Out("Read 0 byte overridden data from connectionID: " + _connectionId);
 			return;
 		}
-		NetworkCommonUNET.EUnetChannels channelById = NetworkCommonUNET.GetChannelById(_channelId);
-		switch (channelById)
+		switch (NetworkCommonUNET.GetChannelById(_channelId))
 		{
 			case NetworkCommonUNET.EUnetChannels.AUTHENTICATION:
 			{
@@ -280,8 +279,8 @@ public class NetworkServerUNET : INetworkServer
 					{
 						using (ProfilerUsingFactory.Profile("ReceivedFromClient"))
 						{
-							ClientInfo clientInfoForUnetConnectionId = SingletonMonoBehaviour<ConnectionManager>.Instance.GetClientInfoForUnetConnectionId(_connectionId);
-							SingletonMonoBehaviour<ConnectionManager>.Instance.Net_DataReceivedServer(clientInfoForUnetConnectionId, _channelId, this.bufferData, _receivedSize);
+							ClientInfo clientInfo = SingletonMonoBehaviour<ConnectionManager>.Instance.GetClientInfoForUnetConnectionId(_connectionId);
+							SingletonMonoBehaviour<ConnectionManager>.Instance.Net_DataReceivedServer(clientInfo, _channelId, this.bufferData, _receivedSize);
 						}
 					}
 				}
@@ -300,15 +299,15 @@ public class NetworkServerUNET : INetworkServer
 	{
 		if (this.Clients.ContainsKey(_cInfo.unetConnectionId))
 		{
-			string result;
-			int num;
+			string address;
+			int port;
 			NetworkID networkID;
 			NodeID nodeID;
-			byte b;
-			NetworkTransport.GetConnectionInfo(NetworkCommonUNET.UdpSocket, _cInfo.unetConnectionId, out result, out num, out networkID, out nodeID, out b);
-			if (NetworkCommonUNET.GetNetError(b) == NetworkError.Ok)
+			byte error;
+			NetworkTransport.GetConnectionInfo(NetworkCommonUNET.UdpSocket, _cInfo.unetConnectionId, out address, out port, out networkID, out nodeID, out error);
+			if (NetworkCommonUNET.GetNetError(error) == NetworkError.Ok)
 			{
-				return result;
+				return address;
 			}
 			Log.Warning("Unable to retrieve IP from ConnectionID {0}", new object[]
 			{
@@ -331,9 +330,9 @@ public class NetworkServerUNET : INetworkServer
 		{
 			if (this.Clients[_cInfo.unetConnectionId].State != NetworkServerUNET.EClientState.Disconnected)
 			{
-				byte b;
-				int currentRtt = NetworkTransport.GetCurrentRtt(NetworkCommonUNET.UdpSocket, _cInfo.unetConnectionId, out b);
-				if (NetworkCommonUNET.GetNetError(b) == NetworkError.Ok)
+				byte error;
+				int currentRtt = NetworkTransport.GetCurrentRtt(NetworkCommonUNET.UdpSocket, _cInfo.unetConnectionId, out error);
+				if (NetworkCommonUNET.GetNetError(error) == NetworkError.Ok)
 				{
 					return currentRtt;
 				}
@@ -367,10 +366,10 @@ public class NetworkServerUNET : INetworkServer
 
 	protected void OnPlayerDisconnected(int _connectionId)
 	{
-		ClientInfo clientInfoForUnetConnectionId = SingletonMonoBehaviour<ConnectionManager>.Instance.GetClientInfoForUnetConnectionId(_connectionId);
-		if (clientInfoForUnetConnectionId != null)
+		ClientInfo clientInfo = SingletonMonoBehaviour<ConnectionManager>.Instance.GetClientInfoForUnetConnectionId(_connectionId);
+		if (clientInfo != null)
 		{
-			SingletonMonoBehaviour<ConnectionManager>.Instance.Net_PlayerDisconnected(clientInfoForUnetConnectionId);
+			SingletonMonoBehaviour<ConnectionManager>.Instance.Net_PlayerDisconnected(clientInfo);
 		}
 	}
 
