@@ -61,7 +61,7 @@ public class NetworkClientUNET : INetworkClient
 		if (mConnectionId >= 0)
 		{
 			byte error;
-			bool flag = NetworkTransport.Disconnect(NetworkCommonUNET.UdpSocket, mConnectionId, out error);
+			bool disconnected = NetworkTransport.Disconnect(NetworkCommonUNET.UdpSocket, mConnectionId, out error);
 			NetworkError netError = NetworkCommonUNET.GetNetError(error);
 
 			switch (netError)
@@ -185,8 +185,7 @@ public class NetworkClientUNET : INetworkClient
 			Log.Out("Read 0 byte overridden data");
 			return;
 		}
-		NetworkCommonUNET.EUnetChannels channelById = NetworkCommonUNET.GetChannelById(_channelId);
-		switch (channelById)
+		switch (NetworkCommonUNET.GetChannelById(_channelId))
 		{
 			case NetworkCommonUNET.EUnetChannels.AUTHENTICATION:
 				if (bufferData[0] == 0)
@@ -243,12 +242,12 @@ public class NetworkClientUNET : INetworkClient
 
 	protected void OnConnectedToServer()
 	{
-		INetConnection[] array = new INetConnection[2];
+		INetConnection[] connections = new INetConnection[2];
 		for (int i = 0; i < 2; i++)
 		{
-			array[i] = new NetConnectionRPC(i, null, this);
+			connections[i] = new NetConnectionRPC(i, null, this);
 		}
-		SingletonMonoBehaviour<ConnectionManager>.Instance.SetConnectionToServer(array);
+		SingletonMonoBehaviour<ConnectionManager>.Instance.SetConnectionToServer(connections);
 	}
 
 	private const int BUFFER_SIZE = 32768;
