@@ -75,10 +75,10 @@ public abstract class EAIDoorInteract : EAIBase
 
     public override void Update()
     {
-        float num = (this.doorPos.x + 0.5f) - this.theEntity.position.x;
-        float num2 = (this.doorPos.z + 0.5f) - this.theEntity.position.z;
-        float num3 = num * num + num2 * num2;
-        if (num3 < 0f)
+        float dx = (this.doorPos.x + 0.5f) - this.theEntity.position.x;
+        float dz = (this.doorPos.z + 0.5f) - this.theEntity.position.z;
+        float distanceSq = dx * dx + dz * dz;
+        if (distanceSq < 0f)
         {
             this.done = true;
         }

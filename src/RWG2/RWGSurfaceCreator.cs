@@ -102,11 +102,11 @@ namespace RWG2 {
     }
     
     
-    Color toColor(uint a){
-      byte red = (byte)((a >> 24));
-      byte green = (byte)((a >> 16));
-      byte blue = (byte)((a >> 8));
-      byte alpha = (byte)((a >> 0));
+    Color toColor(uint packedColor){
+      byte red = (byte)((packedColor >> 24));
+      byte green = (byte)((packedColor >> 16));
+      byte blue = (byte)((packedColor >> 8));
+      byte alpha = (byte)((packedColor >> 0));
       return new Color32(green, blue, alpha, 255);
     }
   }

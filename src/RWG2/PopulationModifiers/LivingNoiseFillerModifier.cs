@@ -25,20 +25,14 @@ namespace RWG2.PopulationModifiers
 
         private float GetDetailValue(float x, float y, float z)
         {
-            float num = x * 0.01f;
-            float num2 = y * 0.008f;
-            float num3 = z * 0.01f;
-            float num4 = detailNoise.fBm(num, num2, num3) - 0.1f;
-            return (num4 + 1f) * 0.5f;
+            float noise = detailNoise.fBm(x * 0.01f, y * 0.008f, z * 0.01f) - 0.1f;
+            return (noise + 1f) * 0.5f;
         }
 
         private float GetLowFrequencyValue(float x, float y, float z)
         {
-            float num = x * 0.002f;
-            float num2 = y * 0.001f;
-            float num3 = z * 0.002f;
-            float num4 = lowFrequencyNoise.fBm(num, num2, num3);
-            return (num4 + 1f) * 0.5f;
+            float noise = lowFrequencyNoise.fBm(x * 0.002f, y * 0.001f, z * 0.002f);
+            return (noise + 1f) * 0.5f;
         }
 
         private float GetHillValue(float x, float z)
