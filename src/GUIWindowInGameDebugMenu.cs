@@ -35,7 +35,7 @@ public class GUIWindowInGameDebugMenu : GUIWindow
 
 	public static void RemoveChangeListener(IGamePrefsChangedListener _listener)
 	{
-		bool flag = GUIWindowInGameDebugMenu.changeListeners.Remove(_listener);
+		bool removed = GUIWindowInGameDebugMenu.changeListeners.Remove(_listener);
 	}
 
 	public override void OnGUI(bool _inputActive)
@@ -88,36 +88,35 @@ public class GUIWindowInGameDebugMenu : GUIWindow
 			GUILayout.Width(120f)
 		}))
 		{
-			object syncRoot = chunkCluster.GetSyncRoot();
-			lock (syncRoot)
+			lock (chunkCluster.GetSyncRoot())
 			{
 				LightProcessor lightProcessor = new LightProcessor(this.gameManager.World);
 				Stopwatch stopwatch = new Stopwatch();
 				stopwatch.Start();
-				List<Chunk> chunkArrayCopySync = chunkCluster.GetChunkArrayCopySync();
-				foreach (Chunk current in chunkArrayCopySync)
+				List<Chunk> chunks = chunkCluster.GetChunkArrayCopySync();
+				foreach (Chunk chunk in chunks)
 				{
-					current.ResetLights();
-					current.RefreshSunlight();
+					chunk.ResetLights();
+					chunk.RefreshSunlight();
 				}
-				foreach (Chunk current2 in chunkArrayCopySync)
+				foreach (Chunk chunk in chunks)
 				{
-					lightProcessor.GenerateSunlight(current2, false);
+					lightProcessor.GenerateSunlight(chunk, false);
 				}
-				foreach (Chunk current3 in chunkArrayCopySync)
+				foreach (Chunk chunk in chunks)
 				{
-					lightProcessor.GenerateSunlight(current3, true);
+					lightProcessor.GenerateSunlight(chunk, true);
 				}
-				foreach (Chunk current4 in chunkArrayCopySync)
+				foreach (Chunk chunk in chunks)
 				{
-					lightProcessor.LightChunk(current4);
+					lightProcessor.LightChunk(chunk);
 				}
 				stopwatch.Stop();
-				foreach (Chunk current5 in chunkArrayCopySync)
+				foreach (Chunk chunk in chunks)
 				{
-					current5.NeedsRegeneration = true;
+					chunk.NeedsRegeneration = true;
 				}
-				Log.Out(EncodedStrings.Get(181878) + chunkArrayCopySync.Count + EncodedStrings.Get(275220) + stopwatch.ElapsedMilliseconds + EncodedStrings.Get(63025));
+				Log.Out(EncodedStrings.Get(181878) + chunks.Count + EncodedStrings.Get(275220) + stopwatch.ElapsedMilliseconds + EncodedStrings.Get(63025));
 			}
 		}
 		GUILayout.Space(5f);
@@ -126,33 +125,32 @@ public class GUIWindowInGameDebugMenu : GUIWindow
 			GUILayout.Width(120f)
 		}))
 		{
-			object syncRoot2 = chunkCluster.GetSyncRoot();
-			lock (syncRoot2)
+			lock (chunkCluster.GetSyncRoot())
 			{
 				StabilityInitializer stabilityInitializer = new StabilityInitializer(this.gameManager.World);
 				MicroStopwatch microStopwatch = new MicroStopwatch();
-				foreach (Chunk current6 in chunkCluster.GetChunkArray())
+				foreach (Chunk chunk in chunkCluster.GetChunkArray())
 				{
-					current6.ResetStability();
+					chunk.ResetStability();
 				}
-				foreach (Chunk current7 in chunkCluster.GetChunkArray())
+				foreach (Chunk chunk in chunkCluster.GetChunkArray())
 				{
-					stabilityInitializer.DistributeStability(current7);
-					current7.NeedsRegeneration = true;
+					stabilityInitializer.DistributeStability(chunk);
+					chunk.NeedsRegeneration = true;
 				}
 				Log.Out(EncodedStrings.Get(181878) + chunkCluster.GetChunkArray().Count + EncodedStrings.Get(275220) + microStopwatch.ElapsedMilliseconds + EncodedStrings.Get(63025));
 			}
 		}
 		GUILayout.Space(5f);
 		GUI.enabled = this.gameManager.IsEditMode();
-		bool flag = chunkCluster != null && chunkCluster.ChunkProvider.IsDecorationsEnabled();
-		if (flag != GUILayoutToggle(flag, EncodedStrings.Get(275284), new GUILayoutOption[]
+		bool decorationsEnabled = chunkCluster != null && chunkCluster.ChunkProvider.IsDecorationsEnabled();
+		if (decorationsEnabled != GUILayoutToggle(decorationsEnabled, EncodedStrings.Get(275284), new GUILayoutOption[]
 		{
 			GUILayout.Width(120f)
 		}))
 		{
-			flag = !flag;
-			chunkCluster.ChunkProvider.SetDecorationsEnabled(flag);
+			decorationsEnabled = !decorationsEnabled;
+			chunkCluster.ChunkProvider.SetDecorationsEnabled(decorationsEnabled);
 			this.gameManager.World.m_ChunkManager.ReloadAllChunks();
 			chunkCluster.ChunkProvider.ReloadAllChunks();
 			this.gameManager.World.UnloadEntities(this.gameManager.World.Entities.list);
@@ -197,16 +195,16 @@ public class GUIWindowInGameDebugMenu : GUIWindow
 		}
 		GUILayout.Space(5f);
 		GUILayout.Label(new GUIContent(EncodedStrings.Get(275372) + ((int)this.gameManager.World.worldTime / 24000 + 1).ToString()), new GUILayoutOption[0]);
-		int num = 0;
+		int day = 0;
 		if (Steam.Network.IsServer)
 		{
-			num = (int)GUILayout.HorizontalSlider((float)(int)(this.gameManager.World.worldTime / 24000uL), 0f, 10f, new GUILayoutOption[]
+			day = (int)GUILayout.HorizontalSlider((int)(this.gameManager.World.worldTime / 24000uL), 0f, 10f, new GUILayoutOption[]
 			{
 				GUILayout.Width(120f)
 			});
-			if (num != (int)(this.gameManager.World.worldTime / 24000uL))
+			if (day != (int)(this.gameManager.World.worldTime / 24000uL))
 			{
-				this.gameManager.World.worldTime = this.gameManager.World.worldTime % 24000uL + (ulong)((long)num * 24000L);
+				this.gameManager.World.worldTime = this.gameManager.World.worldTime % 24000uL + (ulong)(day * 24000L);
 			}
 		}
 		GUILayout.Space(5f);
@@ -214,14 +212,14 @@ public class GUIWindowInGameDebugMenu : GUIWindow
 		GUILayout.Label(new GUIContent(EncodedStrings.Get(139001) + this.gameManager.World.worldTime), new GUILayoutOption[0]);
 		if (Steam.Network.IsServer)
 		{
-			float num2 = GUILayout.HorizontalSlider((int)(this.gameManager.World.worldTime % 24000uL), 0f, 24000f, new GUILayoutOption[]
+			float timeOfDay = GUILayout.HorizontalSlider((int)(this.gameManager.World.worldTime % 24000uL), 0f, 24000f, new GUILayoutOption[]
 			{
 				GUILayout.Width(120f)
 			});
-			if (num2 != (float)(this.gameManager.World.worldTime % 24000uL))
+			if (timeOfDay != this.gameManager.World.worldTime % 24000uL)
 			{
-				this.gameManager.World.worldTime = (ulong)(num2 + (float)(num * 24000));
-				SkyManager.SetGameTime((float)(this.gameManager.World.worldTime % 24000uL) / 1000f);
+				this.gameManager.World.worldTime = (ulong)(timeOfDay + day * 24000);
+				SkyManager.SetGameTime(this.gameManager.World.worldTime % 24000uL / 1000f);
 				SkyManager.bUpdateSunMoonNow = true;
 				this.gameManager.World.m_WorldEnvironment.WorldTimeChanged();
 			}
@@ -230,14 +228,14 @@ public class GUIWindowInGameDebugMenu : GUIWindow
 		if (Steam.Network.IsServer)
 		{
 			GUILayout.Label(EncodedStrings.Get(275398) + GameStats.GetInt(EnumGameStats.TimeOfDayIncPerSec), new GUILayoutOption[0]);
-			float num3 = GUILayout.HorizontalSlider((float)GameStats.GetInt(EnumGameStats.TimeOfDayIncPerSec), 1f, 500f, new GUILayoutOption[]
+			float timeOfDayIncPerSec = GUILayout.HorizontalSlider(GameStats.GetInt(EnumGameStats.TimeOfDayIncPerSec), 1f, 500f, new GUILayoutOption[]
 			{
 				GUILayout.Width(120f)
 			});
-			if ((int)num3 != GameStats.GetInt(EnumGameStats.TimeOfDayIncPerSec))
+			if ((int)timeOfDayIncPerSec != GameStats.GetInt(EnumGameStats.TimeOfDayIncPerSec))
 			{
-				GameStats.Set(EnumGameStats.TimeOfDayIncPerSec, (int)num3);
-				WeatherManager.GameSpeed = (int)num3;
+				GameStats.Set(EnumGameStats.TimeOfDayIncPerSec, (int)timeOfDayIncPerSec);
+				WeatherManager.GameSpeed = (int)timeOfDayIncPerSec;
 			}
 			GUILayout.Space(5f);
 			GameManager.bSavingActive = GUILayoutToggle(GameManager.bSavingActive, EncodedStrings.Get(275413), new GUILayoutOption[]
@@ -260,11 +258,11 @@ public class GUIWindowInGameDebugMenu : GUIWindow
 				GUILayout.Width(120f)
 			});
 			GUILayout.Space(5f);
-			bool flag2 = GUILayoutToggle(MeshDescription.bDebugStability, EncodedStrings.Get(275535), new GUILayoutOption[]
+			bool debugStability = GUILayoutToggle(MeshDescription.bDebugStability, EncodedStrings.Get(275535), new GUILayoutOption[]
 			{
 				GUILayout.Width(120f)
 			});
-			if (flag2 != MeshDescription.bDebugStability)
+			if (debugStability != MeshDescription.bDebugStability)
 			{
 				MeshDescription.SetDebugStabilityShader(!MeshDescription.bDebugStability);
 			}
