@@ -329,7 +329,7 @@ public class NGuiDragAndDropItem : MonoBehaviour
 			{
 				if (count > 1)
 				{
-					dragCount = Mathf.CeilToInt((float)count / 2f);
+					dragCount = Mathf.CeilToInt(count / 2f);
 				}
 				else
 				{
@@ -349,9 +349,9 @@ public class NGuiDragAndDropItem : MonoBehaviour
 				dragAndDropContainer.grid.OnItemCountChanged(dragAndDropContainer.Index, leftCount);
 				if (leftCount > 0)
 				{
-					ItemStack item = new ItemStack(this.itemStack.itemValue, leftCount);
-					NGuiDragAndDropItem item2 = NGuiInvGrid.SetItemInSlot(dragAndDropContainer.grid, dragAndDropContainer.gameObject, item);
-					dragAndDropContainer.grid.OnItemAdded(dragAndDropContainer.Index, item);
+					ItemStack leftStack = new ItemStack(this.itemStack.itemValue, leftCount);
+					NGuiDragAndDropItem slotItem = NGuiInvGrid.SetItemInSlot(dragAndDropContainer.grid, dragAndDropContainer.gameObject, leftStack);
+					dragAndDropContainer.grid.OnItemAdded(dragAndDropContainer.Index, leftStack);
 				}
 				else
 				{
@@ -389,29 +389,29 @@ public class NGuiDragAndDropItem : MonoBehaviour
 		}
 		if (this.uilabelId && base.transform.parent != null)
 		{
-			NGuiDragAndDropContainer component = base.transform.parent.GetComponent<NGuiDragAndDropContainer>();
-			this.uilabelId.gameObject.SetActive(isOver && component != null && component.grid != null && component.grid.IsShowItemId);
+			NGuiDragAndDropContainer container = base.transform.parent.GetComponent<NGuiDragAndDropContainer>();
+			this.uilabelId.gameObject.SetActive(isOver && container != null && container.grid != null && container.grid.IsShowItemId);
 		}
 		if (this.uiicon)
 		{
-			this.uiicon.transform.localPosition = new Vector3(this.uiicon.transform.localPosition.x, this.uiicon.transform.localPosition.y, (float)(isOver ? -2 : -1));
+			this.uiicon.transform.localPosition = new Vector3(this.uiicon.transform.localPosition.x, this.uiicon.transform.localPosition.y, isOver ? -2 : -1);
 		}
 		if (isOver)
 		{
-			string text = Localization.Get(this.uilabelName.text, string.Empty);
+			string header = Localization.Get(this.uilabelName.text, string.Empty);
 			if (this.itemStack != null && this.itemStack.itemValue != null && this.itemStack.itemValue.HasQuality)
 			{
-				text = string.Format(QualityInfo.GetQualityLevelName(this.itemStack.itemValue.Quality, false), text);
+				header = string.Format(QualityInfo.GetQualityLevelName(this.itemStack.itemValue.Quality, false), header);
 			}
 			if (base.transform != null && base.transform.parent != null)
 			{
-				NGuiDragAndDropContainer component2 = base.transform.parent.GetComponent<NGuiDragAndDropContainer>();
-				if (component2 != null && NGuiInvGridCrafting.Instance != null && component2.grid == NGuiInvGridCrafting.Instance)
+				NGuiDragAndDropContainer container = base.transform.parent.GetComponent<NGuiDragAndDropContainer>();
+				if (container != null && NGuiInvGridCrafting.Instance != null && container.grid == NGuiInvGridCrafting.Instance)
 				{
-					SingletonMonoBehaviour<NGuiWdwInfoPopup>.Instance.Show(text, string.Empty);
+					SingletonMonoBehaviour<NGuiWdwInfoPopup>.Instance.Show(header, string.Empty);
 					return;
 				}
-				SingletonMonoBehaviour<NGuiWdwInfoPopup>.Instance.Show(text, this.GetItemInfo());
+				SingletonMonoBehaviour<NGuiWdwInfoPopup>.Instance.Show(header, this.GetItemInfo());
 				return;
 			}
 		}
@@ -434,33 +434,33 @@ public class NGuiDragAndDropItem : MonoBehaviour
 
 	protected void CalculateStats()
 	{
-		string text = string.Empty;
+		string description = string.Empty;
 		ItemClass itemClass = ItemClass.GetForId(this.itemStack.itemValue.type);
 		if (itemClass == null)
 		{
-			this.desc = text;
-			SingletonMonoBehaviour<NGuiWdwInfoPopup>.Instance.Content = text;
+			this.desc = description;
+			SingletonMonoBehaviour<NGuiWdwInfoPopup>.Instance.Content = description;
 			return;
 		}
 		if (this.itemStack.itemValue.HasQuality)
 		{
-			text += formatStat(Localization.Get("tooltipQuality", string.Empty), this.itemStack.itemValue.Quality);
+			description += formatStat(Localization.Get("tooltipQuality", string.Empty), this.itemStack.itemValue.Quality);
 		}
 		if (itemClass.IsBlock())
 		{
 			Block block = Block.list[this.itemStack.itemValue.ToBlockValue().type];
-			text += formatStat(Localization.Get("xuiSearchable", string.Empty), string.Join(",", block.GroupNames));
+			description += formatStat(Localization.Get("xuiSearchable", string.Empty), string.Join(",", block.GroupNames));
 		}
 		else
 		{
-			text += formatStat(Localization.Get("xuiSearchable", string.Empty), string.Join(",", itemClass.Groups));
+			description += formatStat(Localization.Get("xuiSearchable", string.Empty), string.Join(",", itemClass.Groups));
 		}
 		int maxUseTimes = this.itemStack.itemValue.MaxUseTimes;
 		float durabilityFraction = 1f;
 		if (maxUseTimes > 0)
 		{
 			durabilityFraction = ((float)maxUseTimes - (float)this.itemStack.itemValue.UseTimes) / (float)maxUseTimes;
-			text += formatStat(Localization.Get("tooltipStatus", string.Empty), string.Format("{0} / {1}", maxUseTimes - this.itemStack.itemValue.UseTimes, maxUseTimes));
+			description += formatStat(Localization.Get("tooltipStatus", string.Empty), string.Format("{0} / {1}", maxUseTimes - this.itemStack.itemValue.UseTimes, maxUseTimes));
 		}
 		bool isWeapon = false;
 		if (itemClass.Actions[0] != null || itemClass.Actions[1] != null)
@@ -501,10 +501,10 @@ public class NGuiDragAndDropItem : MonoBehaviour
 				isWeapon = true;
 				if (!itemClass.GetQualityFromWeapon)
 				{
-					text += formatStat(Localization.Get("itemTooltipItemDamageToEntities", string.Empty), (itemActionAttack.GetDamageEntity(this.itemStack.itemValue, GameManager.Instance.World.GetLocalPlayer()) * difficultyDamageScale * durabilityFraction).ToString("0.#"));
-					text += formatStat(Localization.Get("itemTooltipItemDamageToBlocks", string.Empty), (itemActionAttack.GetDamageBlock(this.itemStack.itemValue, GameManager.Instance.World.GetLocalPlayer()) * durabilityFraction).ToString("0.#"));
+					description += formatStat(Localization.Get("itemTooltipItemDamageToEntities", string.Empty), (itemActionAttack.GetDamageEntity(this.itemStack.itemValue, GameManager.Instance.World.GetLocalPlayer()) * difficultyDamageScale * durabilityFraction).ToString("0.#"));
+					description += formatStat(Localization.Get("itemTooltipItemDamageToBlocks", string.Empty), (itemActionAttack.GetDamageBlock(this.itemStack.itemValue, GameManager.Instance.World.GetLocalPlayer()) * durabilityFraction).ToString("0.#"));
 				}
-				text += this.GetBuffInfo(itemActionAttack);
+				description += this.GetBuffInfo(itemActionAttack);
 			}
 		}
 		if (itemClass.Actions[1] != null)
@@ -514,67 +514,67 @@ public class NGuiDragAndDropItem : MonoBehaviour
 			{
 				if (!itemClass.HasQuality)
 				{
-					text += this.getColoredItemStat(Localization.Get("tooltipEatHealth", string.Empty), itemActionEat.GainHealth);
-					text += this.getColoredItemStat(Localization.Get("tooltipEatStamina", string.Empty), itemActionEat.GainStamina);
-					text += this.getColoredItemStat(Localization.Get("tooltipEatFood", string.Empty), itemActionEat.GainFood);
-					text += this.getColoredItemStat(Localization.Get("tooltipEatWater", string.Empty), itemActionEat.GainWater);
-					text += this.getColoredItemStat(Localization.Get("xuiSickness", string.Empty), -itemActionEat.GainGas);
-					text += this.getColoredItemStat(Localization.Get("tooltipEatWellness", string.Empty), itemActionEat.GainWellness);
+					description += this.getColoredItemStat(Localization.Get("tooltipEatHealth", string.Empty), itemActionEat.GainHealth);
+					description += this.getColoredItemStat(Localization.Get("tooltipEatStamina", string.Empty), itemActionEat.GainStamina);
+					description += this.getColoredItemStat(Localization.Get("tooltipEatFood", string.Empty), itemActionEat.GainFood);
+					description += this.getColoredItemStat(Localization.Get("tooltipEatWater", string.Empty), itemActionEat.GainWater);
+					description += this.getColoredItemStat(Localization.Get("xuiSickness", string.Empty), -itemActionEat.GainGas);
+					description += this.getColoredItemStat(Localization.Get("tooltipEatWellness", string.Empty), itemActionEat.GainWellness);
 				}
 				if (itemClass.Smell != null)
 				{
-					text += formatStat(Localization.Get("tooltipEatSmellRange", string.Empty), itemClass.Smell.range);
-					text += formatStat(Localization.Get("tooltipEatSmellStrength", string.Empty), itemClass.Smell.strength);
-					text += formatStat(Localization.Get("tooltipEatSmellRangeBelt", string.Empty), itemClass.Smell.beltRange);
-					text += formatStat(Localization.Get("tooltipEatSmellStrengthBelt", string.Empty), itemClass.Smell.beltStrength);
+					description += formatStat(Localization.Get("tooltipEatSmellRange", string.Empty), itemClass.Smell.range);
+					description += formatStat(Localization.Get("tooltipEatSmellStrength", string.Empty), itemClass.Smell.strength);
+					description += formatStat(Localization.Get("tooltipEatSmellRangeBelt", string.Empty), itemClass.Smell.beltRange);
+					description += formatStat(Localization.Get("tooltipEatSmellStrengthBelt", string.Empty), itemClass.Smell.beltStrength);
 				}
-				text += this.GetBuffInfo(itemActionEat);
+				description += this.GetBuffInfo(itemActionEat);
 			}
 			ItemActionRepair itemActionRepair = itemClass.Actions[1] as ItemActionRepair;
 			if (itemActionRepair != null)
 			{
-				text += formatStat(Localization.Get("tooltipRepairAmount", string.Empty), itemActionRepair.GetRepairAmount());
+				description += formatStat(Localization.Get("tooltipRepairAmount", string.Empty), itemActionRepair.GetRepairAmount());
 			}
 			ItemActionLearnRecipe itemActionLearnRecipe = itemClass.Actions[1] as ItemActionLearnRecipe;
 			if (itemActionLearnRecipe != null)
 			{
-				text += formatStat(Localization.Get("tooltipRecipeTitle", string.Empty), itemActionLearnRecipe.Title);
-				text += formatStat(Localization.Get("tooltipRecipeDescription", string.Empty), itemActionLearnRecipe.Description);
+				description += formatStat(Localization.Get("tooltipRecipeTitle", string.Empty), itemActionLearnRecipe.Title);
+				description += formatStat(Localization.Get("tooltipRecipeDescription", string.Empty), itemActionLearnRecipe.Description);
 			}
 		}
 		if (itemClass.Armor != null)
 		{
-			text += formatStat(Localization.Get("xuiRecipeLocation", string.Empty), itemClass.EquipSlot.ToString());
+			description += formatStat(Localization.Get("xuiRecipeLocation", string.Empty), itemClass.EquipSlot.ToString());
 			for (int i = 0; i < (int)EnumArmorTypes.Count; i++)
 			{
-				string arg = string.Format("{0} {1}", ((EnumArmorTypes)i).ToString(), Localization.Get("xuiDefense", string.Empty));
+				string defenseLabel = string.Format("{0} {1}", ((EnumArmorTypes)i).ToString(), Localization.Get("xuiDefense", string.Empty));
 				float defensePercent = Equipment.CalcAbsorbtion(this.itemStack.itemValue, Equipment.GetDamageSourceFromArmorType((EnumArmorTypes)i), EnumArmorDamageModifier.ItemDegradation) * 100f;
-				text += formatStat(arg, defensePercent.ToString("0.0'%'"));
+				description += formatStat(defenseLabel, defensePercent.ToString("0.0'%'"));
 			}
 		}
 		if (itemClass.FuelValue != null && itemClass.FuelValue.Value > 0)
 		{
-			text += formatStat(Localization.Get("xuiFuelValue", string.Empty), string.Format("{0}:{1}", itemClass.FuelValue.Value / 60, itemClass.FuelValue.Value % 60f));
+			description += formatStat(Localization.Get("xuiFuelValue", string.Empty), string.Format("{0}:{1}", itemClass.FuelValue.Value / 60, itemClass.FuelValue.Value % 60f));
 		}
 		if (itemClass.IsBlock())
 		{
 			Block block = Block.list[this.itemStack.itemValue.ToBlockValue().type];
 			if (block.GetHardness() > 0f)
 			{
-				text += formatStat(Localization.Get("item_durability", string.Empty), block.GetHardness() * GameStats.GetFloat(EnumGameStats.BlockDurabilityModifier));
+				description += formatStat(Localization.Get("item_durability", string.Empty), block.GetHardness() * GameStats.GetFloat(EnumGameStats.BlockDurabilityModifier));
 			}
-			text += formatStat(Localization.Get("item_stability", string.Empty), block.blockMaterial.StabilityGlue);
-			text += formatStat(Localization.Get("item_weight", string.Empty), block.blockMaterial.Mass.Value);
+			description += formatStat(Localization.Get("item_stability", string.Empty), block.blockMaterial.StabilityGlue);
+			description += formatStat(Localization.Get("item_weight", string.Empty), block.blockMaterial.Mass.Value);
 			if (block.FuelValue > 0)
 			{
-				text += formatStat(Localization.Get("xuiFuelValue", string.Empty), string.Format("{0}:{1}", block.FuelValue / 60, block.FuelValue % 60f));
+				description += formatStat(Localization.Get("xuiFuelValue", string.Empty), string.Format("{0}:{1}", block.FuelValue / 60, block.FuelValue % 60f));
 			}
 			if (block.blockMaterial.ForgeCategory != null)
 			{
-				text += formatStat(Localization.Get("item_forge_category", string.Empty), string.Format("{0}{1}", block.blockMaterial.ForgeCategory.Substring(0, 1).ToUpper(), block.blockMaterial.ForgeCategory.Substring(1)));
+				description += formatStat(Localization.Get("item_forge_category", string.Empty), string.Format("{0}{1}", block.blockMaterial.ForgeCategory.Substring(0, 1).ToUpper(), block.blockMaterial.ForgeCategory.Substring(1)));
 				if (block.GetWeight() > 0)
 				{
-					text += formatStat(Localization.Get("item_locking_weight", string.Empty), block.GetWeight());
+					description += formatStat(Localization.Get("item_locking_weight", string.Empty), block.GetWeight());
 				}
 			}
 		}
@@ -582,27 +582,27 @@ public class NGuiDragAndDropItem : MonoBehaviour
 		{
 			if (itemClass.RepairTools.Length > 1)
 			{
-				text += Localization.Get("itemTooltipRepairWithMultiple", string.Empty);
+				description += Localization.Get("itemTooltipRepairWithMultiple", string.Empty);
 			}
 			else
 			{
-				text += Localization.Get("itemTooltipRepairWith", string.Empty);
+				description += Localization.Get("itemTooltipRepairWith", string.Empty);
 			}
 			for (int j = 0; j < itemClass.RepairTools.Length; j++)
 			{
-				text += string.Format("{0}{1}", (j > 0) ? ", " : string.Empty, Localization.Get(itemClass.RepairTools[j].Value, string.Empty));
+				description += string.Format("{0}{1}", (j > 0) ? ", " : string.Empty, Localization.Get(itemClass.RepairTools[j].Value, string.Empty));
 			}
 		}
 		if (itemClass.RepairAmount != null)
 		{
 			if (itemClass.RepairAmount.Value > 0)
 			{
-				text += formatStat(Localization.Get("item_repair_amount", string.Empty), itemClass.RepairAmount.Value.ToString());
+				description += formatStat(Localization.Get("item_repair_amount", string.Empty), itemClass.RepairAmount.Value.ToString());
 			}
 		}
 		if (itemClass.HasParts)
 		{
-			text += Localization.Get("tooltipModifiers", string.Empty);
+			description += Localization.Get("tooltipModifiers", string.Empty);
 			for (int k = 0; k < this.itemStack.itemValue.Parts.Length; k++)
 			{
 				if (this.itemStack.itemValue.Parts[k] != null && ItemClass.GetForId(this.itemStack.itemValue.Parts[k].type).Attributes.Count > 0)
@@ -614,7 +614,7 @@ public class NGuiDragAndDropItem : MonoBehaviour
 						{
 							if (!(attributeBase is AttributeEntityDamage) && !(attributeBase is AttributeBlockDamage))
 							{
-								text += attributeBase.GetInfoString(this.itemStack.itemValue);
+								description += attributeBase.GetInfoString(this.itemStack.itemValue);
 							}
 						}
 					}
@@ -636,7 +636,7 @@ public class NGuiDragAndDropItem : MonoBehaviour
 			}
 			if (modifierCount > 0)
 			{
-				text += modifierText;
+				description += modifierText;
 			}
 		}
 		else if (itemClass.GetQualityFromWeapon)
@@ -651,17 +651,17 @@ public class NGuiDragAndDropItem : MonoBehaviour
 				bool isAmmoForHeldWeapon = false;
 				if (localPlayer != null && localPlayer.inventory.holdingItem != null && localPlayer.inventory.holdingItem.Actions != null)
 				{
-					ItemActionAttack itemActionAttack2 = localPlayer.inventory.holdingItem.Actions[0] as ItemActionAttack;
-					if (itemActionAttack2 != null && itemActionAttack2.MagazineItemNames != null && itemActionAttack2.MagazineItemNames.ToList<string>().Contains(itemClass.GetItemName()))
+					ItemActionAttack heldItemAttack = localPlayer.inventory.holdingItem.Actions[0] as ItemActionAttack;
+					if (heldItemAttack != null && heldItemAttack.MagazineItemNames != null && heldItemAttack.MagazineItemNames.ToList<string>().Contains(itemClass.GetItemName()))
 					{
 						isAmmoForHeldWeapon = true;
 						if (itemClass.Attributes[n].GetType().Equals(typeof(AttributeEntityDamage)))
 						{
-							modifierText += itemClass.Attributes[n].GetInfoStringMod(localPlayer.inventory.holdingItemItemValue, itemActionAttack2.GetDamageEntity(localPlayer.inventory.holdingItemItemValue, localPlayer));
+							modifierText += itemClass.Attributes[n].GetInfoStringMod(localPlayer.inventory.holdingItemItemValue, heldItemAttack.GetDamageEntity(localPlayer.inventory.holdingItemItemValue, localPlayer));
 						}
 						else if (itemClass.Attributes[n].GetType().Equals(typeof(AttributeBlockDamage)))
 						{
-							modifierText += itemClass.Attributes[n].GetInfoStringMod(localPlayer.inventory.holdingItemItemValue, itemActionAttack2.GetDamageBlock(localPlayer.inventory.holdingItemItemValue, localPlayer));
+							modifierText += itemClass.Attributes[n].GetInfoStringMod(localPlayer.inventory.holdingItemItemValue, heldItemAttack.GetDamageBlock(localPlayer.inventory.holdingItemItemValue, localPlayer));
 						}
 					}
 				}
@@ -672,7 +672,7 @@ public class NGuiDragAndDropItem : MonoBehaviour
 			}
 			if (modifierCount > 0)
 			{
-				text += modifierText;
+				description += modifierText;
 			}
 		}
 		EntityPlayer player = GameManager.Instance.World.GetLocalPlayer();
@@ -681,11 +681,11 @@ public class NGuiDragAndDropItem : MonoBehaviour
 			Skill skill = player.Skills.GetSkill(itemClass.Id, false);
 			if (skill != null)
 			{
-				text += formatStat(Localization.Get("tooltipMastered", string.Empty), skill.Level + skill.PercentThisLevel + " / " + skill.MaxLevel);
+				description += formatStat(Localization.Get("tooltipMastered", string.Empty), skill.Level + skill.PercentThisLevel + " / " + skill.MaxLevel);
 			}
 		}
-		this.desc = text;
-		SingletonMonoBehaviour<NGuiWdwInfoPopup>.Instance.Content = text;
+		this.desc = description;
+		SingletonMonoBehaviour<NGuiWdwInfoPopup>.Instance.Content = description;
 	}
 
 	private string GetBuffInfo(ItemAction action)
@@ -694,19 +694,19 @@ public class NGuiDragAndDropItem : MonoBehaviour
 		{
 			return string.Empty;
 		}
-		string text = string.Empty;
+		string buffInfo = string.Empty;
 		foreach (MultiBuffClassAction multiBuffClassAction in action.BuffActions)
 		{
 			if (multiBuffClassAction.IsDebuffAction)
 			{
-				text += formatStat(Localization.Get("xuiDebuff", string.Empty), multiBuffClassAction.Class.Name);
+				buffInfo += formatStat(Localization.Get("xuiDebuff", string.Empty), multiBuffClassAction.Class.Name);
 			}
 			else
 			{
-				text += formatStat(Localization.Get("xuiBuff", string.Empty), string.Format("{0} ({1}%)", multiBuffClassAction.Class.Name, (int)(multiBuffClassAction.Chance * 100f)));
+				buffInfo += formatStat(Localization.Get("xuiBuff", string.Empty), string.Format("{0} ({1}%)", multiBuffClassAction.Class.Name, (int)(multiBuffClassAction.Chance * 100f)));
 			}
 		}
-		return text;
+		return buffInfo;
 	}
 
 	protected string getColoredItemStat(string _title, float _value)
@@ -736,13 +736,13 @@ public class NGuiDragAndDropItem : MonoBehaviour
 	{
 		int stackLimit = ItemClass.GetForId(this.itemStack.itemValue.type).Stacknumber.Value;
 		int moveCount = (_itemCount <= stackLimit) ? _itemCount : stackLimit;
-		int num2 = this.itemStack.count - moveCount;
+		int remainingCount = this.itemStack.count - moveCount;
 		this.itemStack.count = moveCount;
 		this.updateItemStack();
-		ItemStack itemStack = this.itemStack.Clone();
-		if (!XUi.Instance.PlayerInventory.AddItem(itemStack, true))
+		ItemStack stackToMove = this.itemStack.Clone();
+		if (!XUi.Instance.PlayerInventory.AddItem(stackToMove, true))
 		{
-			if (!XUi.Instance.PlayerInventory.AddItem(itemStack, true))
+			if (!XUi.Instance.PlayerInventory.AddItem(stackToMove, true))
 			{
 				GameManager.Instance.ShowTooltip(Localization.Get("ttInventoryToolbeltAndPackFull", string.Empty));
 			}
