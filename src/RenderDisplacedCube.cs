@@ -165,9 +165,9 @@ public class RenderDisplacedCube
 	}
 	private Vector3 ComputeExtraOffset(Bounds[] _bounds, BlockValue _blockValue)
 	{
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
+		float extraX = 0f;
+		float extraY = 0f;
+		float extraZ = 0f;
 		BlockShape shape = Block.list[_blockValue.type].shape;
 		if (shape is BlockShapeModelEntity || shape is BlockShapeExt3dModel)
 		{
@@ -213,7 +213,7 @@ public class RenderDisplacedCube
 			blockDim = Vector3.one;
 			localBounds = new Bounds(new Vector3(0.5f, 0.5f, 0.5f), Vector3.one);
 		}
-		return new Vector3(-0.05f * num, -0.05f * num2, -0.05f * num3);
+		return new Vector3(-0.05f * extraX, -0.05f * extraY, -0.05f * extraZ);
 	}
 	private void SetCubeType(RenderCubeType _cubeType)
 	{
@@ -250,11 +250,11 @@ public class RenderDisplacedCube
 			if (Block.list[_world.GetBlock(blockPos).type].shape.IsTerrain())
 			{
 				sbyte density = _world.GetDensity(0, _focusBlockPos);
-				sbyte density2 = _world.GetDensity(0, _focusBlockPos - Vector3i.up);
-				offset += new Vector3(0f, MarchingCubes.GetDecorationOffsetY(density, density2), 0f);
+				sbyte densityBelow = _world.GetDensity(0, _focusBlockPos - Vector3i.up);
+				offset += new Vector3(0f, MarchingCubes.GetDecorationOffsetY(density, densityBelow), 0f);
 			}
 		}
-		float magnitude = (_player.getHeadPosition() - (_focusBlockPos.ToVector3() + new Vector3(0.5f, 0.5f, 0.5f))).magnitude;
+		float headDistance = (_player.getHeadPosition() - (_focusBlockPos.ToVector3() + new Vector3(0.5f, 0.5f, 0.5f))).magnitude;
 		if (!claimsNextTo.Equals(_focusBlockPos))
 		{
 			blockPlacementTime = UnityEngine.Time.time;
@@ -297,16 +297,16 @@ public class RenderDisplacedCube
 							{
 								UnityEngine.Object.DestroyImmediate(blockPreviewMaterial);
 							}
-							Renderer component = holoItem.GetComponent<Renderer>();
-							if (component != null)
+							Renderer holoRenderer = holoItem.GetComponent<Renderer>();
+							if (holoRenderer != null)
 							{
-								blockPreviewMaterial = component.material;
+								blockPreviewMaterial = holoRenderer.material;
 								if (blockPreviewMaterial != null)
 								{
 									blockPreviewMaterial.shader = previewShader;
 								}
-								component.shadowCastingMode = ShadowCastingMode.Off;
-								component.receiveShadows = true;
+								holoRenderer.shadowCastingMode = ShadowCastingMode.Off;
+								holoRenderer.receiveShadows = true;
 							}
 						}
 						else if (Block.list[holoBlockValue.type].shape is BlockShapeModelEntity)
@@ -319,16 +319,16 @@ public class RenderDisplacedCube
 							{
 								UnityEngine.Object.DestroyImmediate(blockPreviewMaterial);
 							}
-							Renderer component2 = holoItem.GetComponent<Renderer>();
-							if (component2 != null)
+							Renderer holoRenderer = holoItem.GetComponent<Renderer>();
+							if (holoRenderer != null)
 							{
-								blockPreviewMaterial = component2.material;
+								blockPreviewMaterial = holoRenderer.material;
 								if (blockPreviewMaterial != null)
 								{
 									blockPreviewMaterial.shader = hologramShader;
 								}
-								component2.shadowCastingMode = ShadowCastingMode.Off;
-								component2.receiveShadows = true;
+								holoRenderer.shadowCastingMode = ShadowCastingMode.Off;
+								holoRenderer.receiveShadows = true;
 							}
 						}
 					}
@@ -355,14 +355,14 @@ public class RenderDisplacedCube
 				}
 				bool canPlace = Block.list[holoBlockValue.type].CanPlaceBlockAt(_world, clrIdx, _focusBlockPos, _holoBlockValue);
 				bool isLandClaimBlock = Block.list[_holoBlockValue.type].IndexName == A.IT.CC(186547);
-				float blockScale = 1f / (float)chunkCluster.BlockSize;
+				float blockScale = 1f / chunkCluster.BlockSize;
 				focusCubeParent.localScale = new Vector3(blockScale, blockScale, blockScale);
 				if (template)
 				{
 					if (isLandClaimBlock)
 					{
-						int @int = GameStats.GetInt(EnumGameStats.LandClaimSize);
-						template.localScale = new Vector3((float)@int * 2.54f, (float)@int * 2.54f, (float)@int * 2.54f);
+						int landClaimSize = GameStats.GetInt(EnumGameStats.LandClaimSize);
+						template.localScale = new Vector3(landClaimSize * 2.54f, landClaimSize * 2.54f, landClaimSize * 2.54f);
 					}
 					else
 					{
@@ -382,15 +382,15 @@ public class RenderDisplacedCube
 						canPlace = _world.CanPlaceBlockAt(_focusBlockPos, _ppLocal);
 					}
 				}
-				float value = previewAlpha;
-				if (magnitude < 1f)
+				float alpha = previewAlpha;
+				if (headDistance < 1f)
 				{
-					value *= Mathf.Lerp(0f, 1f, magnitude / 1f);
+					alpha *= Mathf.Lerp(0f, 1f, headDistance / 1f);
 				}
 				foreach (Renderer renderer in holoItem.GetComponentsInChildren<Renderer>())
 				{
 					renderer.GetPropertyBlock(holoPropertyBlock);
-					holoPropertyBlock.SetFloat(A.IT.CC(311783), value);
+					holoPropertyBlock.SetFloat(A.IT.CC(311783), alpha);
 					holoPropertyBlock.SetFloat(A.IT.CC(311810), (!canPlace) ? 1f : 0f);
 					renderer.SetPropertyBlock(holoPropertyBlock);
 				}
@@ -442,9 +442,9 @@ public class RenderDisplacedCube
 		{
 			spriteRenderer.enabled = false;
 		}
-		foreach (Collider obj in _item.GetComponentsInChildren<Collider>())
+		foreach (Collider collider in _item.GetComponentsInChildren<Collider>())
 		{
-			UnityEngine.Object.Destroy(obj);
+			UnityEngine.Object.Destroy(collider);
 		}
 	}
 	public void Update(bool _bMeshSelected, World _world, WorldRayHitInfo _hitInfo, Vector3i _focusBlockPos, EntityAlive _player, PersistentPlayerData _ppLocal, bool _bAlternativeBlockPos)
