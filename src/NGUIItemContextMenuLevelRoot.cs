@@ -28,7 +28,7 @@ public class NGUIItemContextMenuLevelRoot : ContextMenuLevel
         ItemClass itemClass = ItemClass.GetForId(itemValue.type);
         int count = itemStack.count;
         NGuiWdwCharacter characterWindow = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.Character).GetComponent<NGuiWdwCharacter>();
-        bool flag = NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.Character);
+        bool isCharacterWindowOpen = NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.Character);
         Transform window = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.Crafting);
         NGuiInvGridCrafting craftingGrid = window.Find("WindowPaging/Grid").GetComponent<NGuiInvGridCrafting>();
         bool isCraftingWindowOpen = NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.Crafting);
@@ -199,9 +199,9 @@ public class NGUIItemContextMenuLevelRoot : ContextMenuLevel
                 if (itemClass.PartTypes != null)
                 {
                     bool hasRecipe = false;
-                    for (int num7 = 0; num7 < recipes.Length; num7++)
+                    for (int recipeIndex = 0; recipeIndex < recipes.Length; recipeIndex++)
                     {
-                        ItemClass recipeItemClass = ItemClass.GetItemClass(recipes[num7].GetName());
+                        ItemClass recipeItemClass = ItemClass.GetItemClass(recipes[recipeIndex].GetName());
                         if (recipeItemClass == itemClass)
                         {
                             hasRecipe = true;
