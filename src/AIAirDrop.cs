@@ -92,8 +92,7 @@ public class AIAirDrop
             bool allChunksPresent = true;
             foreach (AIAirDrop.AirDropPlan airDropPlan in this.m_plans)
             {
-                List<AIAirDrop.CrateLanding> landings = airDropPlan.landings;
-                foreach (AIAirDrop.CrateLanding crateLanding in landings)
+                foreach (AIAirDrop.CrateLanding crateLanding in airDropPlan.landings)
                 {
                     Chunk chunk = (Chunk)this.m_world.GetChunkFromWorldPos(World.worldToBlockPos(crateLanding.Position));
                     if (chunk == null)
@@ -116,40 +115,40 @@ public class AIAirDrop
             // the same pass.
             while (planIndex < this.m_plans.Count)
             {
-                AIAirDrop.AirDropPlan airDropPlan2 = this.m_plans[planIndex];
-                airDropPlan2.scheduledStart -= dt;
-                if (airDropPlan2.scheduledStart <= 0f)
+                AIAirDrop.AirDropPlan airDropPlan = this.m_plans[planIndex];
+                airDropPlan.scheduledStart -= dt;
+                if (airDropPlan.scheduledStart <= 0f)
                 {
                     // A plan's scheduledStart keeps falling below zero on later Ticks, so this
                     // flag makes sure the plane spawns only once.
-                    if (!airDropPlan2.isFlightScheduled)
+                    if (!airDropPlan.isFlightScheduled)
                     {
-                        this.spawnSupplyPlane(airDropPlan2);
-                        airDropPlan2.isFlightScheduled = true;
+                        this.spawnSupplyPlane(airDropPlan);
+                        airDropPlan.isFlightScheduled = true;
                     }
                     int landingIndex = 0;
-                    while (landingIndex < airDropPlan2.landings.Count)
+                    while (landingIndex < airDropPlan.landings.Count)
                     {
-                        AIAirDrop.CrateLanding crateLanding2 = airDropPlan2.landings[landingIndex];
+                        AIAirDrop.CrateLanding crateLanding = airDropPlan.landings[landingIndex];
                         // Landing countdowns begin only after the plan has started, so they count
                         // from the moment the plane is launched.
-                        crateLanding2.scheduledLanding -= dt;
-                        if (crateLanding2.scheduledLanding <= 0f)
+                        crateLanding.scheduledLanding -= dt;
+                        if (crateLanding.scheduledLanding <= 0f)
                         {
-                            EntitySupplyCrate entity = AIAirDrop.controller.SpawnSupplyCrate(crateLanding2.Position);
+                            EntitySupplyCrate crate = AIAirDrop.controller.SpawnSupplyCrate(crateLanding.Position);
                             // The observer passes to the crate so its area stays loaded. If the
                             // spawn fails, the observer is removed so it is not kept forever.
-                            if (entity != null)
+                            if (crate != null)
                             {
-                                entity.ChunkObserver = crateLanding2.Observer;
+                                crate.ChunkObserver = crateLanding.Observer;
                             }
-                            else if (crateLanding2.Observer != null)
+                            else if (crateLanding.Observer != null)
                             {
-                                this.m_world.GetGameManager().RemoveChunkObserver(crateLanding2.Observer);
-                                crateLanding2.Observer = null;
+                                this.m_world.GetGameManager().RemoveChunkObserver(crateLanding.Observer);
+                                crateLanding.Observer = null;
                             }
-                            Log.Out(A.IT.CC(161203) + crateLanding2.Position + A.IT.CC(2845));
-                            airDropPlan2.landings.RemoveAt(landingIndex);
+                            Log.Out(A.IT.CC(161203) + crateLanding.Position + A.IT.CC(2845));
+                            airDropPlan.landings.RemoveAt(landingIndex);
                         }
                         else
                         {
@@ -157,7 +156,7 @@ public class AIAirDrop
                         }
                     }
                 }
-                if (A.CollectionUtils.IsNullOrEmpty<AIAirDrop.CrateLanding>(airDropPlan2.landings))
+                if (A.CollectionUtils.IsNullOrEmpty<AIAirDrop.CrateLanding>(airDropPlan.landings))
                 {
                     this.m_plans.RemoveAt(planIndex);
                 }
@@ -194,11 +193,11 @@ public class AIAirDrop
     /// </summary>
     private void spawnSupplyPlane(AIAirDrop.AirDropPlan _plan)
     {
-        Vector3 vector = _plan.flightEnd - _plan.flightStart;
-        Vector3 normalized = vector.normalized;
-        Vector2 heading2D = new Vector2(normalized.x, normalized.z);
+        Vector3 flightPath = _plan.flightEnd - _plan.flightStart;
+        Vector3 direction = flightPath.normalized;
+        Vector2 heading2D = new Vector2(direction.x, direction.z);
         EntitySupplyPlane entitySupplyPlane = (EntitySupplyPlane)EntityFactory.CreateEntity(EntityClass.FromString(A.IT.CC(161274)), _plan.flightStart, new Vector3(0f, AIAirDrop.Angle(heading2D), 0f));
-        entitySupplyPlane.SetDirectionToFly(normalized, (int)(20f * (vector.magnitude / kPlaneMetersPerSecond)));
+        entitySupplyPlane.SetDirectionToFly(direction, (int)(20f * (flightPath.magnitude / kPlaneMetersPerSecond)));
         this.m_world.SpawnEntityInWorld(entitySupplyPlane);
         Log.Out(string.Concat(new object[]
         {
@@ -242,36 +241,36 @@ public class AIAirDrop
                 usedClusters.Clear();
             }
             float flightAltitude = cluster.players[UnityEngine.Random.Range(0, cluster.players.Count)].position.y + 180f;
-            Vector2 vector = UnityEngine.Random.insideUnitCircle.normalized;
+            Vector2 direction = UnityEngine.Random.insideUnitCircle.normalized;
             // The drop centre is 30 to 750 m from the cluster in a random direction. After the 90°
             // turn, the flight runs crosswise to that direction.
-            Vector2 dropCenter = cluster.position + vector * UnityEngine.Random.Range(kMinDropOffset, kMaxDropOffset);
+            Vector2 dropCenter = cluster.position + direction * UnityEngine.Random.Range(kMinDropOffset, kMaxDropOffset);
             float dropSpread = UnityEngine.Random.Range(kMinDropSpread, kMaxDropSpread);
             float halfSpread = dropSpread / 2f;
             // rotate by 90 degrees
-            float x = vector.x;
-            vector.x = -vector.y;
-            vector.y = x;
+            float x = direction.x;
+            direction.x = -direction.y;
+            direction.y = x;
             float halfFlightLength = UnityEngine.Random.Range(kMinFlightLength, kMaxFlightLength) / 2f;
             // The two ends sit half the crate spread plus half the flight length on either side of
             // the centre. Each end is then pushed outward in 25 m steps until it is at least 600 m
             // from every player.
-            Vector2 flightStart2D = dropCenter + -vector * (halfSpread + halfFlightLength);
-            Vector2 flightEnd2D = dropCenter + vector * (halfSpread + halfFlightLength);
-            flightStart2D = this.adjustForSkippedCrateLocation(flightStart2D, -vector, 25f, 600f);
-            flightEnd2D = this.adjustForSkippedCrateLocation(flightEnd2D, vector, 25f, 600f);
+            Vector2 flightStart2D = dropCenter + -direction * (halfSpread + halfFlightLength);
+            Vector2 flightEnd2D = dropCenter + direction * (halfSpread + halfFlightLength);
+            flightStart2D = this.adjustForSkippedCrateLocation(flightStart2D, -direction, 25f, 600f);
+            flightEnd2D = this.adjustForSkippedCrateLocation(flightEnd2D, direction, 25f, 600f);
             // Crates are evenly spaced along the spread. For a spread of 300 and 3 crates, the
             // spacing is 100 and the offset is -100, giving -100, 0 and 100. For 2 crates, the
             // offset is -150 × max(1, 0.5), giving -150 and 0.
-            float crateSpacing = dropSpread / (float)planeCrates;
-            float firstCrateOffset = -crateSpacing * Math.Max(1f, ((float)planeCrates - 1f) / 2f);
+            float crateSpacing = dropSpread / planeCrates;
+            float firstCrateOffset = -crateSpacing * Math.Max(1f, (planeCrates - 1f) / 2f);
             AIAirDrop.AirDropPlan airDropPlan = new AIAirDrop.AirDropPlan();
             airDropPlan.flightStart = new Vector3(flightStart2D.x, flightAltitude, flightStart2D.y);
             airDropPlan.flightEnd = new Vector3(flightEnd2D.x, flightAltitude, flightEnd2D.y);
-            float magnitude = (airDropPlan.flightEnd - airDropPlan.flightStart).magnitude;
+            float flightLength = (airDropPlan.flightEnd - airDropPlan.flightStart).magnitude;
             for (int i = 0; i < planeCrates; i++)
             {
-                Vector2 cratePos2D = dropCenter + (firstCrateOffset + (float)i * crateSpacing) * vector;
+                Vector2 cratePos2D = dropCenter + (firstCrateOffset + i * crateSpacing) * direction;
                 AIAirDrop.CrateLanding crateLanding = new AIAirDrop.CrateLanding();
                 // Crates appear 50 m below flight altitude, but never lower than 15 m above the
                 // terrain at that spot.
@@ -284,14 +283,14 @@ public class AIAirDrop
                         crateHeight = height + 15f;
                     }
                 }
-                crateLanding.Position = this.adjustForWorldSize(new Vector3(cratePos2D.x, crateHeight, cratePos2D.y), vector, 25f);
+                crateLanding.Position = this.adjustForWorldSize(new Vector3(cratePos2D.x, crateHeight, cratePos2D.y), direction, 25f);
                 // Clamping may move the first crate, so the flight is turned to pass over it while
                 // keeping the original length. Later crates are placed along this new direction.
                 if (i == 0)
                 {
-                    vector = new Vector2(crateLanding.Position.x, crateLanding.Position.z) - new Vector2(airDropPlan.flightStart.x, airDropPlan.flightStart.z);
-                    vector.Normalize();
-                    airDropPlan.flightEnd = airDropPlan.flightStart + new Vector3(vector.x, 0f, vector.y) * magnitude;
+                    direction = new Vector2(crateLanding.Position.x, crateLanding.Position.z) - new Vector2(airDropPlan.flightStart.x, airDropPlan.flightStart.z);
+                    direction.Normalize();
+                    airDropPlan.flightEnd = airDropPlan.flightStart + new Vector3(direction.x, 0f, direction.y) * flightLength;
                 }
                 // The landing delay is the distance from flight start to the crate's unclamped
                 // spot, divided by plane speed.
@@ -314,23 +313,23 @@ public class AIAirDrop
         _skipRadius *= _skipRadius;
         for (; ; )
         {
-            bool flag = true;
+            bool farFromPlayers = true;
             foreach (AIAirDrop.PlayerCluster cluster in this.m_clusters)
             {
                 foreach (EntityPlayer entityPlayer in cluster.players)
                 {
                     if ((_point - new Vector2(entityPlayer.position.x, entityPlayer.position.z)).sqrMagnitude < _skipRadius)
                     {
-                        flag = false;
+                        farFromPlayers = false;
                         break;
                     }
                 }
-                if (!flag)
+                if (!farFromPlayers)
                 {
                     break;
                 }
             }
-            if (flag)
+            if (farFromPlayers)
             {
                 break;
             }
@@ -348,16 +347,16 @@ public class AIAirDrop
         this.m_clusters = new List<AIAirDrop.PlayerCluster>();
         foreach (EntityPlayer entityPlayer in _players)
         {
-            bool flag = true;
+            bool needsNewCluster = true;
             foreach (AIAirDrop.PlayerCluster cluster in this.m_clusters)
             {
                 if (this.tryAddPlayerToCluster(entityPlayer, cluster))
                 {
-                    flag = false;
+                    needsNewCluster = false;
                     break;
                 }
             }
-            if (flag)
+            if (needsNewCluster)
             {
                 AIAirDrop.PlayerCluster newCluster = new AIAirDrop.PlayerCluster();
                 newCluster.targetDistance = kMinTargetDistance;
@@ -376,25 +375,25 @@ public class AIAirDrop
     /// </summary>
     private bool tryAddPlayerToCluster(EntityPlayer _p, AIAirDrop.PlayerCluster _cluster)
     {
-        Vector2 vector = _cluster.position + new Vector2(_p.position.x, _p.position.z);
-        vector.Scale(new Vector2(0.5f, 0.5f));
-        float num = this.distanceFromPointSq(_p, vector);
-        if (num > kMaxClusterDistanceSq)
+        Vector2 midpoint = _cluster.position + new Vector2(_p.position.x, _p.position.z);
+        midpoint.Scale(new Vector2(0.5f, 0.5f));
+        float maxDistanceSq = this.distanceFromPointSq(_p, midpoint);
+        if (maxDistanceSq > kMaxClusterDistanceSq)
         {
             return false;
         }
         foreach (EntityPlayer p in _cluster.players)
         {
-            num = Mathf.Max(num, this.distanceFromPointSq(p, vector));
-            if (num > kMaxClusterDistanceSq)
+            maxDistanceSq = Mathf.Max(maxDistanceSq, this.distanceFromPointSq(p, midpoint));
+            if (maxDistanceSq > kMaxClusterDistanceSq)
             {
                 return false;
             }
         }
         // Cluster state changes only after every member has passed, so a rejected player leaves
         // the cluster as it was.
-        _cluster.position = vector;
-        _cluster.targetDistance = Mathf.Max(num, kMinTargetDistance);
+        _cluster.position = midpoint;
+        _cluster.targetDistance = Mathf.Max(maxDistanceSq, kMinTargetDistance);
         _cluster.players.Add(_p);
         return true;
     }
@@ -440,7 +439,7 @@ public class AIAirDrop
         // example, 2 landings over 3 planes gives 0 per plane, so a single plane carries both.
         if (totalLandings / numPlanes < 1 || totalLandings / numPlanes > kMaxCratesPerPlane)
         {
-            numPlanes = Math.Min(1, Mathf.CeilToInt((float)totalLandings / 3f));
+            numPlanes = Math.Min(1, Mathf.CeilToInt(totalLandings / 3f));
         }
     }
 
