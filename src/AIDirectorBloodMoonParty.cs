@@ -90,13 +90,13 @@ public class AIDirectorBloodMoonParty {
                 nextPlayerIndex = 0;
             }
             if (nextPlayerIndex < players.Count) {
-                EntityPlayer item = players[nextPlayerIndex];
+                EntityPlayer player = players[nextPlayerIndex];
                 // maxAlive of 0 or less means no cap. A full cap reports activity but keeps the
                 // same player next in turn.
                 if (spawnState.spawn.maxAlive > 0 && zombies.Count >= spawnState.spawn.maxAlive) {
                     active = true;
                 }
-                else if (SpawnZombie(_world, item, item.GetPosition(), spawnDirection)) {
+                else if (SpawnZombie(_world, player, player.GetPosition(), spawnDirection)) {
                     // The cursor moves on only after a successful spawn, so a failed spawn retries
                     // the same player next Tick.
                     nextPlayerIndex++;
@@ -107,7 +107,7 @@ public class AIDirectorBloodMoonParty {
         return active;
     }
     public void PlayerLoggedOut(EntityPlayer _player) {
-        bool flag = players.Remove(_player);
+        bool removed = players.Remove(_player);
         // Removing a player can leave the cursor past the end, so it is wrapped to 0.
         if (nextPlayerIndex >= players.Count) {
             nextPlayerIndex = 0;
@@ -143,8 +143,8 @@ public class AIDirectorBloodMoonParty {
     public bool TryAddPlayer(EntityPlayer _player) {
         int i = 0;
         while (i < players.Count) {
-            EntityPlayer item = players[i];
-            if ((item.GetPosition() - _player.GetPosition()).sqrMagnitude <= PARTY_JOIN_DISTANCE_SQ) {
+            EntityPlayer member = players[i];
+            if ((member.GetPosition() - _player.GetPosition()).sqrMagnitude <= PARTY_JOIN_DISTANCE_SQ) {
                 AddPlayer(_player);
                 return true;
             }
@@ -157,7 +157,7 @@ public class AIDirectorBloodMoonParty {
     /// </summary>
     public void AddPlayer(EntityPlayer _player) {
         if (!memberIds.Contains(_player.entityId)) {
-            bool flag = memberIds.Add(_player.entityId);
+            bool added = memberIds.Add(_player.entityId);
         }
         if (!players.Contains(_player)) {
             players.Add(_player);
@@ -180,19 +180,19 @@ public class AIDirectorBloodMoonParty {
             partyGameStage = GameStageDefinition.ForceGameStage;
         }
         else {
-            List<int> list = new List<int>();
+            List<int> stages = new List<int>();
             int i = 0;
-            EntityPlayer item;
+            EntityPlayer player;
             while (i < players.Count) {
-                item = players[i];
-                list.Add(item.gameStage);
+                player = players[i];
+                stages.Add(player.gameStage);
                 i++;
             }
-            list.Sort();
+            stages.Sort();
             float weightedStage = 0f;
             int j = 0;
-            while (j < 5 && j < list.Count) {
-                weightedStage += list[j] * (1f - j * 0.2f);
+            while (j < 5 && j < stages.Count) {
+                weightedStage += stages[j] * (1f - j * 0.2f);
                 j++;
             }
             partyGameStage = Mathf.FloorToInt(weightedStage);
@@ -206,13 +206,13 @@ public class AIDirectorBloodMoonParty {
         }));
         Log.Out(A.IT.CC(161858));
         for (int k = 0; k < players.Count; k++) {
-            EntityPlayer item = players[k];
+            EntityPlayer player = players[k];
             Log.Out(string.Concat(new object[]
             {
                 A.IT.CC(161889),
-                item.entityId,
+                player.entityId,
                 A.IT.CC(161910),
-                item.gameStage
+                player.gameStage
             }));
         }
         // The spawn state depends on partyGameStage, so it must be set up after the stage is
@@ -287,8 +287,8 @@ public class AIDirectorBloodMoonParty {
             return false;
         }
         Log.Out(A.IT.CC(161964) + spawnState.spawn.groupName);
-        int randomFromGroup = EntityGroups.GetRandomFromGroup(spawnState.spawn.groupName);
-        EntityEnemy entityEnemy = (EntityEnemy)EntityFactory.CreateEntity(randomFromGroup, outPos);
+        int entityClassId = EntityGroups.GetRandomFromGroup(spawnState.spawn.groupName);
+        EntityEnemy entityEnemy = (EntityEnemy)EntityFactory.CreateEntity(entityClassId, outPos);
         _world.SpawnEntityInWorld(entityEnemy);
         entityEnemy.SetSpawnerSource(EnumSpawnerSource.Dynamic);
         int day = GameUtils.WorldTimeToDays(_world.worldTime);
@@ -310,11 +310,11 @@ public class AIDirectorBloodMoonParty {
         entityEnemy.IsHordeZombie = true;
         entityEnemy.isFeral = true;
         entityEnemy.bIsChunkObserver = true;
-        AIDirectorBloodMoonParty.ZombieInfo item = new AIDirectorBloodMoonParty.ZombieInfo(entityEnemy, _target);
-        zombies.Add(item);
+        AIDirectorBloodMoonParty.ZombieInfo zombieInfo = new AIDirectorBloodMoonParty.ZombieInfo(entityEnemy, _target);
+        zombies.Add(zombieInfo);
         // Gives the new creature its attack or investigate order at once instead of waiting for
         // the next Tick.
-        UpdateZombie(item);
+        UpdateZombie(zombieInfo);
         spawnState.spawnedCount++;
         return true;
     }
@@ -328,9 +328,9 @@ public class AIDirectorBloodMoonParty {
         while (i < players.Count) {
             EntityPlayer candidate = players[i];
             if (!candidate.IsDead() && candidate.IsSpawned() && candidate.entityId != -1) {
-                float sqrMagnitude = (_position - candidate.GetPosition()).sqrMagnitude;
-                if (sqrMagnitude < closestDistSq) {
-                    closestDistSq = sqrMagnitude;
+                float distSq = (_position - candidate.GetPosition()).sqrMagnitude;
+                if (distSq < closestDistSq) {
+                    closestDistSq = distSq;
                     closest = candidate;
                 }
             }
