@@ -177,82 +177,82 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
                 --counter;
             }
             this.vsyncPopup.items.Clear();
-            string[] array = this.vsyncOptions;
-            for (int i = 0; i < array.Length; ++i)
+            string[] options = this.vsyncOptions;
+            for (int i = 0; i < options.Length; ++i)
             {
-                this.vsyncPopup.items.Add(array[i]);
+                this.vsyncPopup.items.Add(options[i]);
             }
             this.antiAliasingPopup.items.Clear();
-            array = this.antiAliasingOptions;
-            for (int i = 0; i < array.Length; ++i)
+            options = this.antiAliasingOptions;
+            for (int i = 0; i < options.Length; ++i)
             {
-                this.antiAliasingPopup.items.Add(array[i]);
+                this.antiAliasingPopup.items.Add(options[i]);
             }
             this.shadowDistancePopup.items.Clear();
-            array = this.shadowDistanceOptions;
-            for (int i = 0; i < array.Length; ++i)
+            options = this.shadowDistanceOptions;
+            for (int i = 0; i < options.Length; ++i)
             {
-                this.shadowDistancePopup.items.Add(array[i]);
+                this.shadowDistancePopup.items.Add(options[i]);
             }
             this.textureQualityPopup.items.Clear();
-            array = this.textureQualityOptions;
-            for (int i = 0; i < array.Length; ++i)
+            options = this.textureQualityOptions;
+            for (int i = 0; i < options.Length; ++i)
             {
-                this.textureQualityPopup.items.Add(array[i]);
+                this.textureQualityPopup.items.Add(options[i]);
             }
             string warningName = A.IT.CC(308299);
             Transform warningLabel = window.Find(warningName);
-            if ((bool) warningLabel)
+            if (warningLabel)
             {
                 this.textureWarningLabel = warningLabel.GetComponent<UILabel>();
             }
             this.umaTextureQualityPopup.items.Clear();
-            array = this.umaTextureQualityOptions;
-            for (int i = 0; i < array.Length; ++i)
+            options = this.umaTextureQualityOptions;
+            for (int i = 0; i < options.Length; ++i)
             {
-                this.umaTextureQualityPopup.items.Add(array[i]);
+                this.umaTextureQualityPopup.items.Add(options[i]);
             }
             this.reflectionQualityPopup.items.Clear();
-            array = this.reflectionQualityOptions;
-            for (int i = 0; i < array.Length; ++i)
+            options = this.reflectionQualityOptions;
+            for (int i = 0; i < options.Length; ++i)
             {
-                this.reflectionQualityPopup.items.Add(array[i]);
+                this.reflectionQualityPopup.items.Add(options[i]);
             }
             this.treeQualityPopup.items.Clear();
-            array = this.treeQualityOptions;
-            for (int i = 0; i < array.Length; ++i)
+            options = this.treeQualityOptions;
+            for (int i = 0; i < options.Length; ++i)
             {
-                this.treeQualityPopup.items.Add(array[i]);
+                this.treeQualityPopup.items.Add(options[i]);
             }
             this.grassDistancePopup.items.Clear();
-            array = this.grassDistanceOptions;
-            for (int i = 0; i < array.Length; ++i)
+            options = this.grassDistanceOptions;
+            for (int i = 0; i < options.Length; ++i)
             {
-                this.grassDistancePopup.items.Add(array[i]);
+                this.grassDistancePopup.items.Add(options[i]);
             }
             this.motionBlurPopup.items.Clear();
-            array = this.motionBlurOptions;
-            for (int i = 0; i < array.Length; ++i)
+            options = this.motionBlurOptions;
+            for (int i = 0; i < options.Length; ++i)
             {
-                this.motionBlurPopup.items.Add(array[i]);
+                this.motionBlurPopup.items.Add(options[i]);
             }
             this.qualityPresetPopup.items.Clear();
-            array = this.qualityPresetOptions;
-            for (int i = 0; i < array.Length; ++i)
+            options = this.qualityPresetOptions;
+            for (int i = 0; i < options.Length; ++i)
             {
-                this.qualityPresetPopup.items.Add(array[i]);
+                this.qualityPresetPopup.items.Add(options[i]);
             }
             this.waterQualityPopup.items.Clear();
-            array = this.waterQualityOptions;
-            for (int i = 0; i < array.Length; ++i)
+            options = this.waterQualityOptions;
+            for (int i = 0; i < options.Length; ++i)
             {
-                this.waterQualityPopup.items.Add(array[i]);
+                this.waterQualityPopup.items.Add(options[i]);
             }
             this.hudSizePopup.items.Clear();
-            array = this.hudSizeOptions;
-            for (int i = 0; i < array.Length; ++i)
+            options = this.hudSizeOptions;
+            for (int i = 0; i < options.Length; ++i)
             {
-                this.hudSizePopup.items.Add(array[i]);
+                this.hudSizePopup.items.Add(options[i]);
             }
         }
     }
@@ -265,19 +265,19 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
         this.fovSlider.value = (float) (this.fieldOfView - Constants.cMinCameraFieldOfView) / (float) (Constants.cMaxCameraFieldOfView - Constants.cMinCameraFieldOfView);
         this.lodDistance = GamePrefs.GetFloat(EnumGamePrefs.OptionsLODDistance);
         this.lodDistanceSlider.value = this.lodDistance;
-        this.lodDistanceValueLabel.text = string.Format(A.IT.CC(187424), (object) (int) ((double) this.lodDistanceSlider.value * 100.0));
+        this.lodDistanceValueLabel.text = string.Format(A.IT.CC(187424), (int) ((double) this.lodDistanceSlider.value * 100.0));
         this.backgroundOpacity = GamePrefs.GetFloat(EnumGamePrefs.OptionsBackgroundGlobalOpacity);
         this.backgroundOpacitySlider.value = (float) (((double) this.backgroundOpacity - (double) Constants.cMinGlobalBackgroundOpacity) / (1.0 - (double) Constants.cMinGlobalBackgroundOpacity));
-        this.backgroundOpacityValueLabel.text = string.Format(A.IT.CC(187424), (object) (int) ((double) this.backgroundOpacity * 100.0));
+        this.backgroundOpacityValueLabel.text = string.Format(A.IT.CC(187424), (int) ((double) this.backgroundOpacity * 100.0));
         this.foregroundOpacity = GamePrefs.GetFloat(EnumGamePrefs.OptionsForegroundGlobalOpacity);
         this.foregroundOpacitySlider.value = (float) (((double) this.foregroundOpacity - (double) Constants.cMinGlobalForegroundOpacity) / (1.0 - (double) Constants.cMinGlobalForegroundOpacity));
-        this.foregroundOpacityValueLabel.text = string.Format(A.IT.CC(187424), (object) (int) ((double) this.foregroundOpacity * 100.0));
+        this.foregroundOpacityValueLabel.text = string.Format(A.IT.CC(187424), (int) ((double) this.foregroundOpacity * 100.0));
         this.gamma = GamePrefs.GetFloat(EnumGamePrefs.OptionsGamma);
         this.gammaSlider.value = this.gamma;
-        this.gammaValueLabel.text = string.Format(A.IT.CC(187424), (object) (int) ((double) this.gammaSlider.value * 200.0));
+        this.gammaValueLabel.text = string.Format(A.IT.CC(187424), (int) ((double) this.gammaSlider.value * 200.0));
         this.waterParticleLimit = GamePrefs.GetFloat(EnumGamePrefs.OptionsWaterParticleLimiter);
         this.waterParticleSlider.value = this.waterParticleLimit;
-        this.waterParticleValueLabel.text = string.Format(A.IT.CC(187424), (object) (int) ((double) this.waterParticleSlider.value * 100.0));
+        this.waterParticleValueLabel.text = string.Format(A.IT.CC(187424), (int) ((double) this.waterParticleSlider.value * 100.0));
         string resolutionText = null;
         if (PlayerPrefs.HasKey(A.IT.CC(282324)) && PlayerPrefs.HasKey(A.IT.CC(282385)))
         {
@@ -529,8 +529,8 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
             if (this.reflectionQualityOptions[i].Equals(this.reflectionQualityPopup.value))
             {
                 GamePrefs.Set(EnumGamePrefs.OptionsReflectionQuality, i);
-                bool flag = GamePrefs.GetBool(EnumGamePrefs.OptionsReflectedShadows);
-                PlayerReflectionProbe.SetReflectionSettings(GamePrefs.GetInt(EnumGamePrefs.OptionsReflectionQuality), flag);
+                bool reflectedShadows = GamePrefs.GetBool(EnumGamePrefs.OptionsReflectedShadows);
+                PlayerReflectionProbe.SetReflectionSettings(GamePrefs.GetInt(EnumGamePrefs.OptionsReflectionQuality), reflectedShadows);
                 break;
             }
         }
@@ -579,7 +579,7 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
             if (this.waterQualityOptions[i].Equals(this.waterQualityPopup.value))
             {
                 GamePrefs.Set(EnumGamePrefs.OptionsWaterQuality, i);
-                MeshDescription.SetWaterQuality((MeshDescription) null, i);
+                MeshDescription.SetWaterQuality(null, i);
                 break;
             }
         }
@@ -638,7 +638,7 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
         }
         else if (_t == this.resetButton)
         {
-            bool flag = GameOptionsManager.ResetGameOptions(GameOptionsManager.ResetType.Graphics);
+            bool reset = GameOptionsManager.ResetGameOptions(GameOptionsManager.ResetType.Graphics);
             this.OnEnable();
             this.ApplyChanges();
         }
