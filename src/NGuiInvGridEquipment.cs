@@ -32,7 +32,7 @@ public class NGuiInvGridEquipment : NGuiInvGrid
         base.Awake();
         this.gm = (GameManager)UnityEngine.Object.FindObjectOfType(typeof(GameManager));
         this.world = this.gm.World;
-        Transform transform = base.transform.parent;
+        Transform parent = base.transform.parent;
         if (this.InvGridBag != null)
         {
             this.invGridBag = this.InvGridBag.GetComponent<NGuiInvGrid>();
@@ -78,16 +78,16 @@ public class NGuiInvGridEquipment : NGuiInvGrid
         {
             return string.Empty;
         }
-        string text = ItemClass.GetForId(_itemType).Properties.Values["Slot"].Replace("\\", string.Empty);
-        if (!text.Contains(","))
+        string slotValue = ItemClass.GetForId(_itemType).Properties.Values["Slot"].Replace("\\", string.Empty);
+        if (!slotValue.Contains(","))
         {
-            return text;
+            return slotValue;
         }
-        string[] source = text.Split(new char[]
+        string[] slots = slotValue.Split(new char[]
         {
             ','
         });
-        return (from s in source.Cast<string>()
+        return (from s in slots.Cast<string>()
             where !s.StartsWith("!")
             select s).ToArray<string>()[0].ToLower();
     }
@@ -101,19 +101,19 @@ public class NGuiInvGridEquipment : NGuiInvGrid
                 string.Empty
             };
         }
-        string text = ItemClass.GetForId(_itemType).Properties.Values["Slot"].Replace("\\", string.Empty);
-        if (!text.Contains(","))
+        string slotValue = ItemClass.GetForId(_itemType).Properties.Values["Slot"].Replace("\\", string.Empty);
+        if (!slotValue.Contains(","))
         {
             return new string[]
             {
                 string.Empty
             };
         }
-        string[] source = text.Split(new char[]
+        string[] slots = slotValue.Split(new char[]
         {
             ','
         });
-        return (from s in source.Cast<string>()
+        return (from s in slots.Cast<string>()
             where s.StartsWith("!")
             select s.Substring(1).ToLower()).ToArray<string>();
     }
@@ -205,12 +205,12 @@ public class NGuiInvGridEquipment : NGuiInvGrid
     {
         for (int i = 0; i < (int)EnumArmorTypes.Count; i++)
         {
-            EnumDamageSourceType damageSourceFromArmorType = Equipment.GetDamageSourceFromArmorType((EnumArmorTypes)i);
+            EnumDamageSourceType damageSource = Equipment.GetDamageSourceFromArmorType((EnumArmorTypes)i);
             this.fDefenseValues[i] = 0f;
             int j = 0;
             while (j < this.items.Length)
             {
-                this.fDefenseValues[i] += Equipment.CalcAbsorbtion(this.items[j].itemValue, damageSourceFromArmorType, EnumArmorDamageModifier.ItemDegradation);
+                this.fDefenseValues[i] += Equipment.CalcAbsorbtion(this.items[j].itemValue, damageSource, EnumArmorDamageModifier.ItemDegradation);
                 j++;
             }
         }
@@ -244,9 +244,9 @@ public class NGuiInvGridEquipment : NGuiInvGrid
             child.Find("bgIcon").gameObject.SetActive(true);
             child.name = "InvSlot";
             child.gameObject.GetComponent<Collider>().enabled = false;
-            NGuiDragAndDropContainer component = child.GetComponent<NGuiDragAndDropContainer>();
-            component.grid = this;
-            component.Index = i;
+            NGuiDragAndDropContainer container = child.GetComponent<NGuiDragAndDropContainer>();
+            container.grid = this;
+            container.Index = i;
         }
         this.uiGrid.maxPerLine = this.row;
         this.uiGrid.repositionNow = true;
