@@ -30,13 +30,13 @@ public class AmplifyMotionCamera : MonoBehaviour
 
 	internal void AddObject( AmplifyMotionObjectBase obj )
 	{
-		bool flag = m_objSet.Add( obj );
+		bool added = m_objSet.Add( obj );
 		m_objRefresh = true;
 	}
 
 	internal void RemoveObject( AmplifyMotionObjectBase obj )
 	{
-		bool flag = m_objSet.Remove( obj );
+		bool removed = m_objSet.Remove( obj );
 		m_objRefresh = true;
 	}
 

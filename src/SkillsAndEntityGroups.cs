@@ -47,26 +47,26 @@ public class Skills
     /// </summary>
     public Skill GetSkill(int _itemId, bool _craftingSkill = false)
     {
-        ItemClass forId = ItemClass.GetForId(_itemId);
-        if (forId != null)
+        ItemClass itemClass = ItemClass.GetForId(_itemId);
+        if (itemClass != null)
         {
-            if (!forId.IsBlock())
+            if (!itemClass.IsBlock())
             {
                 if (!_craftingSkill)
                 {
-                    if (this.m_dSkills.ContainsKey(forId.ActionSkillGroup.GetHashCode()))
+                    if (this.m_dSkills.ContainsKey(itemClass.ActionSkillGroup.GetHashCode()))
                     {
-                        this.m_dSkills[forId.ActionSkillGroup.GetHashCode()].Parent = this;
-                        return this.m_dSkills[forId.ActionSkillGroup.GetHashCode()];
+                        this.m_dSkills[itemClass.ActionSkillGroup.GetHashCode()].Parent = this;
+                        return this.m_dSkills[itemClass.ActionSkillGroup.GetHashCode()];
                     }
                     return null;
                 }
                 else
                 {
-                    if (forId.CraftingSkillGroup != null && this.m_dSkills.ContainsKey(forId.CraftingSkillGroup.GetHashCode()))
+                    if (itemClass.CraftingSkillGroup != null && this.m_dSkills.ContainsKey(itemClass.CraftingSkillGroup.GetHashCode()))
                     {
-                        this.m_dSkills[forId.CraftingSkillGroup.GetHashCode()].Parent = this;
-                        return this.m_dSkills[forId.CraftingSkillGroup.GetHashCode()];
+                        this.m_dSkills[itemClass.CraftingSkillGroup.GetHashCode()].Parent = this;
+                        return this.m_dSkills[itemClass.CraftingSkillGroup.GetHashCode()];
                     }
                     int key = "general".GetHashCode();
                     if (this.m_dSkills.ContainsKey(key))
@@ -79,7 +79,7 @@ public class Skills
             }
             else
             {
-                Block block = Block.list[forId.Id];
+                Block block = Block.list[itemClass.Id];
                 if (block != null)
                 {
                     if (!_craftingSkill)
@@ -157,38 +157,38 @@ public class Skills
         {
             while (enumerator.MoveNext())
             {
-                Skill current = enumerator.Current;
-                if (current.IsPassive || current.IsPerk)
+                Skill skill = enumerator.Current;
+                if (skill.IsPassive || skill.IsPerk)
                 {
-                    if (_callingSkill != null && current.Name == _callingSkill.Name)
+                    if (_callingSkill != null && skill.Name == _callingSkill.Name)
                     {
                         continue;
                     }
-                    if (!current.IsLocked)
+                    if (!skill.IsLocked)
                     {
                         // A perk that is not passive, not AlwaysFire and has requirements only
                         // applies when one of them names the calling skill, compared
                         // case-insensitively. With no calling skill such a perk never applies.
-                        if (!current.AlwaysFire && current.SkillRequirements != null && (current.SkillRequirements.Count > 0 && current.IsPerk) && !current.IsPassive)
+                        if (!skill.AlwaysFire && skill.SkillRequirements != null && (skill.SkillRequirements.Count > 0 && skill.IsPerk) && !skill.IsPassive)
                         {
-                            bool flag = false;
+                            bool namesCallingSkill = false;
                             if (_callingSkill != null)
                             {
-                                for (int index = 0; index < current.SkillRequirements.Count; ++index)
+                                for (int index = 0; index < skill.SkillRequirements.Count; ++index)
                                 {
-                                    if (_callingSkill.Name.ToLower().Equals(current.SkillRequirements[index].SkillRequired.ToLower()))
+                                    if (_callingSkill.Name.ToLower().Equals(skill.SkillRequirements[index].SkillRequired.ToLower()))
                                     {
-                                        flag = true;
+                                        namesCallingSkill = true;
                                         break;
                                     }
                                 }
                             }
-                            if (!flag)
+                            if (!namesCallingSkill)
                             {
                                 continue;
                             }
                         }
-                        current.ModifyValue(_effect, ref _value);
+                        skill.ModifyValue(_effect, ref _value);
                     }
                 }
             }
@@ -276,14 +276,14 @@ public class BiomeSpawnEntityGroupList
     public BiomeSpawnEntityGroupData Find(string _entityGroupName)
     {
         EDaytime daytime = EDaytime.Any;
-        string[] strArray = _entityGroupName.Split(new char[1]
+        string[] nameParts = _entityGroupName.Split(new char[1]
         {
             '_'
         });
-        if (strArray.Length > 1)
+        if (nameParts.Length > 1)
         {
-            _entityGroupName = strArray[0];
-            daytime = (EDaytime)Enum.Parse(typeof(EDaytime), strArray[1]);
+            _entityGroupName = nameParts[0];
+            daytime = (EDaytime)Enum.Parse(typeof(EDaytime), nameParts[1]);
         }
         for (int index = 0; index < this.list.Count; ++index)
         {
