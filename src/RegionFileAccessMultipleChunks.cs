@@ -189,7 +189,7 @@ public class RegionFileAccessMultipleChunks : RegionFileAccessSingleChunks
             FileStream fs = File.Open(f.FullName, FileMode.Open, FileAccess.Read, FileShare.Read);
             int size = (int)fs.Length;
             byte[] buff = new byte[size];
-            int num = fs.Read(buff, 0, size);
+            int bytesRead = fs.Read(buff, 0, size);
             fs.Close();
 
             f.Delete();

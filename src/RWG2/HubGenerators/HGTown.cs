@@ -105,7 +105,7 @@ namespace RWG2.HubGenerators
 
                 //Removing used lot
 				for (int j = 0; j < lotsToRemove.Count; j++) {
-                    bool b = lots.Remove(lotsToRemove[j]);
+                    bool removed = lots.Remove(lotsToRemove[j]);
 				}
 			}
 
