@@ -134,11 +134,11 @@ public class ItemActionRanged : ItemActionAttack
     private void unloadMagazine(ItemValue _gun, ItemValue _ammo, EntityAlive _entity)
     {
         ItemStack itemStack = new ItemStack(_ammo, _gun.Meta);
-        int itemCount = _entity.bag.GetItemCount(_ammo);
-        int itemCount2 = _entity.inventory.GetItemCount(_ammo);
+        int bagAmmoCount = _entity.bag.GetItemCount(_ammo);
+        int inventoryAmmoCount = _entity.inventory.GetItemCount(_ammo);
         if (itemStack.count > 0)
         {
-            if (itemCount > 0)
+            if (bagAmmoCount > 0)
             {
                 if (!_entity.bag.AddItem(itemStack))
                 {
@@ -149,7 +149,7 @@ public class ItemActionRanged : ItemActionAttack
                     }
                 }
             }
-            else if (itemCount2 > 0)
+            else if (inventoryAmmoCount > 0)
             {
                 if (!_entity.inventory.AddItem(itemStack) && !_entity.bag.AddItem(itemStack))
                 {
@@ -175,9 +175,7 @@ public class ItemActionRanged : ItemActionAttack
             _gun.SelectedAmmoTypeIndex = 0;
         }
         _ammo = ItemClass.GetItem(MagazineItemNames[_gun.SelectedAmmoTypeIndex]);
-        int itemCount = _entity.bag.GetItemCount(_ammo);
-        int itemCount2 = _entity.inventory.GetItemCount(_ammo);
-        itemActionDataRanged.reloadAmount = itemCount + itemCount2;
+        itemActionDataRanged.reloadAmount = _entity.bag.GetItemCount(_ammo) + _entity.inventory.GetItemCount(_ammo);
     }
 
     private void selectAmmoIndexById(int _ammoItemId, ItemValue _gun)
@@ -212,7 +210,7 @@ public class ItemActionRanged : ItemActionAttack
             if (bSingleMagazineUsage)
             {
                 loadedCount = BulletsPerMagazine;
-                int num2 = entity.bag.DecItem(ammoItem, 1);
+                int takenCount = entity.bag.DecItem(ammoItem, 1);
                 loaded = true;
             }
             else
@@ -231,7 +229,7 @@ public class ItemActionRanged : ItemActionAttack
             if (bSingleMagazineUsage)
             {
                 loadedCount = BulletsPerMagazine;
-                int num3 = entity.inventory.DecItem(ammoItem, 1);
+                int takenCount = entity.inventory.DecItem(ammoItem, 1);
                 loaded = true;
             }
             else
@@ -358,7 +356,7 @@ public class ItemActionRanged : ItemActionAttack
                     if (bSingleMagazineUsage)
                     {
                         itemActionDataRanged.reloadAmount = BulletsPerMagazine;
-                        int num = holdingEntity.bag.DecItem(ammoItem, 1);
+                        int takenCount = holdingEntity.bag.DecItem(ammoItem, 1);
                         loaded = true;
                     }
                     else
@@ -374,7 +372,7 @@ public class ItemActionRanged : ItemActionAttack
                         if (bSingleMagazineUsage)
                         {
                             itemActionDataRanged.reloadAmount = BulletsPerMagazine;
-                            int num2 = holdingEntity.inventory.DecItem(ammoItem, 1);
+                            int takenCount = holdingEntity.inventory.DecItem(ammoItem, 1);
                             loaded = true;
                         }
                         else
@@ -512,16 +510,16 @@ public class ItemActionRanged : ItemActionAttack
         {
             entitySoundStates = new Dictionary<int, SoundState>();
         }
-        SoundState value;
-        if (!entitySoundStates.TryGetValue(holdingEntity.entityId, out value))
+        SoundState soundState;
+        if (!entitySoundStates.TryGetValue(holdingEntity.entityId, out soundState))
         {
-            value = new SoundState();
-            entitySoundStates.Add(holdingEntity.entityId, value);
+            soundState = new SoundState();
+            entitySoundStates.Add(holdingEntity.entityId, soundState);
         }
         switch (itemActionFiringState)
         {
             case ItemActionFiringState.Start:
-                if (value.startSoundState < 0)
+                if (soundState.startSoundState < 0)
                 {
                     if (Audio.Manager.IsASequence(holdingEntity, soundStart))
                     {
@@ -531,10 +529,10 @@ public class ItemActionRanged : ItemActionAttack
                     {
                         Audio.Manager.Play(holdingEntity, soundStart);
                     }
-                    value.startSoundState = 0;
+                    soundState.startSoundState = 0;
                 }
-                value.loopSoundState = 0;
-                value.sequenceSoundState = 0;
+                soundState.loopSoundState = 0;
+                soundState.sequenceSoundState = 0;
                 if (_actionData.invData.model != null)
                 {
                     _actionData.invData.model.SendMessage(A.IT.CC(186924), SendMessageOptions.DontRequireReceiver);
@@ -547,13 +545,13 @@ public class ItemActionRanged : ItemActionAttack
                 }
                 break;
             case ItemActionFiringState.Off:
-                if (value.sequenceSoundState >= 0 && Audio.Manager.IsASequence(holdingEntity, soundStart))
+                if (soundState.sequenceSoundState >= 0 && Audio.Manager.IsASequence(holdingEntity, soundStart))
                 {
                     Audio.Manager.StopSequence(holdingEntity, soundStart);
                 }
-                value.loopSoundState = -1;
-                value.sequenceSoundState = -1;
-                value.startSoundState = -1;
+                soundState.loopSoundState = -1;
+                soundState.sequenceSoundState = -1;
+                soundState.startSoundState = -1;
                 if (_actionData.invData.model != null)
                 {
                     _actionData.invData.model.SendMessage(A.IT.CC(186972), SendMessageOptions.DontRequireReceiver);
@@ -571,11 +569,11 @@ public class ItemActionRanged : ItemActionAttack
         }
         if (particlesMuzzleFire != null && itemActionDataRanged.muzzle != null)
         {
-            Transform transform = _gameManager.SpawnParticleEffectClient(new ParticleEffect(particlesMuzzleFire, Vector3.zero, 1f, Color.white, null, itemActionDataRanged.muzzle, false), holdingEntity.entityId);
-            if (transform != null && transform.GetComponent<ParticleSystem>() != null)
+            Transform fireEffect = _gameManager.SpawnParticleEffectClient(new ParticleEffect(particlesMuzzleFire, Vector3.zero, 1f, Color.white, null, itemActionDataRanged.muzzle, false), holdingEntity.entityId);
+            if (fireEffect != null && fireEffect.GetComponent<ParticleSystem>() != null)
             {
-                itemActionDataRanged.particlesFire.Add(transform, false);
-                transform.GetComponent<ParticleSystem>().Emit(10);
+                itemActionDataRanged.particlesFire.Add(fireEffect, false);
+                fireEffect.GetComponent<ParticleSystem>().Emit(10);
             }
         }
         if (particlesMuzzleSmoke == null || itemActionDataRanged.muzzle == null)
@@ -585,11 +583,11 @@ public class ItemActionRanged : ItemActionAttack
         float lightBrightness = _gameManager.World.GetLightBrightness(World.worldToBlockPos(itemActionDataRanged.muzzle.transform.position));
         lightBrightness /= 2f;
         Color flashColor = new Color(1f, 1f, 1f, 0.3f);
-        Transform transform2 = _gameManager.SpawnParticleEffectClient(new ParticleEffect(particlesMuzzleSmoke, Vector3.zero, lightBrightness, flashColor, null, null, false), holdingEntity.entityId);
-        if (transform2 != null && transform2.GetComponent<ParticleSystem>() != null)
+        Transform smokeEffect = _gameManager.SpawnParticleEffectClient(new ParticleEffect(particlesMuzzleSmoke, Vector3.zero, lightBrightness, flashColor, null, null, false), holdingEntity.entityId);
+        if (smokeEffect != null && smokeEffect.GetComponent<ParticleSystem>() != null)
         {
-            itemActionDataRanged.particlesSmoke.Add(transform2, true);
-            transform2.GetComponent<ParticleSystem>().Emit(10);
+            itemActionDataRanged.particlesSmoke.Add(smokeEffect, true);
+            smokeEffect.GetComponent<ParticleSystem>().Emit(10);
         }
     }
 
@@ -686,8 +684,8 @@ public class ItemActionRanged : ItemActionAttack
             }
         }
         holdingEntity.SetModelLayer(modelLayer);
-        getImageActionEffectsStartPosAndDirection(_actionData, out var startPos, out var direction2);
-        itemActionDataRanged.invData.gameManager.ItemActionEffectsServer(holdingEntity.entityId, itemActionDataRanged.invData.slotIdx, itemActionDataRanged.indexInEntityOfAction, (int)itemActionDataRanged.state, startPos, direction2);
+        getImageActionEffectsStartPosAndDirection(_actionData, out var startPos, out var effectDirection);
+        itemActionDataRanged.invData.gameManager.ItemActionEffectsServer(holdingEntity.entityId, itemActionDataRanged.invData.slotIdx, itemActionDataRanged.indexInEntityOfAction, (int)itemActionDataRanged.state, startPos, effectDirection);
         if (itemActionDataRanged.invData.itemValue.Meta == 0)
         {
             if (itemActionDataRanged.state == ItemActionFiringState.Loop)
@@ -773,33 +771,33 @@ public class ItemActionRanged : ItemActionAttack
 
     protected override float getDismembermentBaseChance(ItemActionData _actionData)
     {
-        float num = base.getDismembermentBaseChance(_actionData);
+        float chance = base.getDismembermentBaseChance(_actionData);
         ItemValue ammoItem = ItemClass.GetItem(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]);
-        num += AttributeBase.GetVal<AttributeDismembermentBaseChance>(ammoItem);
-        return num;
+        chance += AttributeBase.GetVal<AttributeDismembermentBaseChance>(ammoItem);
+        return chance;
     }
 
     protected override float getDismembermentBonus(ItemActionData _actionData)
     {
-        float num = base.getDismembermentBonus(_actionData);
+        float bonus = base.getDismembermentBonus(_actionData);
         ItemValue ammoItem = ItemClass.GetItem(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]);
-        num += AttributeBase.GetVal<AttributeDismembermentBonus>(ammoItem);
-        return num;
+        bonus += AttributeBase.GetVal<AttributeDismembermentBonus>(ammoItem);
+        return bonus;
     }
 
     protected override List<MultiBuffClassAction> getBuffActions(ItemActionData _actionData)
     {
-        List<MultiBuffClassAction> list = base.getBuffActions(_actionData);
+        List<MultiBuffClassAction> buffActions = base.getBuffActions(_actionData);
         ItemValue ammoItem = ItemClass.GetItem(MagazineItemNames[_actionData.invData.itemValue.SelectedAmmoTypeIndex]);
         if (ItemClass.GetForId(ammoItem.type).HasAttributes)
         {
             MultiBuffClassAction buff = AttributeBase.GetBuff(ammoItem);
             if (buff != null)
             {
-                list.Add(buff);
+                buffActions.Add(buff);
             }
         }
-        return list;
+        return buffActions;
     }
 
     protected float getDamageBlock(ItemActionDataRanged _actionData)
@@ -815,12 +813,12 @@ public class ItemActionRanged : ItemActionAttack
             {
                 return GetDamageBlock(_actionData.invData.itemValue, _actionData.invData.holdingEntity as EntityPlayer);
             }
-            float num = GetDamageBlock(_actionData.invData.itemValue, _actionData.invData.holdingEntity as EntityPlayer) + getProjectileDamageBlock(ammoItem, null);
-            if (num < 0f)
+            float damage = GetDamageBlock(_actionData.invData.itemValue, _actionData.invData.holdingEntity as EntityPlayer) + getProjectileDamageBlock(ammoItem, null);
+            if (damage < 0f)
             {
-                num = 0f;
+                damage = 0f;
             }
-            return num;
+            return damage;
         }
         return GetDamageBlock(_actionData.invData.itemValue, _actionData.invData.holdingEntity as EntityPlayer);
     }
@@ -838,34 +836,34 @@ public class ItemActionRanged : ItemActionAttack
             {
                 return GetDamageEntity(_actionData.invData.itemValue, _actionData.invData.holdingEntity as EntityPlayer);
             }
-            float num = GetDamageEntity(_actionData.invData.itemValue, _actionData.invData.holdingEntity as EntityPlayer) + getProjectileDamageEntity(ammoItem, _actionData.invData.holdingEntity as EntityPlayer);
-            if (num < 0f)
+            float damage = GetDamageEntity(_actionData.invData.itemValue, _actionData.invData.holdingEntity as EntityPlayer) + getProjectileDamageEntity(ammoItem, _actionData.invData.holdingEntity as EntityPlayer);
+            if (damage < 0f)
             {
-                num = 0f;
+                damage = 0f;
             }
-            return num;
+            return damage;
         }
         return GetDamageEntity(_actionData.invData.itemValue, _actionData.invData.holdingEntity as EntityPlayer);
     }
 
     public float getProjectileDamageEntity(ItemValue _itemValue, EntityPlayer _player = null)
     {
-        float num = AttributeBase.GetVal<AttributeEntityDamage>(_itemValue, 0);
+        float damage = AttributeBase.GetVal<AttributeEntityDamage>(_itemValue, 0);
         if (_player != null)
         {
-            _player.Skills.ModifyValue(Skill.Effects.EntityDamage, ref num, _itemValue.type, false);
+            _player.Skills.ModifyValue(Skill.Effects.EntityDamage, ref damage, _itemValue.type, false);
         }
-        return num;
+        return damage;
     }
 
     public float getProjectileDamageBlock(ItemValue _itemValue, EntityPlayer _player = null)
     {
-        float num = AttributeBase.GetVal<AttributeBlockDamage>(_itemValue, 0);
+        float damage = AttributeBase.GetVal<AttributeBlockDamage>(_itemValue, 0);
         if (_player != null)
         {
-            _player.Skills.ModifyValue(Skill.Effects.BlockDamage, ref num, _itemValue.type, false);
+            _player.Skills.ModifyValue(Skill.Effects.BlockDamage, ref damage, _itemValue.type, false);
         }
-        return num;
+        return damage;
     }
 
     protected virtual void getImageActionEffectsStartPosAndDirection(ItemActionData _actionData, out Vector3 _startPos, out Vector3 _direction)
