@@ -309,12 +309,12 @@ public partial class NGuiListCraftableItems : NGuiList, INGuiButtonOnClick, INGu
 		}
 
 		if(NGuiDragAndDropItemRoot.item != null) {
-			ItemStack item2 = NGuiDragAndDropItemRoot.item.GetItemStack();
-			if(inventory.ContainsKey(item2.itemValue)) {
-				inventory[item2.itemValue] += item2.count;
+			ItemStack draggedStack = NGuiDragAndDropItemRoot.item.GetItemStack();
+			if(inventory.ContainsKey(draggedStack.itemValue)) {
+				inventory[draggedStack.itemValue] += draggedStack.count;
 			}
 			else {
-				inventory[item2.itemValue] = item2.count;
+				inventory[draggedStack.itemValue] = draggedStack.count;
 			}
 		}
 		
