@@ -600,31 +600,31 @@ public partial class GameManager : MonoBehaviour
 		}
 		string main = _localizeMain ? Localization.Get(_mainName, string.Empty) : _mainName;
 		string secondary = _localizeSecondary ? Localization.Get(_secondaryName, string.Empty) : _secondaryName;
-		string text;
+		string message;
 		switch (_type)
 		{
 		case EnumGameMessages.EntityWasKilled:
-			text = string.IsNullOrEmpty(secondary) ? main + " died" : main + " was killed by " + secondary;
+			message = string.IsNullOrEmpty(secondary) ? main + " died" : main + " was killed by " + secondary;
 			break;
 		case EnumGameMessages.JoinedGame:
-			text = main + " joined the game";
+			message = main + " joined the game";
 			break;
 		case EnumGameMessages.LeftGame:
-			text = main + " left the game";
+			message = main + " left the game";
 			break;
 		case EnumGameMessages.ChangedTeam:
-			text = main + " changed team";
+			message = main + " changed team";
 			break;
 		default:
-			text = _msg;
+			message = _msg;
 			break;
 		}
 		bool chat = _type == EnumGameMessages.Chat;
-		Log.Out(chat ? "Chat: '" + main + "': " + text : "GMSG: " + text);
+		Log.Out(chat ? "Chat: '" + main + "': " + message : "GMSG: " + message);
 		NGuiWindowChat chatWindow = (NGuiWindowChat)UnityEngine.Object.FindObjectOfType(typeof(NGuiWindowChat));
 		if (chatWindow != null)
 		{
-			chatWindow.AddLine(chat ? main : string.Empty, text);
+			chatWindow.AddLine(chat ? main : string.Empty, message);
 		}
 	}
 
