@@ -176,12 +176,12 @@ public class GUIWindowInGameDebugMenu : GUIWindow
 			GUILayout.Width(120f)
 		}) && Voxel.Raycast(this.gameManager.World, this.gameManager.World.GetLocalPlayer().GetLookRay(), 100f, 4095, 0f))
 		{
-			GameObject gameObject = new GameObject();
-			gameObject.transform.position = Voxel.voxelRayHitInfo.hit.pos;
-			Light light = gameObject.AddComponent<Light>();
-			gameObject.GetComponent<Light>().type = LightType.Point;
-			gameObject.GetComponent<Light>().range = 15f;
-			gameObject.GetComponent<Light>().intensity = 0.8f;
+			GameObject lightObject = new GameObject();
+			lightObject.transform.position = Voxel.voxelRayHitInfo.hit.pos;
+			Light light = lightObject.AddComponent<Light>();
+			lightObject.GetComponent<Light>().type = LightType.Point;
+			lightObject.GetComponent<Light>().range = 15f;
+			lightObject.GetComponent<Light>().intensity = 0.8f;
 		}
 		GUILayout.Space(5f);
 		if (GUILayoutButton(EncodedStrings.Get(275355), new GUILayoutOption[]
