@@ -62,8 +62,8 @@ public class AIDirectorZombieManagementComponent : AIDirectorComponent
 			return;
 		}
 		Vector3 position = state.Zombie.GetPosition();
-		AIDirectorPlayerManagementComponent component = Director.GetComponent<AIDirectorPlayerManagementComponent>();
-		DictionaryList<int, AIDirectorPlayerState> trackedPlayers = component.trackedPlayers;
+		AIDirectorPlayerManagementComponent playerManagement = Director.GetComponent<AIDirectorPlayerManagementComponent>();
+		DictionaryList<int, AIDirectorPlayerState> trackedPlayers = playerManagement.trackedPlayers;
 		EntityAlive attackTarget = state.Zombie.GetAttackTarget();
 		// A target that is not a tracked player falls through to marker handling.
 		if (attackTarget != null && trackedPlayers.dict.TryGetValue(attackTarget.entityId, out var targetPlayerState))
@@ -73,7 +73,7 @@ public class AIDirectorZombieManagementComponent : AIDirectorComponent
 			// Clearing the marker releases its reference while the enemy is fighting.
 			state.SetMarker(null, 0.0);
 			// Players within 10 units of the attacked player are raised to Alert as well.
-			component.SetStealthStateForPlayersInRange(attackTarget.GetPosition(), 10.0, AIDirector.StealthState.Alert, attackTarget.entityId);
+			playerManagement.SetStealthStateForPlayersInRange(attackTarget.GetPosition(), 10.0, AIDirector.StealthState.Alert, attackTarget.entityId);
 		}
 		else
 		{

@@ -32,15 +32,15 @@ public class AIHordeSpawner
 		{
 			return true;
 		}
-		List<Entity> list = new List<Entity>();
+		List<Entity> spawned = new List<Entity>();
 		entitySpawner.SpawnManually(world, GameUtils.WorldTimeToDays(world.worldTime), _showSpawnWarnings: true, (checkSpawnPrecondition != null) ? checkSpawnPrecondition : (checkSpawnPrecondition = AlwaysAllowSpawn), delegate(EntitySpawner _spawner, EntityPlayer _player, out EntityPlayer _targetPlayer, out Vector3 _position)
 		{
 			_targetPlayer = null;
 			// At night, unless the ZombiesRun setting is 1, enemies appear 55 to 70 units from the
 			// target instead of 30 to 40.
 			return (!world.IsDaytime() && GamePrefs.GetInt(EnumGamePrefs.ZombiesRun) != 1) ? world.GetRandomSpawnPositionMinMaxToPosition(targetPos, 55, 70, _useFlightAreas: true, out _position) : world.GetRandomSpawnPositionMinMaxToPosition(targetPos, 30, 40, _useFlightAreas: true, out _position);
-		}, null, list);
-		foreach (Entity item in list)
+		}, null, spawned);
+		foreach (Entity item in spawned)
 		{
 			EntityEnemy entityEnemy = item as EntityEnemy;
 			// Flying enemies are spawned but not steered or recorded.

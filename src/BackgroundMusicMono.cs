@@ -36,12 +36,12 @@ public class BackgroundMusicMono : SingletonMonoBehaviour<BackgroundMusicMono>
 		sound.loop = true;
 		sound.Play();
 		fadeState = FadeState.FadingIn;
-		AudioListener[] array = UnityEngine.Object.FindObjectsOfType(typeof(AudioListener)) as AudioListener[];
-		for (int i = 0; i < array.Length; i++)
+		AudioListener[] listeners = UnityEngine.Object.FindObjectsOfType(typeof(AudioListener)) as AudioListener[];
+		for (int i = 0; i < listeners.Length; i++)
 		{
-			if (array[i].enabled)
+			if (listeners[i].enabled)
 			{
-				base.transform.position = array[i].transform.position;
+				base.transform.position = listeners[i].transform.position;
 				break;
 			}
 		}
