@@ -41,11 +41,11 @@ public class ConsoleCmdLights : ConsoleCmdAbstract
 			{
 				if ((bool)Camera.main)
 				{
-					LightViewer component = Camera.main.GetComponent<LightViewer>();
-					if ((bool)component)
+					LightViewer lightViewer = Camera.main.GetComponent<LightViewer>();
+					if ((bool)lightViewer)
 					{
 						GameManager.Instance.DebugLightViewerOn = false;
-						component.TurnOnAllLights();
+						lightViewer.TurnOnAllLights();
 					}
 				}
 			}
@@ -53,11 +53,11 @@ public class ConsoleCmdLights : ConsoleCmdAbstract
 			{
 				if ((bool)Camera.main)
 				{
-					LightViewer component2 = Camera.main.GetComponent<LightViewer>();
-					if ((bool)component2)
+					LightViewer lightViewer = Camera.main.GetComponent<LightViewer>();
+					if ((bool)lightViewer)
 					{
 						GameManager.Instance.DebugLightViewerOn = true;
-						component2.TurnOffAllLights();
+						lightViewer.TurnOffAllLights();
 					}
 				}
 			}
@@ -89,10 +89,10 @@ public class ConsoleCmdLights : ConsoleCmdAbstract
 			{
 				if ((bool)Camera.main)
 				{
-					LightViewer component3 = Camera.main.GetComponent<LightViewer>();
-					if ((bool)component3)
+					LightViewer lightViewer = Camera.main.GetComponent<LightViewer>();
+					if ((bool)lightViewer)
 					{
-						component3.SetUpdateFrequency(frequency);
+						lightViewer.SetUpdateFrequency(frequency);
 					}
 				}
 			}

@@ -229,12 +229,12 @@ public class CraftingGrid
             {
                 while (enumerator.MoveNext())
                 {
-                    ItemStack current = enumerator.Current;
-                    int countLeft = current.count * _craftCount;
+                    ItemStack ingredient = enumerator.Current;
+                    int countLeft = ingredient.count * _craftCount;
                     for (int i = 0; i < this.items.Length; i++)
                     {
                         ItemStack itemStack = this.items[i];
-                        if (current.itemValue.type == this.items[i].itemValue.type)
+                        if (ingredient.itemValue.type == this.items[i].itemValue.type)
                         {
                             if (countLeft > itemStack.count)
                             {

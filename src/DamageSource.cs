@@ -74,12 +74,12 @@ public class DamageSource
 		{
 			return;
 		}
-		Transform transform = _entity.emodel.GetHitTransform(this);
-		if (transform == null)
+		Transform hitTransform = _entity.emodel.GetHitTransform(this);
+		if (hitTransform == null)
 		{
 			return;
 		}
-		switch (transform.tag)
+		switch (hitTransform.tag)
 		{
 		case "Head":
 			_bodyPart = EnumBodyPartHit.Head;
