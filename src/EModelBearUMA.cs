@@ -88,22 +88,22 @@ public class EModelBearUMA : EModelStandard
         }
         _ec.mesh = null;
 
-        Transform transform = GenerateOneUMA(_ec);
+        Transform modelTransform = GenerateOneUMA(_ec);
 
-        transform.parent = this.modelTransformParent;
-        transform.name = modelName;
-        transform.localPosition = Vector3.zero;
-        transform.localEulerAngles = Vector3.zero;
-        transform.gameObject.SetActive(true);
-        transform.tag = "Zombie";
-        transform.gameObject.AddComponent<AnimationEventBridge>();
+        modelTransform.parent = this.modelTransformParent;
+        modelTransform.name = modelName;
+        modelTransform.localPosition = Vector3.zero;
+        modelTransform.localEulerAngles = Vector3.zero;
+        modelTransform.gameObject.SetActive(true);
+        modelTransform.tag = "Zombie";
+        modelTransform.gameObject.AddComponent<AnimationEventBridge>();
 
     }
 
     protected Transform GenerateOneUMA(EntityClass _ec)
     {
-        GameObject gameObject = new GameObject("EntityUMA");
-        UMADynamicAvatar udm = gameObject.AddComponent(typeof(UMADynamicAvatar)) as UMADynamicAvatar;
+        GameObject umaObject = new GameObject("EntityUMA");
+        UMADynamicAvatar udm = umaObject.AddComponent(typeof(UMADynamicAvatar)) as UMADynamicAvatar;
         udm.Initialize();
 
         this.umaData = udm.umaData;
@@ -127,7 +127,7 @@ public class EModelBearUMA : EModelStandard
         this.umaData.Dirty();
 
         udm.UpdateNewRace(true);
-        return gameObject.transform;
+        return umaObject.transform;
     }
 
     public void BuildUMA()
@@ -178,12 +178,12 @@ public class EModelBearUMA : EModelStandard
     private void FixBoneTransforms(Transform _transformRoot)
     {
         Transform t = this.entity.transform;
-        Transform transform = _transformRoot.FindInChilds("Dummy");
-        transform.tag = "E_BP_SelfAndRagdoll";
+        Transform ragdollRoot = _transformRoot.FindInChilds("Dummy");
+        ragdollRoot.tag = "E_BP_SelfAndRagdoll";
         RagdollAsset ragdollAsset = Resources.Load<RagdollAsset>("Zombies/ragdollUMA");
         if (ragdollAsset != null)
         {
-            ragdollAsset.AddRagdollComponents(transform);
+            ragdollAsset.AddRagdollComponents(ragdollRoot);
             Resources.UnloadAsset(ragdollAsset);
         }
     }

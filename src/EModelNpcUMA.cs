@@ -111,25 +111,25 @@ public class EModelNpcUMA : EModelStandard
         }
         _ec.mesh = null;
 
-        Transform transform = GenerateOneUMA(_ec);
+        Transform modelTransform = GenerateOneUMA(_ec);
 
-        transform.parent = this.modelTransformParent;
-        transform.name = "Human_" + (archetype.IsMale ? "male" : "female") + "_Default";
-        transform.localPosition = Vector3.zero;
-        transform.localEulerAngles = Vector3.zero;
-        transform.gameObject.SetActive(true);
-        transform.tag = "Zombie";
+        modelTransform.parent = this.modelTransformParent;
+        modelTransform.name = "Human_" + (archetype.IsMale ? "male" : "female") + "_Default";
+        modelTransform.localPosition = Vector3.zero;
+        modelTransform.localEulerAngles = Vector3.zero;
+        modelTransform.gameObject.SetActive(true);
+        modelTransform.tag = "Zombie";
 
-        modelName = transform.name;
+        modelName = modelTransform.name;
         pendingEquipmentSetup = true;
 
-        AnimationEventBridge eventBridge =(transform.gameObject.AddComponent<AnimationEventBridge>());
+        AnimationEventBridge eventBridge =(modelTransform.gameObject.AddComponent<AnimationEventBridge>());
     }
 
     protected Transform GenerateOneUMA(EntityClass _ec)
     {
-        GameObject gameObject = new GameObject("EntityUMA");
-        UMADynamicAvatar udm = gameObject.AddComponent(typeof(UMADynamicAvatar)) as UMADynamicAvatar;
+        GameObject umaObject = new GameObject("EntityUMA");
+        UMADynamicAvatar udm = umaObject.AddComponent(typeof(UMADynamicAvatar)) as UMADynamicAvatar;
         udm.Initialize();
 
         this.umaData = udm.umaData;
@@ -158,7 +158,7 @@ public class EModelNpcUMA : EModelStandard
         this.umaData.OnCharacterCreated += this.onCharacterCreated;
 
         udm.UpdateNewRace(true);
-        return gameObject.transform;
+        return umaObject.transform;
     }
 
     public void BuildUMA()
@@ -280,12 +280,12 @@ public class EModelNpcUMA : EModelStandard
     private void FixBoneTransforms(Transform _transformRoot)
     {
         Transform t = this.entity.transform;
-        Transform transform = _transformRoot.FindInChilds("Dummy");
-        transform.tag = "E_BP_SelfAndRagdoll";
+        Transform ragdollRoot = _transformRoot.FindInChilds("Dummy");
+        ragdollRoot.tag = "E_BP_SelfAndRagdoll";
         RagdollAsset ragdollAsset = Resources.Load<RagdollAsset>("Zombies/ragdollUMA");
         if (ragdollAsset != null)
         {
-            ragdollAsset.AddRagdollComponents(transform);
+            ragdollAsset.AddRagdollComponents(ragdollRoot);
             Resources.UnloadAsset(ragdollAsset);
         }
     }

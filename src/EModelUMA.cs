@@ -422,13 +422,13 @@ public class EModelUMA : EModelPlayer
 
     private void SetupRagdoll(Transform _umaRoot)
     {
-        Transform transform = this.entity.transform;
-        Transform transform2 = Extensions.FindInChilds(_umaRoot, "Bip001Pelvis");
-        transform2.tag = "P_Penetratable";
+        Transform entityTransform = this.entity.transform;
+        Transform pelvis = Extensions.FindInChilds(_umaRoot, "Bip001Pelvis");
+        pelvis.tag = "P_Penetratable";
         RagdollAsset ragdollAsset = Resources.Load<RagdollAsset>("Prefabs/PlayerRagdoll");
         if (ragdollAsset != null)
         {
-            ragdollAsset.AddRagdollComponents(transform2);
+            ragdollAsset.AddRagdollComponents(pelvis);
             Resources.UnloadAsset(ragdollAsset);
         }
     }
@@ -460,11 +460,11 @@ public class EModelUMA : EModelPlayer
             UnityEngine.Object.DestroyImmediate(a3);
         }
 
-        Transform transform2 = Extensions.FindInChilds(rootTransform, "Bip001Pelvis");
+        Transform pelvis = Extensions.FindInChilds(rootTransform, "Bip001Pelvis");
         RagdollAsset ragdollAsset = Resources.Load<RagdollAsset>("Prefabs/PlayerRagdoll");
         if (ragdollAsset != null)
         {
-            ragdollAsset.AddRagdollComponents(transform2);
+            ragdollAsset.AddRagdollComponents(pelvis);
             Resources.UnloadAsset(ragdollAsset);
         }
         physicsBody.BindColliders();

@@ -168,13 +168,13 @@ public class EModelZombieUMA : EModelStandard
 
     private void SetupRagdoll(Transform _umaRoot)
     {
-        Transform transform = this.entity.transform;
-        Transform transform2 = Extensions.FindInChilds(_umaRoot, "Bip001Pelvis");
-        transform2.tag = "P_Penetratable";
+        Transform entityTransform = this.entity.transform;
+        Transform pelvis = Extensions.FindInChilds(_umaRoot, "Bip001Pelvis");
+        pelvis.tag = "P_Penetratable";
         RagdollAsset ragdollAsset = UnityEngine.Resources.Load<RagdollAsset>("Prefabs/PlayerRagdoll");
         if (ragdollAsset != null)
         {
-            ragdollAsset.AddRagdollComponents(transform2);
+            ragdollAsset.AddRagdollComponents(pelvis);
             UnityEngine.Resources.UnloadAsset(ragdollAsset);
         }
     }
