@@ -2942,55 +2942,55 @@ public abstract class EntityAlive : Entity
 		XMLData.Item.EnumEquipmentSlot slot = XMLData.Item.EnumEquipmentSlot.Count;
         if (_dmResponse.Source.getHitTransformName() != null)
         {
-            Transform transform = emodel.GetHitTransform(_dmResponse.Source);
-            if (transform != null)
+            Transform hitTransform = emodel.GetHitTransform(_dmResponse.Source);
+            if (hitTransform != null)
             {
-                if ("Head".Equals(transform.tag))
+                if ("Head".Equals(hitTransform.tag))
                 {
                     slot = _dmResponse.ArmorSlot == XMLData.Item.EnumEquipmentSlot.Count ? XMLData.Item.EnumEquipmentSlot.Head : _dmResponse.ArmorSlot;
                     bodyDamage.Head += _dmResponse.Strength;
                 }
-                else if ("Chest".Equals(transform.tag))
+                else if ("Chest".Equals(hitTransform.tag))
                 {
                     slot = XMLData.Item.EnumEquipmentSlot.Chest;
                     bodyDamage.Chest += _dmResponse.Strength;
                 }
-                else if ("Left_UpperLeg".Equals(transform.tag))
+                else if ("Left_UpperLeg".Equals(hitTransform.tag))
                 {
                     slot = XMLData.Item.EnumEquipmentSlot.Legs;
                     bodyDamage.LeftUpperLeg += _dmResponse.Strength;
                 }
-                else if ("Right_UpperLeg".Equals(transform.tag))
+                else if ("Right_UpperLeg".Equals(hitTransform.tag))
                 {
                     slot = XMLData.Item.EnumEquipmentSlot.Legs;
                     bodyDamage.RightUpperLeg += _dmResponse.Strength;
                 }
-                else if ("Left_UpperArm".Equals(transform.tag))
+                else if ("Left_UpperArm".Equals(hitTransform.tag))
                 {
                     slot = XMLData.Item.EnumEquipmentSlot.Hands;
                     bodyDamage.LeftUpperArm += _dmResponse.Strength;
                 }
-                else if ("Right_UpperArm".Equals(transform.tag))
+                else if ("Right_UpperArm".Equals(hitTransform.tag))
                 {
                     slot = XMLData.Item.EnumEquipmentSlot.Hands;
                     bodyDamage.RightUpperArm += _dmResponse.Strength;
                 }
-                else if ("Left_LowerLeg".Equals(transform.tag))
+                else if ("Left_LowerLeg".Equals(hitTransform.tag))
                 {
                     slot = _dmResponse.ArmorSlot == XMLData.Item.EnumEquipmentSlot.Count ? XMLData.Item.EnumEquipmentSlot.Legs : _dmResponse.ArmorSlot;
                     bodyDamage.LeftLowerLeg += _dmResponse.Strength;
                 }
-                else if ("Right_LowerLeg".Equals(transform.tag))
+                else if ("Right_LowerLeg".Equals(hitTransform.tag))
                 {
                     slot = _dmResponse.ArmorSlot == XMLData.Item.EnumEquipmentSlot.Count ? XMLData.Item.EnumEquipmentSlot.Legs : _dmResponse.ArmorSlot;
                     bodyDamage.RightLowerLeg += _dmResponse.Strength;
                 }
-                else if ("Left_LowerArm".Equals(transform.tag))
+                else if ("Left_LowerArm".Equals(hitTransform.tag))
                 {
                     slot = XMLData.Item.EnumEquipmentSlot.Hands;
                     bodyDamage.LeftLowerArm += _dmResponse.Strength;
                 }
-                else if ("Right_LowerArm".Equals(transform.tag))
+                else if ("Right_LowerArm".Equals(hitTransform.tag))
                 {
                     slot = XMLData.Item.EnumEquipmentSlot.Hands;
                     bodyDamage.RightLowerArm += _dmResponse.Strength;
@@ -4097,14 +4097,14 @@ public abstract class EntityAlive : Entity
 			//note this range check is different for different attacks, ranged weapons may be much greater than this
 			if (hitInfo.transform != null && hitInfo.hit.distanceSq <= item.Actions[0].Range * item.Actions[0].Range)
 			{
-				Transform transform = hitInfo.transform;
+				Transform hitTransform = hitInfo.transform;
 
 				if (hitInfo.tag.StartsWith("E_"))
 				{
-					transform = GameUtils.GetHitRootTransform(Voxel.voxelRayHitInfo.tag, hitInfo.transform);
+					hitTransform = GameUtils.GetHitRootTransform(Voxel.voxelRayHitInfo.tag, hitInfo.transform);
 				}
 
-				return transform.GetComponent<Entity>();
+				return hitTransform.GetComponent<Entity>();
 			}
 		}
 		return null;

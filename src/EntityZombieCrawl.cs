@@ -8,16 +8,16 @@ public class EntityZombieCrawl : EntityZombie
 {
   protected override void Awake()
   {
-    BoxCollider component = this.gameObject.GetComponent<BoxCollider>();
-    if (component)
+    BoxCollider boxCollider = this.gameObject.GetComponent<BoxCollider>();
+    if (boxCollider)
     {
-      component.center = new Vector3(0.0f, 0.35f, 0.0f);
-      component.size = new Vector3(0.8f, 0.8f, 0.8f);
+      boxCollider.center = new Vector3(0.0f, 0.35f, 0.0f);
+      boxCollider.size = new Vector3(0.8f, 0.8f, 0.8f);
     }
     base.Awake();
-    Transform transform = this.transform.Find(A.IT.CC(166360));
-    if (!transform)
+    Transform hiddenChild = this.transform.Find(A.IT.CC(166360));
+    if (!hiddenChild)
       return;
-    transform.gameObject.SetActive(false);
+    hiddenChild.gameObject.SetActive(false);
   }
 }
