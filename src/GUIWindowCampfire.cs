@@ -38,7 +38,7 @@ using UnityEngine;
 			}
 			else
 			{
-				Transform transform = NGUIWindowManager.Instance.Open(EnumNGUIWindow.CampfireEditor);
+				Transform editorWindow = NGUIWindowManager.Instance.Open(EnumNGUIWindow.CampfireEditor);
 			}
 			base.windowManager.OpenBag(false);
 		}
@@ -56,26 +56,26 @@ using UnityEngine;
 			{
 				return;
 			}
-			Transform transform = window.Find("Slot1Grid");
-			if (transform && transform.GetComponent<NGuiInvGridCampfire>() != null)
+			Transform slot1Grid = window.Find("Slot1Grid");
+			if (slot1Grid && slot1Grid.GetComponent<NGuiInvGridCampfire>() != null)
 			{
-				transform.GetComponent<NGuiInvGridCampfire>().SetTileEntityCampfire(_te);
+				slot1Grid.GetComponent<NGuiInvGridCampfire>().SetTileEntityCampfire(_te);
 			}
-			Transform transform2 = window.Find("Slot2Grid");
-			if (transform2 && transform2.GetComponent<NGuiInvGridCampfire>() != null)
+			Transform slot2Grid = window.Find("Slot2Grid");
+			if (slot2Grid && slot2Grid.GetComponent<NGuiInvGridCampfire>() != null)
 			{
-				transform2.GetComponent<NGuiInvGridCampfire>().SetTileEntityCampfire(_te);
+				slot2Grid.GetComponent<NGuiInvGridCampfire>().SetTileEntityCampfire(_te);
 			}
-			Transform transform3 = window.Find("Slot3Grid");
-			if (transform3 && transform3.GetComponent<NGuiInvGridCampfire>() != null)
+			Transform slot3Grid = window.Find("Slot3Grid");
+			if (slot3Grid && slot3Grid.GetComponent<NGuiInvGridCampfire>() != null)
 			{
-				transform3.GetComponent<NGuiInvGridCampfire>().SetTileEntityCampfire(_te);
-				transform3.GetComponent<NGuiInvGridCampfire>().SetInputGrid(transform2.GetComponent<NGuiInvGridCampfire>());
+				slot3Grid.GetComponent<NGuiInvGridCampfire>().SetTileEntityCampfire(_te);
+				slot3Grid.GetComponent<NGuiInvGridCampfire>().SetInputGrid(slot2Grid.GetComponent<NGuiInvGridCampfire>());
 			}
-			Transform transform4 = window.Find("Slot4Grid");
-			if (transform4 && transform4.GetComponent<NGuiInvGridCampfire>() != null)
+			Transform slot4Grid = window.Find("Slot4Grid");
+			if (slot4Grid && slot4Grid.GetComponent<NGuiInvGridCampfire>() != null)
 			{
-				transform4.GetComponent<NGuiInvGridCampfire>().SetTileEntityCampfire(_te);
+				slot4Grid.GetComponent<NGuiInvGridCampfire>().SetTileEntityCampfire(_te);
 			}
 		}
 

@@ -105,7 +105,7 @@ using UnityEngine;
 		{
 			// Binds the loot grid to this entity and shows the bag, then closes the timer panel
 			// and stops the countdown so Update stops handling it.
-			Transform transform = NGUIWindowManager.Instance.Open(EnumNGUIWindow.LootContainer);
+			Transform lootWindow = NGUIWindowManager.Instance.Open(EnumNGUIWindow.LootContainer);
 			if (NGUIWindowManager.Instance.NGuiInvGridLootContainer != null && NGUIWindowManager.Instance.NGuiInvGridLootContainer.GetComponent<NGuiInvGridLootContainer>() != null)
 			{
 				NGUIWindowManager.Instance.NGuiInvGridLootContainer.GetComponent<NGuiInvGridLootContainer>().SetTileEntityLootContainer(this.lootContainerName, this.tileEntity);
@@ -180,13 +180,13 @@ using UnityEngine;
 			Transform window = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.LootContainer);
 			if (window != null)
 			{
-				Transform transform = window.Find("TopLeft").Find("BGLeft").Find("Pockets");
-				for (int i = 0; i < transform.childCount; i++)
+				Transform pockets = window.Find("TopLeft").Find("BGLeft").Find("Pockets");
+				for (int i = 0; i < pockets.childCount; i++)
 				{
-					Transform transform2 = transform.GetChild(i).Find("Draggable");
-					if (transform2 != null)
+					Transform draggable = pockets.GetChild(i).Find("Draggable");
+					if (draggable != null)
 					{
-						transform2.GetComponent<NGuiDragAndDropItem>().updateItemStack();
+						draggable.GetComponent<NGuiDragAndDropItem>().updateItemStack();
 					}
 				}
 			}

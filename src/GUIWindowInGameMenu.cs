@@ -189,8 +189,8 @@ public class GUIWindowInGameMenu : GUIWindow
             godModeAction
         });
 
-        Transform transform = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.InGameHUD);
-        panelInGameHUD = transform.GetComponent<UIPanel>();
+        Transform hudWindow = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.InGameHUD);
+        panelInGameHUD = hudWindow.GetComponent<UIPanel>();
         if (panelInGameHUD != null)
         {
             panelInGameHUD.alpha = 1f;

@@ -401,10 +401,10 @@ public class GUIWindowCrafting : GUIWindow
 		Transform window = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.Crafting);
 		if (!(window == null))
 		{
-			Transform transform = window.Find("Crafting");
-			if (!(transform == null))
+			Transform craftingTransform = window.Find("Crafting");
+			if (!(craftingTransform == null))
 			{
-				NGuiInvGridCrafting craftingGrid = transform.GetComponent<NGuiInvGridCrafting>();
+				NGuiInvGridCrafting craftingGrid = craftingTransform.GetComponent<NGuiInvGridCrafting>();
 				if (!(craftingGrid == null))
 				{
 					craftingGrid.ClearBadItems();
@@ -431,8 +431,8 @@ public class GUIWindowCreativeMode : GUIWindow
 
 	public override void OnOpen()
 	{
-		Transform transform = NGUIWindowManager.Instance.Open(EnumNGUIWindow.CreativeMenu);
-		NGuiEdtItemFulltextSearch fulltextSearch = transform.gameObject.GetComponentInChildren<NGuiEdtItemFulltextSearch>();
+		Transform creativeWindow = NGUIWindowManager.Instance.Open(EnumNGUIWindow.CreativeMenu);
+		NGuiEdtItemFulltextSearch fulltextSearch = creativeWindow.gameObject.GetComponentInChildren<NGuiEdtItemFulltextSearch>();
 		if (fulltextSearch)
 		{
 			if (fulltextSearch.transform.GetComponent<UIInput>())
@@ -447,10 +447,10 @@ public class GUIWindowCreativeMode : GUIWindow
 	public override void OnClose()
 	{
 		base.OnClose();
-		Transform transform = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.CreativeMenu).Find("Prefabs");
-		if (transform != null)
+		Transform prefabsTransform = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.CreativeMenu).Find("Prefabs");
+		if (prefabsTransform != null)
 		{
-			NGuiListItemGroup itemGroup = transform.GetComponent<NGuiListItemGroup>();
+			NGuiListItemGroup itemGroup = prefabsTransform.GetComponent<NGuiListItemGroup>();
 			if (itemGroup != null)
 			{
 				foreach (GroupBlock group in itemGroup.groups)
