@@ -450,9 +450,9 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
     GameModeList.items.Clear();
     GameModes.Clear();
 
-    foreach (GameMode current in GameMode.AvailGameModes) {
-      this.GameModeList.items.Add(Localization.Get(current.GetName(), string.Empty));
-      this.GameModes.Add(current);
+    foreach (GameMode gameMode in GameMode.AvailGameModes) {
+      this.GameModeList.items.Add(Localization.Get(gameMode.GetName(), string.Empty));
+      this.GameModes.Add(gameMode);
     }
 
     if (GameModeList.items.Contains(Localization.Get(GamePrefs.GetString(EnumGamePrefs.GameMode).Replace("GameMode", ""), string.Empty))) {
@@ -539,9 +539,9 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
               WorldState worldState = new WorldState();
               bool success = worldState.Load(worldStateFile);
               string gameModeName = string.Empty;
-              foreach (GameMode current in GameMode.AvailGameModes) {
-                if (worldState.activeGameMode == current.GetID()) {
-                  gameModeName = Localization.Get(current.ToString().Replace("GameMode", ""), string.Empty);
+              foreach (GameMode gameMode in GameMode.AvailGameModes) {
+                if (worldState.activeGameMode == gameMode.GetID()) {
+                  gameModeName = Localization.Get(gameMode.ToString().Replace("GameMode", ""), string.Empty);
                 }
               }
               if (gameModeName.Length < 1) {
@@ -581,9 +581,9 @@ public partial class MonoGameOptionPanel : MonoBehaviour {
                 WorldState worldState = new WorldState();
                 bool success = worldState.Load(worldStateFile);
                 string gameModeName = string.Empty;
-                foreach (GameMode current in GameMode.AvailGameModes) {
-                  if (worldState.activeGameMode == current.GetID()) {
-                    gameModeName = Localization.Get(current.ToString().Replace("GameMode", ""), string.Empty);
+                foreach (GameMode gameMode in GameMode.AvailGameModes) {
+                  if (worldState.activeGameMode == gameMode.GetID()) {
+                    gameModeName = Localization.Get(gameMode.ToString().Replace("GameMode", ""), string.Empty);
                   }
                 }
                 if (gameModeName.Length < 1) {
