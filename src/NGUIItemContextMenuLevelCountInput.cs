@@ -22,13 +22,13 @@ public abstract class NGUIItemContextMenuLevelCountInput : ContextMenuLevel
 
     protected override void PostInitialize()
     {
-        Transform transform = null;
+        Transform child = null;
         for (int i = 0; i < this.itemTabel.transform.childCount; i++)
         {
-            transform = this.itemTabel.transform.GetChild(i);
-            if (transform.name.Contains("Count_Input"))
+            child = this.itemTabel.transform.GetChild(i);
+            if (child.name.Contains("Count_Input"))
             {
-                this.item_ContextMenuItem_CountInput = transform.GetComponent<NGUIContextMenuItemCountInput>();
+                this.item_ContextMenuItem_CountInput = child.GetComponent<NGUIContextMenuItemCountInput>();
                 break;
             }
         }

@@ -60,59 +60,59 @@ public class NGUIItemContextMenuLevelCraftCategoryItems : ContextMenuLevel
 	protected override List<ContextMenuLevel.ContextMenuItemData> GetMenuItems()
 	{
 		List<ContextMenuLevel.ContextMenuItemData> result = new List<ContextMenuLevel.ContextMenuItemData>();
-		List<ContextMenuLevel.CraftData.RecipeInfo> list = null;
+		List<ContextMenuLevel.CraftData.RecipeInfo> categoryRecipes = null;
 		if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(229062)))
 		{
-			list = ContextMenuLevel.CraftData.basicsRecipes;
+			categoryRecipes = ContextMenuLevel.CraftData.basicsRecipes;
 		}
 		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(228803)))
 		{
-			list = ContextMenuLevel.CraftData.buildingRecipes;
+			categoryRecipes = ContextMenuLevel.CraftData.buildingRecipes;
 		}
 		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(228869)))
 		{
-			list = ContextMenuLevel.CraftData.resourcesRecipes;
+			categoryRecipes = ContextMenuLevel.CraftData.resourcesRecipes;
 		}
 		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(228935)))
 		{
-			list = ContextMenuLevel.CraftData.ammoWeaponsRecipes;
+			categoryRecipes = ContextMenuLevel.CraftData.ammoWeaponsRecipes;
 		}
 		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(229075)))
 		{
-			list = ContextMenuLevel.CraftData.toolsTrapsRecipes;
+			categoryRecipes = ContextMenuLevel.CraftData.toolsTrapsRecipes;
 		}
 		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(229020)))
 		{
-			list = ContextMenuLevel.CraftData.foodCookingRecipes;
+			categoryRecipes = ContextMenuLevel.CraftData.foodCookingRecipes;
 		}
 		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(229045)))
 		{
-			list = ContextMenuLevel.CraftData.medicineRecipes;
+			categoryRecipes = ContextMenuLevel.CraftData.medicineRecipes;
 		}
 		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(229137)))
 		{
-			list = ContextMenuLevel.CraftData.clothingRecipes;
+			categoryRecipes = ContextMenuLevel.CraftData.clothingRecipes;
 		}
 		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(291513)))
 		{
-			list = ContextMenuLevel.CraftData.forgingMoldsRecipes;
+			categoryRecipes = ContextMenuLevel.CraftData.forgingMoldsRecipes;
 		}
 		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(291540)))
 		{
-			list = ContextMenuLevel.CraftData.furnitureDecorRecipes;
+			categoryRecipes = ContextMenuLevel.CraftData.furnitureDecorRecipes;
 		}
 		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(291571)))
 		{
-			list = ContextMenuLevel.CraftData.miscellaneousRecipes;
+			categoryRecipes = ContextMenuLevel.CraftData.miscellaneousRecipes;
 		}
 		else if (ContextMenuLevel.CraftData.selectedCategory.Equals(A.IT.CC(292613)))
 		{
-			list = ContextMenuLevel.CraftData.craftableRecipes;
+			categoryRecipes = ContextMenuLevel.CraftData.craftableRecipes;
 		}
 		int craftableCount = 0;
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < categoryRecipes.Count; i++)
 		{
-			ContextMenuLevel.CraftData.RecipeInfo recipeInfo = list[i];
+			ContextMenuLevel.CraftData.RecipeInfo recipeInfo = categoryRecipes[i];
 			if (recipeInfo.recipe != null)
 			{
 				recipeInfo.canCraft = true;

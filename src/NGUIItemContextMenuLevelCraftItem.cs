@@ -52,8 +52,8 @@ public class NGUIItemContextMenuLevelCraftItem : NGUIItemContextMenuLevelCountIn
 	{
 		if (NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.Crafting))
 		{
-			NGuiListCraftableItems component = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.Crafting).Find(A.IT.CC(289864)).GetComponent<NGuiListCraftableItems>();
-			component.PreviewRecipe(null);
+			NGuiListCraftableItems craftableItems = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.Crafting).Find(A.IT.CC(289864)).GetComponent<NGuiListCraftableItems>();
+			craftableItems.PreviewRecipe(null);
 		}
 	}
 

@@ -60,14 +60,14 @@ public class NGuiEdtItemFulltextSearch : MonoBehaviour
 		{
 			while (enumerator.MoveNext())
 			{
-				ItemStack current = enumerator.Current;
-				string itemName = ItemClass.GetForId(current.itemValue.type).GetItemName();
+				ItemStack stack = enumerator.Current;
+				string itemName = ItemClass.GetForId(stack.itemValue.type).GetItemName();
 				// Both names are compared in lower case: the localised text here, and the raw name
 				// in the test below. So the query "wood" matches a raw name such as "woodBlock".
 				string localizedName = Localization.Exists(itemName) ? Localization.Get(itemName, string.Empty).ToLower() : itemName;
 				if (itemName.ToLower().Contains(search) || localizedName.Contains(search))
 				{
-					matches.Add(current);
+					matches.Add(stack);
 				}
 			}
 		}

@@ -21,10 +21,10 @@ public class NGuiInvGridClearOnWorldChange : MonoBehaviour
 		{
 			return;
 		}
-		NGuiInvGrid component = base.transform.GetComponent<NGuiInvGrid>();
-		if (component)
+		NGuiInvGrid grid = base.transform.GetComponent<NGuiInvGrid>();
+		if (grid)
 		{
-			component.SetContent(ItemStack.CreateArray(component.row * component.col));
+			grid.SetContent(ItemStack.CreateArray(grid.row * grid.col));
 		}
 	}
 }

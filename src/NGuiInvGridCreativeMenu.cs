@@ -14,17 +14,17 @@ public class NGuiInvGridCreativeMenu : NGuiInvGrid, INGuiButtonOnClick
     {
         base.Awake();
         this.SetContent(this.GetAllBlocks(false));
-        Transform transform = base.transform.parent.Find("ListItemGroup");
-        if (transform != null)
+        Transform groupTransform = base.transform.parent.Find("ListItemGroup");
+        if (groupTransform != null)
         {
-            this.listItemGroup = transform.GetComponent<NGuiListItemGroup>();
+            this.listItemGroup = groupTransform.GetComponent<NGuiListItemGroup>();
         }
         foreach (Transform child in this.PageButtons)
         {
-            NGuiButtonOnClickHandler component = child.GetComponent<NGuiButtonOnClickHandler>();
-            if (component)
+            NGuiButtonOnClickHandler clickHandler = child.GetComponent<NGuiButtonOnClickHandler>();
+            if (clickHandler)
             {
-                component.OnClickDelegate = this;
+                clickHandler.OnClickDelegate = this;
             }
         }
     }
@@ -48,8 +48,8 @@ public class NGuiInvGridCreativeMenu : NGuiInvGrid, INGuiButtonOnClick
         List<ItemStack> list = new List<ItemStack>();
         for (int i = Block.ItemsStartHere; i < Block.ItemsStartHere + ItemClass.list.Length; i++)
         {
-            ItemClass forId = ItemClass.GetForId(i);
-            if (forId != null && (!forId.UserHidden.Value || _bShowUserHidden))
+            ItemClass itemClass = ItemClass.GetForId(i);
+            if (itemClass != null && (!itemClass.UserHidden.Value || _bShowUserHidden))
             {
                 ItemValue ItemValueToAdd = new ItemValue(i, true);
                 ItemValueToAdd.Meta = ItemClass.GetForId(ItemValueToAdd.type).GetInitialMetadata(ItemValueToAdd);
