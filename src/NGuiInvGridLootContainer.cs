@@ -62,12 +62,12 @@ public class NGuiInvGridLootContainer : NGuiInvGrid, ITileEntityChangedListener
         createSlots();
         SetContent(te.GetItems());
 
-        Transform transform = parentTransform.Find("LblLootName");
-        if (transform != null)
+        Transform lootNameTransform = parentTransform.Find("LblLootName");
+        if (lootNameTransform != null)
         {
-            if (transform.GetComponent<UILabel>() != null)
+            if (lootNameTransform.GetComponent<UILabel>() != null)
             {
-                transform.GetComponent<UILabel>().text = _lootContainerName.ToUpper();
+                lootNameTransform.GetComponent<UILabel>().text = _lootContainerName.ToUpper();
             }
         }
         ResizeBackground();
@@ -92,11 +92,11 @@ public class NGuiInvGridLootContainer : NGuiInvGrid, ITileEntityChangedListener
         float totalExp = 0f;
         for (int i = 0; i < items.Length; i++)
         {
-            ItemClass forId = ItemClass.GetForId(items[i].itemValue.type);
+            ItemClass itemClass = ItemClass.GetForId(items[i].itemValue.type);
             float itemExp = 0f;
-            if (forId != null)
+            if (itemClass != null)
             {
-                itemExp = forId.LootExp * items[i].count;
+                itemExp = itemClass.LootExp * items[i].count;
             }
             if (items[i].itemValue.HasQuality)
             {
@@ -142,11 +142,11 @@ public class NGuiInvGridLootContainer : NGuiInvGrid, ITileEntityChangedListener
 
         for (int i = 0; i < grid.childCount; i++)
         {
-            Transform transform = grid.GetChild(i);
-            if (transform != null)
+            Transform slot = grid.GetChild(i);
+            if (slot != null)
             {
                 NGuiDragAndDropItem dragAndDropItem;
-                if ((dragAndDropItem = NGuiDragAndDropContainer.GetDragAndDropItem(transform)) != null)
+                if ((dragAndDropItem = NGuiDragAndDropContainer.GetDragAndDropItem(slot)) != null)
                 {
                     if (!dragAndDropItem.GetItemStack().IsEmpty())
                     {
