@@ -133,8 +133,8 @@ public class NGuiList : MonoBehaviour
         for (int i = 0; i < goItemsParent.transform.childCount; i++)
         {
             Transform child = goItemsParent.transform.GetChild(i);
-            UICheckbox component = child.GetComponent<UICheckbox>();
-            component.isChecked = false;
+            UICheckbox checkbox = child.GetComponent<UICheckbox>();
+            checkbox.isChecked = false;
         }
     }
 
@@ -154,10 +154,10 @@ public class NGuiList : MonoBehaviour
             return;
         }
         Transform child = goItemsParent.transform.GetChild(_idx);
-        UICheckbox component = child.GetComponent<UICheckbox>();
-        if (component)
+        UICheckbox checkbox = child.GetComponent<UICheckbox>();
+        if (checkbox)
         {
-            component.isChecked = true;
+            checkbox.isChecked = true;
         }
         if (_bAdjustScrollbar)
         {
