@@ -259,8 +259,8 @@ public class NGuiRadialContextMenu : MonoBehaviour
 	// Token: 0x06005A78 RID: 23160 RVA: 0x002356F4 File Offset: 0x002338F4
 	protected void SetHoveredItem(object[] _data)
 	{
-		Transform transform = (Transform)_data[0];
+		Transform hoveredItem = (Transform)_data[0];
 		this.CommandIndex = (int)_data[1];
-		this.backgroundHighlight.transform.localPosition = transform.localPosition + new Vector3(0f, 0f, -1f);
+		this.backgroundHighlight.transform.localPosition = hoveredItem.localPosition + new Vector3(0f, 0f, -1f);
 	}
 }
