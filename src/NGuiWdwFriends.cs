@@ -13,10 +13,10 @@ public class NGuiWdwFriends : MonoBehaviour, INGuiButtonOnClick
 
 		public override void OnGameObjectCreated(GameObject _listItemGO)
 		{
-			Transform transform = _listItemGO.transform.FindChild("Online");
-			if (transform != null)
+			Transform onlineIndicator = _listItemGO.transform.FindChild("Online");
+			if (onlineIndicator != null)
 			{
-				transform.gameObject.SetActive(true);
+				onlineIndicator.gameObject.SetActive(true);
 			}
 		}
 	}
