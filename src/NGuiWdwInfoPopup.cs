@@ -104,10 +104,10 @@ public class NGuiWdwInfoPopup : SingletonMonoBehaviour<NGuiWdwInfoPopup>
 	private void StartFadeIn()
 	{
 		isVisible = true;
-		TweenAlpha component = GetComponent<TweenAlpha>();
-		component.enabled = true;
-		component.ResetToBeginning();
-		component.Play(true);
+		TweenAlpha fadeTween = GetComponent<TweenAlpha>();
+		fadeTween.enabled = true;
+		fadeTween.ResetToBeginning();
+		fadeTween.Play(true);
 	}
 	
 	public void Hide()
