@@ -317,9 +317,9 @@ public class NetConnectionRPC : INetConnection
 				}
 				lock (sendPackagesSyncObj)
 				{
-					List<NetPackage> list = sendPackages_writer;
+					List<NetPackage> previousWriter = sendPackages_writer;
 					sendPackages_writer = sendPackages;
-					sendPackages = list;
+					sendPackages = previousWriter;
 					sendPackages.Clear();
 					estimatedSendStreamSize = 0;
 				}
