@@ -57,12 +57,12 @@ public class NetworkClientUnity : INetworkClient
 	protected void OnConnectedToServer()
 	{
 		this.mConnected = true;
-		INetConnection[] array = new INetConnection[2];
+		INetConnection[] connections = new INetConnection[2];
 		for (int i = 0; i < 2; i++)
 		{
-			array[i] = new NetConnectionRPC(i, null, this);
+			connections[i] = new NetConnectionRPC(i, null, this);
 		}
-		SingletonMonoBehaviour<ConnectionManager>.Instance.SetConnectionToServer(array);
+		SingletonMonoBehaviour<ConnectionManager>.Instance.SetConnectionToServer(connections);
 	}
 
 	protected void OnDisconnectedFromServer(NetworkDisconnection _info)
