@@ -1324,14 +1324,14 @@ namespace RWG2
         {
             exits = new List<Vector2i>();
 
-            List<Edge> list = edges.Where<Edge>(a => ((a.RoadMidPoint == a.MidPoint) && (a.ABDistance > 500 * 500))).OrderByDescending(a => a.ABDistance).ToList();
+            List<Edge> candidateEdges = edges.Where<Edge>(a => ((a.RoadMidPoint == a.MidPoint) && (a.ABDistance > 500 * 500))).OrderByDescending(a => a.ABDistance).ToList();
 
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < candidateEdges.Count; i++)
             {
-                if (!exits.Contains(list[i].RoadMidPoint))
+                if (!exits.Contains(candidateEdges[i].RoadMidPoint))
                 {
-                    exits.Add(list[i].RoadMidPoint);
-                    exitToEdgeMap.Add(list[i].RoadMidPoint, list[i]);
+                    exits.Add(candidateEdges[i].RoadMidPoint);
+                    exitToEdgeMap.Add(candidateEdges[i].RoadMidPoint, candidateEdges[i]);
                 }
             }
         }
