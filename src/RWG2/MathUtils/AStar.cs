@@ -36,13 +36,13 @@ namespace RWG2.MathUtils
         /// </summary>
         public static List<Vector2> GetPath(HubCell.HubPathNodeDataset hubPathNodeDataset, Vector2 start, Vector2 end, HubCell hubCell, out bool pointBChanged)
         {
-            List<Vector2> list = new List<Vector2>();
+            List<Vector2> pathPoints = new List<Vector2>();
             pointBChanged = false;
             bool nodeFound = false;
             PathNode nextNode = FindPathNode(hubPathNodeDataset, start, end, out nodeFound);
 
             if (!nodeFound)
-                list.Add(end);
+                pathPoints.Add(end);
             else
             {
                 pointBChanged = true;
@@ -63,7 +63,7 @@ namespace RWG2.MathUtils
                             }
                         }
                     }
-                    list.Add(nextPos);
+                    pathPoints.Add(nextPos);
                 }
             }
 
@@ -74,14 +74,14 @@ namespace RWG2.MathUtils
             {
                 if (nextNode.next != null)
                 {
-                    list.Add(hubPathNodeDataset.HubPathNodes[(int)(nextNode.position.x + nextNode.position.y * hubPathNodeDataset.Width)].Area.center);
+                    pathPoints.Add(hubPathNodeDataset.HubPathNodes[(int)(nextNode.position.x + nextNode.position.y * hubPathNodeDataset.Width)].Area.center);
                     hubPathNodeDataset.HubPathNodes[(int)(nextNode.position.x + nextNode.position.y * hubPathNodeDataset.Width)].BlockedType = HubCell.BlockedType.Road;
                 }
             }
 
-            list.Add(start);
-            list.Reverse();
-            return list;
+            pathPoints.Add(start);
+            pathPoints.Reverse();
+            return pathPoints;
         }
 
         private static PathNode FindPathNode(HubCell.HubPathNodeDataset dataset, Vector2 start, Vector2 end, out bool reachedRoad)
