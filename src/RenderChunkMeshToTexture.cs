@@ -57,12 +57,12 @@ public class RenderChunkMeshToTexture {
         // or hiding the base moves, scales or hides all block geometry at once; only element 0 of
         // each filter and renderer array is used later.
         for (int i = 0; i < MeshDescription.meshes.Length; i++) {
-            GameObject gameObject = new GameObject("RenderBlockToTextureMesh" + i);
-            gameObject.layer = 11;
-            gameObject.transform.parent = this.goBlockBase.transform;
-            gameObject.transform.localEulerAngles = Vector3.zero;
+            GameObject meshObject = new GameObject("RenderBlockToTextureMesh" + i);
+            meshObject.layer = 11;
+            meshObject.transform.parent = this.goBlockBase.transform;
+            meshObject.transform.localEulerAngles = Vector3.zero;
             this.meshes[i] = VoxelMesh.Create(i, MeshDescription.meshes[i].meshType);
-            VoxelMesh.CreateMeshFilter(i, 0, gameObject, string.Empty, false, out this.meshFilters[i], out this.meshRenderers[i], out this.meshColliders[i]);
+            VoxelMesh.CreateMeshFilter(i, 0, meshObject, string.Empty, false, out this.meshFilters[i], out this.meshRenderers[i], out this.meshColliders[i]);
         }
         // The third argument gives the render texture a 16-bit depth buffer.
         renderTexture = new RenderTexture(texW, texH, 16);
