@@ -106,23 +106,23 @@ public class StabilityCalculator
 		List<Vector3i> result;
 		using (ProfilerUsingFactory.Profile("StabilityCalculator.IslandFloodFill"))
 		{
-			HashSet<Vector3i> hashSet = new HashSet<Vector3i>();
+			HashSet<Vector3i> islandBlocks = new HashSet<Vector3i>();
 			Queue<Vector3i> queue = new Queue<Vector3i>();
 			queue.Enqueue(_start);
-			bool added = hashSet.Add(_start);
+			bool added = islandBlocks.Add(_start);
 			while (queue.Any<Vector3i>())
 			{
-				Vector3i current = queue.Dequeue();
+				Vector3i pos = queue.Dequeue();
 				Vector3i[] allDirections = Vector3i.AllDirections;
 				for (int i = 0; i < allDirections.Length; i++)
 				{
-					Vector3i neighbor = current + allDirections[i];
+					Vector3i neighbor = pos + allDirections[i];
 					BlockValue block = this.world.GetBlock(neighbor);
-					if (block.type != 0 && !Block.list[block.type].blockMaterial.IsLiquid && !hashSet.Contains(neighbor) && this.world.GetStability(neighbor) <= 0)
+					if (block.type != 0 && !Block.list[block.type].blockMaterial.IsLiquid && !islandBlocks.Contains(neighbor) && this.world.GetStability(neighbor) <= 0)
 					{
-						if (hashSet.Add(neighbor))
+						if (islandBlocks.Add(neighbor))
 						{
-							if (hashSet.Count >= this.m_maxFloodfillSize)
+							if (islandBlocks.Count >= this.m_maxFloodfillSize)
 							{
 								return null;
 							}
@@ -131,7 +131,7 @@ public class StabilityCalculator
 					}
 				}
 			}
-			result = hashSet.Distinct<Vector3i>().ToList<Vector3i>();
+			result = islandBlocks.Distinct<Vector3i>().ToList<Vector3i>();
 		}
 		return result;
 	}
@@ -141,9 +141,9 @@ public class StabilityCalculator
 		List<Vector3i> fallingBlocks = null;
 		using (ProfilerUsingFactory.Profile("StabilityCalculator.DifficultBlockCheck"))
 		{
-			HashSet<Vector3i> hashSet = new HashSet<Vector3i>();
-			bool added = hashSet.Add(_start);
-			HashSet<Vector3i> prevIterationPosSet = hashSet;
+			HashSet<Vector3i> reachedBlocks = new HashSet<Vector3i>();
+			bool added = reachedBlocks.Add(_start);
+			HashSet<Vector3i> prevIterationPosSet = reachedBlocks;
 			Queue<Vector3i> queue = new Queue<Vector3i>();
 			queue.Enqueue(_start);
 			Queue<Vector3i> nextQueue = new Queue<Vector3i>();
@@ -177,7 +177,7 @@ public class StabilityCalculator
 						}
 						else if ((stability > 0 && Block.list[otherBlock.type].StabilitySupport) || stability > 1)
 						{
-							if (hashSet.Add(other))
+							if (reachedBlocks.Add(other))
 							{
 								nextQueue.Enqueue(other);
 								if (allDirectionsShuffled[j].Equals(Vector3i.down))
@@ -194,7 +194,7 @@ public class StabilityCalculator
 				}
 				if (mass > support)
 				{
-					fallingBlocks = hashSet.Except(nextQueue).ToList<Vector3i>();
+					fallingBlocks = reachedBlocks.Except(nextQueue).ToList<Vector3i>();
 					break;
 				}
 				if (!nextQueue.Any<Vector3i>())
@@ -214,10 +214,10 @@ public class StabilityCalculator
 
 	private HashSet<Vector3i> increaseRadius(HashSet<Vector3i> _blocksToFallSet)
 	{
-		HashSet<Vector3i> hashSet = new HashSet<Vector3i>();
+		HashSet<Vector3i> nextRing = new HashSet<Vector3i>();
 		if (!_blocksToFallSet.Any<Vector3i>())
 		{
-			return hashSet;
+			return nextRing;
 		}
 		int stability = this.world.GetStability(_blocksToFallSet.First<Vector3i>());
 		foreach (Vector3i pos in _blocksToFallSet)
@@ -229,11 +229,11 @@ public class StabilityCalculator
 				int otherStability = this.world.GetStability(other);
 				if (otherStability == stability - 1)
 				{
-					bool added = hashSet.Add(other);
+					bool added = nextRing.Add(other);
 				}
 			}
 		}
-		return hashSet;
+		return nextRing;
 	}
 
 	private int getTotalMass(HashSet<Vector3i> _blocksToFallSet)
@@ -243,12 +243,12 @@ public class StabilityCalculator
 		{
 			return totalMass;
 		}
-		HashSet<Vector3i> hashSet = _blocksToFallSet;
-		while (hashSet.Any<Vector3i>())
+		HashSet<Vector3i> ring = _blocksToFallSet;
+		while (ring.Any<Vector3i>())
 		{
-			HashSet<Vector3i> nextRing = this.increaseRadius(hashSet);
+			HashSet<Vector3i> nextRing = this.increaseRadius(ring);
 			totalMass += this.getTotalMass(nextRing);
-			hashSet = nextRing;
+			ring = nextRing;
 		}
 		return totalMass;
 	}
