@@ -86,7 +86,7 @@ public class StaticEntitySpawnerDecorator : ISelectionBoxCallback, IDynamicDecor
 			{
 				chunk.GetEntitySpawners().Add(_es);
 				string boxName = string.Empty + _es.position;
-				Transform transform = SelectionBoxManager.Instance.AddSelectionBox("spawners", boxName, _es.position - _es.size * 0.5f, _es.size, false);
+				Transform selectionBox = SelectionBoxManager.Instance.AddSelectionBox("spawners", boxName, _es.position - _es.size * 0.5f, _es.size, false);
 				return boxName;
 			}
 		}
@@ -123,7 +123,7 @@ public class StaticEntitySpawnerDecorator : ISelectionBoxCallback, IDynamicDecor
 		if (_bActivated)
 		{
 			Vector3i _size = new Vector3i(entitySpawner.triggerDiameter, entitySpawner.size.y + 2, entitySpawner.triggerDiameter);
-			Transform transform = SelectionBoxManager.Instance.AddSelectionBox("spawnertriggers", string.Empty + _name, entitySpawner.position - _size * 0.5f, _size, false);
+			Transform triggerBox = SelectionBoxManager.Instance.AddSelectionBox("spawnertriggers", string.Empty + _name, entitySpawner.position - _size * 0.5f, _size, false);
 		}
 		else
 		{
