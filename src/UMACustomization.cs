@@ -560,18 +560,18 @@ public partial class UMACustomization : MonoBehaviour, INGuiButtonOnClick
         {
             editing = true;
 
-            UISlider current = UIProgressBar.current as UISlider;
+            UISlider changedSlider = UIProgressBar.current as UISlider;
 
-            if (current != null)
+            if (changedSlider != null)
             {
                 for (int i = 0; i < umaDna.Names.Length; i++)
                 {
-                    if (umaDna.Names[i] == current.transform.name)
+                    if (umaDna.Names[i] == changedSlider.transform.name)
                     {
-                        umaDna.SetValue(i, current.value);
+                        umaDna.SetValue(i, changedSlider.value);
 
-                        UISlider sC = current.GetComponent<UISlider>();
-                        current.transform.FindChild("UMACustomization.sliderLabel").GetComponent<UILabel>().text = sC.value.ToString().Substring(0, Mathf.Min(sC.value.ToString().Length, 4));
+                        UISlider sC = changedSlider.GetComponent<UISlider>();
+                        changedSlider.transform.FindChild("UMACustomization.sliderLabel").GetComponent<UILabel>().text = sC.value.ToString().Substring(0, Mathf.Min(sC.value.ToString().Length, 4));
 
                         UpdateUMAShape();
                         break;
