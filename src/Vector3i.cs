@@ -58,18 +58,18 @@ public struct Vector3i : IEquatable<Vector3i>
 	{
 		get
 		{
-			Vector3i[] array = (Vector3i[])AllDirections.Clone();
+			Vector3i[] directions = (Vector3i[])AllDirections.Clone();
 			lock (shuffleRandom)
 			{
-				for (int i = array.Length - 1; i > 0; i--)
+				for (int i = directions.Length - 1; i > 0; i--)
 				{
 					int j = shuffleRandom.Next(i + 1);
-					Vector3i t = array[i];
-					array[i] = array[j];
-					array[j] = t;
+					Vector3i t = directions[i];
+					directions[i] = directions[j];
+					directions[j] = t;
 				}
 			}
-			return array;
+			return directions;
 		}
 	}
 
@@ -87,8 +87,8 @@ public struct Vector3i : IEquatable<Vector3i>
 
 	public static Vector3i Parse(string _s)
 	{
-		string[] array = _s.Trim('(', ')', ' ').Split(',');
-		return new Vector3i(int.Parse(array[0].Trim()), int.Parse(array[1].Trim()), int.Parse(array[2].Trim()));
+		string[] parts = _s.Trim('(', ')', ' ').Split(',');
+		return new Vector3i(int.Parse(parts[0].Trim()), int.Parse(parts[1].Trim()), int.Parse(parts[2].Trim()));
 	}
 
 	public static implicit operator Vector3(Vector3i _v)
