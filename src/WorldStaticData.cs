@@ -44,10 +44,10 @@ public class WorldStaticData
 		WorldStaticData.prefabExplosions = new Transform[20];
 		for (int i = 0; i < WorldStaticData.prefabExplosions.Length; i++)
 		{
-			GameObject gameObject = Resources.Load("Prefabs/Explosions/Explosion_L" + i) as GameObject;
-			if (gameObject != null)
+			GameObject explosionPrefab = Resources.Load("Prefabs/Explosions/Explosion_L" + i) as GameObject;
+			if (explosionPrefab != null)
 			{
-				WorldStaticData.prefabExplosions[i] = gameObject.transform;
+				WorldStaticData.prefabExplosions[i] = explosionPrefab.transform;
 			}
 		}
 
