@@ -73,15 +73,15 @@ public class XUiC_ArchetypeList : XUiController
 		{
 			string[] archetypeNames = Archetypes.Instance.GetArchetypeNames();
 			string selectedArchName = ((XUiC_ArchetypesWindowGroup.SelectedArchetype == null) ? string.Empty : XUiC_ArchetypesWindowGroup.SelectedArchetype.Name);
-			List<string> list = archetypeNames.Where((string archetypeName) => archetypeName != "Random Archetype" && archetypeName != "Custom Archetype")
+			List<string> listedNames = archetypeNames.Where((string archetypeName) => archetypeName != "Random Archetype" && archetypeName != "Custom Archetype")
 				.ToList();
-			paging.LastPageNumber = (int)((float)(list.Count - 1) / (float)entries.Count);
+			paging.LastPageNumber = (int)((float)(listedNames.Count - 1) / (float)entries.Count);
 			for (int i = 0; i < entries.Count; i++)
 			{
 				int nameIndex = i + entries.Count * paging.CurrentPageNumber;
-				if (nameIndex < list.Count)
+				if (nameIndex < listedNames.Count)
 				{
-					entries[i].Archetype = Archetypes.Instance.GetArchetype(list[nameIndex]).Clone();
+					entries[i].Archetype = Archetypes.Instance.GetArchetype(listedNames[nameIndex]).Clone();
 					entries[i].OnPress -= archEntry_OnPress;
 					entries[i].OnPress += archEntry_OnPress;
 					if (entries[i].Archetype != null && (entries[i].Archetype.Name == selectedArchName || selectedArchName == string.Empty))
