@@ -262,9 +262,9 @@ public partial class XUiC_CharacterFrameWindow : XUiController
                 return;
             }
             
-            EModelUMA component = entityPlayer.emodel as EModelUMA;
-            component.AddOnCharacterUpdatedListener(this);
-            component.umaDynamicAvatar.umaData.Dirty(true, true, true);
+            EModelUMA umaModel = entityPlayer.emodel as EModelUMA;
+            umaModel.AddOnCharacterUpdatedListener(this);
+            umaModel.umaDynamicAvatar.umaData.Dirty(true, true, true);
             needsUpdate = false;
         }
     }
