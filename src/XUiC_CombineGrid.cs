@@ -52,10 +52,10 @@ public class XUiC_CombineGrid : XUiC_ItemStackGrid
 
 	private void XUiC_CombineGrid_FailedSwap(ItemStack _swapItem)
 	{
-		ItemClass forId = ItemClass.GetForId(_swapItem.itemValue.type);
+		ItemClass itemClass = ItemClass.GetForId(_swapItem.itemValue.type);
 		// The tooltip only covers items without quality or with parts, the same items MergeItem
 		// refuses.
-		if (!_swapItem.itemValue.HasQuality || forId.HasParts)
+		if (!_swapItem.itemValue.HasQuality || itemClass.HasParts)
 		{
 			GameManager.Instance.ShowTooltip(Localization.Get("xuiitemCombinelimit", string.Empty));
 		}
@@ -92,7 +92,7 @@ public class XUiC_CombineGrid : XUiC_ItemStackGrid
 		}
 		if (this.input0.ItemStack.itemValue.type == this.input1.ItemStack.itemValue.type)
 		{
-			ItemStack current;
+			ItemStack kept;
 			ItemStack consumable;
 			bool repaired = false;
 			bool qualityRaised = false;
@@ -100,30 +100,30 @@ public class XUiC_CombineGrid : XUiC_ItemStackGrid
 			// fewer UseTimes, and on a full tie it is input1.
 			if (this.input0.ItemStack.itemValue.Quality > this.input1.ItemStack.itemValue.Quality)
 			{
-				current = this.input0.ItemStack;
+				kept = this.input0.ItemStack;
 				consumable = this.input1.ItemStack;
 			}
 			else if (this.input1.ItemStack.itemValue.Quality > this.input0.ItemStack.itemValue.Quality)
 			{
-				current = this.input1.ItemStack;
+				kept = this.input1.ItemStack;
 				consumable = this.input0.ItemStack;
 			}
 			else if (this.input0.ItemStack.itemValue.UseTimes < this.input1.ItemStack.itemValue.UseTimes)
 			{
-				current = this.input0.ItemStack;
+				kept = this.input0.ItemStack;
 				consumable = this.input1.ItemStack;
 			}
 			else
 			{
-				current = this.input1.ItemStack;
+				kept = this.input1.ItemStack;
 				consumable = this.input0.ItemStack;
 			}
 			// The preview is a clone, so the input stacks stay unchanged until the result is
 			// taken.
-			ItemStack itemStack = current.Clone();
+			ItemStack itemStack = kept.Clone();
 			this.output_Exp = 0f;
 			int repairedUses = 0;
-			if (current.itemValue.UseTimes != 0)
+			if (kept.itemValue.UseTimes != 0)
 			{
 				// Repair moves the consumable's remaining uses onto the kept item's wear. With
 				// consumable Max 100 and Used 30, there are 70 left; kept UseTimes 40 gives repairedUses
@@ -138,7 +138,7 @@ public class XUiC_CombineGrid : XUiC_ItemStackGrid
 			// example, 30 + 40 = 70 < 100, and consumable quality 300 gives 300 * 0.7 * 0.05 =
 			// 10.5, so quality rises by 10 (at least 1, capped at cItemMaxQuality). Experience is
 			// multiplied by the untruncated 10.5, so with no repair it stays 0.
-			if (consumable.itemValue.UseTimes + repairedUses < consumable.itemValue.MaxUseTimes && current.itemValue.Quality < Constants.cItemMaxQuality)
+			if (consumable.itemValue.UseTimes + repairedUses < consumable.itemValue.MaxUseTimes && kept.itemValue.Quality < Constants.cItemMaxQuality)
 			{
 				float usesLeftFraction = (float)(consumable.itemValue.MaxUseTimes - consumable.itemValue.UseTimes) / (float)consumable.itemValue.MaxUseTimes;
 				float qualityGain = Math.Max(1f, (float)consumable.itemValue.Quality * usesLeftFraction * 0.05f);
