@@ -27,10 +27,10 @@ public class XUiC_IngredientEntry : XUiController
             if (this.m_Ingredient != null)
             {
                 this.isMaterialRecipe = ((XUiC_IngredientList)this.parent).Recipe.materialBasedRecipe;
-                ItemClass forId = ItemClass.GetForId(this.m_Ingredient.itemValue.type);
-                if (forId != null)
+                ItemClass itemClass = ItemClass.GetForId(this.m_Ingredient.itemValue.type);
+                if (itemClass != null)
                 {
-                    this.materialCategory = forId.MadeOfMaterial.ForgeCategory;
+                    this.materialCategory = itemClass.MadeOfMaterial.ForgeCategory;
                     if (this.materialCategory == null)
                         this.materialCategory = string.Empty;
                 }
