@@ -95,9 +95,9 @@ public class XUiM_LootContainer : XUiModel
             }
             if (!items[i].IsEmpty())
             {
-                ItemClass forId = ItemClass.GetForId(items[i].itemValue.type);
-                int spaceLeft = forId.Stacknumber.Value - items[i].count;
-                if (forId.HasQuality || spaceLeft == 0)
+                ItemClass itemClass = ItemClass.GetForId(items[i].itemValue.type);
+                int spaceLeft = itemClass.Stacknumber.Value - items[i].count;
+                if (itemClass.HasQuality || spaceLeft == 0)
                 {
                     continue;
                 }
