@@ -405,31 +405,31 @@ public class XUiC_MapArea : XUiController
 	}
 	private void createOrUpdateMapObject(EnumMapObjectType type, long key, string _name, Vector3 _objectPosition, Vector3 _size, UnityEngine.Transform _prefabSprite)
 	{
-		UnityEngine.GameObject gameObject = null;
+		UnityEngine.GameObject spriteObject = null;
 		if (!this.mapObjectSprites.ContainsKey(key))
 		{
-			gameObject = NGUITools.AddChild(this.uiTransformEntriesHolder.gameObject, _prefabSprite.gameObject);
-			gameObject.GetComponent<UISprite>().depth = 20;
-			if (gameObject)
+			spriteObject = NGUITools.AddChild(this.uiTransformEntriesHolder.gameObject, _prefabSprite.gameObject);
+			spriteObject.GetComponent<UISprite>().depth = 20;
+			if (spriteObject)
 			{
-				gameObject.name = _name;
-				gameObject.GetComponent<UISprite>().depth = 1;
+				spriteObject.name = _name;
+				spriteObject.GetComponent<UISprite>().depth = 1;
 				this.mapObjects[key] = new MapObject(type, _objectPosition, key, null, true);
-				this.mapObjectSprites[key] = gameObject;
+				this.mapObjectSprites[key] = spriteObject;
 			}
 		}
 		else
 		{
-			gameObject = this.mapObjectSprites[key];
+			spriteObject = this.mapObjectSprites[key];
 		}
-		if (gameObject != null)
+		if (spriteObject != null)
 		{
 			float multFactorForScale = this.getMultFactorForScale();
-			UISprite sprite = gameObject.GetComponent<UISprite>();
+			UISprite sprite = spriteObject.GetComponent<UISprite>();
 			sprite.width = (int)(_size.x * multFactorForScale);
 			sprite.height = (int)(_size.y * multFactorForScale);
-			gameObject.transform.localPosition = this.WorldPosToScreenPos(_objectPosition);
-			gameObject.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
+			spriteObject.transform.localPosition = this.WorldPosToScreenPos(_objectPosition);
+			spriteObject.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
 			bool added = this.mapObjectsLookedAt.Add(key);
 		}
 	}
@@ -446,41 +446,41 @@ public class XUiC_MapArea : XUiController
 			long objectKey = (long)((int)mapObject.type) << 32 | mapObject.key;
 			if (mapObject.IsMapIconEnabled())
 			{
-				UnityEngine.GameObject gameObject = null;
+				UnityEngine.GameObject iconObject = null;
 				UISprite iconSprite = null;
 				if (!this.mapObjectSprites.ContainsKey(objectKey))
 				{
-					gameObject = NGUITools.AddChild(this.uiTransformEntriesHolder.gameObject, this.prefabSpriteMapIcon);
-					iconSprite = gameObject.transform.Find("Sprite").GetComponent<UISprite>();
+					iconObject = NGUITools.AddChild(this.uiTransformEntriesHolder.gameObject, this.prefabSpriteMapIcon);
+					iconSprite = iconObject.transform.Find("Sprite").GetComponent<UISprite>();
 					iconSprite.spriteName = mapObject.GetMapIcon();
 					iconSprite.depth = mapObject.GetLayerForMapIcon();
 					iconSprite.gameObject.GetComponent<TweenAlpha>().enabled = mapObject.IsMapIconBlinking();
 					this.mapObjects[objectKey] = mapObject;
-					this.mapObjectSprites[objectKey] = gameObject;
+					this.mapObjectSprites[objectKey] = iconObject;
 				}
 				else
 				{
-					gameObject = this.mapObjectSprites[objectKey];
+					iconObject = this.mapObjectSprites[objectKey];
 				}
 				string shownName = (!mapObject.IsShowName()) ? null : mapObject.GetName();
 				if (shownName != null)
 				{
-					UILabel nameLabel = gameObject.transform.Find("Label").GetComponent<UILabel>();
+					UILabel nameLabel = iconObject.transform.Find("Label").GetComponent<UILabel>();
 					nameLabel.text = shownName;
 					nameLabel.gameObject.SetActive(true);
 					nameLabel.color = mapObject.GetMapIconColor();
 				}
 				float multFactorForScale = this.getMultFactorForScale();
-				iconSprite = gameObject.transform.FindChild("Sprite").GetComponent<UISprite>();
+				iconSprite = iconObject.transform.FindChild("Sprite").GetComponent<UISprite>();
 				Vector3 iconScale = mapObject.GetMapIconScale() * multFactorForScale;
 				iconSprite.width = (int)(this.mapIconSize * iconScale.x);
 				iconSprite.height = (int)(this.mapIconSize * iconScale.y);
 				iconSprite.color = mapObject.GetMapIconColor();
 				iconSprite.gameObject.transform.localEulerAngles = new Vector3(0f, 0f, -mapObject.GetRotation().y);
-				gameObject.transform.localPosition = this.WorldPosToScreenPos(mapObject.GetPosition());
+				iconObject.transform.localPosition = this.WorldPosToScreenPos(mapObject.GetPosition());
 				if (mapObject.IsCenterOnLeftBottomCorner())
 				{
-					gameObject.transform.localPosition += new Vector3((float)(iconSprite.width / 2), (float)(iconSprite.height / 2), 0f);
+					iconObject.transform.localPosition += new Vector3((float)(iconSprite.width / 2), (float)(iconSprite.height / 2), 0f);
 				}
 				if (_hasLookAt)
 				{
