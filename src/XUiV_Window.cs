@@ -118,11 +118,11 @@ public class XUiV_Window : XUiView
 				return true;
 			case "parent":
 			{
-				Transform transform = GameObject.Find("XUi/Overlay").transform;
+				Transform overlay = GameObject.Find("XUi/Overlay").transform;
 				// An empty value leaves rootNode unchanged.
 				if (value != string.Empty)
 				{
-					rootNode = transform.FindInChilds(value);
+					rootNode = overlay.FindInChilds(value);
 				}
 				return true;
 			}
