@@ -84,7 +84,7 @@ public partial class GameStartupHelper
     {
         sPasswordToConnect = null;
 
-        Log.Out(String.Format("Commandline arguments: {0}", String.Join("; ", args)));
+        Log.Out(String.Format("Commandline arguments: {0}", String.Join("; ", args.Select((arg, i) => i > 0 && args[i - 1].StartsWith("-Password") ? "***" : arg))));
 
 
 		this.bOpenMainMenuAfterAwake = true;
@@ -160,7 +160,7 @@ public partial class GameStartupHelper
                             {
                                 bConnectToIP = true;
                                 sIPToConnect = serverparam[0];
-                                iPortToConnect = Convert.ToInt32(serverparam[1])-1;
+                                iPortToConnect = Convert.ToInt32(serverparam[1]);
                                 GamePrefs.Set(EnumGamePrefs.ConnectToServerIP, sIPToConnect);
                                 GamePrefs.Set(EnumGamePrefs.ConnectToServerPort, iPortToConnect);
                             }

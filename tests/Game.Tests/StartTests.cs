@@ -36,12 +36,14 @@ public class StartTests
 		Assert.Contains("GameMode: GameModeEditWorld", log);
 	}
 
+	// The password given to connect with is not logged.
 	[Fact]
 	public void ClientStopsAtTheAccountWindowAsSteamRefusesTheSignIn()
 	{
-		string log = player(null, "Window AccountSteam opened");
+		string log = player(null, "Window AccountSteam opened", "-Password", "secret");
 		Assert.Contains("Window AccountSteam opened", log);
 		Assert.DoesNotContain("Window TitleMenu opened", log);
+		Assert.DoesNotContain("secret", log);
 	}
 
 	// The README's start, with a mod in the game folder's Mods.
