@@ -45,13 +45,13 @@ public class ConsoleCmdLogLevel : ConsoleCmdAbstract
 			logLevel = LogType.Log;
 			break;
 		case "log&stacktrace":
-			logLevel = LogType.Warning;
+			logLevel = LogType.Exception;
 			break;
 		case "warn":
-			logLevel = LogType.Error;
+			logLevel = LogType.Warning;
 			break;
 		case "error":
-			logLevel = LogType.Exception;
+			logLevel = LogType.Error;
 			break;
 		default:
 			SdtdConsole.Instance.Output("Invalid first argument: '" + _params[0] + "' is not a valid level.");

@@ -141,7 +141,6 @@ public class ConsoleTests
 		Assert.True(ClientPackages.Holds(client, new NetPackageConsoleCmdClient("starve  10", true)));
 	}
 
-	// "warn" switches the engine's error messages, as the command maps its levels.
 	[Fact]
 	public void LogLevelChoosesWhatTheConnectionIsSent()
 	{
@@ -150,13 +149,14 @@ public class ConsoleTests
 		SdtdConsole.Instance.ExecuteAsync("loglevel all off", connection);
 		SdtdConsole.Instance.ExecuteAsync("loglevel warn on", connection);
 		TestGame.Frames(1);
-		Assert.Equal(new[] { "Disabling logging to client for all log levels.", "Enabling logging to client for log level Error only." }, connection.Lines.GetRange(connection.Lines.Count - 2, 2));
+		Assert.Equal(new[] { "Disabling logging to client for all log levels.", "Enabling logging to client for log level Warning only." }, connection.Lines.GetRange(connection.Lines.Count - 2, 2));
 		connection.Lines.Clear();
 		Log.Out("plain line");
 		Log.Error("bad line");
+		Log.Warning("warning line");
 		Application.logMessageReceived -= connection.SendLog;
 		Assert.Single(connection.Lines);
-		Assert.EndsWith("bad line", connection.Lines[0]);
+		Assert.EndsWith("warning line", connection.Lines[0]);
 		Assert.Equal("Logging to client not supported, instead open the dedicated servers console", SdtdConsole.Instance.ExecuteSync("loglevel all on", null)[0]);
 	}
 }
