@@ -257,7 +257,7 @@ public class NGuiRadialContextMenu : MonoBehaviour
 	}
 
 	// Token: 0x06005A78 RID: 23160 RVA: 0x002356F4 File Offset: 0x002338F4
-	protected void SetHoveredItem(object[] _data)
+	protected void OnRadialMenuHover(object[] _data)
 	{
 		Transform hoveredItem = (Transform)_data[0];
 		this.CommandIndex = (int)_data[1];

@@ -74,6 +74,21 @@ public class ControlsTests
 		Assert.False(windows.IsWindowOpen(GUIWindowRadialMenu.ID));
 	}
 
+	// The radial menu's highlight moves onto the button hovered.
+	[Fact]
+	public void HoveringARadialMenuButtonMovesTheHighlightOntoIt()
+	{
+		TestGame.Client();
+		Transform menu = NGUIWindowManager.Instance.Open(EnumNGUIWindow.RadialMenu);
+		Transform item = menu.Find("Item1");
+		item.localPosition = new Vector3(10f, 20f, 0f);
+		item.gameObject.SetActive(true);
+		UICamera.Notify(item.gameObject, "OnHover", true);
+		Vector3 highlight = menu.Find("Highlight").localPosition;
+		NGUIWindowManager.Instance.Close(EnumNGUIWindow.RadialMenu);
+		Assert.Equal(new Vector3(10f, 20f, -1f), highlight);
+	}
+
 	// A chest that another player locked with a password offers this player its keypad.
 	[Fact]
 	public void ALockedChestWithAPasswordOffersItsKeypadToAnotherPlayer()
