@@ -53,13 +53,13 @@ public class NGuiWdwServerPassword : MonoBehaviour, INGuiButtonOnClick
       
         if( _badPassword )
         {
-            IncorrectPasswordLabel.gameObject.SetActive(false);
-            InputPasswordLabel.gameObject.SetActive(true);
+            IncorrectPasswordLabel.gameObject.SetActive(true);
+            InputPasswordLabel.gameObject.SetActive(false);
         }
         else
         {
-            IncorrectPasswordLabel.gameObject.SetActive(true);
-            InputPasswordLabel.gameObject.SetActive(false);
+            IncorrectPasswordLabel.gameObject.SetActive(false);
+            InputPasswordLabel.gameObject.SetActive(true);
 		}
         uiInput.value = _currentPwd;
 		uiInput.isSelected = true;

@@ -121,6 +121,22 @@ public class MenuWindowTests
 		Assert.Equal("127.0.0.1:" + port, server.GetValue(GameInfoString.IP) + ":" + server.GetValue(GameInfoInt.Port));
 	}
 
+	// The server password window asks for the password, and says so when one was refused.
+	[Fact]
+	public void ServerPasswordWindowShowsTheRefusedLabelOnlyAfterARefusedPassword()
+	{
+		GUIWindowManager windows = TestGame.Menu();
+		windows.Open(EnumNGUIWindow.ServerPassword.ToString(), false, false, true);
+		Transform wdw = window(EnumNGUIWindow.ServerPassword);
+		wdw.GetComponent<NGuiWdwServerPassword>().SetPasswordWindow(false, string.Empty, delegate { }, delegate { });
+		bool refusedFirst = wdw.Find("label_de").gameObject.activeSelf;
+		wdw.GetComponent<NGuiWdwServerPassword>().SetPasswordWindow(true, string.Empty, delegate { }, delegate { });
+		bool refusedAfter = wdw.Find("label_de").gameObject.activeSelf;
+		windows.Close(EnumNGUIWindow.ServerPassword.ToString());
+		Assert.False(refusedFirst);
+		Assert.True(refusedAfter);
+	}
+
 	[Fact]
 	public void EveryWindowOpensByItsName()
 	{
