@@ -302,6 +302,9 @@ namespace RWG2
                         case HubClassType.HubRural:
                             HubGenerator = new HGRural();
                             break;
+                        case HubClassType.HubCustom:
+                            HubGenerator = new HGHubLayout();
+                            break;
                         default:
                             HubGenerator = new HGAbstract();
                             break;
@@ -2335,6 +2338,7 @@ namespace RWG2
                     bool hasDriveway = _br.ReadBoolean();
                     if (hasDriveway)
                     {
+                        Driveway = new PathAbstract();
                         Driveway.Read(_br);
                     }
 

@@ -110,12 +110,16 @@ public class WorldGenerationTests
 				"<biome_generator name='t' output='n'><module name='n' type='FastNoise'/></biome_generator></rules>")));
 			new RWGBiomeGenerator(1, new RWGPrefabDecorator(null), true);
 			HubCell cell = RWGCore.Instance.GetBiomeCellByGridPos(Vector2i.zero);
+			// the cell reads back its layout hub and a lot's driveway as well
+			cell.lots.Single().Driveway = cell.Paths.First();
 			MemoryStream stream = new MemoryStream();
 			cell.Write(new BinaryWriter(stream));
 			stream.Position = 0;
 			HubCell read = new HubCell(Vector2i.zero);
 			read.Read(new BinaryReader(stream));
 			Assert.Equal(string.Empty, read.lots.Single().PrefabName);
+			Assert.IsType<RWG2.HubGenerators.HGHubLayout>(read.HubGenerator);
+			Assert.Equal(cell.Paths.First().Points.Count, read.lots.Single().Driveway.Points.Count);
 		}
 		finally
 		{

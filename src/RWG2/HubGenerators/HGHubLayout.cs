@@ -21,6 +21,10 @@ namespace RWG2.HubGenerators
 			layout = _layout;
 		}
 
+		public HGHubLayout()
+		{
+		}
+
 		public override void Init()
 		{
 			BoundingBox = new Rect(position, Vector2.zero);
