@@ -50,8 +50,6 @@ public class ConsoleCmdTeleport : ConsoleCmdAbstract
 					SingletonMonoBehaviour<SdtdConsole>.Instance.ExecuteSync(string.Concat(new object[]
 					{
 						"setpos ",
-						entityPlayer.entityId,
-						" ",
 						_params[0],
 						" ",
 						_params[1]
@@ -83,13 +81,15 @@ public class ConsoleCmdTeleport : ConsoleCmdAbstract
 							}
 							else
 							{
-								x += (int)entityPlayer.position.x;
-								y += (int)entityPlayer.position.y;
-								z += (int)entityPlayer.position.z;
+								ClientInfo targetInfo = ConsoleHelper.ParseParamIdOrName(_params[0], true, false);
+								EntityPlayer target = targetInfo != null ? GameManager.Instance.World.Players.dict[targetInfo.entityId] : entityPlayer;
+								x += (int)target.position.x;
+								y += (int)target.position.y;
+								z += (int)target.position.z;
 								SingletonMonoBehaviour<SdtdConsole>.Instance.ExecuteSync(string.Concat(new object[]
 								{
 									"setpos ",
-									entityPlayer.entityId,
+									_params[0],
 									" ",
 									x,
 									" ",

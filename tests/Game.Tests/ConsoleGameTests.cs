@@ -105,8 +105,12 @@ public class ConsoleGameTests
 		GameManager.Instance.adminTools.AddAdmin(client.playerId, 0, false);
 		Assert.Empty(SdtdConsole.Instance.ExecuteSync("tp 10 20 30", client));
 		Assert.True(ClientPackages.Holds(client, new NetPackageTeleportPlayer(new Vector3(10, 20, 30))));
-		SdtdConsole.Instance.ExecuteSync("tele by 1 2 3", client);
-		Assert.True(ClientPackages.Holds(client, new NetPackageTeleportPlayer(new Vector3((int)player.position.x + 1, (int)player.position.y + 2, (int)player.position.z + 3))));
+		EntityPlayer other = TestGame.SpawnPlayer("Teleported");
+		ClientInfo otherClient = ClientPackages.ClientOf(other);
+		SdtdConsole.Instance.ExecuteSync("tele teleported 1 2 3", client);
+		Assert.True(ClientPackages.Holds(otherClient, new NetPackageTeleportPlayer(new Vector3((int)other.position.x + 1, (int)other.position.y + 2, (int)other.position.z + 3))));
+		SdtdConsole.Instance.ExecuteSync("tele " + client.entityId + " teleported", client);
+		Assert.True(ClientPackages.Holds(client, new NetPackageTeleportPlayer(other.GetPosition() + new Vector3(0f, 1f, 1f))));
 	}
 
 	[Fact]
