@@ -44,7 +44,7 @@ public class ConsoleCmdLights : ConsoleCmdAbstract
 					LightViewer lightViewer = Camera.main.GetComponent<LightViewer>();
 					if ((bool)lightViewer)
 					{
-						GameManager.Instance.DebugLightViewerOn = false;
+						GameManager.Instance.DebugLightViewerOn = true;
 						lightViewer.TurnOnAllLights();
 					}
 				}
@@ -56,7 +56,7 @@ public class ConsoleCmdLights : ConsoleCmdAbstract
 					LightViewer lightViewer = Camera.main.GetComponent<LightViewer>();
 					if ((bool)lightViewer)
 					{
-						GameManager.Instance.DebugLightViewerOn = true;
+						GameManager.Instance.DebugLightViewerOn = false;
 						lightViewer.TurnOffAllLights();
 					}
 				}

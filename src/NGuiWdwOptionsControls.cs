@@ -322,12 +322,12 @@ public partial class NGuiWdwOptionsControls : MonoBehaviour, INGuiButtonOnClick
         }
         else if (_t == wdwControllerSettings)
         {
-            keyboardTab = true;
+            keyboardTab = false;
             CreateControlEntries();
         }
         else if (_t == wdwController)
         {
-            keyboardTab = false;
+            keyboardTab = true;
             CreateControlEntries();
         }
         else
