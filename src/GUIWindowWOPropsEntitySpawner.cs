@@ -35,7 +35,7 @@ public class GUIWindowWOPropsEntitySpawner : GUIWindow {
 
         var newinput = (int)GUILayout.HorizontalSlider((float)es.triggerDiameter, 1,  320, GUILayout.Width(350f));
         if (newinput != es.triggerDiameter) {
-            var size = new Vector3i(es.triggerDiameter, es.size.y + 2, es.triggerDiameter);
+            var size = new Vector3i(newinput, es.size.y + 2, newinput);
             SelectionBoxManager.Instance.SetPositionAndScale(Constants.cNameEntitySpawner, string.Empty + es.position, es.position - size * 0.5f, size);
             es.triggerDiameter = newinput;
         }
