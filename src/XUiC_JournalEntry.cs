@@ -94,9 +94,9 @@ public class XUiC_JournalEntry : XUiController
 			}
 			return true;
 		case "spritename":
-			// Selected takes priority over hover, so a slot that is both selected and hovered
-			// still reports the selected value.
-			value = ((!this.Selected) ? ((!this.IsHovered) ? this.spriteNameNotSelected : this.spriteNameHover) : "[FFFF00]");
+			// A selected slot shows the hover sprite, as the entry has no sprite of its own for
+			// selection.
+			value = ((this.Selected || this.IsHovered) ? this.spriteNameHover : this.spriteNameNotSelected);
 			return true;
 		case "spritevisible":
 			value = ((!this.Selected) ? "false" : "true");
