@@ -87,7 +87,6 @@ public class XUiC_RecipeEntry : XUiC_SelectableEntry
 		{
 			this.recipe = value;
 			this.bDirty = true;
-			this.RefreshBindings(false);
 			// Reset before the scan so a match from the previous recipe does not carry over; a
 			// null recipe leaves it false.
 			this.IsCurrentWorkstation = false;
@@ -105,6 +104,7 @@ public class XUiC_RecipeEntry : XUiC_SelectableEntry
 					}
 				}
 			}
+			this.RefreshBindings(false);
 			// A selected row keeps its white highlight; any other row goes back to the base grey
 			// of 64, which also drops a hover grey left from the last recipe.
 			if (!this.Selected)
