@@ -58,6 +58,7 @@ public class VPWheel : VehiclePart {
     }
 
     public void updateWheel(float _metersCurrentFrame) {
+        lastFrameRollDistance = metersCurrentFrame;
         metersCurrentFrame = _metersCurrentFrame;
         if (referenceWheelTransform != null) {
             if (_metersCurrentFrame > 0f) {
@@ -67,7 +68,6 @@ public class VPWheel : VehiclePart {
                 referenceWheelTransform.Rotate(Vector3.right, RotationAngle);
             }
         }
-        lastFrameRollDistance = metersCurrentFrame;
     }
 
     public void updateParticles() {
