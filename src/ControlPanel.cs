@@ -212,7 +212,7 @@ public class ControlPanel : ConsoleConnectionAbstract, IConsoleServer // online 
         }
         else if (response["query"] == "entCommand")
         {
-            SdtdConsole.Instance.ExecuteAsync(response["entCommand"].Replace('+', ' '), this);
+            SdtdConsole.Instance.ExecuteAsync(response["entCommand"], this);
             return string.Empty;
         }
         else if (response["query"] == "clearConsole")
@@ -262,7 +262,7 @@ public class ControlPanel : ConsoleConnectionAbstract, IConsoleServer // online 
         foreach (string raw in splitRaw)
         {
             string key = raw.Split('=')[0];
-            string value = raw.Split('=')[1];
+            string value = WebUtility.UrlDecode(raw.Split('=')[1]);
 
             entries.Add(key, value);
         }

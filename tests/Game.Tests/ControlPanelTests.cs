@@ -45,6 +45,10 @@ public class ControlPanelTests
 		Assert.Equal(string.Empty, query(port, "query=entCommand&entCommand=settime+2+8+15"));
 		TestGame.Frames(1);
 		Assert.Contains("Set time to " + GameUtils.DayTimeToWorldTime(2, 8, 15) + "<br>", query(port, "query=clearConsole"));
+		// The page sends the command as an encoded form value.
+		query(port, "query=entCommand&entCommand=settime%203%209%2030");
+		TestGame.Frames(1);
+		Assert.Contains("Set time to " + GameUtils.DayTimeToWorldTime(3, 9, 30) + "<br>", query(port, "query=clearConsole"));
 	}
 
 	[Fact]
