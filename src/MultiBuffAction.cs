@@ -314,6 +314,7 @@ public class MultiBuffAction {
             m_actionsRemaining = 1;
         } else if (action.StartsWith(MultiBuffConst.kCmdDamage)) {
             m_command = EnumCommand.Damage;
+            m_actionsRemaining = 1;
             Parse_Damage(worldTime, action);
         } else if (action.StartsWith(MultiBuffConst.kCmdImmunity)) {
             m_command = EnumCommand.AddImmunity;
@@ -341,6 +342,7 @@ public class MultiBuffAction {
             m_actionsRemaining = 1;
         } else if (action.StartsWith(MultiBuffConst.kCmdIncrement)) {
             m_command = EnumCommand.Increment;
+            m_actionsRemaining = 1;
             Parse_IncVar(worldTime, action);
         } else if (action.StartsWith(MultiBuffConst.kCmdMin)) {
             m_command = EnumCommand.Min;

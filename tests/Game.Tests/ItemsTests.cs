@@ -54,6 +54,11 @@ public class ItemsTests : IDisposable
 		TestGame.Frames(20 * 5);
 		Assert.Equal(health - 10f, player.Stats.Health.Value);
 		Assert.False(player.Stats.FindBuff("burning"));
+		// A damage action given only an amount deals it once.
+		MultiBuffAction hit = new MultiBuffAction(world.worldTime, "damage(5)", null);
+		hit.Execute(new MultiBuff(player.entityId, MultiBuffClass.FindClass("burning"), player, null), 0.05f, world.worldTime);
+		Assert.Equal(health - 15f, player.Stats.Health.Value);
+		Assert.True(hit.IsComplete);
 	}
 
 	[Fact]
