@@ -845,7 +845,7 @@ namespace RWG2
                         HubGenerator.BoundingBox.xMax + 192, HubGenerator.BoundingBox.yMax + 192);
                     }
 
-                    if (DistanceSqr(pathNode.Area.center, Vector2.zero) >= Rules.RWGRules.Instance.CurrentRuleset.MaxGenDistSqr)
+                    if (Rules.RWGRules.Instance.CurrentRuleset.MaxGenDistSqr > 0 && DistanceSqr(pathNode.Area.center, Vector2.zero) >= Rules.RWGRules.Instance.CurrentRuleset.MaxGenDistSqr)
                     {
                         continue;
                     }
@@ -2200,10 +2200,13 @@ namespace RWG2
             {
                 float x = point.x - (corners[i].ToVector2().x * Rules.RWGRules.Instance.CurrentRuleset.CellSize);
                 float y = point.y - (corners[i].ToVector2().y * Rules.RWGRules.Instance.CurrentRuleset.CellSize);
+                float nextX = point.x - (corners[(i + 1) % corners.Length].ToVector2().x * Rules.RWGRules.Instance.CurrentRuleset.CellSize);
+                float nextY = point.y - (corners[(i + 1) % corners.Length].ToVector2().y * Rules.RWGRules.Instance.CurrentRuleset.CellSize);
 
-                angle += Mathf.Atan2(y, x) * Mathf.Rad2Deg;
+                // The signed angle from this corner to the next, as seen from the point.
+                angle += Mathf.Atan2(x * nextY - y * nextX, x * nextX + y * nextY) * Mathf.Rad2Deg;
             }
-            return (angle == 360f);
+            return (Mathf.Abs(angle) > 180f);
         }
 
         public class Lot
