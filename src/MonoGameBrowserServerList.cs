@@ -137,7 +137,7 @@ public class MonoGameBrowserServerList : MonoBehaviour
         #endregion
 
         Steam.Masterserver.Client.RefreshList();
-        TotalServers.text = string.Format("serverTotal", serverInfos.Count);
+        TotalServers.text = string.Format(Localization.Get("serverTotal"), serverInfos.Count);
         m_totalPageCount = (serverInfos.Count + maxRowsPerPage - 1) / maxRowsPerPage;
 
         if (m_totalPageCount == 0)
@@ -145,7 +145,7 @@ public class MonoGameBrowserServerList : MonoBehaviour
             m_totalPageCount = 1;
         }
 
-        PageUiLabel.text = string.Format("statPage", m_currentPage + 1, m_totalPageCount);
+        PageUiLabel.text = string.Format(Localization.Get("statPage"), m_currentPage + 1, m_totalPageCount);
 
         uiRefreshButton = GameObject.Find("NGUI").transform.FindChild("wdwGameBrowser/Content/BtnRefresh");
     }
@@ -386,9 +386,9 @@ public class MonoGameBrowserServerList : MonoBehaviour
     public void PopulateServerListView(string searchText)
     {
         currentParsedSearchText = searchText;
-        TotalServers.text = string.Format("serverTotal", serverInfos.Count);        
+        TotalServers.text = string.Format(Localization.Get("serverTotal"), serverInfos.Count);        
         m_totalPageCount = Mathf.Max(1, (Filtering(searchText).Count + maxRowsPerPage - 1) / maxRowsPerPage);
-        PageUiLabel.text = string.Format("statPage", m_currentPage + 1, m_totalPageCount);
+        PageUiLabel.text = string.Format(Localization.Get("statPage"), m_currentPage + 1, m_totalPageCount);
 
         if (serverInfos.Count == 0)
         {
