@@ -107,7 +107,7 @@ public class XUiC_MapStats : XUiController
 				}
 				else
 				{
-					value = Localization.Get("xuiMapTemperature", string.Empty);
+					value = Localization.Get("xuiMapTime", string.Empty);
 					return true;
 				}
 			}
