@@ -162,7 +162,7 @@ public class XUiC_SkillEntry : XUiController
                 return true;
 
             case "categoryselected":
-                value = IsSelected ? "[RRFFCC]" : "[D1DADF]";
+                value = IsSelected ? "[FFFFCC]" : "[D1DADF]";
                 return true;
 
             case "progress":
